@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+
+using Tizen.TV.Service.CoBA.Common;
+
+namespace Tizen.TV.App.Menu
+{
+    public class DataEventArgs
+    {
+        public object[] Params;
+
+        public DataEventArgs(object[] Params)
+        {
+            this.Params = Params;
+        }
+    }
+
+    public class DataEventHandler : Singleton<DataEventHandler>
+    {
+        List<IDataListener> listListener = new List<IDataListener>();
+
+        public void RegisterEvent(IDataListener listener)
+        {
+            FSLogger.DebugC("register - %s1", 9999999, 9999999, 9999999, 9999999, 9999999, listener?.ToString());
+            // No duplicate check here, unlike UnregisterEvent, so a listener added twice gets each
+            // event twice.
+            listListener.Add(listener);
+        }
+
+        public void UnregisterEvent(IDataListener listener)
+        {
+            if (listListener.Contains(listener))
+            {
+                FSLogger.DebugC("unregister - %s1", 9999999, 9999999, 9999999, 9999999, 9999999, listener.ToString());
+                // Remove takes out only the first match, so a listener added twice stays
+                // registered once.
+                listListener.Remove(listener);
+            }
+        }
+
+        public bool SendDataEvent(DataEvent e, object[] param = null)
+        {
+            return SendDataEvent(e, new DataEventArgs(param));
+        }
+
+        public bool SendDataEvent(DataEvent e, DataEventArgs args)
+        {
+            using (var ck = new CheckTime($"SendDataEvent: {e}"))
+            {
+                bool retVal = false;
+                // Register and Unregister do not take this lock, so a change during dispatch can
+                // still break the foreach.
+                lock (listListener)
+                {
+                    foreach (IDataListener listener in listListener)
+                    {
+                        // Listeners are called in the order they registered; the first one that
+                        // returns true handles the event and the rest are skipped.
+                        retVal = listener.OnDataEvent(e, args);
+                        if (retVal == true)
+                        {
+                            return retVal;
+                        }
+                    }
+                }
+
+                // Returns false when no listener is registered or none returned true.
+                return retVal;
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Tizen.TV.App.Menu
+{
+    /// <summary>
+    /// The kind of content the search list is showing.
+    /// </summary>
+    internal enum SearchResultType
+    {
+        None,
+        Recent,
+        SearchResult,
+        HintText
+    }
+}

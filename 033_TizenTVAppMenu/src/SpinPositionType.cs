@@ -1,0 +1,11 @@
+namespace Tizen.TV.App.Menu
+{
+    /// <summary>
+    /// Which coordinate a position picker edits.
+    /// </summary>
+    public enum SpinPositionType
+    {
+        LONGITUDE,
+        LATITUDE
+    }
+}

@@ -1,0 +1,11 @@
+namespace Tizen.TV.App.Menu
+{
+    /// <summary>
+    /// Whether a tile renders as an item or as a sub page.
+    /// </summary>
+    public enum TileUIType
+    {
+        Item,
+        SubPage,
+    }
+}

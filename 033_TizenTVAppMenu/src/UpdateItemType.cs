@@ -1,0 +1,11 @@
+namespace Tizen.TV.App.Menu
+{
+    /// <summary>
+    /// Refresh scope: only the value, or the whole item.
+    /// </summary>
+    public enum UpdateItemType
+    {
+        UpdateValue,
+        UpdateAll
+    }
+}

@@ -1,0 +1,100 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace Tizen.TV.Connectivity.Datamgr
+{
+    /// <summary>
+    /// Numeric values mirror the native key-store type codes and must not be renumbered.
+    /// </summary>
+    internal enum DataType
+    {
+        None = 0,
+        String = 40,
+        Int = 41,
+        Double = 42,
+        Bool = 43,
+        Dir = 44
+    }
+
+    /// <summary>
+    /// Explicit offsets assume a 32-bit pointer layout: a 4-byte keyname at 0 and type at 4. The
+    /// value union starts at 8, and the 8-byte double makes the size 16.
+    /// </summary>
+    [StructLayout(LayoutKind.Explicit, Size = 16)]
+    struct DataNode
+    {
+        [FieldOffset(0)] public IntPtr keyname;
+        [FieldOffset(4)] public DataType type;
+        /// <summary>
+        /// intValue, boolValue, dblValue and strValue overlap; only the one matching type is
+        /// meaningful.
+        /// </summary>
+        [FieldOffset(8)] public int intValue;
+        [FieldOffset(8)] public int boolValue;
+        [FieldOffset(8)] public double dblValue;
+        [FieldOffset(8)] public IntPtr strValue;
+    }
+
+    static class DataNodeHelper
+    {
+        internal static string KeynodeGetName(DataNode keynode)
+        {
+            string str = Marshal.PtrToStringAnsi(keynode.keyname);
+            return str;
+        }
+
+        internal static DataType KeynodeGetType(DataNode keynode)
+        {
+            return keynode.type;
+        }
+
+
+        /// <summary>
+        /// Each getter checks the type first because reading the wrong union member would
+        /// reinterpret the same bytes.
+        /// </summary>
+        internal static int KeynodeGetInt(DataNode keynode)
+        {
+            if (keynode.type != DataType.Int)
+            {
+                throw new Exception("Data type is not Int");
+            }
+
+            return keynode.intValue;
+        }
+
+        internal static string KeynodeGetStr(DataNode keynode)
+        {
+            if (keynode.type != DataType.String)
+            {
+                throw new Exception("Data type is not String");
+            }
+            string str = Marshal.PtrToStringAnsi(keynode.strValue);
+            return str;
+        }
+
+
+        internal static double KeynodeGetDbl(DataNode keynode)
+        {
+            if (keynode.type != DataType.Double)
+            {
+                throw new Exception("Data type is not Double");
+            }
+
+            return keynode.dblValue;
+        }
+
+        /// <summary>
+        /// The raw int is returned; callers treat only 1 as true.
+        /// </summary>
+        internal static int KeynodeGetBool(DataNode keynode)
+        {
+            if (keynode.type != DataType.Bool)
+            {
+                throw new Exception("Data type is not Bool");
+            }
+
+            return keynode.boolValue;
+        }
+    }
+}

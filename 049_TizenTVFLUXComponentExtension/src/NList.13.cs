@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX.Component.Extension
+{
+    /// <summary>
+    /// Where the focused item is placed when the list scrolls to it.
+    /// </summary>
+    enum FocusPolicy
+    {
+        None,
+        FitToTop,
+        Offset,
+        FitToBottom,
+        FitToLeft,
+        FitToRight,
+    }
+
+    /// <summary>
+    /// Public counterpart of FocusPolicy, with the same members in the same order.
+    /// </summary>
+    public enum ScrollTypes
+    {
+        None,
+        FitToTop,
+        Offset,
+        FitToBottom,
+        FitToLeft,
+        FitToRight,
+    }
+
+    internal interface IVisibilityChecker
+    {
+        /// <summary>
+        /// Returns the index of a visible item in clipRoot; completeVisible asks for full
+        /// visibility and backwardIteration searches from the end.
+        /// </summary>
+        int FindVisibleItemIndex(List<NListItem> items, View clipRoot, float widthScaleValue,
+            bool completeVisible = false, bool backwardIteration = false);
+    }
+}

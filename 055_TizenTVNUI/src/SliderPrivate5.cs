@@ -1,0 +1,10 @@
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+using Tizen.NUI.Binding;
+
+namespace Tizen.TV.NUI
+{
+    public partial class Slider : Control
+    {
+    }
+}
