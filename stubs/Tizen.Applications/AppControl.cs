@@ -1,0 +1,194 @@
+// Stand-in for the platform's app controls: a launch request to another application is printed as one
+// line on standard output ("launch: <app id> <operation> key=value ...") and answered as launched.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace Tizen.Applications
+{
+    public static class AppControlOperations
+    {
+        public const string Default = "http://tizen.org/appcontrol/operation/default";
+        public const string View = "http://tizen.org/appcontrol/operation/view";
+        public const string LaunchOnEvent = "http://tizen.org/appcontrol/operation/launch_on_event";
+    }
+
+    public enum AppControlReplyResult
+    {
+        AppStarted = 1,
+        Succeeded = 0,
+        Failed = -1,
+        Canceled = -2,
+    }
+
+    public enum AppControlLaunchResult
+    {
+        None = 0,
+        AppNotFound = -2,
+        LaunchRejected = -3,
+        PermissionDenied = -13,
+        TimedOut = -0x01000000 | 0x8000,
+    }
+
+    public enum AppControlLaunchMode
+    {
+        Single = 0,
+        Group = 1,
+    }
+
+    public delegate void AppControlReplyCallback(AppControl launchRequest, AppControl replyRequest, AppControlReplyResult result);
+
+    public class AppControl
+    {
+        public AppControl() { }
+
+        public AppControl(bool enableAppStartedResultEvent) { }
+
+        public string Operation { get; set; }
+        public string ApplicationId { get; set; }
+        public string Mime { get; set; }
+        public string Uri { get; set; }
+        public string Category { get; set; }
+        public AppControlLaunchMode LaunchMode { get; set; }
+        public ExtraDataCollection ExtraData { get; } = new ExtraDataCollection();
+
+        /// <summary>Every launch request sent, in order (what the stand-in printed).</summary>
+        public static List<AppControl> SentRequests { get; } = new List<AppControl>();
+
+        public static void SendLaunchRequest(AppControl launchRequest)
+        {
+            SendLaunchRequest(launchRequest, (AppControlReplyCallback)null);
+        }
+
+        public static void SendLaunchRequest(AppControl launchRequest, AppControlReplyCallback replyAfterLaunching)
+        {
+            if (launchRequest == null)
+            {
+                throw new ArgumentNullException(nameof(launchRequest));
+            }
+            SentRequests.Add(launchRequest);
+            Console.WriteLine("launch: " + launchRequest.ApplicationId + " " + launchRequest.Operation + launchRequest.ExtraData.Describe());
+            if (replyAfterLaunching != null)
+            {
+                var reply = new AppControl { ApplicationId = launchRequest.ApplicationId, Operation = launchRequest.Operation };
+                HostLoop.Post(() => replyAfterLaunching(launchRequest, reply, AppControlReplyResult.Succeeded));
+            }
+        }
+
+        public static Task<AppControlResult> SendLaunchRequestAsync(AppControl launchRequest)
+        {
+            return SendLaunchRequestAsync(launchRequest, null);
+        }
+
+        public static Task<AppControlResult> SendLaunchRequestAsync(AppControl launchRequest, AppControlReplyCallback replyAfterLaunching)
+        {
+            SendLaunchRequest(launchRequest, replyAfterLaunching);
+            return Task.FromResult(AppControlResult.None);
+        }
+
+        public static void SetAutoRestart(AppControl appControl)
+        {
+            Console.WriteLine("auto-restart: " + appControl?.ApplicationId);
+        }
+
+        public class ExtraDataCollection
+        {
+            private readonly Dictionary<string, object> data = new Dictionary<string, object>();
+
+            public int Count => data.Count;
+
+            public void Add(string key, string value) => data[key] = value;
+
+            public void Add(string key, IEnumerable<string> value) => data[key] = value.ToList();
+
+            public object Get(string key)
+            {
+                if (!data.TryGetValue(key, out object value))
+                {
+                    throw new KeyNotFoundException(key);
+                }
+                return value;
+            }
+
+            public T Get<T>(string key) => (T)Get(key);
+
+            public bool TryGet(string key, out string value)
+            {
+                bool found = data.TryGetValue(key, out object v) && v is string;
+                value = found ? (string)v : null;
+                return found;
+            }
+
+            public bool TryGet(string key, out IEnumerable<string> value)
+            {
+                bool found = data.TryGetValue(key, out object v) && v is IEnumerable<string>;
+                value = found ? (IEnumerable<string>)v : null;
+                return found;
+            }
+
+            public IEnumerable<string> GetKeys() => data.Keys.ToList();
+
+            public bool Remove(string key) => data.Remove(key);
+
+            public bool IsCollection(string key) => data.TryGetValue(key, out object v) && v is List<string>;
+
+            internal string Describe()
+            {
+                return string.Concat(data.Select(kv => " " + kv.Key + "=" + (kv.Value is List<string> list ? string.Join(",", list) : kv.Value)));
+            }
+        }
+    }
+
+    public enum AppControlResult
+    {
+        None = 0,
+    }
+
+    /// <summary>An app control that this application received.</summary>
+    public class ReceivedAppControl : AppControl
+    {
+        public string CallerApplicationId { get; set; }
+
+        public bool IsReplyRequest { get; set; }
+
+        /// <summary>The app control of a start or an "appcontrol" input line: key=value words as extra data.</summary>
+        public static ReceivedAppControl FromArguments(IEnumerable<string> args)
+        {
+            var received = new ReceivedAppControl { Operation = AppControlOperations.Default };
+            foreach (string arg in args ?? Array.Empty<string>())
+            {
+                int eq = arg.IndexOf('=');
+                if (eq <= 0)
+                {
+                    continue;
+                }
+                string key = arg.Substring(0, eq);
+                string value = arg.Substring(eq + 1);
+                switch (key)
+                {
+                    case "operation": received.Operation = value; break;
+                    case "caller": received.CallerApplicationId = value; break;
+                    case "uri": received.Uri = value; break;
+                    default: received.ExtraData.Add(key, value); break;
+                }
+            }
+            return received;
+        }
+
+        public void ReplyToLaunchRequest(AppControl reply, AppControlReplyResult result)
+        {
+            Console.WriteLine("reply: " + CallerApplicationId + " " + result + reply?.ExtraData.Describe());
+        }
+    }
+
+    public class AppControlReceivedEventArgs : EventArgs
+    {
+        public AppControlReceivedEventArgs(ReceivedAppControl appControl)
+        {
+            ReceivedAppControl = appControl;
+        }
+
+        public ReceivedAppControl ReceivedAppControl { get; }
+    }
+}

@@ -1,0 +1,167 @@
+// Stand-in for the platform's application classes. Run(args) drives the lifecycle here:
+// OnCreate, OnAppControlReceived (the key=value arguments as extra data), OnResume, then one
+// standard-input line at a time until the end of input or Exit(): "appcontrol key=value ..." delivers
+// another app control, "wait N" lets N milliseconds of timers run, "Exit" exits, and any other line is
+// handed to OnHostInput (UI applications deliver it as a key). After each line OnHostPrint prints the
+// program's state. At the end: OnPause, OnTerminate.
+using System;
+using System.IO;
+using System.Reflection;
+
+namespace Tizen.Applications
+{
+    public abstract class Application : IDisposable
+    {
+        public static Application Current { get; private set; }
+
+        protected Application()
+        {
+            Current = this;
+        }
+
+        public DirectoryInfo DirectoryInfo { get; } = new DirectoryInfo();
+
+        public string Name => Assembly.GetEntryAssembly()?.GetName().Name;
+
+        public string Version => Assembly.GetEntryAssembly()?.GetName().Version?.ToString();
+
+        public event EventHandler Created;
+        public event EventHandler Terminated;
+
+        public virtual void Run(string[] args)
+        {
+            Current = this;
+        }
+
+        public virtual void Exit()
+        {
+            HostLoop.Quit();
+        }
+
+        protected void RaiseCreated() => Created?.Invoke(this, EventArgs.Empty);
+
+        protected void RaiseTerminated() => Terminated?.Invoke(this, EventArgs.Empty);
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+        }
+    }
+
+    public class CoreApplication : Application
+    {
+        public static void Post(Action runner) => HostLoop.Post(runner);
+
+        public override void Run(string[] args)
+        {
+            base.Run(args);
+            OnPreCreate();
+            OnCreate();
+            RaiseCreated();
+            OnAppControlReceived(new AppControlReceivedEventArgs(ReceivedAppControl.FromArguments(args)));
+            OnResume();
+            OnHostPrint(Console.Out);
+            HostLoop.Run(line =>
+            {
+                string trimmed = line.Trim();
+                if (trimmed.Length == 0)
+                {
+                    return;
+                }
+                if (trimmed == "Exit")
+                {
+                    Exit();
+                    return;
+                }
+                if (trimmed.StartsWith("appcontrol", StringComparison.Ordinal))
+                {
+                    OnAppControlReceived(new AppControlReceivedEventArgs(ReceivedAppControl.FromArguments(trimmed.Substring(10).Split(' ', StringSplitOptions.RemoveEmptyEntries))));
+                }
+                else if (trimmed.StartsWith("wait ", StringComparison.Ordinal) && int.TryParse(trimmed.Substring(5), out int ms))
+                {
+                    var until = DateTime.UtcNow.AddMilliseconds(ms);
+                    while (DateTime.UtcNow < until)
+                    {
+                        HostLoop.RunPending();
+                        global::System.Threading.Thread.Sleep(5);
+                    }
+                }
+                else
+                {
+                    OnHostInput(trimmed);
+                }
+                HostLoop.RunPending();
+                OnHostPrint(Console.Out);
+            });
+            OnPause();
+            OnTerminate();
+            RaiseTerminated();
+        }
+
+        protected virtual void OnPreCreate() { }
+        protected virtual void OnCreate() { }
+        protected virtual void OnAppControlReceived(AppControlReceivedEventArgs e) { }
+        protected virtual void OnResume() { }
+        protected virtual void OnPause() { }
+        protected virtual void OnTerminate() { }
+        protected virtual void OnLowMemory(LowMemoryEventArgs e) { }
+        protected virtual void OnLowBattery(LowBatteryEventArgs e) { }
+        protected virtual void OnLocaleChanged(LocaleChangedEventArgs e) { }
+        protected virtual void OnRegionFormatChanged(RegionFormatChangedEventArgs e) { }
+
+        /// <summary>A standard-input line that is not a host command (a key name, for UI applications).</summary>
+        protected virtual void OnHostInput(string line)
+        {
+            Console.WriteLine($"(no window: input '{line}' ignored)");
+        }
+
+        /// <summary>Prints what the program shows after each input line.</summary>
+        protected virtual void OnHostPrint(TextWriter output) { }
+    }
+
+    public class CoreUIApplication : CoreApplication
+    {
+    }
+
+    public class ServiceApplication : CoreApplication
+    {
+    }
+
+    /// <summary>The application's folders: res/ and data/ beside the program.</summary>
+    public class DirectoryInfo
+    {
+        private static string Folder(string name)
+        {
+            string path = Path.Combine(AppContext.BaseDirectory, name) + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(path);
+            return path;
+        }
+
+        public string Resource => Folder("res");
+        public string Data => Folder("data");
+        public string Cache => Folder("cache");
+        public string SharedResource => Folder(Path.Combine("shared", "res"));
+        public string SharedData => Folder(Path.Combine("shared", "data"));
+        public string SharedTrusted => Folder(Path.Combine("shared", "trusted"));
+    }
+
+    public class LowMemoryEventArgs : EventArgs { }
+    public class LowBatteryEventArgs : EventArgs { }
+
+    public class LocaleChangedEventArgs : EventArgs
+    {
+        public LocaleChangedEventArgs(string locale) { Locale = locale; }
+        public string Locale { get; }
+    }
+
+    public class RegionFormatChangedEventArgs : EventArgs
+    {
+        public RegionFormatChangedEventArgs(string region) { Region = region; }
+        public string Region { get; }
+    }
+}
