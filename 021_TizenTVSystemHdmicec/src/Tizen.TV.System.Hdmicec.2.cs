@@ -57,6 +57,20 @@ namespace Tizen.TV.System.Hdmicec
             return Interop.Hdmicec.cec_subscribe_signal(signal_id, callback, userData);
         }
 
+        /// <summary>
+        /// The same subscription for a handler of the namespace's cec_signal_handler_cb type.
+        /// </summary>
+        public static int CecSubscribeSignal(int signal_id, cec_signal_handler_cb callback, IntPtr userData)
+        {
+            Log.Info("cs_cec", "CecSubscribeSignal Called!! ");
+            if (!HdmicecPrivilegeCheckUtil.IsAllowedStatic())
+            {
+                throw new UnauthorizedAccessException("Required permission was not declared");
+            }
+
+            return Interop.Hdmicec.cec_subscribe_signal(signal_id, callback, userData);
+        }
+
         public static int CecUnsubscribeSignal(int signal_id)
         {
             Log.Info("cs_cec", "CecUnsubscribeSignal Called!!!");

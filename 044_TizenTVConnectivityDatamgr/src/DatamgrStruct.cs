@@ -17,22 +17,22 @@ namespace Tizen.TV.Connectivity.Datamgr
     }
 
     /// <summary>
-    /// Explicit offsets assume a 32-bit pointer layout: a 4-byte keyname at 0 and type at 4. The
-    /// value union starts at 8, and the 8-byte double makes the size 16.
+    /// Explicit offsets of the native node on a 64-bit build: an 8-byte keyname at 0 and type at 8.
+    /// The value union starts at 16, and the 8-byte double or pointer makes the size 24.
     /// </summary>
-    [StructLayout(LayoutKind.Explicit, Size = 16)]
+    [StructLayout(LayoutKind.Explicit, Size = 24)]
     struct DataNode
     {
         [FieldOffset(0)] public IntPtr keyname;
-        [FieldOffset(4)] public DataType type;
+        [FieldOffset(8)] public DataType type;
         /// <summary>
         /// intValue, boolValue, dblValue and strValue overlap; only the one matching type is
         /// meaningful.
         /// </summary>
-        [FieldOffset(8)] public int intValue;
-        [FieldOffset(8)] public int boolValue;
-        [FieldOffset(8)] public double dblValue;
-        [FieldOffset(8)] public IntPtr strValue;
+        [FieldOffset(16)] public int intValue;
+        [FieldOffset(16)] public int boolValue;
+        [FieldOffset(16)] public double dblValue;
+        [FieldOffset(16)] public IntPtr strValue;
     }
 
     static class DataNodeHelper

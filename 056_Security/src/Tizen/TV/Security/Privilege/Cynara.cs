@@ -13,6 +13,8 @@ namespace Tizen.TV.Security.Privilege
     {
         private static readonly object sessionLock = new object();
         private static global::System.IntPtr session = global::System.IntPtr.Zero;
+        /// <summary>Callers that opened the one shared session and have not finished it yet.</summary>
+        private static int users;
 
         public static class CynaraReturn
         {
@@ -71,9 +73,12 @@ namespace Tizen.TV.Security.Privilege
             {
                 if (session != global::System.IntPtr.Zero)
                 {
+                    users++;
                     return CynaraReturn.CYNARA_API_SUCCESS;
                 }
-                return Native.Initialize(out session, global::System.IntPtr.Zero);
+                int ret = Native.Initialize(out session, global::System.IntPtr.Zero);
+                users = ret == CynaraReturn.CYNARA_API_SUCCESS ? 1 : 0;
+                return ret;
             }
         }
 
@@ -84,19 +89,25 @@ namespace Tizen.TV.Security.Privilege
         }
 
         /// <summary>Checks one privilege; returns 2 (allowed), 0 (denied) or a negative error.</summary>
-        public static int CynaraCheck(string client, string clientSession, string user, string privilege)
+        public static int CynaraCheck(string client, string clientSessionId, string user, string privilege)
         {
             lock (sessionLock)
             {
-                return Native.Check(session, client, clientSession, user, privilege);
+                return Native.Check(session, client, clientSessionId, user, privilege);
             }
         }
 
-        /// <summary>Closes the session.</summary>
+        /// <summary>Closes the session once every caller that opened it has finished it.</summary>
         public static int CynaraFinish()
         {
             lock (sessionLock)
             {
+                if (users > 1)
+                {
+                    users--;
+                    return CynaraReturn.CYNARA_API_SUCCESS;
+                }
+                users = 0;
                 int ret = Native.Finish(session);
                 session = global::System.IntPtr.Zero;
                 return ret;
