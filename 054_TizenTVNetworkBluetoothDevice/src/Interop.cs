@@ -77,7 +77,7 @@ namespace Tizen.TV.Network.BluetoothDevice
             /// it.
             /// </summary>
             [DllImport(Libraries.LibBtSettings, EntryPoint = "bt_settings_register_bt_spaeker_info_changed_cb")]
-            internal static extern int RegisterBluetoothSpeakerInfoChangedCallBack(BlutoothSpeakerInfoChangedCallback callback, System.IntPtr userData);
+            internal static extern int RegisterBluetoothSpeakerInfoChangedCallBack(BlutoothSpeakerInfoChangedCallback callback, global::System.IntPtr userData);
 
             [DllImport(Libraries.LibBtSettings, EntryPoint = "bt_settings_unregister_bt_spaeker_info_changed_cb")]
             internal static extern int UnregisterBluetoothSpeakerInfoChangedCallBack();
@@ -90,7 +90,7 @@ namespace Tizen.TV.Network.BluetoothDevice
             internal static extern int FreeLastBtSpeakerInfo(out IntPtr speakers);
 
             [DllImport(Libraries.LibBtSettings, EntryPoint = "bt_settings_set_last_bluetooth_speakers_changed_cb")]
-            internal static extern int RegisterLastBluetoothSpeakerInfoChangedCallBack(LastBlutoothSpeakerInfoChangedCallback callback, System.IntPtr userData);
+            internal static extern int RegisterLastBluetoothSpeakerInfoChangedCallBack(LastBlutoothSpeakerInfoChangedCallback callback, global::System.IntPtr userData);
 
             [DllImport(Libraries.LibBtSettings, EntryPoint = "bt_settings_unset_last_bluetooth_speakers_changed_cb")]
             internal static extern int UnregisterLastBluetoothSpeakerInfoChangedCallBack();
@@ -105,7 +105,7 @@ namespace Tizen.TV.Network.BluetoothDevice
             internal static extern int DisconnectLastBluetoothSpeaker();
 
             [DllImport(Libraries.LibBtSettings, EntryPoint = "bt_settings_set_last_bluetooth_speakers_connecting_status_changed_cb")]
-            internal static extern int RegisterLastBluetoothSpeakerConnectingStatusChangedCallBack(LastBlutoothSpeakerConnectingStatusChangedCallback callback, System.IntPtr userData);
+            internal static extern int RegisterLastBluetoothSpeakerConnectingStatusChangedCallBack(LastBlutoothSpeakerConnectingStatusChangedCallback callback, global::System.IntPtr userData);
 
             [DllImport(Libraries.LibBtSettings, EntryPoint = "bt_settings_unset_last_bluetooth_speakers_connecting_status_changed_cb")]
             internal static extern int UnregisterLastBluetoothSpeakerConnectingStatusChangedCallBack();
@@ -123,7 +123,7 @@ namespace Tizen.TV.Network.BluetoothDevice
             internal static extern int IsVolumeControllable([MarshalAs(UnmanagedType.LPStr)] string address, out bool controllable);
 
             [DllImport(Libraries.LibBtSettings, EntryPoint = "bt_settings_api_set_volume_changed_callback")]
-            internal static extern int RegisterVolumeChangedCallback(VolumeChangedCallback callback, System.IntPtr userData);
+            internal static extern int RegisterVolumeChangedCallback(VolumeChangedCallback callback, global::System.IntPtr userData);
 
             [DllImport(Libraries.LibBtSettings, EntryPoint = "bt_settings_api_unset_volume_changed_callback")]
             internal static extern int UnregisterVolumeChangedCallback();
@@ -206,23 +206,23 @@ namespace Tizen.TV.Network.BluetoothDevice
             /// plain C function pointers.
             /// </summary>
             [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-            internal delegate void BlutoothSpeakerInfoChangedCallback(System.IntPtr speaker, System.IntPtr userData);
+            internal delegate void BlutoothSpeakerInfoChangedCallback(global::System.IntPtr speaker, global::System.IntPtr userData);
 
             [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-            internal delegate void LastBlutoothSpeakerInfoChangedCallback(System.IntPtr speakers, System.IntPtr userData);
+            internal delegate void LastBlutoothSpeakerInfoChangedCallback(global::System.IntPtr speakers, global::System.IntPtr userData);
 
             [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-            internal delegate void LastBlutoothSpeakerConnectingStatusChangedCallback(ConnectingStatus status, System.IntPtr userData);
+            internal delegate void LastBlutoothSpeakerConnectingStatusChangedCallback(ConnectingStatus status, global::System.IntPtr userData);
 
             /// <summary>
             /// The address string is copied into a managed string during the callback, so the
             /// native buffer need not outlive the call.
             /// </summary>
             [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-            internal delegate void VolumeChangedCallback([MarshalAs(UnmanagedType.LPStr)] string address, Int32 volume, System.IntPtr userData);
+            internal delegate void VolumeChangedCallback([MarshalAs(UnmanagedType.LPStr)] string address, Int32 volume, global::System.IntPtr userData);
 
             [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-            internal delegate void VolumeControllableChangedCallback([MarshalAs(UnmanagedType.LPStr)] string address, bool controllable, System.IntPtr userData);
+            internal delegate void VolumeControllableChangedCallback([MarshalAs(UnmanagedType.LPStr)] string address, bool controllable, global::System.IntPtr userData);
 
             [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
             internal delegate bool BlockedDevicesCallback([MarshalAs(UnmanagedType.LPStr)] string address, [MarshalAs(UnmanagedType.LPStr)] string name, IntPtr userData);

@@ -53,7 +53,7 @@ namespace Tizen.TV.Logger
             {
                 // The process's own security label, read from procfs, serves as the client
                 // identity for the Cynara check.
-                pid = System.IO.File.ReadAllText($"/proc/self/attr/current");
+                pid = global::System.IO.File.ReadAllText($"/proc/self/attr/current");
                 pUid = Cynara.GetUid();
                 ret = Cynara.CynaraCheck(pid, client, pUid, pPrivilege);
                 // Only a result of exactly 2 counts as allowed; every other value, error codes
@@ -273,9 +273,9 @@ namespace Tizen.TV.Logger
                     {
                         // Indexer assignment overwrites an existing key and never throws
                         // ArgumentException, so the catch below does not run for duplicates. A
-                        // null userCallback, the default, makes the indexer throw
-                        // ArgumentNullException, which this catch does not handle.
-                        registerCallbacks[userCallback] = userCallback;
+                        // null userCallback, the default, has nothing to keep and is not stored.
+                        if (userCallback != null)
+                            registerCallbacks[userCallback] = userCallback;
                     }
                     catch (ArgumentException)
                     {
