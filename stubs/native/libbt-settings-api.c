@@ -1,8 +1,9 @@
 /* Stand-in for the Bluetooth settings service's library (libbt-settings-api). It keeps in memory:
- * - the connected speakers (set by vs id, from the serialized JSON or the struct), which also become
- *   "last" speakers; connecting or disconnecting the last speakers sets their connected flag and
- *   reports the connecting status (in progress, done); replacing the current speaker connects the last
- *   speaker with that address and disconnects the others;
+ * - the last (previously connected) speakers, seeded with the two below, and the connected speakers
+ *   (set by vs id, from the serialized JSON or the struct), which also become last speakers;
+ *   connecting or disconnecting the last speakers sets their connected flag and reports the
+ *   connecting status (in progress, done); replacing the current speaker connects the last speaker
+ *   with that address and disconnects the others;
  * - a volume per speaker address (0..100, default 50), controllable for a connected speaker;
  * - the "don't use" flags set per address;
  * - the paired, pairing-blocked and info-sync device lists, seeded with the fixed devices below;
@@ -38,7 +39,11 @@ typedef void (*volume_cb)(const char *address, int volume, void *user);
 typedef int (*blocked_cb)(const char *address, const char *name, void *user);
 
 static speaker_t connected[MAX]; static int nconnected;
-static last_spk_info_t last[MAX]; static int nlast;
+static last_spk_info_t last[MAX] = {
+    { 0, { "AA:BB:CC:00:00:01", "Soundbar", "soundbar", 2 } },
+    { 0, { "AA:BB:CC:00:00:05", "Speaker", "bluetooth", 1 } },
+};
+static int nlast = 2;
 static struct { char *address; int volume; } volumes[MAX]; static int nvolumes;
 static device_info_t dontuse[MAX]; static int ndontuse;
 static device_info_t paired[] = {
