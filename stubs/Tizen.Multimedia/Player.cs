@@ -1,0 +1,193 @@
+// Stand-in for the platform's media player (Tizen.Multimedia.Player and its sources, display and events).
+// It keeps the player's states over a source path or URI without decoding anything: PrepareAsync checks that a
+// local file exists (the platform's "no such file" error otherwise), the play position is the time spent
+// playing, and Start/Pause/Stop move the states as the platform does.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading.Tasks;
+
+namespace Tizen.Multimedia
+{
+    public enum PlayerState { Idle = 1, Ready = 2, Playing = 3, Paused = 4, Preparing = 5 }
+
+    public enum PlayerError
+    {
+        None = 0, OutOfMemory = -12, InvalidParameter = -22, NoSuchFile = -2, InvalidOperation = -38,
+        NoSpaceOnDevice = -28, SeekFailed = -1, InvalidState = -3, NotSupportedFile = -4, InvalidUri = -5,
+        ConnectionFailed = -6, DrmExpired = -7, DrmNoLicense = -8, DrmFutureUse = -9, DrmNotPermitted = -10,
+        ResourceLimit = -11, PermissionDenied = -13, ServiceDisconnected = -14, BufferSpace = -15,
+        NotSupportedAudioCodec = -16, NotSupportedVideoCodec = -17, NotSupportedSubtitle = -18,
+    }
+
+    public enum PlaybackInterruptionReason { ResourceConflict = 1 }
+
+    public enum Rotation { Rotate0 = 0, Rotate90 = 1, Rotate180 = 2, Rotate270 = 3 }
+
+    public abstract class MediaSource
+    {
+    }
+
+    public class MediaUriSource : MediaSource
+    {
+        public MediaUriSource(string uri)
+        {
+            Uri = uri ?? throw new ArgumentNullException(nameof(uri));
+        }
+        public string Uri { get; }
+    }
+
+    /// <summary>The window a player shows its video in (the UI toolkit's window, kept as given).</summary>
+    public class Display
+    {
+        public Display(object window) { Window = window; }
+        public object Window { get; }
+    }
+
+    public class PlayerDisplaySettings
+    {
+        public Rotation Rotation { get; set; } = Rotation.Rotate0;
+        public bool IsVisible { get; set; } = true;
+    }
+
+    public class StreamInfo
+    {
+        internal StreamInfo() { }
+        /// <summary>The duration in milliseconds; 0 as nothing is decoded.</summary>
+        public int GetDuration() => 0;
+    }
+
+    public class PlayerErrorOccurredEventArgs : EventArgs
+    {
+        public PlayerErrorOccurredEventArgs(PlayerError error) { Error = error; }
+        public PlayerError Error { get; }
+        public override string ToString() => "Error=" + Error;
+    }
+
+    public class PlaybackInterruptedEventArgs : EventArgs
+    {
+        public PlaybackInterruptedEventArgs(PlaybackInterruptionReason reason) { Reason = reason; }
+        public PlaybackInterruptionReason Reason { get; }
+    }
+
+    public class BufferingProgressChangedEventArgs : EventArgs
+    {
+        public BufferingProgressChangedEventArgs(int percent) { Percent = percent; }
+        public int Percent { get; }
+    }
+
+    public class Player : IDisposable
+    {
+        private readonly Stopwatch playing = new Stopwatch();
+        private int startPosition;
+        private MediaSource source;
+
+        public event EventHandler<EventArgs> PlaybackCompleted;
+        public event EventHandler<PlaybackInterruptedEventArgs> PlaybackInterrupted;
+        public event EventHandler<PlayerErrorOccurredEventArgs> ErrorOccurred;
+        public event EventHandler<BufferingProgressChangedEventArgs> BufferingProgressChanged;
+
+        public PlayerState State { get; private set; } = PlayerState.Idle;
+        public Display Display { get; set; }
+        public PlayerDisplaySettings DisplaySettings { get; } = new PlayerDisplaySettings();
+        public StreamInfo StreamInfo { get; } = new StreamInfo();
+        public bool Muted { get; set; }
+        public bool IsSeekAvailable => source != null;
+        public IntPtr Handle => IntPtr.Zero;
+
+        public void SetSource(MediaSource mediaSource)
+        {
+            RequireState(PlayerState.Idle);
+            source = mediaSource ?? throw new ArgumentNullException(nameof(mediaSource));
+        }
+
+        public Task PrepareAsync()
+        {
+            RequireState(PlayerState.Idle);
+            if (source == null)
+            {
+                throw new InvalidOperationException("No source is set.");
+            }
+            string path = LocalPath((source as MediaUriSource)?.Uri);
+            if (path != null && !File.Exists(path))
+            {
+                throw new FileNotFoundException("No such file.", path);
+            }
+            BufferingProgressChanged?.Invoke(this, new BufferingProgressChangedEventArgs(100));
+            State = PlayerState.Ready;
+            startPosition = 0;
+            return Task.CompletedTask;
+        }
+
+        public void Unprepare()
+        {
+            playing.Reset();
+            State = PlayerState.Idle;
+        }
+
+        public void Start()
+        {
+            RequireState(PlayerState.Ready, PlayerState.Paused, PlayerState.Playing);
+            playing.Start();
+            State = PlayerState.Playing;
+        }
+
+        public void Pause()
+        {
+            RequireState(PlayerState.Playing, PlayerState.Paused);
+            playing.Stop();
+            State = PlayerState.Paused;
+        }
+
+        public void Stop()
+        {
+            RequireState(PlayerState.Playing, PlayerState.Paused);
+            playing.Reset();
+            startPosition = 0;
+            State = PlayerState.Ready;
+        }
+
+        /// <summary>The play position in milliseconds: where playback started plus the time spent playing.</summary>
+        public int GetPlayPosition() => startPosition + (int)playing.ElapsedMilliseconds;
+
+        public Task SetPlayPositionAsync(int position, bool accurate)
+        {
+            RequireState(PlayerState.Ready, PlayerState.Playing, PlayerState.Paused);
+            startPosition = position;
+            bool wasRunning = playing.IsRunning;
+            playing.Reset();
+            if (wasRunning)
+            {
+                playing.Start();
+            }
+            return Task.CompletedTask;
+        }
+
+        public void Dispose()
+        {
+            playing.Reset();
+            State = PlayerState.Idle;
+        }
+
+        private void RequireState(params PlayerState[] states)
+        {
+            if (Array.IndexOf(states, State) < 0)
+            {
+                throw new InvalidOperationException("The player is in an invalid state: " + State);
+            }
+        }
+
+        private static string LocalPath(string uri)
+        {
+            if (string.IsNullOrEmpty(uri))
+            {
+                return null;
+            }
+            if (uri.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+            {
+                return uri.Substring(7);
+            }
+            return uri.Contains("://") ? null : uri;
+        }
+    }
+}

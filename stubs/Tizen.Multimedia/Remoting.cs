@@ -1,0 +1,103 @@
+// Stand-in for the platform's media-control server (Tizen.Multimedia.Remoting): the playback state and metadata
+// an app publishes, commands sent to a named client app (printed as one line and answered as done), and the
+// playback commands that clients send.
+using System;
+using System.Threading.Tasks;
+
+namespace Tizen.Multimedia.Remoting
+{
+    public enum MediaControlPlaybackState { None = 0, Playing = 1, Paused = 2, Stopped = 3 }
+
+    public enum MediaControlPlaybackCommand { Play = 0, Pause = 1, Stop = 2, Next = 3, Prev = 4, FastForward = 5, Rewind = 6 }
+
+    public class MediaControlMetadata
+    {
+        public string Title { get; set; }
+        public string Artist { get; set; }
+        public string Album { get; set; }
+        public string Duration { get; set; }
+    }
+
+    public class CustomCommand
+    {
+        /// <summary>A custom command with its data (the platform's bundle, kept as given).</summary>
+        public CustomCommand(string action, object bundle) { Action = action; Bundle = bundle; }
+        public string Action { get; }
+        public object Bundle { get; }
+    }
+
+    public class PlaybackCommand
+    {
+        public PlaybackCommand(MediaControlPlaybackCommand action) { Action = action; }
+        public MediaControlPlaybackCommand Action { get; }
+    }
+
+    public class PlaybackPositionCommand
+    {
+        public PlaybackPositionCommand(ulong position) { Position = position; }
+        public ulong Position { get; }
+    }
+
+    public class PlaybackActionCommandReceivedEventArgs : EventArgs
+    {
+        public PlaybackActionCommandReceivedEventArgs(PlaybackCommand command) { Command = command; }
+        public PlaybackCommand Command { get; }
+    }
+
+    public class PlaybackPositionCommandReceivedEventArgs : EventArgs
+    {
+        public PlaybackPositionCommandReceivedEventArgs(PlaybackPositionCommand command) { Command = command; }
+        public PlaybackPositionCommand Command { get; }
+    }
+
+    public static class MediaControlServer
+    {
+        public static event EventHandler<PlaybackActionCommandReceivedEventArgs> PlaybackActionCommandReceived;
+        public static event EventHandler<PlaybackPositionCommandReceivedEventArgs> PlaybackPositionCommandReceived;
+
+        public static bool IsRunning { get; private set; }
+        public static MediaControlPlaybackState PlaybackState { get; private set; }
+        public static ulong PlaybackPosition { get; private set; }
+        public static MediaControlMetadata Metadata { get; private set; }
+
+        public static void Start() => IsRunning = true;
+
+        public static void Stop() => IsRunning = false;
+
+        public static void SetPlaybackState(MediaControlPlaybackState state, long position)
+        {
+            RequireRunning();
+            PlaybackState = state;
+            PlaybackPosition = (ulong)Math.Max(0, position);
+        }
+
+        public static void SetMetadata(MediaControlMetadata metadata)
+        {
+            RequireRunning();
+            Metadata = metadata ?? throw new ArgumentNullException(nameof(metadata));
+        }
+
+        public static Task<object> RequestCommandAsync(CustomCommand command, string clientId)
+        {
+            RequireRunning();
+            Console.WriteLine("media-control: " + clientId + " " + command.Action);
+            return Task.FromResult<object>(null);
+        }
+
+        /// <summary>A client's playback command, as the platform delivers it.</summary>
+        public static void SendPlaybackCommand(MediaControlPlaybackCommand command) =>
+            PlaybackActionCommandReceived?.Invoke(null, new PlaybackActionCommandReceivedEventArgs(new PlaybackCommand(command)));
+
+        /// <summary>A client's seek command, as the platform delivers it.</summary>
+        public static void SendPositionCommand(ulong position) =>
+            PlaybackPositionCommandReceived?.Invoke(null, new PlaybackPositionCommandReceivedEventArgs(new PlaybackPositionCommand(position)));
+
+        private static void RequireRunning()
+        {
+            if (!IsRunning)
+            {
+                throw new InvalidOperationException("The media-control server is not running.");
+            }
+        }
+    }
+}
