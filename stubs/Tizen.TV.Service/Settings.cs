@@ -1,0 +1,78 @@
+// Stand-in for the TV's settings-menu service (Tizen.TV.Service.Settings): the menu items' enabled and visible
+// flags and value ranges, kept in memory. Every item is enabled and visible until an app disables it by list;
+// the service is ready at once.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Tizen.TV.Service.Settings
+{
+    public static class Settings
+    {
+        private static readonly Dictionary<string, HashSet<string>> disabledByApp = new Dictionary<string, HashSet<string>>();
+
+        public static bool FlagServiceReady() => true;
+
+        public static bool IsItemEnabled(string itemId) => !disabledByApp.Values.Any(set => set.Contains(itemId));
+
+        public static bool GetItemEnable(string itemId, out bool enabled)
+        {
+            enabled = IsItemEnabled(itemId);
+            return true;
+        }
+
+        /// <summary>An item on a path ("a/b/c") is enabled when every item on the path is.</summary>
+        public static bool GetItemPathEnable(string itemPath, out bool enabled)
+        {
+            enabled = (itemPath ?? "").Split('/').Where(id => id.Length > 0).All(IsItemEnabled);
+            return true;
+        }
+
+        public static bool GetItemVisible(string itemId, out bool visible)
+        {
+            visible = true;
+            return true;
+        }
+
+        public static bool GetItemPathVisible(string itemPath, out bool visible)
+        {
+            visible = true;
+            return true;
+        }
+
+        public static bool GetFirstVisibleSubItemByParentId(string parentId, out string itemId)
+        {
+            itemId = null;
+            return false;
+        }
+
+        /// <summary>The range of a value item: 0 to 100 in steps of 1.</summary>
+        public static bool GetItemMinMaxStepValue(string itemId, out double min, out double max, out double step)
+        {
+            min = 0;
+            max = 100;
+            step = 1;
+            return true;
+        }
+
+        public static bool DisableItemsByList(string[] itemIds, int count, string appName)
+        {
+            if (!disabledByApp.TryGetValue(appName ?? "", out HashSet<string> set))
+            {
+                set = disabledByApp[appName ?? ""] = new HashSet<string>();
+            }
+            foreach (string id in itemIds.Take(count))
+            {
+                set.Add(id);
+            }
+            return true;
+        }
+
+        public static bool RemoveDisabledItemsByAppname(string appName) => disabledByApp.Remove(appName ?? "");
+    }
+
+    /// <summary>The service's time helpers (imported by callers).</summary>
+    public static class TimeUtil
+    {
+    }
+}
