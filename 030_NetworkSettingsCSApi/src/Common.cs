@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Interop_LIB;
 
@@ -87,6 +88,8 @@ namespace Network.Settings.CSApi
     {
         public static IntPtr NetworkPtr = new IntPtr(0x00);
         public const string LogTag = "CS_NET_SETTINGS";
+        /// <summary>Same as LogTag (the name the Wi-Fi wrappers use).</summary>
+        public const string LOGTAG = LogTag;
         public const string TestLTag = "CS_NETSET_TEST";
         public const int API_SUCCESS = 1;
         public const int API_FAIL = 0;
@@ -209,5 +212,9 @@ namespace Network.Settings.CSApi
         {
             Tizen.Log.Info(LogTag, String.Format("[-{0}]", f));
         }
+
+        /// <summary>ENTER/EXIT without a name log the calling method's name.</summary>
+        public static void ENTER([CallerMemberName] string fun = "") => ENTER((Object)fun);
+        public static void EXIT([CallerMemberName] string f = "") => EXIT((Object)f);
     }; //class Common
 } //namespace Network.Settings.CSApi

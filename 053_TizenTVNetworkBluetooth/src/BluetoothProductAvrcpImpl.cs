@@ -1,4 +1,5 @@
 using System;
+using Tizen.Network.Bluetooth;
 using static Interop.Bluetooth;
 using static Tizen.TV.Network.Bluetooth.BluetoothErrorFactory;
 
@@ -129,7 +130,7 @@ namespace Tizen.TV.Network.Bluetooth
 
         internal void UnRegisterBtAvrcpRemoteFeaturesEvent()
         {
-            int ret = BtAvrcpUnsetMuteStateChangedCallback();
+            int ret = BtAvrcpUnsetRemoteFeaturesCallback();
             if (ret != (int)BluetoothError.ErrorNone)
             {
                 Log.Error("BTCSAPI", "Failed to BtAvrcpUnsetRemoteFeaturesCallback callback, Error - " + (BluetoothError)ret);

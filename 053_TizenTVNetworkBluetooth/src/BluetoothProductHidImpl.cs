@@ -1,5 +1,6 @@
-using Interop;
+using static Interop;
 using System;
+using Tizen.Network.Bluetooth;
 using Tizen;
 
 namespace Tizen.TV.Network.Bluetooth
