@@ -1,0 +1,17 @@
+// Stand-in for the TV's hybrid programme info (Tizen.TV.Broadcast.ItvsHybridInfo): the programme on air on a
+// service. No programme guide exists here, so no service has a present programme.
+namespace Tizen.TV.Broadcast.ItvsHybridInfo
+{
+    public interface IHCProgram
+    {
+        string Title();
+        string Detail();
+        long Duration();
+        long StartTime();
+    }
+
+    public class HCProgramAPI
+    {
+        public IHCProgram GetPresentProgram(ulong serviceId) => null;
+    }
+}

@@ -1,0 +1,75 @@
+// Stand-in for the TV's connection manager (Tizen.TV.Network.TVConnection): the current connection (from this
+// machine's network interfaces), the online check and the default-gateway check. The change events are raised by
+// Raise*() only; nothing here watches the network.
+using System;
+using System.Linq;
+using System.Net.NetworkInformation;
+
+namespace Tizen.TV.Network.TVConnection
+{
+    public enum ConnectionType { Disconnected = 0, WiFi = 1, Cellular = 2, Ethernet = 3 }
+
+    public class ConnectionItem
+    {
+        public ConnectionType Type { get; internal set; }
+        public string Name { get; internal set; }
+    }
+
+    public class IsOnlineAsyncStateChangedEventArgs : EventArgs
+    {
+        public IsOnlineAsyncStateChangedEventArgs(int result) { Result = result; }
+        /// <summary>0 when online.</summary>
+        public int Result { get; }
+    }
+
+    public static class ConnectionManager
+    {
+        public static event EventHandler ConnectionTypeChanged;
+        public static event EventHandler EthernetCableStateChanged;
+        public static event EventHandler IPAddressChanged;
+        public static event EventHandler ProxyAddressChanged;
+
+        /// <summary>The first interface that is up and not loopback.</summary>
+        public static ConnectionItem CurrentConnection
+        {
+            get
+            {
+                NetworkInterface nic = NetworkInterface.GetAllNetworkInterfaces().FirstOrDefault(n =>
+                    n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback);
+                if (nic == null)
+                {
+                    return new ConnectionItem { Type = ConnectionType.Disconnected, Name = "" };
+                }
+                ConnectionType type = nic.NetworkInterfaceType == NetworkInterfaceType.Wireless80211 ? ConnectionType.WiFi : ConnectionType.Ethernet;
+                return new ConnectionItem { Type = type, Name = nic.Name };
+            }
+        }
+
+        public static void RaiseConnectionTypeChanged() => ConnectionTypeChanged?.Invoke(null, EventArgs.Empty);
+    }
+
+    public static class NetworkAPIs
+    {
+        public static event EventHandler<IsOnlineAsyncStateChangedEventArgs> IsOnlineAsyncStateEventArgs;
+
+        /// <summary>Answers at once through IsOnlineAsyncStateEventArgs: 0 when this machine has a connection.</summary>
+        public static int IsOnlineAsync()
+        {
+            int result = ConnectionManager.CurrentConnection.Type == ConnectionType.Disconnected ? -1 : 0;
+            IsOnlineAsyncStateEventArgs?.Invoke(null, new IsOnlineAsyncStateChangedEventArgs(result));
+            return 0;
+        }
+    }
+
+    public static class NetworkProfileAPIs
+    {
+        /// <summary>True when this machine has a default gateway.</summary>
+        public static int ConnProfileCheckDefaultGateway(ref bool hasDefaultGateway)
+        {
+            hasDefaultGateway = NetworkInterface.GetAllNetworkInterfaces()
+                .Where(n => n.OperationalStatus == OperationalStatus.Up)
+                .Any(n => n.GetIPProperties().GatewayAddresses.Count > 0);
+            return 0;
+        }
+    }
+}
