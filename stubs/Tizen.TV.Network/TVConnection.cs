@@ -1,6 +1,6 @@
 // Stand-in for the TV's connection manager (Tizen.TV.Network.TVConnection): the current connection (from this
-// machine's network interfaces), the online check and the default-gateway check. The change events are raised by
-// Raise*() only; nothing here watches the network.
+// machine's network interfaces), the online check and the default-gateway check. The online check answers each new
+// subscriber at once; nothing here watches the network, so the change events are not raised.
 using System;
 using System.Linq;
 using System.Net.NetworkInformation;
@@ -44,20 +44,22 @@ namespace Tizen.TV.Network.TVConnection
                 return new ConnectionItem { Type = type, Name = nic.Name };
             }
         }
-
-        public static void RaiseConnectionTypeChanged() => ConnectionTypeChanged?.Invoke(null, EventArgs.Empty);
     }
 
     public static class NetworkAPIs
     {
-        public static event EventHandler<IsOnlineAsyncStateChangedEventArgs> IsOnlineAsyncStateEventArgs;
+        private static EventHandler<IsOnlineAsyncStateChangedEventArgs> onlineHandlers;
 
-        /// <summary>Answers at once through IsOnlineAsyncStateEventArgs: 0 when this machine has a connection.</summary>
-        public static int IsOnlineAsync()
+        /// <summary>A new subscriber gets the online result at once: 0 when this machine has a connection.</summary>
+        public static event EventHandler<IsOnlineAsyncStateChangedEventArgs> IsOnlineAsyncStateEventArgs
         {
-            int result = ConnectionManager.CurrentConnection.Type == ConnectionType.Disconnected ? -1 : 0;
-            IsOnlineAsyncStateEventArgs?.Invoke(null, new IsOnlineAsyncStateChangedEventArgs(result));
-            return 0;
+            add
+            {
+                onlineHandlers += value;
+                int result = ConnectionManager.CurrentConnection.Type == ConnectionType.Disconnected ? -1 : 0;
+                value?.Invoke(null, new IsOnlineAsyncStateChangedEventArgs(result));
+            }
+            remove => onlineHandlers -= value;
         }
     }
 
