@@ -1,0 +1,139 @@
+// Stand-in for the toolkit's application class (Tizen.NUI.NUIApplication) on the stand-in host of
+// Tizen.Applications: input lines become key presses (down, then up) delivered to the focused view
+// and the window; "touch X Y" presses and releases at a window point. After each line the window's
+// visible view tree is printed.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using Tizen.Applications;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.NUI
+{
+    public class NUIApplication : CoreUIApplication
+    {
+        private static readonly List<Assembly> assemblies = new List<Assembly>();
+        private readonly Stopwatch frameClock = Stopwatch.StartNew();
+        private uint keyTime;
+
+        public NUIApplication() : this("", WindowMode.Opaque) { }
+        public NUIApplication(string styleSheet) : this(styleSheet, WindowMode.Opaque) { }
+        public NUIApplication(WindowMode windowMode) : this("", windowMode) { }
+        public NUIApplication(Size2D windowSize, Position2D windowPosition) : this("", WindowMode.Opaque, windowSize, windowPosition) { }
+        public NUIApplication(string styleSheet, Size2D windowSize, Position2D windowPosition) : this(styleSheet, WindowMode.Opaque, windowSize, windowPosition) { }
+
+        public NUIApplication(string styleSheet, WindowMode windowMode, Size2D windowSize = null, Position2D windowPosition = null)
+        {
+            StyleSheet = styleSheet;
+            Mode = windowMode;
+            Window window = Window.Instance;
+            window.SetTransparency(windowMode == WindowMode.Transparent);
+            if (windowSize != null)
+            {
+                window.WindowSize = windowSize;
+            }
+            if (windowPosition != null)
+            {
+                window.WindowPosition = windowPosition;
+            }
+        }
+
+        public string StyleSheet { get; }
+
+        public WindowMode Mode { get; }
+
+        public Window Window => Window.Instance;
+
+        public Window GetWindow() => Window.Instance;
+
+        public static Window GetDefaultWindow() => Window.Instance;
+
+        public static bool IsUsingXaml { get; set; } = true;
+
+        public static bool SupportPreInitializedCreation { get; set; }
+
+        /// <summary>Assemblies whose types XAML may name.</summary>
+        public static void RegisterAssembly(Assembly assembly)
+        {
+            if (assembly != null && !assemblies.Contains(assembly))
+            {
+                assemblies.Add(assembly);
+            }
+        }
+
+        internal static IEnumerable<Assembly> RegisteredAssemblies => assemblies;
+
+        public static void Preload() { }
+
+        /// <summary>Runs the function on the loop at its next idle turn.</summary>
+        public bool AddIdle(Delegate func)
+        {
+            HostLoop.Post(() => func.DynamicInvoke());
+            return true;
+        }
+
+        public static void AddIdleCallback(Delegate func) => HostLoop.Post(() => func.DynamicInvoke());
+
+        public override void Run(string[] args) => base.Run(args);
+
+        /// <summary>A key name (Up, Return, Back, Red, 0-9 ...) as key down then key up; "touch X Y" as a press and release.</summary>
+        protected override void OnHostInput(string line)
+        {
+            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            Window window = Window.Instance;
+            if (words.Length == 3 && words[0] == "touch" && float.TryParse(words[1], out float x) && float.TryParse(words[2], out float y))
+            {
+                View hit = window.HitTest(x, y);
+                window.DispatchTouch(new Touch(PointStateType.Down, new Vector2(x, y), hit, keyTime += 10));
+                window.DispatchTouch(new Touch(PointStateType.Up, new Vector2(x, y), hit, keyTime += 10));
+            }
+            else
+            {
+                string name = KeyName(words[0]);
+                window.DispatchKey(new Key(name, KeyString(name), 0, 0, keyTime += 10, Key.StateType.Down) { LogicalKey = name, DeviceName = "IR" });
+                window.DispatchKey(new Key(name, KeyString(name), 0, 0, keyTime += 10, Key.StateType.Up) { LogicalKey = name, DeviceName = "IR" });
+            }
+            float elapsed = (float)frameClock.Elapsed.TotalSeconds;
+            frameClock.Restart();
+            window.RunFrameCallbacks(elapsed);
+        }
+
+        /// <summary>The key name the TV reports for a remote-control button name.</summary>
+        internal static string KeyName(string button)
+        {
+            switch (button)
+            {
+                case "Up":
+                case "Down":
+                case "Left":
+                case "Right":
+                case "Return":
+                case "BackSpace":
+                case "Escape":
+                case "Tab":
+                case "space":
+                case "Prior":
+                case "Next":
+                case "Select":
+                case "Cancel":
+                    return button;
+                case "Enter":
+                case "OK":
+                    return "Return";
+            }
+            if (button.Length == 1 || button.StartsWith("KP_", StringComparison.Ordinal) || button.StartsWith("XF86", StringComparison.Ordinal))
+            {
+                return button;
+            }
+            return "XF86" + button;
+        }
+
+        private static string KeyString(string name) => name.Length == 1 ? name : (name == "Return" ? "\r" : "");
+
+        protected override void OnHostPrint(TextWriter output) => Window.Instance.PrintTree(output);
+
+        public enum WindowMode { Opaque, Transparent }
+    }
+}

@@ -1,0 +1,588 @@
+// Stand-in for the toolkit's Window and Layer (Tizen.NUI): one default window holding ordered layers
+// of views, its key/touch/focus/resize events, auxiliary hints and other window settings kept as
+// values. The host prints the visible view tree of this window (PrintTree).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.NUI
+{
+    public class Layer : Container
+    {
+        private bool visible = true;
+        internal Window window;
+
+        public Layer() { }
+
+        public string Name { get; set; } = "";
+
+        public bool Visibility
+        {
+            get => visible;
+            set => visible = value;
+        }
+
+        public float Opacity { get; set; } = 1f;
+        public LayerBehavior Behavior { get; set; } = LayerBehavior.Layer2D;
+        public bool ClippingEnable { get; set; }
+        public Rectangle ClippingBox { get; set; }
+        public Color Color { get; set; } = Color.White;
+        public bool Consumed { get; private set; }
+        public bool HoverConsumed { get; private set; }
+
+        public uint Depth => window == null ? 0u : (uint)window.layers.IndexOf(this);
+
+        public uint GetDepth() => Depth;
+
+        public override Container GetParent() => null;
+
+        internal override Window OwnerWindow => window;
+
+        public Window GetWindow() => window;
+
+        public void Show() => visible = true;
+        public void Hide() => visible = false;
+
+        public void SetTouchConsumed(bool consume) => Consumed = consume;
+        public void SetHoverConsumed(bool consume) => HoverConsumed = consume;
+
+        public void Raise() => window?.MoveLayer(this, (int)Depth + 1);
+        public void Lower() => window?.MoveLayer(this, Math.Max(0, (int)Depth - 1));
+        public void RaiseToTop() => window?.MoveLayer(this, int.MaxValue);
+        public void LowerToBottom() => window?.MoveLayer(this, 0);
+        public void RaiseAbove(Layer target) => window?.MoveLayer(this, (int)target.Depth + 1);
+        public void LowerBelow(Layer target) => window?.MoveLayer(this, (int)target.Depth);
+        public void MoveAbove(Layer target) => RaiseAbove(target);
+        public void MoveBelow(Layer target) => LowerBelow(target);
+
+        public View FindChildById(uint id)
+        {
+            foreach (var child in children)
+            {
+                if (child.ID == id)
+                {
+                    return child;
+                }
+                var found = child.FindDescendantByID(id);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        public View FindChildByName(string name)
+        {
+            foreach (var child in children)
+            {
+                if (child.Name == name)
+                {
+                    return child;
+                }
+                var found = child.FindChildByName(name);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        public enum LayerBehavior { LayerUI, Layer2D = LayerUI, Layer3D }
+    }
+
+
+
+    public class Window : BaseHandle
+    {
+        private static Window instance;
+        internal readonly List<Layer> layers = new List<Layer>();
+        private readonly Dictionary<uint, KeyValuePair<string, string>> hints = new Dictionary<uint, KeyValuePair<string, string>>();
+        private readonly List<WindowOrientation> availableOrientations = new List<WindowOrientation>();
+        private uint nextHint = 1;
+        private bool visible = true;
+        private bool acceptFocus = true;
+        private Size2D size = new Size2D(1920, 1080);
+
+        public Window() : this("", null, false) { }
+
+        public Window(Rectangle windowPosition, bool isTranslucent = false) : this("", windowPosition, isTranslucent) { }
+
+        public Window(string name, Rectangle windowPosition = null, bool isTranslucent = false)
+        {
+            Title = name;
+            Transparency = isTranslucent;
+            if (windowPosition != null)
+            {
+                WindowPosition = new Position2D(windowPosition.X, windowPosition.Y);
+                if (windowPosition.Width > 0 && windowPosition.Height > 0)
+                {
+                    size = new Size2D(windowPosition.Width, windowPosition.Height);
+                }
+            }
+            var root = new Layer { Name = "RootLayer" };
+            AddLayer(root);
+            if (instance == null)
+            {
+                instance = this;
+            }
+        }
+
+        /// <summary>The default window of the program.</summary>
+        public static Window Instance => instance ?? (instance = new Window());
+
+        public static Window Default => Instance;
+
+        public static Window Get(View view) => view?.OwnerWindow ?? Instance;
+
+        public static bool IsInstalled() => true;
+
+        // Events
+        public event EventHandler<KeyEventArgs> KeyEvent;
+        public event EventHandler<TouchEventArgs> TouchEvent;
+        public event EventHandlerWithReturnType<object, TouchEventArgs, bool> InterceptTouchEvent;
+        public event EventHandlerWithReturnType<object, KeyEventArgs, bool> InterceptKeyEvent;
+        public event EventHandler<HoverEventArgs> HoverEvent;
+        public event EventHandler<WheelEventArgs> WheelEvent;
+        public event EventHandler<ResizedEventArgs> Resized;
+        public event EventHandler<FocusChangedEventArgs> FocusChanged;
+        public event EventHandler<VisibilityChangedEventArgs> VisibilityChanged;
+        public event EventHandler<WindowOrientationChangedEventArgs> OrientationChanged;
+
+        // Layers
+        public Layer GetDefaultLayer() => layers[0];
+
+        public Layer GetRootLayer() => layers[0];
+
+        public void AddLayer(Layer layer)
+        {
+            if (layer == null || layers.Contains(layer))
+            {
+                return;
+            }
+            layer.window?.RemoveLayer(layer);
+            layers.Add(layer);
+            layer.window = this;
+        }
+
+        public void RemoveLayer(Layer layer)
+        {
+            if (layer != null && layers.Remove(layer))
+            {
+                layer.window = null;
+            }
+        }
+
+        public uint LayerCount => (uint)layers.Count;
+
+        public uint GetLayerCount() => LayerCount;
+
+        public Layer GetLayer(uint depth) => depth < layers.Count ? layers[(int)depth] : null;
+
+        internal void MoveLayer(Layer layer, int index)
+        {
+            int old = layers.IndexOf(layer);
+            if (old < 0)
+            {
+                return;
+            }
+            layers.RemoveAt(old);
+            if (index > old)
+            {
+                index--;
+            }
+            layers.Insert(Math.Max(0, Math.Min(index, layers.Count)), layer);
+        }
+
+        public void Add(View view) => GetDefaultLayer().Add(view);
+
+        public void Remove(View view) => view?.GetParent()?.Remove(view);
+
+        // Geometry
+        public Size2D WindowSize
+        {
+            get => new Size2D(size.Width, size.Height);
+            set
+            {
+                if (value == null)
+                {
+                    return;
+                }
+                size = new Size2D(value.Width, value.Height);
+                Resized?.Invoke(this, new ResizedEventArgs { WindowSize = WindowSize });
+            }
+        }
+
+        public Size2D Size { get => WindowSize; set => WindowSize = value; }
+
+        public Position2D WindowPosition { get; set; } = new Position2D(0, 0);
+
+        public Rectangle WindowPositionSize
+        {
+            get => new Rectangle(WindowPosition.X, WindowPosition.Y, size.Width, size.Height);
+            set
+            {
+                WindowPosition = new Position2D(value.X, value.Y);
+                WindowSize = new Size2D(value.Width, value.Height);
+            }
+        }
+
+        public Size2D GetWindowUnitSize() => WindowSize;
+
+        public Vector2 Dpi => new Vector2(96, 96);
+
+        // State
+        public string Title { get; set; }
+        public Color BackgroundColor { get; set; } = Color.Black;
+        public WindowType Type { get; set; } = WindowType.Normal;
+        public RenderingBehaviorType RenderingBehavior { get; set; }
+        public bool Transparency { get; private set; }
+        public bool IsOpaque { get; private set; }
+        public NotificationLevel NotificationLevel { get; private set; } = NotificationLevel.None;
+        public Rectangle InputRegion { get; private set; }
+        public bool IsMinimized { get; private set; }
+        public float Rotation => (float)GetCurrentOrientation();
+
+        public bool IsVisible() => visible;
+
+        public void Show() => SetVisible(true);
+        public void Hide() => SetVisible(false);
+
+        private void SetVisible(bool value)
+        {
+            if (visible != value)
+            {
+                visible = value;
+                VisibilityChanged?.Invoke(this, new VisibilityChangedEventArgs { Visibility = value });
+            }
+        }
+
+        public void Raise() { }
+        public void Lower() { }
+        public void Activate() => Show();
+        public void Minimize(bool minimize) => IsMinimized = minimize;
+        public void RenderOnce() { }
+        public void KeepRendering(float durationSeconds) { }
+        public void SetClass(string name, string klass) { Title = name; }
+
+        public void SetAcceptFocus(bool accept) => acceptFocus = accept;
+        public bool IsFocusAcceptable() => acceptFocus;
+
+        public void SetTransparency(bool transparent) => Transparency = transparent;
+        public void SetOpaqueState(bool opaque) => IsOpaque = opaque;
+        public bool IsOpaqueState() => IsOpaque;
+
+        public bool SetNotificationLevel(NotificationLevel level)
+        {
+            NotificationLevel = level;
+            return true;
+        }
+
+        public NotificationLevel GetNotificationLevel() => NotificationLevel;
+
+        public void SetInputRegion(Rectangle inputRegion) => InputRegion = inputRegion;
+
+        // Orientation
+        public WindowOrientation PreferredOrientation { get; private set; } = WindowOrientation.Landscape;
+
+        public void AddAvailableOrientation(WindowOrientation orientation)
+        {
+            if (!availableOrientations.Contains(orientation))
+            {
+                availableOrientations.Add(orientation);
+            }
+        }
+
+        public void RemoveAvailableOrientation(WindowOrientation orientation) => availableOrientations.Remove(orientation);
+
+        public void SetAvailableOrientations(List<WindowOrientation> orientations)
+        {
+            availableOrientations.Clear();
+            availableOrientations.AddRange(orientations);
+        }
+
+        public void SetPreferredOrientation(WindowOrientation orientation) => PreferredOrientation = orientation;
+        public WindowOrientation GetPreferredOrientation() => PreferredOrientation;
+        public WindowOrientation GetCurrentOrientation() => PreferredOrientation;
+
+        // Auxiliary hints
+        public uint AddAuxiliaryHint(string hint, string value)
+        {
+            foreach (var pair in hints)
+            {
+                if (pair.Value.Key == hint)
+                {
+                    hints[pair.Key] = new KeyValuePair<string, string>(hint, value);
+                    return pair.Key;
+                }
+            }
+            uint id = nextHint++;
+            hints[id] = new KeyValuePair<string, string>(hint, value);
+            return id;
+        }
+
+        public bool RemoveAuxiliaryHint(uint id) => hints.Remove(id);
+
+        public bool SetAuxiliaryHintValue(uint id, string value)
+        {
+            if (!hints.TryGetValue(id, out var pair))
+            {
+                return false;
+            }
+            hints[id] = new KeyValuePair<string, string>(pair.Key, value);
+            return true;
+        }
+
+        public string GetAuxiliaryHintValue(uint id) => hints.TryGetValue(id, out var pair) ? pair.Value : "";
+
+        public uint GetAuxiliaryHintId(string hint)
+        {
+            foreach (var pair in hints)
+            {
+                if (pair.Value.Key == hint)
+                {
+                    return pair.Key;
+                }
+            }
+            return 0;
+        }
+
+        public List<string> GetSupportedAuxiliaryHints() => new List<string>();
+
+        // Frame callbacks: the interface's OnUpdate runs once per host-loop turn.
+        private readonly List<FrameUpdateCallbackInterface> frameCallbacks = new List<FrameUpdateCallbackInterface>();
+
+        public void AddFrameUpdateCallback(FrameUpdateCallbackInterface frameUpdateCallback)
+        {
+            if (!frameCallbacks.Contains(frameUpdateCallback))
+            {
+                frameCallbacks.Add(frameUpdateCallback);
+            }
+        }
+
+        public void AddFrameUpdateCallback(FrameUpdateCallbackInterface frameUpdateCallback, View rootView) => AddFrameUpdateCallback(frameUpdateCallback);
+
+        public void RemoveFrameUpdateCallback(FrameUpdateCallbackInterface frameUpdateCallback) => frameCallbacks.Remove(frameUpdateCallback);
+
+        public delegate void FrameCallbackType(int frameId);
+
+        public void AddFramePresentedCallback(FrameCallbackType callback, int frameId) => Tizen.Applications.HostLoop.Post(() => callback(frameId));
+
+        public void AddFrameRenderedCallback(FrameCallbackType callback, int frameId) => Tizen.Applications.HostLoop.Post(() => callback(frameId));
+
+        internal void RunFrameCallbacks(float elapsedSeconds)
+        {
+            foreach (var callback in frameCallbacks.ToArray())
+            {
+                callback.RunUpdate(elapsedSeconds);
+            }
+        }
+
+        // Input
+        /// <summary>Feeds a key to the focused view and then to this window, as the device would.</summary>
+        public void FeedKey(Key keyEvent) => DispatchKey(keyEvent);
+
+        /// <summary>
+        /// A key goes first to the window's intercept handlers, then to the focused view and its parents
+        /// (KeyEvent handlers, then OnKey); when no view consumes it the focus manager moves focus on
+        /// arrow keys, then the window's KeyEvent is raised.
+        /// </summary>
+        internal void DispatchKey(Key key)
+        {
+            if (InterceptKeyEvent != null && InterceptKeyEvent(this, new KeyEventArgs { Key = key }))
+            {
+                return;
+            }
+            View focused = FocusManager.Instance.GetCurrentFocusView();
+            for (View v = focused; v != null; v = v.Parent)
+            {
+                if (v.EmitKey(key))
+                {
+                    return;
+                }
+            }
+            FocusManager.Instance.HandleKey(key);
+            KeyEvent?.Invoke(this, new KeyEventArgs { Key = key });
+        }
+
+        internal void DispatchTouch(Touch touch)
+        {
+            if (InterceptTouchEvent != null && InterceptTouchEvent(this, new TouchEventArgs { Touch = touch }))
+            {
+                return;
+            }
+            View hit = touch.GetHitView(0);
+            for (View v = hit; v != null; v = v.Parent)
+            {
+                if (v.EmitTouch(touch))
+                {
+                    return;
+                }
+            }
+            TouchEvent?.Invoke(this, new TouchEventArgs { Touch = touch });
+        }
+
+        /// <summary>The shown views under a screen point, topmost first.</summary>
+        internal View HitTest(float x, float y)
+        {
+            for (int i = layers.Count - 1; i >= 0; i--)
+            {
+                if (!layers[i].Visibility)
+                {
+                    continue;
+                }
+                var found = HitTest(layers[i].Children, x, y);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        private static View HitTest(List<View> views, float x, float y)
+        {
+            for (int i = views.Count - 1; i >= 0; i--)
+            {
+                View v = views[i];
+                if (!v.Visibility)
+                {
+                    continue;
+                }
+                var inner = HitTest(v.Children, x, y);
+                if (inner != null)
+                {
+                    return inner;
+                }
+                var p = v.ScreenPosition;
+                if (v.Sensitive && x >= p.X && y >= p.Y && x < p.X + v.SizeWidth && y < p.Y + v.SizeHeight)
+                {
+                    return v;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>All shown views of the window in tree order (layers bottom to top).</summary>
+        internal IEnumerable<View> ShownViews()
+        {
+            foreach (var layer in layers.ToArray())
+            {
+                if (!layer.Visibility)
+                {
+                    continue;
+                }
+                foreach (var v in Walk(layer.Children))
+                {
+                    yield return v;
+                }
+            }
+        }
+
+        private static IEnumerable<View> Walk(List<View> views)
+        {
+            foreach (var v in views.ToArray())
+            {
+                if (!v.Visibility)
+                {
+                    continue;
+                }
+                yield return v;
+                foreach (var c in Walk(v.Children))
+                {
+                    yield return c;
+                }
+            }
+        }
+
+        /// <summary>Prints the shown layers and views as an indented tree.</summary>
+        public void PrintTree(TextWriter output)
+        {
+            output.WriteLine($"Window \"{Title}\" {size.Width}x{size.Height}{(visible ? "" : " hidden")}");
+            View focused = FocusManager.Instance.GetCurrentFocusView();
+            foreach (var layer in layers.ToArray())
+            {
+                if (!layer.Visibility)
+                {
+                    continue;
+                }
+                output.WriteLine($"  Layer \"{layer.Name}\"");
+                PrintViews(output, layer.Children, "    ", focused);
+            }
+            output.Flush();
+        }
+
+        private static void PrintViews(TextWriter output, List<View> views, string indent, View focused)
+        {
+            foreach (var v in views.ToArray())
+            {
+                if (!v.Visibility)
+                {
+                    continue;
+                }
+                string line = indent + v.GetType().Name;
+                if (!string.IsNullOrEmpty(v.Name))
+                {
+                    line += $" \"{v.Name}\"";
+                }
+                string more = v.HostDescription;
+                if (!string.IsNullOrEmpty(more))
+                {
+                    line += " " + more;
+                }
+                if (v == focused)
+                {
+                    line += " [focused]";
+                }
+                output.WriteLine(line);
+                PrintViews(output, v.Children, indent + "  ", focused);
+            }
+        }
+
+        public class KeyEventArgs : EventArgs
+        {
+            public Key Key { get; set; }
+        }
+
+        public class TouchEventArgs : EventArgs
+        {
+            public Touch Touch { get; set; }
+        }
+
+        public class HoverEventArgs : EventArgs
+        {
+            public Hover Hover { get; set; }
+        }
+
+        public class WheelEventArgs : EventArgs
+        {
+            public Wheel Wheel { get; set; }
+        }
+
+        public class ResizedEventArgs : EventArgs
+        {
+            public Size2D WindowSize { get; set; }
+        }
+
+        public class FocusChangedEventArgs : EventArgs
+        {
+            public bool FocusGained { get; set; }
+        }
+
+        public class VisibilityChangedEventArgs : EventArgs
+        {
+            public bool Visibility { get; set; }
+        }
+
+        public class WindowOrientationChangedEventArgs : EventArgs
+        {
+            public WindowOrientation WindowOrientation { get; set; }
+        }
+
+        public enum WindowOrientation { Portrait = 0, Landscape = 90, PortraitInverse = 180, LandscapeInverse = 270, NoOrientationPreference = -1 }
+    }
+
+    public enum RenderingBehaviorType { IfRequired, Continuously }
+}
