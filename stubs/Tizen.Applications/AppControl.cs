@@ -51,7 +51,10 @@ namespace Tizen.Applications
         public string Uri { get; set; }
         public string Category { get; set; }
         public AppControlLaunchMode LaunchMode { get; set; }
-        public ExtraDataCollection ExtraData { get; } = new ExtraDataCollection();
+        public ExtraDataCollection ExtraData { get; internal set; } = new ExtraDataCollection();
+
+        /// <summary>The handle of this app control (here: the control itself).</summary>
+        public SafeAppControlHandle SafeAppControlHandle => new SafeAppControlHandle(this);
 
         /// <summary>Every launch request sent, in order (what the stand-in printed).</summary>
         public static List<AppControl> SentRequests { get; } = new List<AppControl>();
@@ -68,6 +71,7 @@ namespace Tizen.Applications
                 throw new ArgumentNullException(nameof(launchRequest));
             }
             SentRequests.Add(launchRequest);
+            ApplicationManager.MarkLaunched(launchRequest.ApplicationId);
             Console.WriteLine("launch: " + launchRequest.ApplicationId + " " + launchRequest.Operation + launchRequest.ExtraData.Describe());
             if (replyAfterLaunching != null)
             {
@@ -96,7 +100,7 @@ namespace Tizen.Applications
         {
             private readonly Dictionary<string, object> data = new Dictionary<string, object>();
 
-            public int Count => data.Count;
+            public int Count() => data.Count;
 
             public void Add(string key, string value) => data[key] = value;
 
@@ -145,9 +149,37 @@ namespace Tizen.Applications
         None = 0,
     }
 
+    /// <summary>The handle of an app control (here: the control it was taken from).</summary>
+    public class SafeAppControlHandle
+    {
+        internal SafeAppControlHandle(AppControl source)
+        {
+            Source = source;
+        }
+
+        internal AppControl Source { get; }
+    }
+
     /// <summary>An app control that this application received.</summary>
     public class ReceivedAppControl : AppControl
     {
+        public ReceivedAppControl()
+        {
+        }
+
+        /// <summary>The received control of a handle: the same operation, ids and extra data.</summary>
+        public ReceivedAppControl(SafeAppControlHandle handle)
+        {
+            AppControl source = handle?.Source ?? throw new ArgumentNullException(nameof(handle));
+            Operation = source.Operation;
+            ApplicationId = source.ApplicationId;
+            Mime = source.Mime;
+            Uri = source.Uri;
+            Category = source.Category;
+            ExtraData = source.ExtraData;
+            CallerApplicationId = (source as ReceivedAppControl)?.CallerApplicationId;
+        }
+
         public string CallerApplicationId { get; set; }
 
         public bool IsReplyRequest { get; set; }

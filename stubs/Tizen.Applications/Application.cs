@@ -21,6 +21,9 @@ namespace Tizen.Applications
 
         public DirectoryInfo DirectoryInfo { get; } = new DirectoryInfo();
 
+        /// <summary>This program's application: its entry in the package list (stubs/Tizen.Applications/packages.txt).</summary>
+        public ApplicationInfo ApplicationInfo => ApplicationManager.CurrentApplication;
+
         public string Name => Assembly.GetEntryAssembly()?.GetName().Name;
 
         public string Version => Assembly.GetEntryAssembly()?.GetName().Version?.ToString();

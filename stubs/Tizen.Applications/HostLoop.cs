@@ -26,6 +26,28 @@ namespace Tizen.Applications
 
         public static int ThreadId { get; private set; } = -1;
 
+        /// <summary>True while Run is driving the loop.</summary>
+        internal static bool IsRunning { get; private set; }
+
+        /// <summary>
+        /// Hands a platform event to the program the way the platform does: on the loop's thread at its next
+        /// turn while the loop runs; at once when no loop runs (a library used from a test).
+        /// </summary>
+        internal static void Deliver(Action action)
+        {
+            if (IsRunning)
+            {
+                Post(action);
+            }
+            else
+            {
+                action();
+            }
+        }
+
+        /// <summary>The synchronization context that runs continuations on the loop's thread.</summary>
+        internal static SynchronizationContext CreateSynchronizationContext() => new LoopSynchronizationContext();
+
         /// <summary>Runs an action on the loop's thread at its next turn.</summary>
         public static void Post(Action action)
         {
@@ -138,6 +160,7 @@ namespace Tizen.Applications
         internal static void Run(Action<string> onLine)
         {
             ThreadId = Environment.CurrentManagedThreadId;
+            IsRunning = true;
             SynchronizationContext.SetSynchronizationContext(new LoopSynchronizationContext());
             var lines = new Queue<string>();
             bool eof = false;
@@ -165,17 +188,14 @@ namespace Tizen.Applications
                 string next = null;
                 lock (gate)
                 {
-                    if (quit)
+                    if (quit || (lines.Count == 0 && eof))
                     {
+                        IsRunning = false;
                         return;
                     }
                     if (lines.Count > 0)
                     {
                         next = lines.Dequeue();
-                    }
-                    else if (eof)
-                    {
-                        return;
                     }
                 }
                 if (next != null)
