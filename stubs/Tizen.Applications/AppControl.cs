@@ -1,5 +1,6 @@
 // Stand-in for the platform's app controls: a launch request to another application is printed as one
-// line on standard output ("launch: <app id> <operation> key=value ...") and answered as launched.
+// line on standard output ("launch: <app id> <operation> key=value ...") and answered as launched (the
+// stand-in ApplicationManager then counts that application as running, in the foreground).
 using System;
 using System.Collections.Generic;
 using System.Linq;
