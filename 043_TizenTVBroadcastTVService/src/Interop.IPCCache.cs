@@ -63,7 +63,7 @@ namespace Tizen.TV.Broadcast.TVService
         /// Reads the TV mode entry into tvMode. Returns false if the entry is missing, empty, or
         /// decodes to Undefined/Unknown. In every case tvMode starts from the undefined defaults.
         /// </summary>
-        internal bool GetData(TVSHandle tvsHandle, TvMode tvMode)
+        internal bool GetData<T>(TVSHandle tvsHandle, T tvMode) where T : TvMode
         {
             uint reqDataSize = 0;
             IntPtr reqData;

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using Tizen.Security;
 using ValueType = System.Int32;
 using Ioctl_Value_Type = System.Byte;
 using Integer_Type = System.UInt32;

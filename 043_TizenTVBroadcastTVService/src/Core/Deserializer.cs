@@ -92,6 +92,11 @@ namespace Tizen.TV.Broadcast.TVService.Core
 
             byte[] array = new byte[size];
             stream.Read(array, 0, size);
+            if (size == 1 && type.Equals(typeof(bool)))
+            {
+                // The marshaller reads a bool as 4 bytes, so the one byte read is converted here.
+                return array[0] != 0;
+            }
             IntPtr ptr = Marshal.AllocHGlobal(size);
             Marshal.Copy(array, 0, ptr, size);
             object obj = Marshal.PtrToStructure(ptr, type);

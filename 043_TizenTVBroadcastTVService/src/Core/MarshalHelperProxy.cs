@@ -64,7 +64,12 @@ namespace Tizen.TV.Broadcast.TVService.Core
 			Logger.Debug($"object obj={obj}");
 		}
 
-        public bool Run(TVServiceAPIConnection IPCConnection, string interfaceName, string methodName, short functionCode, bool asyncCall)
+        public bool Run(TVServiceAPIConnection IPCConnection, string interfaceName, string methodName, uint functionCode, bool asyncCall = false)
+        {
+            return Run(IPCConnection, interfaceName, methodName, (short)functionCode, asyncCall);
+        }
+
+        public bool Run(TVServiceAPIConnection IPCConnection, string interfaceName, string methodName, short functionCode, bool asyncCall = false)
         {
 			Logger.Debug("Run " + methodName);
             bool result = false;

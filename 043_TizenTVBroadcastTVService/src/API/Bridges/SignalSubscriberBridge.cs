@@ -194,9 +194,9 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                     return 0;
                 }
 
-                if (!tvsConnection.AddMatchRule(EIPCMessageType.IPC_MESSAGE_SIGNAL, (int)type, new TVSHandle(profileid, screenid)))
+                if (!tvsConnection.RemoveMatchRule(EIPCMessageType.IPC_MESSAGE_SIGNAL, (int)type, new TVSHandle(profileid, screenid)))
                 {
-                    Logger.Debug("AddMatchRule false");
+                    Logger.Debug("RemoveMatchRule false");
                     return 0;
                 }
             }

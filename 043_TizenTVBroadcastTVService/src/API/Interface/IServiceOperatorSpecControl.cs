@@ -1,0 +1,15 @@
+using System;
+using Tizen.TV.Broadcast.TVService.API.Interface;
+using Tizen.TV.Broadcast.TVService.Core;
+using Tizen.TV.Broadcast.TVService.Types;
+
+namespace Tizen.TV.Broadcast.TVService.API.Interface
+{
+    /// <summary>
+    /// Interface of Tizen.TV.Broadcast.TVService.API.Bridges.ServiceOperatorSpecControl (its public methods).
+    /// </summary>
+    public interface IServiceOperatorSpecControl : IDisposable
+    {
+        int GetBroadcaster(TvMode tvMode, ref BroadCaster broadcaster);
+    }
+}
