@@ -104,7 +104,7 @@ namespace Tizen.TV.Broadcast.TVService.Types
     {
         internal long value;
 
-        internal SignalData(long value)
+        public SignalData(long value)
         {
             this.value = value;
         }
