@@ -1,4 +1,3 @@
-using VirtualRemoteControl.Core.Presenters;
 using VirtualRemoteControl.Core.Shared;
 using VirtualRemoteControl.Core.Models;
 using VirtualRemoteControl.Core.Infrastructures;

@@ -1,0 +1,8 @@
+namespace VirtualRemoteControl.Core.Infrastructures
+{
+    public interface IAudioFeedbackManager
+    {
+        void PlaySoundForNavigation();
+        void PlaySoundForSelect();
+    }
+}

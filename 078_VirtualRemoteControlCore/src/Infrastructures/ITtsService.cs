@@ -1,0 +1,9 @@
+namespace VirtualRemoteControl.Core.Infrastructures
+{
+    public interface ITtsService
+    {
+        bool IsTtsOn();
+        void Read(string text);
+        void Stop();
+    }
+}
