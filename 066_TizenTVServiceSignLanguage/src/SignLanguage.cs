@@ -279,6 +279,9 @@ namespace Tizen.TV.Service.SignLanguage
             // Unboxing yields a copy, so changes to this local never reach the boxed value.
             var modelDownloadData = (ModelDownloadData)modelDownloadDataGC.Target;
 
+            // The caller hears every event, the final one included, before the registration is freed.
+            modelDownloadData.Callback?.Invoke(evt);
+
             switch (evt)
             {
                 case SignlanguageResourceUpdateEvent.COMPLETED:
@@ -292,9 +295,6 @@ namespace Tizen.TV.Service.SignLanguage
                 default:
                     break;
             }
-
-            modelDownloadData.Callback?.Invoke(evt);
-            
         }
 
         /// <summary>
