@@ -22,7 +22,7 @@ namespace Tizen.TV.Service.StandardSeal
         private static readonly ConcurrentDictionary<uint, ReceiveDelegate> AsyncCallback = new ConcurrentDictionary<uint, ReceiveDelegate>();
         private static readonly ConcurrentDictionary<uint, WaitItem> SyncSession = new ConcurrentDictionary<uint, WaitItem>();
 
-        private static System.Threading.Tasks.TaskScheduler Scheduler = Service.Flux.SAF.UITaskSchedulerService.Instance.GetUITaskScheduler();
+        private static global::System.Threading.Tasks.TaskScheduler Scheduler = Service.Flux.SAF.UITaskSchedulerService.Instance.GetUITaskScheduler();
         private static int RetryPeriod = 3000;
         private static readonly int MaxRetryCount = 3;
 
@@ -82,7 +82,7 @@ namespace Tizen.TV.Service.StandardSeal
         {
             lock (ThisLock)
             {
-                CallerClassName = string.IsNullOrEmpty(callerAppId) ? System.DateTime.Now.Ticks.ToString() : callerAppId;
+                CallerClassName = string.IsNullOrEmpty(callerAppId) ? global::System.DateTime.Now.Ticks.ToString() : callerAppId;
                 RetryPeriod = retryPeriod;
             }
 

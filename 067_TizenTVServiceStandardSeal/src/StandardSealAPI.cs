@@ -51,7 +51,7 @@ namespace Tizen.TV.Service.StandardSeal
         }
 
         // call pisa module to initialize
-        public async System.Threading.Tasks.Task AsyncInit(string callerAppId, int retryPeriod = 3000)
+        public async global::System.Threading.Tasks.Task AsyncInit(string callerAppId, int retryPeriod = 3000)
         {
             SealLogger.D("Start");
             await Task.Run(() =>
