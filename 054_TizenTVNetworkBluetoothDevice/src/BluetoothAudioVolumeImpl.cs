@@ -47,7 +47,7 @@ namespace Tizen.TV.Network.BluetoothDevice
                 // If registration fails, the map is not created or filled, so the caller sees the
                 // exception and no handler is stored.
                 int ret = Interop.LibBluetootDevice.RegisterVolumeChangedCallback(voluemChangedCallback, IntPtr.Zero);
-                if(ret != Tizen.Internals.Errors.ErrorCode.None)
+                if(ret != (int)Tizen.Internals.Errors.ErrorCode.None)
                 {
                     Log.Error(LogTag, "Fail to register volume changed callback. ");
                     throw new InvalidOperationException("Fail to register volume changed callback. ");
@@ -79,7 +79,7 @@ namespace Tizen.TV.Network.BluetoothDevice
             {
                 //when change events are removed..
                 int ret = Interop.LibBluetootDevice.UnregisterVolumeChangedCallback();
-                if(ret != Tizen.Internals.Errors.ErrorCode.None)
+                if(ret != (int)Tizen.Internals.Errors.ErrorCode.None)
                 {
                     Log.Error(LogTag, "Fail to unregister volume changed callback. ");
                     throw new InvalidOperationException("Fail to unregister volume changed callback. ");
@@ -103,7 +103,7 @@ namespace Tizen.TV.Network.BluetoothDevice
             // Volume is filled by native code; if the call fails, an exception is thrown and the
             // value is not used.
             ret = Interop.LibBluetootDevice.GetVolume(address, out volume);
-            if (Tizen.Internals.Errors.ErrorCode.None != ret)
+            if ((int)Tizen.Internals.Errors.ErrorCode.None != ret)
             {
                 Log.Error(LogTag, "Fail to GetVolume of " + address);
                 throw new InvalidOperationException("Fail to GetVolume");
@@ -119,7 +119,7 @@ namespace Tizen.TV.Network.BluetoothDevice
             CheckAddressValidation(address);
             int ret;
             ret = Interop.LibBluetootDevice.SetVolume(address, volume);
-            if (Tizen.Internals.Errors.ErrorCode.None != ret)
+            if ((int)Tizen.Internals.Errors.ErrorCode.None != ret)
             {
                 Log.Error(LogTag, "Fail to SetVolume to " + address);
                 throw new InvalidOperationException("Fail to SetVolume");
@@ -138,7 +138,7 @@ namespace Tizen.TV.Network.BluetoothDevice
 
             // The controllable value is used only when the native call returns ErrorCode.None.
             ret = Interop.LibBluetootDevice.IsVolumeControllable(address, out controllable);
-            if (Tizen.Internals.Errors.ErrorCode.None != ret)
+            if ((int)Tizen.Internals.Errors.ErrorCode.None != ret)
             {
                 Log.Error(LogTag, "Fail to controllable of " + address);
                 throw new InvalidOperationException("Fail to IsVolumeControllable");

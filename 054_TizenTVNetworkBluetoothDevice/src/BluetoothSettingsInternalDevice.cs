@@ -105,7 +105,7 @@ namespace Tizen.TV.Network.BluetoothDevice
                 return true;
             }, IntPtr.Zero);
 
-            if (ret != Tizen.Internals.Errors.ErrorCode.None)
+            if (ret != (int)Tizen.Internals.Errors.ErrorCode.None)
             {
                 throw new InvalidOperationException("fail to get blocked devices");
             }
@@ -129,7 +129,7 @@ namespace Tizen.TV.Network.BluetoothDevice
             }
 
             int ret = Interop.LibBluetootDevice.RemoveParingBlockedDevice(address);
-            if (ret != Tizen.Internals.Errors.ErrorCode.None)
+            if (ret != (int)Tizen.Internals.Errors.ErrorCode.None)
             {
                 throw new InvalidOperationException("fail toRemovePairingBlockedDevice");
             }

@@ -42,7 +42,7 @@ namespace Tizen.TV.Network.BluetoothDevice
             // InfosyncDeviceStruct.
             ret = Interop.LibBluetootDevice.GetInfosyncDevices(out ret_infosync);
 
-            if (ret != Tizen.Internals.Errors.ErrorCode.None) { throw new InvalidOperationException("Fail to get Don\'t use Device list"); }
+            if (ret != (int)Tizen.Internals.Errors.ErrorCode.None) { throw new InvalidOperationException("Fail to get Don\'t use Device list"); }
 
             var deviceList = new List<BluetoothInternalDevice>();
 
@@ -92,7 +92,7 @@ namespace Tizen.TV.Network.BluetoothDevice
             }
 
             ret = Interop.LibBluetootDevice.RemoveInfoSyncDevice(address);
-            if (ret != Tizen.Internals.Errors.ErrorCode.None)
+            if (ret != (int)Tizen.Internals.Errors.ErrorCode.None)
             {
                 throw new InvalidOperationException("Fail to RemoveInfoSyncDevice");
             }

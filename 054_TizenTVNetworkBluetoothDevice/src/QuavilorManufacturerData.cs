@@ -65,7 +65,7 @@ namespace Tizen.TV.Network.BluetoothDevice
             {
                 throw new ArgumentException("fail to write manufacturer data reason of invalid argument");
             }
-            if (ret != Tizen.Internals.Errors.ErrorCode.None)
+            if (ret != (int)Tizen.Internals.Errors.ErrorCode.None)
             {
                 throw new InvalidOperationException("fail to write manufacturer data");
             }
@@ -100,7 +100,7 @@ namespace Tizen.TV.Network.BluetoothDevice
             {
                 throw new ArgumentException("fail to write manufacturer data reason of invalid argument");
             }
-            if (ret != Tizen.Internals.Errors.ErrorCode.None)
+            if (ret != (int)Tizen.Internals.Errors.ErrorCode.None)
             {
                 throw new InvalidOperationException("fail to read manufacturer data");
             }
@@ -136,7 +136,7 @@ namespace Tizen.TV.Network.BluetoothDevice
             {
                 throw new ArgumentException("fail to write manufacturer data reason of invalid argument");
             }
-            if (ret != Tizen.Internals.Errors.ErrorCode.None)
+            if (ret != (int)Tizen.Internals.Errors.ErrorCode.None)
             {
                 throw new InvalidOperationException("fail to read manufacturer data");
             }
@@ -186,7 +186,7 @@ namespace Tizen.TV.Network.BluetoothDevice
             {
                 throw new ArgumentException("fail to parse manufacturer data reason of invalid argument");
             }
-            if (ret != Tizen.Internals.Errors.ErrorCode.None)
+            if (ret != (int)Tizen.Internals.Errors.ErrorCode.None)
             {
                 throw new InvalidOperationException("fail to parse manufacturer data");
             }

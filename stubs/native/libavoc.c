@@ -1,11 +1,16 @@
 /* Stand-in for the AV output control library (libavoc), the picture and sound settings of the set:
  * each setting keeps the value last set (per display) and answers it back; a setting never set answers
- * 0. Setting the picture or sound mode raises the library's signal ("picture-mode-changed",
- * "sound-mode-changed") to the callbacks registered for it, with the new value. */
+ * 0. Setting the picture mode, sound mode, game mode, AI illumination, AI audio scene or screen scale
+ * raises the library's signal ("picture-mode-changed", "sound-mode-changed", "game-item-changed",
+ * "ai-illumination-changed", "ai-audio-scene-based-changed", "screen-scale-changed") to the callbacks
+ * registered for it, with the new value. Checks answer every mode as available (1 per mode in a group,
+ * 1 = enabled for a colour tone); the set's HDR, graphic card and ezcal state read 0 (none/off). */
 #include "standin.h"
 #include <pthread.h>
 
-enum { PICTURE_MODE, SOUND_MODE, BACKLIGHT, CONTRAST, SHARPNESS, GAME_MODE, SETTINGS };
+enum { PICTURE_MODE, SOUND_MODE, BACKLIGHT, CONTRAST, SHARPNESS, GAME_MODE, GAME_BOOST, COLOR_TONE, COLOR_SPACE,
+       DYNAMIC_CONTRAST, AUTO_MOTION, ENERGY_SAVING, COLOR_STRENGTH, COLOR_TINT, BALANCE, EQ7 /* 7 bands */,
+       AI_ILLUMINATION = EQ7 + 7, AI_AUDIO_SCENE, PANEL_MUTE, NEW_HOME, FOCUS_MODE, SCALE, SETTINGS };
 #define DESKTOPS 4
 
 static int values[DESKTOPS][SETTINGS];
@@ -113,5 +118,91 @@ int avoc_get_sharpness(int desktop, unsigned char *value, int save_type)
     return value ? ret : -1;
 }
 
-int avoc_set_game_mode(int desktop, int save_type, int mode) { return set(desktop, GAME_MODE, mode); }
+int avoc_set_game_mode(int desktop, int save_type, int mode)
+{
+    int ret = set(desktop, GAME_MODE, mode);
+    if (ret == 0) raise_signal("game-item-changed", mode);
+    return ret;
+}
 int avoc_get_game_mode(int desktop, int save_type, int *mode) { return get(desktop, GAME_MODE, mode); }
+
+/* A setting of the main display only, with its getter. */
+#define BYTE_SETTING(name, SLOT) \
+    int avoc_set_##name(int desktop, unsigned char value, int save_type) { return set(desktop, SLOT, value); } \
+    int avoc_get_##name(int desktop, unsigned char *value, int save_type) \
+    { int v, ret = get(desktop, SLOT, &v); if (ret == 0 && value) *value = (unsigned char)v; return value ? ret : -1; }
+BYTE_SETTING(color_strength, COLOR_STRENGTH)
+BYTE_SETTING(color_tint, COLOR_TINT)
+
+int avoc_set_game_boost(int on_off, int save_type) { return set(0, GAME_BOOST, on_off); }
+int avoc_get_game_boost(int *on_off) { return get(0, GAME_BOOST, on_off); }
+
+int avoc_set_color_tone_mode(int desktop, int mode, int save_type) { return set(desktop, COLOR_TONE, mode); }
+int avoc_get_color_tone_mode(int desktop, int *mode, int save_type) { return get(desktop, COLOR_TONE, mode); }
+int avoc_check_color_tone_mode(int desktop, int mode) { return 1; }
+int avoc_set_color_space(int desktop, int space, int save_type) { return set(desktop, COLOR_SPACE, space); }
+int avoc_get_color_space(int desktop, int *space, int save_type) { return get(desktop, COLOR_SPACE, space); }
+int avoc_set_dynamic_contrast(int desktop, int value, int save_type) { return set(desktop, DYNAMIC_CONTRAST, value); }
+int avoc_get_dynamic_contrast(int desktop, int *value, int save_type) { return get(desktop, DYNAMIC_CONTRAST, value); }
+int avoc_set_auto_motion_plus(int desktop, int value, int save_type) { return set(desktop, AUTO_MOTION, value); }
+int avoc_get_auto_motion_plus(int desktop, int *value, int save_type) { return get(desktop, AUTO_MOTION, value); }
+int avoc_set_energy_saving(int desktop, int save_type, int value) { return set(desktop, ENERGY_SAVING, value); }
+int avoc_get_energy_saving(int desktop, int save_type, int *value) { return get(desktop, ENERGY_SAVING, value); }
+
+int avoc_set_balance(unsigned int value, int save_type) { return set(0, BALANCE, (int)value); }
+int avoc_get_balance(unsigned int *value, int save_type) { return get(0, BALANCE, (int *)value); }
+int avoc_set_7band_equalizer(int band, unsigned int value, int save_type)
+{
+    return band >= 0 && band < 7 ? set(0, EQ7 + band, (int)value) : -1;
+}
+int avoc_get_7band_equalizer(int band, unsigned int *value, int save_type)
+{
+    return band >= 0 && band < 7 ? get(0, EQ7 + band, (int *)value) : -1;
+}
+
+int avoc_set_ai_illumination(int status, int save_type)
+{
+    int ret = set(0, AI_ILLUMINATION, status);
+    if (ret == 0) raise_signal("ai-illumination-changed", status);
+    return ret;
+}
+int avoc_get_ai_illumination(int *status) { return get(0, AI_ILLUMINATION, status); }
+int avoc_set_ai_audio_scene_based(int on_off, int save_type)
+{
+    int ret = set(0, AI_AUDIO_SCENE, on_off);
+    if (ret == 0) raise_signal("ai-audio-scene-based-changed", on_off);
+    return ret;
+}
+int avoc_get_ai_audio_scene_based(int *on_off) { return get(0, AI_AUDIO_SCENE, on_off); }
+
+int avoc_set_panel_mute(int on_off) { return set(0, PANEL_MUTE, on_off); }
+int avoc_get_panel_mute_case_status(int *on_off) { return get(0, PANEL_MUTE, on_off); }
+int avoc_set_new_home(int value) { return set(0, NEW_HOME, value); }
+int avoc_set_focus_mode(int mode) { return set(0, FOCUS_MODE, mode); }
+int avoc_set_scale(int size)
+{
+    int ret = set(0, SCALE, size);
+    if (ret == 0) raise_signal("screen-scale-changed", size);
+    return ret;
+}
+int avoc_get_scale(int *size) { return get(0, SCALE, size); }
+int avoc_exit_osd(void) { return 0; }
+
+int avoc_check_sound_mode_by_mode(int mode) { return 0; }
+int avoc_check_picture_mode_by_mode(int desktop, int mode) { return 0; }
+int avoc_check_picture_mode_by_group(int desktop, const int *modes, int *visibility, int n)
+{
+    if (n < 0 || (n && (!modes || !visibility))) return -1;
+    for (int i = 0; i < n; i++) visibility[i] = 1;
+    return 0;
+}
+int avoc_get_ezcal_status_by_pmode_group(const int *modes, int *ezcal, int n)
+{
+    if (n < 0 || (n && (!modes || !ezcal))) return -1;
+    for (int i = 0; i < n; i++) ezcal[i] = 0;
+    return 0;
+}
+static int read_zero(int *v) { if (!v) return -1; *v = 0; return 0; }
+int avoc_get_hdr_status(int *on_off) { return read_zero(on_off); }
+int avoc_get_hdr_type(int *type) { return read_zero(type); }
+int avoc_get_graphic_card_type(int *type) { return read_zero(type); }

@@ -10,7 +10,7 @@ namespace Tizen.TV.System.Avoc
     /// returned (0 on success). Signals of the library (picture mode changed...) reach registered
     /// callbacks.
     /// </summary>
-    public static class Avocd
+    public static partial class Avocd
     {
         /// <summary>Called with the signal's element, its value and the data given at registration.</summary>
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]

@@ -15,7 +15,16 @@ namespace Tizen.TV.System.Avoc
             AVOC_ERR_NONE = AVOC_ERROR_NONE,
             AvocExitSuccess = AVOC_ERROR_NONE,
             AVOC_ERROR = -1,
+            _ = AVOC_ERROR,
             AvocExitNoSupport = -2,
+            /// <summary>A check that answers "available".</summary>
+            Enable = 1,
+        }
+
+        /// <summary>The game-mode calls' result values (they return int).</summary>
+        public static class AvocReturn
+        {
+            public const int AVOC_RET_OK = 0;
         }
 
         public enum AvocSaveTypee
