@@ -22,7 +22,7 @@ namespace Tizen.TV.Service.CoBA.Common
         {
             FSPrivilegeUtil.PrivilegeChecker();
             checkName = name;
-            handle = FSThreadWatchdog.GetInstance().Register(name, System.Threading.Thread.CurrentThread,
+            handle = FSThreadWatchdog.GetInstance().Register(name, global::System.Threading.Thread.CurrentThread,
                 memberName, sourceFilePath, sourceLineNumber);
             member = memberName;
             source = sourceFilePath;

@@ -10,7 +10,7 @@ namespace Tizen.TV.Service.CoBA.Common
     /// </summary>
     public class CheckTime : IDisposable
     {
-        public CheckTime(string name,
+        public CheckTime(string name = "",
             [CallerMemberName] string memberName = "",
             [CallerFilePath] string sourceFilePath = "",
             [CallerLineNumber] int sourceLineNumber = 0)
@@ -57,7 +57,7 @@ namespace Tizen.TV.Service.CoBA.Common
             {
                 // When the deadlock check is on, the section is also watched and is unregistered
                 // in Dispose.
-                handle = FSThreadWatchdog.GetInstance().Register(name, System.Threading.Thread.CurrentThread,
+                handle = FSThreadWatchdog.GetInstance().Register(name, global::System.Threading.Thread.CurrentThread,
                     memberName, sourceFilePath, sourceLineNumber);
             }
         }

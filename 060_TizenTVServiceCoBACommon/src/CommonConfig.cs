@@ -460,6 +460,9 @@ namespace Tizen.TV.Service.CoBA.Common
         /// listener can therefore register or unregister from inside OnChange without modifying the
         /// list being enumerated.
         /// </summary>
+        /// <summary>The key node carries the bool value as a bool: hand it on as 1 or 0.</summary>
+        private void NotifyKeyChanged(FSConfigAdapter.BoolKey changedKey, bool changedValue) => NotifyKeyChanged(changedKey, changedValue ? 1 : 0);
+
         private void NotifyKeyChanged(FSConfigAdapter.BoolKey changedKey, int changedValue)
         {
             lock (autolock)

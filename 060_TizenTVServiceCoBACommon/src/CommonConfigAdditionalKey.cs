@@ -339,6 +339,9 @@ namespace Tizen.TV.Service.CoBA.Common
         /// Snapshots live listeners under autolock and calls them outside it. Any non-zero value
         /// counts as true.
         /// </summary>
+        /// <summary>The key node carries the bool value as a bool: hand it on as 1 or 0.</summary>
+        private void NotifyBoolKeyChanged(string changedKey, bool changedValue) => NotifyBoolKeyChanged(changedKey, changedValue ? 1 : 0);
+
         private void NotifyBoolKeyChanged(string changedKey, int changedValue)
         {
             FSLogger.DebugC("NotifyKeyChanged: changedValue %d1", d1: changedValue);

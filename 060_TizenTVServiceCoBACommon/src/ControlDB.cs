@@ -347,7 +347,7 @@ namespace Tizen.TV.Service.CoBA.Common
                         FSLogger.ErrorC("Exception : {0} Retry : {1}", e.Message, retryCount++);
                         if (retryCount > 5)
                             throw e;
-                        System.Threading.Thread.Sleep(10);
+                        global::System.Threading.Thread.Sleep(10);
                     }
 
                 } while (result <= -1);
@@ -382,7 +382,7 @@ namespace Tizen.TV.Service.CoBA.Common
                         FSLogger.ErrorC("Exception : {0} Retry : {1}", e.Message, retryCount++);
                         if (retryCount > 5)
                             throw e;
-                        System.Threading.Thread.Sleep(10);
+                        global::System.Threading.Thread.Sleep(10);
                     }
 
                 } while (result <= -1);
@@ -412,7 +412,7 @@ namespace Tizen.TV.Service.CoBA.Common
                         FSLogger.ErrorC("Exception : {0} Retry : {1}", e.Message, retryCount++);
                         if (retryCount > 5)
                             throw e;
-                        System.Threading.Thread.Sleep(10);
+                        global::System.Threading.Thread.Sleep(10);
                     }
 
                 } while (result <= -1);
@@ -452,7 +452,7 @@ namespace Tizen.TV.Service.CoBA.Common
                         FSLogger.ErrorC("Exception : {0} Retry : {1}", e.Message, retryCount++);
                         if (retryCount > 5)
                             throw e;
-                        System.Threading.Thread.Sleep(10);
+                        global::System.Threading.Thread.Sleep(10);
                     }
 
                 } while (result <= -1);

@@ -95,7 +95,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 FSLogger.DebugC("Initialize ROOT: %s1", PATH_ROOT);
                 FSLogger.DebugC("Initialize DATA: %s1", PATH_DATA);
                 FSLogger.DebugC("Initialize SHARED TRUSTED: %s1", PATH_SHARED_TRUSTED);
-                System.IO.DirectoryInfo dataDirInfo = new System.IO.DirectoryInfo(PATH_DATA);
+                global::System.IO.DirectoryInfo dataDirInfo = new global::System.IO.DirectoryInfo(PATH_DATA);
                 if (!dataDirInfo.Exists)
                 {
                     // Makes sure the data folder exists, so later file writes there do not fail on

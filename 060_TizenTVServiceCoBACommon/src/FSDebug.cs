@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 using System.Collections.Concurrent;
-using Tizen.TV.Service.CoBA.Common.Reflection;
 using System.Runtime.CompilerServices;
 
 namespace Tizen.TV.Service.CoBA.Common

@@ -424,7 +424,7 @@ namespace Tizen.TV.Service.CoBA.Common
                         // any duplicate requests that were merged into this download.
                         pThis.parent.NotifyDownloadComplete(url, ret);
                         if (pThis.listener!=null) {
-                            pThis.listener(ret, url);
+                            pThis.listener.Invoke(ret, url);
                         }
                         // Waiting listeners are gathered under the lock and called only after it
                         // is released, so a listener that re-enters the manager cannot deadlock on
@@ -449,7 +449,7 @@ namespace Tizen.TV.Service.CoBA.Common
                             pThis.parent.downloading.Remove(url.srcUrl);
                         }
                         foreach (DownloadingNoti notiObj in NotiList) {
-                            notiObj.listener(notiObj.result, notiObj.url);
+                            notiObj.listener.Invoke(notiObj.result, notiObj.url);
                         }
                     }
                     catch (Exception e)
@@ -1487,7 +1487,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 FSLogger.DebugC("Cancel %s1", item.url.srcUrl);
                 // Cancelled requests are taken out under the lock and reported outside it.
                 // Downloads already in progress are not touched.
-                item.listener(FSDLResult.Cancel, item.url);
+                item.listener.Invoke(FSDLResult.Cancel, item.url);
             }
             return true;
         }

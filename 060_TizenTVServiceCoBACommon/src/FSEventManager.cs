@@ -163,7 +163,7 @@ namespace Tizen.TV.Service.CoBA.Common
 		/// <param name="callback">호출할 핸들러</param>
 		/// <param name="obj">핸들러에 전달할 오브젝트</param>
 		/// <param name="priority">우선순위</param>
-		public static void Send<T>(FunctionCallback<T> callback, T obj, Priority priority = Priority.Low, [System.Runtime.CompilerServices.CallerMemberName] string memberName = "", [System.Runtime.CompilerServices.CallerFilePath] string sourceFilePath = "", [System.Runtime.CompilerServices.CallerLineNumber] int sourceLineNumber = 0)
+		public static void Send<T>(FunctionCallback<T> callback, T obj, Priority priority = Priority.Low, [global::System.Runtime.CompilerServices.CallerMemberName] string memberName = "", [global::System.Runtime.CompilerServices.CallerFilePath] string sourceFilePath = "", [global::System.Runtime.CompilerServices.CallerLineNumber] int sourceLineNumber = 0)
 		{
 			// Deadlock checking is on for this overload.
 			Send(callback, obj, true, priority, memberName, sourceFilePath, sourceLineNumber);
@@ -176,7 +176,7 @@ namespace Tizen.TV.Service.CoBA.Common
 		/// <param name="obj">핸들러에 전달할 오브젝트</param>
 		/// <param name="checkdeadlock">데드락 체크 여부</param>
 		/// <param name="priority">우선순위</param>
-		public static void Send<T>(FunctionCallback<T> callback, T obj, bool checkdeadlock, Priority priority = Priority.Low, [System.Runtime.CompilerServices.CallerMemberName] string memberName = "", [System.Runtime.CompilerServices.CallerFilePath] string sourceFilePath = "", [System.Runtime.CompilerServices.CallerLineNumber] int sourceLineNumber = 0)
+		public static void Send<T>(FunctionCallback<T> callback, T obj, bool checkdeadlock, Priority priority = Priority.Low, [global::System.Runtime.CompilerServices.CallerMemberName] string memberName = "", [global::System.Runtime.CompilerServices.CallerFilePath] string sourceFilePath = "", [global::System.Runtime.CompilerServices.CallerLineNumber] int sourceLineNumber = 0)
 		{
 			var fileName = FSThreadWatchdog.GetFileName(sourceFilePath);
 			// HighShortWork is posted directly, without timing or a catch. An exception thrown by

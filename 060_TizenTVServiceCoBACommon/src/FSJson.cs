@@ -37,7 +37,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 {
                     return reader.TokenType switch
                     {
-                        JsonTokenType.Number => System.Text.Encoding.UTF8.GetString(reader.HasValueSequence ? reader.ValueSequence.ToArray() : reader.ValueSpan),
+                        JsonTokenType.Number => global::System.Text.Encoding.UTF8.GetString(reader.HasValueSequence ? reader.ValueSequence.ToArray() : reader.ValueSpan),
                         _ => reader.GetString()
                     };
                 }

@@ -20,6 +20,12 @@ namespace Tizen.TV.Service.CoBA.Common
             Image2K,
             Image4K
         };
+        /// <summary>The names callers compare Resolution with: HD is the 2K image set, UHD the 4K one.</summary>
+        public static class Resolutions
+        {
+            public const ImageResolution HD = ImageResolution.Image2K;
+            public const ImageResolution UHD = ImageResolution.Image4K;
+        }
         /// <summary> Check if Tizen Lite.</summary>
         public static bool IsTizenLite
         {

@@ -15,7 +15,7 @@ namespace Tizen.TV.Service.CoBA.Common
         {
             try
             {
-                enable = System.IO.File.Exists("/opt/etc/run_red_rabbit");
+                enable = global::System.IO.File.Exists("/opt/etc/run_red_rabbit");
             }
             catch (Exception e)
             {

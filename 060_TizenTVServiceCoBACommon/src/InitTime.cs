@@ -23,7 +23,7 @@ namespace Tizen.TV.Service.CoBA.Common
 					String[] split_value = Time_infomation.Split(' ');
 					// InvariantCulture parses "." as the decimal point whatever the current locale
 					// is.
-					float fkernelTime = float.Parse(split_value[0], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+					float fkernelTime = float.Parse(split_value[0], global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
 					// The value is stored in microseconds, so 12.34 s becomes 12340000. A parse
 					// failure leaves 0.
 					FSLogger.dloginittime = (long)(fkernelTime * 1000 * 1000);

@@ -10,6 +10,8 @@ namespace Tizen.TV.Service.CoBA.Common
         WRN,
         INF,
         CKT,
-        EXCEPTION
+        EXCEPTION,
+        /// <summary>The name callers use for CKT.</summary>
+        CHECK = CKT
     }
 }

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Tizen.TV.Service.SourceList;
 using Tizen.TV.System.Manager;
+using Tizen.TV.System.Information;
 using UsbDevice = Tizen.TV.System.Manager.UsbDevice;
 
 namespace Tizen.TV.Service.CoBA.Common

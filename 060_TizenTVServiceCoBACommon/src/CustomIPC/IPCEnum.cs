@@ -16,6 +16,9 @@ namespace Tizen.TV.Service.CoBA.Common.CustomIPC
         UnregisterListener = 3,
         SendSync = 4,
         SendAsync = 5,
-        SendAsyncByThread = 6
+        SendAsyncByThread = 6,
+        /// <summary>The names the stub uses: its callback is the proxy's Callback, its reply the proxy's Result.</summary>
+        InvokeCallback = Callback,
+        NoMethodID = Result
     }
 }

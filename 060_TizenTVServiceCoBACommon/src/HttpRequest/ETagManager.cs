@@ -46,7 +46,7 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
         /// Null when there is no current application. Concatenation then treats it as empty, so the
         /// paths become relative.
         /// </summary>
-        private string DATA_PATH = Application.Current?.DirectoryInfo.Data;
+        private string DATA_PATH = Tizen.Applications.Application.Current?.DirectoryInfo.Data;
 
         private Dictionary<string, CacheInfo> cacheList = new Dictionary<string, CacheInfo>();
         // Locks the get/update cache.

@@ -5,7 +5,9 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
         GET = 0,
         POST,
         DELETE,
-        PUT
+        PUT,
+        /// <summary>The name callers use for GET.</summary>
+        RM_GET = GET
     }
 
     /// <summary>
