@@ -44,6 +44,12 @@ namespace Tizen.TV.Service.CoBA.Common
             }
         }
 
+        /// <summary>The one-argument form callers use: the running application's folders.</summary>
+        public static void Initialize(string packageName)
+        {
+            Initialize(packageName, Tizen.Applications.Application.Current?.DirectoryInfo);
+        }
+
         public static void Initialize(string packageName, Tizen.Applications.DirectoryInfo info)
         {
             FSPrivilegeUtil.PrivilegeChecker();

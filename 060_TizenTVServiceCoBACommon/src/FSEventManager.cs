@@ -27,6 +27,11 @@ namespace Tizen.TV.Service.CoBA.Common
 			Low,
 			Mid,
 			HighShortWork,
+			// The names callers use: the urgent ones post at once like High, the ordinary ones queue
+			// like Mid, the idle ones queue like Low.
+			HIGH = High, kHigh = High, APP_HIGH = High, Emergency = High, FIRST = High, Event = High, Immediately = High, PRIORITY_1 = High,
+			Normal = Mid, NORMAL = Mid, MID = Mid, MIDDLE = Mid, Middle = Mid, LazyUrgent = Mid,
+			LOW = Low, Idle = Low, Duplicate = Low,
 		}
 		private static Queue<Action> delayedQueue = new Queue<Action>();
 		private static Queue<Action> delayedQueueMid = new Queue<Action>();
@@ -156,6 +161,11 @@ namespace Tizen.TV.Service.CoBA.Common
 			uiSynchronizationContext.Post(state => func(state), obj);
 		}
 		public delegate void FunctionCallback<in T>(T obj);
+		/// <summary>The form callers use with an untyped callback and no or any object.</summary>
+		public static void Send(FunctionCallback<object> callback, object obj = null, Priority priority = Priority.Low, [global::System.Runtime.CompilerServices.CallerMemberName] string memberName = "", [global::System.Runtime.CompilerServices.CallerFilePath] string sourceFilePath = "", [global::System.Runtime.CompilerServices.CallerLineNumber] int sourceLineNumber = 0)
+		{
+			Send<object>(callback, obj, true, priority, memberName, sourceFilePath, sourceLineNumber);
+		}
 		/// <summary>
 		///  이벤트핸들러를 호출한다. 이벤트 핸들러는 callback으로 전달하고 memberName, soruceFilePath, sourceLineNumber는 건드리지 말것
 		/// </summary>

@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+
+namespace Tizen.TV.Service.CoBA.Common
+{
+    /// <summary>
+    /// The TV's power state as the CoBA parts see it, one state for the process: a new
+    /// FSPowerManager reads it, SetPowerState changes it and tells every listener set on any
+    /// FSPowerManager (current, previous). It starts ACTIVE (the TV is on and showing).
+    /// </summary>
+    public class FSPowerManager
+    {
+        public enum State
+        {
+            UNKNOWN = 0,
+            ACTIVE,
+            SUSPENDED,
+            POWER_OFF,
+            TERMINATE,
+            // The names callers use.
+            ON = ACTIVE, On = ACTIVE, POWER_ON = ACTIVE, Running = ACTIVE, Foreground = ACTIVE,
+            SUSPEND = SUSPENDED, STANDBY = SUSPENDED, Standby = SUSPENDED, Background = SUSPENDED,
+            Off = POWER_OFF, INSTANT_OFF = POWER_OFF,
+        }
+
+        public interface IListener
+        {
+            void OnPowerChange(State current, State previous);
+        }
+
+        private static readonly object stateLock = new object();
+        private static State current = State.ACTIVE;
+        private static readonly List<IListener> listeners = new List<IListener>();
+
+        public State PowerState()
+        {
+            lock (stateLock)
+            {
+                return current;
+            }
+        }
+
+        public void SetListener(IListener listener)
+        {
+            lock (stateLock)
+            {
+                if (listener != null && listeners.Contains(listener) == false)
+                {
+                    listeners.Add(listener);
+                }
+            }
+        }
+
+        public void RemoveListener(IListener listener)
+        {
+            lock (stateLock)
+            {
+                listeners.Remove(listener);
+            }
+        }
+
+        public void SetPowerState(State state)
+        {
+            State previous;
+            IListener[] notify;
+            lock (stateLock)
+            {
+                previous = current;
+                if (previous == state)
+                {
+                    return;
+                }
+                current = state;
+                notify = listeners.ToArray();
+            }
+            FSLogger.InfoC("Power state %s1 -> %s2", s1: FSLogger.GetEnumName(previous), s2: FSLogger.GetEnumName(state));
+            foreach (var l in notify)
+            {
+                l.OnPowerChange(state, previous);
+            }
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+
+namespace Tizen.TV.Service.CoBA.Common
+{
+    /// <summary>
+    /// The install folders of packages, asked of the package manager once per package and kept:
+    /// Path(pkgId) is the package's root folder ("" when it is not installed); Remove forgets a
+    /// package (after an update or uninstall), Finish forgets all.
+    /// </summary>
+    public class PackageManagerAgent : Singleton<PackageManagerAgent>
+    {
+        private readonly Dictionary<string, string> paths = new Dictionary<string, string>();
+
+        private PackageManagerAgent()
+        {
+        }
+
+        public string Path(string packageId)
+        {
+            lock (paths)
+            {
+                if (paths.TryGetValue(packageId, out string path))
+                {
+                    return path;
+                }
+            }
+            string root = "";
+            try
+            {
+                root = Tizen.Applications.PackageManager.GetPackage(packageId)?.RootPath ?? "";
+            }
+            catch (global::System.ArgumentException e)
+            {
+                FSLogger.ErrorC("No package %s1: %s2", s1: packageId, s2: e.Message);
+            }
+            if (string.IsNullOrEmpty(root) == false)
+            {
+                lock (paths)
+                {
+                    paths[packageId] = root;
+                }
+            }
+            return root;
+        }
+
+        public void Remove(string packageId)
+        {
+            lock (paths)
+            {
+                paths.Remove(packageId);
+            }
+        }
+
+        public void Finish()
+        {
+            lock (paths)
+            {
+                paths.Clear();
+            }
+        }
+    }
+}
