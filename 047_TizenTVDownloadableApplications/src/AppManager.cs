@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Tizen.Applications;
 using System.Runtime.InteropServices;
-using Interop;
+using static Interop;
 using Tizen.TV.Application.Utility;
 
 namespace Tizen.TV.DownloadableApplications

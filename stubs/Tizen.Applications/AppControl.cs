@@ -39,7 +39,7 @@ namespace Tizen.Applications
 
     public delegate void AppControlReplyCallback(AppControl launchRequest, AppControl replyRequest, AppControlReplyResult result);
 
-    public class AppControl
+    public partial class AppControl
     {
         public AppControl() { }
 

@@ -4,7 +4,9 @@
  *   this file (stubs/native/out), with or without its version suffix;
  *   a system library named by a device path that does not exist here opens this system's copy;
  * - /proc/self/attr/current holds the process's security label on the device; here the kernel has no
- *   security module, so it is read from out/attr-current. */
+ *   security module, so it is read from out/attr-current;
+ * - a device library path (/usr/lib/lib*.so*) checked for presence (stat, lstat) answers with its
+ *   C stand-in's file where one is built. */
 #define _GNU_SOURCE
 #include <dlfcn.h>
 #include <fcntl.h>
@@ -115,4 +117,38 @@ int openat64(int dirfd, const char *path, int flags, ...)
     va_list ap; va_start(ap, flags); int mode = mode_of(flags, ap); va_end(ap);
     char buf[PATH_MAX];
     return real(dirfd, label_path(path, buf), flags, mode);
+}
+
+/* A device library path whose presence is checked: the stand-in's file where one is built. */
+static const char *library_path(const char *path, char *buf)
+{
+    if (path && strncmp(path, "/usr/lib/", 9) == 0 && strstr(path, ".so")) {
+        const char *mapped = standin_for(path, buf);
+        if (mapped) return mapped;
+    }
+    return path;
+}
+
+int __xstat64(int ver, const char *path, void *st)
+{
+    static int (*real)(int, const char *, void *);
+    if (!real) real = (int (*)(int, const char *, void *))dlsym(RTLD_NEXT, "__xstat64");
+    char buf[PATH_MAX];
+    return real(ver, library_path(path, buf), st);
+}
+
+int stat64(const char *path, void *st)
+{
+    static int (*real)(const char *, void *);
+    if (!real) real = (int (*)(const char *, void *))dlsym(RTLD_NEXT, "stat64");
+    char buf[PATH_MAX];
+    return real(library_path(path, buf), st);
+}
+
+int __lxstat64(int ver, const char *path, void *st)
+{
+    static int (*real)(int, const char *, void *);
+    if (!real) real = (int (*)(int, const char *, void *))dlsym(RTLD_NEXT, "__lxstat64");
+    char buf[PATH_MAX];
+    return real(ver, library_path(path, buf), st);
 }

@@ -34,6 +34,11 @@ namespace Tizen.TV.Application.Android
         /// Failure of the Android package event.
         /// </summary>
         FAIL = (int)Interop.Android.PackageEventStatus.FAIL,
+
+        /// <summary>
+        /// The status on processing.
+        /// </summary>
+        PROGRESS,
     }
 
     /// <summary>
@@ -55,6 +60,11 @@ namespace Tizen.TV.Application.Android
         /// Uninstallation event of the Android package
         /// </summary>
         UNINSTALL = (int)Interop.Android.PackageEventType.UNINSTALL,
+
+        /// <summary>
+        /// The invalid type.
+        /// </summary>
+        INVALID,
     }
 
     /// <summary>
@@ -100,6 +110,16 @@ namespace Tizen.TV.Application.Android
         /// <summary>
         /// Size of the cachefiles
         /// </summary>
-        Cache
+        Cache,
+
+        /// <summary>
+        /// The internal memory.
+        /// </summary>
+        STORAGE_INTERNAL = 0,
+
+        /// <summary>
+        /// The external memory.
+        /// </summary>
+        STORAGE_EXTERNAL = 1,
     }
 }

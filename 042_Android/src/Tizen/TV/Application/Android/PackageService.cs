@@ -4,68 +4,8 @@ using System.Threading.Tasks;
 
 namespace Tizen.TV.Application.Android
 {
-    /// <summary>
-    /// Contains numbers that indicate the types of the package event.
-    /// </summary>
-    public enum PackageEventType
-    {
-        /// <summary>
-        /// The type that indicates a new package is installed.
-        /// </summary>
-        INSTALL,
-
-        /// <summary>
-        /// The type that indicates this package is uninstalled.
-        /// </summary>
-        UNINSTALL,
-
-        /// <summary>
-        /// The invalid type.
-        /// </summary>
-        INVALID,
-    }
-
-    /// <summary>
-    /// Contains numbers that indicate the types of the package event status.
-    /// </summary>
-    public enum PackageEventStatus
-    {
-        /// <summary>
-        /// The status on starting process.
-        /// </summary>
-        START,
-
-        /// <summary>
-        /// The status on ending process.
-        /// </summary>
-        END,
-
-        /// <summary>
-        /// The status on processing.
-        /// </summary>
-        PROGRESS,
-
-        /// <summary>
-        /// The status of failing process.
-        /// </summary>
-        FAIL,
-    }
-
-    /// <summary>
-    /// Contains numbers that indicate the places where an Android application is installed.
-    /// </summary>
-    public enum PackageStorageType
-    {
-        /// <summary>
-        /// The internal memory.
-        /// </summary>
-        STORAGE_INTERNAL = 0,
-
-        /// <summary>
-        /// The external memory.
-        /// </summary>
-        STORAGE_EXTERNAL = 1,
-    }
+    // PackageEventType, PackageEventStatus and PackageStorageType are built once, in PackageApp.cs, which
+    // also holds the members this file added (INVALID, PROGRESS, STORAGE_INTERNAL/EXTERNAL).
 
     /// <summary>
     /// Provides the functions to manage Android applications.
