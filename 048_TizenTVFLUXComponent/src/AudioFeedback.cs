@@ -35,7 +35,7 @@ namespace Tizen.TV.FLUX.Component
         /// Holds one count per queued pattern. Releasing past 100 pending counts throws, and Play
         /// catches and logs that.
         /// </summary>
-        private System.Threading.Semaphore semaphore = new System.Threading.Semaphore(0, maximumCount: 100);
+        private global::System.Threading.Semaphore semaphore = new global::System.Threading.Semaphore(0, maximumCount: 100);
 
         private bool end = false;
 

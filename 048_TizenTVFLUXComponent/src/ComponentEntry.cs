@@ -1,13 +1,13 @@
 namespace Tizen.TV.FLUX.Component
 {
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
-    using System.Globalization;
-    using System.IO;
-    using System.Reflection;
-    using System.Threading;
-    using System.Threading.Tasks;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.ComponentModel;
+    using global::System.Globalization;
+    using global::System.IO;
+    using global::System.Reflection;
+    using global::System.Threading;
+    using global::System.Threading.Tasks;
     using Tizen.NUI;
     using Tizen.TV.Application.Window;
     using Tizen.TV.UIFW.UIConfig;

@@ -6,7 +6,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
 using Tizen.TV.Application.Window;
-using Tizen.TV.NUIComponents;
 using Tizen.TV.UIFW.UIConfig;
 using static Tizen.NUI.PanGestureDetector;
 using View = Tizen.NUI.BaseComponents.View;

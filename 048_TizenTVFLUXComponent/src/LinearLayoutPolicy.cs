@@ -1,8 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.FLUX.Managers.FluxInput;
-using Tizen.TV.FLUX.Managers.LayoutPolicy;
 
 namespace Tizen.TV.FLUX.Component
 {

@@ -4,7 +4,6 @@ using System.Text;
 using Tizen.Applications;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.NUI.UIComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.System;
 using Tizen.TV.Application;

@@ -139,23 +139,23 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>
         /// A lazy-initialized instance for LinearLayoutPolicy class
         /// </summary>
-        private readonly System.Lazy<LinearLayoutPolicy> _linearLayout = new System.Lazy<LinearLayoutPolicy>();
+        private readonly global::System.Lazy<LinearLayoutPolicy> _linearLayout = new global::System.Lazy<LinearLayoutPolicy>();
         /// <summary>
         /// A lazy-initialized instance for FrameLayoutPolicy class
         /// </summary>
-        private readonly System.Lazy<FrameLayoutPolicy> _frameLayout = new System.Lazy<FrameLayoutPolicy>();
+        private readonly global::System.Lazy<FrameLayoutPolicy> _frameLayout = new global::System.Lazy<FrameLayoutPolicy>();
         /// <summary>
         /// A lazy-initialized instance for BoxLayoutPolicy class
         /// </summary>
-        private readonly System.Lazy<BoxLayoutPolicy> _boxLayout = new System.Lazy<BoxLayoutPolicy>();
+        private readonly global::System.Lazy<BoxLayoutPolicy> _boxLayout = new global::System.Lazy<BoxLayoutPolicy>();
         /// <summary>
         /// A lazy-initialized instance for FlexLayoutPolicy class
         /// </summary>
-        private readonly System.Lazy<FlexLayoutPolicy> _flexLayout = new System.Lazy<FlexLayoutPolicy>();
+        private readonly global::System.Lazy<FlexLayoutPolicy> _flexLayout = new global::System.Lazy<FlexLayoutPolicy>();
         /// <summary>
         /// A lazy-initialized instance for TableLayoutPolicy class
         /// </summary>
-        private readonly System.Lazy<TableLayoutPolicy> _tableLayout = new System.Lazy<TableLayoutPolicy>();
+        private readonly global::System.Lazy<TableLayoutPolicy> _tableLayout = new global::System.Lazy<TableLayoutPolicy>();
 
         internal float Version { get; set; } = 1.0f;
 
@@ -313,7 +313,7 @@ namespace Tizen.TV.FLUX.Component
                     MeasureLayoutWidth(child);
                 }
 
-                maxWidth = System.Math.Max(maxWidth, child.W);
+                maxWidth = global::System.Math.Max(maxWidth, child.W);
             }
 
 
@@ -344,7 +344,7 @@ namespace Tizen.TV.FLUX.Component
                     MeasureLayoutWidth(child);
                 }
 
-                maxWidth = System.Math.Max(maxWidth, child.W);
+                maxWidth = global::System.Math.Max(maxWidth, child.W);
             }
 
             if (spec.WidthResizePolicy != ResizePolicyTypes.Wrap)
@@ -371,7 +371,7 @@ namespace Tizen.TV.FLUX.Component
                     MeasureLayoutHeight(child);
                 }
 
-                maxHeight = System.Math.Max(maxHeight, child.H);
+                maxHeight = global::System.Math.Max(maxHeight, child.H);
             }
 
 
@@ -492,7 +492,7 @@ namespace Tizen.TV.FLUX.Component
                     MeasureLayoutHeight(child);
                 }
 
-                maxHeight = System.Math.Max(maxHeight, child.H);
+                maxHeight = global::System.Math.Max(maxHeight, child.H);
             }
 
 

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.FLUX.Managers.InjectManager;
 
 namespace Tizen.TV.FLUX.Component
 {

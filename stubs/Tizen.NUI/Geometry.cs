@@ -128,6 +128,7 @@ namespace Tizen.NUI
         public float A { get => W; set => W = value; }
         public static Vector4 Zero => new Vector4(0, 0, 0, 0);
         public static Vector4 One => new Vector4(1, 1, 1, 1);
+        public static implicit operator Vector4(float value) => new Vector4(value, value, value, value);
         public bool Equals(Vector4 other) => other is object && X == other.X && Y == other.Y && Z == other.Z && W == other.W;
         public override bool Equals(object obj) => Equals(obj as Vector4);
         public override int GetHashCode() => HashCode.Combine(X, Y, Z, W);

@@ -11,6 +11,7 @@ namespace Tizen.TV.Application.Window
         public enum DevClass
         {
             RemoteControl = 0,
+            Key = RemoteControl,
             DEVICE_CLASS_REMOTE = RemoteControl,
             Mouse = 1,
             DEVICE_CLASS_MOUSE = Mouse,

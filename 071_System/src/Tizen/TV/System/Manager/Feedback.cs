@@ -33,6 +33,12 @@ namespace Tizen.TV.System.Manager
             return FeedbackPlay((FeedbackPattern)pattern);
         }
 
+        /// <summary>A pattern given as another enum of the native pattern numbers (e.g. a toolkit's own).</summary>
+        public static int FeedbackPlay(global::System.Enum pattern)
+        {
+            return FeedbackPlay((FeedbackPattern)global::System.Convert.ToInt32(pattern));
+        }
+
         public static int FeedbackStop()
         {
             return Interop.Feedback.feedback_stop();

@@ -1,0 +1,276 @@
+// FLUX core (own code, namespace Tizen.TV.FLUX.Component): layout values. A Layout's children are laid out
+// by the policies of this part (PolicyManager with Box/Flex/Frame/Linear/Table): a Spec tree in layout units
+// is built from the views and their FluxLayoutParam, the policy computes X/Y/W/H, and the views get them in pixels.
+using System;
+using System.Collections.Generic;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX.Component
+{
+    public enum LayoutTypes
+    {
+        None,
+        Linear,
+        Frame,
+        Box,
+        FlexV,
+        FlexH,
+        Table,
+    }
+
+    public enum Aligns
+    {
+        none,
+        TopLeft,
+        TopCenter,
+        TopRight,
+        CenterLeft,
+        Center,
+        CenterRight,
+        BottomLeft,
+        BottomCenter,
+        BottomRight,
+    }
+
+    public enum ResizePolicyTypes
+    {
+        Fixed,
+        Wrap,
+        MatchParent,
+        Shared,
+    }
+
+    public enum RearrangeRules
+    {
+        Off,
+        On,
+    }
+
+    public enum OmissionRules
+    {
+        Off,
+        On,
+    }
+
+    /// <summary>Padding in layout units.</summary>
+    public class Padding
+    {
+        public Padding() { }
+
+        public Padding(int left, int right, int top, int bottom)
+        {
+            Left = left;
+            Right = right;
+            Top = top;
+            Bottom = bottom;
+        }
+
+        public int Left { get; set; }
+        public int Right { get; set; }
+        public int Top { get; set; }
+        public int Bottom { get; set; }
+    }
+
+    /// <summary>Side margins of a root layout, in layout units.</summary>
+    public class Margin
+    {
+        public Margin() { }
+
+        public Margin(int leftMargin, int rightMargin)
+        {
+            LeftMargin = leftMargin;
+            RightMargin = rightMargin;
+        }
+
+        public int LeftMargin { get; set; }
+        public int RightMargin { get; set; }
+    }
+
+    /// <summary>How a view is laid out in its parent Layout and how it lays out its own children.</summary>
+    public class FluxLayoutParam
+    {
+        public FluxLayoutParam() { }
+
+        public FluxLayoutParam(LayoutTypes type)
+        {
+            LayoutType = type;
+        }
+
+        public LayoutTypes LayoutType { get; set; } = LayoutTypes.None;
+        public Padding Padding { get; set; } = new Padding();
+        public int ItemGap { get; set; }
+        public Aligns ItemAlign { get; set; } = Aligns.none;
+        public Aligns Align { get; set; } = Aligns.none;
+        public ResizePolicyTypes WidthResizePolicy { get; set; } = ResizePolicyTypes.Fixed;
+        public ResizePolicyTypes HeightResizePolicy { get; set; } = ResizePolicyTypes.Fixed;
+        public int Weight { get; set; } = 1;
+        public int MinWidth { get; set; }
+        public int MaxWidth { get; set; }
+        public int MinHeight { get; set; }
+        public int MaxHeight { get; set; }
+        public bool EnableRTL { get; set; } = true;
+        public RearrangeRules Rearrange { get; set; } = RearrangeRules.Off;
+        public int RearrangeGap { get; set; }
+        public OmissionRules Omission { get; set; } = OmissionRules.Off;
+        public int Priority { get; set; } = 1;
+        public bool ExpandWidthToUIArea { get; set; }
+        public TableLayoutInfo TableLayoutInfo { get; set; }
+        public TableLayoutItemInfo TableLayoutItemInfo { get; set; }
+        public Func<int, int> MeasureHeightDelegate { get; set; }
+    }
+
+    /// <summary>One node of the layout computation, in layout units.</summary>
+    public class Spec
+    {
+        public List<Spec> children = new List<Spec>();
+
+        internal Spec(FluxLayoutParam param, ComponentBase view)
+        {
+            param = param ?? new FluxLayoutParam();
+            View = view;
+            LayoutType = param.LayoutType;
+            Padding = param.Padding ?? new Padding();
+            Margin = (param as RootLayoutParam)?.Margin ?? new Margin();
+            ItemGap = param.ItemGap;
+            ItemAlign = param.ItemAlign;
+            Align = param.Align;
+            WidthResizePolicy = param.WidthResizePolicy;
+            HeightResizePolicy = param.HeightResizePolicy;
+            Weight = param.Weight;
+            MinWidth = param.MinWidth;
+            MaxWidth = param.MaxWidth;
+            MinHeight = param.MinHeight;
+            MaxHeight = param.MaxHeight;
+            EnableRTL = param.EnableRTL && view != null && view.UIDirection == UIDirection.RTL;
+            Rearrange = param.Rearrange;
+            RearrangeGap = param.RearrangeGap;
+            Omission = param.Omission;
+            Priority = param.Priority;
+            ExpandWidthToUIArea = param.ExpandWidthToUIArea;
+            TableLayoutInfo = param.TableLayoutInfo;
+            TableLayoutItemInfo = param.TableLayoutItemInfo;
+            MeasureHeightDelegate = param.MeasureHeightDelegate;
+        }
+
+        internal ComponentBase View { get; }
+
+        public int X { get; set; }
+        public int Y { get; set; }
+        public int W { get; set; }
+        public int H { get; set; }
+        public bool Visibility { get; set; } = true;
+        public bool Calculated { get; set; }
+        public bool IsRootLayout { get; set; }
+        public LayoutTypes LayoutType { get; set; }
+        public Padding Padding { get; set; }
+        public Margin Margin { get; set; }
+        public int ItemGap { get; set; }
+        public Aligns ItemAlign { get; set; }
+        public Aligns Align { get; set; }
+        public ResizePolicyTypes WidthResizePolicy { get; set; }
+        public ResizePolicyTypes HeightResizePolicy { get; set; }
+        public int Weight { get; set; }
+        public int MinWidth { get; set; }
+        public int MaxWidth { get; set; }
+        public int MinHeight { get; set; }
+        public int MaxHeight { get; set; }
+        public bool EnableRTL { get; set; }
+        public RearrangeRules Rearrange { get; set; }
+        public int RearrangeGap { get; set; }
+        public OmissionRules Omission { get; set; }
+        public int Priority { get; set; }
+        public bool ExpandWidthToUIArea { get; set; }
+        public TableLayoutInfo TableLayoutInfo { get; set; }
+        public TableLayoutItemInfo TableLayoutItemInfo { get; set; }
+        public Func<int, int> MeasureHeightDelegate { get; set; }
+    }
+
+    /// <summary>A layout policy: measures a spec's size and places its children.</summary>
+    internal interface ILayoutPolicy
+    {
+        void Layout(Spec spec);
+        void Measure(Spec spec);
+    }
+
+    /// <summary>A container that lays out its children with the policy of its LayoutType.</summary>
+    public class Layout : Component
+    {
+        public Layout() : this(LayoutTypes.Frame) { }
+
+        public Layout(LayoutTypes type) : base()
+        {
+            LayoutParam.LayoutType = type;
+        }
+
+        public Layout(FluxLayoutParam layoutParam) : base()
+        {
+            LayoutParam = layoutParam ?? new FluxLayoutParam(LayoutTypes.Frame);
+        }
+
+        public LayoutTypes LayoutType
+        {
+            get => LayoutParam.LayoutType;
+            set => LayoutParam.LayoutType = value;
+        }
+
+        internal virtual bool IsRootLayout => false;
+
+        /// <summary>Computes the children's positions and sizes (in layout units, applied in pixels).</summary>
+        public override void UpdateLayout()
+        {
+            Spec spec = BuildSpec(this);
+            spec.IsRootLayout = IsRootLayout;
+            PolicyManager.Instance.ApplyPolicy(spec);
+            Apply(spec, true);
+        }
+
+        internal static Spec BuildSpec(ComponentBase view)
+        {
+            var spec = new Spec(view.LayoutParam, view)
+            {
+                W = (int)Math.Round(view.UnitSizeWidth),
+                H = (int)Math.Round(view.UnitSizeHeight),
+                Visibility = view.Visibility,
+            };
+            if (view is Layout)
+            {
+                foreach (View child in view.Children)
+                {
+                    if (child is ComponentBase component && !component.ExcludeLayouting)
+                    {
+                        spec.children.Add(BuildSpec(component));
+                    }
+                }
+            }
+            return spec;
+        }
+
+        private static void Apply(Spec spec, bool isRoot)
+        {
+            ComponentBase view = spec.View;
+            if (!isRoot)
+            {
+                view.PositionX = view.UnitToPixel(spec.X);
+                view.PositionY = view.UnitToPixel(spec.Y);
+            }
+            view.SetUnitSizeInternal(spec.W, spec.H);
+            foreach (Spec child in spec.children)
+            {
+                Apply(child, false);
+            }
+        }
+    }
+
+    /// <summary>The outermost layout of a screen: its side margins apply to its children (Frame, Linear).</summary>
+    public class RootLayout : Layout
+    {
+        public RootLayout() : base(new RootLayoutParam(LayoutTypes.Frame)) { }
+
+        public RootLayout(LayoutTypes type) : base(new RootLayoutParam(type)) { }
+
+        public RootLayout(RootLayoutParam layoutParam) : base(layoutParam) { }
+
+        internal override bool IsRootLayout => true;
+    }
+}

@@ -1,0 +1,103 @@
+// FLUX core (own code, namespace Tizen.TV.FLUX): the FLUX application and the base view of every FLUX
+// component, over the NUI stand-in.
+using System;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX
+{
+    /// <summary>Writing direction of a view (right-to-left for Arabic and Hebrew).</summary>
+    public enum UIDirection
+    {
+        LTR,
+        RTL,
+    }
+
+    /// <summary>A NUI application that uses FLUX components.</summary>
+    public class FluxApplication : NUIApplication
+    {
+        public FluxApplication() : base() { }
+
+        public FluxApplication(string styleSheet) : base(styleSheet) { }
+
+        public FluxApplication(WindowMode windowMode) : base(windowMode) { }
+
+        public FluxApplication(Size2D windowSize, Position2D windowPosition) : base(windowSize, windowPosition) { }
+
+        public FluxApplication(string styleSheet, WindowMode windowMode) : base(styleSheet, windowMode) { }
+
+        /// <summary>Whether the app builds views from XAML; bindable properties are set up only then.</summary>
+        public static new bool IsUsingXaml { get; set; } = true;
+
+        internal static bool Preinitialized { get; private set; }
+
+        /// <summary>Prepares the application class before the UI starts (done once).</summary>
+        public static void Preinitialize() => Preinitialized = true;
+
+        /// <summary>Raised after OnResume.</summary>
+        public event EventHandler Resumed;
+
+        /// <summary>Raised after OnPause.</summary>
+        public event EventHandler Paused;
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            Resumed?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected override void OnPause()
+        {
+            base.OnPause();
+            Paused?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>The base view of FLUX: a NUI view with a size in layout units and a writing direction.</summary>
+    public class FluxView : View
+    {
+        private UIDirection uiDirection = UIDirection.LTR;
+
+        public FluxView() : base() { }
+
+        public FluxView(bool shown) : base(shown) { }
+
+        public event EventHandler<DirectionChangedEventArgs> DirectionChanged;
+
+        public UIDirection UIDirection
+        {
+            get => uiDirection;
+            set
+            {
+                if (uiDirection == value)
+                {
+                    return;
+                }
+                UIDirection old = uiDirection;
+                uiDirection = value;
+                var args = new DirectionChangedEventArgs { PreviousDirection = old, CurrentDirection = value };
+                OnDirectionChanged(args);
+                DirectionChanged?.Invoke(this, args);
+                foreach (View child in Children)
+                {
+                    if (child is FluxView flux)
+                    {
+                        flux.UIDirection = value;
+                    }
+                }
+            }
+        }
+
+        internal virtual void OnDirectionChanged(DirectionChangedEventArgs e) { }
+
+        public int UnitToPixel(float unit) => DisplayMetrics.Instance.UnitToPixel(unit);
+
+        public float PixelToUnit(float pixel) => DisplayMetrics.Instance.PixelToUnit(pixel);
+
+        public class DirectionChangedEventArgs : EventArgs
+        {
+            public UIDirection PreviousDirection { get; set; }
+            public UIDirection CurrentDirection { get; set; }
+        }
+    }
+}

@@ -1,0 +1,272 @@
+// FLUX core (own code, namespace Tizen.TV.FLUX): the process-wide managers that ComponentEntry starts and
+// stops (focus algorithm, repeat keys, UI scale, gestures, TTS, features), constants and key helpers.
+using System;
+using System.Collections.Generic;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX
+{
+    /// <summary>Sizes, opacities and thresholds shared by the components.</summary>
+    public static class Constant
+    {
+        public enum InputDeviceStates
+        {
+            KeyboardInputted,
+            FirstTimeKeyboardInputted,
+            MouseOrTouchInputted,
+        }
+
+        public const int DOUBLETAP_TIMEOUT = 300;
+        public const int MINIMUM_LONGPRESS_HOLDTIME = 500;
+        public const float OPACITY_DIM = 0.4f;
+        public const float OPACITY_PRESSED_65 = 0.65f;
+        public const string CORNER_RADIUS_DEFAULT_TYPE = "Default";
+        public const float T20 = 20f;
+        public const float T24 = 24f;
+        /// <summary>Picker width in units by spinner count (1, 2, 3 spinners).</summary>
+        public static readonly int[] PickerWidth = { 20, 44, 68 };
+        public const int PickerHeight = 30;
+    }
+
+    /// <summary>Which input device was used last, and the key helpers the components share.</summary>
+    public static class TVKeyExtension
+    {
+        public static Constant.InputDeviceStates InputDeviceState { get; set; } = Constant.InputDeviceStates.KeyboardInputted;
+
+        /// <summary>The pressed key name; the wheel-like "Prior"/"Next" page keys count as Up/Down in a vertical control.</summary>
+        public static string KeyPressedNameInVerticalDirection(Key key)
+        {
+            string name = key?.KeyPressedName;
+            switch (name)
+            {
+                case "Prior":
+                    return "Up";
+                case "Next":
+                    return "Down";
+                default:
+                    return name;
+            }
+        }
+    }
+
+    /// <summary>Focus moves between the focusable views of a window: the toolkit's nearest view in the direction.</summary>
+    public class AutoFocusAlgorithm : FocusManager.ICustomFocusAlgorithm
+    {
+        public static AutoFocusAlgorithm Instance { get; } = new AutoFocusAlgorithm();
+
+        public View GetNextFocusableView(View current, View proposed, View.FocusDirection direction) => proposed;
+    }
+
+    /// <summary>Key repeat handling: the host delivers single presses, so only the started state is kept.</summary>
+    public class RepeatKeyManager
+    {
+        public static RepeatKeyManager Instance { get; } = new RepeatKeyManager();
+
+        public bool IsInitialized { get; private set; }
+
+        public void Initialize() => IsInitialized = true;
+
+        public void CleanUp() => IsInitialized = false;
+    }
+
+    /// <summary>The UI scale follows the window: started by ComponentEntry, stopped by CleanUp.</summary>
+    public class UIScaleManager
+    {
+        public static UIScaleManager Instance { get; } = new UIScaleManager();
+
+        public bool IsInitialized { get; private set; }
+
+        public float ScaleFactor => DisplayMetrics.Instance.ScaleFactor;
+
+        public void Initialize() => IsInitialized = true;
+
+        public void CleanUp() => IsInitialized = false;
+    }
+
+    /// <summary>Platform features the toolkit asks for, read once from system information.</summary>
+    public static class FeatureManager
+    {
+        public static bool IsSupportScreenReader { get; private set; }
+
+        public static void Initialize()
+        {
+            IsSupportScreenReader = false;
+        }
+    }
+
+    /// <summary>Text to speech for components; speaks through the log here.</summary>
+    public class TtsService
+    {
+        public static TtsService Instance { get; } = new TtsService();
+
+        public bool IsTerminated { get; private set; }
+
+        public void Speak(string text)
+        {
+            if (!IsTerminated)
+            {
+                FluxLogger.InfoP("tts: %s1", text);
+            }
+        }
+
+        public void Terminate() => IsTerminated = true;
+    }
+
+    /// <summary>Motion specifications (durations, curves) by motion type; preloading only builds the table.</summary>
+    public static class MotionSpec
+    {
+        public static bool Preloaded { get; private set; }
+
+        public static void Preload() => Preloaded = true;
+    }
+
+    /// <summary>State specifications of the components; preloading only builds the table.</summary>
+    public static class StateController
+    {
+        public static bool Preloaded { get; private set; }
+
+        public static void Preload() => Preloaded = true;
+    }
+
+    /// <summary>Global gesture thresholds in milliseconds.</summary>
+    public class GestureOptions
+    {
+        public static GestureOptions Instance { get; } = new GestureOptions();
+
+        public int DoubleTapTimeout { get; private set; }
+        public int LongPressMinimumHoldingTime { get; private set; }
+
+        public void SetDoubleTapTimeout(int milliseconds) => DoubleTapTimeout = milliseconds;
+
+        public void SetLongPressMinimumHoldingTime(int milliseconds) => LongPressMinimumHoldingTime = milliseconds;
+    }
+
+    /// <summary>Accessibility settings (high contrast) and their change event.</summary>
+    public class AccessibilityManager
+    {
+        public static AccessibilityManager Instance { get; } = new AccessibilityManager();
+
+        public event EventHandler PreHighContrastChanged;
+
+        internal void RaiseHighContrastChanged() => PreHighContrastChanged?.Invoke(this, EventArgs.Empty);
+    }
+
+    /// <summary>System properties the toolkit follows.</summary>
+    public class SystemProperty
+    {
+        public static SystemProperty Instance { get; } = new SystemProperty();
+
+        public bool HighContrast { get; set; }
+    }
+
+    /// <summary>The toolkit's diagnostics hook: started once by ComponentEntry.</summary>
+    public static class NUIAnalyzer
+    {
+        public static bool Initialized { get; private set; }
+
+        public static void Initialize() => Initialized = true;
+    }
+
+    /// <summary>The virtual-screen resize callbacks (width, height, follow ratio).</summary>
+    public class VirtualScreenLinker
+    {
+        private static readonly VirtualScreenLinker instance = new VirtualScreenLinker();
+        private readonly List<Action<int, int, bool>> callbacks = new List<Action<int, int, bool>>();
+
+        public static VirtualScreenLinker Instance() => instance;
+
+        public void SetVirtualScreenFluxResizeCallback(Action<int, int, bool> callback)
+        {
+            if (callback != null && !callbacks.Contains(callback))
+            {
+                callbacks.Add(callback);
+            }
+        }
+
+        public void RemoveVirtualScreenFluxResizeCallback(Action<int, int, bool> callback) => callbacks.Remove(callback);
+
+        public bool HasCallback => callbacks.Count > 0;
+
+        /// <summary>The virtual screen changed: every callback is told.</summary>
+        public void NotifyResize(int width, int height, bool followRatio)
+        {
+            foreach (var callback in callbacks.ToArray())
+            {
+                callback(width, height, followRatio);
+            }
+        }
+    }
+
+    /// <summary>Window geometry for the virtual screen.</summary>
+    public static class WindowGeometryManager
+    {
+        public class VirtualScreen
+        {
+            public static VirtualScreen Instance { get; } = new VirtualScreen();
+
+            /// <summary>Fits the window to the virtual screen; false for a size of zero or less.</summary>
+            public bool CalculateWindowGeometry(Window window, int width, int height, bool followRatio)
+            {
+                if (window == null || width <= 0 || height <= 0)
+                {
+                    return false;
+                }
+                if (followRatio && window.WindowSize.Width > 0 && window.WindowSize.Height > 0)
+                {
+                    float ratio = Math.Min(width / (float)window.WindowSize.Width, height / (float)window.WindowSize.Height);
+                    width = (int)(window.WindowSize.Width * ratio);
+                    height = (int)(window.WindowSize.Height * ratio);
+                }
+                window.WindowSize = new Size2D(width, height);
+                return true;
+            }
+        }
+    }
+}
+
+namespace Tizen.TV.FLUX.Interop
+{
+    /// <summary>Screen facts of the device: here the default window's size.</summary>
+    public static class WindowUtil
+    {
+        public static void GetScreenSize(out int width, out int height)
+        {
+            Size2D size = Window.Instance.WindowSize;
+            width = size?.Width ?? 1920;
+            height = size?.Height ?? 1080;
+        }
+    }
+}
+
+namespace Tizen.TV.FLUX
+{
+    public enum TVKeyGrabModes
+    {
+        Topmost,
+        SHARED,
+        Shared = SHARED,
+        OwnerEvent,
+        Exclusive,
+    }
+
+    /// <summary>Key grabs of a window: a grabbed key reaches the window even when a view consumes it.</summary>
+    public static class TVWindow
+    {
+        private static readonly global::System.Collections.Generic.Dictionary<string, TVKeyGrabModes> grabbed = new global::System.Collections.Generic.Dictionary<string, TVKeyGrabModes>();
+
+        public static bool GrabKey(Window window, string keyName, TVKeyGrabModes mode)
+        {
+            if (window == null || keyName == null)
+            {
+                return false;
+            }
+            grabbed[keyName] = mode;
+            return true;
+        }
+
+        public static bool UnGrabKey(Window window, string keyName, TVKeyGrabModes mode = TVKeyGrabModes.Topmost) => keyName != null && grabbed.Remove(keyName);
+
+        public static bool IsGrabbed(string keyName) => keyName != null && grabbed.ContainsKey(keyName);
+    }
+}
