@@ -239,7 +239,7 @@ namespace Tizen.TV.FLUX.Component
             UpdateLayout();
         }
 
-        public bool IsFocused => focused;
+        public bool IsFocused => focused || HasFocus();
 
         /// <summary>The focused look of the component (also set by the focus manager).</summary>
         public bool Focused
