@@ -35,6 +35,13 @@ namespace Tizen.TV.UIFW.UIConfig
             }
         }
 
+        /// <summary>The chip's colour; transparent black for a chip that is not in the table.</summary>
+        public Tizen.NUI.Color GetColor(string name)
+        {
+            string value = GetColorValue(name);
+            return value == null ? new Tizen.NUI.Color(0, 0, 0, 0) : new Tizen.NUI.Color(value);
+        }
+
         internal string GetColorValue(string name)
         {
             lock (chips)
