@@ -2,6 +2,7 @@
 // line on standard output ("launch: <app id> <operation> key=value ...") and answered as launched (the
 // stand-in ApplicationManager then counts that application as running, in the foreground).
 using System;
+using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -40,7 +41,7 @@ namespace Tizen.Applications
 
     public delegate void AppControlReplyCallback(AppControl launchRequest, AppControl replyRequest, AppControlReplyResult result);
 
-    public class AppControl
+    public partial class AppControl
     {
         public AppControl() { }
 
@@ -150,15 +151,42 @@ namespace Tizen.Applications
         None = 0,
     }
 
-    /// <summary>The handle of an app control (here: the control it was taken from).</summary>
-    public class SafeAppControlHandle
+    /// <summary>
+    /// The native handle of an app control: here a block of "key=value" text lines (app_id, operation,
+    /// then the extra data), and the control it was taken from.
+    /// </summary>
+    public sealed class SafeAppControlHandle : SafeHandle
     {
-        internal SafeAppControlHandle(AppControl source)
+        public SafeAppControlHandle() : base(IntPtr.Zero, true)
+        {
+        }
+
+        public SafeAppControlHandle(IntPtr existingHandle, bool ownsHandle) : base(IntPtr.Zero, ownsHandle)
+        {
+            SetHandle(existingHandle);
+        }
+
+        internal SafeAppControlHandle(AppControl source) : base(IntPtr.Zero, true)
         {
             Source = source;
+            string text = "app_id=" + source.ApplicationId + "\noperation=" + source.Operation + "\n";
+            foreach (string key in source.ExtraData.GetKeys())
+            {
+                object value = source.ExtraData.Get(key);
+                text += key + "=" + (value is IEnumerable<string> list && !(value is string) ? string.Join(",", list) : value) + "\n";
+            }
+            SetHandle(Marshal.StringToCoTaskMemUTF8(text));
         }
 
         internal AppControl Source { get; }
+
+        public override bool IsInvalid => handle == IntPtr.Zero;
+
+        protected override bool ReleaseHandle()
+        {
+            Marshal.FreeCoTaskMem(handle);
+            return true;
+        }
     }
 
     /// <summary>An app control that this application received.</summary>

@@ -108,7 +108,7 @@ namespace Tizen.Applications
         {
             if (!ApplicationManager.IsRunning(applicationId))
             {
-                throw new ArgumentException("Application is not running: " + applicationId, nameof(applicationId));
+                throw new Exceptions.AppNotFoundException("Application is not running: " + applicationId);
             }
             ApplicationId = applicationId;
         }
@@ -187,19 +187,65 @@ namespace Tizen.Applications
             {
                 return;
             }
+            SetState(applicationId, new ApplicationInfo(applicationId).IsService ? ApplicationRunningContext.AppState.Service : ApplicationRunningContext.AppState.Foreground);
             lock (gate)
             {
-                foreach (var app in Table.Values.Where(a => a.State == ApplicationRunningContext.AppState.Foreground))
-                {
-                    app.State = ApplicationRunningContext.AppState.Background;
-                }
-                if (!Table.TryGetValue(applicationId, out Running app2))
-                {
-                    Table[applicationId] = app2 = new Running { Pid = nextPid++ };
-                }
-                app2.State = new ApplicationInfo(applicationId).IsService ? ApplicationRunningContext.AppState.Service : ApplicationRunningContext.AppState.Foreground;
                 recent.Remove(applicationId);
                 recent.Insert(0, applicationId);
+            }
+        }
+
+        /// <summary>Raised for each application whose state changed: application id, process id, new state.</summary>
+        internal static event Action<string, int, ApplicationRunningContext.AppState> StateChanged;
+
+        /// <summary>
+        /// Moves an application to a state (starting it if it does not run); the application in the
+        /// foreground before goes to the background, and a terminated one leaves the table. Returns its process id.
+        /// </summary>
+        internal static int SetState(string applicationId, ApplicationRunningContext.AppState state)
+        {
+            var changed = new List<(string, int, ApplicationRunningContext.AppState)>();
+            int pid;
+            lock (gate)
+            {
+                if (!Table.TryGetValue(applicationId, out Running app))
+                {
+                    Table[applicationId] = app = new Running { Pid = nextPid++, State = ApplicationRunningContext.AppState.Undefined };
+                }
+                if (state == ApplicationRunningContext.AppState.Foreground)
+                {
+                    foreach (var other in Table.Where(a => a.Value != app && a.Value.State == ApplicationRunningContext.AppState.Foreground))
+                    {
+                        other.Value.State = ApplicationRunningContext.AppState.Background;
+                        changed.Add((other.Key, other.Value.Pid, other.Value.State));
+                    }
+                }
+                if (app.State != state)
+                {
+                    app.State = state;
+                    changed.Add((applicationId, app.Pid, state));
+                }
+                if (state == ApplicationRunningContext.AppState.Terminated)
+                {
+                    running.Remove(applicationId);
+                }
+                pid = app.Pid;
+            }
+            foreach (var (id, p, st) in changed)
+            {
+                StateChanged?.Invoke(id, p, st);
+            }
+            return pid;
+        }
+
+        internal static string ForegroundApplication
+        {
+            get
+            {
+                lock (gate)
+                {
+                    return Table.FirstOrDefault(a => a.Value.State == ApplicationRunningContext.AppState.Foreground).Key;
+                }
             }
         }
 

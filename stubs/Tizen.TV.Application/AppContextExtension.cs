@@ -1,10 +1,9 @@
 // Stand-in for the TV platform's Tizen.TV.Application.AppContextExtension: the window-manager kind (UI type) and
 // priority of this application, and which application fills the screen. The UI type and priority are kept as set
 // (a change is printed as one line "ui-type: <type>" / "priority: <priority>"); the full-screen application is
-// the application-framework stand-in's foreground UI application. While FullscreenApplicationChanged has
-// subscribers, the host loop checks it every 100 ms and raises the event when it changed.
+// the foreground application of the Tizen.Applications stand-in's running-application table, and
+// FullscreenApplicationChanged is raised when a state change of that table changes it.
 using System;
-using System.Linq;
 using System.Threading.Tasks;
 using Tizen.Applications;
 
@@ -39,8 +38,6 @@ namespace Tizen.TV.Application
     public static class AppContextExtension
     {
         private static readonly object gate = new object();
-        private static EventHandler<FullscreenApplicationChangedEventArgs> fullscreenChanged;
-        private static object watch;
         private static string lastFullscreen;
 
         private static UIType uiType = UIType.Normal;
@@ -66,53 +63,27 @@ namespace Tizen.TV.Application
 
         public static string GetFullscreenApplicationId()
         {
-            return ApplicationManager.GetRunningApplicationsAsync().Result
-                .FirstOrDefault(context => context.State == ApplicationRunningContext.AppState.Foreground)?.ApplicationId ?? string.Empty;
+            return RunningApplications.Foreground ?? string.Empty;
         }
 
-        public static event EventHandler<FullscreenApplicationChangedEventArgs> FullscreenApplicationChanged
-        {
-            add
-            {
-                lock (gate)
-                {
-                    fullscreenChanged += value;
-                    if (watch == null)
-                    {
-                        lastFullscreen = GetFullscreenApplicationId();
-                        watch = HostLoop.AddTimer(100, CheckFullscreen);
-                    }
-                }
-            }
-            remove
-            {
-                lock (gate)
-                {
-                    fullscreenChanged -= value;
-                    if (fullscreenChanged == null && watch != null)
-                    {
-                        HostLoop.RemoveTimer(watch);
-                        watch = null;
-                    }
-                }
-            }
-        }
+        public static event EventHandler<FullscreenApplicationChangedEventArgs> FullscreenApplicationChanged;
 
-        private static bool CheckFullscreen()
+        static AppContextExtension()
         {
-            string current = GetFullscreenApplicationId();
-            EventHandler<FullscreenApplicationChangedEventArgs> handlers;
-            lock (gate)
+            lastFullscreen = GetFullscreenApplicationId();
+            RunningApplications.StateChanged += entry =>
             {
-                if (current == lastFullscreen)
+                string current = GetFullscreenApplicationId();
+                lock (gate)
                 {
-                    return watch != null;
+                    if (current == lastFullscreen)
+                    {
+                        return;
+                    }
+                    lastFullscreen = current;
                 }
-                lastFullscreen = current;
-                handlers = fullscreenChanged;
-            }
-            handlers?.Invoke(null, new FullscreenApplicationChangedEventArgs(current));
-            return watch != null;
+                FullscreenApplicationChanged?.Invoke(null, new FullscreenApplicationChangedEventArgs(current));
+            };
         }
     }
 }

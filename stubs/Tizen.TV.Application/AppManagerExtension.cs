@@ -1,13 +1,9 @@
-// Stand-in for the TV platform's Tizen.TV.Application.AppManagerExtension: pausing another application, asking
-// whether one is installed and which one has the focus, restacking windows, and the application-state event.
-// The applications are those of the application-framework stand-in (Tizen.Applications): installed = in its
-// package list; running = this program and every application a launch request was sent to; focused = the one
-// in the foreground (the last launched). Pausing a running application is printed as one line
-// ("pause: <app id>") and appStateChanged is raised with its process id and state Paused, on the host loop's
-// next turn (at once when no loop runs).
+// Stand-in for the platform's TV application-manager extension (Tizen.TV.Application.AppManagerExtension):
+// app-state change events and pausing an app, over the running-application table of the
+// Tizen.Applications stand-in (an app coming to the foreground is Resumed, one leaving it is Paused); whether an
+// app is installed (the stand-in's package list) and the window stacking order (kept as set; no drawing here).
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Tizen.Applications;
 
 namespace Tizen.TV.Application
@@ -21,7 +17,6 @@ namespace Tizen.TV.Application
         }
 
         public int Pid { get; }
-
         public AppManagerExtension.AppState State { get; }
     }
 
@@ -30,7 +25,8 @@ namespace Tizen.TV.Application
     {
         Resumed = 0,
         Paused = 1,
-        Suspended = 2,
+        Terminated = 2,
+        Suspended = 3,
     }
 
     public static class AppManagerExtension
@@ -39,29 +35,43 @@ namespace Tizen.TV.Application
         {
             Resumed = 0,
             Paused = 1,
+            Terminated = 2,
         }
 
-        private static readonly object gate = new object();
-        private static readonly List<KeyValuePair<string, string>> stacking = new List<KeyValuePair<string, string>>();
+        private static readonly Dictionary<string, string> placedBelow = new Dictionary<string, string>();
 
         public static event EventHandler<AppStateChangeEventArgs> appStateChanged;
 
-        /// <summary>Pauses a running application (it keeps running in the background); an application that does not run is left alone.</summary>
+        static AppManagerExtension()
+        {
+            RunningApplications.StateChanged += entry =>
+            {
+                AppState state = entry.State == ApplicationRunningContext.AppState.Foreground ? AppState.Resumed
+                    : entry.State == ApplicationRunningContext.AppState.Terminated ? AppState.Terminated : AppState.Paused;
+                appStateChanged?.Invoke(null, new AppStateChangeEventArgs(entry.ProcessId, state));
+            };
+        }
+
+        /// <summary>Sends a running app to the background; an app that is not running is left alone.</summary>
         public static void PauseApp(string appId)
         {
-            if (string.IsNullOrEmpty(appId) || !ApplicationManager.IsRunning(appId))
+            try
+            {
+                new ApplicationRunningContext(appId).Dispose();
+            }
+            catch (Tizen.Applications.Exceptions.AppNotFoundException)
             {
                 return;
             }
-            int pid;
-            using (var context = new ApplicationRunningContext(appId))
-            {
-                pid = context.ProcessId;
-            }
-            Console.WriteLine("pause: " + appId);
-            PlatformEvents.Deliver(() => appStateChanged?.Invoke(null, new AppStateChangeEventArgs(pid, AppState.Paused)));
+            RunningApplications.SetState(appId, ApplicationRunningContext.AppState.Background);
         }
 
+        /// <summary>The app whose window has the focus: the one in the foreground ("" when none).</summary>
+        public static string GetFocusedAppId()
+        {
+            return RunningApplications.Foreground ?? "";
+        }
+    
         public static bool IsApplicationInstalled(string appId)
         {
             if (string.IsNullOrEmpty(appId))
@@ -78,20 +88,12 @@ namespace Tizen.TV.Application
             }
         }
 
-        /// <summary>The running UI application in the foreground; empty when none.</summary>
-        public static string GetFocusedAppId()
-        {
-            IEnumerable<ApplicationRunningContext> running = ApplicationManager.GetRunningApplicationsAsync().Result;
-            return running.FirstOrDefault(context => context.State == ApplicationRunningContext.AppState.Foreground)?.ApplicationId ?? string.Empty;
-        }
-
-        /// <summary>Places the window of appId below that of belowAppId; kept as the stacking order (no drawing here).</summary>
+        /// <summary>Places the window of appId below that of belowAppId.</summary>
         public static void RelocateBelow(string appId, string belowAppId)
         {
-            lock (gate)
+            lock (placedBelow)
             {
-                stacking.RemoveAll(pair => pair.Key == appId);
-                stacking.Add(new KeyValuePair<string, string>(appId, belowAppId));
+                placedBelow[appId] = belowAppId;
             }
         }
     }
