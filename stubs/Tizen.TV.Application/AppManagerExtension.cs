@@ -1,7 +1,9 @@
 // Stand-in for the platform's TV application-manager extension (Tizen.TV.Application.AppManagerExtension):
 // app-state change events and pausing an app, over the running-application table of the
-// Tizen.Applications stand-in (an app coming to the foreground is Resumed, one leaving it is Paused).
+// Tizen.Applications stand-in (an app coming to the foreground is Resumed, one leaving it is Paused); whether an
+// app is installed (the stand-in's package list) and the window stacking order (kept as set; no drawing here).
 using System;
+using System.Collections.Generic;
 using Tizen.Applications;
 
 namespace Tizen.TV.Application
@@ -18,6 +20,15 @@ namespace Tizen.TV.Application
         public AppManagerExtension.AppState State { get; }
     }
 
+    /// <summary>The application states with the platform's extra ones; shares the numbering of AppManagerExtension.AppState.</summary>
+    public enum AppStateExtension
+    {
+        Resumed = 0,
+        Paused = 1,
+        Terminated = 2,
+        Suspended = 3,
+    }
+
     public static class AppManagerExtension
     {
         public enum AppState
@@ -26,6 +37,8 @@ namespace Tizen.TV.Application
             Paused = 1,
             Terminated = 2,
         }
+
+        private static readonly Dictionary<string, string> placedBelow = new Dictionary<string, string>();
 
         public static event EventHandler<AppStateChangeEventArgs> appStateChanged;
 
@@ -57,6 +70,31 @@ namespace Tizen.TV.Application
         public static string GetFocusedAppId()
         {
             return RunningApplications.Foreground ?? "";
+        }
+    
+        public static bool IsApplicationInstalled(string appId)
+        {
+            if (string.IsNullOrEmpty(appId))
+            {
+                return false;
+            }
+            try
+            {
+                return ApplicationManager.GetInstalledApplication(appId) != null;
+            }
+            catch (ArgumentException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>Places the window of appId below that of belowAppId.</summary>
+        public static void RelocateBelow(string appId, string belowAppId)
+        {
+            lock (placedBelow)
+            {
+                placedBelow[appId] = belowAppId;
+            }
         }
     }
 }
