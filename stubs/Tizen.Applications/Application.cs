@@ -63,6 +63,7 @@ namespace Tizen.Applications
         public override void Run(string[] args)
         {
             base.Run(args);
+            HostLoop.Attach();
             OnPreCreate();
             OnCreate();
             RaiseCreated();

@@ -153,6 +153,13 @@ namespace Tizen.Applications
             return false;
         }
 
+        /// <summary>Makes the calling thread the loop's thread, with its synchronization context.</summary>
+        internal static void Attach()
+        {
+            ThreadId = Environment.CurrentManagedThreadId;
+            SynchronizationContext.SetSynchronizationContext(new LoopSynchronizationContext());
+        }
+
         /// <summary>
         /// The loop: each line read from standard input is handed to onLine on this thread; between lines
         /// posted work and timers run. Ends at the end of input or on Quit.
