@@ -5,8 +5,6 @@ using Tizen.Applications.Notifications;
 using Tizen.Applications.NotificationEventListener;
 using Tizen.TV.Application.Utility;
 using static Com.Quavilor.TV.NotificationServiceApp.NotificationPayloadData;
-// DO NOT REMOVE NEXT LINE - FILE UPDATED BY SMART IDE
-using Resource = Com.Quavilor.TV.NotificationServiceApp.Properties.Resources;
 
 namespace Com.Quavilor.TV.NotificationServiceApp
 {
