@@ -5,6 +5,11 @@ namespace ReflectionEliminatorService
         internal static readonly string LogTag = "DOTNET_REFLECTION_ELIMINATOR";
 
         /// <summary>
+        /// The folder that stands for the device's root here: TV_DEVICE_ROOT, else "device" beside the program.
+        /// </summary>
+        internal static readonly string DeviceRoot = System.Environment.GetEnvironmentVariable("TV_DEVICE_ROOT") ?? System.IO.Path.Combine(System.AppContext.BaseDirectory, "device");
+
+        /// <summary>
         /// Each Comp*.dll is searched for this type and method. Every entry point found becomes a
         /// direct call in the rewritten library.
         /// </summary>
@@ -28,8 +33,8 @@ namespace ReflectionEliminatorService
         /// Read-only source library, copied fresh to the temp path on every run and never written
         /// itself.
         /// </summary>
-        internal static readonly string ReflectionEliminatorOriginalDllPath = "/usr/share/dotnet.tizen/lib/reflection-eliminator.dll";
-        internal static readonly string ReflectionEliminatorBasePath = "/opt/usr/home/owner/share/.reflection-eliminator/";
+        internal static readonly string ReflectionEliminatorOriginalDllPath = DeviceRoot + "/usr/share/dotnet.tizen/lib/reflection-eliminator.dll";
+        internal static readonly string ReflectionEliminatorBasePath = DeviceRoot + "/opt/usr/home/owner/share/.reflection-eliminator/";
         internal static readonly string ReflectionEliminatorDllPath = ReflectionEliminatorBasePath + "reflection-eliminator.dll";
         internal static readonly string ReflectionEliminatorNIPath = ReflectionEliminatorBasePath + "reflection-eliminator.ni.dll";
 
@@ -40,6 +45,6 @@ namespace ReflectionEliminatorService
         /// <summary>
         /// Written only when absent. A flag left by an earlier run keeps its old contents.
         /// </summary>
-        internal static readonly string rewriteFlagFilePath = "/opt/usr/home/owner/share/.reflection-eliminator/rewrite_complete";
+        internal static readonly string rewriteFlagFilePath = DeviceRoot + "/opt/usr/home/owner/share/.reflection-eliminator/rewrite_complete";
     }
 }

@@ -59,7 +59,7 @@ namespace ReflectionEliminatorService
                 foreach (ApplicationInfo? appinfo in PackageUtils.GetAppInfoFromMetadataKey(ComData.MetadataKeyCoBAComponent))
                 {
                     Tizen.Log.Info(ComData.LogTag, "[App Shared/Res Path] : " + appinfo.SharedResourcePath);
-                    DirectoryInfo directory = new DirectoryInfo(appinfo.SharedResourcePath);
+                    global::System.IO.DirectoryInfo directory = new global::System.IO.DirectoryInfo(appinfo.SharedResourcePath);
 
                     // The pattern also matches precompiled "Comp*.ni.dll" images, which are
                     // skipped below.
@@ -91,7 +91,7 @@ namespace ReflectionEliminatorService
                 foreach (ApplicationInfo? appInfo in resultList)
                 {
                     Tizen.Log.Info(ComData.LogTag, "[App Shared/Res Path] : " + appInfo.SharedResourcePath);
-                    DirectoryInfo directory = new DirectoryInfo(appInfo.SharedResourcePath);
+                    global::System.IO.DirectoryInfo directory = new global::System.IO.DirectoryInfo(appInfo.SharedResourcePath);
 
                     foreach (var fileInfo in directory.GetFiles("ViewPlugin*.dll"))
                     {

@@ -1,6 +1,7 @@
-// Stand-in for the TV platform's Tizen.TV.Dotnet.ReflectionEliminator (reflection-eliminator.dll). On the TV,
-// part 035 rewrites that library so that each loader calls the fixed entry of every installed DLL directly.
-// Here each loader loads the named DLL and calls the same fixed entry that 035 names:
+// Stand-in for the TV platform's Tizen.TV.Dotnet.ReflectionEliminator (reflection-eliminator.dll). Part 035
+// rewrites this library: it fills each loader's DirectInvoke with a direct call of the fixed entry of every
+// installed DLL (chosen by the DLL's file name). A DLL without a direct call is served by reflection.
+// Each loader loads the named DLL and calls the same fixed entry that 035 names:
 //   ComponentLoader  -> Tizen.Tv.App.CoBA.Components.Factory.GetComponents(ref ComponentVersionManager)
 //   ViewPluginLoader -> Tizen.TV.Service.ViewPlugin.Factory.GetViewPlugin(ref ViewPluginVersionManager)
 //   BPILoader        -> Tizen.Tv.App.CoBA.ViewDB.ImplDB.Alloc()
@@ -17,7 +18,19 @@ namespace Tizen.TV.Dotnet
         {
             public static object Invoke(string dllPath)
             {
+                Load(dllPath);
+                if (DirectInvoke(Path.GetFileNameWithoutExtension(dllPath), out object result))
+                {
+                    return result;
+                }
                 return CallFactory(dllPath, "Tizen.Tv.App.CoBA.Components.Factory", "GetComponents");
+            }
+
+            /// <summary>Empty here: 035's rewrite puts one direct call per installed DLL (by its name) in front.</summary>
+            private static bool DirectInvoke(string dllName, out object result)
+            {
+                result = null;
+                return false;
             }
         }
 
@@ -25,7 +38,19 @@ namespace Tizen.TV.Dotnet
         {
             public static object Invoke(string dllPath)
             {
+                Load(dllPath);
+                if (DirectInvoke(Path.GetFileNameWithoutExtension(dllPath), out object result))
+                {
+                    return result;
+                }
                 return CallFactory(dllPath, "Tizen.TV.Service.ViewPlugin.Factory", "GetViewPlugin");
+            }
+
+            /// <summary>Empty here: 035's rewrite puts one direct call per installed DLL (by its name) in front.</summary>
+            private static bool DirectInvoke(string dllName, out object result)
+            {
+                result = null;
+                return false;
             }
         }
 
