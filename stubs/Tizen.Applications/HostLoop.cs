@@ -166,9 +166,8 @@ namespace Tizen.Applications
         /// </summary>
         internal static void Run(Action<string> onLine)
         {
-            ThreadId = Environment.CurrentManagedThreadId;
+            Attach();
             IsRunning = true;
-            SynchronizationContext.SetSynchronizationContext(new LoopSynchronizationContext());
             var lines = new Queue<string>();
             bool eof = false;
             var reader = new Thread(() =>
