@@ -67,6 +67,8 @@ namespace Tizen.Applications
         {
             Id = id;
             RootPath = rootPath;
+            // An installed package has its folders, whether or not a build put plug-ins there yet.
+            Directory.CreateDirectory(Path.Combine(rootPath, "shared", "res"));
         }
 
         public string Id { get; }
