@@ -150,14 +150,14 @@ namespace Tizen.TV.NUI
             /// Normal Mask Image URL
             /// </summary>
             [Obsolete("Please do not use! This will be deprecated! Please use NormalMaskImageAttrs instead!")]
-            [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+            [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
             public string NormalMaskImageURL;
 
             /// <summary>
             /// Normal Mask Image Border
             /// </summary>
             [Obsolete("Please do not use! This will be deprecated! Please use NormalMaskImageAttrs instead!")]
-            [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+            [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
             public Rectangle NormalMaskImageBorder;
 
             /// <summary>
@@ -178,14 +178,14 @@ namespace Tizen.TV.NUI
             /// Focus Mask Image URL.
             /// </summary>
             [Obsolete("Please do not use! This will be deprecated! Please use FocusMaskImageAttrs instead!")]
-            [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+            [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
             public string FocusMaskImageURL;
 
             /// <summary>
             /// Focus Mask Image Border
             /// </summary>
             [Obsolete("Please do not use! This will be deprecated! Please use FocusMaskImageAttrs instead!")]
-            [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+            [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
             public Rectangle FocusMaskImageBorder;
 
             /// <summary>
@@ -599,7 +599,7 @@ namespace Tizen.TV.NUI
         /// </summary>
         /// <since_tizen> 5 </since_tizen>
         [Obsolete("Please do not use! This will be deprecated! Please use PlayMotion() instead!")]
-        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
         public void Select()
         {
         }

@@ -642,7 +642,7 @@ namespace Tizen.TV.NUI
         ///<summary>
         /// Tizen.TV.NUI OnWindowConnection (NUI Atspi move to Window by parent)
         ///</summary>
-        public void OnWindowConnection(object sender, System.EventArgs e)
+        public void OnWindowConnection(object sender, global::System.EventArgs e)
         {
             TNLog.I(String.Format("[" + Name + "] " + "enter into button OnStageConnection", Array.Empty<object>()));
             Container ParentView = this.GetParent();

@@ -1,12 +1,6 @@
-using static Tizen.TV.NUI.Constants.Button;
-using static Tizen.TV.NUI.Constants.Control;
-using Tizen.TV.NUI.BaseComponents;
-using Tizen.TV.NUI.Components;
-using static Tizen.NUI.Constants;
 using Tizen.TV.System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.NUI.TVExtension;
 using Size = Tizen.NUI.Size;
 
 namespace Tizen.TV.NUI

@@ -341,7 +341,7 @@ namespace Tizen.TV.NUI
                     {
                         // The value is parsed from its text form with the current culture; if
                         // parsing fails the result is 0, not -1.
-                        int.TryParse(po.GetValue(view).ToString(), System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.CurrentCulture, out int result);
+                        int.TryParse(po.GetValue(view).ToString(), global::System.Globalization.NumberStyles.Integer, global::System.Globalization.CultureInfo.CurrentCulture, out int result);
                         return result;
                     }
                     else
@@ -427,7 +427,7 @@ namespace Tizen.TV.NUI
                     {
                         // The value is parsed from its text form with the current culture; if
                         // parsing fails the result is 0, not -1.
-                        int.TryParse(po.GetValue(view).ToString(), System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.CurrentCulture, out int result);
+                        int.TryParse(po.GetValue(view).ToString(), global::System.Globalization.NumberStyles.Integer, global::System.Globalization.CultureInfo.CurrentCulture, out int result);
                         return result;
                     }
                     else

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.System;
 using Tizen.TV.UIFW.UIConfig;
 
 namespace Tizen.TV.NUI

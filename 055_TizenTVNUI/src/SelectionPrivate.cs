@@ -1,9 +1,7 @@
 using Tizen.NUI;
 using System;
 using Tizen.NUI.BaseComponents;
-using static Tizen.NUI.Object;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.Interop;
 using Tizen.TV.UIFW.UIConfig;
 using Tizen.NUI.Binding;
 

@@ -1,6 +1,5 @@
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.NUI.Accessibility;
 using static Tizen.TV.NUI.Control;
 
 namespace Tizen.TV.NUI

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.Security.AccessControl;
-using Tizen.TV.UIControls.General;
 
 namespace Tizen.TV.NUI
 {

@@ -2,8 +2,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
 using Tizen.NUI.Components;
-using Tizen.NUI.GameEngine;
-using Tizen.NUI.UIComponents;
 using Tizen.TV.UIFW;
 
 namespace Tizen.TV.NUI

@@ -1,6 +1,5 @@
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI;
-using TV.NUI;
 
 namespace Tizen.TV.NUI
 {

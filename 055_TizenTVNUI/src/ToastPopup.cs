@@ -1,6 +1,5 @@
 using System;
 using Tizen.NUI;
-using Tizen.NUI.Accessibility;
 using Tizen.NUI.BaseComponents;
 
 namespace Tizen.TV.NUI
