@@ -2,8 +2,6 @@
 // (members not yet written from their callers). The part is not in the solution until they are.
 namespace Tizen.TV.NUI
 {
-    public class BannerViewBridge { public class DataChangeEventArgs : global::System.EventArgs {} }
-    public class BannerBridge { public class DataChangeEventArgs : global::System.EventArgs {} }
     public class LinearBridge { public class DataChangeEventArgs : global::System.EventArgs {} }
     public class Tooltip : Control { public new class Attributes : Control.Attributes {} }
     public class Popup : Control {public Popup(string s){} public class FocusChangedEventArgs : global::System.EventArgs {} public class PopupEventArgs : global::System.EventArgs {} }
