@@ -1,6 +1,8 @@
 // Stand-in for the platform's app controls: a launch request to another application is printed as one
-// line on standard output ("launch: <app id> <operation> key=value ...") and answered as launched.
+// line on standard output ("launch: <app id> <operation> key=value ...") and answered as launched (the
+// stand-in ApplicationManager then counts that application as running, in the foreground).
 using System;
+using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -39,7 +41,7 @@ namespace Tizen.Applications
 
     public delegate void AppControlReplyCallback(AppControl launchRequest, AppControl replyRequest, AppControlReplyResult result);
 
-    public class AppControl
+    public partial class AppControl
     {
         public AppControl() { }
 
@@ -51,7 +53,10 @@ namespace Tizen.Applications
         public string Uri { get; set; }
         public string Category { get; set; }
         public AppControlLaunchMode LaunchMode { get; set; }
-        public ExtraDataCollection ExtraData { get; } = new ExtraDataCollection();
+        public ExtraDataCollection ExtraData { get; internal set; } = new ExtraDataCollection();
+
+        /// <summary>The handle of this app control (here: the control itself).</summary>
+        public SafeAppControlHandle SafeAppControlHandle => new SafeAppControlHandle(this);
 
         /// <summary>Every launch request sent, in order (what the stand-in printed).</summary>
         public static List<AppControl> SentRequests { get; } = new List<AppControl>();
@@ -68,6 +73,7 @@ namespace Tizen.Applications
                 throw new ArgumentNullException(nameof(launchRequest));
             }
             SentRequests.Add(launchRequest);
+            ApplicationManager.MarkLaunched(launchRequest.ApplicationId);
             Console.WriteLine("launch: " + launchRequest.ApplicationId + " " + launchRequest.Operation + launchRequest.ExtraData.Describe());
             if (replyAfterLaunching != null)
             {
@@ -96,7 +102,7 @@ namespace Tizen.Applications
         {
             private readonly Dictionary<string, object> data = new Dictionary<string, object>();
 
-            public int Count => data.Count;
+            public int Count() => data.Count;
 
             public void Add(string key, string value) => data[key] = value;
 
@@ -145,9 +151,64 @@ namespace Tizen.Applications
         None = 0,
     }
 
+    /// <summary>
+    /// The native handle of an app control: here a block of "key=value" text lines (app_id, operation,
+    /// then the extra data), and the control it was taken from.
+    /// </summary>
+    public sealed class SafeAppControlHandle : SafeHandle
+    {
+        public SafeAppControlHandle() : base(IntPtr.Zero, true)
+        {
+        }
+
+        public SafeAppControlHandle(IntPtr existingHandle, bool ownsHandle) : base(IntPtr.Zero, ownsHandle)
+        {
+            SetHandle(existingHandle);
+        }
+
+        internal SafeAppControlHandle(AppControl source) : base(IntPtr.Zero, true)
+        {
+            Source = source;
+            string text = "app_id=" + source.ApplicationId + "\noperation=" + source.Operation + "\n";
+            foreach (string key in source.ExtraData.GetKeys())
+            {
+                object value = source.ExtraData.Get(key);
+                text += key + "=" + (value is IEnumerable<string> list && !(value is string) ? string.Join(",", list) : value) + "\n";
+            }
+            SetHandle(Marshal.StringToCoTaskMemUTF8(text));
+        }
+
+        internal AppControl Source { get; }
+
+        public override bool IsInvalid => handle == IntPtr.Zero;
+
+        protected override bool ReleaseHandle()
+        {
+            Marshal.FreeCoTaskMem(handle);
+            return true;
+        }
+    }
+
     /// <summary>An app control that this application received.</summary>
     public class ReceivedAppControl : AppControl
     {
+        public ReceivedAppControl()
+        {
+        }
+
+        /// <summary>The received control of a handle: the same operation, ids and extra data.</summary>
+        public ReceivedAppControl(SafeAppControlHandle handle)
+        {
+            AppControl source = handle?.Source ?? throw new ArgumentNullException(nameof(handle));
+            Operation = source.Operation;
+            ApplicationId = source.ApplicationId;
+            Mime = source.Mime;
+            Uri = source.Uri;
+            Category = source.Category;
+            ExtraData = source.ExtraData;
+            CallerApplicationId = (source as ReceivedAppControl)?.CallerApplicationId;
+        }
+
         public string CallerApplicationId { get; set; }
 
         public bool IsReplyRequest { get; set; }
