@@ -645,7 +645,7 @@ namespace Tizen.TV.NUI
         public void OnWindowConnection(object sender, global::System.EventArgs e)
         {
             TNLog.I(String.Format("[" + Name + "] " + "enter into button OnStageConnection", Array.Empty<object>()));
-            Container ParentView = this.GetParent();
+            Tizen.NUI.Container ParentView = this.GetParent();
             if (ParentView == null)
             {
                 TNLog.E(String.Format("[" + Name + "] " + "parent is null, abnormal!!", Array.Empty<object>()));

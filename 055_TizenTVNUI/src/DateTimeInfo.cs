@@ -397,7 +397,7 @@ namespace Tizen.TV.NUI
             }
             else
             {
-                dateTimeString = TimeUtil.ConvertToDateTimeString(newDateTime, dataType, true);
+                dateTimeString = TimeUtil.ConvertToDateTimeString(newDateTime, (TimeUtil.TimeStringFormatType)Enum.Parse(typeof(TimeUtil.TimeStringFormatType), dataType.ToString()), true);
             }
             TNLog.I("dataType = " + dataType + ", dateTimeString = " + dateTimeString);
             text.Text = dateTimeString;

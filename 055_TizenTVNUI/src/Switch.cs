@@ -71,6 +71,8 @@ namespace Tizen.TV.NUI
         {
             OffState,
             OnState,
+            Off = OffState,
+            On = OnState,
         }
 
         public delegate void SwitchEventHandler(object sender, SwitchEvent e);

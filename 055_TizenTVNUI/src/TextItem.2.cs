@@ -251,7 +251,8 @@ namespace Tizen.TV.NUI
             WhiteMultiline01,
             WhiteMultiline01_Expand,
             WhiteMultiline02,
-            WhiteMultiline03
+            WhiteMultiline03,
+            _Unknown = None
         };
     }
 }

@@ -249,7 +249,7 @@ namespace Tizen.TV.NUI {
                 slider = null;
             }
             if(switchObj == null) {
-                switchObj = new Switch(null) {
+                switchObj = new Switch((Switch.Attributes)null) {
                     WidthResizePolicy = ResizePolicyType.Fixed,
                     HeightResizePolicy = ResizePolicyType.Fixed,
                 };
@@ -273,7 +273,7 @@ namespace Tizen.TV.NUI {
                 switchObj = null;
             }
             if(slider == null) {
-                slider = new Slider(null) {
+                slider = new Slider((Slider.Attributes)null) {
                     WidthResizePolicy = ResizePolicyType.Fixed,
                     HeightResizePolicy = ResizePolicyType.Fixed,
                 };

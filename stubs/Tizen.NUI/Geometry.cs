@@ -122,6 +122,7 @@ namespace Tizen.NUI
         public float Y { get; set; }
         public float Z { get; set; }
         public float W { get; set; }
+        public float this[uint index] => index == 0 ? X : index == 1 ? Y : index == 2 ? Z : W;
         public float R { get => X; set => X = value; }
         public float G { get => Y; set => Y = value; }
         public float B { get => Z; set => Z = value; }

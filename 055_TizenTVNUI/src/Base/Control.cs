@@ -112,8 +112,14 @@ namespace Tizen.TV.NUI
 
         public EnlargeType EnlargeType { get; set; } = EnlargeType.None;
 
+        /// <summary>Whether the control grows with the enlarged screen.</summary>
+        public bool EnlargeEnable { get; set; } = true;
+
+        /// <summary>The state of the view: focused while it has the key focus.</summary>
+        public States State => HasFocus() ? States.Focused : States.Normal;
+
         /// <summary>Applies new attributes to the control.</summary>
-        public void UpdateAttributes(Attributes attrs)
+        public void Update(Attributes attrs)
         {
             this.attrs = attrs;
             OnUpdate(attrs);

@@ -16,7 +16,30 @@ namespace Tizen.TV.NUI
     {
         internal static Control.Attributes GetAttribute(string style, Tizen.NUI.Size newSize)
         {
-            return null;
+            return GetAttribute(style, newSize, AccessibilityManager.Instance.Enlarge, EnlargeType.All, AccessibilityManager.Instance.HighContrast);
+        }
+
+        /// <summary>The attributes of the style from the table its name belongs to; null for a name no table knows.</summary>
+        internal static Control.Attributes GetAttribute(string style, Tizen.NUI.Size newSize, bool enlargeState, EnlargeType enlargeType, bool highContrastState)
+        {
+            Style table = null;
+            if (style == null)
+            {
+                return null;
+            }
+            if (style.StartsWith("C_ProgressBar_"))
+            {
+                table = ProgressBarStyle.Instance;
+            }
+            else if (style.StartsWith("C_ProgressCircle_"))
+            {
+                table = ProgressCircleStyle.Instance;
+            }
+            else if (style.StartsWith("C_RadioButton_"))
+            {
+                table = RadioButtonStyle.Instance;
+            }
+            return table?.GetAttr(style, newSize, enlargeState, enlargeType, highContrastState);
         }
     }
 
