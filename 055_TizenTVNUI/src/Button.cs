@@ -642,10 +642,10 @@ namespace Tizen.TV.NUI
         ///<summary>
         /// Tizen.TV.NUI OnWindowConnection (NUI Atspi move to Window by parent)
         ///</summary>
-        public void OnWindowConnection(object sender, System.EventArgs e)
+        public void OnWindowConnection(object sender, global::System.EventArgs e)
         {
             TNLog.I(String.Format("[" + Name + "] " + "enter into button OnStageConnection", Array.Empty<object>()));
-            Container ParentView = this.GetParent();
+            Tizen.NUI.Container ParentView = this.GetParent();
             if (ParentView == null)
             {
                 TNLog.E(String.Format("[" + Name + "] " + "parent is null, abnormal!!", Array.Empty<object>()));

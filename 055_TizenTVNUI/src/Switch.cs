@@ -1,7 +1,6 @@
 using System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.NUI.Tizen.TV.NUI.GUIBuilder;
 
 namespace Tizen.TV.NUI
 {
@@ -72,6 +71,8 @@ namespace Tizen.TV.NUI
         {
             OffState,
             OnState,
+            Off = OffState,
+            On = OnState,
         }
 
         public delegate void SwitchEventHandler(object sender, SwitchEvent e);

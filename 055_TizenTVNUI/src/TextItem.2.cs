@@ -1,6 +1,5 @@
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.NUI.Accessibility;
 using static Tizen.TV.NUI.Control;
 
 namespace Tizen.TV.NUI
@@ -252,7 +251,8 @@ namespace Tizen.TV.NUI
             WhiteMultiline01,
             WhiteMultiline01_Expand,
             WhiteMultiline02,
-            WhiteMultiline03
+            WhiteMultiline03,
+            _Unknown = None
         };
     }
 }
