@@ -72,7 +72,7 @@ namespace Tizen.TV.Application
             return RunningApplications.Foreground ?? "";
         }
     
-        public static bool IsApplicationInstalled(string appId)
+        public static bool IsApplicationInstalled(this string appId)
         {
             if (string.IsNullOrEmpty(appId))
             {
