@@ -707,7 +707,13 @@ namespace Tizen.TV.DownloadableApplications
             /// builtin app reset end
             /// </summary>
             /// <since_tizen> 7 </since_tizen>
-            WAS_EVENT_BUILTIN_APP_SERVICE_RESET_END = 502
+            WAS_EVENT_BUILTIN_APP_SERVICE_RESET_END = 502,
+            // The names 060's package installer uses.
+            InstallProgress = WAS_EVENT_INSTALL_PROGRESS,
+            InstallCompleted = WAS_EVENT_INSTALL_SUCCESS,
+            InstallFailed = WAS_EVENT_INSTALL_FALIED,
+            InstallCancel = WAS_EVENT_DOWNLOAD_CANCELED,
+            DownloadProgress = WAS_EVENT_DOWNLOAD_PROGRESS
         }
 
         /// <summary>
