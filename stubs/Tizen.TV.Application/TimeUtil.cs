@@ -11,6 +11,11 @@ namespace Tizen.TV.Application.Utility
         {
             MonthDay,
             HourMinAMPM,
+            YearMonthDay,
+            MonthDayWeekday,
+            YearMonthDayHourMinAPPM,
+            MonthDayWeekdayHourMinAMPM,
+            MonthDayHourMinAMPM,
         }
 
         public static DateTime CurrentTime => DateTime.Now;
@@ -26,6 +31,16 @@ namespace Tizen.TV.Application.Utility
             {
                 case TimeStringFormatType.MonthDay:
                     return time.ToString("M", culture);
+                case TimeStringFormatType.YearMonthDay:
+                    return time.ToString("D", culture);
+                case TimeStringFormatType.MonthDayWeekday:
+                    return time.ToString("dddd", culture) + ", " + time.ToString("M", culture);
+                case TimeStringFormatType.YearMonthDayHourMinAPPM:
+                    return time.ToString("D", culture) + ", " + time.ToString("h:mm tt", culture);
+                case TimeStringFormatType.MonthDayWeekdayHourMinAMPM:
+                    return time.ToString("dddd", culture) + ", " + time.ToString("M", culture) + ", " + time.ToString("h:mm tt", culture);
+                case TimeStringFormatType.MonthDayHourMinAMPM:
+                    return time.ToString("M", culture) + ", " + time.ToString("h:mm tt", culture);
                 default:
                     return time.ToString("h:mm tt", culture);
             }

@@ -318,6 +318,8 @@ namespace Tizen.TV.NUI
         public float Y { get; set; }
         public float Width { get; set; }
         public float Height { get; set; }
+        public float W { get => Width; set => Width = value; }
+        public float H { get => Height; set => Height = value; }
     }
 
     /// <summary>Marks a control class for the UI builder tool.</summary>
