@@ -140,3 +140,32 @@ int was_db_check_app_is_installing(const char *id, int *installing)
     *installing = a && a->installing;
     return 0;
 }
+
+/* The service's inner configuration table (key -> value). Nothing is configured in the stand-in: every key
+ * reads as the empty string (so the built-in app list, RESERVED_15, comes from the store server). */
+int was_inner_config_db_api(const char *key, char **value)
+{
+    if (!key || !value) return -1;
+    *value = standin_strdup("");
+    return 0;
+}
+
+/* Every store app of the table as XML: <apps><app id=".." app_id=".." title=".." version=".." installed="0|1"/>...</apps>. */
+int was_write_all_app_info_to_xml(char **xml)
+{
+    if (!xml) return -1;
+    size_t len = 0, cap = 256;
+    char *buf = malloc(cap);
+    buf[0] = 0;
+    append(&buf, &len, &cap, "<apps>");
+    for (int i = 0; i < was_standin_count(); i++) {
+        const struct was_app *a = was_standin_at(i);
+        char line[1024];
+        snprintf(line, sizeof line, "<app id=\"%s\" app_id=\"%s\" title=\"%s\" version=\"%s\" installed=\"%d\"/>",
+                 a->store_id, a->app_id, a->title, a->version, a->installed);
+        append(&buf, &len, &cap, line);
+    }
+    append(&buf, &len, &cap, "</apps>");
+    *xml = buf;
+    return 0;
+}

@@ -499,3 +499,12 @@ int was_request_android_info(int code, const char *param, was_android_info_cb cb
     cb(WAS_ERR_NOT_SUPPORT, "", data);
     return 0;
 }
+
+/* Copies an app's folder for the OS update (cp -a src dst); 0 when the copy succeeded. */
+int was_copy_for_osu(const char *src, const char *dst)
+{
+    if (!src || !dst) return -1;
+    char cmd[1024];
+    snprintf(cmd, sizeof cmd, "mkdir -p '%s' && cp -a '%s' '%s'", dst, src, dst);
+    return system(cmd) == 0 ? 0 : -1;
+}
