@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using Tizen.Applications;
 using Tizen.Applications.Messages;
+using Tizen.TV.Application.Window;
 using Tizen.TV.Service.Ambient;
 using Xunit;
 
@@ -140,6 +141,26 @@ namespace Ambient.Tests
 
             Assert.Equal(EFontStyle.E_BLACK_FONT, control.FontColor);
             Assert.Equal(new[] { EContentAppEvent.E_EVENT_FONT_COLOR_CHANGED }, told);
+        }
+
+        [Fact]
+        public void RotationReportsTheNewOrientationOnceAndForcesRenderingWhilePausedContentTurns()
+        {
+            var control = NewControl();
+            control.IsPaused = true;
+            var told = new List<string>();
+            control.OrientationChanged += o => told.Add(o);
+            control.ForcedRendering += r => told.Add("render " + r);
+            control.CreateDisplayRotateManager();
+
+            DisplayRotateManager.RotateScreen(RotationDirectionTypes.Counterclockwise);
+            string turned = control.GetCurrentOrientationByAngle();
+            DisplayRotateManager.RotateScreen(RotationDirectionTypes.Clockwise);
+            control.DestroyDisplayRotateManager();
+
+            Assert.Equal("Portrait", turned);
+            Assert.Equal(new[] { "Portrait", "render True", "render False", "Landscape", "render True", "render False" }, told);
+            Assert.Equal("Landscape", control.GetCurrentOrientationByAngle());
         }
     }
 }
