@@ -17,7 +17,7 @@ namespace Tizen.TV.System.RscMgr
     /// <var>Tizen.TV.System.RscMgr.RscManager._locker</var>
     /// <var>Tizen.TV.System.RscMgr.RscManager.PlatformPrivilege</var>
     /// </exclude_vars>
-    public class RscManager
+    public partial class RscManager
     {
         /// <summary>
         /// Checks each caller against the platform privilege through Cynara, using this process's

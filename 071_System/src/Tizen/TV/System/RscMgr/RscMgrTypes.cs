@@ -30,7 +30,7 @@ namespace Tizen.TV.System.RscMgr
     public enum RmResolution
     {
         Unknown = -1,
-        NHD = 1,
+        NHD = 6,
     }
 
     /// <summary>The largest sampling format a resource handles.</summary>
