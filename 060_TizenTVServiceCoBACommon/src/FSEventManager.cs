@@ -27,6 +27,11 @@ namespace Tizen.TV.Service.CoBA.Common
 			Low,
 			Mid,
 			HighShortWork,
+			// The names callers use: the urgent ones post at once like High, the ordinary ones queue
+			// like Mid, the idle ones queue like Low.
+			HIGH = High, kHigh = High, APP_HIGH = High, Emergency = High, FIRST = High, Event = High, Immediately = High, PRIORITY_1 = High,
+			Normal = Mid, NORMAL = Mid, MID = Mid, MIDDLE = Mid, Middle = Mid, LazyUrgent = Mid,
+			LOW = Low, Idle = Low, Duplicate = Low,
 		}
 		private static Queue<Action> delayedQueue = new Queue<Action>();
 		private static Queue<Action> delayedQueueMid = new Queue<Action>();
@@ -156,6 +161,11 @@ namespace Tizen.TV.Service.CoBA.Common
 			uiSynchronizationContext.Post(state => func(state), obj);
 		}
 		public delegate void FunctionCallback<in T>(T obj);
+		/// <summary>The form callers use with an untyped callback and no or any object.</summary>
+		public static void Send(FunctionCallback<object> callback, object obj = null, Priority priority = Priority.Low, [global::System.Runtime.CompilerServices.CallerMemberName] string memberName = "", [global::System.Runtime.CompilerServices.CallerFilePath] string sourceFilePath = "", [global::System.Runtime.CompilerServices.CallerLineNumber] int sourceLineNumber = 0)
+		{
+			Send<object>(callback, obj, true, priority, memberName, sourceFilePath, sourceLineNumber);
+		}
 		/// <summary>
 		///  이벤트핸들러를 호출한다. 이벤트 핸들러는 callback으로 전달하고 memberName, soruceFilePath, sourceLineNumber는 건드리지 말것
 		/// </summary>
@@ -163,7 +173,7 @@ namespace Tizen.TV.Service.CoBA.Common
 		/// <param name="callback">호출할 핸들러</param>
 		/// <param name="obj">핸들러에 전달할 오브젝트</param>
 		/// <param name="priority">우선순위</param>
-		public static void Send<T>(FunctionCallback<T> callback, T obj, Priority priority = Priority.Low, [System.Runtime.CompilerServices.CallerMemberName] string memberName = "", [System.Runtime.CompilerServices.CallerFilePath] string sourceFilePath = "", [System.Runtime.CompilerServices.CallerLineNumber] int sourceLineNumber = 0)
+		public static void Send<T>(FunctionCallback<T> callback, T obj, Priority priority = Priority.Low, [global::System.Runtime.CompilerServices.CallerMemberName] string memberName = "", [global::System.Runtime.CompilerServices.CallerFilePath] string sourceFilePath = "", [global::System.Runtime.CompilerServices.CallerLineNumber] int sourceLineNumber = 0)
 		{
 			// Deadlock checking is on for this overload.
 			Send(callback, obj, true, priority, memberName, sourceFilePath, sourceLineNumber);
@@ -176,7 +186,7 @@ namespace Tizen.TV.Service.CoBA.Common
 		/// <param name="obj">핸들러에 전달할 오브젝트</param>
 		/// <param name="checkdeadlock">데드락 체크 여부</param>
 		/// <param name="priority">우선순위</param>
-		public static void Send<T>(FunctionCallback<T> callback, T obj, bool checkdeadlock, Priority priority = Priority.Low, [System.Runtime.CompilerServices.CallerMemberName] string memberName = "", [System.Runtime.CompilerServices.CallerFilePath] string sourceFilePath = "", [System.Runtime.CompilerServices.CallerLineNumber] int sourceLineNumber = 0)
+		public static void Send<T>(FunctionCallback<T> callback, T obj, bool checkdeadlock, Priority priority = Priority.Low, [global::System.Runtime.CompilerServices.CallerMemberName] string memberName = "", [global::System.Runtime.CompilerServices.CallerFilePath] string sourceFilePath = "", [global::System.Runtime.CompilerServices.CallerLineNumber] int sourceLineNumber = 0)
 		{
 			var fileName = FSThreadWatchdog.GetFileName(sourceFilePath);
 			// HighShortWork is posted directly, without timing or a catch. An exception thrown by
