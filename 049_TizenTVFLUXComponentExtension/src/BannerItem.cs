@@ -1,10 +1,7 @@
 using Tizen.NUI;
-using Tizen.NUI.Accessibility;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Components;
-using Tizen.TV.Diagnostics;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.UIControls;
 
 namespace Tizen.TV.FLUX.Component.Extension
 {

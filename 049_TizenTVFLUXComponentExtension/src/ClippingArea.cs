@@ -4,7 +4,6 @@ using System.Text.Json;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
-using Tizen.TV.FLUX.Log;
 
 namespace Tizen.TV.FLUX.Component.Extension
 {

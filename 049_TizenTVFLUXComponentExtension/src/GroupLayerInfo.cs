@@ -2,7 +2,6 @@ using Tizen.NUI.BaseComponents;
 using Tizen.TV.UIFW;
 using Tizen.TV.UIFW.UIConfig;
 using static Tizen.TV.FLUX.Component.Extension.NListBridge;
-using static Tizen.TV.FLUX.Component.Theme;
 
 namespace Tizen.TV.FLUX.Component.Extension
 {

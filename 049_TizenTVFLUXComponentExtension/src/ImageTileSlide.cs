@@ -5,7 +5,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV;
 using Tizen.TV.FLUX;
-using Tizen.TV.FLUX.ExtensionLINQ;
 
 namespace Tizen.TV.FLUX.Component.Extension
 {
@@ -242,7 +241,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             base.UpdateFocus(focusGroupIndex, focusItemIndex, focusMovedIn, focusMovedOut);
         }
 
-        internal bool OnAutoScrollTimerTick(object source, System.EventArgs e)
+        internal bool OnAutoScrollTimerTick(object source, global::System.EventArgs e)
         {
             // Advances only while auto scroll is on and there are at least two items. Returning
             // false stops the NUI timer, and SetAutoScrollTimer starts it again.

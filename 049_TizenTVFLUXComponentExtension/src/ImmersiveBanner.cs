@@ -10,10 +10,7 @@ using Tizen.TV.FLUX.Component.Extension.src.Pattern.ListBase;
 using Tizen.TV.FLUX.Component.Extension.src.Pattern.ScrollableBase;
 using Tizen.TV.FLUX.Component.Extension.src.Preset;
 using Tizen.TV.FLUX.Component.Extension;
-using static Component.TreeView;
-using static Tizen.NUI.CachedView;
 using static Tizen.NUI.TapGestureDetector;
-using static Tizen.NUI.TextLabel;
 using Tizen.TV.FLUX.Component;
 using TView = Tizen.NUI.BaseComponents.View;
 

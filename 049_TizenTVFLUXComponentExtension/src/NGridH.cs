@@ -16,13 +16,13 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// <summary>
         /// The vertical offset for the mouse arrow bind property.
         /// </summary>
-        [EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        [EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
         public static readonly BindableProperty MouseArrowVerticalOffsetProperty;
 
         /// <summary>
         /// The horizontal offset for the mouse arrow bind property.
         /// </summary>
-        [EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        [EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
         public static readonly BindableProperty MouseArrowHorizontalOffsetProperty;
 
         static NGridH()

@@ -1,5 +1,4 @@
 using Tizen.TV.FLUX;
-using Tizen.TV.FLUX.ConcurrentCollections;
 using Tizen.NUI.Components;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Tizen.NUI;
-using Tizen.NUI.Accessibility;
 using Tizen.NUI.Binding;
 using Tizen.NUI.BaseComponents;
 
@@ -266,7 +265,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// Obsolete api. It always returns -1.
         /// </summary>
         [Obsolete("@Deprecated TitleGap is deprecated. Please use TitleUnitGap.")]
-        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
         public int TitleGap { get { FluxExLogger.ErrorP("Deprecated api has been called"); return -1; } set => FluxExLogger.ErrorP("Deprecated api has been called"); }
 
 
@@ -1009,7 +1008,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
 
         /// <include file="NList.Doc.xml" path='Documents/Property[@name="AttachedViewUnitSizeWidth"]/*' />
-        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
         public int AttachedViewUnitSizeWidth
         {
             // Forwarded straight to the scrollable view; nothing is stored on the list itself.
@@ -1020,7 +1019,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
 
         /// <include file="NList.Doc.xml" path='Documents/Property[@name="AttachedViewPadding"]/*' />
-        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
         public Extents AttachedViewPadding
         {
             get
@@ -1034,7 +1033,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         }
 
         /// <include file="NList.Doc.xml" path='Documents/Property[@name="EnableMovementMotionForAttachedView"]/*' />
-        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
         public bool EnableMovementMotionForAttachedView
         {
             get
@@ -1121,13 +1120,13 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// Obsolete api. It always returns -1.
         /// </summary>
         [Obsolete("@Deprecated ColumnGap is deprecated. Please use ColumnUnitGap.")]
-        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
         public int ColumnGap { get { FluxExLogger.ErrorP("Deprecated api has been called"); return -1; } set => FluxExLogger.ErrorP("Deprecated api has been called"); }
         /// <summary>
         /// Obsolete api. It always returns -1.
         /// </summary>
         [Obsolete("@Deprecated GroupGap is deprecated. Please use GroupUnitGap.")]
-        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
         public int GroupGap { get { FluxExLogger.ErrorP("Deprecated api has been called"); return -1; } set => FluxExLogger.ErrorP("Deprecated api has been called"); }
         #region Edit Mode
 

@@ -4,7 +4,6 @@ using Tizen.NUI;
 using Tizen.NUI.Binding;
 using Tizen.TV.FLUX;
 
-using KeyPressedEventArgs = Tizen.NUI.KeyEventArgs;
 
 namespace Tizen.TV.FLUX.Component.Extension
 {
@@ -63,7 +62,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             public int ItemIndex;
         }
 
-        private System.Collections.Generic.Dictionary<string, object> privateItemDividerPropertyMap
+        private global::System.Collections.Generic.Dictionary<string, object> privateItemDividerPropertyMap
         {
             get
             {
@@ -88,7 +87,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             }
         }
 
-        private System.Collections.Generic.Dictionary<string, object> privateGroupDividerPropertyMap
+        private global::System.Collections.Generic.Dictionary<string, object> privateGroupDividerPropertyMap
         {
             get
             {
@@ -181,7 +180,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             }
         }
 
-        private System.Collections.Generic.Dictionary<string, object> privateLeftEditArrowPropertyMap
+        private global::System.Collections.Generic.Dictionary<string, object> privateLeftEditArrowPropertyMap
         {
             set
             {
@@ -194,7 +193,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             }
         }
 
-        private System.Collections.Generic.Dictionary<string, object> privateRightEditArrowPropertyMap
+        private global::System.Collections.Generic.Dictionary<string, object> privateRightEditArrowPropertyMap
         {
             set
             {
@@ -541,7 +540,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             /// <summary>
             /// Touch edit exit event on NList.
             /// </summary>
-            [System.Obsolete("Deprecated since 11.11.1. Use EditModeExited instead.")]
+            [global::System.Obsolete("Deprecated since 11.11.1. Use EditModeExited instead.")]
             TouchEditExit = 10,
 
             /// <summary>
@@ -577,7 +576,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// <summary>
         /// event.
         /// </summary>
-        public class ListEventArgs : System.EventArgs
+        public class ListEventArgs : global::System.EventArgs
         {
             /// <summary>
             /// One shared instance for all lists. Each GetReusableInstance call resets and hands

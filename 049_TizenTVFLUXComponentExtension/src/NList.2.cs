@@ -9,7 +9,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections;
 using Tizen.TV.Application.Window;
-using Tizen.Applications.Common.Recents;
 using Tizen.TV.FLUX.Component;
 using VectorIndex = System.Int32;
 

@@ -118,7 +118,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         public bool AutoEditModeExitEnabled { get; set; } = true;
         private  bool isFirstFocusIn = false;
 
-        private System.Action<int, int> landingFinished = null;
+        private global::System.Action<int, int> landingFinished = null;
 
         /// <summary>
         /// Show title in LIST
@@ -381,7 +381,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// <param name="groupIndex">OUT : group index of children(item)</param>
         /// <param name="itemIndex">OUT : item index of children(item)</param>
         /// <returns>Success or not</returns>
-        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
         public bool GetLoadedItemIndexByID(uint componentID, out int groupIndex, out int itemIndex)
         {
             int linear = FindIndexByComponentID(componentID);
@@ -399,7 +399,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// <param name="groupIndex">OUT : group index of children(item)</param>
         /// <param name="itemIndex">OUT : item index of children(item)</param>
         /// <returns>Success or not</returns>
-        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
         public bool GetLoadedItemIncludeTextBoxID(uint componentID, out int groupIndex, out int itemIndex)
         {
             FluxExLogger.DebugP("[%d1] Request %d2", ID, componentID);
@@ -609,7 +609,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// <param name="fromLinearIndex">the point where the list is displayed first (total index)</param>
         /// <param name="toLinearIndex">the last item index in the group (total index)</param>
         /// <exception cref="Exception">Invalid index position triggers exception</exception>
-        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
         public void SetFocusableRange(int fromLinearIndex, int toLinearIndex)
         {
             // This overload checks only for negative values. It does not check against the item

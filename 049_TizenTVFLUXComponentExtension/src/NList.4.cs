@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.NUI.UIComponents;
-using Tizen.TV.FLUX.Tween;
 
 namespace Tizen.TV.FLUX.Component.Extension
 {

@@ -681,7 +681,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// Called when the size of an item changes by index.
         /// </summary>
         /// <since_tizen> 9 </since_tizen>
-        public System.Action<int, int, int> NotifyItemSizeChangedByIndex = null;
+        public global::System.Action<int, int, int> NotifyItemSizeChangedByIndex = null;
 
         /// <summary>
         /// Notifies that flags is changed
@@ -690,7 +690,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// <param name="itemIndex">The item index. -1, if groupIndex represents group title.</param>
         /// <param name="count">The total count of the group.</param>
         /// <since_tizen> 13 </since_tizen>
-        internal System.Action<int, int, int> ItemFlagsChanged { get; set; }
+        internal global::System.Action<int, int, int> ItemFlagsChanged { get; set; }
 
         /// <summary>
         /// Notifies that flags is changed
@@ -728,7 +728,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// Called when the item component is changed
         /// </summary>
         /// <since_tizen> 13 </since_tizen>
-        public System.Action<Component> SizeChanged = null;
+        public global::System.Action<Component> SizeChanged = null;
 
         public virtual void TC_API(string type, int[] param)
         {

@@ -10,12 +10,12 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// </summary>
         private const int renderDelayDuration = 50;
         private static RenderDelayTimer instance;
-        internal NUI.Timer timer;
+        internal global::Tizen.NUI.Timer timer;
         public event EventHandler Tick;
 
         private RenderDelayTimer()
         {
-            timer = new NUI.Timer(renderDelayDuration);
+            timer = new global::Tizen.NUI.Timer(renderDelayDuration);
             timer.Tick += OnTick;
         }
 

@@ -104,7 +104,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// The animator is shared, so stopping and clearing it first means only the latest view
         /// animates, from time 0 to duration ms.
         /// </summary>
-        internal void UpdateRendering(NUI.BaseComponents.View view, int duration)
+        internal void UpdateRendering(global::Tizen.NUI.BaseComponents.View view, int duration)
         {
             animator.Stop();
             animator.Clear();

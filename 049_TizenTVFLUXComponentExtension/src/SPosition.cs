@@ -1,4 +1,3 @@
-using static Tizen.TV.FLUX.Component.Extension.InterpolatorManager;
 
 namespace Tizen.TV.FLUX.Component.Extension
 {

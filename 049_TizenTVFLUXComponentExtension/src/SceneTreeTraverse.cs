@@ -1,6 +1,5 @@
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
-using Tizen.TV.FLUX.Log;
 
 namespace Tizen.TV.FLUX.Component.Extension {
 

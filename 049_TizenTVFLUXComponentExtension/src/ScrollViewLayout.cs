@@ -1,8 +1,6 @@
 using System.ComponentModel;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI;
-using Tizen.TV.FLUX.Component.UIControls;
-using Tizen.TV.Diagnostics;
 using Tizen;
 using Tizen.TV.FLUX;
 

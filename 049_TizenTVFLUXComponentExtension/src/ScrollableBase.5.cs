@@ -9,10 +9,8 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
 using Tizen.NUI.Components;
-using Tizen.NUI.ObjectRegistry;
 using Tizen.TV.Application.Window;
 using Tizen.TV.FLUX;
-using Tizen.TV.FLUX.UIConfig;
 namespace Tizen.TV.FLUX.Component.Extension
 {
     public partial class ScrollableBase : Component, global::Tizen.TV.FLUX.IGraphicZoomGeometryUpdater

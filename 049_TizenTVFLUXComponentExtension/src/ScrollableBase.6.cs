@@ -1,7 +1,5 @@
 using System.Linq;
 using System.Collections.Generic;
-using static Tizen.TV.FLUX.PropertyParser;
-using static Tizen.TV.FLUX.FluxViewExtension;
 using static Tizen.TV.FLUX.Component.Extension.NListBridge;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;

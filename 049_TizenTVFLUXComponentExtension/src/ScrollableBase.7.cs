@@ -8,7 +8,7 @@ using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
 using Tizen.TV.FLUX;
 using Tizen.TV.UIFW.UIConfig;
-using static Tizen.TV.FLUX.Component.NListBridge;
+using static Tizen.TV.FLUX.Component.Extension.NListBridge;
 
 namespace Tizen.TV.FLUX.Component.Extension
 {

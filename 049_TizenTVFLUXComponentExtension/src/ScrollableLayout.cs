@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Tizen.Applications.Common.Internal;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
@@ -187,8 +186,8 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// </summary>
         protected HashSet<Item> tabLoadedItems = new HashSet<Item>();
         private Window window = null;
-        internal System.Action ProcessEventAction = null;
-        internal System.Action<MainEvent> PutEventAction = null;
+        internal global::System.Action ProcessEventAction = null;
+        internal global::System.Action<MainEvent> PutEventAction = null;
         internal bool isFocused = false;
         internal bool focusMovedIn = false;
         internal bool focusMovedOut = false;
@@ -1698,7 +1697,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
         protected virtual void OnPushBackMotionFinished() { }
 
-        internal System.Action<bool> DragHoldAction = null;
+        internal global::System.Action<bool> DragHoldAction = null;
 
         internal virtual void OnContainerWidthChanged() { }
         internal virtual void OnContainerHeightChanged() { }

@@ -1,7 +1,6 @@
 using System;
 using Tizen.NUI;
 using System.Linq;
-using Tizen.TV.Log;
 using Tizen.TV.FLUX;
 namespace Tizen.TV.FLUX.Component.Extension
 {

@@ -4,10 +4,8 @@ using System.Linq;
 using Tizen.NUI;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.Log;
 
-using SRatio = Tizen.TV.FLUX.Component.Animations.LinearMotion;
-using EventManager = Tizen.TV.FLUX.EventManager;
+using EventManager = Tizen.TV.FLUX.Component.Extension.EventManager;
 
 namespace Tizen.TV.FLUX.Component.Extension
 {

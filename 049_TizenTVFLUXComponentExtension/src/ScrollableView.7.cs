@@ -1,8 +1,8 @@
 namespace Tizen.TV.FLUX.Component.Extension
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
     using Tizen.TV.FLUX.Component;
 
     internal partial class ScrollableView : ComponentBase

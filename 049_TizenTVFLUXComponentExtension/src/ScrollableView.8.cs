@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Linq;
 
-using Tizen.Applications.CoreBackend;
 using Tizen.NUI;
 using Tizen.TV.Application.Window;
 using Tizen.TV.FLUX;

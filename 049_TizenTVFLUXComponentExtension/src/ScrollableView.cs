@@ -35,7 +35,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         private int preFocusIndex = 0;
         private bool needUpdate = false;
         private bool needGroupItemUpdate = false;
-        private System.Nullable<bool> flagFocus = null;
+        private global::System.Nullable<bool> flagFocus = null;
         ///<summary>
         ///Get previous focus index.
         ///</summary>
@@ -140,7 +140,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         internal uint ScrollDuration { get; set; } = 1000u;
         internal bool flagLongPressCurveEnabled = false;
         internal uint FollowComponentID { get; set; } = 0;
-        internal System.Nullable<bool> FlagFocus
+        internal global::System.Nullable<bool> FlagFocus
         {
             get => flagFocus;
             set => flagFocus = value;
@@ -400,8 +400,8 @@ namespace Tizen.TV.FLUX.Component.Extension
         internal bool isDirty = false;
         private bool focusChanged = false;
         private bool fixedFocus = false;
-        internal System.Action ProcessEventAction = null;
-        internal System.Action<MainEvent> PutEventAction = null;
+        internal global::System.Action ProcessEventAction = null;
+        internal global::System.Action<MainEvent> PutEventAction = null;
         private float groupTitleHeight = 0f;
         /// <summary>
         /// Events from the main thread to the render thread are queued here. ConcurrentQueue lets
@@ -415,10 +415,10 @@ namespace Tizen.TV.FLUX.Component.Extension
         private ScrollableView.DragContext currentDragContext;
         private bool isOrientationChanged = false;
 
-        internal System.Action<int> FocusChangeAction = null;
+        internal global::System.Action<int> FocusChangeAction = null;
 
 
-        internal System.Action<int, int, int> ShiftMotionAtion = null;
+        internal global::System.Action<int, int, int> ShiftMotionAtion = null;
 
         internal bool firstItemVisible = false;
 
@@ -475,7 +475,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// Only the horizontal amount is used. diffY is ignored, and a zero diffX or an unchanged
         /// clamped destination returns false without touching the renderer.
         /// </summary>
-        internal bool Scroll(int diffX = 0, int diffY = 0, bool jump = true, System.Nullable<uint> duration = null)
+        internal bool Scroll(int diffX = 0, int diffY = 0, bool jump = true, global::System.Nullable<uint> duration = null)
         {
             if (diffX == 0 || renderCore == null)
             {

@@ -5,8 +5,6 @@ using System.Linq;
 using System.ComponentModel;
 using Tizen.NUI.BaseComponents;
 
-using Tizen.TV.FLUX.Component.UIControls;
-using Tizen.TV.Diagnostics;
 using Tizen;
 
 namespace Tizen.TV.FLUX.Component.Extension

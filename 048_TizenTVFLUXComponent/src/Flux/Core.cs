@@ -13,6 +13,9 @@ namespace Tizen.TV.FLUX
     {
         private const string Tag = "FLUX";
 
+        /// <summary>The value of an unused number slot in the fixed-slot log calls.</summary>
+        public const int NULL = 9999999;
+
         internal static string Format(string format, object[] args)
         {
             if (format == null || args == null || args.Length == 0)

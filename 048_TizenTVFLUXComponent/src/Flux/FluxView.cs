@@ -11,6 +11,13 @@ namespace Tizen.TV.FLUX
     {
         LTR,
         RTL,
+        // Names callers use for the same two directions.
+        Ltr = LTR,
+        LeftToRight = LTR,
+        REGULAR = LTR,
+        Rtl = RTL,
+        RightToLeft = RTL,
+        RTOL = RTL,
     }
 
     /// <summary>A NUI application that uses FLUX components.</summary>

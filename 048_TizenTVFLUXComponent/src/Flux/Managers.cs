@@ -20,6 +20,10 @@ namespace Tizen.TV.FLUX
         public const int DOUBLETAP_TIMEOUT = 300;
         public const int MINIMUM_LONGPRESS_HOLDTIME = 500;
         public const float OPACITY_DIM = 0.4f;
+        public const float OPACITY_HIDE = 0f;
+        public const float OPACITY_ORIGINAL = 1f;
+        public const float SCALE_HIDE = 0f;
+        public const float SCALE_ORIGINAL = 1f;
         public const float OPACITY_PRESSED_65 = 0.65f;
         public const string CORNER_RADIUS_DEFAULT_TYPE = "Default";
         public const float T20 = 20f;

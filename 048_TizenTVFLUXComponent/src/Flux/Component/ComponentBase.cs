@@ -381,6 +381,22 @@ namespace Tizen.TV.FLUX.Component
             }
         }
 
+        /// <summary>Whether the component follows the UI scale factor.</summary>
+        public virtual bool IsScalable { get; set; } = true;
+
+        /// <summary>The UI scale factor changed.</summary>
+        internal virtual void OnScaleFactorChanged(float scaleFactor) { }
+
+        /// <summary>A pointer hovers over the component.</summary>
+        internal virtual bool OnHovered(object sender, HoverEventArgs e)
+        {
+            Hovered = e?.Hover?.GetState(0) != PointStateType.Leave;
+            return false;
+        }
+
+        /// <summary>Turns the focus stroke of the component on or off.</summary>
+        internal virtual void UpdateStrokeEnabledState(bool enabled) { }
+
         /// <summary>Lays out the component's children (a Layout runs its policy).</summary>
         public virtual void UpdateLayout() { }
 
@@ -413,6 +429,12 @@ namespace Tizen.TV.FLUX.Component
         internal virtual void UIDirectionChanged(object sender, DirectionChangedEventArgs e) { }
 
         internal override void OnDirectionChanged(DirectionChangedEventArgs e) => UIDirectionChanged(this, e);
+
+        /// <summary>How the component was executed (callers name it Component.ExecuteEventArgs).</summary>
+        public class ExecuteEventArgs : EventArgs
+        {
+            public EventTypes EventType { get; set; }
+        }
 
         public class StateChangedEventArgs : EventArgs
         {

@@ -17,6 +17,10 @@ namespace Tizen.TV.FLUX.Component
         FlexV,
         FlexH,
         Table,
+        // Names callers use: an absolute layout places children where they are (Frame); a vertical one stacks them.
+        ABSOLUTE = Frame,
+        VERTICAL = FlexV,
+        LinearX = Linear,
     }
 
     public enum Aligns
@@ -31,6 +35,11 @@ namespace Tizen.TV.FLUX.Component
         BottomLeft,
         BottomCenter,
         BottomRight,
+        // Names callers use for the same alignments.
+        CENTER = Center,
+        CENTER_START = CenterLeft,
+        CENTER_END = CenterRight,
+        BOTTOM_CENTER = BottomCenter,
     }
 
     public enum ResizePolicyTypes
@@ -39,12 +48,24 @@ namespace Tizen.TV.FLUX.Component
         Wrap,
         MatchParent,
         Shared,
+        // Names callers use for the same policies.
+        FIXED = Fixed,
+        UseUnitSize = Fixed,
+        FillToParent = MatchParent,
+        FILL_TO_PARENT = MatchParent,
+        FitToChildren = Wrap,
+        FIT_TO_CHILDREN = Wrap,
+        USE_NATURAL_SIZE = Wrap,
+        SameAsSiblingOrParentItem = Shared,
     }
 
     public enum RearrangeRules
     {
         Off,
         On,
+        // Names callers use: None keeps the order; REVERSE reverses it (mirrored like RTL).
+        None = Off,
+        REVERSE = On,
     }
 
     public enum OmissionRules

@@ -9,7 +9,7 @@ namespace Tizen.TV.FLUX.Component.Extension.src.Pattern.ImmersiveBanner
     internal class ImmersiveBannerBridge : NListBridge
     {
         internal string ItemPresetName { get; set; } = "C_ImmersiveBannerItem_01";
-        internal System.Action<object> ItemAreaButtonExecute = null;
+        internal global::System.Action<object> ItemAreaButtonExecute = null;
         protected List<ImmersiveBannerItemData> mDatas;
 
         /// <summary>

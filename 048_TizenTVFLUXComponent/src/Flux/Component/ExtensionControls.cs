@@ -1,0 +1,93 @@
+// FLUX core (own code, namespace Tizen.TV.FLUX.Component): the controls that the FLUX extension (049) and the
+// apps build with: scroll bar, divider, scroll shadow, arrows, the basic text button, header; and the
+// helper namespaces they import. Values are kept and shown in the view tree; nothing is drawn.
+using System;
+using System.Collections.Generic;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>A long press executed a component.</summary>
+    public class LongPressExecuteEventArgs : EventArgs
+    {
+        public EventTypes EventType { get; set; }
+    }
+
+    /// <summary>A scroll bar: the thumb shows which part of the content is in view.</summary>
+    public class ScrollBar : Component
+    {
+        public enum DirectionType { Vertical, Horizontal }
+
+        public ScrollBar(string presetName) : base(presetName, "ScrollBar")
+        {
+            Direction = presetName != null && presetName.Contains("H_") ? DirectionType.Horizontal : DirectionType.Vertical;
+        }
+
+        public DirectionType Direction { get; set; }
+    }
+
+    /// <summary>A divider line between items or groups (type "DividerV" / "DividerH" ...).</summary>
+    public class Divider : Component
+    {
+        public Divider(string presetName) : base(presetName, "Divider")
+        {
+            DividerType = presetName;
+        }
+
+        public string DividerType { get; }
+    }
+
+    /// <summary>The shadow at the start or end of a scrolled list that shows more content lies beyond.</summary>
+    public class ScrollShadow : ComponentBase
+    {
+        public enum Types { BeforeList, AfterList }
+
+        public ScrollShadow(Types type) : base()
+        {
+            Type = type;
+        }
+
+        public Types Type { get; }
+    }
+
+    /// <summary>An arrow icon (a frame animation) that can be touched.</summary>
+    public class TouchableArrow : FrameImageBox
+    {
+        public TouchableArrow() : base() { }
+
+        public string JsonFilePath { get; set; }
+
+        public int LastFrameIndex { get; set; }
+    }
+
+    /// <summary>An arrow icon pointing in a direction.</summary>
+    public class Arrow : Component
+    {
+        public enum ArrowDirections { LEFT, RIGHT, UP, DOWN }
+
+        public Arrow(string presetName) : base(presetName, "Arrow") { }
+
+        public ArrowDirections ArrowDirection { get; set; }
+    }
+
+    /// <summary>A button with a text: Return executes it.</summary>
+    public class ButtonBasicText : Component
+    {
+        private readonly TextLabel label = new TextLabel { Name = "Text" };
+
+        public ButtonBasicText(string presetName) : base(presetName, "ButtonBasicText")
+        {
+            Focusable = true;
+            Add(label);
+        }
+
+        public string Text
+        {
+            get => label.Text;
+            set => label.Text = value;
+        }
+
+        public UnitSize MaximumUnitSize { get; set; }
+    }
+}

@@ -1,0 +1,37 @@
+// FLUX core (own code, namespaces Tizen.TV.FLUX and its sub-namespaces): the pieces that the FLUX extension
+// (049) and the apps name: graphic-zoom geometry, the video canvas, parser and view helpers, and the
+// sub-namespaces they import. Plain values over the NUI stand-in; nothing is drawn.
+using System;
+using System.Collections.Generic;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX
+{
+    /// <summary>A list that can write where its focused item is, for the graphic zoom (magnifier).</summary>
+    public interface IGraphicZoomGeometryUpdater
+    {
+        bool WriteGeometryInfo();
+    }
+
+    /// <summary>The graphic zoom (screen magnifier): on only when turned on; keeps the last focus geometry written.</summary>
+    public static class GraphicZoomManager
+    {
+        public static bool IsGraphicZoomEnabled { get; set; }
+
+        /// <summary>The last geometry written: x, y, width, height in pixels.</summary>
+        public static (float X, float Y, float Width, float Height) LastGeometry { get; private set; }
+
+        public static bool WriteGeometryInfo(float x, float y, float width, float height)
+        {
+            LastGeometry = (x, y, width, height);
+            return IsGraphicZoomEnabled;
+        }
+    }
+
+    /// <summary>A view that shows a video (the video plane punches through it).</summary>
+    public class VideoCanvasView : FluxView
+    {
+        public VideoCanvasView() : base() { }
+    }
+}
