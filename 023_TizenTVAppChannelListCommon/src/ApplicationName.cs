@@ -1,4 +1,3 @@
-using ChannelListTextResources;
 using Tizen.TV.Broadcast.TVService.Types;
 
 namespace Tizen.TV.App.ChannelList.Common

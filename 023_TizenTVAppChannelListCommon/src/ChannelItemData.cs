@@ -5,8 +5,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Tizen.TV.App.ChannelList.Common;
-using Tizen.TV.App.ChannelList.ListStringFactory;
-using Tizen.TV.App.Utility;
 using Tizen.TV.Application.Utility;
 using Tizen.TV.Broadcast.ItvsHybridInfo;
 using Tizen.TV.Broadcast.TVService;

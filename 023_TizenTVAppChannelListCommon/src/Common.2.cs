@@ -34,7 +34,8 @@ namespace Tizen.TV.App.ChannelList.Common {
   /// </summary>
   public enum LockMode {
     Child = 0,
-    Time = 1
+    Time = 1,
+    TimedChildLock = Time
   }
 
   /// <summary>
@@ -44,7 +45,12 @@ namespace Tizen.TV.App.ChannelList.Common {
   public enum LockVariant {
   Unlocked = 0,
   Locked = 1,
-  Insecure = 2
+  Insecure = 2,
+  // names the layouts use
+  NoLock = Unlocked,
+  LockNone = Unlocked,
+  ChannelLock = Locked,
+  ChannelAndProgramLock = 3
 }
 
   /// <summary>
@@ -102,7 +108,8 @@ namespace Tizen.TV.App.ChannelList.Common {
   Analog = 2,
   Astra = 3,
   Swap = 4,
-  Favorites = 5
+  Favorites = 5,
+  Invalid = -1
 }
 
   /// <summary>
@@ -120,7 +127,9 @@ namespace Tizen.TV.App.ChannelList.Common {
   public delegate void ParentOnOffMainIconShadow(CLViewType viewType, Tizen.TV.FLUX.Component.ComponentBase parent, bool circle, bool state);
 
   public enum ListOptionVariant {
-  Antenna = 0, Sort = 1, ChannelType = 2, Genre = 3, Search = 4, TimeLock = 5
+  Antenna = 0, Sort = 1, ChannelType = 2, Genre = 3, Search = 4, TimeLock = 5,
+  // option lists of the layouts
+  SingleLineal, SingleLineFavorite, DoubleLine, DoubleLineCategory, ChannelAdd, ChannelDelete, ChannelEdit, ChannelMore
 }
 
   /// <summary>

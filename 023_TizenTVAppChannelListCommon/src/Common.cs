@@ -4,11 +4,11 @@ namespace Tizen.TV.App.ChannelList.Common
 {
     public class NumberInput
     {
-        private static System.Threading.SynchronizationContext synchronizationContext;
+        private static global::System.Threading.SynchronizationContext synchronizationContext;
 
         public bool IsEnabled { get ; set; }
         INumberInputLayout numberInputLayout = null;
-        System.Timers.Timer timer = new System.Timers.Timer(3000);
+        global::System.Timers.Timer timer = new global::System.Timers.Timer(3000);
         string number = "";
         int maxLength = 4;
         bool supportMinor = false;
@@ -19,7 +19,7 @@ namespace Tizen.TV.App.ChannelList.Common
             Logger.Debug("---- start");
             // Captured at construction, so the instance must be created on the UI thread; the
             // field is static, so the last instance created sets it for all.
-            synchronizationContext = System.Threading.SynchronizationContext.Current;
+            synchronizationContext = global::System.Threading.SynchronizationContext.Current;
             numberInputLayout = _numberInputLayout;
             timer.Elapsed += TimerElapsed;
             maxLength = TVSUtil.GetMaxChannelNumberLength();
@@ -48,7 +48,7 @@ namespace Tizen.TV.App.ChannelList.Common
             }
         }
 
-        void TimerElapsed(System.Object source, System.Timers.ElapsedEventArgs e)
+        void TimerElapsed(global::System.Object source, global::System.Timers.ElapsedEventArgs e)
         {
             Logger.Debug("Timeout occured number=" + number);
             // When disabled the timer is left running and keeps firing until enabled or stopped.
@@ -91,7 +91,7 @@ namespace Tizen.TV.App.ChannelList.Common
                 str = str.Trim();
                 // Any text Int32.Parse accepts counts as numeric, including a sign; key names such
                 // as "minus" fail and fall through.
-                int value = Int32.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
+                int value = Int32.Parse(str, global::System.Globalization.CultureInfo.InvariantCulture);
                 return true;
             }
             catch (FormatException)
@@ -213,7 +213,7 @@ namespace Tizen.TV.App.ChannelList.Common
 
         void BeginInvokeOnMainThread(Action action)
         {
-            synchronizationContext.Post(new System.Threading.SendOrPostCallback(o => action()), null);
+            synchronizationContext.Post(new global::System.Threading.SendOrPostCallback(o => action()), null);
         }
         public string GetNumber()
         {
@@ -368,7 +368,7 @@ namespace Tizen.TV.App.ChannelList.Common
         }
 
         #region Methods
-        public void SetDataList(System.Collections.Generic.List<Tizen.TV.FLUX.Component.ListOption.ItemData> list)
+        public void SetDataList(global::System.Collections.Generic.List<Tizen.TV.FLUX.Component.ListOption.ItemData> list)
         {
             Logger.Debug($"set DataList = {list}");
             listOption.DataList = list;

@@ -143,6 +143,107 @@ namespace Tizen.TV.App.ChannelList.Common
         TVPlusChannelRestored,
 
         CategoriesListLoaded,
+
+        // Names the channel list (002) and the channel manager (003) use; an alias where they name an event above.
+        ADD_CHANNELS_POPUP_HIDE,
+        ADD_CHANNELS_POPUP_SHOW,
+        ALL_CHANNELS_DELETED,
+        AddToXFinity,
+        AppEventExit,
+        BUTTON_HANDLER_REQUEST_ACTIVATION,
+        BUTTON_HANDLER_REQUEST_BUTTON_FOCUS,
+        BUTTON_REMOVE_FAVORITE_LIST_REGISTERED,
+        BUTTON_RENAME_CHANNEL_REGISTERED,
+        BUTTON_RENAME_FAVORITE_LIST_REGISTERED,
+        BackButtonClicked,
+        ButtonNumberOrder,
+        CANCEL_RESTORE_TV_PLUS_CHANNEL,
+        CHANNEL_LIST_UI_UPDATE,
+        CONFIRM_RESTORE_TV_PLUS_CHANNEL,
+        CategoryChangeRequested,
+        CategorySelected,
+        ChangeChannelNumberClicked,
+        ChangeNumberCancel,
+        ChangeOrderClicked,
+        ChangeOrderDragMode,
+        CloseChannelList,
+        ConfirmDelete,
+        ConfirmDeleteLocked,
+        CopyChannelClicked,
+        DebugHide,
+        DeleteOrRestoreClicked,
+        EXIT,
+        ExitChannelEwsDialog,
+        ExitChannelList,
+        ExitClicked,
+        Hide,
+        HintCancel,
+        HintChange,
+        KEY_HANDLING_TIMEOUT,
+        LockClicked,
+        MoveConfirmed,
+        NoEvent,
+        POPUP_REMOVE_FAVORITE_LIST_CANCEL,
+        POPUP_REMOVE_FAVORITE_LIST_OK,
+        PhysicalResolution,
+        PopupShown,
+        REFRESH_SIDEBAR_SELECTED_ITEM,
+        RESTORE_TV_PLUS_BUTTON_CLICKED,
+        RESUME_TTS_FOR_CHANNEL_MANAGER,
+        RemoveFavorite,
+        RenameChannelClicked,
+        RenameFavoriteListClicked,
+        RequestRestoreTVPlus,
+        RestoreDeleteButtonClicked,
+        RestoreNetworkChannelsOkClicked,
+        SCREEN_ORIENTATION,
+        SEARCH_BUTTON_CLICKED,
+        SEARCH_EXECUTE_EVENT,
+        SearchClicked,
+        SettingPIGInfoVariant,
+        SettingsSampleSelectedOnAntenna,
+        SettingsSampleSelectedOnDigitalSettings,
+        ToggleSwitch,
+        TvContentInfoUpdate,
+        UPDATE_CHANNEL_LIST,
+        UPDATE_CURRENT_CHANNEL_VIEW,
+        UPDATE_FAVORITES_NAME,
+        UPDATE_PREVIEW_CATEGORY,
+        UPDATE_PROGRAM_INFO,
+        UpdateServicesActionFinished,
+        APP_EXIT = AppExit,
+        ATSC3_INSECURE_FLAG_CHANGED = ATSC3InsecureFlagChanged,
+        AllChannelsDeleted = ALL_CHANNELS_DELETED,
+        AppEventBixbyResponse = BixbySendResponse,
+        AppMinimize = AppMinimalize,
+        BIXBY_AFTER_RESPONSE_SENT = BixbyAfterResponseSent,
+        BIXBY_APP_RESTART = AppEventBixbyChannellistRestart,
+        BixbyAppRestart = AppEventBixbyChannellistRestart,
+        BixbySelectedChannellist = AppEventBixbySelectedChannellist,
+        CATEGORY_CHANGED = CategoryChanged,
+        CHANNEL_ACTIVATED = ChannelActivated,
+        CHANNEL_LIST_APP_FOCUS_LOST = ApplicationFocusLost,
+        CHANNEL_LIST_LOST_FOCUS = ChannelListLostFocus,
+        CHANNEL_LIST_SELECTION_CHANGED = ChannelListSelectionChanged,
+        ClickedButtonCancel = NoChannelsLayoutCancelButtonClicked,
+        ClickedButtonScanNow = NoChannelsLayoutScanButtonClicked,
+        FOCUSED_CHANNEL_CHANGED = FocusedChannelChanged,
+        FOCUS_CATEGORY = SetFocusOnCategory,
+        FOCUS_FROM_BUTTON_TO_CHANNELLIST = SetFocusFromButton,
+        FOCUS_TO_FIRST_BUTTON = ChannelManagerFocusToFirstButton,
+        HIDE_NO_CHANNELS = HideNoChannels,
+        HIGH_CONTRAST = HighContrastChanged,
+        NUMBER_ENTERED = NumberEntered,
+        ONCHANNELLISTCREATEEVENT_NOCHANNELCANCEL = NoChannelsLayoutCancelButtonClicked,
+        ONCHANNELLISTCREATEEVENT_NOCHANNELSCAN = NoChannelsLayoutScanButtonClicked,
+        OPTION_LIST_HIDDEN = OptionListHidden,
+        OPTION_LIST_VISIBLE = OptionListVisible,
+        ORIENTATION_CHANGED = AppOrientationChanged,
+        PREVIEW_CATEGORY_CHANGED = PreviewCategoryChanged,
+        PinLockIsValid = OnPinIsValid,
+        SET_EDIT_MODE_OFF = SetEditModeOff,
+        SET_EDIT_MODE_ON = SetEditModeOn,
+        SHOW_NO_CHANNELS = ShowNoChannels,
     }
 
     public enum CLViewType
@@ -151,7 +252,16 @@ namespace Tizen.TV.App.ChannelList.Common
         MainLayoutChannel,
         AddChannelsPopupCategory,
         AddChannelsPopupChannel,
-        PIGLayout
+        PIGLayout,
+        // names the apps use
+        ChannelList = MainLayoutChannel,
+        DropDownMenuCenterFloating,
+        DropDownMenuRightSideFloating,
+        TILE_VIEW,
+        LCN_EDIT_VIEW,
+        FAVORITE_LIST_VIEW,
+        ManagableSatellite,
+        Widget
     }
 
     public enum Feature
@@ -165,6 +275,12 @@ namespace Tizen.TV.App.ChannelList.Common
         RestoreTVPlusChannel,
         RenameFavoriteList,
         InsecureChannel,
+        // names the channel manager uses
+        Copy = CopyChannel,
+        DeleteRestore = Delete,
+        Rename = RenameChannel,
+        RestoreTVPlus = RestoreTVPlusChannel,
+        VariantDVB,
     }
 
     /// <summary>
@@ -186,6 +302,18 @@ namespace Tizen.TV.App.ChannelList.Common
         ChangeNumberAstra,                  // Context: ChannelManager
         ChangeNumberSwap,                   // Context: ChannelManager
         ChangeNumberNotSupport,             // Context: ChannelManager
+        // names the channel manager's handlers use
+        RestoreRemote = CallOnRestoreRemoteClicked,
+        UpdateAdd = CallOnAddClicked,
+        UpdateDelete = CallOnDeleteClicked,
+        DeleteRemote = CallDeleteRemoteChannel,
+        Delete = CallOnConfirmDelete,
+        CustomDelete = SpecificationDVB,
+        DeleteToast = ShowToast,
+        MoveDigital = ChangeNumberDigital,
+        MoveAnalog = ChangeNumberAnalog,
+        Astra = ChangeNumberAstra,
+        Swap = ChangeNumberSwap,
     }
 
     public enum AppActionFeature
@@ -194,6 +322,11 @@ namespace Tizen.TV.App.ChannelList.Common
         OnDeleteClicked,
         DeleteChannelsToast,
         OnChangeNumberButtonClicked,
+        // names the channel manager's handlers use
+        ActionButton = OnRestoreDeleteButtonClicked,
+        DeleteButton = OnDeleteClicked,
+        ActionDelete = DeleteChannelsToast,
+        Move = OnChangeNumberButtonClicked,
     }
 
     /// <summary>
@@ -212,6 +345,12 @@ namespace Tizen.TV.App.ChannelList.Common
         Primary,
         Secondary,
         TimeLock,
+        // names the channel manager's buttons use
+        DELETE = Primary,
+        RESTORE = Secondary,
+        LOCKUNLOCK = Primary,
+        UNLOCK = Secondary,
+        LOCKUNLOCKTIME = TimeLock,
     }
 
     /// <summary>

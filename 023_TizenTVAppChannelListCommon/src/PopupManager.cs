@@ -78,14 +78,14 @@ namespace Tizen.TV.App.ChannelList.Common
         /**
          * @brief A timer for closing the popup
          */
-        private System.Timers.Timer timer = new System.Timers.Timer(millisecondsToClosePopup);
+        private global::System.Timers.Timer timer = new global::System.Timers.Timer(millisecondsToClosePopup);
 
         /// <summary>
         /// Static, so the context captured by the most recently constructed PopupManager is used by
         /// every instance. The constructor must run on the UI thread, or Post would not reach the
         /// main loop.
         /// </summary>
-        private static System.Threading.SynchronizationContext synchronizationContext;
+        private static global::System.Threading.SynchronizationContext synchronizationContext;
 
         /**
          * @brief Event which sent to main UI core after timer timeout
@@ -102,8 +102,8 @@ namespace Tizen.TV.App.ChannelList.Common
             // Captured here because TimerElapsed runs on a thread-pool thread and must marshal
             // Hide back through this context. If Current is null at this point, a later timeout
             // throws in BeginInvokeOnMainThread.
-            synchronizationContext = System.Threading.SynchronizationContext.Current;
-            timer.Elapsed += new System.Timers.ElapsedEventHandler(TimerElapsed);
+            synchronizationContext = global::System.Threading.SynchronizationContext.Current;
+            timer.Elapsed += new global::System.Timers.ElapsedEventHandler(TimerElapsed);
         }
 
         /**
@@ -164,7 +164,7 @@ namespace Tizen.TV.App.ChannelList.Common
                 // Removing a freshly created delegate still detaches the handler, because delegate
                 // equality compares target and method. Once timer is null, any later Create, Hide
                 // or key press that touches the timer throws.
-                timer.Elapsed -= new System.Timers.ElapsedEventHandler(TimerElapsed);
+                timer.Elapsed -= new global::System.Timers.ElapsedEventHandler(TimerElapsed);
                 timer = null;
             }
 
@@ -335,7 +335,7 @@ namespace Tizen.TV.App.ChannelList.Common
         /**
          * @brief Closes popup
          */
-        private void TimerElapsed(object sender, System.Timers.ElapsedEventArgs e)
+        private void TimerElapsed(object sender, global::System.Timers.ElapsedEventArgs e)
         {
             Logger.Debug("Timeout occured");
             // Stopped at once so the popup does not fire again while the posted Hide is still

@@ -10,7 +10,7 @@ namespace Tizen.TV.Broadcast.TVService
     /// <summary>
     /// The TVService API provides APIs that are used to control the TV broadcast and the broadcast signal in the Tizen TV domain.
     /// </summary>
-    public class TVServiceAPI
+    public partial class TVServiceAPI
     {
         /// <summary>
         /// Connection shared by every object the factory methods create; they all receive this same

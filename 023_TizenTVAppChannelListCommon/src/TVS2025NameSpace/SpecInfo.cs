@@ -1,6 +1,5 @@
 using System;
 using Tizen.TV.App.ChannelList.Common;
-using Tizen.TV.Information;
 using Tizen.TV.System.Information;
 using Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.Broadcast.TVService.API;

@@ -4,7 +4,6 @@ using Tizen.TV.Broadcast.BroadcastAppUtil;
 using Tizen.TV.Broadcast.TVService.API.Interface;
 using Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.System.Information;
-using Consts = Tizen.TV.App.ChannelList.Common.TVS2025NameSpace.Config.Consts;
 using Types = Tizen.TV.Broadcast.TVService.Types;
 using CCCategory = Tizen.TV.Broadcast.BroadcastAppUtil.Category;
 using CCSortMode = Tizen.TV.Broadcast.BroadcastAppUtil.SortMode;

@@ -14,7 +14,7 @@ namespace Tizen.TV.FLUX
     }
 
     /// <summary>A NUI application that uses FLUX components.</summary>
-    public class FluxApplication : NUIApplication
+    public partial class FluxApplication : NUIApplication
     {
         public FluxApplication() : base() { }
 

@@ -8,7 +8,7 @@ using Tizen.NUI.BaseComponents;
 namespace Tizen.TV.FLUX.Component
 {
     /// <summary>A list of item views in groups; arrow keys move the focus between items.</summary>
-    public class ListBase : Component
+    public partial class ListBase : Component
     {
         private readonly List<List<View>> groups = new List<List<View>>();
         private readonly bool horizontal;

@@ -1,0 +1,36 @@
+// Added for the channel-list apps (023) and the menu (033): the country codes of the system settings
+// (SystemSettingsKey country value), under the names the callers use.
+namespace Tizen.TV.System.Information
+{
+    public enum SystemSettingsCountry
+    {
+        Unknown = 0,
+        Usa,
+        UnitedStatesOfAmerica = Usa,
+        NorthAmerica = Usa,
+        UnitedStatesOfAmericaWithSpanish,
+        Canada,
+        KoreaRepublicOf,
+        LaKrKorea,
+        TaiwanProvinceOfChina,
+        ArgentineRepublicOf,
+        Bolivia,
+        Brazil,
+        Paraguay,
+        CostaRica,
+        DominicanRepublic,
+        Ecuador,
+        Guatemala,
+        GuyanaRepublicOfGuyana,
+        Columbia,
+        Panama,
+        Peru,
+        Uruguay,
+        Australia,
+        NewZealand,
+        Indonesia,
+        Nigeria,
+        Russian,
+        EmiratesUnionofTheUnitedArabEmirates,
+    }
+}
