@@ -188,14 +188,14 @@ namespace Tizen.TV.Multimedia.ContentService
                 string root = Environment.GetEnvironmentVariable("TV_MEDIA_ROOT");
                 if (string.IsNullOrEmpty(root))
                 {
-                    root = System.IO.Path.Combine(AppContext.BaseDirectory, "media");
+                    root = global::System.IO.Path.Combine(AppContext.BaseDirectory, "media");
                 }
-                return System.IO.Path.GetFullPath(root).TrimEnd('/');
+                return global::System.IO.Path.GetFullPath(root).TrimEnd('/');
             }
         }
 
         internal static bool Contains(string path) =>
-            !string.IsNullOrEmpty(path) && (System.IO.Path.GetFullPath(path).TrimEnd('/') + "/").StartsWith(Path + "/", StringComparison.Ordinal);
+            !string.IsNullOrEmpty(path) && (global::System.IO.Path.GetFullPath(path).TrimEnd('/') + "/").StartsWith(Path + "/", StringComparison.Ordinal);
     }
 
     /// <summary>Media type by extension: the lists a request sends, else these.</summary>
@@ -248,7 +248,7 @@ namespace Tizen.TV.Multimedia.ContentService
 
         internal MediaType? TypeOf(string path)
         {
-            string ext = System.IO.Path.GetExtension(path).TrimStart('.');
+            string ext = global::System.IO.Path.GetExtension(path).TrimStart('.');
             foreach (var (type, exts) in order)
             {
                 if (exts.Contains(ext))
@@ -283,7 +283,7 @@ namespace Tizen.TV.Multimedia.ContentService
                 json["GROUP_ITEM_COUNT"] = GroupCount;
                 return json;
             }
-            string title = Type == MediaType.Folder || Type == MediaType.UpFolder ? Name : System.IO.Path.GetFileNameWithoutExtension(Name);
+            string title = Type == MediaType.Folder || Type == MediaType.UpFolder ? Name : global::System.IO.Path.GetFileNameWithoutExtension(Name);
             long seconds = new DateTimeOffset(Modified).ToUnixTimeSeconds();
             int played;
             lock (PlayedCounts)
@@ -293,7 +293,7 @@ namespace Tizen.TV.Multimedia.ContentService
             json["TITLE"] = title;
             json["FILE_PATH"] = Path ?? "";
             json["ID_CSF"] = Id;
-            json["FORMAT"] = System.IO.Path.GetExtension(Name).TrimStart('.').ToUpperInvariant();
+            json["FORMAT"] = global::System.IO.Path.GetExtension(Name).TrimStart('.').ToUpperInvariant();
             json["MIME_TYPE"] = "";
             json["SIZE"] = Size;
             json["MODIFIED_TIME"] = seconds;

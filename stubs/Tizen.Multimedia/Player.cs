@@ -44,7 +44,7 @@ namespace Tizen.Multimedia
         public object Window { get; }
     }
 
-    public class PlayerDisplaySettings
+    public partial class PlayerDisplaySettings
     {
         public Rotation Rotation { get; set; } = Rotation.Rotate0;
         public bool IsVisible { get; set; } = true;

@@ -54,7 +54,7 @@ namespace Tizen.TV.Multimedia
             }
             path = local;
             parsed = false;
-            handle = new IntPtr(System.Threading.Interlocked.Increment(ref nextHandle));
+            handle = new IntPtr(global::System.Threading.Interlocked.Increment(ref nextHandle));
         }
 
         /// <summary>Keeps the handler; the stand-in has no other user of the scaler, so no conflict is raised.</summary>

@@ -4,11 +4,12 @@ using System;
 using System.Collections.Generic;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
+using Tizen.TV.FLUX.Component;
 
-namespace Tizen.TV.FLUX
+namespace Tizen.TV.FLUX.Component
 {
-    /// <summary>Sizes, opacities and thresholds shared by the components.</summary>
-    public static class Constant
+    /// <summary>Sizes, opacities and thresholds shared by the components (callers name it Tizen.TV.FLUX.Component.Constant).</summary>
+    public static partial class Constant
     {
         public enum InputDeviceStates
         {
@@ -28,6 +29,10 @@ namespace Tizen.TV.FLUX
         public static readonly int[] PickerWidth = { 20, 44, 68 };
         public const int PickerHeight = 30;
     }
+}
+
+namespace Tizen.TV.FLUX
+{
 
     /// <summary>Which input device was used last, and the key helpers the components share.</summary>
     public static class TVKeyExtension

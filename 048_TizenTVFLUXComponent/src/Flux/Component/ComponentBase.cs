@@ -414,6 +414,12 @@ namespace Tizen.TV.FLUX.Component
 
         internal override void OnDirectionChanged(DirectionChangedEventArgs e) => UIDirectionChanged(this, e);
 
+        /// <summary>How the component was executed (callers name it Component.ExecuteEventArgs).</summary>
+        public class ExecuteEventArgs : EventArgs
+        {
+            public EventTypes EventType { get; set; }
+        }
+
         public class StateChangedEventArgs : EventArgs
         {
             public string PreviousState { get; set; }

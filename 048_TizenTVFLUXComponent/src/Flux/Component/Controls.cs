@@ -20,11 +20,6 @@ namespace Tizen.TV.FLUX.Component
         FocusChanged,
     }
 
-    public class ExecuteEventArgs : EventArgs
-    {
-        public EventTypes EventType { get; set; }
-    }
-
     public class InputDeviceChangedEventArgs : EventArgs
     {
         public Tizen.TV.Application.Window.CursorMgrUtilExtension.DevClass LastInputDevice { get; set; }

@@ -17,6 +17,13 @@ namespace Tizen.TV.FLUX.Component
         FlexV,
         FlexH,
         Table,
+        // Names 031 uses: a relative/overlay/superimposed layout stacks like Frame; LinearVertical is Linear.
+        RelativeLayout = Frame,
+        OverlayLayout = Frame,
+        Superimpose = Frame,
+        MatchParent = Frame,
+        LinearVertical = Linear,
+        USE_101UI = Frame,
     }
 
     public enum Aligns
@@ -31,6 +38,11 @@ namespace Tizen.TV.FLUX.Component
         BottomLeft,
         BottomCenter,
         BottomRight,
+        // Names 031 uses.
+        Top = TopCenter,
+        CenterVertical = CenterLeft,
+        VerticalCenter = CenterLeft,
+        HorizontalCenter = TopCenter,
     }
 
     public enum ResizePolicyTypes
@@ -39,12 +51,18 @@ namespace Tizen.TV.FLUX.Component
         Wrap,
         MatchParent,
         Shared,
+        // Names 031 uses.
+        FillToParent = MatchParent,
+        FitToParent = MatchParent,
+        FitToChildren = Wrap,
+        ResizeToFitContent = Wrap,
     }
 
     public enum RearrangeRules
     {
         Off,
         On,
+        Rearrange = On,
     }
 
     public enum OmissionRules
@@ -88,7 +106,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>How a view is laid out in its parent Layout and how it lays out its own children.</summary>
-    public class FluxLayoutParam
+    public partial class FluxLayoutParam
     {
         public FluxLayoutParam() { }
 
@@ -263,7 +281,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>The outermost layout of a screen: its side margins apply to its children (Frame, Linear).</summary>
-    public class RootLayout : Layout
+    public partial class RootLayout : Layout
     {
         public RootLayout() : base(new RootLayoutParam(LayoutTypes.Frame)) { }
 
