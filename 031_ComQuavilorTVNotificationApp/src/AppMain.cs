@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Linq;
 using System.Threading;
 using Tizen.Applications;
-using Tizen.Applications.Notification;
 using Tizen.Applications.NotificationEventListener;
 using Tizen.NUI;
 using Tizen.TV.Application;

@@ -9,7 +9,7 @@ namespace Com.Quavilor.TV.NotificationApp
     /// <summary>
     /// extension methods
     /// </summary>
-    public static class Extensions
+    public static partial class Extensions
     {
         #region UI
         /// <summary>

@@ -9,15 +9,11 @@ using Tizen.TV.NUI.VideoWindowControl;
 using EColorScheme = Tizen.TV.NUI.VideoWindowControl.IVideoWindowControl.EColorScheme;
 using Tizen.NUI;
 using static Tizen.TV.FLUX.Component.Constant;
-using Com.Quavilor.TV.NotificationApp.Managers;
 using Tizen.Multimedia;
 using Tizen.TV.Multimedia;
 using System;
-using static Tizen.TV.FLUX.Utility.Log;
-using Com.Quavilor.TV.NotificationApp.Models.VideoModels;
 using System.Threading;
 using System.Threading.Tasks;
-using Tizen.Multimedia.Util;
 
 namespace Com.Quavilor.TV.NotificationApp.Video
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Com.Quavilor.TV.NotificationApp.Controllers;
 using Com.Quavilor.TV.NotificationApp.Models;
-using Com.Quavilor.TV.NotificationApp.Services;
 using Com.Quavilor.TV.NotificationApp.UI;
 using Com.Quavilor.TV.NotificationApp.Utils;
 using Com.Quavilor.TV.NotificationApp.Voice;

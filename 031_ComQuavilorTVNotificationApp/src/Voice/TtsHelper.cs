@@ -2,7 +2,6 @@ using System.Text;
 using System.Threading.Tasks;
 using Tizen.Uix.Tts;
 using Com.Quavilor.TV.NotificationApp.Models;
-using Tizen.Applications.Notification;
 
 namespace Com.Quavilor.TV.NotificationApp.Voice
 {
