@@ -17,12 +17,10 @@ namespace Tizen.TV.FLUX.Component
         FlexV,
         FlexH,
         Table,
-<<<<<<< HEAD
         // Names callers use: an absolute layout places children where they are (Frame); a vertical one stacks them.
         ABSOLUTE = Frame,
         VERTICAL = FlexV,
         LinearX = Linear,
-=======
         // Names 031 uses: a relative/overlay/superimposed layout stacks like Frame; LinearVertical is Linear.
         RelativeLayout = Frame,
         OverlayLayout = Frame,
@@ -30,7 +28,6 @@ namespace Tizen.TV.FLUX.Component
         MatchParent = Frame,
         LinearVertical = Linear,
         USE_101UI = Frame,
->>>>>>> notiapp
     }
 
     public enum Aligns
@@ -45,19 +42,16 @@ namespace Tizen.TV.FLUX.Component
         BottomLeft,
         BottomCenter,
         BottomRight,
-<<<<<<< HEAD
         // Names callers use for the same alignments.
         CENTER = Center,
         CENTER_START = CenterLeft,
         CENTER_END = CenterRight,
         BOTTOM_CENTER = BottomCenter,
-=======
         // Names 031 uses.
         Top = TopCenter,
         CenterVertical = CenterLeft,
         VerticalCenter = CenterLeft,
         HorizontalCenter = TopCenter,
->>>>>>> notiapp
     }
 
     public enum ResizePolicyTypes
@@ -66,7 +60,6 @@ namespace Tizen.TV.FLUX.Component
         Wrap,
         MatchParent,
         Shared,
-<<<<<<< HEAD
         // Names callers use for the same policies.
         FIXED = Fixed,
         UseUnitSize = Fixed,
@@ -76,26 +69,18 @@ namespace Tizen.TV.FLUX.Component
         FIT_TO_CHILDREN = Wrap,
         USE_NATURAL_SIZE = Wrap,
         SameAsSiblingOrParentItem = Shared,
-=======
-        // Names 031 uses.
-        FillToParent = MatchParent,
         FitToParent = MatchParent,
-        FitToChildren = Wrap,
         ResizeToFitContent = Wrap,
->>>>>>> notiapp
     }
 
     public enum RearrangeRules
     {
         Off,
         On,
-<<<<<<< HEAD
         // Names callers use: None keeps the order; REVERSE reverses it (mirrored like RTL).
         None = Off,
         REVERSE = On,
-=======
         Rearrange = On,
->>>>>>> notiapp
     }
 
     public enum OmissionRules
