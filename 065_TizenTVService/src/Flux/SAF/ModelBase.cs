@@ -73,7 +73,7 @@ namespace Tizen.TV.Service.Flux.SAF
         public void RaisePropertyChanged(string propertyName, object parameter = null)
         {
             SAFLogger.Log("RaisePropertyChanged, propertyName = " + propertyName);
-            PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            PropertyChanged?.Invoke(this, new global::System.ComponentModel.PropertyChangedEventArgs(propertyName));
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.Reflection.Metadata;
-using Tizen.NUI.Accessibility;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 
