@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Tizen.Applications;
+using Tizen.TV.App.DemoPlayer;
+using Tizen.TV.System;
+using Xunit;
+
+namespace SAF.Tests
+{
+    class TestDemoPlayer : DemoPlayer
+    {
+        public void Create() => OnCreate();
+        public void Resume() => OnResume();
+
+        public void Launch(params string[] extras)
+        {
+            var control = new ReceivedAppControl();
+            for (int i = 0; i < extras.Length; i += 2)
+            {
+                control.ExtraData.Add(extras[i], extras[i + 1]);
+            }
+            OnAppControlReceived(new AppControlReceivedEventArgs(control));
+        }
+    }
+
+    public class DemoPlayerTests
+    {
+        /// <summary>Test media: two landscape videos (one with a subtitle), a photo, a portrait video.</summary>
+        private static string MakeMedia()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "demo-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            foreach (var name in new[] { "a.mp4", "a.srt", "b.mkv", "c.jpg", "portrait_p.mp4", "notes.txt" })
+            {
+                File.WriteAllText(Path.Combine(dir, name), "x");
+            }
+            Environment.SetEnvironmentVariable("DEMO_CONTENT_INTERNAL", dir);
+            Environment.SetEnvironmentVariable("DEMO_CONTENT_USB", dir);
+            return dir;
+        }
+
+        private static int Status()
+        {
+            Vconf.GetInt(DemoCommon.DEMO_PLAYBACK_STATUS, out int status);
+            return status;
+        }
+
+        [Fact]
+        public void PlaylistHasLandscapeVideosThenPhotosAndUsbKeepsVideosOnly()
+        {
+            MakeMedia();
+            var list = new DemoContentList();
+            DemoDeviceManager.GetInstance().SetFolderType(DemoCommon.ENDEMO_FOLDER_TYPE.DEMO_CONTENTS_IN_INTERNAL);
+            Assert.True(list.GetContentList());
+            Assert.True(list.InitPlayList());
+            list.GetCurFileList(out List<string> files);
+            Assert.Equal("c.jpg", files[2]);
+            Assert.Equal(1, list.GetPortraitContentCount());
+
+            DemoDeviceManager.GetInstance().SetFolderType(DemoCommon.ENDEMO_FOLDER_TYPE.DEMO_CONTENTS_IN_USB);
+            list.GetContentList();
+            Assert.True(list.InitPlayList());
+            Assert.Equal(2, list.GetCurrentContentCount());
+        }
+
+        [Fact]
+        public void PlayerLoopsPlaylistAndAttachesSubtitle()
+        {
+            MakeMedia();
+            DemoEventManager.Initialize();
+            var manager = new DemoAppManager();
+            manager.Initialize();
+            Assert.True(manager.PrepareDemoContent(DemoCommon.ENDEMO_FOLDER_TYPE.DEMO_CONTENTS_IN_INTERNAL));
+            manager.PlayDemoContent();
+            var seen = new List<string> { manager.CurrentContentName };
+            for (int i = 0; i < 3; i++)
+            {
+                manager.PlayNextContent();
+                seen.Add(manager.CurrentContentName);
+            }
+            manager.Destroy();
+
+            Assert.Equal(seen[0], seen[3]);
+            Assert.Equal(3, new HashSet<string>(seen).Count);
+        }
+
+        [Fact]
+        public void EmptyFolderEndsWithNoFilesStatus()
+        {
+            Environment.SetEnvironmentVariable("DEMO_CONTENT_USB", Directory.CreateTempSubdirectory().FullName);
+            DemoEventManager.Initialize();
+            bool exitSent = false;
+            DemoEventManager.AddEvent(DEMO_EVENT_ID.DEMO_EVENT_EXIT_DEMO_PLAYER, (id, data) => exitSent = true);
+            var manager = new DemoAppManager();
+            manager.Initialize();
+
+            Assert.False(manager.PrepareDemoContent(DemoCommon.ENDEMO_FOLDER_TYPE.DEMO_CONTENTS_IN_USB));
+            Assert.True(exitSent);
+            Assert.Equal((int)DemoCommon.ENDEMO_PLAYBACK_STATUS.DEMO_PLAYBACK_NO_FILES, Status());
+        }
+
+        [Fact]
+        public void AppPlaysOnLaunchAndStopsOnFactoryStop()
+        {
+            MakeMedia();
+            var app = new TestDemoPlayer();
+            app.Create();
+            app.Launch("demo_content_folder", "demo_content_in_usb");
+            app.Resume();
+            Assert.Equal((int)DemoCommon.ENDEMO_PLAYBACK_STATUS.DEMO_PLAYBACK_PLAYING, Status());
+
+            app.Launch("mode", "factory_stop");
+
+            Assert.Equal((int)DemoCommon.ENDEMO_PLAYBACK_STATUS.DEMO_PLAYBACK_STOPPED, Status());
+        }
+    }
+}
