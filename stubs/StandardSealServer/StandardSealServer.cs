@@ -60,6 +60,10 @@ namespace StandardSealServer
             catch (ObjectDisposedException)
             {
             }
+            catch (InvalidOperationException)
+            {
+                // Stopped (Dispose) before the loop asked for the next client.
+            }
         }
 
         private void Serve(TcpClient client)
