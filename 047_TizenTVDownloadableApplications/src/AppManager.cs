@@ -713,7 +713,15 @@ namespace Tizen.TV.DownloadableApplications
             InstallCompleted = WAS_EVENT_INSTALL_SUCCESS,
             InstallFailed = WAS_EVENT_INSTALL_FALIED,
             InstallCancel = WAS_EVENT_DOWNLOAD_CANCELED,
-            DownloadProgress = WAS_EVENT_DOWNLOAD_PROGRESS
+            DownloadProgress = WAS_EVENT_DOWNLOAD_PROGRESS,
+            // Names of the same events used by the app info viewer (001).
+            Type_Install_Start = WAS_EVENT_INSTALL_START,
+            Type_Download_Success = WAS_EVENT_DOWNLOAD_SUCCESS,
+            Type_Download_Failed = WAS_EVENT_DOWNLOAD_FAILED,
+            Type_Install_Success = WAS_EVENT_INSTALL_SUCCESS,
+            Type_Install_Failed = WAS_EVENT_INSTALL_FALIED,
+            Type_Uninstall_Start = WAS_EVENT_UNINSTALL_START,
+            Type_Uninstall_Success = WAS_EVENT_UNINSTALL_SUCCESS
         }
 
         /// <summary>
@@ -744,6 +752,14 @@ namespace Tizen.TV.DownloadableApplications
             SyncInstallComplete = 14,
             SyncFail = 15,
             SyncProgress = 16,
+            // Names used by the app info viewer (001): SyncDone is the per-app success; the others are
+            // results of the service that the bridge does not report.
+            SyncDone = SyncSuccess,
+            ScanFailed = 17,
+            SyncByApp = 18,
+            NotSupportByBIU = 19,
+            InvalidArgument = 20,
+            NotAvailableInProgressByAutoUpdate = 21,
         }
 
         /// <summary>
@@ -766,7 +782,12 @@ namespace Tizen.TV.DownloadableApplications
             InstallFailed = 7,
             InstallCompleted = 8,
             Success = 9,
-            Fail = 10
+            Fail = 10,
+            // Names used by the app info viewer (001): Failed is Fail; the others are results of the
+            // service that the bridge does not report.
+            Failed = Fail,
+            AlreadyUpToDate = 11,
+            InvalidArgument = 12
         }
 
         /// <summary>

@@ -90,7 +90,7 @@ namespace Tizen.TV.NUI
     }
 
     /// <summary>Attributes of an animation: duration, start and end time, curve.</summary>
-    public class AnimationAttributes
+    public partial class AnimationAttributes
     {
         public int? Duration;
         public int? StartTime;

@@ -115,6 +115,11 @@ namespace Tizen.TV.NUI
         public enum EventType
         {
             ButtonClicked,
+            PopupButtonClicked = ButtonClicked,
+            PopupKeyFocusChanged,
+            KeyButtonClicked,
+            PopupHided,
+            ToastHided,
         }
 
         public class PopupEventArgs : EventArgs
@@ -125,6 +130,8 @@ namespace Tizen.TV.NUI
 
         public class FocusChangedEventArgs : EventArgs
         {
+            /// <summary>The button that had the focus before.</summary>
+            public int FromIndex;
             /// <summary>The button that got the focus, or -1 when the focus left the buttons.</summary>
             public int ToIndex;
         }
@@ -171,8 +178,9 @@ namespace Tizen.TV.NUI
                     button.ClickedEvent += (s, e) => PopupEvent?.Invoke(this, new PopupEventArgs { PopupEventType = EventType.ButtonClicked, ButtonIndex = index });
                     button.FocusGained += (s, e) =>
                     {
+                        int from = focusedButtonIndex;
                         focusedButtonIndex = index;
-                        FocusChangedEvent?.Invoke(this, new FocusChangedEventArgs { ToIndex = index });
+                        FocusChangedEvent?.Invoke(this, new FocusChangedEventArgs { FromIndex = from, ToIndex = index });
                     };
                     buttons.Add(button);
                     buttonArea.Add(button);
@@ -423,7 +431,7 @@ namespace Tizen.TV.NUI
     }
 
     /// <summary>A drop-down list: where the list opens.</summary>
-    public class Dropdown
+    public partial class Dropdown
     {
         public enum ListPosition
         {
