@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Tizen.NUI;
 using Tizen.TV.FLUX.Extension.SPhysics;
-using Tizen.TV.System.UiComponent;
 
 namespace Tizen.TV.FLUX.Extension
 {

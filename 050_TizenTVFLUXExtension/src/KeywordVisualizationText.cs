@@ -125,9 +125,9 @@ namespace Tizen.TV.FLUX.Extension
             }
         }
 
-        private readonly string pluginPath = Application.Current.DirectoryInfo.Resource + "/system/obj/keywordvisualization/libgl-demo-app.so";
-        private readonly string resPath = Application.Current.DirectoryInfo.SharedResource + "/trusted";
-        private readonly string configPath = Application.Current.DirectoryInfo.SharedTrusted;
+        private readonly string pluginPath = global::Tizen.Applications.Application.Current.DirectoryInfo.Resource + "/system/obj/keywordvisualization/libgl-demo-app.so";
+        private readonly string resPath = global::Tizen.Applications.Application.Current.DirectoryInfo.SharedResource + "/trusted";
+        private readonly string configPath = global::Tizen.Applications.Application.Current.DirectoryInfo.SharedTrusted;
         /// <summary>
         /// The numeric feature value is cast straight into DeviceType; values outside 0–2 are
         /// passed through unchecked as an integer.

@@ -13,6 +13,9 @@ namespace Tizen.TV.FLUX.Extension
     /// </summary>
     internal static class Player
     {
+        /// <summary>The object ID no native object has: lcc_player_create_obj gives 1 and up, and CreateLCCObj gives 0 on failure.</summary>
+        internal const int INVALID_NATIVE_OBJ_ID = 0;
+
         private static readonly object emptyObject = new object();
         /// <summary>
         /// Returned on any failure or empty reply, so callers always get a non-null object; it is
@@ -219,7 +222,7 @@ namespace Tizen.TV.FLUX.Extension
                 var respond = LccPlayerRequest("get_time");
                 // Parsed with the invariant culture so a decimal point reads the same in any
                 // locale; a missing "time" key throws and returns 0.
-                var time = float.Parse(respond["time"]?.ToString(), System.Globalization.CultureInfo.InvariantCulture);
+                var time = float.Parse(respond["time"]?.ToString(), global::System.Globalization.CultureInfo.InvariantCulture);
                 ELog.I($"Player::GetTime[ret = {time}] End");
                 return time;
             }

@@ -366,7 +366,7 @@ namespace Tizen.TV.Graphics.Avatar
             }
             if (!Util.IsFileExist(diffusePath))
             {
-                throw new System.IO.FileNotFoundException("File " + diffusePath + " not exist");
+                throw new global::System.IO.FileNotFoundException("File " + diffusePath + " not exist");
             }
             if (string.IsNullOrEmpty(specularPath))
             {
@@ -374,7 +374,7 @@ namespace Tizen.TV.Graphics.Avatar
             }
             if (!Util.IsFileExist(specularPath))
             {
-                throw new System.IO.FileNotFoundException("File " + specularPath + " not exist");
+                throw new global::System.IO.FileNotFoundException("File " + specularPath + " not exist");
             }
 
             this.setIBL(diffusePath, specularPath, intensityFactor);
@@ -767,7 +767,7 @@ namespace Tizen.TV.Graphics.Avatar
 
             if (!Util.IsFileExist(filePath))
             {
-                throw new System.IO.FileNotFoundException("File " + filePath + " not exist");
+                throw new global::System.IO.FileNotFoundException("File " + filePath + " not exist");
             }
 
             Log.I($"Avatar [{ID}] - load model: " + filePath);

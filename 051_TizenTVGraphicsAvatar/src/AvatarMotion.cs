@@ -1,7 +1,7 @@
 namespace Tizen.TV.Graphics.Avatar
 {
-    using System;
-    using System.IO;
+    using global::System;
+    using global::System.IO;
     using Tizen.NUI;
     using Tizen.NUI.Scene3D;
 
@@ -231,7 +231,7 @@ namespace Tizen.TV.Graphics.Avatar
                 throw new FileNotFoundException($"File {filePath} not exist");
             }
 
-            FileName = Path.GetFileName(filePath);
+            FileName = global::System.IO.Path.GetFileName(filePath);
             Log.I($"Motion [{FileName}] - load from file: {filePath}, scale:{scaleFactor.X} {scaleFactor.Y} {scaleFactor.Z}");
             MotionData = new MotionData();
             // The handler is attached before loading starts, so a completion during the load call
@@ -240,7 +240,7 @@ namespace Tizen.TV.Graphics.Avatar
 
             // The extension is lowercased, so ".BVH" and ".Json" are accepted. Any other
             // extension, or none, throws after MotionData has already been created.
-            string extension = Path.GetExtension(filePath)?.ToLowerInvariant();
+            string extension = global::System.IO.Path.GetExtension(filePath)?.ToLowerInvariant();
 
             if (extension == ".bvh")
             {

@@ -507,7 +507,7 @@ namespace Tizen.TV.Graphics.Avatar
             updateCamera(scene.Size2D, e.Size);
         }
 
-        private void OnModelZoomModeChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        private void OnModelZoomModeChanged(object sender, global::System.ComponentModel.PropertyChangedEventArgs e)
         {
             var model = sender as AvatarModel;
             Log.I($"Avatar [{model?.ID}] zoom mode changed: {e.PropertyName}");

@@ -80,7 +80,7 @@ namespace Tizen.NUI
         public override string ToString() => $"{X},{Y}";
     }
 
-    public class Vector3 : IEquatable<Vector3>
+    public partial class Vector3 : IEquatable<Vector3>
     {
         public Vector3() { }
         public Vector3(float x, float y, float z) { X = x; Y = y; Z = z; }

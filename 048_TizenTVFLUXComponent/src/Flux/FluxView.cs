@@ -54,7 +54,7 @@ namespace Tizen.TV.FLUX
     }
 
     /// <summary>The base view of FLUX: a NUI view with a size in layout units and a writing direction.</summary>
-    public class FluxView : View
+    public partial class FluxView : View
     {
         private UIDirection uiDirection = UIDirection.LTR;
 

@@ -251,7 +251,7 @@ namespace Tizen.TV.FLUX
     }
 
     /// <summary>Key grabs of a window: a grabbed key reaches the window even when a view consumes it.</summary>
-    public static class TVWindow
+    public static partial class TVWindow
     {
         private static readonly global::System.Collections.Generic.Dictionary<string, TVKeyGrabModes> grabbed = new global::System.Collections.Generic.Dictionary<string, TVKeyGrabModes>();
 

@@ -49,7 +49,7 @@ namespace Tizen.TV.FLUX.Extension.SPhysics
         /// <param name="node">json 데이터</param>
         /// <since_tizen> 3 </since_tizen>
         override
-        public void Init(System.Text.Json.Nodes.JsonNode node)
+        public void Init(global::System.Text.Json.Nodes.JsonNode node)
         {
             // Reset first so that a reused reader whose new data fails to parse does not keep
             // reporting the previous type.
@@ -60,7 +60,7 @@ namespace Tizen.TV.FLUX.Extension.SPhysics
                 // meta.dimension is required. A missing key makes the indexer return null, the
                 // ToString call throws, and the catch leaves the reader as None.
                 dimension = Convert.ToInt32(node["meta"]["dimension"].ToString());
-                System.Text.Json.Nodes.JsonNode valueData = node["value"];
+                global::System.Text.Json.Nodes.JsonNode valueData = node["value"];
                 // Type names other than the five numeric and bool kinds match no case, so
                 // valueType stays None while IsNone still returns false.
                 switch (t)
@@ -442,7 +442,7 @@ namespace Tizen.TV.FLUX.Extension.SPhysics
         /// scalar. Otherwise it must be a JSON array with at least valueCount entries, or the
         /// indexer throws and Init falls back to None.
         /// </summary>
-        private void InitIntType(int valueCount, System.Text.Json.Nodes.JsonNode valueData)
+        private void InitIntType(int valueCount, global::System.Text.Json.Nodes.JsonNode valueData)
         {
             // The type is set before parsing, so the catch in Init must reset it when a conversion
             // throws.
@@ -463,7 +463,7 @@ namespace Tizen.TV.FLUX.Extension.SPhysics
             }
         }
 
-        private void InitUIntType(int valueCount, System.Text.Json.Nodes.JsonNode valueData)
+        private void InitUIntType(int valueCount, global::System.Text.Json.Nodes.JsonNode valueData)
         {
             valueType = SPCValueReaderUtil.ValueType.UInt;
             uValue = new uint[4];
@@ -482,7 +482,7 @@ namespace Tizen.TV.FLUX.Extension.SPhysics
             }
         }
 
-        private void InitBoolType(int valueCount, System.Text.Json.Nodes.JsonNode valueData)
+        private void InitBoolType(int valueCount, global::System.Text.Json.Nodes.JsonNode valueData)
         {
             valueType = SPCValueReaderUtil.ValueType.Bool;
             bValue = new bool[4];
@@ -501,7 +501,7 @@ namespace Tizen.TV.FLUX.Extension.SPhysics
             }
         }
 
-        private void InitFloatType(int valueCount, System.Text.Json.Nodes.JsonNode valueData)
+        private void InitFloatType(int valueCount, global::System.Text.Json.Nodes.JsonNode valueData)
         {
             valueType = SPCValueReaderUtil.ValueType.Float;
             fValue = new float[4];
@@ -520,7 +520,7 @@ namespace Tizen.TV.FLUX.Extension.SPhysics
             }
         }
 
-        private void InitDoubleType(int valueCount, System.Text.Json.Nodes.JsonNode valueData)
+        private void InitDoubleType(int valueCount, global::System.Text.Json.Nodes.JsonNode valueData)
         {
             valueType = SPCValueReaderUtil.ValueType.Double;
             dValue = new double[4];
@@ -565,7 +565,7 @@ namespace Tizen.TV.FLUX.Extension.SPhysics
         /// <param name="node">json 데이터</param>
         /// <since_tizen> 3 </since_tizen>
         override
-        public void Init(System.Text.Json.Nodes.JsonNode node)
+        public void Init(global::System.Text.Json.Nodes.JsonNode node)
         {
             try
             {
@@ -835,7 +835,7 @@ namespace Tizen.TV.FLUX.Extension.SPhysics
         /// <param name="node">json 데이터</param>
         /// <since_tizen> 3 </since_tizen>
         override
-        public void Init(System.Text.Json.Nodes.JsonNode node)
+        public void Init(global::System.Text.Json.Nodes.JsonNode node)
         {
             try
             {
@@ -927,12 +927,12 @@ namespace Tizen.TV.FLUX.Extension.SPhysics
         /// failure happened before the local was assigned. After that, the local JSON array is
         /// cleared and the field keeps the elements that were already added.
         /// </summary>
-        private void InitArray(System.Text.Json.Nodes.JsonNode valueData)
+        private void InitArray(global::System.Text.Json.Nodes.JsonNode valueData)
         {
             array.Clear();
             try
             {
-                System.Text.Json.Nodes.JsonArray array = valueData.AsArray();
+                global::System.Text.Json.Nodes.JsonArray array = valueData.AsArray();
                 foreach (JsonNode node in array)
                 {
                     // Each element is a full node with its own meta and value, built through the
@@ -1091,12 +1091,12 @@ namespace Tizen.TV.FLUX.Extension.SPhysics
             return table;
         }
 
-        private void InitTable(System.Text.Json.Nodes.JsonNode valueData)
+        private void InitTable(global::System.Text.Json.Nodes.JsonNode valueData)
         {
             table.Clear();
             try
             {
-                System.Text.Json.Nodes.JsonObject jsonTable = valueData.AsObject();
+                global::System.Text.Json.Nodes.JsonObject jsonTable = valueData.AsObject();
                 IEnumerator<KeyValuePair<string, JsonNode>> enumerator = jsonTable.GetEnumerator();
                 while (enumerator.MoveNext())
                 {

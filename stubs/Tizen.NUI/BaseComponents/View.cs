@@ -522,7 +522,6 @@ namespace Tizen.NUI.BaseComponents
 
         public enum FocusDirection { Left, Right, Up, Down, PageUp, PageDown, Forward, Backward, Clockwise, CounterClockwise }
 
-        public enum VisibilityChangeType { SELF, PARENT }
 
         public enum States { Normal, Focused, Disabled }
     }

@@ -20,7 +20,7 @@ namespace Tizen.NUI.Scene3D
         }
 
         public bool UseFramebuffer { get; set; }
-        public bool FramebufferMultiSamplingLevel { get; set; }
+        public uint FramebufferMultiSamplingLevel { get; set; }
         public bool SkyboxOrientation { get; set; }
         public float SkyboxIntensity { get; set; } = 1f;
         public float ImageBasedLightScaleFactor { get; set; } = 1f;
@@ -65,7 +65,7 @@ namespace Tizen.NUI.Scene3D
         public void SetSkybox(string skyboxUrl) => SkyboxUrl = skyboxUrl;
     }
 
-    public class Camera : View
+    public partial class Camera : View
     {
         public Camera() { }
         public Camera(Vector2 size) { Size = new Size(size.X, size.Y); }
@@ -142,7 +142,7 @@ namespace Tizen.NUI.Scene3D
     }
 
     /// <summary>A model from a file; its node tree holds a "RootNode" at the top.</summary>
-    public class Model : View
+    public partial class Model : View
     {
         private readonly ModelNode root = new ModelNode { Name = "RootNode" };
 

@@ -1,0 +1,72 @@
+// Stand-in for the TV UI controls' GL surface view (Tizen.TV.UIControls.GLSurfaceView): a plain NUI view
+// (no drawing) that initializes its renderer with the surface size, draws a frame on the host loop while
+// the rendering mode is Manual, and terminates the renderer when disposed.
+using Tizen.Applications;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.UIControls
+{
+    public class GLSurfaceView : View
+    {
+        public enum RenderMode
+        {
+            Manual,
+            Internal,
+        }
+
+        public enum GLContentResizeMode
+        {
+            AutoFit,
+            Stretch,
+        }
+
+        private readonly uint surfaceWidth;
+        private readonly uint surfaceHeight;
+        private GLSurfaceViewBaseRenderer renderer;
+
+        public GLSurfaceView(uint surfaceWidth, uint surfaceHeight)
+        {
+            this.surfaceWidth = surfaceWidth;
+            this.surfaceHeight = surfaceHeight;
+            Size2D = new Size2D((int)surfaceWidth, (int)surfaceHeight);
+        }
+
+        public RenderMode RenderingMode { get; set; } = RenderMode.Internal;
+
+        public GLContentResizeMode GLContentResizingMode { get; set; } = GLContentResizeMode.AutoFit;
+
+        /// <summary>Frames drawn so far.</summary>
+        public int FrameCount { get; private set; }
+
+        public void SetRenderer(GLSurfaceViewBaseRenderer renderer)
+        {
+            this.renderer = renderer;
+            renderer.Initialize(surfaceWidth, surfaceHeight);
+            RenderOnce();
+        }
+
+        /// <summary>Asks for one frame: it is drawn at the loop's next turn.</summary>
+        public void RenderOnce()
+        {
+            HostLoop.Post(() =>
+            {
+                if (renderer != null && !Disposed)
+                {
+                    renderer.Draw();
+                    FrameCount++;
+                }
+            });
+        }
+
+        protected override void Dispose(DisposeTypes type)
+        {
+            if (!Disposed)
+            {
+                renderer?.Terminate();
+                renderer = null;
+            }
+            base.Dispose(type);
+        }
+    }
+}
