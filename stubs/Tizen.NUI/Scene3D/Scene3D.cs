@@ -223,7 +223,7 @@ namespace Tizen.NUI.Scene3D
     }
 
     /// <summary>Motion index/value pairs; loading from a file or buffer records its source and completes on the loop.</summary>
-    public class MotionData : IDisposable
+    public partial class MotionData : IDisposable
     {
         private readonly List<KeyValuePair<MotionIndex, MotionValue>> motions = new List<KeyValuePair<MotionIndex, MotionValue>>();
 
@@ -261,6 +261,7 @@ namespace Tizen.NUI.Scene3D
         private void Load(string source, bool synchronous)
         {
             Source = source;
+            ReadMotionCapture(source);
             if (synchronous)
             {
                 LoadCompleted?.Invoke(this, EventArgs.Empty);

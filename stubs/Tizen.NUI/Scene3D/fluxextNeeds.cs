@@ -3,7 +3,8 @@
 // A model loads its file once it is on the window (at the loop's next turn): from a glTF file (.gltf JSON,
 // or the JSON chunk of a .glb) it takes its node tree (names, translation, scale), its size (the extent of
 // the mesh positions' min/max) and its animations (duration = the latest key time), then raises
-// ResourcesLoaded. Nothing is drawn.
+// ResourcesLoaded. Motion data loaded from a BVH file holds, per joint, its position (root) and
+// orientation key frames (Euler degrees, one per frame) over Frames x Frame Time. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -218,6 +219,92 @@ namespace Tizen.NUI.Scene3D
                     }
                 }
                 animations.Add((int)Math.Round(seconds * 1000));
+            }
+        }
+    }
+
+    public partial class MotionData
+    {
+        /// <summary>Reads a BVH motion capture file into position/orientation key frames per joint.</summary>
+        private void ReadMotionCapture(string path)
+        {
+            if (string.IsNullOrEmpty(path) || !path.EndsWith(".bvh", StringComparison.OrdinalIgnoreCase) || !File.Exists(path))
+            {
+                return;
+            }
+            var joints = new List<KeyValuePair<string, string[]>>();
+            string[] lines = File.ReadAllLines(path);
+            int i = 0;
+            string joint = null;
+            for (; i < lines.Length && lines[i].Trim() != "MOTION"; i++)
+            {
+                string[] words = lines[i].Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length > 1 && (words[0] == "ROOT" || words[0] == "JOINT"))
+                {
+                    joint = words[1];
+                }
+                else if (words.Length > 2 && words[0] == "CHANNELS" && joint != null)
+                {
+                    joints.Add(new KeyValuePair<string, string[]>(joint, words[2..]));
+                }
+            }
+            int frames = 0;
+            float frameTime = 0;
+            var rows = new List<float[]>();
+            for (i++; i < lines.Length; i++)
+            {
+                string line = lines[i].Trim();
+                if (line.StartsWith("Frames:"))
+                {
+                    frames = int.Parse(line.Substring(7).Trim());
+                }
+                else if (line.StartsWith("Frame Time:"))
+                {
+                    frameTime = float.Parse(line.Substring(11).Trim(), global::System.Globalization.CultureInfo.InvariantCulture);
+                }
+                else if (line.Length > 0)
+                {
+                    rows.Add(Array.ConvertAll(line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries), v => float.Parse(v, global::System.Globalization.CultureInfo.InvariantCulture)));
+                }
+            }
+            if (rows.Count == 0)
+            {
+                return;
+            }
+            Duration = (int)Math.Round(Math.Max(frames, rows.Count) * frameTime * 1000);
+            int column = 0;
+            foreach (var pair in joints)
+            {
+                var position = new KeyFrames();
+                var orientation = new KeyFrames();
+                bool hasPosition = false;
+                for (int f = 0; f < rows.Count; f++)
+                {
+                    float progress = rows.Count > 1 ? (float)f / (rows.Count - 1) : 1f;
+                    var p = new Vector3();
+                    var r = new Vector3();
+                    for (int c = 0; c < pair.Value.Length && column + c < rows[f].Length; c++)
+                    {
+                        float v = rows[f][column + c];
+                        switch (pair.Value[c])
+                        {
+                            case "Xposition": p.X = v; hasPosition = true; break;
+                            case "Yposition": p.Y = v; hasPosition = true; break;
+                            case "Zposition": p.Z = v; hasPosition = true; break;
+                            case "Xrotation": r.X = v; break;
+                            case "Yrotation": r.Y = v; break;
+                            case "Zrotation": r.Z = v; break;
+                        }
+                    }
+                    position.Add(progress, p);
+                    orientation.Add(progress, r);
+                }
+                column += pair.Value.Length;
+                if (hasPosition)
+                {
+                    Add(new MotionTransformIndex(pair.Key, MotionTransformIndex.TransformTypes.Position), new MotionValue(position));
+                }
+                Add(new MotionTransformIndex(pair.Key, MotionTransformIndex.TransformTypes.Orientation), new MotionValue(orientation));
             }
         }
     }
