@@ -108,14 +108,12 @@ namespace Tizen.NUI
     /// <summary>The renderer of a GL surface view: the surface calls Initialize once, Draw per frame, Terminate at the end.</summary>
     public abstract class GLSurfaceViewBaseRenderer
     {
-        /// <summary>Frames whose synchronized update has ended.</summary>
-        public int SynchronizedUpdates { get; private set; }
-
         public abstract void Initialize(uint width, uint height);
         public abstract void Draw();
         public abstract void Terminate();
 
-        protected void EndSynchronizedUpdate() => SynchronizedUpdates++;
+        /// <summary>Releases a frame held back for a window rotation; nothing is held back here (no drawing).</summary>
+        protected void EndSynchronizedUpdate() { }
     }
 }
 

@@ -1,6 +1,6 @@
 // Stand-in for the TV UI controls' GL surface view (Tizen.TV.UIControls.GLSurfaceView): a plain NUI view
-// (no drawing) that initializes its renderer with the surface size, draws a frame on the host loop while
-// the rendering mode is Manual, and terminates the renderer when disposed.
+// (no drawing) that initializes its renderer with the surface size, draws its first frame at the host loop's
+// next turn, and terminates the renderer when disposed.
 using Tizen.Applications;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
@@ -18,7 +18,6 @@ namespace Tizen.TV.UIControls
         public enum GLContentResizeMode
         {
             AutoFit,
-            Stretch,
         }
 
         private readonly uint surfaceWidth;
@@ -36,9 +35,6 @@ namespace Tizen.TV.UIControls
 
         public GLContentResizeMode GLContentResizingMode { get; set; } = GLContentResizeMode.AutoFit;
 
-        /// <summary>Frames drawn so far.</summary>
-        public int FrameCount { get; private set; }
-
         public void SetRenderer(GLSurfaceViewBaseRenderer renderer)
         {
             this.renderer = renderer;
@@ -47,14 +43,13 @@ namespace Tizen.TV.UIControls
         }
 
         /// <summary>Asks for one frame: it is drawn at the loop's next turn.</summary>
-        public void RenderOnce()
+        private void RenderOnce()
         {
             HostLoop.Post(() =>
             {
                 if (renderer != null && !Disposed)
                 {
                     renderer.Draw();
-                    FrameCount++;
                 }
             });
         }
