@@ -17,10 +17,20 @@ namespace Tizen.TV.FLUX.Component
         FlexV,
         FlexH,
         Table,
+<<<<<<< HEAD
         // Names callers use: an absolute layout places children where they are (Frame); a vertical one stacks them.
         ABSOLUTE = Frame,
         VERTICAL = FlexV,
         LinearX = Linear,
+=======
+        // Names 031 uses: a relative/overlay/superimposed layout stacks like Frame; LinearVertical is Linear.
+        RelativeLayout = Frame,
+        OverlayLayout = Frame,
+        Superimpose = Frame,
+        MatchParent = Frame,
+        LinearVertical = Linear,
+        USE_101UI = Frame,
+>>>>>>> notiapp
     }
 
     public enum Aligns
@@ -35,11 +45,19 @@ namespace Tizen.TV.FLUX.Component
         BottomLeft,
         BottomCenter,
         BottomRight,
+<<<<<<< HEAD
         // Names callers use for the same alignments.
         CENTER = Center,
         CENTER_START = CenterLeft,
         CENTER_END = CenterRight,
         BOTTOM_CENTER = BottomCenter,
+=======
+        // Names 031 uses.
+        Top = TopCenter,
+        CenterVertical = CenterLeft,
+        VerticalCenter = CenterLeft,
+        HorizontalCenter = TopCenter,
+>>>>>>> notiapp
     }
 
     public enum ResizePolicyTypes
@@ -48,6 +66,7 @@ namespace Tizen.TV.FLUX.Component
         Wrap,
         MatchParent,
         Shared,
+<<<<<<< HEAD
         // Names callers use for the same policies.
         FIXED = Fixed,
         UseUnitSize = Fixed,
@@ -57,15 +76,26 @@ namespace Tizen.TV.FLUX.Component
         FIT_TO_CHILDREN = Wrap,
         USE_NATURAL_SIZE = Wrap,
         SameAsSiblingOrParentItem = Shared,
+=======
+        // Names 031 uses.
+        FillToParent = MatchParent,
+        FitToParent = MatchParent,
+        FitToChildren = Wrap,
+        ResizeToFitContent = Wrap,
+>>>>>>> notiapp
     }
 
     public enum RearrangeRules
     {
         Off,
         On,
+<<<<<<< HEAD
         // Names callers use: None keeps the order; REVERSE reverses it (mirrored like RTL).
         None = Off,
         REVERSE = On,
+=======
+        Rearrange = On,
+>>>>>>> notiapp
     }
 
     public enum OmissionRules
@@ -109,7 +139,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>How a view is laid out in its parent Layout and how it lays out its own children.</summary>
-    public class FluxLayoutParam
+    public partial class FluxLayoutParam
     {
         public FluxLayoutParam() { }
 
@@ -284,7 +314,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>The outermost layout of a screen: its side margins apply to its children (Frame, Linear).</summary>
-    public class RootLayout : Layout
+    public partial class RootLayout : Layout
     {
         public RootLayout() : base(new RootLayoutParam(LayoutTypes.Frame)) { }
 
