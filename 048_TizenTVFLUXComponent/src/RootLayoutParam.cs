@@ -7,7 +7,7 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>
     /// RootLayoutParam is used to decide layout parameters of Root Spec by the size and location of the Root Spec itself.
     /// </summary>
-    public class RootLayoutParam : FluxLayoutParam
+    public partial class RootLayoutParam : FluxLayoutParam
     {
         /// <summary>
         /// Starts as an empty Margin, so the getter returns null only if a caller assigns null

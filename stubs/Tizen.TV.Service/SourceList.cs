@@ -15,7 +15,7 @@ namespace Tizen.TV.Service.SourceList
 
     public delegate void SourceListChanged(SourceChangedEventType eventType, IntPtr userData);
 
-    public class SourceItem
+    public partial class SourceItem
     {
         public int sourceType;
         public string uniqueKey;

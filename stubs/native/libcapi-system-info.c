@@ -3,7 +3,7 @@
  * name (http://tizen.org/feature/..., com.quavilor/featureconf/...); keys asked by number (the
  * SystemInfoKeye values) are the lines "value.N=...". Booleans are true/false (or 1/0), int arrays are
  * comma-separated. A key the file does not list is answered with SYSTEM_INFO_ERROR_IO_ERROR (-5) and the
- * value left unset, so callers see the feature as absent. */
+ * value left unset, so callers see the feature as absent. The setting TV_SYSTEM_INFO overrides keys. */
 #define _GNU_SOURCE
 #include "standin.h"
 #include "standin_seed.h"
@@ -26,7 +26,21 @@ static void add(const char *key, const char *value)
     entries = e;
 }
 
-static void load(void) { standin_seed_read("system-info.ini", (void *)load, add); }
+/* The setting TV_SYSTEM_INFO ("key=value;key=value") answers before the file: one program run can be
+ * another model (e.g. a panel-key type) without changing the device file. */
+static void load_setting(void)
+{
+    const char *setting = getenv("TV_SYSTEM_INFO");
+    if (!setting) return;
+    char *copy = strdup(setting), *save = NULL;
+    for (char *item = strtok_r(copy, ";", &save); item; item = strtok_r(NULL, ";", &save)) {
+        char *eq = strchr(item, '=');
+        if (eq) { *eq = 0; add(item, eq + 1); }
+    }
+    free(copy);
+}
+
+static void load(void) { standin_seed_read("system-info.ini", (void *)load, add); load_setting(); }
 
 static const char *lookup(const char *key)
 {

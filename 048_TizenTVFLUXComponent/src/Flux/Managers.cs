@@ -257,6 +257,8 @@ namespace Tizen.TV.FLUX
         Shared = SHARED,
         OwnerEvent,
         Exclusive,
+        GrabExclusive = Exclusive,
+        GrabTopmost = Topmost,
     }
 
     /// <summary>Key grabs of a window: a grabbed key reaches the window even when a view consumes it.</summary>

@@ -337,6 +337,8 @@ namespace Tizen.NUI.Xaml
         private static Type ElementType(XElement e, Context c)
         {
             Type t = ResolveType(e.Name.NamespaceName, e.Name.LocalName, c.Assembly);
+            var typeArgCount = ((string)e.Attribute(XName.Get("TypeArguments", XamlNs)))?.Split(',').Length;
+            t ??= typeArgCount == null ? null : ResolveType(e.Name.NamespaceName, e.Name.LocalName + "`" + typeArgCount, c.Assembly);
             if (t == null)
             {
                 throw new XamlParseException($"Type {e.Name.LocalName} not found in {e.Name.NamespaceName}", e);

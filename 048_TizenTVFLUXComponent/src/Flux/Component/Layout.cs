@@ -19,6 +19,7 @@ namespace Tizen.TV.FLUX.Component
         Table,
         // Names callers use: an absolute layout places children where they are (Frame); a vertical one stacks them.
         ABSOLUTE = Frame,
+        Absolute = Frame,
         VERTICAL = FlexV,
         LinearX = Linear,
         // Names 031 uses: a relative/overlay/superimposed layout stacks like Frame; LinearVertical is Linear.

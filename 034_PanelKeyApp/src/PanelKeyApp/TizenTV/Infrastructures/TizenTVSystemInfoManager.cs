@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Interop;
+using static Interop;
 using PanelKeyApp.Core;
 using PanelKeyApp.Core.Infrastructures;
 using PanelKeyApp.Core.Shared;
