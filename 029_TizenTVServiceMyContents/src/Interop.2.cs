@@ -1,7 +1,6 @@
 using Microsoft.Win32.SafeHandles;
 using System;
 using System.Runtime.CompilerServices;
-using Tizen.TV.Multimedia.MediaContent;
 
 namespace Tizen.TV.Service.MyContents
 {

@@ -3,14 +3,11 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
 using Tizen.NUI.Components;
-using Tizen.NUI.UIComponents;
 using EventHandler = System.EventHandler;
 
 using Tizen.Multimedia;
 using Tizen.TV.Service.Flux;
-using Tizen.TV.Service.Flux.Component;
 using Tizen.TV.Service.Flux.SAF;
-using Tizen.TV.Service.Flux.View;
 
 
 namespace Tizen.TV.Service.MyContents

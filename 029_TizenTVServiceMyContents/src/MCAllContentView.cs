@@ -3,20 +3,10 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
 using Tizen.NUI.Components;
-using Tizen.NUI.Constants;
-using Tizen.NUI.UIComponents;
-using Tizen.NUI.Utility;
 
 using Tizen.Multimedia;
 using Tizen.TV.Service.Flux;
-using Tizen.TV.Service.Flux.Component;
 using Tizen.TV.Service.Flux.SAF;
-using Tizen.TV.Service.Flux.View;
-using Tizen.TV.Service.Flux.Component.Flux;
-using Tizen.TV.Service.Flux.Common;
-using Tizen.TV.Service.Flux.Global;
-using Tizen.TV.Service.Flux.SAF.Model;
-using Tizen.TV.Service.Flux.ControllerCore;
 
 namespace Tizen.TV.Service.MyContents
 {

@@ -1,4 +1,4 @@
-using Interop;
+using static Tizen.TV.Service.MyContents.Interop;
 using System;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -8,6 +8,7 @@ using Tizen.NUI;
 using Tizen.TV.FLUX;
 using Tizen.TV.System;
 using Tizen.TV.System.Manager;
+using Information = Tizen.TV.System.Information;
 using Tizen.TV.Service.SourceList;
 
 namespace Tizen.TV.Service.MyContents

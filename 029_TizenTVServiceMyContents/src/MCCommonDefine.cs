@@ -325,6 +325,14 @@ namespace Tizen.TV.Service.MyContents
         /// The values are fixed at 0 and 1, so a stored or passed int keeps its meaning even if the
         /// members are reordered.
         /// </summary>
+        /// <summary>Indexes of the sort option list (Title, Date, Channel).</summary>
+        public enum SortByType
+        {
+            TITLE = 0,
+            DATE = 1,
+            CHANNELS = 2,
+        }
+
         public enum DelType
         {
             DelFromLongPress = 0,		//动作是长按删除

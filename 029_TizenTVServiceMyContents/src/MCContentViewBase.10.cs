@@ -2,29 +2,19 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using Tizen.Applications;
-using Tizen.TV.UIControls.Basic;
 using Tizen.TV.Service.Flux.SAF;
-using Tizen.TV.Service.UIControls.Framework;
-using Tizen.TV.Service.UIControls.Components;
 using Tizen.TV.FLUX;
 using Tizen.TV.DownloadableApplications;
 using System.Runtime.InteropServices;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
-using MCTextResource;
 using TextResources;
 using System.Collections.Generic;
 using Tizen.Applications.EventManager;
 
 using Tizen.TV.Multimedia.ContentService;
-using Tizen.TV.Multimedia.ContentService.Setting;
-using Tizen.TV.Multimedia.ContentService.Renderer;
-using Tizen.TV.Service.Flux.ModelView.ApplicationManager;
-using Tizen.TV.YourHubApps.BaseController;
 
-using Tizen.TV.Multimedia.ContentService.Server;
-using Tizen.TV.Multimedia.ContentService.Cp;
 
 namespace Tizen.TV.Service.MyContents
 {
@@ -116,7 +106,7 @@ namespace Tizen.TV.Service.MyContents
                         // compares the new folder against the old folder's counts.
                         destroyRefreshTimer();
                         lastPath = scanPath;
-                        lastDirInfo = new DirectoryInfo(lastPath);
+                        lastDirInfo = new global::System.IO.DirectoryInfo(lastPath);
                         lastSystemInfos = lastDirInfo.GetFileSystemInfos();
                         lastWriteTime = lastDirInfo.LastWriteTime;
                         lastCount = lastSystemInfos.Length;

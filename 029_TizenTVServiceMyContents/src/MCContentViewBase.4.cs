@@ -10,7 +10,6 @@ using TextResources;
 
 
 using MyContents.src.Controllers;
-using Tizen.TV.Multimedia.MediaPlayer;
 using System.Text.Json;
 using static Tizen.TV.Service.MyContents.MCCommonDefine;
 

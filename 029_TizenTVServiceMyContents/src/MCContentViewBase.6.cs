@@ -55,7 +55,7 @@ namespace Tizen.TV.Service.MyContents
                 MCLogger.I("send data for EditModeView ");
                 EventMediator.Trigger("EditDataReady", jsData);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 MCLogger.I("send data for EditModeView error: [" + e.Message + "]");
             }

@@ -5,7 +5,6 @@ using Tizen.NUI;
 using Tizen.TV.Service.Flux.SAF;
 using Tizen.TV.System;
 using Tizen.TV.FLUX;
-using Tizen.TV.Multimedia.MediaPlayer;
 using System.Text.Json.Nodes;
 using System.Text.Json;
 

@@ -1,7 +1,7 @@
 namespace Tizen.TV.Service.MyContents
 {
-    using System;
-    using System.Text.Json.Nodes;
+    using global::System;
+    using global::System.Text.Json.Nodes;
     using Tizen.NUI;
     using Tizen.NUI.BaseComponents;
     using Tizen.TV.FLUX.Component;

@@ -3,18 +3,15 @@ using System.Collections.Generic;
 using System.Text.Json.Nodes;
 using System.Linq;
 using Tizen.TV.Service.Flux.SAF;
-using Tizen.TV.Service.Settings.ConfigService;
 using Tizen.NUI;
 using Tizen.NUI.Components;
 using MyContents;
-using Interop;
+using static Tizen.TV.Service.MyContents.Interop;
 using System.IO;
 using System.Text.Json;
 using System.Threading.Tasks;
-using Configuration;
 using Tizen.Applications;
 using Tizen.Applications.Exceptions;
-using Tizen.TV.Platform.Android.DataSharing;
 
 namespace Tizen.TV.Service.MyContents
 {
@@ -59,8 +56,8 @@ namespace Tizen.TV.Service.MyContents
         public bool fileUpdating = false;
 
         public string lastPath = "";
-        public DirectoryInfo lastDirInfo = null;
-        public DirectoryInfo curDirInfo;
+        public global::System.IO.DirectoryInfo lastDirInfo = null;
+        public global::System.IO.DirectoryInfo curDirInfo;
         public string curPath = "";
         public DateTime curWriteTime;
         private FileSystemInfo[] lastSystemInfos = null;
@@ -264,7 +261,7 @@ namespace Tizen.TV.Service.MyContents
                 {
                     //Last refresh path is same as current path
                     MCLogger.E("new directory info");
-                    curDirInfo = new DirectoryInfo(curPath);
+                    curDirInfo = new global::System.IO.DirectoryInfo(curPath);
                     MCLogger.E("new directory end");
                     curfileSystem = curDirInfo?.GetFileSystemInfos();
                     if (curfileSystem != null)
@@ -334,7 +331,7 @@ namespace Tizen.TV.Service.MyContents
                     // left unchanged, so the first compare in a new folder is made against values
                     // from the previous folder.
                     lastPath = curPath;
-                    lastDirInfo = new DirectoryInfo(lastPath);
+                    lastDirInfo = new global::System.IO.DirectoryInfo(lastPath);
                     lastSystemInfos = lastDirInfo.GetFileSystemInfos();
                 }
             }

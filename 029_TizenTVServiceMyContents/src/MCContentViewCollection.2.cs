@@ -70,7 +70,7 @@ namespace Tizen.TV.Service.MyContents
 
                     MCLogger.E("thumbId: ["+thumbId.ToString()+"]");
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     MCLogger.E("MODIFIED_TIME error: ["+e.Message+"]");
                 }
@@ -246,7 +246,7 @@ namespace Tizen.TV.Service.MyContents
 
                             MCLogger.E($"type: [{type.ToString()}], data.Available: [{data.Available}]");
                         }
-                        catch (System.Exception e)
+                        catch (global::System.Exception e)
                         {
                             MCLogger.E(" parse hrs video data error : " + e.ToString());
                         }
@@ -272,7 +272,7 @@ namespace Tizen.TV.Service.MyContents
                             MCLogger.E($"type: [{type.ToString()}], data.Available: [{data.Size}]");
 
                         }
-                        catch (System.Exception e)
+                        catch (global::System.Exception e)
                         {
                             MCLogger.E(" parse apk data error : " + e.ToString());
                         }
@@ -297,7 +297,7 @@ namespace Tizen.TV.Service.MyContents
 
 
                         }
-                        catch (System.Exception e)
+                        catch (global::System.Exception e)
                         {
                             MCLogger.E(" parse wps data error : " + e.ToString());
                         }

@@ -4,7 +4,6 @@ using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.Json.Serialization;
-using Mono.Unix;
 using Tizen.Applications;
 using Tizen.Multimedia;
 using Tizen.NUI;
@@ -12,7 +11,6 @@ using Tizen.TV.DownloadableApplications;
 using Tizen.TV.FLUX;
 using Tizen.TV.Multimedia.ContentService;
 using Tizen.TV.Service.SourceList;
-using Tizen.TV.Service.Sync;
 using Tizen.TV.System.Config;
 using TextResources;
 

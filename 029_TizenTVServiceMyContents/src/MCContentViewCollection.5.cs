@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
-using Tizen.TV.Service.Flux.Component;
 using Tizen.TV.Service.Flux.SAF;
 using Tizen.TV.Multimedia.ContentService;
 using Folder = System.Collections.Generic.List<object>;

@@ -9,8 +9,6 @@ using Tizen.TV.Service.Flux.SAF;
 using Tizen.TV.System;
 using Tizen.TV.UIFW.UIConfig;
 using Tizen.TV.Service.Settings;
-using Tizen.TV.Multimedia.MediaPlayer;
-using Tizen.TV.Service.SAFAPI;
 using Tizen.Multimedia.Remoting;
 using System.Runtime.InteropServices;
 
@@ -81,7 +79,7 @@ namespace Tizen.TV.Service.MyContents
                 MCLogger.E("to set user data");
                 // indexInList is not a pointer; it carries the item's list position through the
                 // native callback and is cast back to int for the event.
-                result.UserData = (IntPtr)indexInList;
+                result.UserData = (int)(IntPtr)indexInList;
                 bool writeRes = false;
                 MCLogger.E(" to write :  " + indexInList + ", buffer : " + buffer);
                 // The event below is raised whether or not the write succeeded; listeners read RES
@@ -167,7 +165,7 @@ namespace Tizen.TV.Service.MyContents
                                 MCLogger.E("firstDataDone  getPtpRootContents finish");
                             },(t)=>
                             {
-                                MCLogger.E("firstDataDone finish thread id:" + System.Threading.Thread.CurrentThread.ManagedThreadId);
+                                MCLogger.E("firstDataDone finish thread id:" + global::System.Threading.Thread.CurrentThread.ManagedThreadId);
                                 setDataReady(eventtype, partialEvent, requestType);
                             },true);
                         }
@@ -178,7 +176,7 @@ namespace Tizen.TV.Service.MyContents
                                 MCLogger.E("finish");
                             },(t)=>
                             {
-                                MCLogger.E("finish thread id:" + System.Threading.Thread.CurrentThread.ManagedThreadId);
+                                MCLogger.E("finish thread id:" + global::System.Threading.Thread.CurrentThread.ManagedThreadId);
                                 //enter internal ptp storage
                                 EventMediator.Trigger("EnterPtpFolder", ptpFolderContentId);
                             },true);
@@ -192,7 +190,7 @@ namespace Tizen.TV.Service.MyContents
                             MCLogger.E("fail finish");
                         },(t)=>
                         {
-                            MCLogger.E("finish thread id:" + System.Threading.Thread.CurrentThread.ManagedThreadId);
+                            MCLogger.E("finish thread id:" + global::System.Threading.Thread.CurrentThread.ManagedThreadId);
                             setDataReady(EventType.SEF_CSF_EVENT_REQUEST_LIST_FAIL, false, requestType);
                         },true);
                         break;

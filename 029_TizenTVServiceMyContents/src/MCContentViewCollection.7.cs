@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
-using Tizen.TV.Log;
 using Tizen.TV.Multimedia.ContentService;
 using System.Threading;
-using Tizen.TV.App.Utilities;
 using Tizen.TV.Service.Flux.SAF;
-using Tizen.TV.Service.Flux.System;
-using TTS = Tizen.TV.Service.Flux.Component.TTS;
 
 namespace Tizen.TV.Service.MyContents
 {

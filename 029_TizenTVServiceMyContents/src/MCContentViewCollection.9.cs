@@ -2,11 +2,10 @@ using System;
 using System.Collections.Generic;
 using Tizen.TV.Multimedia.ContentService;
 using Tizen.TV.Network.TVConnection;
-using Tizen.TV.Service.SAFAPI;
 using Tizen.TV.Service.Settings;
 using System.Text.Json.Nodes;
 using static Tizen.TV.Service.MyContents.MCCommonDefine;
-using static Tizen.TV.Service.MyContents.MCConstValue;
+
 using static Tizen.TV.Service.MyContents.MCSealWrap;
 
 namespace Tizen.TV.Service.MyContents

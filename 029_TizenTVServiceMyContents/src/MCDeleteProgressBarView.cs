@@ -5,10 +5,8 @@ namespace Tizen.TV.Service.MyContents
     using TextResources;
     using Key = Tizen.NUI.Key;
     using Tizen.TV.Service.Flux.SAF;
-    using System;
-    using System.Text.Json.Nodes;
-    using MCControllerProviders.MCActionsProvider;
-    using MCControllerProviders.MCVoiceProvider;
+    using global::System;
+    using global::System.Text.Json.Nodes;
 
     internal class MCDeleteProgressBarView : MCBasePopupView
     {

@@ -387,7 +387,7 @@ namespace Tizen.TV.Service.MyContents
                 fileSize = (ulong)MCFileHelper.GetFileLenth(filePath);
 
                 _filesMap.Add(key, filePath);
-                DateTime now = System.DateTime.Now;
+                DateTime now = global::System.DateTime.Now;
                 _freqMap.Add(key, now.Ticks);
 
                 totalFileSize += fileSize;
@@ -420,7 +420,7 @@ namespace Tizen.TV.Service.MyContents
                     return "";
                 }
                 path = _filesMap[key];
-                DateTime now = System.DateTime.Now;
+                DateTime now = global::System.DateTime.Now;
                 MCLogger.E($"Get visit time is : [{now.Ticks}]");
                 // Refreshing the tick moves this key to the back of the eviction order.
                 _freqMap[key] = now.Ticks;

@@ -1,7 +1,5 @@
 using Tizen.Multimedia;
 using Tizen.Multimedia.Remoting;
-using Tizen.TV.Multimedia.MediaContent;
-using Tizen.TV.UIControl.Popup;
 using TextResources;
 
 namespace Tizen.TV.Service.MyContents

@@ -7,11 +7,9 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.Flux.SAF;
 using Tizen.TV.Service.Settings;
-using Tizen.TV.Network.TvConnect;
 using Tizen.TV.System;
 using Tizen.Applications;
 using static Tizen.NUI.BaseComponents.View;
-using SAF;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 

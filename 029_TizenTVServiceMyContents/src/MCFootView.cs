@@ -7,13 +7,10 @@ using Tizen.NUI.Components;
 using Tizen.NUI.Binding;
 using Tizen.TV.Service.Flux.SAF;
 using TextResources;
-using Tizen.TV.UIControl.General;
-using Tizen.TV.Log;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using static Tizen.TV.Service.MyContents.MCCommonDefine;
-using Interop;
-using Tizen.TV.UIControl;
+using static Tizen.TV.Service.MyContents.Interop;
 
 namespace Tizen.TV.Service.MyContents
 {

@@ -15,8 +15,6 @@ using System.Text.Json;
 using System.Globalization;
 using System.Linq;
 using System.Collections.Concurrent;
-using static Tizen.TV.Service.MyContents.MyContentsMain;
-using Tizen.Applications.CoreBase;
 using Tizen.TV.Application.Android;
 using Tizen.TV.System.Information;
 using TextResources;
@@ -25,6 +23,18 @@ namespace Tizen.TV.Service.MyContents
 {
     public class MCGlobal
     {
+        /// <summary>
+        /// The content service's share (copy) event numbers, as the "param_event" of a share
+        /// progress message carries them.
+        /// </summary>
+        public static class SEF_CSF_EVENT
+        {
+            public const int SEF_CSF_EVENT_SHARE_FAIL = 14;
+            public const int SEF_CSF_EVENT_SHARE_ONE_FILE_FINISHED = 18;
+            public const int SEF_CSF_EVENT_SHARE_ALL_FILE_FINISHED = 19;
+            public const int SEF_CSF_EVENT_SHARE_UPDATE_PROCESS = 20;
+        }
+
         public BrowserView MainViewInstance
         {
             get;

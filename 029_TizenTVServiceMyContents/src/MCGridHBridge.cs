@@ -5,7 +5,7 @@ using Tizen.TV.FLUX.Component;
 using TextResources;
 using System.Globalization;
 using Tizen.Multimedia;
-using Interop.Streamline;
+using static Tizen.TV.Service.MyContents.Interop.Streamline;
 using Tizen.NUI.Binding;
 using System.Linq;
 using Tizen.TV.System;

@@ -5,7 +5,6 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.Flux.SAF;
 
-using Tizen.TV.Service.MyContents.TextResources;
 
 namespace Tizen.TV.Service.MyContents
 {

@@ -13,6 +13,12 @@ namespace Tizen.TV.Service.MyContents
     {
         private static string mycontentLogTag = "MYCONTENTS";
 
+        /// <summary>Source file of the caller's caller (what callers pass as the entry's file).</summary>
+        public static string AssemblyFilePath => new StackFrame(1, true).GetFileName() ?? "";
+
+        /// <summary>Method name of the caller (what callers pass as the entry's member).</summary>
+        public static string MethodName => new StackFrame(1).GetMethod()?.Name ?? "";
+
         /// <summary>
         /// Start, End and Log write at error level even though they carry no error, so these
         /// messages also appear where only errors are logged.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MyContents.Common;
 using TextResources;
 using static TextResources.TextResources.Resources;
 using Tizen.TV.System;

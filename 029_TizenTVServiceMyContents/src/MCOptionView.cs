@@ -2,9 +2,8 @@ using System;
 using Tizen.TV.Service.Flux.SAF;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.NUI.Focus;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Component.ListBase;
+using static Tizen.TV.FLUX.Component.ListBase;
 using System.Text.Json.Nodes;
 using static Tizen.TV.FLUX.FluxView;
 using static Tizen.TV.FLUX.IWidget;
@@ -73,7 +72,7 @@ namespace Tizen.TV.Service.MyContents
                 // the last one.
                 buttonDropDown.ListOptionMaxWrapItemNum = optionTextLen;
                 MCLogger.E("option text len = " + optionTextLen);
-                var items = new System.Collections.Generic.List<ListOption.ItemData>();
+                var items = new global::System.Collections.Generic.List<ListOption.ItemData>();
                 for (int i = 0; i < optionTextLen; i++)
                 {
                     ListOption.ItemData tempItem = new ListOption.ItemData

@@ -119,7 +119,7 @@ namespace Tizen.TV.Service.MyContents
                 // Index 0 is sMsgBoxList, which opens the content-list message box.
                 case 0:
                     {
-                        var param = new System.Text.Json.Nodes.JsonObject();
+                        var param = new global::System.Text.Json.Nodes.JsonObject();
                         param["msgBoxType"] = (int)MCCommonDefine.MsgBoxType.MsgBoxTypeContentList;
                         PopupController.ShowPopup(MCCommonDefine.PopupType.MessageBox, null, param);
                         break;

@@ -14,7 +14,7 @@ namespace Tizen.TV.Service.MyContents
 		/// </summary>
 		private static void getInstallPath()
 		{
-			System.Reflection.Assembly masm = System.Reflection.Assembly.GetEntryAssembly();
+			global::System.Reflection.Assembly masm = global::System.Reflection.Assembly.GetEntryAssembly();
 			string dir = Path.GetDirectoryName(masm.Location);
 
 			if (dir != null && dir != "")

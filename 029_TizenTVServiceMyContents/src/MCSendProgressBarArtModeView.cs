@@ -619,7 +619,7 @@ namespace Tizen.TV.Service.MyContents
                     }
                     MCTts.Play(voiceText, true);
                 }
-                catch (System.Exception error)
+                catch (global::System.Exception error)
                 {
                     MCLogger.E("Tts play voice text error: " + error.Message);
                 }

@@ -6,7 +6,7 @@ using Tizen.NUI.BaseComponents;
 using TextResources;
 using Tizen.TV.FLUX.Component;
 using System.Collections.Generic;
-using MCCommonDefine;
+using static Tizen.TV.Service.MyContents.MCCommonDefine;
 
 namespace Tizen.TV.Service.MyContents
 {

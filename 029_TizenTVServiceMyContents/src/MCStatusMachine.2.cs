@@ -1,6 +1,5 @@
 using Tizen.Multimedia;
 using Tizen.Multimedia.Remoting;
-using Tizen.TV.Multimedia.MediaContent;
 
 namespace Tizen.TV.Service.MyContents
 {

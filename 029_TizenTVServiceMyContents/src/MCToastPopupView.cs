@@ -148,7 +148,7 @@ namespace Tizen.TV.Service.MyContents
         /// Auto hide Callback,
         /// it will hide the popup
         /// </summary>
-        private bool AutoHideToastPopupTimer(object source, System.EventArgs e)
+        private bool AutoHideToastPopupTimer(object source, global::System.EventArgs e)
         {
             MCLogger.E("", MCDefines.MC_LOG_PARAM);
             RemovePopupFromLayer(toastPopup);

@@ -3,17 +3,12 @@ using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Components;
 using Tizen.TV.Service.Flux.SAF;
 using TextResources = TextResources.TextResources;
-using MCTextResource = MCTextResource.TextResources;
 using Tizen.TV.FLUX.Component;
 using Tizen.NUI.Binding;
-using Tizen.NUI.TV.Browser;
 using System;
 using System.Text.Json.Nodes;
 using Tizen.TV.Service.MyContents;
 using Tizen.Network.Connection;
-using Tizen.TV.Multimedia.MediaPlayer;
-using Tizen.TV.Service.Bixby;
-using Tizen.Log;
 using Tizen.Applications;
 
 namespace Tizen.TV.Service.MyContents

@@ -129,11 +129,11 @@ namespace Tizen.TV.Service.MyContents
             // The player raises this event off the UI thread. The empty StartNew task only serves
             // as an antecedent, so errorCB runs on the UI task scheduler, where the status machine
             // and EventMediator are touched.
-            System.Threading.Tasks.Task.Factory
+            global::System.Threading.Tasks.Task.Factory
                   .StartNew(() => {
                       MCLogger.E("Error occurs, Send event to main thread.");
                   })
-                  .ContinueWith((System.Threading.Tasks.Task task) => {
+                  .ContinueWith((global::System.Threading.Tasks.Task task) => {
                       MCLogger.E(" play error occured");
                       errorCB(sender, e);
                       MCLogger.E("call error CB end");
@@ -194,12 +194,12 @@ namespace Tizen.TV.Service.MyContents
             // This hops to the UI scheduler in the same way as the error handler. The conflict is
             // acted on only when a music player UI exists; otherwise the player is left in
             // whatever state the interruption put it in.
-            System.Threading.Tasks.Task.Factory
+            global::System.Threading.Tasks.Task.Factory
                   .StartNew(() =>
                   {
                       MCLogger.E("Resource conflict, Send event to main thread.");
                   })
-                  .ContinueWith((System.Threading.Tasks.Task task) =>
+                  .ContinueWith((global::System.Threading.Tasks.Task task) =>
                   {
                       MCLogger.E("play interrupt, resource conflict");
 
@@ -224,11 +224,11 @@ namespace Tizen.TV.Service.MyContents
             // Completion is marshalled to the UI scheduler before the timer stops and
             // "streamcompleteCB" is raised, so the listener handling the next track runs on the UI
             // thread.
-            System.Threading.Tasks.Task.Factory
+            global::System.Threading.Tasks.Task.Factory
                      .StartNew(() => {
                          MCLogger.E("Play complete, Send event to main thread.");
                      })
-                     .ContinueWith((System.Threading.Tasks.Task task) => {
+                     .ContinueWith((global::System.Threading.Tasks.Task task) => {
                          MCLogger.E("play finish, to stop update slider timer, and play next");
                          stopUpdateTimer();
                          EventMediator.Trigger("streamcompleteCB");

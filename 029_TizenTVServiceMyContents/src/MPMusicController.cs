@@ -4,6 +4,7 @@ using System.Text.Json.Nodes;
 using System.Collections.Generic;
 using Tizen.TV.Service.Flux;
 using Tizen.TV.Service.Flux.SAF;
+using SAF = Tizen.TV.Service.Flux.SAF;
 
 namespace Tizen.TV.Service.MyContents
 {

@@ -1,18 +1,14 @@
 using System.Collections.Generic;
-using graphicstreamline;
 using MyContents;
 using Tizen.NUI;
 using Tizen.NUI.Binding;
-using Tizen.TV.Downloadable;
 using TextResources;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Logger;
-using Tizen.TV.Net;
 using Tizen.TV.Service.Flux.SAF;
 using Tizen.TV.System;
 using static Tizen.TV.FLUX.Component.FrameImageBox;
-using Tizen.TV.Util;
 
 namespace Tizen.TV.Service.MyContents
 {
@@ -120,7 +116,7 @@ namespace Tizen.TV.Service.MyContents
         /// Replaces the row's ComponentArea content with the warning icon. The color argument is
         /// not used; the icon takes the CP_Info190 preset instead.
         /// </summary>
-        public void SetUnsupportIconColor(TextTileSingleLine obj, NUI.Color color)
+        public void SetUnsupportIconColor(TextTileSingleLine obj, global::Tizen.NUI.Color color)
         {
             MCLogger.E("start");
             StreamLineLog.Start((uint)StreamlineName.S_MUSICLIST_FOR_SETTING_UNSUPPORT, AnnotateColor.Red, "MusicListBridge.SetUnsupportIconColor");
@@ -317,7 +313,7 @@ namespace Tizen.TV.Service.MyContents
             {
                 obj.Disabled = true;
                 MCLogger.E("item is disabled, ComponentArea child count = " + obj.GetElement("ComponentArea")?.GetChildCount());
-                SetUnsupportIconColor(obj, NUI.Color.White);
+                SetUnsupportIconColor(obj, global::Tizen.NUI.Color.White);
             }
             else
             {

@@ -10,7 +10,7 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 using Tizen.TV.System.DeviceTracker;
 using Tizen.Applications.EventManager;
-using Interop.Streamline;
+using static Tizen.TV.Service.MyContents.Interop.Streamline;
 using Resources = TextResources.TextResources.Resources;
 using Tracer = Tizen.Tracer;
 using Runtime_Vconf = Tizen.TV.System.Vconf;

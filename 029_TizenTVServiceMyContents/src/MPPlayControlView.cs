@@ -1,15 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
-using SAFObservable;
 using Tizen.Multimedia;
-using Tizen.TV.Service.Multimedia;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.Flux.SAF;
-using Interop;
+using static Tizen.TV.Service.MyContents.Interop;
 
 namespace Tizen.TV.Service.MyContents
 {

@@ -318,7 +318,7 @@ namespace Tizen.TV.Service.MyContents
 
         private bool checkThumbnailCache(string thumb)
         {
-            if (System.IO.File.Exists(thumb))
+            if (global::System.IO.File.Exists(thumb))
             {
                 MCLogger.E("thumb: [" + thumb + "] Exists");
                 return true;

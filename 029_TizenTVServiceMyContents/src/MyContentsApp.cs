@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 
 using System.Globalization;
 using Tizen.Applications;
-using Tizen.TV.Log;
 using Tizen.TV.Service.Flux.SAF;
 using Tizen.TV.Service.Flux;
 
@@ -21,24 +20,20 @@ using System.Text.Json;
 using Tizen.TV.System;
 using Tizen.TV.Multimedia.ContentService;
 using Tizen.Applications.EventManager;
-using Tizen.TV.Service.Flux.SAF.Async;
 using Tizen.Bixby.Values;
-using Tizen.Applications.MessagePort;
-using Tizen.TV.Service.SAFAPI;
 using System.Text.Json.Nodes;
-using Tizen.TV.FLUX.Component.Card;
 
 namespace Tizen.TV.Service.MyContents
 {
     class MyContentsApp : Tizen.TV.Service.Flux.SAF.SAFUIApplication
     {
         private bool firstEnterPtp = true;
-        private static NUI.Timer timerForContinueResetProcess = null;
-        private NUI.PointStateType mouseState = NUI.PointStateType.Down;
+        private static global::Tizen.NUI.Timer timerForContinueResetProcess = null;
+        private global::Tizen.NUI.PointStateType mouseState = global::Tizen.NUI.PointStateType.Down;
         private FLUX.FluxView mouseLastFocusWgt = null;
         private AppControl.ExtraDataCollection datacollection = null;
 
-        public MyContentsApp() : base("com.quavilor.tv.mycontents", NUI.NUIApplication.WindowMode.Opaque)
+        public MyContentsApp() : base("com.quavilor.tv.mycontents", global::Tizen.NUI.NUIApplication.WindowMode.Opaque)
         {
             MCLogger.E("constructor");
         }
@@ -94,7 +89,7 @@ namespace Tizen.TV.Service.MyContents
            // The window stays hidden from creation onward. OnAppControlReceived shows it only for
            // the launch types it handles, so preloading and AVControl command launches never show
            // it.
-           NUI.Window.Instance.Hide();
+           global::Tizen.NUI.Window.Instance.Hide();
 
             MCLayoutControl.CreateRootLayout();
             MCAppControl.OnCreate();
@@ -299,7 +294,7 @@ namespace Tizen.TV.Service.MyContents
                             MCLogger.E( " launch type : Mycontent or art");
                             // The window is shown before the root layout, so the browser comes up
                             // on a visible window.
-                            NUI.Window.Instance.Show();
+                            global::Tizen.NUI.Window.Instance.Show();
                             MCLayoutControl.GetRootParent()?.Show();
                             // Must run before the thumbnail base dir is created. It removes the
                             // PTP non-cache thumbnail folder once per process.
@@ -312,7 +307,7 @@ namespace Tizen.TV.Service.MyContents
                                 // The DLNA service is initialised only on browser or art launches.
                                 // DlnaConnectCB later completes the device change if the browser
                                 // postponed it.
-                                StorageMgr.InitDlnaService(DlnaConnectCB, System.IntPtr.Zero);
+                                StorageMgr.InitDlnaService(DlnaConnectCB, global::System.IntPtr.Zero);
                             }
 
                             enterContentBrowser(datacollection);
@@ -325,7 +320,7 @@ namespace Tizen.TV.Service.MyContents
                             // music player screen then opens on a fresh show of the root rather
                             // than one left visible from an earlier view.
                             MCLayoutControl.GetRootParent()?.Hide();
-                            NUI.Window.Instance.Show();
+                            global::Tizen.NUI.Window.Instance.Show();
                             MCLayoutControl.GetRootParent()?.Show();
                             MCThumbStorageUtil.CreateThumbnailBaseDir();
                             MPMusicController.enterMusicPlayer(datacollection);
@@ -338,7 +333,7 @@ namespace Tizen.TV.Service.MyContents
                         {
                             MCLogger.E( " launch type : AvControl");
                             MCLayoutControl.GetRootParent()?.Hide();
-                            NUI.Window.Instance.Show();
+                            global::Tizen.NUI.Window.Instance.Show();
                             MCLayoutControl.GetRootParent()?.Show();
 
                             // Popups are hidden and the focus recorded only when no AVControl
@@ -358,7 +353,7 @@ namespace Tizen.TV.Service.MyContents
                         {
                             MCLogger.E( " launch type : DMR");
                             MCLayoutControl.GetRootParent()?.Hide();
-                            NUI.Window.Instance.Show();
+                            global::Tizen.NUI.Window.Instance.Show();
                             MCLayoutControl.GetRootParent()?.Show();
                             // The pause type is marked as DMR before the DMR player is entered.
                             MCGlobal.GetInstance().PauseType = MCCommonDefine.PauseType.Dmr;
@@ -384,32 +379,32 @@ namespace Tizen.TV.Service.MyContents
             if (MCGlobal.GetCalledAppName() == "org.tizen.remotepc")
             {
                 MCLogger.E("Mouse is clicked!");
-                FLUX.Cursor mouseCursor = FLUX.TVWindow.GetCursor(NUI.Window.Instance);
+                FLUX.Cursor mouseCursor = FLUX.TVWindow.GetCursor(global::Tizen.NUI.Window.Instance);
                 mouseCursor.Enable(false);
 
-                NUI.Window.Instance.TouchEvent += Instance_TouchEvent;
+                global::Tizen.NUI.Window.Instance.TouchEvent += Instance_TouchEvent;
             }
         }
 
-        void Instance_TouchEvent(object sender, NUI.Window.TouchEventArgs e)
+        void Instance_TouchEvent(object sender, global::Tizen.NUI.Window.TouchEventArgs e)
         {
             // Only the state of the first touch point is read.
-            NUI.PointStateType curState = e.Touch.GetState(0);
+            global::Tizen.NUI.PointStateType curState = e.Touch.GetState(0);
             MCLogger.E("Mouse Touch state: [" + curState + "]");
 
             //can't get touch-event when menu pressed. twinkle reported defect
-            if (curState == NUI.PointStateType.Down)
+            if (curState == global::Tizen.NUI.PointStateType.Down)
             {
                 mouseState = curState;
                 EventMediator.Trigger("HidePopup", null);
                 mouseLastFocusWgt = SAFFocusMgr.GetInstance().GetFocus();
                 MCLogger.E("Mouse Button Pressed, mouseLastFocusWgt = [" + mouseLastFocusWgt + "]");
             }
-            else if (curState == NUI.PointStateType.Up)
+            else if (curState == global::Tizen.NUI.PointStateType.Up)
             {
                 // An Up without a preceding Down is ignored. mouseState starts as Down, so the
                 // very first Up after launch shows the popup even without a press.
-                if (mouseState != NUI.PointStateType.Down)
+                if (mouseState != global::Tizen.NUI.PointStateType.Down)
                 {
                     return;
                 }
@@ -860,7 +855,7 @@ namespace Tizen.TV.Service.MyContents
                 if (null == timerForContinueResetProcess)
                 {
                     MCLogger.E("ContinueResetProcess timer start");
-                    timerForContinueResetProcess = new NUI.Timer(10);
+                    timerForContinueResetProcess = new global::Tizen.NUI.Timer(10);
                     timerForContinueResetProcess.Tick += ContinueResetProcess;
                     timerForContinueResetProcess.Start();
                 }
@@ -1131,7 +1126,7 @@ namespace Tizen.TV.Service.MyContents
                 MCAppControl.OnTerminate();
                 EventMediator.Remove("ExitMycontentsProcess", onExitApp);
                 EventMediator.Remove("DeviceChange", deviceChange);
-                StorageMgr.CloseDlnaService(DlnaConnectCB, System.IntPtr.Zero);
+                StorageMgr.CloseDlnaService(DlnaConnectCB, global::System.IntPtr.Zero);
                 base.OnTerminate();
             }
             catch(Exception e)

@@ -100,7 +100,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>An image element: the image url is shown by an image view child.</summary>
-    public class ImageBox : Component
+    public partial class ImageBox : Component
     {
         private readonly ImageView image = new ImageView { Name = "Image" };
 

@@ -107,7 +107,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A tab bar: a horizontal list (element "List") of which one item is selected.</summary>
-    public class Tab : Component
+    public partial class Tab : Component
     {
         private int selectedIndex;
 

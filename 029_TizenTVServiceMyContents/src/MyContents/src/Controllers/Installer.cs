@@ -1,3 +1,4 @@
+using System;
 using Tizen.Applications;
 using Tizen.TV.DownloadableApplications;
 using System.Text.Json.Nodes;
