@@ -29,7 +29,9 @@ namespace Tizen.TV.FLUX.Extension
         public enum StyleType
         {
             Ripple,
-            Searching
+            Searching,
+            // The style the wizard (070) asks for.
+            Original
         }
         
         public enum ColorTheme
@@ -38,7 +40,9 @@ namespace Tizen.TV.FLUX.Extension
             Green,
             Blue,
             Yellow,
-            Pink
+            Pink,
+            // The theme the wizard (070) asks for.
+            WarmGray
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace Tizen.TV.FLUX.Extension
     /// Hosts GPU-drawn effects on a GL surface; a timer drives main-thread updates and the renderer
     /// is created only once the view is added to a window.
     /// </summary>
-    public class GLEffectView : GLSurfaceView
+    public partial class GLEffectView : GLSurfaceView
     {
         private Tizen.NUI.Timer updateTimer = null;
         private Config config = null;

@@ -18,7 +18,7 @@ namespace Tizen.TV.Service.CoBA.Common
     /// The short positional forms (fmt, a1, a2 ...) put each argument, by its type, into the next
     /// free d, f or s slot (a "{0}" format is filled by string.Format), so "%s1 / %d1" with (name, count) reads as written.
     /// </summary>
-    public static class FSLogger
+    public static partial class FSLogger
     {
         public const int MAX_STR_BUFFER = 1024;
         /// <summary>Value of an unused numeric placeholder argument.</summary>

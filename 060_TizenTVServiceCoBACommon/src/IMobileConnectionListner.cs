@@ -6,7 +6,9 @@ namespace Tizen.TV.Service.CoBA.Common
     public enum MobileConnectionType
     {
         OCF = 0,
-        MSF
+        MSF,
+        /// <summary>The name the wizard (070) uses for the IoT cloud (OCF) channel connection.</summary>
+        CHANNEL_MODE = OCF
     }
 
     public interface IMobileConnectionListner

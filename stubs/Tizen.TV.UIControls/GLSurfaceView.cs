@@ -13,11 +13,15 @@ namespace Tizen.TV.UIControls
         {
             Manual,
             Internal,
+            // The name the wizard (070) uses: render when asked, as Manual.
+            RenderWhenDirty = Manual,
         }
 
         public enum GLContentResizeMode
         {
             AutoFit,
+            // The mode the wizard (070) asks for: a full-resolution surface (nothing is drawn here).
+            MakeHighQualityView,
         }
 
         private readonly uint surfaceWidth;

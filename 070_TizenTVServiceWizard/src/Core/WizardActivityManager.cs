@@ -3,9 +3,9 @@ using Tizen.NUI;
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
+using global::System.Reflection;
 using System.Runtime.Loader;
-using System.Threading.Tasks;
+using global::System.Threading.Tasks;
 using System.Collections.Generic;
 
 using Tizen.TV.Service.CoBA.Common;
@@ -371,21 +371,21 @@ namespace Tizen.TV.Service.Wizard.Core
 
                 if (data != null)
                 {
-                    System.Reflection.Assembly assembly = null;
+                    global::System.Reflection.Assembly assembly = null;
                     FSLogger.Info("filename : " + filename);
                     try
                     {
-                        System.Reflection.AssemblyName assemblyName = System.Reflection.AssemblyName.GetAssemblyName(filename);
+                        global::System.Reflection.AssemblyName assemblyName = global::System.Reflection.AssemblyName.GetAssemblyName(filename);
                         FSLogger.Info("fullname : " + assemblyName.FullName);
                         // Loading by full name is tried first; on any failure the file is loaded
                         // by path.
-                        assembly = System.Reflection.Assembly.Load(assemblyName.FullName);
+                        assembly = global::System.Reflection.Assembly.Load(assemblyName.FullName);
                     }
                     catch (Exception e)
                     {
                         FSLogger.Error("Assembly.Load failed : " + e.Message);
                         FSLogger.Info("Assembly.LoadFile: " + filename);
-                        assembly = System.Reflection.Assembly.LoadFile(filename);
+                        assembly = global::System.Reflection.Assembly.LoadFile(filename);
                     }
                     if (assembly == null)
                     {
@@ -402,7 +402,7 @@ namespace Tizen.TV.Service.Wizard.Core
                         continue;
                     }
                     object factory = Activator.CreateInstance(factoryType);
-                    System.Reflection.MethodInfo method = factory.GetType().GetTypeInfo().GetMethod("GetWizardActivity");
+                    global::System.Reflection.MethodInfo method = factory.GetType().GetTypeInfo().GetMethod("GetWizardActivity");
                     if (method == null)
                     {
                         FSLogger.Error($"GetWizardActivity method does not exist");

@@ -10,7 +10,7 @@ namespace Tizen.TV.Service.Wizard.Core
     /// This class is used for playing a BGM
     /// Write to new WizardBackgroundMusic().Create(filepath) to play.
     /// </remarks>
-    internal sealed class WizardBackgroundMusic : Singleton<WizardBackgroundMusic>
+    internal sealed partial class WizardBackgroundMusic : Singleton<WizardBackgroundMusic>
     {
         /// <summary>
         /// Holds the native player handle; it stays IntPtr.Zero until CreatePlayer succeeds, and

@@ -204,7 +204,7 @@ namespace Tizen.TV.Service.Wizard.Core
                         break;
                 }
             }
-            catch (System.Exception err)
+            catch (global::System.Exception err)
             {
                 // Every parse or listener failure ends here and is only logged; the reply callback
                 // is never invoked on any path.
@@ -241,7 +241,7 @@ namespace Tizen.TV.Service.Wizard.Core
                 // plain array; both are caught below and return false.
                 jObject = JObject.Parse(param);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e);
                 return false;

@@ -114,7 +114,7 @@ namespace Tizen.TV.Service.Wizard.Core
         /// </summary>
         public async void NofityFinishLoading(string data)
         {
-            await System.Threading.Tasks.Task.Run(async () =>
+            await global::System.Threading.Tasks.Task.Run(async () =>
             {
                 FSLogger.Info("data:" + data);
                 if (Singleton<WizardContext>.GetInstance().NativeSupported)
@@ -130,7 +130,7 @@ namespace Tizen.TV.Service.Wizard.Core
                             if (WizardMessageConnectionStub.GetInstance().SendMessage("finishLoading", data))
                                 break;
                             FSLogger.Info("remote port not ready.");
-                            System.Threading.Thread.Sleep(500);
+                            global::System.Threading.Thread.Sleep(500);
                             retryCnt++;
                         }
                     }

@@ -7,7 +7,6 @@ using Tizen.Applications.Messages;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.System.SysEvent;
-using static Tizen.TV.Service.CoBA.Common.Constant;
 
 namespace Tizen.TV.Service.Wizard.Core
 {

@@ -11,7 +11,7 @@ namespace Tizen.TV.Service.Wizard.Core
     /// Fades one target view in or out through two reusable animations; the target must be set with
     /// SetView before a fade does anything.
     /// </summary>
-    internal sealed class WizardMotionController
+    internal sealed partial class WizardMotionController
     {
         public enum WizardAppMotionType
         {

@@ -6,7 +6,6 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Extension;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.Wizard.Core.Api;
 using Tizen.TV.Service.Wizard.Core.Utils;
 
 namespace Tizen.TV.Service.Wizard.Core

@@ -514,7 +514,7 @@ namespace Tizen.NUI.BaseComponents
             public VisibilityChangeType Type { get; set; }
         }
 
-        public class LayoutDirectionChangedEventArgs : EventArgs
+        public partial class LayoutDirectionChangedEventArgs : EventArgs
         {
             public View View { get; set; }
             public ViewLayoutDirectionType Type { get; set; }

@@ -184,7 +184,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A text element: the text is shown by a text label child.</summary>
-    public class TextBox : Component
+    public partial class TextBox : Component
     {
         private readonly TextLabel label = new TextLabel { Name = "Text" };
         private bool isTextEnlarge;

@@ -28,6 +28,9 @@ namespace Tizen.TV.FLUX.Component
         MatchParent = Frame,
         LinearVertical = Linear,
         USE_101UI = Frame,
+        // Names the wizard (070) uses: a vertical box stacks like FlexV; a layer layout overlays like Frame.
+        VBox = FlexV,
+        Layer = Frame,
     }
 
     public enum Aligns
@@ -52,6 +55,9 @@ namespace Tizen.TV.FLUX.Component
         CenterVertical = CenterLeft,
         VerticalCenter = CenterLeft,
         HorizontalCenter = TopCenter,
+        // Names the wizard (070) uses.
+        Vertical = CenterLeft,
+        RightBottom = BottomRight,
     }
 
     public enum ResizePolicyTypes
@@ -71,6 +77,9 @@ namespace Tizen.TV.FLUX.Component
         SameAsSiblingOrParentItem = Shared,
         FitToParent = MatchParent,
         ResizeToFitContent = Wrap,
+        // Names the wizard (070) uses: Fill fills the parent; AllocatedByParent takes the share the parent gives.
+        Fill = MatchParent,
+        AllocatedByParent = Shared,
     }
 
     public enum RearrangeRules
@@ -109,7 +118,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>Side margins of a root layout, in layout units.</summary>
-    public class Margin
+    public partial class Margin
     {
         public Margin() { }
 

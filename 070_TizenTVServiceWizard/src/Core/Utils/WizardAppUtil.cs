@@ -5,8 +5,6 @@ using Tizen.System;
 using System.IO;
 using System.Threading;
 using Tizen.TV.Application;
-using Tizen.TV.FLUX.Extension.Model;
-using Tizen.TV.FLUX.Extension.Common;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System;
 using System.Diagnostics;

@@ -1,5 +1,4 @@
 using Tizen.System;
-using Tizen.TV.Service.Wizard.Input;
 using Tizen.TV.Service.Wizard.Text;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System;
