@@ -68,25 +68,9 @@ namespace Tizen.TV.FLUX.Component
 
 namespace Tizen.TV.FLUX.Component
 {
-    /// <summary>A root layout bound to a layer (the layer it lays out for; adding it to the layer stays the caller's).</summary>
+    /// <summary>The screen background of a root layout and its orientation events.</summary>
     public partial class RootLayout
     {
-        public RootLayout(Tizen.NUI.Layer layer) : this()
-        {
-            Layer = layer;
-        }
-
-        public RootLayout(Tizen.NUI.Layer layer, LayoutTypes type, bool fullScreen) : this(type)
-        {
-            Layer = layer;
-            FullScreen = fullScreen;
-        }
-
-        /// <summary>The layer the root layout was made for.</summary>
-        public Tizen.NUI.Layer Layer { get; }
-
-        public bool FullScreen { get; }
-
         /// <summary>Whether the screen background (its theme colour chip) is shown behind the layout.</summary>
         public bool BackgroundEnabled { get; set; } = true;
 
@@ -100,11 +84,6 @@ namespace Tizen.TV.FLUX.Component
         public event global::System.EventHandler PortraitHandler;
 
         public event global::System.EventHandler LandscapeHandler;
-
-        internal void OnOrientationChanged(bool portrait)
-        {
-            (portrait ? PortraitHandler : LandscapeHandler)?.Invoke(this, global::System.EventArgs.Empty);
-        }
     }
 
     /// <summary>Top and bottom margins besides the side ones, in layout units.</summary>
@@ -118,26 +97,5 @@ namespace Tizen.TV.FLUX.Component
     {
         /// <summary>The outer margins of any layout (a root layout's parameters keep their own).</summary>
         public Margin Margin { get; set; } = new Margin();
-    }
-
-    public partial class TextBox
-    {
-        /// <summary>The font weight name (style name of the font).</summary>
-        public string TextWeight { get; set; }
-
-        public Tizen.NUI.HorizontalAlignment HorizontalAlign { get; set; }
-
-        public Tizen.NUI.VerticalAlignment VerticalAlign { get; set; }
-    }
-}
-
-namespace Tizen.TV.FLUX
-{
-    public partial class FluxView
-    {
-        /// <summary>The smallest and largest size in layout units the view may be given.</summary>
-        public UnitSize MinimumUnitSize { get; set; }
-
-        public UnitSize MaximumUnitSize { get; set; }
     }
 }
