@@ -11,7 +11,7 @@ namespace Com.Quavilor.TV.NotificationApp
     /// <summary>
     /// a static frame about exiting application
     /// </summary>
-    public static class AppStatus
+    public static partial class AppStatus
     {
         /// <summary>
         /// Values above 0 and below Background mean a view is on screen; 0 or less, or Background,

@@ -112,7 +112,7 @@ namespace Com.Quavilor.TV.NotificationApp
             return list;
         }
 
-        private static string Text(SqliteDataReader reader, int i) => reader.IsDBNull(i) ? string.Empty : Convert.ToString(reader.GetValue(i));
+        private static string Text(SqliteDataReader reader, int i) => reader[i] is DBNull || reader[i] == null ? string.Empty : Convert.ToString(reader[i]);
 
         /// <summary>032 stores booleans as text ("true"/"True") or numbers.</summary>
         private static bool IsTrue(SqliteDataReader reader, int i)

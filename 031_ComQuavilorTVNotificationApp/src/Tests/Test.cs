@@ -84,7 +84,7 @@ namespace Com.Quavilor.TV.NotificationApp.Tests
                 style.AddButtonAction(new Notification.ButtonAction { Index = ButtonIndex.First, Text = "OK", Action = new AppControl() });
             }
             notification.AddStyle(style);
-            if (details != null && details.Count > 0)
+            if (details != null)
             {
                 notification.SetExtraData("vd_details", details);
             }

@@ -110,7 +110,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>The base of every FLUX component: a view with a size in layout units, layout parameters, focus and state.</summary>
-    public class ComponentBase : FluxView
+    public partial class ComponentBase : FluxView
     {
         private UnitSize unitSize = new UnitSize(0, 0);
         private bool focused;

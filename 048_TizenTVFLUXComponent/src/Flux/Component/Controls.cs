@@ -100,7 +100,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>An image element: the image url is shown by an image view child.</summary>
-    public class ImageBox : Component
+    public partial class ImageBox : Component
     {
         private readonly ImageView image = new ImageView { Name = "Image" };
 
@@ -184,7 +184,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A text element: the text is shown by a text label child.</summary>
-    public class TextBox : Component
+    public partial class TextBox : Component
     {
         private readonly TextLabel label = new TextLabel { Name = "Text" };
         private bool isTextEnlarge;
@@ -483,7 +483,7 @@ namespace Tizen.TV.FLUX.Component
         internal bool enableCommonStrokeView = true;
     }
 
-    public class TextTileSingleLine : TextTileBase
+    public partial class TextTileSingleLine : TextTileBase
     {
         public TextTileSingleLine(string presetName = "C_TextTileSingleLine_01", bool focusable = true) : base(presetName, focusable) { }
     }

@@ -230,7 +230,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A container that lays out its children with the policy of its LayoutType.</summary>
-    public class Layout : Component
+    public partial class Layout : Component
     {
         public Layout() : this(LayoutTypes.Frame) { }
 

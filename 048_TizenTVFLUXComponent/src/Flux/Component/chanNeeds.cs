@@ -11,7 +11,7 @@ using Tizen.NUI.Binding;
 namespace Tizen.TV.FLUX.Component
 {
     /// <summary>Makes and binds the item views of a list for its data source.</summary>
-    public abstract class Bridge
+    public abstract partial class Bridge
     {
         public virtual string GetItemViewType(int groupIndex, int itemIndex) => null;
         public virtual Component OnCreateItemView(string viewType) => null;
@@ -238,6 +238,7 @@ namespace Tizen.TV.FLUX.Component
         public enum EventTypes
         {
             ButtonClicked,
+            ButtonPressed = ButtonClicked,
             Timeout,
         }
 
