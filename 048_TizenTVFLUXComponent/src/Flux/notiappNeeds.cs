@@ -111,7 +111,14 @@ namespace Tizen.TV.FLUX.Component
     {
         public enum LoadingStatusTypes { Preparing, Loading, Ready, Failed }
 
-        public enum ScaleTypes { None, FitXY, FitCenter, CenterCrop, CenterInside }
+        /// <summary>The names ScaleType takes.</summary>
+        public static class ScaleTypes
+        {
+            public const string FitXY = "FitXY";
+            public const string FitCenter = "FitCenter";
+            public const string CenterCrop = "CenterCrop";
+            public const string CenterInside = "CenterInside";
+        }
 
         public class ResourceReadyEventArgs : EventArgs { }
 
@@ -146,11 +153,6 @@ namespace Tizen.TV.FLUX.Component
                 return url.StartsWith("http") || global::System.IO.File.Exists(url) ? LoadingStatusTypes.Ready : LoadingStatusTypes.Failed;
             }
         }
-
-        public ScaleTypes ScaleType { get; set; }
-
-        /// <summary>Whether the image follows the system's automatic transparency.</summary>
-        public bool AutoTransparencyEnabled { get; set; }
     }
 
     /// <summary>A loading indicator (a turning circle); shown while something loads.</summary>
@@ -359,9 +361,6 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class TextBox
     {
-        public string TextWeight { get; set; }
-        public Tizen.NUI.HorizontalAlignment HorizontalAlign { get; set; }
-        public Tizen.NUI.VerticalAlignment VerticalAlign { get; set; }
         public bool EnableMarkup { get; set; }
     }
 
