@@ -238,6 +238,7 @@ namespace Tizen.TV.FLUX.Component
         public enum EventTypes
         {
             ButtonClicked,
+            ButtonPressed = ButtonClicked,
             Timeout,
         }
 
