@@ -74,11 +74,4 @@ namespace Tizen.TV.FLUX.Component
 
         public event EventHandler<AngleChangeEventArgs> AngleChangeEventHandler;
     }
-
-    public partial class ImageBox
-    {
-        public class ResourceReadyEventArgs : EventArgs { }
-
-        public event EventHandler<ResourceReadyEventArgs> ResourceReady;
-    }
 }

@@ -216,11 +216,6 @@ namespace Tizen.TV.FLUX.Component
     {
         internal ListBase List { get; set; }
 
-        public virtual int GetGroupCount() => 0;
-        public virtual int GetItemCount(int groupIndex) => 0;
-        public virtual string GetTitleText(int groupIndex) => null;
-        public virtual bool IsNeedItemDivider(int groupIndex, int itemIndex) => false;
-        public virtual void OnBindItemView(Component itemView, int groupIndex, int itemIndex) { }
 
         /// <summary>The list shows the bridge's data again after a change.</summary>
         public void NotifyDataInserted(int groupIndex, int itemIndex, int count) => List?.ReloadFromBridge();
