@@ -154,7 +154,7 @@ namespace Tizen.Applications
         public string SharedTrusted => Folder(Path.Combine("shared", "trusted"));
     }
 
-    public class LowMemoryEventArgs : EventArgs { }
+    public partial class LowMemoryEventArgs : EventArgs { }
     public class LowBatteryEventArgs : EventArgs { }
 
     public class LocaleChangedEventArgs : EventArgs

@@ -26,7 +26,7 @@ namespace Tizen.Bixby
         public string ApplicationState { get; set; }
     }
 
-    public class Bixby
+    public partial class Bixby
     {
         private static readonly Bixby instance = new Bixby();
         private int nextKey = 1;

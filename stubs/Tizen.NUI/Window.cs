@@ -95,7 +95,7 @@ namespace Tizen.NUI
 
 
 
-    public class Window : BaseHandle
+    public partial class Window : BaseHandle
     {
         private static Window instance;
         internal readonly List<Layer> layers = new List<Layer>();
