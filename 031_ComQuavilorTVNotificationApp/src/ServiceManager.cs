@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
 using Mono.Data.Sqlite;
-using Tizen.System;
 using Com.Quavilor.TV.NotificationApp.Models;
 
 namespace Com.Quavilor.TV.NotificationApp
 {
     /// <summary>
     /// Reads the notification services that the notification service app (032) keeps in its database
-    /// ($TZ_USER_SHARE/.notification-serviceapp.db, table service_info) and writes a service's on/off
+    /// ($TZ_USER_SHARE/.notification/.notification-serviceapp.db, table service_info) and writes a service's on/off
     /// option back there.
     /// </summary>
     public static class ServiceManager
@@ -40,7 +39,7 @@ namespace Com.Quavilor.TV.NotificationApp
         /// <summary>The database file; by default the service app's one.</summary>
         internal static string DBPath
         {
-            get => dbPath ??= PlatformConfig.GetEnv("TZ_USER_SHARE") + "/.notification-serviceapp.db";
+            get => dbPath ??= Resource.SharedResPath + "/.notification-serviceapp.db";
             set => dbPath = value;
         }
 

@@ -213,7 +213,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             EnableLoading = false;
             // The default image is checked by name so that a failing default does not set itself
             // again and again.
-            if (!this.icon.ResourceUrl.Contains("notification_icon_default"))
+            if (!this.icon.ResourceUrl.Contains("noti_icon_default"))
             {
                 this.icon.ResourceUrl = Resource.IconDefaultNotification;
             }
