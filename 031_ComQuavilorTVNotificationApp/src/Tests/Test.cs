@@ -6,7 +6,7 @@ namespace Com.Quavilor.TV.NotificationApp.Tests
     /// <summary>
     /// Developer tests started by app controls: post a dummy notification (testtest=send), a video
     /// notification (testtest=send2), a notification of a chosen banner layout (view=banner with
-    /// banner_type=basic|progress|imageonly|rich, title=, text=), or the "tomato" check. Each is posted
+    /// banner_type=basic|progress|imageonly|rich|pair, title=, text=), or the "tomato" check. Each is posted
     /// through the notification manager and reaches the app through its notification listener.
     /// </summary>
     public class Test
@@ -25,14 +25,12 @@ namespace Com.Quavilor.TV.NotificationApp.Tests
             Post("Test notification " + count, "This is a test notification.", null, oneButton: true);
         }
 
-        /// <summary>Posts a notification that carries a video (vd_details video_uri) and is not kept in the centre.</summary>
+        /// <summary>Posts a notification that carries a video (extra data video_info with its uri).</summary>
         public void TestVideoNotification()
         {
-            var details = new Bundle();
-            details.AddItem("noti_type", "video");
-            details.AddItem("video_uri", "test/video.mp4");
-            details.AddItem("visible", "false");
-            Post("Test video", "A video notification.", details, oneButton: true);
+            var video = new Bundle();
+            video.AddItem("uri", "test/video.mp4");
+            Post("Test video", "A video notification.", null, oneButton: true, extra: ("video_info", video));
         }
 
         /// <summary>Posts a notification of the layout asked for by the app control's banner_type.</summary>
@@ -44,6 +42,7 @@ namespace Com.Quavilor.TV.NotificationApp.Tests
             extra.TryGet("text", out string text);
             NotiLogger.Info("[BannerView Type Check] " + type);
             var details = new Bundle();
+            (string, Bundle) pairExtra = default;
             switch (type)
             {
                 case "progress":
@@ -55,8 +54,14 @@ namespace Com.Quavilor.TV.NotificationApp.Tests
                 case "rich":
                     details.AddItem("noti_type", "pair");
                     break;
+                case "pair":
+                    // A pair banner: the notification carries pair_info (shown stacked above the main banner).
+                    var pair = new Bundle();
+                    pair.AddItem("pair_type", "1");
+                    pairExtra = ("pair_info", pair);
+                    break;
             }
-            Post(title ?? "Banner " + (type ?? "basic"), text ?? string.Empty, details, oneButton: type != "imageonly");
+            Post(title ?? "Banner " + (type ?? "basic"), text ?? string.Empty, details, oneButton: type != "imageonly", pairExtra);
         }
 
         /// <summary>The "tomato" check: logs the notifications the listener holds.</summary>
@@ -70,7 +75,7 @@ namespace Com.Quavilor.TV.NotificationApp.Tests
             }
         }
 
-        private static void Post(string title, string text, Bundle details, bool oneButton)
+        private static void Post(string title, string text, Bundle details, bool oneButton, (string Key, Bundle Value) extra = default)
         {
             var notification = new Notification
             {
@@ -87,6 +92,10 @@ namespace Com.Quavilor.TV.NotificationApp.Tests
             if (details != null)
             {
                 notification.SetExtraData("vd_details", details);
+            }
+            if (extra.Value != null)
+            {
+                notification.SetExtraData(extra.Key, extra.Value);
             }
             NotificationManager.Post(notification);
         }

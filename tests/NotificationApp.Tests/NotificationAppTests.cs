@@ -1,0 +1,159 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using Com.Quavilor.TV.NotificationApp;
+using Mono.Data.Sqlite;
+using Tizen.Applications.NotificationEventListener;
+using Tizen.TV.System.Information;
+using Xunit;
+
+namespace NotificationApp.Tests
+{
+    /// <summary>031: the notification app run as the program runs: its Main with app-control arguments, then
+    /// key names and "appcontrol ..." lines on standard input; what it printed (screens, events, log) is
+    /// checked. The app is built to run once per process, so each run is a process of its own, except the one
+    /// run in this process that reads the platform settings it was given.</summary>
+    public class NotificationAppTests
+    {
+        private static readonly string Share = Path.Combine(Path.GetTempPath(), "notiapp-tests-" + Environment.ProcessId);
+
+        private static string Run(string input, params string[] args)
+        {
+            var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Com.Quavilor.TV.NotificationApp.dll"));
+            args.ToList().ForEach(start.ArgumentList.Add);
+            start.Environment["TZ_USER_SHARE"] = Share;
+            using Process app = Process.Start(start);
+            Task<string> log = app.StandardError.ReadToEndAsync();
+            Task<string> output = app.StandardOutput.ReadToEndAsync();
+            app.StandardInput.Write(input);
+            app.StandardInput.Close();
+            app.WaitForExit();
+            return log.Result + output.Result;
+        }
+
+        /// <summary>The last screen the program printed (its log comes first).</summary>
+        private static string LastScreen(string output) => output.Substring(output.LastIndexOf("Window \"\""));
+
+        [Fact]
+        public void CentreListsThePostedNotificationAndOpensSettingsFromItsHeader()
+        {
+            string output = Run("appcontrol testtest=send\nwait 1000\nUp\nReturn\n", "view=center");
+            Assert.Contains("TextLabel \"Text\" text=\"Notification (1)\"", output);
+            Assert.Contains("TextLabel \"Text\" text=\"Test notification 1\"", output);
+            Assert.Contains("Layout \"NotificationSettingPopup\"", LastScreen(output));
+        }
+
+        [Fact]
+        public void BannerButtonGoesBackToTheSenderAndDeletesTheNotification()
+        {
+            string output = Run("appcontrol testtest=send\nwait 300\nReturn\n");
+            Assert.Contains("NotificationBannerView", output);
+            Assert.Contains("event=BTN_SEL", output);
+            Assert.Contains("launch:", output);
+            Assert.Contains("OnNotificationDeleted(510) > 1 deleted", output);
+        }
+
+        [Fact]
+        public void UnansweredBannerHidesAfterItsTimeAndTheAppExits()
+        {
+            string output = Run("appcontrol testtest=send\nwait 16000\n");
+            Assert.Contains("Play Sound", output);
+            Assert.Contains("Hide timer Invoke!", output);
+            Assert.Contains("TryExit(185) > Exit", output);
+            Assert.Contains("Window \"\" 1920x1080 hidden", LastScreen(output));
+        }
+
+        [Fact]
+        public void PairBannerStacksOverTheMainBanner()
+        {
+            string output = Run("appcontrol testtest=send\nwait 300\nappcontrol view=banner banner_type=pair title=Pair text=Second\n");
+            string screen = LastScreen(output);
+            Assert.Equal(2, screen.Split("NotificationBannerView").Length - 1);
+            Assert.Contains("text=\"Pair\"", screen);
+            Assert.Contains("text=\"Test notification 1\"", screen);
+        }
+
+        [Fact]
+        public void VideoBannerShowsAndStartsItsVideo()
+        {
+            string output = Run("appcontrol testtest=send2\nwait 1000\n");
+            Assert.Contains("ImageBox \"Video test/video.mp4\"", output);
+            Assert.Contains("Start Prepare", output);
+        }
+
+        [Fact]
+        public void ExpiryAlarmDeletesThatNotification()
+        {
+            string output = Run("appcontrol testtest=send\nwait 300\nappcontrol expired_notification=1,Com.Quavilor.TV.NotificationApp\n");
+            Assert.Contains("OnNotificationDeleted(510) > 1 deleted", output);
+        }
+
+        [Fact]
+        public void SettingsPopupListsRegisteredServicesAndSwitchesTheFocusedOneOff()
+        {
+            Directory.CreateDirectory(Path.Combine(Share, ".notification"));
+            ServiceManager.DBPath = Path.Combine(Share, ".notification", ".notification-serviceapp.db");
+            ServiceManager.GetServices();
+            using (var db = new SqliteConnection("Data Source=" + ServiceManager.DBPath))
+            {
+                db.Open();
+                foreach (string id in new[] { "com.example.news", "com.example.game" })
+                {
+                    using var insert = new SqliteCommand("insert or replace into service_info (service_id, service_name, service_onoff_option) values (@id, @id, 'True')", db);
+                    insert.Parameters.AddWithValue("@id", id);
+                    insert.ExecuteNonQuery();
+                }
+            }
+
+            string output = Run("appcontrol service_unregister=com.example.game\nappcontrol view=setting focus_to=com.example.news\nReturn\n");
+
+            string screen = LastScreen(output);
+            Assert.Contains("TextTileSingleLine \"com.example.news\" [focused]", screen);
+            Assert.DoesNotContain("com.example.game", screen);
+            Assert.False(ServiceManager.GetService("com.example.news").service_onoff_option);
+        }
+
+        /// <summary>The one run in this process: first boot resets the notifications once, and the count
+        /// setting follows the list.</summary>
+        [Fact]
+        public void FirstBootResetDeletesEveryNotificationAndTheCountFollows()
+        {
+            var counts = new System.Collections.Generic.List<int>();
+            SystemSettings.SetChangedCb(SystemSettingsKey.NotificationCount, (key, data) =>
+            {
+                SystemSettings.GetValueInt(key, out int value);
+                counts.Add(value);
+            }, IntPtr.Zero);
+            SystemSettings.SetValueInt(SystemSettingsKey.TIZENIDMANAGER_INITIALIZED, (int)BooleanState.False);
+
+            var output = new StringWriter();
+            TextWriter old = Console.Out;
+            Console.SetIn(new StringReader("appcontrol testtest=send\nwait 300\nappcontrol testtest=send\nwait 300\nappcontrol firstboot=true\n"));
+            Console.SetOut(output);
+            try
+            {
+                typeof(AppMain).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new string[0] });
+            }
+            finally
+            {
+                Console.SetOut(old);
+                SystemSettings.UnsetChangedCb(SystemSettingsKey.NotificationCount);
+            }
+
+            Assert.Empty(NotificationListenerManager.GetList());
+            SystemSettings.GetValueInt(SystemSettingsKey.TIZENIDMANAGER_INITIALIZED, out int initialized);
+            Assert.Equal((int)BooleanState.True, initialized);
+            Assert.Contains(2, counts);
+            Assert.Equal(0, counts.Last());
+        }
+    }
+}
