@@ -1,7 +1,6 @@
 namespace Tizen.TV.Service.ViewPlugin.Common
 {
-    using System;
-    using CCItf = Tizen.TV.Service.CoBA.Core.Interface;
+    using global::System;
     using FSLogger = Tizen.TV.Service.CoBA.Common.FSLogger;
     /// <summary>
     /// Check Available Memory

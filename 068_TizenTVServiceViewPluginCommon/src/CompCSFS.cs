@@ -2,10 +2,9 @@
 
 namespace Tizen.TV.Service.ViewPlugin.Common
 {
-    using System;
-    using System.Linq;
+    using global::System;
+    using global::System.Linq;
     using Tizen.TV.Service.CoBA.BPI;
-    using CCItf = Tizen.TV.Service.CoBA.Core.Interface;
     using FSLogger = Tizen.TV.Service.CoBA.Common.FSLogger;
 
     /// <summary>

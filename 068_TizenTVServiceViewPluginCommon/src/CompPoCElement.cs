@@ -1,6 +1,5 @@
 namespace Tizen.TV.Service.ViewPlugin.Common
 {
-    using CCItf = Tizen.TV.Service.CoBA.Core.Interface;
     using FSLogger = Tizen.TV.Service.CoBA.Common.FSLogger;
 
     /// <summary>

@@ -1,6 +1,6 @@
 namespace Tizen.TV.Service.ViewPlugin.Common
 {
-    using System;
+    using global::System;
     using FLUX = Tizen.TV.FLUX.Component;
 
     /// <summary>

@@ -1,10 +1,9 @@
 namespace Tizen.TV.Service.ViewPlugin.Common
 {
-    using System;
-    using System.Collections.Generic;
+    using global::System;
+    using global::System.Collections.Generic;
     using Tizen.NUI;
     using Tizen.NUI.BaseComponents;
-    using CCItf = Tizen.TV.Service.CoBA.Core.Interface;
     using FSLogger = Tizen.TV.Service.CoBA.Common.FSLogger;
 
     /// <summary>

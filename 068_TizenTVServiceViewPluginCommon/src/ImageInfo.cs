@@ -1,11 +1,11 @@
 namespace Tizen.TV.Service.ViewPlugin.Common
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Globalization;
-    using System.IO;
-    using System.Linq;
-    using System.Xml.Linq;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Globalization;
+    using global::System.IO;
+    using global::System.Linq;
+    using global::System.Xml.Linq;
     using FSLogger = Tizen.TV.Service.CoBA.Common.FSLogger;
 
     /// <summary>
@@ -234,8 +234,8 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                         // fail to parse, and that exception sends the method to the unsupported
                         // result.
                         string[] splitInfo = viewBoxSize.Split(' ');
-                        x = int.Parse(splitInfo[2], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
-                        y = int.Parse(splitInfo[3], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                        x = int.Parse(splitInfo[2], global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
+                        y = int.Parse(splitInfo[3], global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
                         FSLogger.InfoC("GetImageSize is {0}x{1} for SVG {2}", x, y, path);
                         return true;
                     }

@@ -1,7 +1,7 @@
 namespace Tizen.TV.Service.ViewPlugin.Common
 {
-    using System;
-    using System.Collections.Generic;
+    using global::System;
+    using global::System.Collections.Generic;
 
     /// <summary>
     /// PresentationElement

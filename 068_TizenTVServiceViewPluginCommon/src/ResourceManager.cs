@@ -169,7 +169,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                 // This check also runs after an empty result, so a missing image is reported
                 // twice: once as not loaded and once as not existing. Either way the caller gets
                 // an empty string.
-                if (!System.IO.File.Exists(result))
+                if (!global::System.IO.File.Exists(result))
                 {
                     pathErrorHandler?.Invoke(rawPath);
                     FSLogger.ErrorC("Path %s1 does not exist (originally provided %s2)", result, rawPath);
@@ -206,7 +206,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                     result = image;
                 }
 
-                if (!System.IO.File.Exists(result))
+                if (!global::System.IO.File.Exists(result))
                 {
                     pathErrorHandler?.Invoke(rawPath);
                     FSLogger.ErrorC("Path %s1 does not exist (originally provided %s2)", result, rawPath);

@@ -151,7 +151,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                         }
                     }
                 }
-                catch (System.IO.IOException e)
+                catch (global::System.IO.IOException e)
                 {
                     ioError = true;
                     FSLogger.Error(e);

@@ -32,6 +32,10 @@ namespace Tizen.TV.FLUX.Component
         // Names the wizard (070) uses: a vertical box stacks like FlexV; a layer layout overlays like Frame.
         VBox = FlexV,
         Layer = Frame,
+        // Names the view plug-ins (077) use: horizontal/vertical boxes and an overlay of stacked children.
+        Hbox = FlexH,
+        Vbox = FlexV,
+        Overlay = Frame,
     }
 
     public enum Aligns
@@ -59,6 +63,9 @@ namespace Tizen.TV.FLUX.Component
         // Names the wizard (070) uses.
         Vertical = CenterLeft,
         RightBottom = BottomRight,
+        // Names the view plug-ins (077) use.
+        MIDDLE_CENTER = Center,
+        MIDDLE_LEFT = CenterLeft,
     }
 
     public enum ResizePolicyTypes

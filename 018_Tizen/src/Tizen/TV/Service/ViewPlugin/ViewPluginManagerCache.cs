@@ -38,11 +38,11 @@ namespace Tizen.TV.Service.ViewPlugin
                         string content = reader.ReadToEnd();
                         // The JSON keys are the class ids and each value repeats its own classId,
                         // matching what Set writes.
-                        dic = System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, Object>>(content);
+                        dic = global::System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, Object>>(content);
                     }
                 }
 #pragma warning disable CA1031
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.Error("Can't read the exteionCache, {0}{1} : {2}",
                                               DB.PATH_DATA, FILENAME_CACHE, e.Message);
@@ -86,12 +86,12 @@ namespace Tizen.TV.Service.ViewPlugin
                 {
                     // A write failure is only logged; the in-memory dic still holds the new
                     // values.
-                    string content = System.Text.Json.JsonSerializer.Serialize<Dictionary<string, Object>>(dic);
+                    string content = global::System.Text.Json.JsonSerializer.Serialize<Dictionary<string, Object>>(dic);
                     writer.WriteLine(content);
                 }
             }
 #pragma warning disable CA1031
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error("Can't write the exteionCache, {0}{1} : {2}",
                                                         DB.PATH_DATA, FILENAME_CACHE, e.Message);
