@@ -216,7 +216,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// <summary>
         /// Return All Component List
         /// </summary>
-        public System.Collections.Generic.List<string> Components()
+        public global::System.Collections.Generic.List<string> Components()
         {
             lock (st)
             {

@@ -158,7 +158,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// Records every callback type before logging, so IsAvailableToInstallByStoredId sees the
         /// newest state, including types that fall to default.
         /// </summary>
-        private void InstallNotify(string storeId, AppManager.CallBackEventType type, int progress, AppManager.ErrorCodeEnum errorcode, System.IntPtr userData)
+        private void InstallNotify(string storeId, AppManager.CallBackEventType type, int progress, AppManager.ErrorCodeEnum errorcode, global::System.IntPtr userData)
         {
             string storedId = storeId;
             string appType = "Install";

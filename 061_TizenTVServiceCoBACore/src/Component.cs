@@ -732,7 +732,7 @@ namespace Tizen.TV.Service.CoBA.Core
         {
         }
 
-        internal static List<System.Threading.Thread> listThread = null;
+        internal static List<global::System.Threading.Thread> listThread = null;
         internal static List<Component> listUpdateComponent = null;
         internal static Component focusComponent = null;
         internal static int minPriority = 0;

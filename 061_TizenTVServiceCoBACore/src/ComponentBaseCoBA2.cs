@@ -180,7 +180,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// Any component whose ID is not in childList is exited and dropped; a null childList
         /// removes every component.
         /// </summary>
-        private void OrganizeRemovedComponents(System.Collections.Generic.List<string> childList)
+        private void OrganizeRemovedComponents(global::System.Collections.Generic.List<string> childList)
         {
             System.Collections.Generic.List<Component> removeList = new System.Collections.Generic.List<Component>();
 
@@ -234,7 +234,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// Adds and runs components for IDs not yet present and reloads those that are; IDs that
         /// cannot be allocated are logged and skipped.
         /// </summary>
-        async void OrganizeAddComponents(System.Collections.Generic.List<string> ids)
+        async void OrganizeAddComponents(global::System.Collections.Generic.List<string> ids)
         {
             if (ids == null) return;
 

@@ -1,7 +1,7 @@
 namespace Tizen.TV.Service.CoBA.Core
 {
-    using System.Collections.Generic;
-    using System.Timers;
+    using global::System.Collections.Generic;
+    using global::System.Timers;
 
     /// <summary>
     /// Handler Manager

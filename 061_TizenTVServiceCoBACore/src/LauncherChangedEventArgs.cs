@@ -1,6 +1,6 @@
 namespace Tizen.TV.Service.CoBA.Core
 {
-    using System;
+    using global::System;
     using Tizen.TV.Service.CoBA.Common;
 
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Common.HttpRequest;
-using Tizen.TV.Service.CoBA.Core.PackageManager;
 using Tizen.TV.Network.Curl;
 using System.IO;
 using System.Globalization;

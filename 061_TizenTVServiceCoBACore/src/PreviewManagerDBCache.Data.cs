@@ -274,7 +274,7 @@ namespace Tizen.TV.Service.CoBA.Core
             return childs;
         }
 
-        public void Save(System.Action action = null)
+        public void Save(global::System.Action action = null)
         {
             lock (entryLock)
             {

@@ -37,7 +37,7 @@ namespace Tizen.TV.Service.CoBA.Core
         private int entryVersion = 0;
 
         private bool needToSave = false;
-        private List<System.Action> actions = new List<System.Action>();
+        private List<global::System.Action> actions = new List<global::System.Action>();
 
         public PreviewManagerDBCache()
         {
@@ -403,7 +403,7 @@ namespace Tizen.TV.Service.CoBA.Core
             }
         }
 
-        public void Remove(string id, bool saveNow, System.Action action = null)
+        public void Remove(string id, bool saveNow, global::System.Action action = null)
         {
             FSLogger.InfoC("API Remove ID: %s1, save: %s2", id, saveNow ? "T" : "F");
             RemoveItem(id, false, true);
@@ -451,7 +451,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// <summary>
         /// The writer is not used; the text is built and returned.
         /// </summary>
-        public string DebugInfo(ref System.IO.StreamWriter writer)
+        public string DebugInfo(ref global::System.IO.StreamWriter writer)
         {
             List<Entry> datas = null;
 

@@ -1,7 +1,7 @@
 namespace Tizen.TV.Service.CoBA.Core.Manager
 {
-    using System;
-    using System.Collections.Generic;
+    using global::System;
+    using global::System.Collections.Generic;
     using Tizen.TV.Broadcast.Hybridcast;
     using Tizen.TV.Service.CoBA.Common;
 

@@ -1,10 +1,6 @@
 using System;
 using System.Linq;
-using Tizen.TV.Service.BPI;
-using Tizen.TV.Service.Common;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Common.Msg;
-using Tizen.TV.Service.CoBA.Common.TPlatformConnector;
 using Tizen.TV.Service.SourceList;
 
 namespace Tizen.TV.Service.CoBA.Core.Manager
@@ -71,7 +67,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         /// Each mount path in usbList becomes its own USBTest event carrying a one-entry args; an
         /// empty list sends nothing.
         /// </summary>
-        private void UsbListChanged(bool connected, System.Collections.Generic.List<string> usbList)
+        private void UsbListChanged(bool connected, global::System.Collections.Generic.List<string> usbList)
         {
             FSLogger.DebugC("UsbListChanged called!!!");
             foreach (string mountPath in usbList)
@@ -168,7 +164,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         /// An exception from any entry, including a null value, stops the rest of the dump but is
         /// swallowed so logging never fails the update.
         /// </summary>
-        private static void _PrintSourceInfoList(System.Collections.Generic.Dictionary<string, SourceInfo> sourceInfoList, bool internalCall = false)
+        private static void _PrintSourceInfoList(global::System.Collections.Generic.Dictionary<string, SourceInfo> sourceInfoList, bool internalCall = false)
         {
             if (sourceInfoList == null)
             {

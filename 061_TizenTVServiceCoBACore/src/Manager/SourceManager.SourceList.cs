@@ -8,16 +8,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 {
     public sealed partial class SourceManager : FSPowerManager.IListener
     { 
-        private object sourceInfoLock;
-        private Dictionary<string, SourceInfo> previousSourceInfoList; //< Existing meaning of sourceInfoList before change. (Previous:T Latest:F)
-        private List<string> latestAddedList;
-        private List<string> latestRemovedList;
-        private List<string> latestModifiedList;
-        private Dictionary<string, string> latestMbrChangedList; //< key = Previous ID, value = Latest ID
-        private List<string> notDetectedRemovedList;
-        private bool sourceUpdateReady;
-        private List<SourceType> allowedUnpluggedSourceTypes;
-        private string previousStringToHash;
+        // The fields this piece uses (sourceInfoLock ... previousStringToHash) are declared, with their initial values, in SourceManager.cs.
 
         private void GetLatestSourceInfoList(out Dictionary<string, SourceInfo> sourceInfoList, bool force = false)
         {

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading;
-using Tizen.TV.Service.CoBA.BPI.Overlay;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Core.ServiceInterface.Application;
 using Tizen.TV.Service.SourceList;
 
 namespace Tizen.TV.Service.CoBA.Core.Manager

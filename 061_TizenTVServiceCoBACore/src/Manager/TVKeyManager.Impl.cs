@@ -1,12 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.Net.WebSockets;
 using Tizen.TV.Broadcast.TVService.Types;
-using Service = Tizen.TV.Service.CoBA.Core.Service;
-using static Tizen.TV.Service.CoBA.Core.Service.API;
-using VStats = Tizen.TV.Service.CoBA.Core.VStats;
-using Tizen.TV.Service.CoBA.Core.Base;
-using static Tizen.TV.Service.CoBA.Common.FSLog;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.Bnr.Ctrl;
 using Tizen.TV.Security.CA;
 using System.ComponentModel.Design.Serialization;
 using Tizen.Network.Connection;

@@ -6,7 +6,6 @@ using System.Threading;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.Common;
-using Tizen.TV.Service.CoBA.BPI.IF;
 using Tizen.TV.Service.CoBA.Common;
 using SignalSubscriber = Tizen.TV.Service.CoBA.Core.Manager.TVSSignalSubscriber;
 

@@ -1,0 +1,185 @@
+using System.Collections.Generic;
+
+namespace Tizen.TV.Service.CoBA.BPI
+{
+    /// <summary>A message box: title, contents and buttons; Show hands it to the presentation.</summary>
+    public class MessageBox
+    {
+        public enum MsgType
+        {
+            Message,
+            IconAndTitle,
+            CAAddAccountGuideView,
+        }
+
+        /// <summary>A button of the message box; its handler runs when the user selects it.</summary>
+        public class Button
+        {
+            public delegate void ButtonSelectHandler();
+
+            private readonly string text;
+
+            public Button(string text, ButtonSelectHandler handler = null)
+            {
+                this.text = text;
+                Handler = handler;
+            }
+
+            public ButtonSelectHandler Handler { get; set; }
+
+            public string Text()
+            {
+                return text;
+            }
+        }
+
+        private static int lastID = 0;
+
+        private readonly string title;
+        private readonly string contents;
+        private readonly List<Button> buttons;
+        private readonly int focusIndex;
+        private readonly DimType dimType;
+        private MsgType type = MsgType.Message;
+        private string detail;
+
+        public MessageBox(string title, string contents, List<Button> buttons, int focusIndex = 0, DimType dimType = DimType.NONE)
+        {
+            this.title = title;
+            this.contents = contents;
+            this.buttons = buttons ?? new List<Button>();
+            this.focusIndex = focusIndex;
+            this.dimType = dimType;
+            ID = global::System.Threading.Interlocked.Increment(ref lastID);
+        }
+
+        public int ID { get; set; }
+
+        public string Image { get; private set; }
+
+        public string IconImage { get; private set; }
+
+        public List<string> ExtraContents { get; private set; }
+
+        public MsgType Type() => type;
+
+        public string Title() => title;
+
+        public string Contents() => contents;
+
+        public string Detail() => detail;
+
+        public List<Button> ListButtons() => buttons;
+
+        public int FocusButtonIndex() => focusIndex;
+
+        public DimType GetDimType() => dimType;
+
+        public void SetType(MsgType type)
+        {
+            this.type = type;
+        }
+
+        public void SetDetail(string detail)
+        {
+            this.detail = detail;
+        }
+
+        public void SetImage(string image)
+        {
+            Image = image;
+        }
+
+        public void SetIconImage(string image)
+        {
+            IconImage = image;
+        }
+
+        public void SetExtraContents(List<string> contents)
+        {
+            ExtraContents = contents;
+        }
+
+        /// <summary>Shows the box through the presentation; false when there is none.</summary>
+        public bool Show()
+        {
+            BPIBase bpi = BPIFactory.GetInstance();
+            if (bpi == null)
+            {
+                return false;
+            }
+            bpi.ShowMessageBox(this);
+            return true;
+        }
+    }
+
+    /// <summary>A short message shown for a while; Show hands it to the presentation.</summary>
+    public class ToastPopup
+    {
+        public enum Type
+        {
+            NORMAL,
+            Normal = NORMAL,
+            Default = NORMAL,
+            IMAGE_TOP,
+            Image = IMAGE_TOP,
+            Information,
+        }
+
+        public enum Position
+        {
+            Bottom,
+            BOTTOM = Bottom,
+            PositionTextDefault = Bottom,
+            PositionTextBottom,
+            BOTTOM_LEFT,
+            CUSTOM,
+            PositionImage,
+            PositionTextImageBottom,
+        }
+
+        public const int DefaultTimeout = 3000;
+
+        public ToastPopup(string message, Type type = Type.NORMAL, Position position = Position.Bottom, int timeout = DefaultTimeout)
+        {
+            Message = message;
+            ToastType = type;
+            ToastPosition = position;
+            Timeout = timeout;
+        }
+
+        public string Message { get; set; }
+
+        public Type ToastType { get; set; }
+
+        public Position ToastPosition { get; set; }
+
+        public int Timeout { get; set; }
+
+        public string ImageUrl { get; set; }
+
+        public string BGImageUrl { get; set; }
+
+        public void SetImageUrl(string url)
+        {
+            ImageUrl = url;
+        }
+
+        public void SetBGImageUrl(string url)
+        {
+            BGImageUrl = url;
+        }
+
+        /// <summary>Shows the toast through the presentation; false when there is none.</summary>
+        public bool Show()
+        {
+            BPIBase bpi = BPIFactory.GetInstance();
+            if (bpi == null)
+            {
+                return false;
+            }
+            bpi.ShowToastPopup(this);
+            return true;
+        }
+    }
+}

@@ -1,0 +1,145 @@
+namespace Tizen.TV.Service.CoBA.Core.Manager
+{
+    /// <summary>Source kinds as Core keeps them; the numbers are the source list service's source-type
+    /// numbers (SourceItem.sourceType is cast to it), the first four as the service numbers them.</summary>
+    public enum SourceType
+    {
+        Undefined = -1,
+        TV = 0,
+        HDMI1 = 1,
+        HDMI2 = 2,
+        USB = 3,
+        HDMI3,
+        HDMI4,
+        HDMI5,
+        HDMI6,
+        HDMI7,
+        HDMI8,
+        HDMIPBP,
+        AV1,
+        AV2,
+        AV3,
+        COMP1,
+        COMP2,
+        COMP3,
+        DVI1,
+        DVI2,
+        DVI3,
+        DISPLAYPORT,
+        SDI1,
+        SDI2,
+        SDI3,
+        SDI4,
+        HDBT,
+        HDBT1,
+        HDBT2,
+        OPS,
+        Optical,
+        USB_C,
+        USBCAM,
+        STORAGE,
+        DLNA,
+        WIDI,
+        PTP,
+        RVU,
+        REMOTEWORKSPACE,
+        MultiView_IPTV,
+    }
+
+    /// <summary>What kind of device is behind a source (parsed from device-type names too).</summary>
+    public enum SourceCategory
+    {
+        None,
+        Unknown,
+        Invalid,
+        GENERAL,
+        Builtin,
+        TvSource,
+        HDMI,
+        ExtHdmi,
+        DISPLAY_PORT,
+        ExternalInput,
+        ExternalInput_Wake_Up,
+        Usb,
+        Mbr,
+        OTT,
+        PC,
+        ID,
+        CABLE_BOX,
+        DISC_PLAYER,
+        GAME_CONSOLE,
+        HOME_THEATER,
+        SRCCAT_EXTERNAL_INPUT = ExternalInput,
+        SRCCAT_HDMI = HDMI,
+        SRCCAT_SLIM_CEC,
+    }
+
+    /// <summary>The remote-control activity slot of a source (the MBR activity index numbers).</summary>
+    public enum SourceMbrActivityIndex
+    {
+        Invalid = -1,
+        SOURCE_MBR_ACTIVITY_INDEX_INVALID = Invalid,
+        LIVE_TV = 0,
+    }
+
+    /// <summary>How the remote drives the device behind a source.</summary>
+    public enum SourceMbrActivityMode
+    {
+        UNKNOWN = -1,
+        None = 0,
+        STBHTS = 1,
+    }
+
+    public enum SourceServiceType
+    {
+        Unknown,
+        AIService,
+    }
+
+    public enum ReceiverConnectionState
+    {
+        Unknown,
+        Receiver,
+        Detected2nd,
+    }
+
+    public enum SourceSettingMethod
+    {
+        None,
+        AutoDetection,
+        Manual,
+        SOURCE_SETTING_PARTIAL,
+    }
+
+    public enum SourcePowerState
+    {
+        Unknown,
+        POWER_ON,
+        POWERED_OFF,
+        SIGNAL_OFF,
+    }
+
+    /// <summary>Conditions of a source, as flags.</summary>
+    [global::System.Flags]
+    public enum SourceCondition
+    {
+        None = 0,
+        ADDED = 1 << 0,
+        CONNECT = 1 << 1,
+        FOCUSED = 1 << 2,
+        Edited = 1 << 3,
+        MBR = 1 << 4,
+        Mbr = MBR,
+        MbrChanged = 1 << 5,
+        HDBT = 1 << 6,
+        UltraHD = 1 << 7,
+        ValidSignal = 1 << 8,
+        InstaMode = 1 << 9,
+        BRAND_LOGO = 1 << 10,
+        BrandLogo = BRAND_LOGO,
+        BRAND_LOGO_ICON = 1 << 11,
+        EXTERNAL_DEVICE = 1 << 12,
+        ADDITIONAL_INFO = 1 << 13,
+        IsSourceNameReplaced = 1 << 14,
+    }
+}
