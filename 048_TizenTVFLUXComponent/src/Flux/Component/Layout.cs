@@ -19,6 +19,7 @@ namespace Tizen.TV.FLUX.Component
         Table,
         // Names callers use: an absolute layout places children where they are (Frame); a vertical one stacks them.
         ABSOLUTE = Frame,
+        Absolute = Frame,
         VERTICAL = FlexV,
         LinearX = Linear,
         // Names 031 uses: a relative/overlay/superimposed layout stacks like Frame; LinearVertical is Linear.
@@ -28,6 +29,9 @@ namespace Tizen.TV.FLUX.Component
         MatchParent = Frame,
         LinearVertical = Linear,
         USE_101UI = Frame,
+        // Names the wizard (070) uses: a vertical box stacks like FlexV; a layer layout overlays like Frame.
+        VBox = FlexV,
+        Layer = Frame,
     }
 
     public enum Aligns
@@ -52,6 +56,9 @@ namespace Tizen.TV.FLUX.Component
         CenterVertical = CenterLeft,
         VerticalCenter = CenterLeft,
         HorizontalCenter = TopCenter,
+        // Names the wizard (070) uses.
+        Vertical = CenterLeft,
+        RightBottom = BottomRight,
     }
 
     public enum ResizePolicyTypes
@@ -71,6 +78,9 @@ namespace Tizen.TV.FLUX.Component
         SameAsSiblingOrParentItem = Shared,
         FitToParent = MatchParent,
         ResizeToFitContent = Wrap,
+        // Names the wizard (070) uses: Fill fills the parent; AllocatedByParent takes the share the parent gives.
+        Fill = MatchParent,
+        AllocatedByParent = Shared,
     }
 
     public enum RearrangeRules
@@ -109,7 +119,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>Side margins of a root layout, in layout units.</summary>
-    public class Margin
+    public partial class Margin
     {
         public Margin() { }
 
@@ -230,7 +240,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A container that lays out its children with the policy of its LayoutType.</summary>
-    public class Layout : Component
+    public partial class Layout : Component
     {
         public Layout() : this(LayoutTypes.Frame) { }
 
