@@ -8,7 +8,7 @@ namespace Tizen.TV.Service.CoBA.Common
     /// Measures the time from construction to Dispose in microseconds and logs it at error level
     /// when it exceeds 10 seconds.
     /// </summary>
-    public class CheckTime : IDisposable
+    public partial class CheckTime : IDisposable
     {
         public CheckTime(string name = "",
             [CallerMemberName] string memberName = "",

@@ -13,6 +13,7 @@ namespace Tizen.TV.Service.CoBA.Common
     {
         Unknown = 0,
         Success,
+        SUCCESS = Success,
         Fail,
         Equal,
         Cancel

@@ -7,7 +7,7 @@ namespace Tizen.TV.Service.CoBA.Common
     /// Each instance holds one reference to a shared FSDownloadManagerST; all instance methods
     /// forward to it.
     /// </summary>
-    public sealed class FSDownloadManager
+    public sealed partial class FSDownloadManager
 	{
         private static FSDownloadManagerST singleton = null;
         private static uint referenceCount = 0;

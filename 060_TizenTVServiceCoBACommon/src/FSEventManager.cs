@@ -5,7 +5,7 @@ using Tizen.Applications;
 
 namespace Tizen.TV.Service.CoBA.Common
 {
-	public class FSEventManager
+	public partial class FSEventManager
 	{
 		public class Object
 		{

@@ -4,7 +4,7 @@ using System.Threading;
 
 namespace Tizen.TV.Service.CoBA.Common
 {
-    public class FSTimeoutCall
+    public partial class FSTimeoutCall
     {
         public delegate void FunctionCall<in T>(T obj);
 

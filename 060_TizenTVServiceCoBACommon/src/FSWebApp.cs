@@ -260,7 +260,9 @@ namespace Tizen.TV.Service.CoBA.Common
         {
             WasLauncherNormalSize,
             WasLauncherFocusedSize,
-            WasAcceleratorNormalSize
+            WasAcceleratorNormalSize,
+            Normal = WasLauncherNormalSize,
+            Focused = WasLauncherFocusedSize,
         }
 
         /// <summary>

@@ -6,7 +6,7 @@ namespace Tizen.TV.Service.CoBA.Common
     /// The TV's menu language, as the setting MenuLanguage holds it (e.g. "en_US"); when that
     /// setting is not set, the process's UI culture in the same form.
     /// </summary>
-    public class MenuLanguageUtil : Singleton<MenuLanguageUtil>
+    public partial class MenuLanguageUtil : Singleton<MenuLanguageUtil>
     {
         private MenuLanguageUtil()
         {

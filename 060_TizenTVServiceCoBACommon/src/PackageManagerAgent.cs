@@ -7,7 +7,7 @@ namespace Tizen.TV.Service.CoBA.Common
     /// Path(pkgId) is the package's root folder ("" when it is not installed); Remove forgets a
     /// package (after an update or uninstall), Finish forgets all.
     /// </summary>
-    public class PackageManagerAgent : Singleton<PackageManagerAgent>
+    public partial class PackageManagerAgent : Singleton<PackageManagerAgent>
     {
         private readonly Dictionary<string, string> paths = new Dictionary<string, string>();
 

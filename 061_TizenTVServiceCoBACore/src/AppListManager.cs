@@ -239,6 +239,8 @@ namespace Tizen.TV.Service.CoBA.Core
             }
         }
 
+        public bool GetComponents(string id, ref List<Component> list, int max) => GetComponents(id, ref list, max, 9999);
+
         internal bool GetComponents(string id, ref List<Component> list, int max, int depth)
         {
             lock (st)

@@ -134,7 +134,7 @@ namespace Tizen.TV.Service.CoBA.Core
             InvokeListener(new LauncherChangedEventArgs(ChangeType.Add, id, move, ""));
             if (move)
             {
-                Vdb.GetInstance().Set(Util.Vdb.IntegerKey.ChangeAppLayer, 1);
+                Vdb.GetInstance().Set(Vdb.IntegerKey.ChangeAppLayer, 1);
             }
             return ret;
         }
@@ -145,7 +145,7 @@ namespace Tizen.TV.Service.CoBA.Core
             InvokeListener(new LauncherChangedEventArgs(ChangeType.Add, id, move, ""));
             if (move)
             {
-                Vdb.GetInstance().Set(Util.Vdb.IntegerKey.ChangeAppLayer, 1);
+                Vdb.GetInstance().Set(Vdb.IntegerKey.ChangeAppLayer, 1);
             }
             return ret;
         }
@@ -168,7 +168,7 @@ namespace Tizen.TV.Service.CoBA.Core
             string id = handler.MoveComponent(from, to);
             InvokeListener(new LauncherChangedEventArgs(ChangeType.Move, id, false, ""));
             // A move always flags ChangeAppLayer. Add and insert flag it only when move is set.
-            Vdb.GetInstance().Set(Util.Vdb.IntegerKey.ChangeAppLayer, 1);
+            Vdb.GetInstance().Set(Vdb.IntegerKey.ChangeAppLayer, 1);
         }
 
         public bool CheckComponent(string id)
@@ -233,7 +233,7 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             switch (key)
             {
-                case Tizen.TV.Service.CoBA.Core.Util.Vdb.IntegerKey.TriggerSmartHubReset:
+                case Tizen.TV.Service.CoBA.Core.Vdb.IntegerKey.TriggerSmartHubReset:
                     OnTriggerSmartHubReset(key, value);
                     break;
                 default: break;
@@ -644,7 +644,7 @@ namespace Tizen.TV.Service.CoBA.Core
             DebugC("checkEntryPoint: %s1", s1: checkEntryPoint ? "T" : "F");
             if (checkEntryPoint)
             {
-                var appControlData = TV.Service.CoBA.Core.Util.Vdb.GetInstance().Data(Util.Vdb.StringKey.AppControlData);
+                var appControlData = TV.Service.CoBA.Core.Vdb.GetInstance().Data(Vdb.StringKey.AppControlData);
                 DebugC("AppControlData: %s1", s1: appControlData);
                 if (appControlData == null || appControlData == "")
                 {
@@ -699,13 +699,13 @@ namespace Tizen.TV.Service.CoBA.Core
 
         private bool SetFocusOnVoiceCommand()
         {
-            var callerAppId = TV.Service.CoBA.Core.Util.Vdb.GetInstance().Data(Util.Vdb.StringKey.CallerAppId);
+            var callerAppId = TV.Service.CoBA.Core.Vdb.GetInstance().Data(Vdb.StringKey.CallerAppId);
             DebugC("CallerAppId: %s1", s1: callerAppId);
             if (callerAppId != "org.tizen.voice-app")
             {
                 return false;
             }
-            var appControlData = TV.Service.CoBA.Core.Util.Vdb.GetInstance().Data(Util.Vdb.StringKey.AppControlData);
+            var appControlData = TV.Service.CoBA.Core.Vdb.GetInstance().Data(Vdb.StringKey.AppControlData);
             DebugC("AppControlData: %s1", s1: appControlData);
             if (appControlData == null || appControlData == "")
             {
@@ -741,7 +741,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
         private bool SetFocusOnBixby()
         {
-            var callerAppId = TV.Service.CoBA.Core.Util.Vdb.GetInstance().Data(Util.Vdb.StringKey.CallerAppId);
+            var callerAppId = TV.Service.CoBA.Core.Vdb.GetInstance().Data(Vdb.StringKey.CallerAppId);
             DebugC("CallerAppId: %s1", s1: callerAppId);
             // Only these caller IDs may direct focus through BixbySetFocusCompID.
             if (callerAppId != "org.tizen.voice-client" && callerAppId != "org.example.bixby_client_emulator")

@@ -84,7 +84,7 @@ namespace Tizen.TV.Service.CoBA.Core
             if ((("" == localUrl) || (false == File.Exists(localUrl))) && (true == requestNotify))
             {
                 FSLogger.DebugC("Request Again");
-                dm.RequestDownloadImage(new FSDownloadManager.FSUrl(DB.PACKAGE_NAME, "", srcUrl), null, null);
+                dm.RequestDownloadImage(new FSDownloadManager.FSUrl(DB.PACKAGE_NAME, "", srcUrl), (FSListener)null, null);
                 // The same URL can be added more than once, but only one entry is removed per
                 // successful download.
                 reqDownloadNotify.Add(srcUrl);

@@ -713,7 +713,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 // OnSelectedDone is called directly on the main thread. From any other thread it
                 // is posted through the event manager.
                 int mainThreadID = BPIFactory.GetInstance().MainThreadID();
-                int currentID = System.Threading.Thread.CurrentThread.ManagedThreadId;
+                int currentID = global::System.Threading.Thread.CurrentThread.ManagedThreadId;
                 if (mainThreadID == currentID)
                 {
                     BPIFactory.GetExtInstance()?.OnSelectedDone(Node);

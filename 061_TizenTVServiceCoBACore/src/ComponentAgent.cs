@@ -20,5 +20,10 @@ namespace Tizen.TV.Service.CoBA.Core
             this.function = function;
             this.version = version;
         }
+
+        /// <summary>An agent of the built-in (version 0) class.</summary>
+        public ComponentAgent(DelegateFork function) : this(function, 0)
+        {
+        }
     }
 }

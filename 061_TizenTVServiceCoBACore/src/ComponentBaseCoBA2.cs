@@ -39,7 +39,7 @@ namespace Tizen.TV.Service.CoBA.Core
                         {
                             s += c + ", ";
                         }
-                        FSLogger.Exception(new System.Exception(m_component.ID + " has duplicated child : " + s));
+                        FSLogger.Exception(new global::System.Exception(m_component.ID + " has duplicated child : " + s));
                     }
                     // Distinct keeps first occurrences in their original order.
                     BPIFactory2.GetInstance().AddItem(m_component.Parent, m_component, duplication.ToList(), force);
@@ -138,7 +138,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 BPIFactory2.GetInstance().UpdateChild(m_component, list);
 
                 // Iterates a copy because a child's ReloadChild may change listComponent.
-                var listCopy = new System.Collections.Generic.List<Component>(m_component.m_control.listComponent);
+                var listCopy = new global::System.Collections.Generic.List<Component>(m_component.m_control.listComponent);
                 if (list == null) return;
 
                 // Only children whose ID is still in the cached list are reloaded.
@@ -163,7 +163,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
         void ReloadVirtualComponent()
         {
-            System.Collections.Generic.List<string> childList;
+            global::System.Collections.Generic.List<string> childList;
 
             childList = m_component.m_control.CacheList();
 
@@ -182,7 +182,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// </summary>
         private void OrganizeRemovedComponents(global::System.Collections.Generic.List<string> childList)
         {
-            System.Collections.Generic.List<Component> removeList = new System.Collections.Generic.List<Component>();
+            global::System.Collections.Generic.List<Component> removeList = new global::System.Collections.Generic.List<Component>();
 
             foreach (var component in m_component.m_control.listComponent)
             {
@@ -217,7 +217,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 }
                 removeList.Clear();
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
                 // Rethrows after logging so the failure still reaches the caller.

@@ -885,6 +885,9 @@ namespace Tizen.TV.Service.CoBA.Core
         /// loaded but has no cvm entry is reloaded once. Returns null on a miss or on any
         /// exception.
         /// </summary>
+        /// <summary>An instance with no parent.</summary>
+        internal Component Instance(string id) => Instance(id, null);
+
         internal Component Instance(string id, Component parent)
         {
             if (string.IsNullOrEmpty(id))

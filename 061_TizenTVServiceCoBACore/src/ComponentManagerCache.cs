@@ -152,7 +152,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
                     FSLogger.InfoC("ComponentManagerCache Loaded: %d1 / %d2", cacheCount, cvmCount);
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.ErrorC(e.Message);
                     lock (dic)
@@ -239,7 +239,7 @@ namespace Tizen.TV.Service.CoBA.Core
                             }
                         }
                     }
-                    catch (System.Exception e)
+                    catch (global::System.Exception e)
                     {
                         FSLogger.ErrorC("Can't write the componentCache, %s1%s2 : %s3", DB.PATH_DATA, FILENAME_CACHE, e.Message);
                     }
@@ -376,7 +376,7 @@ namespace Tizen.TV.Service.CoBA.Core
             if (packages == null)
             {
                 FSLogger.ErrorC("Can't find dll path. %s1", ClassId);
-                FSLogger.Exception(new System.Exception("Failed to get package by ClassId"));
+                FSLogger.Exception(new global::System.Exception("Failed to get package by ClassId"));
                 return null;
             }
             var path = packages.ConvertAll<string>(x => x.dllPath);

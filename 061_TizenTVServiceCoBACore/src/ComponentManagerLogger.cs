@@ -84,7 +84,7 @@ namespace Tizen.TV.Service.CoBA.Core
             string version = "";
             try
             {
-                using (var stream = File.Open(HOME_VERSION_FILE, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+                using (var stream = File.Open(HOME_VERSION_FILE, global::System.IO.FileMode.Open, global::System.IO.FileAccess.Read))
                 using (var reader = new StreamReader(stream))
                 {
                     version = reader.ReadLine();

@@ -1,5 +1,4 @@
 using System.Text.Json;
-using SystemUtil = Tizen.TV.System.SystemUtil;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.TV.Service.CoBA.Core

@@ -221,6 +221,9 @@ namespace Tizen.TV.Service.CoBA.Core
 				return true;
 			}
 		}
+		/// <summary>Runs the component's queued children on the pool's threads.</summary>
+		public bool RunComponent(Component comp) => RunComponent(comp, true);
+
 		public bool RunComponent(Component comp, bool useThread)
 		{
 			bool ret = false;

@@ -256,7 +256,7 @@ namespace Tizen.TV.Service.CoBA.Core
                         // Groups whose app has no name are left out, and the loop below then skips
                         // their content too.
                         if (String.IsNullOrEmpty(appName)) continue;
-                        appName = System.Web.HttpUtility.UrlEncode(appName);
+                        appName = global::System.Web.HttpUtility.UrlEncode(appName);
                         tmp.groupTitle = appName;
                     }
                     data.Add(item.Key, tmp);
@@ -286,7 +286,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     // Entries are appended with a trailing '|', e.g. two tiles give "1/7|2/7|"
                     // with their encoded titles in the same order.
                     data[item.Value.grandId].contentPos += (pos + "|");
-                    data[item.Value.grandId].contentTitles += (System.Web.HttpUtility.UrlEncode(title) + "|");
+                    data[item.Value.grandId].contentTitles += (global::System.Web.HttpUtility.UrlEncode(title) + "|");
                 }
 
                 var removeID = new List<string>();

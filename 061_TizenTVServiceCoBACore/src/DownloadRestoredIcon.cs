@@ -252,22 +252,22 @@ namespace Tizen.TV.Service.CoBA.Core
                 HttpRequest.HttpRequest httpRequest = new HttpRequest.HttpRequest();
                 jsonData = await httpRequest.RequestData(inputData, HttpRequest.RequestMethodType.GET);
             }
-            catch (System.Net.WebException webException)
+            catch (global::System.Net.WebException webException)
             {
                 FSLogger.ErrorC("Status: %s1", FSLogger.GetEnumName(webException.Status));
                 FSLogger.ErrorC("Message: %s1", webException.Message);
 
                 webException?.Response?.Close();
             }
-            catch (System.UriFormatException e)
+            catch (global::System.UriFormatException e)
             {
                 FSLogger.Error(e);
             }
-            catch (System.Threading.Tasks.TaskCanceledException e)
+            catch (global::System.Threading.Tasks.TaskCanceledException e)
             {
                 FSLogger.Error(e);
             }
-            catch (System.OperationCanceledException e)
+            catch (global::System.OperationCanceledException e)
             {
                 FSLogger.Error(e);
             }

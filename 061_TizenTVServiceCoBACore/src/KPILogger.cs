@@ -118,6 +118,8 @@ namespace Tizen.TV.Service.CoBA.Core
             }
         }
 
+        internal void SetHideReason(string reason) => SetHideReason(reason, null);
+
         internal void SetHideReason(string reason, Component clickedComp)
         {
             FSLogger.DebugC(clickedComp?.ID);
@@ -551,7 +553,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// TizenYear "23" gives 2000 + 23 - 1 = 2022. A clock that reads earlier than this is
         /// treated as not yet set.
         /// </summary>
-        private static readonly int productYear = 2000 + int.Parse(FSSystemProperty.TizenYear, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture) - 1;
+        private static readonly int productYear = 2000 + int.Parse(FSSystemProperty.TizenYear, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture) - 1;
         private string hideReason = "External";
         private Component selectedComp = null;
         private Component selectedCategoryComp = null;

@@ -504,7 +504,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     FSLogger.ErrorC($"Launch Media rejected");
                     continue;
                 }
-                catch (System.TimeoutException e)
+                catch (global::System.TimeoutException e)
                 {
                     FSLogger.InfoC($"AppControl TimeoutException: {e.Message}");
                     continue;

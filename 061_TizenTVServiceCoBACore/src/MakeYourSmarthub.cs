@@ -144,7 +144,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     return;
                 }
             }
-            catch (System.Net.WebException webException)
+            catch (global::System.Net.WebException webException)
             {
                 FSLogger.ErrorC("Status: %s1", 0, 0, 0, 0, 0, FSLogger.GetEnumName(webException.Status));
                 FSLogger.ErrorC("Message: %s1", 0, 0, 0, 0, 0, webException.Message);
@@ -311,7 +311,7 @@ namespace Tizen.TV.Service.CoBA.Core
             {
                 // IO exceptions are rethrown to the caller, while every other exception is logged
                 // and reported as false.
-                if (e is System.IO.IOException)
+                if (e is global::System.IO.IOException)
                 {
                     throw e;
                 }
@@ -437,7 +437,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// </summary>
         internal virtual void LoadCache()
         {
-            bool isExist = System.IO.File.Exists(FROM_SMARTHUB_TO_FS_File);
+            bool isExist = global::System.IO.File.Exists(FROM_SMARTHUB_TO_FS_File);
             if (isExist)
             {
                 using (StreamReader sr = new StreamReader(FROM_SMARTHUB_TO_FS_File))

@@ -106,7 +106,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 item.Add(ControlCoBADB.MultiParam.COMMAND, "Insert");
 
                 int version = entry.Version;
-                System.Action action = new System.Action(() =>
+                global::System.Action action = new global::System.Action(() =>
                 {
                     lock (entryLock)
                     {
@@ -301,13 +301,13 @@ namespace Tizen.TV.Service.CoBA.Core
             {
                 sem.WaitOne();
                 List<Dictionary<string, string>> tmpCommands = null;
-                List<System.Action> tmpActions = null;
+                List<global::System.Action> tmpActions = null;
 
                 lock (entryLock)
                 {
                     tmpCommands = new List<Dictionary<string, string>>(commands);
                     commands.Clear();
-                    tmpActions = new List<System.Action>(actions);
+                    tmpActions = new List<global::System.Action>(actions);
                     actions.Clear();
                     needToSave = false;
                 }
@@ -321,7 +321,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     action.Invoke();
                 }
                 // Writes queued during this pause go out together in the next batch.
-                System.Threading.Thread.Sleep(100);
+                global::System.Threading.Thread.Sleep(100);
             }
         }
 

@@ -41,7 +41,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
         public PreviewManagerDBCache()
         {
-            using (new CheckTime("PreviewManagerCache:Constructor", System.Reflection.MethodBase.GetCurrentMethod().Name))
+            using (new CheckTime("PreviewManagerCache:Constructor", global::System.Reflection.MethodBase.GetCurrentMethod().Name))
             {
                 try
                 {
@@ -70,7 +70,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     }
                     CreateTable();
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.Exception(e);
                 }
@@ -225,7 +225,7 @@ namespace Tizen.TV.Service.CoBA.Core
                         {
                             FSLogger.ErrorC("%s1", child);
                         }
-                        FSLogger.Exception(new System.Exception("Duplicated child"));
+                        FSLogger.Exception(new global::System.Exception("Duplicated child"));
                     }
 
                     // Children are stored as one comma separated string in list order, e.g. a, b,
@@ -467,10 +467,10 @@ namespace Tizen.TV.Service.CoBA.Core
             }
 
             // Throws if the previewdb folder does not exist.
-            var files = System.IO.Directory.GetFiles(DB.PATH_DATA + "previewdb", "*");
+            var files = global::System.IO.Directory.GetFiles(DB.PATH_DATA + "previewdb", "*");
             foreach (var file in files)
             {
-                var fileInfo = new System.IO.FileInfo(file);
+                var fileInfo = new global::System.IO.FileInfo(file);
                 ret += $"{file}:{fileInfo.Length}\n";
             }
 

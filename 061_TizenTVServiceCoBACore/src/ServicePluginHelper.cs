@@ -47,14 +47,14 @@ namespace Tizen.TV.Service.CoBA.Core
                 var pluginFile = pkgInfo.RootPath + DLL_NAME_PREFIX + metadataValue;
                 FSLogger.DebugC("Plugin File for %s1 is %s2", storeId, pluginFile);
 
-                var fileInfo = new System.IO.FileInfo(pluginFile);
+                var fileInfo = new global::System.IO.FileInfo(pluginFile);
                 if (!fileInfo.Exists) {
                     FSLogger.ErrorC("%s1 not exist", pluginFile);
                     return false;
                 }
                 // The result is a Windows FILETIME count of 100-nanosecond ticks since 1601, taken
                 // from the local creation time.
-                filetime = System.IO.File.GetCreationTime(pluginFile).ToFileTime();
+                filetime = global::System.IO.File.GetCreationTime(pluginFile).ToFileTime();
                 return true;
             }
             catch (Exception e)
@@ -143,7 +143,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 {
                     methods.Add(element.Name, element);
                 }
-                PluginFileTime = System.IO.File.GetCreationTime(path);
+                PluginFileTime = global::System.IO.File.GetCreationTime(path);
                 FSLogger.ErrorC("%s1 loaded", path);
                 return true;
             }

@@ -100,7 +100,7 @@ namespace Tizen.Applications
         }
     }
 
-    public static class PackageManager
+    public static partial class PackageManager
     {
         public static event EventHandler<PackageManagerEventArgs> InstallProgressChanged;
         public static event EventHandler<PackageManagerEventArgs> UninstallProgressChanged;

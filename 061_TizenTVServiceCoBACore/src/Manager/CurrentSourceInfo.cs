@@ -83,6 +83,9 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             None            = 0,
             Selected        = 1,    // 소스 선택 완료
             Selected_TVPlus = 2,    // TVPlus 소스 선택 완료
+            none = None,
+            current = Selected,
+            vc = Selected_TVPlus,
         }
         public class SourceInfoStatus
         {

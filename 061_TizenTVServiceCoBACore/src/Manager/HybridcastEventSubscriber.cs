@@ -157,7 +157,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             {
                 Notify(eventName, param1, param2, param3);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e);
             }

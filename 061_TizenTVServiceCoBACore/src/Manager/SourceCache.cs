@@ -92,7 +92,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     }
                 }
             }
-            catch (System.Security.SecurityException se)
+            catch (global::System.Security.SecurityException se)
             {
                 FSLogger.Exception(se);
 

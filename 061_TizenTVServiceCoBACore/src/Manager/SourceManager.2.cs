@@ -41,6 +41,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         {
             Init,
             Phase1,
+            COMPILING_SOURCE = Phase1,
             Phase2,
             Done
         }

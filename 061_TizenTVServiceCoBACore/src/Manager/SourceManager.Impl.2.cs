@@ -18,14 +18,14 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             FSConfigAdapter.StrKey key;
             switch (sourceType)
             {
-                case SourceType.HDMI1: key = FSConfigAdapter.StrKey.DETECTION_STATE_AND_SETTER_HDMI1; break;
-                case SourceType.HDMI2: key = FSConfigAdapter.StrKey.DETECTION_STATE_AND_SETTER_HDMI2; break;
-                case SourceType.HDMI3: key = FSConfigAdapter.StrKey.DETECTION_STATE_AND_SETTER_HDMI3; break;
-                case SourceType.HDMI4: key = FSConfigAdapter.StrKey.DETECTION_STATE_AND_SETTER_HDMI4; break;
-                case SourceType.HDMI5: key = FSConfigAdapter.StrKey.DETECTION_STATE_AND_SETTER_HDMI5; break;
-                case SourceType.HDMI6: key = FSConfigAdapter.StrKey.DETECTION_STATE_AND_SETTER_HDMI6; break;
-                case SourceType.HDMI7: key = FSConfigAdapter.StrKey.DETECTION_STATE_AND_SETTER_HDMI7; break;
-                case SourceType.HDMI8: key = FSConfigAdapter.StrKey.DETECTION_STATE_AND_SETTER_HDMI8; break;
+                case Manager.SourceType.HDMI1: key = FSConfigAdapter.StrKey.DETECTION_STATE_AND_SETTER_HDMI1; break;
+                case Manager.SourceType.HDMI2: key = FSConfigAdapter.StrKey.DETECTION_STATE_AND_SETTER_HDMI2; break;
+                case Manager.SourceType.HDMI3: key = FSConfigAdapter.StrKey.DETECTION_STATE_AND_SETTER_HDMI3; break;
+                case Manager.SourceType.HDMI4: key = FSConfigAdapter.StrKey.DETECTION_STATE_AND_SETTER_HDMI4; break;
+                case Manager.SourceType.HDMI5: key = FSConfigAdapter.StrKey.DETECTION_STATE_AND_SETTER_HDMI5; break;
+                case Manager.SourceType.HDMI6: key = FSConfigAdapter.StrKey.DETECTION_STATE_AND_SETTER_HDMI6; break;
+                case Manager.SourceType.HDMI7: key = FSConfigAdapter.StrKey.DETECTION_STATE_AND_SETTER_HDMI7; break;
+                case Manager.SourceType.HDMI8: key = FSConfigAdapter.StrKey.DETECTION_STATE_AND_SETTER_HDMI8; break;
                 default: return false;
             }
 
@@ -180,7 +180,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             {
                 FSLogger.ErrorC("%s1 ===> use previous data [%s2|%s3|%s4]", FSLogger.GetEnumName(this.readyForUse), FSLogger.GetEnumName(sourceInfo.SourceCategory),
                                                                              FSLogger.GetEnumName(sourceInfo.MbrActivityIndex), FSLogger.GetEnumName(sourceInfo.MbrActivityMode));
-                return ((sourceInfo.SourceCategory == SourceCategory.CABLE_BOX) || ((sourceInfo.SourceCategory == SourceCategory.HOME_THEATER) &&
+                return ((sourceInfo.SourceCategory == Manager.SourceCategory.CABLE_BOX) || ((sourceInfo.SourceCategory == Manager.SourceCategory.HOME_THEATER) &&
                                                                                     (sourceInfo.MbrActivityIndex >= 0) &&
                                                                                     (sourceInfo.MbrActivityMode == SourceMbrActivityMode.STBHTS)));
             }
@@ -188,7 +188,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             try
             {
                 SourceCategory sourceCategory = _SourceCategory(sourceInfo);
-                if (sourceCategory == SourceCategory.CABLE_BOX)
+                if (sourceCategory == Manager.SourceCategory.CABLE_BOX)
                 {
                     return true;
                 }
@@ -198,7 +198,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                     // A home theater counts as a cable box only when its MBR activity index is
                     // non-negative and its mode is STBHTS.
-                    if (sourceCategory == SourceCategory.HOME_THEATER && (sourceInfo.MbrActivityIndex >= 0))
+                    if (sourceCategory == Manager.SourceCategory.HOME_THEATER && (sourceInfo.MbrActivityIndex >= 0))
                     {
                         SourceMbrActivityMode mbrActivityMode = _MbrActivityMode(sourceInfo);
                         if (mbrActivityMode == SourceMbrActivityMode.STBHTS)
@@ -233,11 +233,11 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             try
             {
                 SourceCategory sourceCategory = _SourceCategory(sourceInfo);
-                if (sourceCategory != SourceCategory.CABLE_BOX)
+                if (sourceCategory != Manager.SourceCategory.CABLE_BOX)
                 {
                     FSLogger.ErrorC("Invalid Source: [%s1] [ORG:%s2]", FSLogger.GetEnumName(sourceCategory), FSLogger.GetEnumName(sourceInfo.SourceCategory));
 
-                    if (sourceCategory == SourceCategory.HOME_THEATER && (sourceInfo.MbrActivityIndex >= 0))
+                    if (sourceCategory == Manager.SourceCategory.HOME_THEATER && (sourceInfo.MbrActivityIndex >= 0))
                     {
                         SourceMbrActivityMode mbrActivityMode = _MbrActivityMode(sourceInfo);
                         if (mbrActivityMode == SourceMbrActivityMode.STBHTS)
@@ -290,14 +290,14 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             bool ret = false;
             switch (sourceType)
             {
-                case SourceType.HDMI1:
-                case SourceType.HDMI2:
-                case SourceType.HDMI3:
-                case SourceType.HDMI4:
-                case SourceType.HDMI5:
-                case SourceType.HDMI6:
-                case SourceType.HDMI7:
-                case SourceType.HDMI8:
+                case Manager.SourceType.HDMI1:
+                case Manager.SourceType.HDMI2:
+                case Manager.SourceType.HDMI3:
+                case Manager.SourceType.HDMI4:
+                case Manager.SourceType.HDMI5:
+                case Manager.SourceType.HDMI6:
+                case Manager.SourceType.HDMI7:
+                case Manager.SourceType.HDMI8:
                     int port = SourceTypeConverter.GetHdmiPortIndex(sourceType);
                     // Port indices are 1-based. With 3 ports configured, HDMI1 to HDMI3 are valid
                     // and HDMI4 is rejected even though it is a known HDMI type.

@@ -61,7 +61,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 // whole edit fails.
                 if (string.IsNullOrEmpty(deviceType))
                 {
-                    deviceType = SourceCategory.None.ToString();
+                    deviceType = Manager.SourceCategory.None.ToString();
                 }
                 if (string.IsNullOrEmpty(sourceName))
                 {
@@ -221,7 +221,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             if (ontv_setting == null || ontv_setting.Length == 0)
             {
                 FSLogger.ErrorC("mso config is unset!!!");
-                sourceType = SourceType.Undefined;
+                sourceType = Manager.SourceType.Undefined;
                 return false;
             }
 
@@ -229,7 +229,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
             try
             {
-                sourceType = SourceType.Undefined;
+                sourceType = Manager.SourceType.Undefined;
                 var ontv_jsonNode = JsonNode.Parse(ontv_setting);
                 // The additional info is JSON stored as a string inside the config JSON, so it is
                 // parsed a second time.
@@ -254,18 +254,18 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 // their first inputs.
                 switch (strTvSource)
                 {
-                    case "TV": sourceType = SourceType.TV; break;
-                    case "HDMI1": sourceType = SourceType.HDMI1; break;
-                    case "HDMI2": sourceType = SourceType.HDMI2; break;
-                    case "HDMI3": sourceType = SourceType.HDMI3; break;
-                    case "HDMI4": sourceType = SourceType.HDMI4; break;
-                    case "HDMI5": sourceType = SourceType.HDMI5; break;
-                    case "HDMI6": sourceType = SourceType.HDMI6; break;
-                    case "HDMI7": sourceType = SourceType.HDMI7; break;
-                    case "HDMI8": sourceType = SourceType.HDMI8; break;
-                    case "AV": sourceType = SourceType.AV1; break;
-                    case "COMP": sourceType = SourceType.COMP1; break;
-                    default: sourceType = SourceType.Undefined; break;
+                    case "TV": sourceType = Manager.SourceType.TV; break;
+                    case "HDMI1": sourceType = Manager.SourceType.HDMI1; break;
+                    case "HDMI2": sourceType = Manager.SourceType.HDMI2; break;
+                    case "HDMI3": sourceType = Manager.SourceType.HDMI3; break;
+                    case "HDMI4": sourceType = Manager.SourceType.HDMI4; break;
+                    case "HDMI5": sourceType = Manager.SourceType.HDMI5; break;
+                    case "HDMI6": sourceType = Manager.SourceType.HDMI6; break;
+                    case "HDMI7": sourceType = Manager.SourceType.HDMI7; break;
+                    case "HDMI8": sourceType = Manager.SourceType.HDMI8; break;
+                    case "AV": sourceType = Manager.SourceType.AV1; break;
+                    case "COMP": sourceType = Manager.SourceType.COMP1; break;
+                    default: sourceType = Manager.SourceType.Undefined; break;
                 }
 
                 return true;
@@ -273,7 +273,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             catch (Exception e)
             {
                 FSLogger.Error(e);
-                sourceType = SourceType.Undefined;
+                sourceType = Manager.SourceType.Undefined;
                 return false;
             }
         }
@@ -342,31 +342,31 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 switch (sourceInfo.SourceType)
                 {
                     // usb : "USB/UniqueKey", 
-                    case SourceType.USB:
-                    case SourceType.PTP:
-                    case SourceType.DLNA:
-                    case SourceType.RVU:
-                    case SourceType.WIDI:
-                    case SourceType.STORAGE:
+                    case Manager.SourceType.USB:
+                    case Manager.SourceType.PTP:
+                    case Manager.SourceType.DLNA:
+                    case Manager.SourceType.RVU:
+                    case Manager.SourceType.WIDI:
+                    case Manager.SourceType.STORAGE:
                         // Removable and network sources get their unique key appended, e.g. "USB/"
                         // followed by the key, so two devices of one type get different IDs.
                         sourceID += "/" + sourceInfo.UniqueKey;
                         break;
                     // hdmi or av/comp post fix with device slot : "HDMI2/3", "COMP3/1"
-                    case SourceType.AV1:
-                    case SourceType.AV2:
-                    case SourceType.AV3:
-                    case SourceType.COMP1:
-                    case SourceType.COMP2:
-                    case SourceType.COMP3:
-                    case SourceType.HDMI1:
-                    case SourceType.HDMI2:
-                    case SourceType.HDMI3:
-                    case SourceType.HDMI4:
-                    case SourceType.HDMI5:
-                    case SourceType.HDMI6:
-                    case SourceType.HDMI7:
-                    case SourceType.HDMI8:
+                    case Manager.SourceType.AV1:
+                    case Manager.SourceType.AV2:
+                    case Manager.SourceType.AV3:
+                    case Manager.SourceType.COMP1:
+                    case Manager.SourceType.COMP2:
+                    case Manager.SourceType.COMP3:
+                    case Manager.SourceType.HDMI1:
+                    case Manager.SourceType.HDMI2:
+                    case Manager.SourceType.HDMI3:
+                    case Manager.SourceType.HDMI4:
+                    case Manager.SourceType.HDMI5:
+                    case Manager.SourceType.HDMI6:
+                    case Manager.SourceType.HDMI7:
+                    case Manager.SourceType.HDMI8:
                         // A negative activity index leaves the bare name, e.g. "HDMI2"; index 3
                         // gives "HDMI2/3".
                         if (sourceInfo.MbrActivityIndex >= 0)

@@ -50,11 +50,11 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
             switch (sourceCategory)
             {
-                case SourceCategory.CABLE_BOX: retValue = DeviceType.CableSTB; break;
-                case SourceCategory.GAME_CONSOLE: retValue = DeviceType.Game; break;
-                case SourceCategory.PC: retValue = DeviceType.PC; break;
-                case SourceCategory.DISC_PLAYER: retValue = DeviceType.DVD; break;
-                case SourceCategory.HOME_THEATER: retValue = DeviceType.HTS; break;
+                case Manager.SourceCategory.CABLE_BOX: retValue = DeviceType.CableSTB; break;
+                case Manager.SourceCategory.GAME_CONSOLE: retValue = DeviceType.Game; break;
+                case Manager.SourceCategory.PC: retValue = DeviceType.PC; break;
+                case Manager.SourceCategory.DISC_PLAYER: retValue = DeviceType.DVD; break;
+                case Manager.SourceCategory.HOME_THEATER: retValue = DeviceType.HTS; break;
                 default: retValue = DeviceType.Undefined; break;
             }
 
@@ -77,7 +77,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 SourceListChangedEventArgs args = new SourceListChangedEventArgs();
                 SourceInfo sourceInfo = new SourceInfo()
                 {
-                    SourceType = SourceType.USB,
+                    SourceType = Manager.SourceType.USB,
                     EditName = "Mass Storage Device",
                     DetectedName = "",
                     IconPath = "",
@@ -145,9 +145,9 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             // The edit icon is looked up by the current EditName and "-" is logged when the name
             // is empty or has no entry.
             string editIconPath = (!string.IsNullOrEmpty(sourceInfo.EditName) && sourceInfo.EditIconPath.ContainsKey(sourceInfo.EditName)) ? sourceInfo.EditIconPath[sourceInfo.EditName] : "-";
-            string usbDataStr = sourceInfo.SourceType == SourceType.USB ? $"usb => [{sourceInfo.UsbCalledApp} | D:{sourceInfo.UsbDeviceType} | D:{sourceInfo.UsbDeviceName} | Ven:{sourceInfo.UsbVendorName} | Vol:{sourceInfo.UsbVolumeName} | M:{sourceInfo.UsbDevicePath}]" : "";
+            string usbDataStr = sourceInfo.SourceType == Manager.SourceType.USB ? $"usb => [{sourceInfo.UsbCalledApp} | D:{sourceInfo.UsbDeviceType} | D:{sourceInfo.UsbDeviceName} | Ven:{sourceInfo.UsbVendorName} | Vol:{sourceInfo.UsbVolumeName} | M:{sourceInfo.UsbDevicePath}]" : "";
 
-            System.Collections.Generic.List<string> printList = new System.Collections.Generic.List<string>()
+            global::System.Collections.Generic.List<string> printList = new global::System.Collections.Generic.List<string>()
             {
                 $"PSI - Internal:[{internalCall.ToString()}]",
                 $"PSI  [S:{sourceInfo.SourceType.ToString()} | I:{sourceInfo.MbrActivityIndex.ToString()}], [E:{sourceInfo.EditName} | D:{sourceInfo.DetectedName}]",
@@ -174,7 +174,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             FSLogger.DebugC("SourceInfoList Count : %d1", d1: sourceInfoList.Count);
             try
             {
-                foreach (System.Collections.Generic.KeyValuePair<string, SourceInfo> kvp in sourceInfoList)
+                foreach (global::System.Collections.Generic.KeyValuePair<string, SourceInfo> kvp in sourceInfoList)
                 {
                     FSLogger.DebugC("SourceID : %s1", s1: kvp.Key);
                     _PrintSourceInfo(kvp.Value, internalCall);
@@ -260,7 +260,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     return null;
                 });
             }
-            catch (System.Threading.ThreadInterruptedException e)
+            catch (global::System.Threading.ThreadInterruptedException e)
             {
                 FSLogger.DebugC(e.Message);
             }
@@ -289,7 +289,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             // Only one change event is handled at a time; a caller that waits over 500 ms gives
             // up, sets retryOnSourceChangeEvent and leaves, so the holder runs one more source
             // list update when it finishes instead of the event being queued.
-            if (System.Threading.Monitor.TryEnter(lockForOnSourceChangeEvent, TimeSpan.FromMilliseconds(500)))
+            if (global::System.Threading.Monitor.TryEnter(lockForOnSourceChangeEvent, TimeSpan.FromMilliseconds(500)))
             {
                 try
                 {
@@ -312,12 +312,12 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                             // The Cache event's second param is the cached dictionary; a null
                             // there throws in the foreach and the catch below logs it.
                             case SourceChangeEventType.Cache:
-                                System.Collections.Generic.Dictionary<string, SourceInfo> cachedSourceInfoList = (System.Collections.Generic.Dictionary<string, SourceInfo>)(((object[])context.param)[1]);
-                                foreach (System.Collections.Generic.KeyValuePair<string, SourceInfo> kvp in cachedSourceInfoList)
+                                global::System.Collections.Generic.Dictionary<string, SourceInfo> cachedSourceInfoList = (global::System.Collections.Generic.Dictionary<string, SourceInfo>)(((object[])context.param)[1]);
+                                foreach (global::System.Collections.Generic.KeyValuePair<string, SourceInfo> kvp in cachedSourceInfoList)
                                 {
                                     // DLNA icon paths in the cache are cleared before the args are
                                     // built, so a stored DLNA icon path is never carried over.
-                                    if (kvp.Value.SourceType == SourceType.DLNA)
+                                    if (kvp.Value.SourceType == Manager.SourceType.DLNA)
                                     {
                                         kvp.Value.IconPath = null;
                                     }
@@ -328,7 +328,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                                 SourceListHelper.BuildCachedMountedList(args?.sourceInfoList);
                                 break;
                             case SourceChangeEventType.SourceList:
-                                System.Collections.Generic.Dictionary<string, SourceInfo> latestSourceInfoList;
+                                global::System.Collections.Generic.Dictionary<string, SourceInfo> latestSourceInfoList;
                                 sourceManager.GetLatestSourceInfoList(out latestSourceInfoList, forceTryToUpdateCurrentSource);
 
                                 // A null latest list means nothing is sent and no retry is caused
@@ -410,7 +410,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 {
                     // Exit sits in finally so that a thrown handler never leaves the lock held,
                     // which would make every later event skip.
-                    System.Threading.Monitor.Exit(lockForOnSourceChangeEvent);
+                    global::System.Threading.Monitor.Exit(lockForOnSourceChangeEvent);
                 }
             }
             else

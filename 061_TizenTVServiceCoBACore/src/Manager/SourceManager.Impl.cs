@@ -142,7 +142,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 throw new NullReferenceException("sourceInfo is null");
             }
 
-            SourceCategory sourceCategory = SourceCategory.Invalid;
+            SourceCategory sourceCategory = Manager.SourceCategory.Invalid;
 
             // Before Phase1 the source services may not answer yet, so the category stored on the
             // SourceInfo is returned without a query.
@@ -173,7 +173,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 FSLogger.Exception(e);
                 // Invalid, not None, marks that the query failed, as opposed to a device that fits
                 // no category.
-                return SourceCategory.Invalid;
+                return Manager.SourceCategory.Invalid;
             }
 
             FSLogger.InfoC("%s1 - SourceDeviceType : %d1", FSLogger.GetEnumName(sourceInfo.SourceType), deviceType);
@@ -183,7 +183,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
             // None is the result for any device type not listed below; Invalid is kept for
             // failures.
-            sourceCategory = SourceCategory.None;
+            sourceCategory = Manager.SourceCategory.None;
             try
             {
                 switch ((DeviceType)deviceType)
@@ -192,16 +192,16 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     case DeviceType.SatiSTB: 
                     case DeviceType.PVRSTB:
                     case DeviceType.STB:
-                        sourceCategory = SourceCategory.CABLE_BOX; 
+                        sourceCategory = Manager.SourceCategory.CABLE_BOX; 
                         break;
 
                     case DeviceType.Game:
-                        sourceCategory = SourceCategory.GAME_CONSOLE;
+                        sourceCategory = Manager.SourceCategory.GAME_CONSOLE;
                         break;
 
                     case DeviceType.PC:
                     case DeviceType.DVIPC:
-                        sourceCategory = SourceCategory.PC;
+                        sourceCategory = Manager.SourceCategory.PC;
                         break;
 
                     case DeviceType.VCR:
@@ -209,15 +209,15 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     case DeviceType.BluRay:
                     case DeviceType.HDDVD:
                     case DeviceType.BDDVR:
-                        sourceCategory = SourceCategory.DISC_PLAYER;
+                        sourceCategory = Manager.SourceCategory.DISC_PLAYER;
                         break;
 
                     case DeviceType.HTS:
-                        sourceCategory = SourceCategory.HOME_THEATER;
+                        sourceCategory = Manager.SourceCategory.HOME_THEATER;
                         break;
 
                     case DeviceType.OTT:
-                        sourceCategory = SourceCategory.OTT;
+                        sourceCategory = Manager.SourceCategory.OTT;
                         break;
 
                     // These types are named only to show they are deliberately left uncategorised;
@@ -229,14 +229,14 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     case DeviceType.TV: 
                     case DeviceType.IPTV: 
                     default:
-                        sourceCategory = SourceCategory.None;
+                        sourceCategory = Manager.SourceCategory.None;
                         break;
                 }
             }
             catch (Exception e)
             {
                 FSLogger.Error(e);
-                sourceCategory = SourceCategory.Invalid;
+                sourceCategory = Manager.SourceCategory.Invalid;
             }
 
             return sourceCategory;
@@ -376,21 +376,21 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             int retHdmiConnected;
             switch (sourceType)
             {
-                case SourceType.HDMI1: FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HDMI_1_CONNECTION, out retHdmiConnected);
+                case Manager.SourceType.HDMI1: FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HDMI_1_CONNECTION, out retHdmiConnected);
                     break;
-                case SourceType.HDMI2: FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HDMI_2_CONNECTION, out retHdmiConnected);
+                case Manager.SourceType.HDMI2: FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HDMI_2_CONNECTION, out retHdmiConnected);
                     break;
-                case SourceType.HDMI3: FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HDMI_3_CONNECTION, out retHdmiConnected);
+                case Manager.SourceType.HDMI3: FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HDMI_3_CONNECTION, out retHdmiConnected);
                     break;
-                case SourceType.HDMI4: FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HDMI_4_CONNECTION, out retHdmiConnected);
+                case Manager.SourceType.HDMI4: FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HDMI_4_CONNECTION, out retHdmiConnected);
                     break;
-                case SourceType.HDMI5: FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HDMI_5_CONNECTION, out retHdmiConnected);
+                case Manager.SourceType.HDMI5: FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HDMI_5_CONNECTION, out retHdmiConnected);
                     break;
-                case SourceType.HDMI6: FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HDMI_6_CONNECTION, out retHdmiConnected);
+                case Manager.SourceType.HDMI6: FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HDMI_6_CONNECTION, out retHdmiConnected);
                     break;
-                case SourceType.HDMI7: FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HDMI_7_CONNECTION, out retHdmiConnected);
+                case Manager.SourceType.HDMI7: FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HDMI_7_CONNECTION, out retHdmiConnected);
                     break;
-                case SourceType.HDMI8: FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HDMI_8_CONNECTION, out retHdmiConnected);
+                case Manager.SourceType.HDMI8: FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HDMI_8_CONNECTION, out retHdmiConnected);
                     break;
                 default:
                     return false;

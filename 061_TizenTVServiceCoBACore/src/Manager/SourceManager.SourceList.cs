@@ -100,13 +100,13 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                             {
                                 try
                                 {
-                                    System.IO.FileInfo iconFileInfo = new System.IO.FileInfo(targetInfo.IconPath);
+                                    global::System.IO.FileInfo iconFileInfo = new global::System.IO.FileInfo(targetInfo.IconPath);
                                     // A missing or zero-length icon file is handled like an
                                     // exception, so the DLNA entry falls back to the default icon
                                     // instead of showing a blank one.
                                     if (false == iconFileInfo.Exists || ! (0 < iconFileInfo.Length))
                                     {
-                                        throw new System.IO.FileNotFoundException($"Cannot find {targetInfo.IconPath}");
+                                        throw new global::System.IO.FileNotFoundException($"Cannot find {targetInfo.IconPath}");
                                     }
                                 }
                                 catch (Exception e)
@@ -147,7 +147,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         SourceListHelper.RemoveCachedMountedItem(generatedSourceID, targetInfo);
                     }
                      
-                    if (targetInfo.SourceCategory == SourceCategory.PC)
+                    if (targetInfo.SourceCategory == Manager.SourceCategory.PC)
                     {
                         ++pcCount;
                         FSLogger.InfoC($"{generatedSourceID} is PC. [pcCount: {pcCount}]");

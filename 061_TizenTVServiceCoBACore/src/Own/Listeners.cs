@@ -19,6 +19,12 @@ namespace Tizen.TV.Service.CoBA.Core
         bool GetComponents(ref ComponentVersionManager cvm);
     }
 
+    /// <summary>Hears every launcher change with its full event args (AppListManager).</summary>
+    public interface ILauncherChange
+    {
+        void OnLauncherChanged(LauncherChangedEventArgs arg);
+    }
+
     /// <summary>Preview data of a watched id changed (PreviewManager).</summary>
     public interface IContentStatusListener
     {
@@ -55,13 +61,17 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
     /// <summary>What changed in the TV service list.</summary>
     public class ServiceListChangedEventArgs : global::System.EventArgs
     {
-        public ServiceListChangedEventArgs(int count = 0)
+        public ServiceListChangedEventArgs(int totalServiceData = 0, int liveTVServiceCount = 0)
         {
-            Count = count;
+            TotalServiceData = totalServiceData;
+            LiveTVServiceCount = liveTVServiceCount;
         }
 
-        /// <summary>Number of services after the change.</summary>
-        public int Count { get; }
+        /// <summary>Number of services in the list after the change.</summary>
+        public int TotalServiceData { get; }
+
+        /// <summary>Number of broadcast (RF) services among them.</summary>
+        public int LiveTVServiceCount { get; }
     }
 
     public interface IServiceListChangedListener
@@ -73,6 +83,12 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
     public interface ITvsSignalListener
     {
         void OnTvsSignalReceived(SignalType type);
+    }
+
+    /// <summary>A TV service signal listener that also takes the signal's profile, screen and data.</summary>
+    public interface ITvsSignalEventListener : ITvsSignalListener
+    {
+        void OnTvsSignalReceivedWithSignalData(SignalType type, Profile profile, ushort screenId, SignalData signalData);
     }
 
     /// <summary>The operator's TV key was enabled or disabled (TVKeyManager).</summary>

@@ -143,3 +143,57 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         IsSourceNameReplaced = 1 << 14,
     }
 }
+
+namespace Tizen.TV.Service.CoBA.Core.Manager
+{
+    /// <summary>Which TV source a service query is for: the broadcast tuner (RF) or the internet channels (TV Plus).</summary>
+    public enum TVSourceType
+    {
+        RF = 0,
+        TVSOURCE_TYPE_ANALOG = RF,
+        TVPlus = 1,
+    }
+
+    /// <summary>What happened to the multi-brand remote's devices (MbrManager, MbrStateChangedEventArgs).</summary>
+    public enum MbrStateEvent
+    {
+        UNDEFINED = 0,
+        ADD,
+        DELETE,
+        MODIFY,
+        OPTICAL_ADD,
+        OPTICAL_DELETE,
+        UPDATED_CODESET,
+        Disconnected,
+        NotPaired,
+    }
+}
+
+namespace Tizen.TV.Service.CoBA.Core.Manager
+{
+    /// <summary>The kind of device on a source, as the source list service numbers it (SourceList.GetSourceDeviceType).</summary>
+    public enum DeviceType
+    {
+        Undefined = 0,
+        STB,
+        CableSTB,
+        SatiSTB,
+        PVRSTB,
+        PC,
+        Game,
+        DVIPC,
+        VCR,
+        DVD,
+        BluRay,
+        HDDVD,
+        BDDVR,
+        HTS,
+        OTT,
+        AVRCV,
+        Cam,
+        DVI,
+        DVIDevices,
+        TV,
+        IPTV,
+    }
+}

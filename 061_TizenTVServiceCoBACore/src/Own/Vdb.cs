@@ -49,11 +49,23 @@ namespace Tizen.TV.Service.CoBA.Core
         {
         }
 
+        /// <summary>Sets an integer key and tells its listeners.</summary>
         public void Set(IntegerKey key, int value)
         {
             lock (ints)
             {
                 ints[key] = value;
+            }
+            foreach (IChangeValue l in Listeners(key.ToString()))
+            {
+                try
+                {
+                    l.OnChangeValue(key, value);
+                }
+                catch (Exception e)
+                {
+                    FSLogger.Exception(e);
+                }
             }
         }
 
@@ -123,6 +135,10 @@ namespace Tizen.TV.Service.CoBA.Core
                 list.Add(new WeakReference<IChangeValue>(listener));
             }
         }
+
+        public void RegisterListener(IntegerKey key, IChangeValue listener) => RegisterListener(key.ToString(), listener);
+
+        public void UnregisterListener(IntegerKey key, IChangeValue listener) => UnregisterListener(key.ToString(), listener);
 
         public void UnregisterListener(string key, IChangeValue listener)
         {
