@@ -79,7 +79,12 @@ namespace Tizen.TV.Security.CA
             /// Alternative channel list that can be fetched from the cloud.
             /// </summary>
             /// <since_tizen> 9 </since_tizen>
-            ECHANNELLIST_APP
+            ECHANNELLIST_APP,
+
+            /// <summary>
+            /// The operator's home (rich UI) application, as the on-screen remote names it.
+            /// </summary>
+            HOME_APP = ERICHUI_APP,
         }
 
         /// <summary>

@@ -11,6 +11,7 @@ namespace Tizen.TV.UIFW.UIConfig
             POINT,
             SupportMouse,
             Friendly,
+            PointingModeFPS,
         }
 
         public static PointingMode SupportPointingMode { get; set; } = PointingMode.NATIVE_ONLY_MODE;

@@ -18,6 +18,7 @@ namespace Tizen.TV.FLUX
         Rtl = RTL,
         RightToLeft = RTL,
         RTOL = RTL,
+        LayoutRtl = RTL,
     }
 
     /// <summary>A NUI application that uses FLUX components.</summary>

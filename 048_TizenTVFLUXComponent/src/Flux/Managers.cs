@@ -162,7 +162,7 @@ namespace Tizen.TV.FLUX
     }
 
     /// <summary>System properties the toolkit follows.</summary>
-    public class SystemProperty
+    public partial class SystemProperty
     {
         public static SystemProperty Instance { get; } = new SystemProperty();
 
@@ -259,6 +259,9 @@ namespace Tizen.TV.FLUX
         Exclusive,
         GrabExclusive = Exclusive,
         GrabTopmost = Topmost,
+        EXCLUSIVE = Exclusive,
+        ExclusiveGrab = Exclusive,
+        NONEXCLUSIVE = SHARED,
     }
 
     /// <summary>Key grabs of a window: a grabbed key reaches the window even when a view consumes it.</summary>

@@ -38,16 +38,16 @@ namespace Tizen.TV.NUI
         /// <summary>The pattern played last (what a listener hears).</summary>
         public Pattern? LastPlayed { get; private set; }
 
-        /// <summary>Plays the pattern; false when feedback is off.</summary>
-        public bool Play(Pattern pattern)
+        /// <summary>Plays the pattern; 0 when played, -1 when feedback is off (the callers test the code).</summary>
+        public int Play(Pattern pattern)
         {
             if (!StateAudioFeedbackEnable)
             {
-                return false;
+                return -1;
             }
             LastPlayed = pattern;
             Tizen.Log.Info("TV.NUI", "audio feedback: " + pattern);
-            return true;
+            return 0;
         }
     }
 

@@ -1401,8 +1401,8 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
                 }
 
                 _logger.Error("Launching TVKey home application");
-                // The launch result is not checked; only exceptions are logged.
-                var res = operatorApplications.TryLaunchOperatorApplication(OperatorApplications.OperatorAppType.HOME_APP);
+                // The launch reports no result; only exceptions are logged.
+                operatorApplications.TryLaunchOperatorApplication(OperatorApplications.OperatorAppType.HOME_APP);
             }
             catch (Exception ex)
             {

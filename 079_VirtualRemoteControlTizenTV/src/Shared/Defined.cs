@@ -17,6 +17,8 @@ namespace VirtualRemoteControl.TizenTV.Shared
         public static readonly int HighLightBGSize = 13;
         public static readonly int NumGroupGap = 3;
         public static readonly int NumItemGap = 1;
+        // The focused number button is scaled by 1.35: (1.35 - 1) * 6 / 2 rounds up to 2 units on each side.
+        public static readonly ushort NumItemExtentSize = 2;
         public static readonly int DoneButtonHeight = 7;
         public static readonly int DoneButtonDefaultWidth = 30;
         public static readonly int NumPadHeight = 13;

@@ -10,7 +10,7 @@ using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Component = Tizen.TV.FLUX.Component.Component;
-using Tizen.TV.FLUX.Component.Extension.NList;
+using static Tizen.TV.FLUX.Component.Extension.NList;
 using Tizen.TV.UIFW.UIConfig;
 using NListItem = Tizen.TV.FLUX.Component.Extension.NList.Item;
 

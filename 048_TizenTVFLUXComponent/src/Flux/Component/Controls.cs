@@ -306,7 +306,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A plate (background panel) whose look follows its state.</summary>
-    public class UIPlate : Component
+    public partial class UIPlate : Component
     {
         private readonly Dictionary<string, Dictionary<string, object>> stateProperties = new Dictionary<string, Dictionary<string, object>>();
 
@@ -394,7 +394,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A tooltip bubble with a text.</summary>
-    public class Tooltip : Component
+    public partial class Tooltip : Component
     {
         public Tooltip() : base() { }
 

@@ -72,7 +72,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A button with a text: Return executes it.</summary>
-    public class ButtonBasicText : Component
+    public partial class ButtonBasicText : Component
     {
         private readonly TextLabel label = new TextLabel { Name = "Text" };
 

@@ -29,6 +29,13 @@ namespace Tizen.TV.FLUX.Component
         MatchParent = Frame,
         LinearVertical = Linear,
         USE_101UI = Frame,
+        // Names 079 uses: a landscape root and a relative layout stack like Frame; a grid is a table; a
+        // horizontal / flex layout is FlexH.
+        LANDSCAPE = Frame,
+        Relative = Frame,
+        Grid = Table,
+        Horizontal = FlexH,
+        Flex = FlexH,
     }
 
     public enum Aligns
@@ -53,6 +60,9 @@ namespace Tizen.TV.FLUX.Component
         CenterVertical = CenterLeft,
         VerticalCenter = CenterLeft,
         HorizontalCenter = TopCenter,
+        // Names 079 uses together (VCenter | HCenter): each names the centre.
+        VCenter = Center,
+        HCenter = Center,
     }
 
     public enum ResizePolicyTypes
@@ -72,6 +82,8 @@ namespace Tizen.TV.FLUX.Component
         SameAsSiblingOrParentItem = Shared,
         FitToParent = MatchParent,
         ResizeToFitContent = Wrap,
+        // Name 079 uses: the size follows the content.
+        InOut = Wrap,
     }
 
     public enum RearrangeRules
@@ -82,6 +94,8 @@ namespace Tizen.TV.FLUX.Component
         None = Off,
         REVERSE = On,
         Rearrange = On,
+        // Name 079 uses: the items keep their order (lines are not placed here).
+        WrapAround = Off,
     }
 
     public enum OmissionRules

@@ -175,7 +175,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>Colour presets by name, and chip names to colours through the colour-chip table.</summary>
-    public static class ColorPresetManager
+    public static partial class ColorPresetManager
     {
         private static readonly Dictionary<string, ColorPresetBase> colorPresets = new Dictionary<string, ColorPresetBase>();
 
