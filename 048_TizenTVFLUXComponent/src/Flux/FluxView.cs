@@ -19,6 +19,7 @@ namespace Tizen.TV.FLUX
         RightToLeft = RTL,
         RTOL = RTL,
         LayoutRtl = RTL,
+        Right = RTL,
     }
 
     /// <summary>A NUI application that uses FLUX components.</summary>

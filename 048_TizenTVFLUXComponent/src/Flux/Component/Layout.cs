@@ -36,6 +36,9 @@ namespace Tizen.TV.FLUX.Component
         Grid = Table,
         Horizontal = FlexH,
         Flex = FlexH,
+        // Names the wizard (070) uses: a vertical box stacks like FlexV; a layer layout overlays like Frame.
+        VBox = FlexV,
+        Layer = Frame,
     }
 
     public enum Aligns
@@ -63,6 +66,9 @@ namespace Tizen.TV.FLUX.Component
         // Names 079 uses together (VCenter | HCenter): each names the centre.
         VCenter = Center,
         HCenter = Center,
+        // Names the wizard (070) uses.
+        Vertical = CenterLeft,
+        RightBottom = BottomRight,
     }
 
     public enum ResizePolicyTypes
@@ -84,6 +90,9 @@ namespace Tizen.TV.FLUX.Component
         ResizeToFitContent = Wrap,
         // Name 079 uses: the size follows the content.
         InOut = Wrap,
+        // Names the wizard (070) uses: Fill fills the parent; AllocatedByParent takes the share the parent gives.
+        Fill = MatchParent,
+        AllocatedByParent = Shared,
     }
 
     public enum RearrangeRules
@@ -124,7 +133,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>Side margins of a root layout, in layout units.</summary>
-    public class Margin
+    public partial class Margin
     {
         public Margin() { }
 
@@ -245,7 +254,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A container that lays out its children with the policy of its LayoutType.</summary>
-    public class Layout : Component
+    public partial class Layout : Component
     {
         public Layout() : this(LayoutTypes.Frame) { }
 
