@@ -68,7 +68,7 @@ namespace Tizen.TV.FLUX.Component
 
 namespace Tizen.TV.FLUX.Component
 {
-    /// <summary>The screen background of a root layout and its orientation events.</summary>
+    /// <summary>The screen background of a root layout (its orientation events are in remoteNeeds.cs).</summary>
     public partial class RootLayout
     {
         /// <summary>Whether the screen background (its theme colour chip) is shown behind the layout.</summary>
@@ -80,10 +80,6 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>A view drawn as the background instead of the colour.</summary>
         public Tizen.NUI.BaseComponents.View CustomBackgroundView { get; set; }
 
-        /// <summary>Raised when the screen turns to portrait / to landscape.</summary>
-        public event global::System.EventHandler PortraitHandler;
-
-        public event global::System.EventHandler LandscapeHandler;
     }
 
     /// <summary>Top and bottom margins besides the side ones, in layout units.</summary>

@@ -29,6 +29,13 @@ namespace Tizen.TV.FLUX.Component
         MatchParent = Frame,
         LinearVertical = Linear,
         USE_101UI = Frame,
+        // Names 079 uses: a landscape root and a relative layout stack like Frame; a grid is a table; a
+        // horizontal / flex layout is FlexH.
+        LANDSCAPE = Frame,
+        Relative = Frame,
+        Grid = Table,
+        Horizontal = FlexH,
+        Flex = FlexH,
         // Names the wizard (070) uses: a vertical box stacks like FlexV; a layer layout overlays like Frame.
         VBox = FlexV,
         Layer = Frame,
@@ -56,6 +63,9 @@ namespace Tizen.TV.FLUX.Component
         CenterVertical = CenterLeft,
         VerticalCenter = CenterLeft,
         HorizontalCenter = TopCenter,
+        // Names 079 uses together (VCenter | HCenter): each names the centre.
+        VCenter = Center,
+        HCenter = Center,
         // Names the wizard (070) uses.
         Vertical = CenterLeft,
         RightBottom = BottomRight,
@@ -78,6 +88,8 @@ namespace Tizen.TV.FLUX.Component
         SameAsSiblingOrParentItem = Shared,
         FitToParent = MatchParent,
         ResizeToFitContent = Wrap,
+        // Name 079 uses: the size follows the content.
+        InOut = Wrap,
         // Names the wizard (070) uses: Fill fills the parent; AllocatedByParent takes the share the parent gives.
         Fill = MatchParent,
         AllocatedByParent = Shared,
@@ -91,6 +103,8 @@ namespace Tizen.TV.FLUX.Component
         None = Off,
         REVERSE = On,
         Rearrange = On,
+        // Name 079 uses: the items keep their order (lines are not placed here).
+        WrapAround = Off,
     }
 
     public enum OmissionRules
