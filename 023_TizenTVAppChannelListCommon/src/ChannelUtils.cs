@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Tizen.TV.Broadcast.TVService.API.Interface;
+using Tizen.TV.Broadcast.TVService;
 using static Tizen.TV.Broadcast.TVService.TVServiceAPI;
 using Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.FLUX.Component;

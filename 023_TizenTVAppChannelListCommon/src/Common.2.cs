@@ -145,7 +145,8 @@ namespace Tizen.TV.App.ChannelList.Common {
   /// needs both variants.
   /// </summary>
   public enum RecordingPopupState {
-  Recording = 0, RecordingOnFavorites = 1, Timeshifting = 2, TimeshiftingOnFavorites = 3
+  Recording = 0, RecordingOnFavorites = 1, Timeshifting = 2, TimeshiftingOnFavorites = 3,
+  RecordingOnChannels = Recording, TimeshiftingOnChannels = Timeshifting
 }
 }
 

@@ -153,7 +153,7 @@ namespace Tizen.TV.Broadcast.Hybridcast
 
 namespace Tizen.TV.Broadcast.Hybridcast.TVPlus
 {
-    public interface ITVPlus
+    public partial interface ITVPlus
     {
         bool GetGenreId(ulong genreId, out string genreName);
         bool IsTVPlusLaunched();
@@ -173,7 +173,7 @@ namespace Tizen.TV.Broadcast.Hybridcast.Live
         bool GetLiveContentConfig(LiveContentActivity activity, out LiveMSOConfigAttribute config);
     }
 
-    public interface IServiceFinder
+    public partial interface IServiceFinder
     {
         bool GetServiceIDByLiveChannel(LiveContentActivity activity, LiveChannelAttribute channel, out ulong serviceId);
     }
@@ -202,7 +202,7 @@ namespace Tizen.TV.Broadcast.Hybridcast.Types
 
     public enum LiveSourceType { AIR = 0, CABLE = 1, SATELLITE = 2 }
 
-    public class LiveChannelAttribute
+    public partial class LiveChannelAttribute
     {
         public int Major { get; set; }
         public int Minor { get; set; }

@@ -7,11 +7,12 @@ namespace Tizen.TV.Broadcast.ItvsHybridInfo
         string Title();
         string Detail();
         long Duration();
-        long StartTime();
+        ulong StartTime();
     }
 
     public class HCProgramAPI
     {
-        public IHCProgram GetPresentProgram(ulong serviceId) => null;
+        /// <summary>The call's status (negative: none on air) and the programme.</summary>
+        public (int, IHCProgram) GetPresentProgram(ulong serviceId) => (-1, null);
     }
 }

@@ -70,7 +70,7 @@ namespace Tizen.TV.Broadcast.BroadcastAppUtil
     /// <summary>How channel numbers are written in a TV mode.</summary>
     public class ChannelNumberFormat
     {
-        public bool MinorSeparatorSupported { get; set; }
+        public int MinorSeparatorSupported { get; set; }
         public char MinorSeparator { get; set; } = '-';
         public int MinChannelNumber { get; set; } = 1;
         public int MaxChannelNumber { get; set; } = 9999;
@@ -82,14 +82,14 @@ namespace Tizen.TV.Broadcast.BroadcastAppUtil
         /// <summary>Channels have major and minor numbers (major-minor) in ATSC modes only.</summary>
         public ChannelNumberFormat GetChannelNumberFormat(TvMode tvMode) => new ChannelNumberFormat
         {
-            MinorSeparatorSupported = tvMode != null && tvMode.serviceMode == ServiceMode.ATSC,
+            MinorSeparatorSupported = tvMode != null && tvMode.serviceMode == ServiceMode.ATSC ? 1 : 0,
         };
 
         /// <summary>"major", or "major-minor" when the channel has a minor number.</summary>
         public string GetChannelNumberString(TvMode tvMode, int channelType, ushort major, ushort minor)
         {
             var format = GetChannelNumberFormat(tvMode);
-            return minor > 0 && format.MinorSeparatorSupported ? $"{major}{format.MinorSeparator}{minor}" : major.ToString();
+            return minor > 0 && format.MinorSeparatorSupported != 0 ? $"{major}{format.MinorSeparator}{minor}" : major.ToString();
         }
     }
 
@@ -122,6 +122,44 @@ namespace Tizen.TV.Broadcast.BroadcastAppUtil
                 names[index] = name;
             }
             return true;
+        }
+    }
+}
+
+namespace Tizen.TV.Broadcast.Hybridcast.TVPlus
+{
+    public enum ChannelLogoSize { S = 0, M = 1, L = 2 }
+
+    public partial interface ITVPlus
+    {
+        /// <summary>The logo file of a TV Plus channel; no TV Plus service here, so none.</summary>
+        bool GetChannelLogo(ulong serviceId, ChannelLogoSize size, out string path)
+        {
+            path = null;
+            return false;
+        }
+    }
+}
+
+namespace Tizen.TV.Broadcast.Hybridcast.Types
+{
+    public partial class LiveChannelAttribute
+    {
+        /// <summary>Logo URL template ("%02d" stands for UrlIndex) and its index.</summary>
+        public string IconUrl { get; set; }
+        public string UrlIndex { get; set; }
+    }
+}
+
+namespace Tizen.TV.Broadcast.Hybridcast.Live
+{
+    public partial interface IServiceFinder
+    {
+        /// <summary>The live (internet) channel of a broadcast service; none is known here.</summary>
+        bool GetLiveChannelByServiceID(Tizen.TV.Broadcast.Hybridcast.Types.LiveContentActivity activity, ulong serviceId, out Tizen.TV.Broadcast.Hybridcast.Types.LiveChannelAttribute channel)
+        {
+            channel = null;
+            return false;
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using Tizen.TV.Broadcast.BroadcastAppUtil;
 using CCCategory = Tizen.TV.Broadcast.BroadcastAppUtil.Category;
+using CCSortMode = Tizen.TV.Broadcast.BroadcastAppUtil.SortMode;
 
 namespace Tizen.TV.App.ChannelList.Common
 {
@@ -35,10 +36,10 @@ namespace Tizen.TV.App.ChannelList.Common
         public const int FAV_6 = 6;
 
         public static readonly Category CategoryAll =
-            new Category(new CCNavigationModeInfo(CCCategory.ALL_CHANNELS, 0, SortMode.Default), "", "");
+            new Category(new CCNavigationModeInfo(CCCategory.ALL_CHANNELS, 0, CCSortMode.Default), "", "");
 
         public static Category CategoryFavorite(ulong favoriteId) =>
-            new Category(new CCNavigationModeInfo(CCCategory.FAVORITE_LIST, favoriteId, SortMode.BY_FAVORITE), "", "");
+            new Category(new CCNavigationModeInfo(CCCategory.FAVORITE_LIST, favoriteId, CCSortMode.BY_FAVORITE), "", "");
 
         public ID id;
         public ulong subID;

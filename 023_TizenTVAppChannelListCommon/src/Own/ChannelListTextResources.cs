@@ -1,7 +1,9 @@
 using System.Globalization;
 
-namespace Tizen.TV.App.ChannelList.ChannelListTextResources.TextResources
+namespace Tizen.TV.App.ChannelList.ChannelListTextResources
 {
+    public static class TextResources
+    {
     /// <summary>
     /// The shown texts of the channel list by string id (English; the string tables of other languages are not in
     /// the repo). Culture is the language asked for.
@@ -25,5 +27,6 @@ namespace Tizen.TV.App.ChannelList.ChannelListTextResources.TextResources
         public static string TV_SID_MIX_ITEMS => "{0} items";
         public static string TV_SID_SCAN_NOW => "Scan Now";
         public static string UID_CANCEL => "Cancel";
+    }
     }
 }
