@@ -30,6 +30,8 @@ namespace Tizen.TV.App.ChannelList.Common
 
         public int CurrentSubcategoryIndex { get; set; }
 
+        public bool HasSubcategories => SubCategories.Count > 0;
+
         /// <summary>The name shown on the tab: the chosen sub-category's for genres and channel types.</summary>
         public string Name => SubCategories.Count > 1 ? SubCategories[CurrentSubcategoryIndex].categoryName : category.categoryName;
 

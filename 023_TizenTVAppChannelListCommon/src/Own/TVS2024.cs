@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Text;
 using Tizen.TV.Broadcast.BroadcastAppUtil;
 using Tizen.TV.Broadcast.Hybridcast;
+using Tizen.TV.Broadcast.Hybridcast.TVPlus;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.API.Interface;
 using Tizen.TV.Broadcast.TVService.Types;

@@ -91,7 +91,17 @@ namespace Tizen.TV.App.ChannelList.Common
         }
 
         /// <summary>Index of the first item from start on (count items) that matches, -1 if none.</summary>
-        public static int FindIndex<T>(List<T> list, int start, int count, Predicate<T> match) => list.FindIndex(start, count, match);
+        public static int FindIndex<T>(IList<T> list, int start, int count, Predicate<T> match)
+        {
+            for (int i = start; i < start + count && i < list.Count; i++)
+            {
+                if (match(list[i]))
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
 
         /// <summary>Places the option list beside the view it belongs to (right of it, top aligned).</summary>
         public static void UpdateListOptionPosition(View parent, View listOption)

@@ -171,6 +171,7 @@ namespace Tizen.TV.FLUX.Component
             }
 
             public string Text { get; set; }
+            public string MainText { get => Text; set => Text = value; }
             public string SubText { get; set; }
             public bool IsSelected { get; set; }
             public bool Disabled { get; set; }
@@ -239,6 +240,7 @@ namespace Tizen.TV.FLUX.Component
         {
             ButtonClicked,
             Timeout,
+            OnButtonClicked = ButtonClicked,
         }
 
         public class ButtonEventArgs : EventArgs
