@@ -483,7 +483,7 @@ namespace Tizen.TV.FLUX.Component
         internal bool enableCommonStrokeView = true;
     }
 
-    public class TextTileSingleLine : TextTileBase
+    public partial class TextTileSingleLine : TextTileBase
     {
         public TextTileSingleLine(string presetName = "C_TextTileSingleLine_01", bool focusable = true) : base(presetName, focusable) { }
     }

@@ -239,6 +239,7 @@ namespace Tizen.TV.FLUX.Component
         public enum EventTypes
         {
             ButtonClicked,
+            ButtonPressed = ButtonClicked,
             Timeout,
             OnButtonClicked = ButtonClicked,
         }
