@@ -43,6 +43,8 @@ namespace Tizen.TV.FLUX.Component
             public int GroupIndex { get; set; }
             /// <summary>"Execute" (key) or "Click" (touch).</summary>
             public string Type { get; set; }
+            /// <summary>The item's view.</summary>
+            public Component ItemView { get; set; }
         }
 
         private Bridge bridge;
@@ -130,6 +132,7 @@ namespace Tizen.TV.FLUX.Component
                     component.Execute += (s, e) => ItemClickEvent?.Invoke(this, new ItemClickEventArgs
                     {
                         ItemIndex = index,
+                        ItemView = component,
                         Type = e.EventType == EventTypes.Touch ? "Click" : "Execute",
                     });
                 }
