@@ -37,11 +37,11 @@ namespace Tizen.TV.Service.CoBA.Core
         private int entryVersion = 0;
 
         private bool needToSave = false;
-        private List<System.Action> actions = new List<System.Action>();
+        private List<global::System.Action> actions = new List<global::System.Action>();
 
         public PreviewManagerDBCache()
         {
-            using (new CheckTime("PreviewManagerCache:Constructor", System.Reflection.MethodBase.GetCurrentMethod().Name))
+            using (new CheckTime("PreviewManagerCache:Constructor", global::System.Reflection.MethodBase.GetCurrentMethod().Name))
             {
                 try
                 {
@@ -70,7 +70,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     }
                     CreateTable();
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.Exception(e);
                 }
@@ -225,7 +225,7 @@ namespace Tizen.TV.Service.CoBA.Core
                         {
                             FSLogger.ErrorC("%s1", child);
                         }
-                        FSLogger.Exception(new System.Exception("Duplicated child"));
+                        FSLogger.Exception(new global::System.Exception("Duplicated child"));
                     }
 
                     // Children are stored as one comma separated string in list order, e.g. a, b,
@@ -403,7 +403,7 @@ namespace Tizen.TV.Service.CoBA.Core
             }
         }
 
-        public void Remove(string id, bool saveNow, System.Action action = null)
+        public void Remove(string id, bool saveNow, global::System.Action action = null)
         {
             FSLogger.InfoC("API Remove ID: %s1, save: %s2", id, saveNow ? "T" : "F");
             RemoveItem(id, false, true);
@@ -451,7 +451,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// <summary>
         /// The writer is not used; the text is built and returned.
         /// </summary>
-        public string DebugInfo(ref System.IO.StreamWriter writer)
+        public string DebugInfo(ref global::System.IO.StreamWriter writer)
         {
             List<Entry> datas = null;
 
@@ -467,10 +467,10 @@ namespace Tizen.TV.Service.CoBA.Core
             }
 
             // Throws if the previewdb folder does not exist.
-            var files = System.IO.Directory.GetFiles(DB.PATH_DATA + "previewdb", "*");
+            var files = global::System.IO.Directory.GetFiles(DB.PATH_DATA + "previewdb", "*");
             foreach (var file in files)
             {
-                var fileInfo = new System.IO.FileInfo(file);
+                var fileInfo = new global::System.IO.FileInfo(file);
                 ret += $"{file}:{fileInfo.Length}\n";
             }
 
