@@ -216,7 +216,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// <summary>
         /// Return All Component List
         /// </summary>
-        public System.Collections.Generic.List<string> Components()
+        public global::System.Collections.Generic.List<string> Components()
         {
             lock (st)
             {
@@ -238,6 +238,8 @@ namespace Tizen.TV.Service.CoBA.Core
                 return st.GetComponents(id, ref list, 9999, 9999);
             }
         }
+
+        public bool GetComponents(string id, ref List<Component> list, int max) => GetComponents(id, ref list, max, 9999);
 
         internal bool GetComponents(string id, ref List<Component> list, int max, int depth)
         {
