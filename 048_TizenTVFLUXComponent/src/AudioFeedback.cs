@@ -16,6 +16,9 @@ namespace Tizen.TV.FLUX.Component
         {
             MoveNavigation = 65,
             Select = 69,
+            // Names the FLUX lists use for the same two sounds.
+            Scrollable = MoveNavigation,
+            SelectSoft = Select,
         }
 
         static readonly AudioFeedback instance = new AudioFeedback();

@@ -1,6 +1,7 @@
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.UIFW;
+using UIConfig = Tizen.TV.UIFW.UIConfig;
 using System;
 using System.Collections.Generic;
 

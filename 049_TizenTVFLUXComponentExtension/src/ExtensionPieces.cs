@@ -160,6 +160,9 @@ namespace Tizen.TV.FLUX.Component.Extension
     internal class Header : Component
     {
         public Header(string presetName) : base(presetName, "Header") { }
+
+        /// <summary>Whether the header background stretches to the width of the UI area (else it fits its content).</summary>
+        public bool ExpandBgWidthToUIArea { get; set; } = true;
     }
 
     /// <summary>The data of one immersive banner item.</summary>

@@ -118,7 +118,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// changed, the offset is mirrored. Example: curr 150 with baseline 100 gives delta 50; a
         /// new baseline of 200 gives 250, or 150 when the direction changed.
         /// </summary>
-        public void SetPositionBaseline(int value, bool isUIDirectionChanged)
+        public void SetPositionBaseline(int value, bool isUIDirectionChanged = false)
         {
             // The cast to int drops the fractional part of curr, so the result can move by up to
             // one unit.

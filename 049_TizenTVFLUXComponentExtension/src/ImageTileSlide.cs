@@ -5,6 +5,7 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV;
 using Tizen.TV.FLUX;
+using Tizen.TV.FLUX.ExtensionLINQ;
 
 namespace Tizen.TV.FLUX.Component.Extension
 {

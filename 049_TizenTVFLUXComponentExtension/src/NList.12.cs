@@ -613,7 +613,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             /// </summary>
             public bool IsReusable { get; private set; } = false;
 
-            internal void SetParam(int first, int second, int third, int fourth)
+            internal void SetParam(int first, int second, int third, int fourth = 0)
             {
                 // param is a public field and can be set to null from outside, so it is recreated
                 // before writing.
@@ -640,7 +640,9 @@ namespace Tizen.TV.FLUX.Component.Extension
             /// <summary>
             /// AUTO Mode
             /// </summary>
-            AUTO = 1
+            AUTO = 1,
+            // The name the list reports for a looping list.
+            ON = AUTO
         }
 
         private EditModeArrowController EditModeArrowController

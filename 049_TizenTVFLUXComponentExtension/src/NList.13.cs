@@ -14,6 +14,8 @@ namespace Tizen.TV.FLUX.Component.Extension
         FitToBottom,
         FitToLeft,
         FitToRight,
+        // The name the scroll view uses for "no per-item policy".
+        Auto = None,
     }
 
     /// <summary>

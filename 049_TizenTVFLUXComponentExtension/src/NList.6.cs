@@ -396,7 +396,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// duration is in milliseconds and sets how long rendering stays active. The dirty flag
         /// makes the scroll view rebuild on its next pass.
         /// </summary>
-        private void UpdateRendering(int duration)
+        private void UpdateRendering(int duration = 1000)
         {
             RenderingBehaviorManager.Instance.UpdateRendering(focusFollowingView, duration);
             FluxExLogger.DebugP("isDirty = true");

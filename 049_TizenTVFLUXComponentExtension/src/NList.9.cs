@@ -349,7 +349,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// <summary>
         /// Removes the clone title of a group; does nothing when there is no clone or clone title.
         /// </summary>
-        void UnbindCloneGroupTitle(NListGroupItem groupItem, int groupIndex, bool notifyRender)
+        void UnbindCloneGroupTitle(NListGroupItem groupItem, int groupIndex, bool notifyRender = false)
         {
             if (groupItem == null || groupItem.clone == null || groupItem.clone.groupTitle == null)
                 return;

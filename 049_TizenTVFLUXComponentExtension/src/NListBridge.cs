@@ -730,7 +730,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// <since_tizen> 13 </since_tizen>
         public global::System.Action<Component> SizeChanged = null;
 
-        public virtual void TC_API(string type, int[] param)
+        public virtual void TC_API(string type, params int[] param)
         {
         }
 

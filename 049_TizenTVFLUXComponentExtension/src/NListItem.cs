@@ -32,6 +32,13 @@ namespace Tizen.TV.FLUX.Component.Extension
 
 		// when divider is set, this value become 1.
 		internal int expectedUnitSizeWidth;
+
+		/// <summary>Focus index values: Out (no item focused) and In (the first focusable index).</summary>
+		internal enum ItemFocus
+		{
+			Out = -1,
+			In = 0,
+		}
 	}
 
 	/// <summary>

@@ -87,13 +87,13 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// 즉, 값이 주어진 요소들만 변경한다. 전달되지 않은 값은 현재 값을 유지한다.
         /// 나머지 다른 정보들은 건드리지 않는다.
         /// </summary>
-        public void SetChanges(float? x = null, float? y = null, float? w = null, float? h = null)
+        public void SetChanges(float? x = null, float? y = null, float? width = null, float? height = null)
         {
             // Going through InitRect also collapses curr, sour and dest and clears Opacity.
             float X = x ?? this.X;
             float Y = y ?? this.Y;
-            float Width = w ?? this.Width;
-            float Height = h ?? this.Height;
+            float Width = width ?? this.Width;
+            float Height = height ?? this.Height;
 
             this.InitRect(X, Y, Width, Height);
         }

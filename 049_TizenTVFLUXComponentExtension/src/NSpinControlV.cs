@@ -55,7 +55,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
             if (this.preset == null)
             {
-                throw new System.ArgumentNullException("preset was wrong : " + preset);
+                throw new global::System.ArgumentNullException("preset was wrong : " + preset);
             }
 
             if ((this.preset) is CNSpinControlV01)

@@ -644,7 +644,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 		#endregion
 
 		#region Internal/Protected/Private Member
-		protected void UpdateRendering(int duration)
+		protected void UpdateRendering(int duration = 1000)
 		{
 			RenderingBehaviorManager.Instance.UpdateRendering(renderRequestView, duration);
 		}

@@ -286,7 +286,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             }
             EventManager.Initialize();
             this.scrollableView = this.CreateScrollableLayout();
-            this.scrollableView.ProcessEventAction = new System.Action(this.ProcessEvent);
+            this.scrollableView.ProcessEventAction = new global::System.Action(this.ProcessEvent);
             this.scrollableView.PutEventAction = new Action<MainEvent>(this.PutMainEvent);
             this.scrollableView.DragHoldAction = new Action<bool>(this.OnDragHold);
             this.listPresetBase.ListArea.Add(this.scrollableView);
@@ -503,8 +503,8 @@ namespace Tizen.TV.FLUX.Component.Extension
             ev.update.compId = comp.ID;
             // A Fill policy is sent as -1 instead of a size, which leaves that dimension to the
             // renderer.
-            ev.update.width = ((comp.LayoutParam.WidthResizePolicy == ResizePolicyTypes.Fill) ? -1.0 : comp.UnitSizeWidth);
-            ev.update.height = ((comp.LayoutParam.HeightResizePolicy == ResizePolicyTypes.Fill) ? -1.0 : comp.UnitSizeHeight);
+            ev.update.width = ((comp.LayoutParam.WidthResizePolicy == ResizePolicyTypes.Fill) ? -1 : comp.UnitSizeWidth);
+            ev.update.height = ((comp.LayoutParam.HeightResizePolicy == ResizePolicyTypes.Fill) ? -1 : comp.UnitSizeHeight);
             ev.update.morphingOn = false;
             ev.update.supportMotion = false;
             int groupIndex;

@@ -480,7 +480,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             ComponentBase componentInstance = item.ItemView;
             if (componentInstance != null)
             {
-                FluxLogger.InfoP("-- [%d1] UnbindItem: [%d2][%d3] isRemove: [%d4] ", (long)ID, (long)item.UID, (long)componentInstance.ID, System.Convert.ToInt32(isRemove));
+                FluxLogger.InfoP("-- [%d1] UnbindItem: [%d2][%d3] isRemove: [%d4] ", (long)ID, (long)item.UID, (long)componentInstance.ID, global::System.Convert.ToInt32(isRemove));
                 string type = item.ViewType;
                 ownBridge.OnUnBindComponent(type, componentInstance);
                 if (isRemove)
@@ -559,7 +559,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 component.SizeHeight = height;
             }
             FluxExLogger.InfoP("[%d1] item:[%d2][%s1] WidthResizePolicy:[%d3] HeightResizePolicy:[%d4] needUpdateLayout:%d5",
-                (long)ID, (long)component.ID, (int)component.LayoutParam.WidthResizePolicy, (int)component.LayoutParam.HeightResizePolicy, System.Convert.ToInt32(needUpdateLayout), component.Name);
+                (long)ID, (long)component.ID, (int)component.LayoutParam.WidthResizePolicy, (int)component.LayoutParam.HeightResizePolicy, global::System.Convert.ToInt32(needUpdateLayout), component.Name);
             if (needUpdateLayout)
             {
                 component.UpdateLayout();

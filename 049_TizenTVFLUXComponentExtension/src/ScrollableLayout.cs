@@ -689,7 +689,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// Releases pinned item positions before scrolling. An animated scroll with no duration
         /// takes 1000 ms.
         /// </summary>
-        internal void ScrollTo(float destination, bool flagAni, uint? duration = null)
+        internal void ScrollTo(float destination, bool flagAni = false, uint? duration = null)
         {
             if (needClearItemsPositionPolicy)
             {
@@ -1941,7 +1941,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         {
             if (renderCore.IsRunningOnMainThread)
             {
-                throw new System.InvalidOperationException("'isRunningOnMainThread' was already true");
+                throw new global::System.InvalidOperationException("'isRunningOnMainThread' was already true");
             }
             if (ContainerPixelWidth == 0)
             {
@@ -3283,7 +3283,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 this.dest.Height = this.sour.Height = this.curr.Height = h;
             }
 
-            public void SetChanges(float? x = null, float? y = null, float? w = null, float? h = null)
+            public void SetChanges(float? x = null, float? y = null, float? width = null, float? height = null)
             {
                 if (x != null)
                 {
@@ -3297,15 +3297,15 @@ namespace Tizen.TV.FLUX.Component.Extension
                     this.dest.Y = this.sour.Y = this.curr.Y = Y;
                 }
 
-                if (w != null)
+                if (width != null)
                 {
-                    Width = (float)w;
+                    Width = (float)width;
                     this.dest.Width = this.sour.Width = this.curr.Width = Width;
                 }
 
-                if (h != null)
+                if (height != null)
                 {
-                    Height = (float)h;
+                    Height = (float)height;
                     this.dest.Height = this.sour.Height = this.curr.Height = Height;
                 }
             }
@@ -3525,7 +3525,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             {
                 Clear();
                 if (item == null)
-                    throw new System.Exception("item cannot be null");
+                    throw new global::System.Exception("item cannot be null");
 
                 this.Item = item;
                 this.itemStartX = item.ItemRect.curr.X;
@@ -3548,7 +3548,10 @@ namespace Tizen.TV.FLUX.Component.Extension
         {
             NONE,
             START,
-            END
+            END,
+            // Names the editable grid uses.
+            Before = START,
+            After = END,
         }
 
         /// <summary>

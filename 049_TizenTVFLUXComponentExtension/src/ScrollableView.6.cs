@@ -77,7 +77,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             UpdateListTitleDestination(focusIndex, CurrentFocusedItem, groupItem);
 
             // Stop main-list title motion!
-            bool reachToDest = System.Math.Abs(RENDER.ListTitle.ItemRect.curr.Y - RENDER.ListTitle.ItemRect.dest.Y) < 0.01f;
+            bool reachToDest = global::System.Math.Abs(RENDER.ListTitle.ItemRect.curr.Y - RENDER.ListTitle.ItemRect.dest.Y) < 0.01f;
             // Within 0.01 px of the destination the motion is marked done, so a finished motion is
             // not stepped again.
             if (reachToDest)

@@ -699,8 +699,8 @@ namespace Tizen.TV.FLUX.Component.Extension
 
                     // Example: a partly visible item 40 px before the edge against a complete one
                     // 260 px past it picks the partly visible item, because 40 < 260.
-                    float firstVisibleDistance = System.Math.Abs(firstVisiblePos - edgePos);
-                    float firstCompVisDistance = System.Math.Abs(firstCompVisPos - edgePos);
+                    float firstVisibleDistance = global::System.Math.Abs(firstVisiblePos - edgePos);
+                    float firstCompVisDistance = global::System.Math.Abs(firstCompVisPos - edgePos);
                     bestFocusIndex = firstVisibleDistance < firstCompVisDistance ? FirstVisibleItemIndex : firstCompVisIndex;
                 }
                 finally
@@ -861,7 +861,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             float moveEndPos = (UIDirection == UIDirection.RightToLeft ? containerRight - ListPadding.Right : containerLeft + ListPadding.Left) - renderCore.scrollPosition.dest;
             // The sign is flipped because content moves opposite to the target. Example: an item
             // at 2000, with the edge at 60 - (-1000) = 1060, gives a scrollX of -940.
-            int scrollX = (int)(-System.Math.Round(firstVisiblePosCurrentPage - moveEndPos));
+            int scrollX = (int)(-global::System.Math.Round(firstVisiblePosCurrentPage - moveEndPos));
 
             // scroll to the position of the focused item
             RequestScroll(scrollX, setFocus ? firstItemIndexOfNextPage : -1, true, true);
@@ -928,7 +928,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 }
             }
 
-            int scrollX = (int)System.Math.Round(diffX);
+            int scrollX = (int)global::System.Math.Round(diffX);
             // In fixed focus mode the focus moves even when the caller did not ask for it, and
             // focus is set before the scroll.
             RequestScroll(scrollX, needSetFocus || FixedFocus ? destIndex : -1, true, FixedFocus);

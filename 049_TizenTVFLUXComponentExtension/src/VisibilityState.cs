@@ -9,6 +9,7 @@ namespace Tizen.TV.FLUX.Component.Extension
     {
         NotVisible,
         PartiallyVisible,
-        FullyVisible
+        FullyVisible,
+        Invisible = NotVisible,
     }
 }

@@ -151,7 +151,7 @@ namespace Tizen.NUI
     public enum GestureSourceType { Invalid = -1, Primary = 1, Secondary = 3, Tertiary = 2, Mouse = 10, Touch = 11 }
     public enum GestureSourceDataType { Invalid = -1, MousePrimary = 1, MouseSecondary = 3, MouseTertiary = 2 }
 
-    public class PanGesture : Gesture
+    public partial class PanGesture : Gesture
     {
         public PanGesture() { Type = GestureType.Pan; }
         public Vector2 Velocity { get; set; } = new Vector2();

@@ -55,11 +55,31 @@ namespace Tizen.TV.FLUX
         public static void WarnP(string format, params object[] args) => Tizen.Log.Warn(Tag, Format(format, args));
         public static void ErrorP(string format, params object[] args) => Tizen.Log.Error(Tag, Format(format, args));
         public static void FatalP(string format, params object[] args) => Tizen.Log.Fatal(Tag, Format(format, args));
-        public static void Info(string message) => Tizen.Log.Info(Tag, message);
-        public static void Debug(string message) => Tizen.Log.Debug(Tag, message);
-        public static void Warn(string message) => Tizen.Log.Warn(Tag, message);
-        public static void Error(string message) => Tizen.Log.Error(Tag, message);
-        public static void Fatal(string message) => Tizen.Log.Fatal(Tag, message);
+        /// <summary>The fixed-slot form: numbers fill %d1.., strings %s1.., floats %f1.. (unused slots are skipped).</summary>
+        public static void InfoP(string format, long d1 = NULL, long d2 = NULL, long d3 = NULL, long d4 = NULL, long d5 = NULL, string s1 = null, string s2 = null, string s3 = null, string s4 = null, string s5 = null, double f1 = NULL, double f2 = NULL, double f3 = NULL, double f4 = NULL, double f5 = NULL)
+            => Tizen.Log.Info(Tag, FormatSlots(format, new long[] { d1, d2, d3, d4, d5 }, new[] { s1, s2, s3, s4, s5 }, new[] { f1, f2, f3, f4, f5 }));
+
+        internal static string FormatSlots(string format, long[] d, string[] s, double[] f)
+        {
+            if (format == null)
+            {
+                return null;
+            }
+            var sb = new StringBuilder(format);
+            for (int i = 4; i >= 0; i--)
+            {
+                if (d[i] != NULL) sb.Replace("%d" + (i + 1), d[i].ToString());
+                if (s[i] != null) sb.Replace("%s" + (i + 1), s[i]);
+                if (f[i] != NULL) sb.Replace("%f" + (i + 1), f[i].ToString());
+            }
+            return sb.ToString();
+        }
+
+        public static void Info(string format, params object[] args) => Tizen.Log.Info(Tag, Format(format, args));
+        public static void Debug(string format, params object[] args) => Tizen.Log.Debug(Tag, Format(format, args));
+        public static void Warn(string format, params object[] args) => Tizen.Log.Warn(Tag, Format(format, args));
+        public static void Error(string format, params object[] args) => Tizen.Log.Error(Tag, Format(format, args));
+        public static void Fatal(string format, params object[] args) => Tizen.Log.Fatal(Tag, Format(format, args));
         public static string EnumToString<T>(T value) => Convert.ToString(value);
     }
 
@@ -68,14 +88,14 @@ namespace Tizen.TV.FLUX
     {
         public UnitSize() { }
 
-        public UnitSize(float width, float height)
+        public UnitSize(int width, int height)
         {
             Width = width;
             Height = height;
         }
 
-        public float Width { get; set; }
-        public float Height { get; set; }
+        public int Width { get; set; }
+        public int Height { get; set; }
 
         public override string ToString() => $"{Width},{Height}";
     }
@@ -116,10 +136,17 @@ namespace Tizen.TV.FLUX
 
         public int PPU => (int)FloatPPU;
 
-        public int UnitToPixel(float unit) => (int)Math.Round(unit * FloatPPU);
+        /// <summary>The user's UI scale (1 = none); applies to scalable views only.</summary>
+        public float UIScaleFactor { get; set; } = 1f;
+
+        public int UnitToPixel(float unit) => UnitToPixel(unit, true);
+
+        public int UnitToPixel(float unit, bool isScalable) => (int)Math.Round(unit * FloatPPU * (isScalable ? UIScaleFactor : 1f));
 
         public float UnitToPixelF(float unit) => unit * FloatPPU;
 
-        public float PixelToUnit(float pixel) => pixel / FloatPPU;
+        public int PixelToUnit(float pixel) => PixelToUnit(pixel, true);
+
+        public int PixelToUnit(float pixel, bool isScalable) => (int)Math.Round(pixel / (FloatPPU * (isScalable ? UIScaleFactor : 1f)));
     }
 }

@@ -27,6 +27,13 @@ namespace Tizen.TV.FLUX
             LastGeometry = (x, y, width, height);
             return IsGraphicZoomEnabled;
         }
+
+        /// <summary>Writes the focused rectangle scaled about its centre by the zoom factors.</summary>
+        public static bool WriteGeometryInfo(float x, float y, float width, float height, float scaleX, float scaleY, bool isFocused)
+        {
+            float w = width * scaleX, h = height * scaleY;
+            return WriteGeometryInfo(x - (w - width) / 2, y - (h - height) / 2, w, h);
+        }
     }
 
     /// <summary>A view that shows a video (the video plane punches through it).</summary>

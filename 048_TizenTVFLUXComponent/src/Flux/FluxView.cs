@@ -18,6 +18,10 @@ namespace Tizen.TV.FLUX
         Rtl = RTL,
         RightToLeft = RTL,
         RTOL = RTL,
+        // Names by the side where a line starts.
+        Left = LTR,
+        Right = RTL,
+        Rtol = RTL,
     }
 
     /// <summary>A NUI application that uses FLUX components.</summary>
@@ -97,9 +101,75 @@ namespace Tizen.TV.FLUX
 
         internal virtual void OnDirectionChanged(DirectionChangedEventArgs e) { }
 
+        internal UnitSize unitSize = new UnitSize(0, 0);
+
+        /// <summary>The size in layout units; setting it sizes the view in pixels.</summary>
+        public UnitSize UnitSize
+        {
+            get => unitSize;
+            set
+            {
+                unitSize = value ?? new UnitSize(0, 0);
+                SyncPixelSize();
+            }
+        }
+
+        private Vector4 unitCornerRadius;
+
+        /// <summary>The corner radius in layout units; setting it sets the pixel corner radius.</summary>
+        public Vector4 UnitCornerRadius
+        {
+            get => unitCornerRadius;
+            set
+            {
+                unitCornerRadius = value;
+                CornerRadius = value == null ? null : new Vector4(UnitToPixel(value.X), UnitToPixel(value.Y), UnitToPixel(value.Z), UnitToPixel(value.W));
+            }
+        }
+
+        public int UnitSizeWidth
+        {
+            get => unitSize.Width;
+            set
+            {
+                unitSize.Width = value;
+                SyncPixelSize();
+            }
+        }
+
+        public int UnitSizeHeight
+        {
+            get => unitSize.Height;
+            set
+            {
+                unitSize.Height = value;
+                SyncPixelSize();
+            }
+        }
+
+        internal void SetUnitSizeInternal(int width, int height)
+        {
+            unitSize.Width = width;
+            unitSize.Height = height;
+            SyncPixelSize();
+        }
+
+        private void SyncPixelSize()
+        {
+            SizeWidth = UnitToPixel(unitSize.Width);
+            SizeHeight = UnitToPixel(unitSize.Height);
+        }
+
+
         public int UnitToPixel(float unit) => DisplayMetrics.Instance.UnitToPixel(unit);
 
-        public float PixelToUnit(float pixel) => DisplayMetrics.Instance.PixelToUnit(pixel);
+        /// <summary>Adds a child view (FLUX name for Add).</summary>
+        public void Attach(View child) => Add(child);
+
+        /// <summary>Removes a child view (FLUX name for Remove).</summary>
+        public void Detach(View child) => Remove(child);
+
+        public int PixelToUnit(float pixel) => DisplayMetrics.Instance.PixelToUnit(pixel);
 
         public class DirectionChangedEventArgs : EventArgs
         {

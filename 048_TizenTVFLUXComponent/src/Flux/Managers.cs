@@ -29,6 +29,20 @@ namespace Tizen.TV.FLUX.Component
         public const string CORNER_RADIUS_DEFAULT_TYPE = "Default";
         public const float T20 = 20f;
         public const float T24 = 24f;
+        public const int T28 = 28;
+        public const float OPACITY_PRESSED = 0.65f;
+        public const float SCALE_DISAPPEAR_01 = 0.9f;
+        // Motion durations (ms) and the Bezier control points of the motion curves.
+        public const int DURATION_FADE_IN_01 = 250;
+        public const int DURATION_FADE_OUT_01 = 200;
+        public const int DURATION_APPEAR_02 = 400;
+        public const int DURATION_DISAPPEAR_01 = 300;
+        public static readonly Vector2 CURVE_BASIC_V1 = new Vector2(0.33f, 0f);
+        public static readonly Vector2 CURVE_BASIC_V2 = new Vector2(0.3f, 1f);
+        public static readonly Vector2 CURVE_OUT_V1 = new Vector2(0.17f, 0.17f);
+        public static readonly Vector2 CURVE_OUT_V2 = new Vector2(0.3f, 1f);
+        public static readonly Vector2 CURVE_APPEAR_V1 = new Vector2(0.22f, 0.25f);
+        public static readonly Vector2 CURVE_APPEAR_V2 = new Vector2(0f, 1f);
         /// <summary>Picker width in units by spinner count (1, 2, 3 spinners).</summary>
         public static readonly int[] PickerWidth = { 20, 44, 68 };
         public const int PickerHeight = 30;
@@ -77,6 +91,24 @@ namespace Tizen.TV.FLUX
         public void Initialize() => IsInitialized = true;
 
         public void CleanUp() => IsInitialized = false;
+
+        private string pressedKey;
+
+        /// <summary>True while a key is held: the same key went down again before it came up (a repeat).</summary>
+        public bool LongPressed { get; private set; }
+
+        public void KeyPressed(Key key)
+        {
+            string name = key?.KeyPressedName;
+            LongPressed = name != null && name == pressedKey;
+            pressedKey = name;
+        }
+
+        public void KeyReleased(Key key)
+        {
+            pressedKey = null;
+            LongPressed = false;
+        }
     }
 
     /// <summary>The UI scale follows the window: started by ComponentEntry, stopped by CleanUp.</summary>
@@ -277,5 +309,15 @@ namespace Tizen.TV.FLUX
         public static bool UnGrabKey(Window window, string keyName, TVKeyGrabModes mode = TVKeyGrabModes.Topmost) => keyName != null && grabbed.Remove(keyName);
 
         public static bool IsGrabbed(string keyName) => keyName != null && grabbed.ContainsKey(keyName);
+
+        /// <summary>The display resource ID of a window: the program's one window is resource 1; no window gives 0.</summary>
+        public static int GetResourceID(Window window) => window == null ? 0 : 1;
+
+        /// <summary>The window size in layout units.</summary>
+        public static UnitSize GetWindowUnitSize(this Window window)
+        {
+            var size = window?.WindowSize;
+            return new UnitSize(size == null ? 0 : DisplayMetrics.Instance.PixelToUnit(size.Width), size == null ? 0 : DisplayMetrics.Instance.PixelToUnit(size.Height));
+        }
     }
 }

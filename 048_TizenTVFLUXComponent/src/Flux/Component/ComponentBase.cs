@@ -15,6 +15,10 @@ namespace Tizen.TV.FLUX.Component
         Default,
         ExecuteIsFocus,
         FocusOnly,
+        // A pointer event is handed on to the view below; a mouse acts like a second touch.
+        Pass,
+        DuplicatedMouse,
+        DEFAULT = Default,
     }
 
     /// <summary>A theme colour slot of a component: a colour chip name or a colour preset name.</summary>
@@ -110,9 +114,8 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>The base of every FLUX component: a view with a size in layout units, layout parameters, focus and state.</summary>
-    public class ComponentBase : FluxView
+    public partial class ComponentBase : FluxView
     {
-        private UnitSize unitSize = new UnitSize(0, 0);
         private bool focused;
         private bool disabled;
         private bool selected;
@@ -163,44 +166,12 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>Whether a state change is handed on to the child components.</summary>
         public bool EnablePropagateState { get; set; } = true;
 
-        public Vector4 UnitCornerRadius { get; set; }
-
         public Vector4 PixelCornerRadius => UnitCornerRadius == null ? null : new Vector4(UnitToPixel(UnitCornerRadius.X), UnitToPixel(UnitCornerRadius.Y), UnitToPixel(UnitCornerRadius.Z), UnitToPixel(UnitCornerRadius.W));
 
         public string ThemeBackgroundColorPreset
         {
             get => ThemeColor["BackgroundColor"].ColorPreset;
             set => ThemeColor["BackgroundColor"].ColorPreset = value;
-        }
-
-        public UnitSize UnitSize
-        {
-            get => unitSize;
-            set
-            {
-                unitSize = value ?? new UnitSize(0, 0);
-                SyncPixelSize();
-            }
-        }
-
-        public float UnitSizeWidth
-        {
-            get => unitSize.Width;
-            set
-            {
-                unitSize.Width = value;
-                SyncPixelSize();
-            }
-        }
-
-        public float UnitSizeHeight
-        {
-            get => unitSize.Height;
-            set
-            {
-                unitSize.Height = value;
-                SyncPixelSize();
-            }
         }
 
         public UnitPosition UnitPosition
@@ -214,19 +185,6 @@ namespace Tizen.TV.FLUX.Component
                     PositionY = UnitToPixel(value.Y);
                 }
             }
-        }
-
-        internal void SetUnitSizeInternal(float width, float height)
-        {
-            unitSize.Width = width;
-            unitSize.Height = height;
-            SyncPixelSize();
-        }
-
-        private void SyncPixelSize()
-        {
-            SizeWidth = UnitToPixel(unitSize.Width);
-            SizeHeight = UnitToPixel(unitSize.Height);
         }
 
         /// <summary>Sets the size in pixels and lays out again.</summary>
@@ -444,7 +402,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A component built from a named preset: the preset's elements (by tree index) become its children.</summary>
-    public class Component : ComponentBase
+    public partial class Component : ComponentBase
     {
         /// <summary>True while a partial (embedded) component is on screen: key focus is not restored then.</summary>
         internal static bool isPartialComponent = false;

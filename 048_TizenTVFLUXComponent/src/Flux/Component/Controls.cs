@@ -39,10 +39,14 @@ namespace Tizen.TV.FLUX.Component
         Basic_02,
         Scroll_01,
         Focus_01,
+        // Kinds of motion the FLUX lists name (combined with | where a jump without bounce is wanted).
+        Opacity = 16,
+        Jump = 32,
+        BounceNone = 64,
     }
 
     /// <summary>Animates view properties; on this host an animation ends at once with its final values.</summary>
-    public class FluxAnimationPlayer : IDisposable
+    public partial class FluxAnimationPlayer : IDisposable
     {
         private readonly List<(object target, string property, object value)> steps = new List<(object, string, object)>();
 
@@ -64,6 +68,9 @@ namespace Tizen.TV.FLUX.Component
         public event EventHandler Finished;
 
         public void AnimateTo(object target, string property, object destination) => steps.Add((target, property, destination));
+
+        /// <summary>Animates between the start and end times (ms) along the curve; here the destination is set on Play.</summary>
+        public void AnimateTo(object target, string property, object destination, int startTime, int endTime, Vector4 curve) => AnimateTo(target, property, destination);
 
         public void Clear() => steps.Clear();
 
@@ -100,7 +107,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>An image element: the image url is shown by an image view child.</summary>
-    public class ImageBox : Component
+    public partial class ImageBox : Component
     {
         private readonly ImageView image = new ImageView { Name = "Image" };
 
@@ -126,6 +133,8 @@ namespace Tizen.TV.FLUX.Component
 
         public Color OverlayColor { get; set; }
 
+        public bool RoundCornerEnabled { get; set; }
+
         public override bool SetColorByPropertyInternal(string property, Color color)
         {
             if (property == "OverlayColor")
@@ -138,7 +147,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A frame animation image (a folder of frames); playing ends at once on the last frame.</summary>
-    public class FrameImageBox : ImageBox
+    public partial class FrameImageBox : ImageBox
     {
         private int minFrame;
         private int maxFrame = -1;
@@ -150,6 +159,12 @@ namespace Tizen.TV.FLUX.Component
         public string FolderPath { get; set; }
 
         public int CurrentFrameIndex { get; set; }
+
+        /// <summary>The index of the last frame of the loaded frames.</summary>
+        public int LastFrameIndex { get; set; }
+
+        /// <summary>How often the frames play (-1: endlessly).</summary>
+        public int LoopCount { get; set; } = 1;
 
         /// <summary>True when the light animation is off (the completion is not waited for).</summary>
         public bool LiteAnimationOff { get; set; }
@@ -184,7 +199,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A text element: the text is shown by a text label child.</summary>
-    public class TextBox : Component
+    public partial class TextBox : Component
     {
         private readonly TextLabel label = new TextLabel { Name = "Text" };
         private bool isTextEnlarge;
@@ -226,6 +241,24 @@ namespace Tizen.TV.FLUX.Component
         public Extents UnitPadding { get; set; } = new Extents();
 
         public int OverflowOption { get; set; }
+
+        public HorizontalAlignment HorizontalAlign
+        {
+            get => label.HorizontalAlignment;
+            set => label.HorizontalAlignment = value;
+        }
+
+        public VerticalAlignment VerticalAlign
+        {
+            get => label.VerticalAlignment;
+            set => label.VerticalAlignment = value;
+        }
+
+        /// <summary>The font weight (a font style name such as "..._500").</summary>
+        public string TextWeight { get; set; }
+
+        /// <summary>Whether the text plays the default select motion when executed.</summary>
+        public bool DefaultSelectMotionEnabled { get; set; } = true;
 
         public bool IsTextEnlarge
         {
@@ -306,13 +339,20 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A plate (background panel) whose look follows its state.</summary>
-    public class UIPlate : Component
+    public partial class UIPlate : Component
     {
         private readonly Dictionary<string, Dictionary<string, object>> stateProperties = new Dictionary<string, Dictionary<string, object>>();
 
         public UIPlate() : base() { }
 
         public UIPlate(string presetName) : base(presetName, null) { }
+
+        public UIPlate(string presetName, bool shadowEnable) : base(presetName, null)
+        {
+            ShadowEnable = shadowEnable;
+        }
+
+        public bool ShadowEnable { get; set; } = true;
 
         /// <summary>Sets a property value used in a state.</summary>
         public void UpdateStateProperty(string state, string property, object value)
@@ -712,6 +752,11 @@ namespace Tizen.TV.FLUX.Component
         RIGHT,
         UP,
         DOWN,
+        // Names the FLUX lists use for the same arrows.
+        NormalLeftArrow = LEFT,
+        NormalRightArrow = RIGHT,
+        Up = UP,
+        Down = DOWN,
     }
 
     public enum MouseArrowEventType
@@ -720,12 +765,19 @@ namespace Tizen.TV.FLUX.Component
         ExecutedDuringMouseDown,
         ContinuouslyExecuted,
         MouseUp,
+        // Names the vertical list uses for the three events that turn a page.
+        Previous = Started,
+        Next = ExecutedDuringMouseDown,
+        AliasBlock = ContinuouslyExecuted,
     }
 
     public enum MouseArrowType
     {
         Horizontal,
         Vertical,
+        // Names the lists use: arrows on both sides (left/right) of a horizontal list, up/down of a vertical one.
+        ArrowBothSide = Horizontal,
+        ScrollableBase = Vertical,
     }
 
     public class MouseArrowExecuteEventArgs : EventArgs

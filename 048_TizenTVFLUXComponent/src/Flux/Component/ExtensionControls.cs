@@ -25,6 +25,24 @@ namespace Tizen.TV.FLUX.Component
         }
 
         public DirectionType Direction { get; set; }
+
+        /// <summary>The size of the scroll thumb in layout units.</summary>
+        public UnitSize ScrollSize { get; set; }
+
+        public uint Value { get; private set; }
+        public uint LowerBound { get; private set; }
+        public uint UpperBound { get; private set; }
+
+        /// <summary>Moves the thumb to the value within [lower, upper] (a value past the bounds is clamped).</summary>
+        public void SetValue(uint value, uint lower, uint upper, bool animate, MotionTypes motionType)
+        {
+            LowerBound = lower;
+            UpperBound = Math.Max(lower, upper);
+            Value = Math.Min(Math.Max(value, LowerBound), UpperBound);
+        }
+
+        /// <summary>Shows the bar; it would fade out after the duration (ms), which is not drawn here.</summary>
+        public void Show(int duration) => Show();
     }
 
     /// <summary>A divider line between items or groups (type "DividerV" / "DividerH" ...).</summary>
@@ -36,6 +54,21 @@ namespace Tizen.TV.FLUX.Component
         }
 
         public string DividerType { get; }
+
+        public string MainColorChip
+        {
+            get => ThemeColor["MainColor"].ColorChip;
+            set => ThemeColor["MainColor"].ColorChip = value;
+        }
+
+        public string SubColorChip
+        {
+            get => ThemeColor["SubColor"].ColorChip;
+            set => ThemeColor["SubColor"].ColorChip = value;
+        }
+
+        /// <summary>Insets of the line in layout units.</summary>
+        public Extents UnitPadding { get; set; } = new Extents();
     }
 
     /// <summary>The shadow at the start or end of a scrolled list that shows more content lies beyond.</summary>
@@ -57,8 +90,6 @@ namespace Tizen.TV.FLUX.Component
         public TouchableArrow() : base() { }
 
         public string JsonFilePath { get; set; }
-
-        public int LastFrameIndex { get; set; }
     }
 
     /// <summary>An arrow icon pointing in a direction.</summary>

@@ -21,6 +21,9 @@ namespace Tizen.TV.FLUX.Component
         ABSOLUTE = Frame,
         VERTICAL = FlexV,
         LinearX = Linear,
+        LinearY = Linear,
+        HORIZONTAL = FlexH,
+        BETWEEN = FlexH,
         // Names 031 uses: a relative/overlay/superimposed layout stacks like Frame; LinearVertical is Linear.
         RelativeLayout = Frame,
         OverlayLayout = Frame,
@@ -47,6 +50,11 @@ namespace Tizen.TV.FLUX.Component
         CENTER_START = CenterLeft,
         CENTER_END = CenterRight,
         BOTTOM_CENTER = BottomCenter,
+        BOTTOM_END = BottomRight,
+        LEFT = CenterLeft,
+        RIGHT = CenterRight,
+        Right = CenterRight,
+        Bottom = BottomCenter,
         // Names 031 uses.
         Top = TopCenter,
         CenterVertical = CenterLeft,
@@ -71,6 +79,8 @@ namespace Tizen.TV.FLUX.Component
         SameAsSiblingOrParentItem = Shared,
         FitToParent = MatchParent,
         ResizeToFitContent = Wrap,
+        Fill = MatchParent,
+        FixedInPixel = Fixed,
     }
 
     public enum RearrangeRules
@@ -265,8 +275,8 @@ namespace Tizen.TV.FLUX.Component
         {
             var spec = new Spec(view.LayoutParam, view)
             {
-                W = (int)Math.Round(view.UnitSizeWidth),
-                H = (int)Math.Round(view.UnitSizeHeight),
+                W = view.UnitSizeWidth,
+                H = view.UnitSizeHeight,
                 Visibility = view.Visibility,
             };
             if (view is Layout)

@@ -291,6 +291,23 @@ namespace Tizen.TV.FLUX.Component
             }
         }
 
+        public static void DestroyViewList<T>(ref List<T> views) where T : View
+        {
+            if (views != null)
+            {
+                foreach (T view in views)
+                {
+                    if (view != null)
+                    {
+                        view.Unparent();
+                        view.Dispose();
+                    }
+                }
+                views.Clear();
+                views = null;
+            }
+        }
+
         public static void DestroyTimer(ref Timer timer)
         {
             if (timer != null)
@@ -331,6 +348,13 @@ namespace Tizen.TV.FLUX.Component
         {
             int z = e?.Wheel?.Z ?? 0;
             return z < 0 ? "Up" : (z > 0 ? "Down" : null);
+        }
+
+        /// <summary>A wheel step as a horizontal key name: "Left" for a negative step, "Right" for a positive one; null for none.</summary>
+        public string ConvertWheelEventToHorizontal(View.WheelEventArgs e, bool allowRepeat = true)
+        {
+            int z = e?.Wheel?.Z ?? 0;
+            return z < 0 ? "Left" : (z > 0 ? "Right" : null);
         }
 
         public bool IsPrimaryMouseButton(Gesture gesture) => gesture == null || gesture.SourceData != GestureSourceDataType.MouseSecondary;
