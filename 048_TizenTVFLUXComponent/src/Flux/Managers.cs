@@ -92,16 +92,28 @@ namespace Tizen.TV.FLUX
 
         public void CleanUp() => IsInitialized = false;
 
-        private string pressedKey;
+        /// <summary>Longest gap (ms) between two downs of one key that still counts as the key being held.</summary>
+        public const uint RepeatGap = 150;
 
-        /// <summary>True while a key is held: the same key went down again before it came up (a repeat).</summary>
+        private string pressedKey;
+        private uint holdStart;
+        private uint lastDown;
+
+        /// <summary>True once a key has been held (repeating downs, each within RepeatGap) for the long-press time.</summary>
         public bool LongPressed { get; private set; }
 
         public void KeyPressed(Key key)
         {
             string name = key?.KeyPressedName;
-            LongPressed = name != null && name == pressedKey;
+            uint time = key?.Time ?? 0;
+            bool repeating = name != null && name == pressedKey && time >= lastDown && time - lastDown <= RepeatGap;
+            if (!repeating)
+            {
+                holdStart = time;
+            }
             pressedKey = name;
+            lastDown = time;
+            LongPressed = repeating && time - holdStart >= Constant.MINIMUM_LONGPRESS_HOLDTIME;
         }
 
         public void KeyReleased(Key key)

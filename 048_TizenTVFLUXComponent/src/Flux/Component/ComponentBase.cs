@@ -258,11 +258,23 @@ namespace Tizen.TV.FLUX.Component
             set => hovered = value;
         }
 
-        /// <summary>Gives key focus to this component.</summary>
+        /// <summary>
+        /// Gives key focus to this component; inside a view that holds key focus (a list and its items) the
+        /// focus stays with that view and this component only takes the focused state.
+        /// </summary>
         public bool SetFocus()
         {
+            View current = FocusManager.Instance.GetCurrentFocusView();
+            for (View parent = GetParent() as View; current != null && parent != null; parent = parent.GetParent() as View)
+            {
+                if (parent == current)
+                {
+                    Focused = true;
+                    return true;
+                }
+            }
             Focusable = true;
-            return FocusManager.Instance.GetCurrentFocusView() == this || FocusManager.Instance.SetCurrentFocusView(this);
+            return current == this || FocusManager.Instance.SetCurrentFocusView(this);
         }
 
         /// <summary>Takes key focus away from this component.</summary>
