@@ -18,6 +18,7 @@ namespace Tizen.TV.FLUX
         Rtl = RTL,
         RightToLeft = RTL,
         RTOL = RTL,
+        LayoutRtl = RTL,
         // Names by the side where a line starts.
         Left = LTR,
         Right = RTL,

@@ -1,7 +1,7 @@
 namespace Tizen.TV.Service.CoBA.Core.Manager
 {
-    using System;
-    using System.Collections.Generic;
+    using global::System;
+    using global::System.Collections.Generic;
     using Tizen.TV.Broadcast.Hybridcast;
     using Tizen.TV.Service.CoBA.Common;
 
@@ -157,7 +157,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             {
                 Notify(eventName, param1, param2, param3);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e);
             }

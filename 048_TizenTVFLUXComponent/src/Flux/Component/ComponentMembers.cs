@@ -10,9 +10,14 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>How big the corner radius of a component is, relative to its size class.</summary>
     public enum UnitCornerRadiusSizeTypes
     {
-        Default,
-        Smaller,
-        Larger,
+        NONE,
+        SMALL,
+        MEDIUM,
+        LARGE,
+        // Names the FLUX extension uses.
+        Default = MEDIUM,
+        Smaller = SMALL,
+        Larger = LARGE,
     }
 
     /// <summary>Bezier curves of the FLUX motions (x1, y1, x2, y2).</summary>

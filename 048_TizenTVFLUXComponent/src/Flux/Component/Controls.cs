@@ -133,8 +133,6 @@ namespace Tizen.TV.FLUX.Component
 
         public Color OverlayColor { get; set; }
 
-        public bool RoundCornerEnabled { get; set; }
-
         public override bool SetColorByPropertyInternal(string property, Color color)
         {
             if (property == "OverlayColor")
@@ -434,7 +432,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A tooltip bubble with a text.</summary>
-    public class Tooltip : Component
+    public partial class Tooltip : Component
     {
         public Tooltip() : base() { }
 
@@ -523,7 +521,7 @@ namespace Tizen.TV.FLUX.Component
         internal bool enableCommonStrokeView = true;
     }
 
-    public class TextTileSingleLine : TextTileBase
+    public partial class TextTileSingleLine : TextTileBase
     {
         public TextTileSingleLine(string presetName = "C_TextTileSingleLine_01", bool focusable = true) : base(presetName, focusable) { }
     }

@@ -19,6 +19,7 @@ namespace Tizen.TV.FLUX.Component
         Table,
         // Names callers use: an absolute layout places children where they are (Frame); a vertical one stacks them.
         ABSOLUTE = Frame,
+        Absolute = Frame,
         VERTICAL = FlexV,
         LinearX = Linear,
         LinearY = Linear,
@@ -31,6 +32,20 @@ namespace Tizen.TV.FLUX.Component
         MatchParent = Frame,
         LinearVertical = Linear,
         USE_101UI = Frame,
+        // Names 079 uses: a landscape root and a relative layout stack like Frame; a grid is a table; a
+        // horizontal / flex layout is FlexH.
+        LANDSCAPE = Frame,
+        Relative = Frame,
+        Grid = Table,
+        Horizontal = FlexH,
+        Flex = FlexH,
+        // Names the wizard (070) uses: a vertical box stacks like FlexV; a layer layout overlays like Frame.
+        VBox = FlexV,
+        Layer = Frame,
+        // Names the view plug-ins (077) use: horizontal/vertical boxes and an overlay of stacked children.
+        Hbox = FlexH,
+        Vbox = FlexV,
+        Overlay = Frame,
     }
 
     public enum Aligns
@@ -60,6 +75,15 @@ namespace Tizen.TV.FLUX.Component
         CenterVertical = CenterLeft,
         VerticalCenter = CenterLeft,
         HorizontalCenter = TopCenter,
+        // Names 079 uses together (VCenter | HCenter): each names the centre.
+        VCenter = Center,
+        HCenter = Center,
+        // Names the wizard (070) uses.
+        Vertical = CenterLeft,
+        RightBottom = BottomRight,
+        // Names the view plug-ins (077) use.
+        MIDDLE_CENTER = Center,
+        MIDDLE_LEFT = CenterLeft,
     }
 
     public enum ResizePolicyTypes
@@ -79,8 +103,12 @@ namespace Tizen.TV.FLUX.Component
         SameAsSiblingOrParentItem = Shared,
         FitToParent = MatchParent,
         ResizeToFitContent = Wrap,
-        Fill = MatchParent,
         FixedInPixel = Fixed,
+        // Name 079 uses: the size follows the content.
+        InOut = Wrap,
+        // Names the wizard (070) uses: Fill fills the parent; AllocatedByParent takes the share the parent gives.
+        Fill = MatchParent,
+        AllocatedByParent = Shared,
     }
 
     public enum RearrangeRules
@@ -91,6 +119,8 @@ namespace Tizen.TV.FLUX.Component
         None = Off,
         REVERSE = On,
         Rearrange = On,
+        // Name 079 uses: the items keep their order (lines are not placed here).
+        WrapAround = Off,
     }
 
     public enum OmissionRules
@@ -119,7 +149,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>Side margins of a root layout, in layout units.</summary>
-    public class Margin
+    public partial class Margin
     {
         public Margin() { }
 
@@ -240,7 +270,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A container that lays out its children with the policy of its LayoutType.</summary>
-    public class Layout : Component
+    public partial class Layout : Component
     {
         public Layout() : this(LayoutTypes.Frame) { }
 

@@ -11,7 +11,7 @@ using Tizen.NUI.Binding;
 namespace Tizen.TV.FLUX.Component
 {
     /// <summary>Makes and binds the item views of a list for its data source.</summary>
-    public abstract class Bridge
+    public abstract partial class Bridge
     {
         public virtual string GetItemViewType(int groupIndex, int itemIndex) => null;
         public virtual Component OnCreateItemView(string viewType) => null;
@@ -43,6 +43,8 @@ namespace Tizen.TV.FLUX.Component
             public int GroupIndex { get; set; }
             /// <summary>"Execute" (key) or "Click" (touch).</summary>
             public string Type { get; set; }
+            /// <summary>The item's view.</summary>
+            public Component ItemView { get; set; }
         }
 
         private Bridge bridge;
@@ -130,6 +132,7 @@ namespace Tizen.TV.FLUX.Component
                     component.Execute += (s, e) => ItemClickEvent?.Invoke(this, new ItemClickEventArgs
                     {
                         ItemIndex = index,
+                        ItemView = component,
                         Type = e.EventType == EventTypes.Touch ? "Click" : "Execute",
                     });
                 }
@@ -171,6 +174,7 @@ namespace Tizen.TV.FLUX.Component
             }
 
             public string Text { get; set; }
+            public string MainText { get => Text; set => Text = value; }
             public string SubText { get; set; }
             public bool IsSelected { get; set; }
             public bool Disabled { get; set; }
@@ -238,7 +242,9 @@ namespace Tizen.TV.FLUX.Component
         public enum EventTypes
         {
             ButtonClicked,
+            ButtonPressed = ButtonClicked,
             Timeout,
+            OnButtonClicked = ButtonClicked,
         }
 
         public class ButtonEventArgs : EventArgs
