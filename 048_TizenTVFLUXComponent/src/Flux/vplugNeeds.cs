@@ -1,14 +1,7 @@
 // FLUX members the view-plugin parts (018, 069, 077) use (branch vplug).
 namespace Tizen.TV.FLUX
 {
-    public partial class FluxView
-    {
-        /// <summary>The width of UnitSize in layout units (0 while no unit size is set).</summary>
-        public float UnitSizeWidth => UnitSize?.Width ?? 0;
-
-        /// <summary>The height of UnitSize in layout units (0 while no unit size is set).</summary>
-        public float UnitSizeHeight => UnitSize?.Height ?? 0;
-    }
+    // FluxView.UnitSizeWidth / UnitSizeHeight: in the core (FluxView.cs).
 }
 
 namespace Tizen.TV.FLUX.Component
@@ -33,14 +26,7 @@ namespace Tizen.TV.FLUX.Component
 
 namespace Tizen.TV.FLUX.Component
 {
-    /// <summary>Corner radius sizes of the design system.</summary>
-    public enum UnitCornerRadiusSizeTypes
-    {
-        NONE,
-        SMALL,
-        MEDIUM,
-        LARGE,
-    }
+    // UnitCornerRadiusSizeTypes: in the core (Component/ComponentMembers.cs).
 
     public partial class ImageBox
     {
@@ -51,7 +37,5 @@ namespace Tizen.TV.FLUX.Component
         }
 
         public bool RoundCornerStrokeEnabled { get; set; }
-
-        public UnitCornerRadiusSizeTypes UnitCornerRadiusSizeType { get; set; }
     }
 }

@@ -22,6 +22,9 @@ namespace Tizen.TV.FLUX.Component
         Absolute = Frame,
         VERTICAL = FlexV,
         LinearX = Linear,
+        LinearY = Linear,
+        HORIZONTAL = FlexH,
+        BETWEEN = FlexH,
         // Names 031 uses: a relative/overlay/superimposed layout stacks like Frame; LinearVertical is Linear.
         RelativeLayout = Frame,
         OverlayLayout = Frame,
@@ -62,6 +65,11 @@ namespace Tizen.TV.FLUX.Component
         CENTER_START = CenterLeft,
         CENTER_END = CenterRight,
         BOTTOM_CENTER = BottomCenter,
+        BOTTOM_END = BottomRight,
+        LEFT = CenterLeft,
+        RIGHT = CenterRight,
+        Right = CenterRight,
+        Bottom = BottomCenter,
         // Names 031 uses.
         Top = TopCenter,
         CenterVertical = CenterLeft,
@@ -95,6 +103,7 @@ namespace Tizen.TV.FLUX.Component
         SameAsSiblingOrParentItem = Shared,
         FitToParent = MatchParent,
         ResizeToFitContent = Wrap,
+        FixedInPixel = Fixed,
         // Name 079 uses: the size follows the content.
         InOut = Wrap,
         // Names the wizard (070) uses: Fill fills the parent; AllocatedByParent takes the share the parent gives.
@@ -296,8 +305,8 @@ namespace Tizen.TV.FLUX.Component
         {
             var spec = new Spec(view.LayoutParam, view)
             {
-                W = (int)Math.Round(view.UnitSizeWidth),
-                H = (int)Math.Round(view.UnitSizeHeight),
+                W = view.UnitSizeWidth,
+                H = view.UnitSizeHeight,
                 Visibility = view.Visibility,
             };
             if (view is Layout)
