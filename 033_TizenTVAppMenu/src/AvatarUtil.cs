@@ -1,4 +1,3 @@
-using org.tizen.menu.entity;
 using Tizen.NUI;
 using Tizen.TV.Service.CoBA.Common;
 

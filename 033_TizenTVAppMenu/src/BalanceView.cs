@@ -5,9 +5,7 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Component.TileComponents;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Common.Constants;
 using Tizen.TV.Service.ViewPlugin.Common;
 
 namespace Tizen.TV.App.Menu

@@ -31,7 +31,7 @@ namespace Tizen.TV.App.Menu
         /// Width is read once at construction, so it must be recomputed here or a high-contrast
         /// toggle leaves the old thickness.
         /// </summary>
-        protected override void OnHighContrastChanged(object sender, System.EventArgs e)
+        protected override void OnHighContrastChanged(object sender, global::System.EventArgs e)
         {
             base.OnHighContrastChanged(sender, e);
             BorderlineWidth = GetInnerLineWidth();

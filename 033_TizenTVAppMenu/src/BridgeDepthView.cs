@@ -2,19 +2,15 @@ using System;
 using Tizen.TV.App.Menu;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Component.Extension.NList;
-using Tizen.TV.NUI.Component;
+using Component = Tizen.TV.FLUX.Component.Component;
+using static Tizen.TV.FLUX.Component.Extension.NList;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.NUI.Component.Extension;
 using Tizen.NUI;
 using static Tizen.TV.App.Menu.MenuServiceUtil;
 using Window = Tizen.NUI.Window;
-using Tizen.TV.Service.Accessibility;
 using Tizen.Multimedia;
-using Tizen.TV.Service.CoBA.Extension;
-using Tizen.TV.Service.EasySetup;
 
 namespace Tizen.TV.App.Menu
 {

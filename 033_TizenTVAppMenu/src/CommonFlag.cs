@@ -2,7 +2,7 @@ using System;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System;
 using Tizen.TV.System.Config;
-using static Interop.SettingsCSharpAPI;
+using static Tizen.TV.App.Menu.Interop.SettingsCSharpAPI;
 
 namespace Tizen.TV.App.Menu
 {

@@ -129,7 +129,7 @@ namespace Tizen.TV.App.Menu
                     return true;
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.ErrorC("Error %s1", e.Message);
             }
@@ -158,7 +158,7 @@ namespace Tizen.TV.App.Menu
                 deviceID = jsonNodeInfo["di"].ToString();
                 FSLogger.Info("signupStatus : " + signupStatus + ", deviceID : " + deviceID);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e.Message);
             }
@@ -406,7 +406,7 @@ namespace Tizen.TV.App.Menu
             // seen.
             if (m_flagFileSmokeTestExist == (int)SmokeTestFileExist.Checking)
             {
-                bool flagFileExist = System.IO.File.Exists("/opt/data/smoke_test");
+                bool flagFileExist = global::System.IO.File.Exists("/opt/data/smoke_test");
                 if (flagFileExist == true)
                 {
                     FSLogger.InfoC("File exist");
@@ -438,7 +438,7 @@ namespace Tizen.TV.App.Menu
                 value = Config.system_info.GetCustomBoolean(key);
                 FSLogger.Info($"GetBoolean key : {key}, value : {value}");
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e.ToString());
                 return false;
@@ -459,7 +459,7 @@ namespace Tizen.TV.App.Menu
                 FSLogger.Info($"Get Int key : {key}, value : {value}");
                 return true;
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e.ToString());
             }
@@ -487,7 +487,7 @@ namespace Tizen.TV.App.Menu
                 int ret = Vconf.SetString(key, value);
                 FSLogger.Info($"set vconf ret = {ret}");
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error("exception: " + e.ToString());
             }
@@ -505,7 +505,7 @@ namespace Tizen.TV.App.Menu
                 value = defaultValue;
                 value = Vconf.GetString(vconfKey);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error("exception: " + e.ToString());
                 value = defaultValue;
@@ -523,7 +523,7 @@ namespace Tizen.TV.App.Menu
                 int ret = Vconf.SetBool(key, value);
                 FSLogger.Info($"set vconf ret = {ret}");
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error("exception: " + e.ToString());
             }
@@ -545,7 +545,7 @@ namespace Tizen.TV.App.Menu
                     return false;
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e.ToString());
                 value = defaultValue;

@@ -4,7 +4,6 @@ using System.IO;
 using System.Diagnostics;
 
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.App.SettingService;
 
 namespace Tizen.TV.App.Menu
 {

@@ -1,4 +1,3 @@
-using Tizen.TV.App.InputDevice;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;
@@ -16,21 +15,21 @@ namespace Tizen.TV.App.Menu
         /// Hook slots assigned by the window or view layer, so that state code can drive the UI
         /// without holding a reference to it.
         /// </summary>
-        public static System.Action<int> SetAutoHideTime;
-        public static System.Action<bool> SetAutoHideEnable;
-        public static System.Action<bool> SetMenuClippedEnable;
-        public static System.Action<bool, bool>  SetWindowVisible;
-        public static System.Action<GrabKeyTypes>  GrabKey;
-        public static System.Action<GrabKeyTypes>  UnGrabKey;
-        public static System.Action<string>  GrabSingleKey;
-        public static System.Action<string>  UnGrabSingleKey;
-        public static System.Action<UIDirection>  UIDirectionChanged;
-        public static System.Action<FirstPageScrollType>  FirstPageScrollTypeChanged;
-        public static System.Func<bool> GetWindowVisible;
-        public static System.Func<bool> IsFirstViewDefaultFocusState;
-        public static System.Func<bool> IsRecentViewDefaultFocusState;
-        public static System.Func<(float left, float top, float right, float bottom)> GetMenuScreenPosition;
-        public static System.Action<Layout> SetMenuTouchDummyLayout;
+        public static global::System.Action<int> SetAutoHideTime;
+        public static global::System.Action<bool> SetAutoHideEnable;
+        public static global::System.Action<bool> SetMenuClippedEnable;
+        public static global::System.Action<bool, bool>  SetWindowVisible;
+        public static global::System.Action<GrabKeyTypes>  GrabKey;
+        public static global::System.Action<GrabKeyTypes>  UnGrabKey;
+        public static global::System.Action<string>  GrabSingleKey;
+        public static global::System.Action<string>  UnGrabSingleKey;
+        public static global::System.Action<UIDirection>  UIDirectionChanged;
+        public static global::System.Action<FirstPageScrollType>  FirstPageScrollTypeChanged;
+        public static global::System.Func<bool> GetWindowVisible;
+        public static global::System.Func<bool> IsFirstViewDefaultFocusState;
+        public static global::System.Func<bool> IsRecentViewDefaultFocusState;
+        public static global::System.Func<(float left, float top, float right, float bottom)> GetMenuScreenPosition;
+        public static global::System.Action<Layout> SetMenuTouchDummyLayout;
 
         /// <summary>
         /// Starts as AppView.None until the first view is set.
@@ -254,8 +253,8 @@ namespace Tizen.TV.App.Menu
         /// Captured from CultureInfo.CurrentCulture when the class is first touched. Later changes
         /// to the thread culture are not reflected unless this is set.
         /// </summary>
-        private static System.Globalization.CultureInfo currentCultureInfo = System.Globalization.CultureInfo.CurrentCulture;
-        public static System.Globalization.CultureInfo CurrentCultureInfo
+        private static global::System.Globalization.CultureInfo currentCultureInfo = global::System.Globalization.CultureInfo.CurrentCulture;
+        public static global::System.Globalization.CultureInfo CurrentCultureInfo
         {
             get
             {

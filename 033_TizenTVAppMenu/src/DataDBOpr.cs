@@ -26,7 +26,7 @@ namespace Tizen.TV.App.Menu
         public static bool IsDBReady()
         {
             // Both the flag file and the cache file must exist. Either one alone is not enough.
-            return System.IO.File.Exists(ConfigFile.DB_READY_FLAG) && System.IO.File.Exists(ConfigFile.DB_CACHE_FILE);
+            return global::System.IO.File.Exists(ConfigFile.DB_READY_FLAG) && global::System.IO.File.Exists(ConfigFile.DB_CACHE_FILE);
         }
 
         public bool PrepareDB()
@@ -165,7 +165,7 @@ namespace Tizen.TV.App.Menu
         private bool OpenAndCheckDB()
         {
             FSLogger.Info("check " + ConfigFile.DB_CACHE_FILE);
-            if (!System.IO.File.Exists(ConfigFile.DB_CACHE_FILE))
+            if (!global::System.IO.File.Exists(ConfigFile.DB_CACHE_FILE))
             {
                 FSLogger.Error("no db file");
                 return false;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using Tizen.TV.Service.CoBA.Common;
 
-using Tizen.TV.Service.CoBA.Common.CommonMenu;
 
 using System.Globalization;
 
@@ -13,7 +12,6 @@ using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.API;
 using Tizen.TV.Broadcast.TVService.API.Interface;
 using Tizen.TV.Broadcast.TVService.Types;
-using Tizen.TV.Service.CoBA.Common.Enum;
 using Tizen.TV.System;
 
 using System.Linq;

@@ -1,7 +1,6 @@
 using Tizen.NUI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System;
-using static Tizen.TV.Service.CoBA.Common.ExtendedDebug;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.Bnr;
 

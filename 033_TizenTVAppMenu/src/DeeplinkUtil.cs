@@ -1,6 +1,5 @@
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.Applications;
-using static Tizen.TV.Service.CoBA.Common.ExtendedDebug;
 using Tizen.Applications.Exceptions;
 using Tizen.TV.Service.Sso;
 using Tizen.TV.System;

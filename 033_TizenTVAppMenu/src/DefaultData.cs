@@ -132,7 +132,7 @@ namespace Tizen.TV.App.Menu
                     }
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e.ToString());
             }

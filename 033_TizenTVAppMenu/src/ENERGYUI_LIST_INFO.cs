@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Tizen.NUI.Components;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.NUI.Component;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.System;
 using Newtonsoft.Json;

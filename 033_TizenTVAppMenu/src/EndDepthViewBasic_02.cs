@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using Tizen.TV.App.Menu.FLUX.Element;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Component.Extension.NList;
-using Tizen.TV.FLUX.State;
+using static Tizen.TV.FLUX.Component.Extension.NList;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
 

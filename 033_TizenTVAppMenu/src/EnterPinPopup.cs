@@ -5,7 +5,6 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.System;
-using static Tizen.TV.App.Menu.FactoryResetPopup;
 
 namespace Tizen.TV.App.Menu
 {

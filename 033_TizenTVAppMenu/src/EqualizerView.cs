@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using SettingDataInterface;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;

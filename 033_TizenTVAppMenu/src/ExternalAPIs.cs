@@ -1,5 +1,4 @@
 using Tizen.TV.System.Avoc;
-using static Tizen.TV.Service.CoBA.Common.ExtendedDebug;
 
 namespace Tizen.TV.App.Menu
 {

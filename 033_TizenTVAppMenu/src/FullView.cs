@@ -1667,7 +1667,7 @@ namespace Tizen.TV.App.Menu
                 return;
             }
 
-            hideLoadingTimer = new System.Timers.Timer(timeout);
+            hideLoadingTimer = new global::System.Timers.Timer(timeout);
             hideLoadingTimer.Elapsed += OnHideLoadingTimerElapsed;
         }
 
@@ -1688,7 +1688,7 @@ namespace Tizen.TV.App.Menu
         /// <summary>
         /// Event occurred after timeout.
         /// </summary>
-        private void OnHideLoadingTimerElapsed(object sender, System.Timers.ElapsedEventArgs e)
+        private void OnHideLoadingTimerElapsed(object sender, global::System.Timers.ElapsedEventArgs e)
         {
             FSLogger.InfoC("OnHideLoadingTimerElapsed");
             FSEventManager.Send<FSEventManager.Object>(f =>
@@ -2002,7 +2002,7 @@ namespace Tizen.TV.App.Menu
         SettingViewPluginPageBase currentPage;
         FluxAnimation UpdatePanelWidthAnimation;
         PageSwitchAnimation pageSwitchAnimation;
-        System.Timers.Timer hideLoadingTimer;
+        global::System.Timers.Timer hideLoadingTimer;
         AlphaFunction ALPHAFUNCTION_FLUX_BASIC;
         bool risManagerInitFlag;
         bool loadingViewCreateFlag;

@@ -1,15 +1,13 @@
 using Tizen.Applications;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.NUI.GUide;
+using Component = Tizen.TV.FLUX.Component.Component;
 using Tizen.NUI;
 using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Action;
 using Tizen.TV.Service.CoBA.Common;
-using static Tizen.TV.App.Menu.MenuLogger;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.App.Utility;
 using Tizen.TV.Service.Settings;

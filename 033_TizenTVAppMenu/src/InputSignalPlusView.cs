@@ -1,6 +1,5 @@
 using global::Tizen.NUI;
 using global::Tizen.NUI.BaseComponents;
-using Tizen.TV.App.Menu.Setting;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;

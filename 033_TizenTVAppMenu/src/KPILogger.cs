@@ -1,10 +1,10 @@
 namespace Tizen.TV.App.Menu
 {
-	using System;
-	using System.Collections.Generic;
-	using System.Globalization;
-	using System.Runtime.InteropServices;
-	using System.Text;
+	using global::System;
+	using global::System.Collections.Generic;
+	using global::System.Globalization;
+	using global::System.Runtime.InteropServices;
+	using global::System.Text;
 
 	using Tizen.Network.Bluetooth;
 	using Tizen.TV.Application.Utility;
@@ -70,7 +70,7 @@ namespace Tizen.TV.App.Menu
 			// Each log runs on its own thread-pool task while the fields below are static and
 			// shared, so two close calls can interleave and one event may go out with another's
 			// description. The caller never waits for or sees the result.
-			_ = System.Threading.Tasks.Task.Run(() =>
+			_ = global::System.Threading.Tasks.Task.Run(() =>
 			{
 				try
 				{

@@ -19,7 +19,7 @@ namespace Tizen.TV.App.Menu
         /// is called.
         /// </summary>
         private static readonly Semaphore sem = new Semaphore(0, 200);
-        private static System.Threading.Thread taskThread = null;
+        private static global::System.Threading.Thread taskThread = null;
         public static MenuDataListUpdated menuDataListUpdated;
 
         public static bool Initialize()

@@ -3,7 +3,6 @@ using Tizen.NUI;
 using System.Collections.Generic;
 using System.Linq;
 
-using Tizen.TV.NUI.GUIComponents;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Components;
 using View = Tizen.NUI.BaseComponents.View;

@@ -1,15 +1,11 @@
 namespace Tizen.TV.App.Menu
 {
-    using ContextManager;
     using Tizen.NUI.BaseComponents;
     using Tizen.TV.FLUX;
     using Tizen.TV.FLUX.Component;
     using Tizen.TV.FLUX.Component.Extension;
-    using Tizen.TV.FLUX.Component.Extension.NList;
-    using Tizen.TV.NUI.Component.Bridge;
+    using static Tizen.TV.FLUX.Component.Extension.NList;
     using Tizen.TV.Service.CoBA.Common;
-    using Tizen.TV.Service.CoBA.Core.SmartHomeHub;
-    using UI.Config;
 
     /// <summary>
     /// Vertical list of setting categories, drawn under a one-unit divider that is hidden while the

@@ -5,7 +5,6 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Component.Extension;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
-using Object = Tizen.NUI.Object;
 
 namespace Tizen.TV.App.Menu
 {

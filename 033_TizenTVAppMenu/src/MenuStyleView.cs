@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.NUI.Component;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.Settings;
@@ -12,7 +11,6 @@ using Tizen.TV.UIFW.UIConfig;
 using Tizen.TV.Application.Utility;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.NUI.Component.Extension;
 using Tizen.TV.Application.Window;
 
 namespace Tizen.TV.App.Menu

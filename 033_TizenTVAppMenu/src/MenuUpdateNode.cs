@@ -1,7 +1,5 @@
 using Tizen.NUI;
 using Tizen.TV.Broadcast.TVService;
-using Tizen.TV.NUI.Component;
-using static Tizen.TV.App.Menu.ComponentBase.NSComponentBase;
 
 namespace Tizen.TV.App.Menu
 {

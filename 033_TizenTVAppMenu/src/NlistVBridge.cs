@@ -18,7 +18,7 @@ namespace Tizen.TV.App.Menu
         protected List<List<NSTileViewModel>> mDatas;
 
         private ComponentWrapper currentHoveredChild;
-        private NUI.Timer mouseLeaveEventTimer;
+        private global::Tizen.NUI.Timer mouseLeaveEventTimer;
 
 
         /// <summary>
@@ -569,7 +569,7 @@ namespace Tizen.TV.App.Menu
                     {
                         // HoverOut is delayed by 300 ms. A Hover on another item within that
                         // window cancels it.
-                        mouseLeaveEventTimer = new NUI.Timer(300);
+                        mouseLeaveEventTimer = new global::Tizen.NUI.Timer(300);
                         mouseLeaveEventTimer.Tick += OnMouseLeaveEventTimerTick;
                     }
 
@@ -591,7 +591,7 @@ namespace Tizen.TV.App.Menu
         /// Runs only when no new Hover arrived within the leave delay. It reports HoverOut for the
         /// last hovered item and clears it, so the next Hover is reported as HoverIn.
         /// </summary>
-        private bool OnMouseLeaveEventTimerTick(object source, NUI.Timer.TickEventArgs e)
+        private bool OnMouseLeaveEventTimerTick(object source, global::Tizen.NUI.Timer.TickEventArgs e)
         {
             // The timer is stopped here, so HoverOut fires once per leave even though true is
             // returned.

@@ -7,6 +7,7 @@ using Tizen.TV.Network.Bluetooth;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
+using Component = Tizen.TV.FLUX.Component.Component;
 using Tizen.TV.FLUX.Component.Extension;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
@@ -23,7 +24,7 @@ namespace Tizen.TV.App.Menu
         /// The outer list is taken as is, not copied, so later edits to it by the caller show up in
         /// the bound rows.
         /// </summary>
-        public PictureDemoListVBridge(System.Collections.Generic.List<System.Collections.Generic.List<ToolsItemData>> datas)
+        public PictureDemoListVBridge(global::System.Collections.Generic.List<global::System.Collections.Generic.List<ToolsItemData>> datas)
         {
             mDatas = datas;
         }
@@ -31,7 +32,7 @@ namespace Tizen.TV.App.Menu
         /// <summary>
         /// Wraps a flat list as the single group 0.
         /// </summary>
-        public PictureDemoListVBridge(System.Collections.Generic.List<ToolsItemData> datas)
+        public PictureDemoListVBridge(global::System.Collections.Generic.List<ToolsItemData> datas)
         {
             mDatas = new List<List<ToolsItemData>>() {datas};
         }

@@ -1,6 +1,5 @@
 using System;
 using Tizen.TV.Application.Window;
-using Tizen.TV.NUI.Component;
 using Tizen.TV.System.Config;
 using Tizen.TV.System.Manager;
 using System.Collections.Generic;

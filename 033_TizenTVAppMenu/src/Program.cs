@@ -5,13 +5,10 @@ using EventManager = Tizen.TV.Service.CoBA.Common.FSEventManager;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.FLUX.Component.Extension;
 using Tizen.NUI;
-using H = Tizen.TV.Service.CoBA.Common.HDebugUtil;
 using Tizen.TV.System;
-using Service = Tizen.TV.System.SecServer;
 using Vconf = Tizen.TV.System.Vconf;
 using Avoc = Tizen.TV.System.Avoc;
 
-using BitSet32 = Tizen.TV.Service.CoBA.Common.BitSet32;
 using Newtonsoft.Json;
 namespace Tizen.TV.App.Menu
 {

@@ -48,7 +48,7 @@ namespace Tizen.TV.App.Menu
         /// </summary>
         public static string GetSmartThingsQRCodeString()
         {
-            var qrCodeData = new System.Text.StringBuilder();
+            var qrCodeData = new global::System.Text.StringBuilder();
 
             bool isSignupFlag = false;
             string strDeviceId = "";

@@ -1,16 +1,11 @@
 namespace Tizen.TV.App.Menu
 {
-    using ContextManager;
     using Tizen.NUI;
     using Tizen.TV.FLUX;
     using Tizen.TV.FLUX.Component;
     using Tizen.TV.FLUX.Component.Extension;
-    using Tizen.TV.FLUX.Component.Extension.NList;
-    using Tizen.TV.FLUX.Component.Extension.NList.NListH;
-    using Tizen.TV.NUI.Component.Bridge;
+    using static Tizen.TV.FLUX.Component.Extension.NList;
     using Tizen.TV.Service.CoBA.Common;
-    using Tizen.TV.Service.CoBA.Core.SmartHomeHub;
-    using Tizen.TV.UIFW.UIConfig.ViewUIConfig;
 
     /// <summary>
     /// Horizontal row of recently used items; default focus starts on item 1, not item 0.

@@ -8,6 +8,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.FLUX.Component;
+using Component = Tizen.TV.FLUX.Component.Component;
 using Tizen.TV.Service.Settings;
 using Timer = System.Timers.Timer;
 
@@ -214,7 +215,7 @@ namespace Tizen.TV.App.Menu
 		/// No progress report arrived within the auto-hide time, so the bar is forced to 100% and
 		/// the restart step begins as if reset had finished.
 		/// </summary>
-		protected override void OnTimeout(System.Object source, ElapsedEventArgs e)
+		protected override void OnTimeout(global::System.Object source, ElapsedEventArgs e)
 		{
 			FSLogger.InfoC("OnTimeout");
 			FSEventManager.Send(o =>
@@ -246,7 +247,7 @@ namespace Tizen.TV.App.Menu
 			delayRebootTimer.Start();
 		}
 
-		private void OnDelayReboot(System.Object sender, ElapsedEventArgs e)
+		private void OnDelayReboot(global::System.Object sender, ElapsedEventArgs e)
 		{
 			FSLogger.InfoC("OnDelayReboot");
 			FSEventManager.Send(o =>

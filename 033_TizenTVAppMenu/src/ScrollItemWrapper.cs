@@ -1,26 +1,16 @@
 using System;
-using AppMainViewModel;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.System;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Component.Extension.ViewRenderer;
 using Tizen.TV.Network.Bluetooth;
-using Tizen.TV.NUI.Component;
 using Tizen.TV.Service;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Operation;
-using Tizen.TV.Service.CoBA.VoiceGuide;
-using Tizen.TV.Service.CoBA.VoiceGuide.Enum;
 using Tizen.TV.Service.Settings;
-using Tizen.TV.Service.Settings.Presenter;
-using Tizen.TV.Service.Settings.View;
-using Tizen.TV.Service.Settings.View.Utility.Accessibility;
 using Tizen.TV.Service.Sso;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.System.DeviceTracker;
-using Tizen.TV.UIFW.Common;
 
 namespace Tizen.TV.App.Menu
 {

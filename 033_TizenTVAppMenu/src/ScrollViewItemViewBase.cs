@@ -5,11 +5,8 @@ using Tizen.NUI;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Component.Extension;
-using Tizen.TV.FLUX.Component.Extension.NListBridge;
-using Tizen.TV.NUI.Component;
+using static Tizen.TV.FLUX.Component.Extension.NListBridge;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.VoiceGuide;
-using Tizen.TV.Service.CoBA.VoiceGuide.Enum;
 using Tizen.TV.Service.ViewPlugin.Common;
 
 namespace Tizen.TV.App.Menu

@@ -5,13 +5,13 @@ using Tizen.TV.Application.Utility;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
+using Component = Tizen.TV.FLUX.Component.Component;
 using Tizen.TV.FLUX.Component.Extension;
 using Tizen.TV.Service.Bnr;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.Settings;
-using static Tizen.TV.App.Menu.TVDialog;
 using static Tizen.TV.Service.Settings.TimeUtil;
 
 namespace Tizen.TV.App.Menu
@@ -23,7 +23,7 @@ namespace Tizen.TV.App.Menu
         public Func<int, int, ScrollTypes> GetScrollTypes;
         public Func<int, int, bool> GetIsItemUnbindable;
         public Func<int, int, ScrollItemWrapper, bool> OnBindItemCallBack;
-        protected System.Collections.Generic.List<System.Collections.Generic.List<NSTileViewModel>> mDatas;
+        protected global::System.Collections.Generic.List<global::System.Collections.Generic.List<NSTileViewModel>> mDatas;
 
         // constructor
         public ScrollViewVBridge(List<NSTileViewModel> datas)

@@ -1,13 +1,13 @@
 using Tizen.TV.Service.CoBA.Common;
 
 using Tizen.TV.FLUX;
-using Tizen.TV.NUI.Components;
 using static Tizen.TV.App.Menu.DeepCopyUtil;
 
 using Tizen.TV.Service.CoBA.Core;
 
 using Tizen.TV.Logger;
 using Tizen.TV.FLUX.Component;
+using Component = Tizen.TV.FLUX.Component.Component;
 using System.Text.Json;
 namespace Tizen.TV.App.Menu
 {

@@ -6,6 +6,7 @@ using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
+using Component = Tizen.TV.FLUX.Component.Component;
 using NComponent = Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Component.Extension;
 using Tizen.TV.Service.CoBA.Common;

@@ -1,4 +1,3 @@
-using org.tizen.menu.entity;
 
 namespace Tizen.TV.App.Menu
 {

@@ -3,7 +3,7 @@ namespace Tizen.TV.App.Menu
     /// <summary>
     /// Animation Event Args
     /// </summary>
-    public class SettingAnimationEventArgs : System.EventArgs { 
+    public class SettingAnimationEventArgs : global::System.EventArgs { 
 
         /// <summary>
         /// status of force stop.

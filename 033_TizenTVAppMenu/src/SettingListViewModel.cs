@@ -106,7 +106,7 @@ namespace Tizen.TV.App.Menu
             return Singleton<ResourceManager>.GetInstance().GetPageUIJson(RootTile);
         }
 
-        protected virtual (List<NSTileViewModel>, List<List<NSTileViewModel>>) GenerateGroupsAndItems()
+        protected virtual (List<NSTileViewModel> viewModelGroups, List<List<NSTileViewModel>> viewModelsInfo) GenerateGroupsAndItems()
         {
             // Items are kept parallel to groups: items[i] always holds the children of groups[i].
             List<NSTile> children = Singleton<DataManager>.GetInstance().GetChildren(RootTile).ToList();

@@ -2,16 +2,13 @@ using System.Collections.Generic;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CAF;
 using Tizen.TV.Service.ViewPlugin.Common;
 using TSize = Tizen.TV.FLUX.UnitSize;
-using DevicePosition = Tizen.TV.System.Config.ConfigEnum.DevicePosition;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI;
 using Tizen.TV.Multimedia;
 using Tizen.TV.System.Config;
 using Tizen.TV.System.DeviceTracker;
-using Tizen.TV.NUI.Component;
 
 namespace Tizen.TV.App.Menu
 {

@@ -5,12 +5,11 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
+using Component = Tizen.TV.FLUX.Component.Component;
 using Tizen.TV.Service.ViewPlugin.Common;
-using Tizen.TV.NUI.Component;
 using Tizen.TV.UIFW.UIConfig;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.NUI.Gadget;
 
 using Tizen.System;
 

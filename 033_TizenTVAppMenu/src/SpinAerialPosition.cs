@@ -9,14 +9,12 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 
 using Tizen.NUI;
-using Tizen.TV.NUI.GUIComponent;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.System;
 using Component = Tizen.TV.FLUX.Component.Component;
 using Tizen.TV.System.Avoc;
 using System.Collections.Generic;
 
-using Tizen.TV.UIFW.BaseUI.ValueTranslator;
 using Tizen.TV.ContextAware;
 
 namespace Tizen.TV.App.Menu

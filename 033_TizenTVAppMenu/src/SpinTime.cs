@@ -8,7 +8,6 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
-using Tizen.TV.NUI.GUIComponent;
 using View = Tizen.NUI.BaseComponents.View;
 namespace Tizen.TV.App.Menu
 {

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Linq;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
+using Component = Tizen.TV.FLUX.Component.Component;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI;
 using Tizen.TV.Service.CoBA.Common;

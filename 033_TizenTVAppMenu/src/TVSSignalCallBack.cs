@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Tizen.TV.Broadcast.TVService;
+using Types = Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.TV.App.Menu

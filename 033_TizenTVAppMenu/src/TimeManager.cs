@@ -9,7 +9,7 @@ namespace Tizen.TV.App.Menu
     internal class TimeManager : Singleton<TimeManager>
     {
         // local minute change timer
-        private System.Timers.Timer localMinuteChangeTimer;
+        private global::System.Timers.Timer localMinuteChangeTimer;
 
         // time changed view list
         private List<MenuViewBase> timeChangedListenerList = new List<MenuViewBase>();
@@ -123,7 +123,7 @@ namespace Tizen.TV.App.Menu
         {
             if (localMinuteChangeTimer == null)
             {
-                localMinuteChangeTimer = new System.Timers.Timer();
+                localMinuteChangeTimer = new global::System.Timers.Timer();
                 localMinuteChangeTimer.Elapsed += new ElapsedEventHandler(OnLocalMinuteChangeTimerElapsed);
             }
 

@@ -163,7 +163,7 @@ namespace Tizen.TV.App.Menu
                 // The raw text is read as alternating value and name, split on "//" or "==", e.g.
                 // "0==Off//1==On" gives [0, Off, 1, On]. Empty pieces are dropped, so an empty
                 // name would throw the pairs out of line.
-                string[] words = originalText.Split(delimiters, System.StringSplitOptions.RemoveEmptyEntries);
+                string[] words = originalText.Split(delimiters, global::System.StringSplitOptions.RemoveEmptyEntries);
                 FSLogger.InfoC($"words.Length: '{words.Length}'");
                 // Stopping at Length - 1 skips an odd trailing piece that has no name.
                 for (int i = 0; i < words.Length - 1; i += 2)

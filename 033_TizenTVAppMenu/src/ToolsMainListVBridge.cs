@@ -3,14 +3,13 @@ using Tizen.NUI;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
+using Component = Tizen.TV.FLUX.Component.Component;
 using Tizen.TV.FLUX.Component.Extension;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.App.Menu;
 using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Network.BluetoothDevice;
-using Tizen.TV.Network.BluetoothDevice.Functions;
-using Tizen.TV.Network.BluetoothDevice.Adapter;
 using Tizen.TV.Network.Bluetooth;
 
 namespace Tizen.TV.App.Menu
@@ -22,12 +21,12 @@ namespace Tizen.TV.App.Menu
         /// The outer list is kept by reference, so edits to it by the caller show up when rows
         /// rebind.
         /// </summary>
-        public ToolsMainListVBridge(System.Collections.Generic.List<System.Collections.Generic.List<ToolsItemData>> datas)
+        public ToolsMainListVBridge(global::System.Collections.Generic.List<global::System.Collections.Generic.List<ToolsItemData>> datas)
         {
             mDatas = datas;
         }
 
-        public ToolsMainListVBridge(System.Collections.Generic.List<ToolsItemData> datas)
+        public ToolsMainListVBridge(global::System.Collections.Generic.List<ToolsItemData> datas)
         {
             // Wraps a flat list as the single group 0.
             mDatas = new List<List<ToolsItemData>>() { datas };

@@ -321,7 +321,7 @@ namespace Tizen.TV.App.Menu
                     CurrentState.SetWindowVisible.Invoke(false, true);
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e.ToString());
             }

@@ -70,7 +70,7 @@ namespace Tizen.TV.App.Menu
 				mode = "default",
 				list = AccMainItemList,//must contain all sub item , but not sub menu items
 			};
-			string jsonString = System.Text.Json.JsonSerializer.Serialize(testWrite);
+			string jsonString = global::System.Text.Json.JsonSerializer.Serialize(testWrite);
 			FSLogger.Info("InputString : " + jsonString);
 			//sennd jsonString via caf api
 			ContextAwareAPI.GetInstance().WriteItemList(jsonString);
@@ -97,7 +97,7 @@ namespace Tizen.TV.App.Menu
 				mode = "edit",
 				list = AccMainItemList_Edit,//must contain all sub item , but not sub menu items
 			};
-			string jsonString = System.Text.Json.JsonSerializer.Serialize(testWrite);
+			string jsonString = global::System.Text.Json.JsonSerializer.Serialize(testWrite);
 			FSLogger.Info("InputString : " + jsonString);
 			//sennd jsonString via caf api
 			ContextAwareAPI.GetInstance().WriteItemList(jsonString);
@@ -154,7 +154,7 @@ namespace Tizen.TV.App.Menu
 				previd = previd,
 				prevpos = prevpos,
 			};
-			string jsonString = System.Text.Json.JsonSerializer.Serialize(testWrite);
+			string jsonString = global::System.Text.Json.JsonSerializer.Serialize(testWrite);
 			FSLogger.Info("InputString : " + jsonString);
 			//sennd jsonString via caf api
 			ContextAwareAPI.GetInstance().WriteSelectedItem(jsonString);
@@ -287,7 +287,7 @@ namespace Tizen.TV.App.Menu
 				group = ACCESSIBILITY_GROUP_NAME,
 				id = ""
 			};
-			string jsonString = System.Text.Json.JsonSerializer.Serialize(testRead);
+			string jsonString = global::System.Text.Json.JsonSerializer.Serialize(testRead);
 			FSLogger.Info("InputString : " + jsonString);
 			//sennd jsonString via caf api
 			string recommendedList = ContextAwareAPI.GetInstance().ReadRecommendedList(jsonString);

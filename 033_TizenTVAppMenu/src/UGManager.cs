@@ -8,13 +8,10 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
 using Tizen.NUI.Components;
-using Tizen.TV.DLBService;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Component.Extension;
 using Tizen.TV.Service.ViewPlugin.Common;
-using Tizen.TV.App.Plugin;
-using Tizen.TV.Patterns.MVVM;
 using Tizen.TV.Application.Utility;
 using Tizen.TV.System.DeviceTracker;
 

@@ -1,8 +1,6 @@
 using Tizen.NUI;
-using Tizen.NUI.Accessibility;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Components;
-using Tizen.NUI.Constants;
 using Tizen.TV.FLUX;
 using Tizen.TV.UIFW.UIConfig;
 using Tizen.TV.FLUX.Component;

@@ -4,7 +4,6 @@ using Tizen.TV.Application.Utility;
 using Tizen.TV.Application.Window;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.NUI.Component;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Padding = Tizen.TV.FLUX.Component.Padding;

@@ -1,4 +1,3 @@
-using Tizen.TV.App.Menu.Util;
 using Tizen.TV.Application.Utility;
 using Tizen.TV.Service.ViewPlugin.Common;
 

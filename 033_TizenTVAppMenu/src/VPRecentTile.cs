@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Tizen.TV.App.Menu.Util;
 using Tizen.TV.Application.Utility;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;

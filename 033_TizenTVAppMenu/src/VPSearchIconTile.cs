@@ -1,4 +1,3 @@
-using Tizen.TV.App.Menu.Util;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.CoBA.Common;
 

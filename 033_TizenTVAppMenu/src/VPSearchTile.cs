@@ -1,8 +1,6 @@
 using Tizen.TV.Application.Window;
-using Tizen.TV.NUI.Component;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
-using static Tizen.TV.Service.ViewPlugin.Common.ViewPluginInterface;
 using Tizen.TV.Application.Utility;
 
 

@@ -1,8 +1,7 @@
-using Tizen.TV.App.Menu.Util;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
-using T = CommonUIData.TileStatus;
+using T = Tizen.TV.App.Menu.CommonUIData.TileStatus;
 
 namespace Tizen.TV.App.Menu
 {

@@ -1,7 +1,5 @@
-using Tizen.TV.App.Menu.Util;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
-using static Tizen.TV.Service.ViewPlugin.Common.ViewPluginInterface;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Application.Utility;
 

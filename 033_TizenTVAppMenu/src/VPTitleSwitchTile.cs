@@ -30,7 +30,7 @@ namespace Tizen.TV.App.Menu
         /// Shared by every switch tile instance: holds the MenuID of the one screen-colour mode
         /// (grayscale, highcontrast, color-inversion) that is on, or empty when none is.
         /// </summary>
-        private static string currentTurnOnID = System.String.Empty;
+        private static string currentTurnOnID = global::System.String.Empty;
         /// <summary>
         /// Writes go through this setter so every change of the single-on mode is logged with its
         /// old and new value.
@@ -162,7 +162,7 @@ namespace Tizen.TV.App.Menu
                         break;
                     }
 
-                    if (!System.String.IsNullOrEmpty(currentTurnOnID))
+                    if (!global::System.String.IsNullOrEmpty(currentTurnOnID))
                     {
                         if (currentTurnOnID != TileViewModel.MenuID)
                         {

@@ -45,7 +45,7 @@ namespace Tizen.TV.App.Menu
 
             if (firstUpdate)
             {
-                if (!System.String.IsNullOrEmpty(TileViewModel.UIJson.SubTitle))
+                if (!global::System.String.IsNullOrEmpty(TileViewModel.UIJson.SubTitle))
                 {
                     firstUpdate = false;
                     if (textTileComplex.GetElement("SubText") is TextBox subText)

@@ -5,10 +5,8 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using Tizen.NUI;
 using Tizen.TV.FLUX;
-using Tizen.TV.NUI.Component;
 using Tizen.TV.Multimedia;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Core.IO.Structure;
 using Tizen.TV.System;
 using Vconf = Tizen.TV.System.Vconf;
 

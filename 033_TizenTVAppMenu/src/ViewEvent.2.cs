@@ -112,7 +112,11 @@ namespace Tizen.TV.App.Menu
         /// </summary>
         AvatarSay,
         ActiveAvatar,
-        DisActiveAvatar
+        DisActiveAvatar,
+
+        // Names SearchManager and ZoomandPositionView send.
+        UpdateSearchNoResultPage,
+        BNRAccessabilityResult
 
     }
 }

@@ -11,6 +11,7 @@ using Tizen.NUI.Binding;
 
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
+using Component = Tizen.TV.FLUX.Component.Component;
 using Tizen.TV.Service.CoBA;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
@@ -18,7 +19,6 @@ using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.System;
 using Tizen.TV.UIFW.UIConfig;
 using Tizen.TV.Logger;
-using static Tizen.TV.App.Menu.PictureSizeUIJson;
 
 namespace Tizen.TV.App.Menu
 {

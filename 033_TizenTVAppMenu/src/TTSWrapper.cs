@@ -1,0 +1,74 @@
+using System;
+using Tizen.TV.Service.CoBA.Common;
+using Tizen.Uix.Tts;
+
+namespace Tizen.TV.App.Menu
+{
+    /// <summary>
+    /// The menu's voice guide: speaks a text through the TTS client while the accessibility voice guide
+    /// (vconf db/setting/accessibility/tts) is on; a later text replaces the one being spoken.
+    /// </summary>
+    internal class TTSWrapper
+    {
+        private static TTSWrapper instance;
+        private TtsClient client;
+
+        public static TTSWrapper Instance => instance ??= new TTSWrapper();
+
+        /// <summary>Whether the voice guide is on.</summary>
+        public static bool TTSOn
+        {
+            get
+            {
+                global::Tizen.TV.System.Vconf.GetInt("db/setting/accessibility/tts", out int on);
+                return on != 0;
+            }
+        }
+
+        /// <summary>Whether the focused item is read again after a page's intro.</summary>
+        public static bool ReadFocusedItemAgain { get; set; }
+
+        /// <summary>The last text sent to the TTS engine.</summary>
+        public string LastText { get; private set; }
+
+        /// <summary>Speaks text after delay milliseconds (0: at once); nothing while the voice guide is off.</summary>
+        public void Play(string text, int delay = 0)
+        {
+            if (string.IsNullOrEmpty(text) || !TTSOn)
+            {
+                return;
+            }
+            FSLogger.InfoC("TTS Play [%s1] delay %d1", text, delay);
+            LastText = text;
+            try
+            {
+                client ??= new TtsClient();
+                client.Stop();
+                client.AddText(text, null, 0, 0);
+                client.Play();
+            }
+            catch (Exception e)
+            {
+                FSLogger.Error("TTS failed: " + e.Message);
+            }
+        }
+
+        /// <summary>Speaks text in the default voice at once.</summary>
+        public void DefaultPlay(string text)
+        {
+            Play(text, 0);
+        }
+
+        public void Stop()
+        {
+            try
+            {
+                client?.Stop();
+            }
+            catch (Exception e)
+            {
+                FSLogger.Error("TTS stop failed: " + e.Message);
+            }
+        }
+    }
+}
