@@ -13,7 +13,7 @@ using Tizen.TV.Service.SourceList;
 
 namespace Tizen.TV.Service.MyContents
 {
-    public static class MCAppControl
+    public static partial class MCAppControl
     {
         public enum AppState
         {

@@ -9,7 +9,7 @@ namespace Tizen.TV.Service.MyContents
     /// changing a value only reaches callers once they are rebuilt. The static readonly fields
     /// further down are read at run time instead.
     /// </summary>
-    public static class MCCommonDefine
+    public static partial class MCCommonDefine
     {
         /// <summary>
         /// This is a compile-time constant, so any other assembly that reads it keeps the old
@@ -291,6 +291,8 @@ namespace Tizen.TV.Service.MyContents
             CSF_EX_NDRIVE_ID = 118,
 
             CSF_EX_MAX_ID = 119,
+            // Name callers of another revision use.
+            CSF_FAST_ACCESS_VIdEO_ID = 120,
         }
 
         /// <summary>
@@ -350,7 +352,12 @@ namespace Tizen.TV.Service.MyContents
             PHOTO = 2,
             MUSIC = 3,
             RECORD = 4,
-            DOCUMENT=5
+            DOCUMENT=5,
+            // Names callers of another revision use.
+            MOVIE = VIDEO,
+            IMAGE = PHOTO,
+            FAVORITES = 6,
+            DOWNLOADED = 7,
         }
 
         //###### footview 的动作类型 ######
@@ -403,7 +410,12 @@ namespace Tizen.TV.Service.MyContents
             eItemUpFolder,
             eItemPlaylist,//从外部播放时，需要重新请求数据,所以必须要
             eItemEmpty,
-            eItemTypeMax
+            eItemTypeMax,
+            // Names callers of another revision use.
+            eItemVideoUHD = eItemUHDVideo,
+            eItemVideoHLS = eItemVideo,
+            eItemRecord = eItemPvr,
+            eItemMax = eItemTypeMax,
         }
 
         /// <summary>
@@ -470,7 +482,13 @@ namespace Tizen.TV.Service.MyContents
             eMsgBoxTypeNetworkException,
             eMsgBoxTypeAppExistInDangbei,
             eMsgBoxTypeInstallConfirm,
-            eMsgBoxTypeInstall
+            eMsgBoxTypeInstall,
+            // Names callers of another revision use.
+            MsgBoxTypeContentList = eMsgBoxTypeMycontentVersion,
+            POPUP_MSG_NETWORK_DISCONNECT = eMsgBoxTypeNetworkException,
+            POPUP_MSG_APK_DOWN_TO_TV = eMsgBoxTypeAppExistInDangbei,
+            POPUP_MSG_ART_GALLERY_NUM_OVERFLOW = eMsgBoxTypeSendArtGalleryExceedCnt,
+            POPUP_MSG_SEND_TO_TV_LIMITATION_CHECK = eMsgBoxTypeCannotCopyToArt,
         }
 
         /// <summary>
@@ -579,7 +597,13 @@ namespace Tizen.TV.Service.MyContents
             MusicplayerErrorPopup,
             InstallApkPopup,
             InstallProcess,
-            MAX
+            MAX,
+            // Names callers of another revision use (MessageBox_* are message box kinds, MsgBoxType values).
+            None = NONE,
+            MaxPopupType = MAX,
+            MessageBox_DeleteEdit = MsgBoxType.eMsgBoxTypeDelSelectedItems,
+            MessageBox_NoSystemSize = MsgBoxType.eMsgBoxTypeStorageIsNotEnough,
+            MessageBox_ArtNotSelectMore = MsgBoxType.eMsgBoxTypeSendArtGalleryExceedCnt,
         }
 
         /// <summary>

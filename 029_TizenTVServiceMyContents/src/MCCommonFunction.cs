@@ -68,7 +68,7 @@ namespace Tizen.TV.Service.MyContents
         /// <summary>Pixels to whole layout units.</summary>
         public static int GetUnitValue(float pixel)
         {
-            return (int)Math.Round(Tizen.TV.FLUX.DisplayMetrics.Instance.PixelToUnit(pixel));
+            return Tizen.TV.FLUX.DisplayMetrics.Instance.PixelToUnit(pixel);
         }
     }
 }

@@ -583,7 +583,7 @@ namespace Tizen.TV.Service.MyContents
                             AppControl appControl = new AppControl();
                                                     appControl.ApplicationId = "3202408036463";
             
-                            MyContents.src.Controllers.Installer.Instance.InstallAndLaunchApp(appControl, itemdata);
+                            global::MyContents.src.Controllers.Installer.Instance.InstallAndLaunchApp(appControl, itemdata);
         
                         }
                         // The click log is sent for every document press outside edit mode,

@@ -184,14 +184,14 @@ namespace Tizen.TV.Service.MyContents
 
                             data.Format = (string)item["FORMAT"];
 
-                            int mtime = MCUtility.GetInstance().intTryParse(item["PLAYED_COUNT"]?.ToString());
+                            int playedCount = MCUtility.GetInstance().intTryParse(item["PLAYED_COUNT"]?.ToString());
 
-                            MCLogger.E($"playCout: {mtime}");
+                            MCLogger.E($"playCout: {playedCount}");
 
                             // A played count of zero or more marks the item as playable. The
                             // negative values returned by intTryParse for a missing or unparsable
                             // count, if any, mark it unavailable.
-                            data.Available = (mtime >= 0);
+                            data.Available = (playedCount >= 0);
 
                             MCLogger.E($"data.Available: {data.Available}");
 

@@ -19,6 +19,9 @@ using TextResources;
 
 namespace Tizen.TV.Service.MyContents
 {
+    // This file logs with the older logger form Tizen.Log.Debug.SourceInfo() (the caller's place).
+    using Tizen = global::Tizen.TV.Service.MyContents.MCLogger.Revision;
+
 internal partial class MCContentViewCollection
 {
     /// <summary>
@@ -407,7 +410,7 @@ internal partial class MCContentViewCollection
     private void checklocked(int rating, MCContentModel data)
     {
         MCLogger.E($"about contentLock data.IsLocked: [{data.IsLocked}]", Tizen.Log.Debug.SourceInfo());
-        bool islocked = Tizen.TV.System.Config.system_info.GetCustomBoolean("com.quavilor/featureconf/mycontents.pvr_lock");
+        bool islocked = global::Tizen.TV.System.Config.system_info.GetCustomBoolean("com.quavilor/featureconf/mycontents.pvr_lock");
         MCLogger.E("islocked : " + islocked.ToString(), Tizen.Log.Debug.SourceInfo());
         if (islocked)
         {

@@ -6,6 +6,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using Tizen.TV.Multimedia.ContentService;
 using Tizen.TV.Service.Flux.SAF;
+using PropertyChangedEventArgs = System.ComponentModel.PropertyChangedEventArgs;
 
 namespace Tizen.TV.Service.MyContents{
     /// <summary>
@@ -13,6 +14,13 @@ namespace Tizen.TV.Service.MyContents{
     /// collection and turns its results and share progress into events.
     /// </summary>
     public class MCContentViewModel : ModelBase{
+        /// <summary>The content agent's navigation while browsing (Normal) or while a send/delete runs (Edit).</summary>
+        public enum EditMode
+        {
+            Normal = Navigation.Open,
+            Edit = Navigation.Close,
+        }
+
         private MCContentViewCollection contentViewCollection = null;
 
         public MCRequestOption requestOption;
@@ -85,9 +93,9 @@ namespace Tizen.TV.Service.MyContents{
             }
         }
 
-        public MCContentBaseModel GetItem(int indexOfList, bool needRefresh = false){
+        public MCContentBaseModel GetItem(int indexOfList, bool set = false){
             MCLogger.I("GetItem");
-            return contentViewCollection.GetItem(indexOfList, needRefresh);
+            return contentViewCollection.GetItem(indexOfList, set);
         }
 
         public void UpdateHRSThumb(JsonObject obj)

@@ -6,9 +6,10 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.Flux.SAF;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI;
-using Log = Tizen.TV.Service.MyContents.MCLogger;
 namespace Tizen.TV.Service.MyContents
 {
+    using Log = Tizen.TV.Service.MyContents.MCLogger;
+
     public class MCFilterByView : IBaseView
     {
         string[] filterByText;

@@ -1,4 +1,5 @@
 using Tizen.TV.Service.Flux.SAF;
+using PropertyChangedEventArgs = System.ComponentModel.PropertyChangedEventArgs;
 
 namespace Tizen.TV.Service.MyContents
 {

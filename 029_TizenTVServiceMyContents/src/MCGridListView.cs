@@ -6,7 +6,6 @@ using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.Flux.SAF;
 using Tizen.NUI;
 using Tizen.NUI.Binding;
-using TextResources = TextResources.TextResources;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 

@@ -37,7 +37,7 @@ namespace Tizen.TV.Service.MyContents
         /// The caller attributes are filled in by the compiler at each call site, so callers pass
         /// only the text, and the file, member and line are those of the caller.
         /// </summary>
-        public static void Log(string text,
+        public static void Log(string text = "",
            [CallerFilePath] string file = "",
            [CallerMemberName] string member = "",
            [CallerLineNumber] int line = 0)
@@ -45,7 +45,7 @@ namespace Tizen.TV.Service.MyContents
             InternalLog.Error(mycontentLogTag, text, file, member, line);
         }
 
-        public static void D(string text,
+        public static void D(string text = "",
             [CallerFilePath] string file = "",
             [CallerMemberName] string member = "",
             [CallerLineNumber] int line = 0)
@@ -53,7 +53,7 @@ namespace Tizen.TV.Service.MyContents
             InternalLog.Debug(mycontentLogTag, text, file, member, line);
         }
 
-        public static void I(string text,
+        public static void I(string text = "",
             [CallerFilePath] string file = "",
             [CallerMemberName] string member = "",
             [CallerLineNumber] int line = 0)
@@ -61,7 +61,7 @@ namespace Tizen.TV.Service.MyContents
             InternalLog.Info(mycontentLogTag, text, file, member, line);
         }
 
-        public static void E(string text,
+        public static void E(string text = "",
             [CallerFilePath] string file = "",
             [CallerMemberName] string member = "",
             [CallerLineNumber] int line = 0)
@@ -69,7 +69,7 @@ namespace Tizen.TV.Service.MyContents
             InternalLog.Error(mycontentLogTag, text, file, member, line);
         }
 
-        public static void F(string text,
+        public static void F(string text = "",
             [CallerFilePath] string file = "",
             [CallerMemberName] string member = "",
             [CallerLineNumber] int line = 0)
@@ -77,7 +77,7 @@ namespace Tizen.TV.Service.MyContents
             InternalLog.Fatal(mycontentLogTag, text, file, member, line);
         }
 
-        public static void V(string text,
+        public static void V(string text = "",
             [CallerFilePath] string file = "",
             [CallerMemberName] string member = "",
             [CallerLineNumber] int line = 0)
@@ -85,12 +85,27 @@ namespace Tizen.TV.Service.MyContents
             InternalLog.Verbose(mycontentLogTag, text, file, member, line);
         }
 
-        public static void W(string text,
+        public static void W(string text = "",
             [CallerFilePath] string file = "",
             [CallerMemberName] string member = "",
             [CallerLineNumber] int line = 0)
         {
             InternalLog.Warn(mycontentLogTag, text, file, member, line);
+        }
+    
+        /// <summary>
+        /// The logger form of another revision, Tizen.Log.Debug.SourceInfo(): the caller's file and line,
+        /// passed to E/I as the entry's file.
+        /// </summary>
+        public static class Revision
+        {
+            public static class Log
+            {
+                public static class Debug
+                {
+                    public static string SourceInfo([CallerFilePath] string file = "", [CallerLineNumber] int line = 0) => file + ":" + line;
+                }
+            }
         }
     }
 }

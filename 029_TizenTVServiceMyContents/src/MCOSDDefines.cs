@@ -2,6 +2,9 @@ namespace Tizen.TV.Service.MyContents
 {
     public static class MCOSDDefines
     {
+        /// <summary>The full scale of a percentage bar.</summary>
+        public const int PERCENT = 100;
+
         /// <summary>
         /// These two are not read-only and start at 0 until some code assigns them.
         /// </summary>

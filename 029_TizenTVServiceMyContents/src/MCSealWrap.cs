@@ -260,7 +260,7 @@ namespace Tizen.TV.Service.MyContents
             return true;
         }
 
-        public FolderThumbHandle requestFolderThumb(FolderThumbCB cb, RequestFolderThumbParam? param)
+        public FolderThumbHandle requestFolderThumb(FolderThumbCB cb, RequestFolderThumbParam param)
         {
             string paramJson = JsonHelper.Convert2Json<RequestFolderThumbParam>(param);
             MCLogger.E("request Folder Thumb: [" + paramJson + "]");

@@ -39,6 +39,9 @@ namespace Tizen.TV.Service.MyContents
         /// Both content and the continuousReading flag are passed through unchanged. A failure to
         /// speak is only logged.
         /// </summary>
+        /// <summary>Speaks the text on its own (not as part of a continuous reading).</summary>
+        public static void Play(string content) => Play(content, false);
+
         public static void Play(string content, bool continuousReading)
         {
             try

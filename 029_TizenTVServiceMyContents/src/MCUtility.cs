@@ -186,6 +186,8 @@ namespace Tizen.TV.Service.MyContents
             /// Hours are left unpadded and omitted when zero. For example, 3725000 ms gives
             /// "1:02:05", and 65000 ms gives "01:05".
             /// </summary>
+            public string GetTimeString(long duration) => GetTimeString(duration, false);
+
             public string GetTimeString(long duration, bool isUhd)
             {
                 long totalSec = 0;
@@ -964,6 +966,8 @@ namespace Tizen.TV.Service.MyContents
              * \brief launch the art app matching the region
              * \param type "CopyFinished" when a copy has completed
             */
+            public void LaunchArtApp() => LaunchArtApp("");
+
             public void LaunchArtApp(string type)
             {
 

@@ -2,7 +2,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Components;
 using Tizen.TV.Service.Flux.SAF;
-using TextResources = TextResources.TextResources;
 using Tizen.TV.FLUX.Component;
 using Tizen.NUI.Binding;
 using System;

@@ -8,6 +8,7 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.Logger;
 using Tizen.TV.Service.Flux.SAF;
 using Tizen.TV.System;
+using static Tizen.TV.Service.MyContents.Interop.Streamline;
 using static Tizen.TV.FLUX.Component.FrameImageBox;
 
 namespace Tizen.TV.Service.MyContents

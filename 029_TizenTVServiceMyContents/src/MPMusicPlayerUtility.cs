@@ -94,7 +94,7 @@ namespace Tizen.TV.Service.MyContents
         /// <summary>
         /// show info popup
         /// </summary>
-        public void ShowInfoPopup(MCCommonDefine.PopupType type, JsonObject parameter, Object obj)
+        public void ShowInfoPopup(MCCommonDefine.PopupType type, JsonObject parameter, Object obj = null)
         {
             MCLogger.E("Show musicplayer Info Popup!");
 

@@ -23,6 +23,7 @@ using Tizen.Applications.EventManager;
 using Tizen.Bixby.Values;
 using System.Text.Json.Nodes;
 
+using HeaderView = Tizen.TV.Service.MyContents.MCHeadView;
 namespace Tizen.TV.Service.MyContents
 {
     class MyContentsApp : Tizen.TV.Service.Flux.SAF.SAFUIApplication

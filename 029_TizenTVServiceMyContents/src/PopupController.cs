@@ -25,6 +25,9 @@ namespace Tizen.TV.Service.MyContents
         /// <param name="lastFocusWgt">focused wgt</param>
         /// <param name="param">parameters</param>
         /// <param name="model">popup create information object</param>
+        /// <summary>Shows the popup for the item (its model), keeping no focus to return to.</summary>
+        public static void ShowPopup(MCCommonDefine.PopupType type, object item) => ShowPopup(type, null, null, item);
+
         public static void ShowPopup(MCCommonDefine.PopupType type, FluxView lastFocusWgt = null, JsonObject param = null, object model = null)
         {
             MCLogger.E($"type = [{type}]");

@@ -722,6 +722,22 @@ namespace Tizen.TV.DownloadableApplications
             Type_Install_Failed = WAS_EVENT_INSTALL_FALIED,
             Type_Uninstall_Start = WAS_EVENT_UNINSTALL_START,
             Type_Uninstall_Success = WAS_EVENT_UNINSTALL_SUCCESS
+            ,
+            // Names 029's installer and install progress use; BLOCKED/ASKUSER/SIZEINFO/PAUSE/DONE are events of their own.
+            START = WAS_EVENT_INSTALL_START,
+            PROGRESS = WAS_EVENT_INSTALL_PROGRESS,
+            FINISHED = WAS_EVENT_INSTALL_SUCCESS,
+            INSTALL_ERROR = WAS_EVENT_INSTALL_FALIED,
+            CANCEL = WAS_EVENT_DOWNLOAD_CANCELED,
+            DOWNLOADING = WAS_EVENT_DOWNLOAD_PROGRESS,
+            DOWNLOAD_FAILED = WAS_EVENT_DOWNLOAD_FAILED,
+            INSTALLING_FAILED = WAS_EVENT_INSTALL_FALIED,
+            INSTALLING_SUCCESS = WAS_EVENT_INSTALL_SUCCESS,
+            BLOCKED = 600,
+            ASKUSER = 601,
+            SIZEINFO = 602,
+            PAUSE = 603,
+            DONE = 604
         }
 
         /// <summary>

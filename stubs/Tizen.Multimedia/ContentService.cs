@@ -65,7 +65,7 @@ namespace Tizen.TV.Multimedia.ContentService
 
     public enum StopType { Cancel = 0, Suspend = 1 }
 
-    public enum PageOrder { ASC = 0, FileName = 1 }
+    public enum PageOrder { ASC = 0, FileName = 1, FLUX_PAGE_ORDER_ITEM_INDEX_INC = ASC }
 
     public enum StorageDeviceType { External = 0, Rpd = 1 }
 

@@ -6,11 +6,11 @@ using System.Threading.Tasks;
 
 namespace Tizen.Multimedia.Remoting
 {
-    public enum MediaControlPlaybackState { None = 0, Playing = 1, Paused = 2, Stopped = 3 }
+    public enum MediaControlPlaybackState { None = 0, Playing = 1, Paused = 2, Stopped = 3, MovingToNext = 4, MovingToPrevious = 5 }
 
     public enum MediaControlPlaybackCommand { Play = 0, Pause = 1, Stop = 2, Next = 3, Prev = 4, FastForward = 5, Rewind = 6 }
 
-    public class MediaControlMetadata
+    public partial class MediaControlMetadata
     {
         public string Title { get; set; }
         public string Artist { get; set; }
@@ -50,7 +50,7 @@ namespace Tizen.Multimedia.Remoting
         public PlaybackPositionCommand Command { get; }
     }
 
-    public static class MediaControlServer
+    public static partial class MediaControlServer
     {
         public static event EventHandler<PlaybackActionCommandReceivedEventArgs> PlaybackActionCommandReceived;
         public static event EventHandler<PlaybackPositionCommandReceivedEventArgs> PlaybackPositionCommandReceived;

@@ -48,7 +48,7 @@ namespace Tizen.TV.Broadcast.Pvr
         }
     }
 
-    public class UtilAPI
+    public partial class UtilAPI
     {
         private static readonly UtilAPI instance = new UtilAPI();
 
@@ -96,7 +96,7 @@ namespace Tizen.TV.Broadcast.Pvr.Types
 
     public enum PsResult { success = 0, fail = 1 }
 
-    public enum PsPvrThumbType { Normal = 0, Blocked = 1 }
+    public enum PsPvrThumbType { Normal = 0, Blocked = 1, Unknown = -1 }
 
     public struct PvrServiceResult
     {

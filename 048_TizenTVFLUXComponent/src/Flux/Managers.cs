@@ -306,6 +306,9 @@ namespace Tizen.TV.FLUX
         EXCLUSIVE = Exclusive,
         ExclusiveGrab = Exclusive,
         NONEXCLUSIVE = SHARED,
+        // Names 029 uses.
+        TV_KEY_GRAB_MODE_EXCLUSIVE = Exclusive,
+        TopMost = Topmost,
     }
 
     /// <summary>Key grabs of a window: a grabbed key reaches the window even when a view consumes it.</summary>

@@ -109,7 +109,7 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class ImageBox
     {
-        public enum LoadingStatusTypes { Preparing, Loading, Ready, Failed }
+        public enum LoadingStatusTypes { Preparing, Loading, Ready, Failed, Loaded = Ready }
 
         /// <summary>The names ScaleType takes.</summary>
         public static partial class ScaleTypes
@@ -156,7 +156,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A loading indicator (a turning circle); shown while something loads.</summary>
-    public class Loading : Component
+    public partial class Loading : Component
     {
         public enum IndicatorSizeType { Small, Medium, Large }
 

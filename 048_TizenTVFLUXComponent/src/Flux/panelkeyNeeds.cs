@@ -73,7 +73,7 @@ namespace Tizen.TV.FLUX.Component
     // TextBox.TextWeight / HorizontalAlign / VerticalAlign: in the core (Component/Controls.cs).
 
     /// <summary>An image tile with its main text below the picture; focusable.</summary>
-    public class ImageTileBottom : Component
+    public partial class ImageTileBottom : Component
     {
         private readonly Tizen.NUI.BaseComponents.TextLabel mainText = new Tizen.NUI.BaseComponents.TextLabel { Name = "MainText" };
 
@@ -103,7 +103,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A toast: one message text.</summary>
-    public class PopupToast : Component
+    public partial class PopupToast : Component
     {
         private readonly Tizen.NUI.BaseComponents.TextLabel message = new Tizen.NUI.BaseComponents.TextLabel { Name = "MessageText" };
 

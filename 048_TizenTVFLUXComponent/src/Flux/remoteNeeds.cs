@@ -30,7 +30,7 @@ namespace Tizen.TV.FLUX
 namespace Tizen.TV.FLUX.Component
 {
     /// <summary>A button with an icon: Return executes it; a tooltip can be attached beside it.</summary>
-    public class ButtonBasicIcon : Component
+    public partial class ButtonBasicIcon : Component
     {
         private readonly ImageView icon = new ImageView { Name = "Icon" };
 
@@ -207,7 +207,7 @@ namespace Tizen.TV.FLUX.Component
     public partial class Tooltip
     {
         /// <summary>The side of the tooltip its arrow points from.</summary>
-        public enum ArrowImagePosition { Top, Bottom, Left, Right }
+        public enum ArrowImagePosition { Top, Bottom, Left, Right, Up = Top, BOTTOM_CENTER = Bottom, BOTTOM_LEFT = Bottom, BOTTOM_RIGHT = Bottom }
 
         public Tooltip(string presetName, string text) : this(presetName)
         {

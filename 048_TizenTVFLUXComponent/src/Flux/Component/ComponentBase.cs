@@ -19,6 +19,11 @@ namespace Tizen.TV.FLUX.Component
         Pass,
         DuplicatedMouse,
         DEFAULT = Default,
+        // Names 029 uses.
+        Directed = Default,
+        PointingAndChildren = Default,
+        PointingOnlyView = FocusOnly,
+        Indirected = Pass,
     }
 
     /// <summary>A theme colour slot of a component: a colour chip name or a colour preset name.</summary>

@@ -46,6 +46,29 @@ namespace Tizen.TV.FLUX.Component
         Hbox = FlexH,
         Vbox = FlexV,
         Overlay = Frame,
+        // Names 029 uses: linear and horizontal/vertical boxes; a static/normal layout places children where they are.
+        FlexLayout = FlexH,
+        HBOX = FlexH,
+        HorizontalLayout = FlexH,
+        HorizontalLinearLayout = FlexH,
+        LAYOUT_HORIZONTAL = FlexH,
+        LAYOUT_LINEAR_HORIZON = FlexH,
+        LAYOUT_TYPE_HORIZONTAL = FlexH,
+        LayoutRelativeHorizontal = FlexH,
+        LinearHorizontal = FlexH,
+        LAYOUT_LINEAR_VECTICAL = FlexV,
+        LAYOUT_VERTICAL = FlexV,
+        LINEAR_VERTICAL = FlexV,
+        TYPE_LINEAR_VERTICAL = FlexV,
+        VERTICAL_BOX = FlexV,
+        VerticalBox = FlexV,
+        VerticalLayout = FlexV,
+        LAYOUT_TYPE_LINEAR = Linear,
+        LinearLayout = Linear,
+        TYPE_LINEAR = Linear,
+        LAYOUT_TYPE_STATIC = Frame,
+        Normal = Frame,
+        VerboseLayout = Frame,
     }
 
     public enum Aligns
@@ -84,6 +107,18 @@ namespace Tizen.TV.FLUX.Component
         // Names the view plug-ins (077) use.
         MIDDLE_CENTER = Center,
         MIDDLE_LEFT = CenterLeft,
+        // Names 029 uses.
+        ALIGNS_BOTTOM = BottomCenter,
+        ALIGNS_CENTER = Center,
+        ALIGN_CENTER = Center,
+        MiddleCenter = Center,
+        Baseline = BottomLeft,
+        HORIZONTAL_LEFT = CenterLeft,
+        Left = CenterLeft,
+        MiddleLeft = CenterLeft,
+        VERTICAL_CENTER = CenterLeft,
+        HORIZONTAL_RIGHT = CenterRight,
+        VerticalBegin = TopLeft,
     }
 
     public enum ResizePolicyTypes
@@ -109,6 +144,25 @@ namespace Tizen.TV.FLUX.Component
         // Names the wizard (070) uses: Fill fills the parent; AllocatedByParent takes the share the parent gives.
         Fill = MatchParent,
         AllocatedByParent = Shared,
+        // Names 029 uses: fill the parent, follow the content, a fixed (unit) size, or a weighted share.
+        Expansion = MatchParent,
+        FILL_TO_PARENT_WIDTH = MatchParent,
+        FillToScreen = MatchParent,
+        H_MATCH_PARENT = MatchParent,
+        MATCH_PARENT = MatchParent,
+        RES_POL_FILL_TO_PARENT = MatchParent,
+        W_MATCH_PARENT = MatchParent,
+        FIT = Wrap,
+        H_FIT_TO_CHILDREN = Wrap,
+        UseNaturalSize = Wrap,
+        UseNaturalValue = Wrap,
+        WRAP_CONTENT = Wrap,
+        W_FIT_TO_CHILDREN = Wrap,
+        RES_POL_FILL_TO_ASSIGNED_SIZE = Fixed,
+        Sizing = Fixed,
+        UnitUsing = Fixed,
+        UseFixedSize = Fixed,
+        Weight = Shared,
     }
 
     public enum RearrangeRules
@@ -121,6 +175,15 @@ namespace Tizen.TV.FLUX.Component
         Rearrange = On,
         // Name 079 uses: the items keep their order (lines are not placed here).
         WrapAround = Off,
+        // Names 029 uses: rearranged (mirrored for RTL) or kept in order.
+        RA_RULE_NEED_REARRANGE = On,
+        RIGHT_TO_LEFT = On,
+        TwoWay = On,
+        HORIZONTAL_LEFT_TO_LEFT = Off,
+        HideEnd = Off,
+        Horizontal = Off,
+        LEFT_RIGHT = Off,
+        NONE = Off,
     }
 
     public enum OmissionRules

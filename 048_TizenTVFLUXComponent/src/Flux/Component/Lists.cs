@@ -101,7 +101,7 @@ namespace Tizen.TV.FLUX.Component
         public ListH(string presetName = "P_ListH_01") : base(presetName, true) { }
     }
 
-    public class ListV : ListBase
+    public partial class ListV : ListBase
     {
         public ListV(string presetName = "P_ListV_01") : base(presetName, false) { }
     }

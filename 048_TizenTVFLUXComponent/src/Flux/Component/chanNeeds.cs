@@ -26,6 +26,9 @@ namespace Tizen.TV.FLUX.Component
             FocusChanged,
             FocusLeft,
             RequestFocused,
+            // Names 029 uses for the focus moving to another item.
+            ItemFocused = FocusChanged,
+            ListFocused = FocusChanged,
         }
 
         public class ListEventArgs : EventArgs
@@ -162,7 +165,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A vertical list of options of which one is selected (the drop-down of a button).</summary>
-    public class ListOption : ListV
+    public partial class ListOption : ListV
     {
         public class ItemData
         {
@@ -237,7 +240,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A popup with a title, a message and buttons; pressing a button raises ButtonEvent.</summary>
-    public class PopupBase : Component
+    public partial class PopupBase : Component
     {
         public enum EventTypes
         {
@@ -245,6 +248,13 @@ namespace Tizen.TV.FLUX.Component
             ButtonPressed = ButtonClicked,
             Timeout,
             OnButtonClicked = ButtonClicked,
+            // Names 029 uses: a button click (by key or pointer), focus moving between buttons, the popup made.
+            Clicked = ButtonClicked,
+            CLICKED = ButtonClicked,
+            Click = ButtonClicked,
+            ClickOnHardKey = ButtonClicked,
+            FocusChanged = 100,
+            PopupCreated = 101,
         }
 
         public class ButtonEventArgs : EventArgs
@@ -277,7 +287,7 @@ namespace Tizen.TV.FLUX.Component
             set => message.Text = value;
         }
 
-        public int ButtonCount => buttons.Count;
+        public int ButtonCount { get => buttons.Count; set { for (int i = buttons.Count; i < value; i++) SetButtonText(i, string.Empty); } }
 
         /// <summary>Sets the text of button index (the button is made when new).</summary>
         public void SetButtonText(int index, string text)

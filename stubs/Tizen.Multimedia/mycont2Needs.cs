@@ -1,0 +1,95 @@
+// Stand-in additions for part 029 (My Contents) to the platform's media-control server (Tizen.Multimedia.Remoting):
+// the repeat and shuffle modes and capabilities an app publishes, its content type, and the repeat/shuffle
+// commands that clients send.
+using System;
+
+namespace Tizen.Multimedia.Remoting
+{
+    public enum MediaControlRepeatMode { Off = 0, On = 1, OneMedia = 2 }
+
+    public enum MediaControlCapabilitySupport { Supported = 0, NotSupported = 1, NotDecided = 2 }
+
+    public enum MediaControlContentType { Image = 0, Video = 1, Audio = 2, NotDecided = 3 }
+
+    public partial class MediaControlMetadata
+    {
+        public string Genre { get; set; }
+        public string Date { get; set; }
+        public string Description { get; set; }
+        public string AlbumArtPath { get; set; }
+    }
+
+    public class RepeatModeCommand
+    {
+        public RepeatModeCommand(MediaControlRepeatMode mode) { Mode = mode; }
+        public MediaControlRepeatMode Mode { get; }
+    }
+
+    public class ShuffleModeCommand
+    {
+        public ShuffleModeCommand(bool enabled) { Enabled = enabled; }
+        public bool Enabled { get; }
+    }
+
+    public class RepeatModeCommandReceivedEventArgs : EventArgs
+    {
+        public RepeatModeCommandReceivedEventArgs(RepeatModeCommand command) { Command = command; }
+        public RepeatModeCommand Command { get; }
+    }
+
+    public class ShuffleModeCommandReceivedEventArgs : EventArgs
+    {
+        public ShuffleModeCommandReceivedEventArgs(ShuffleModeCommand command) { Command = command; }
+        public ShuffleModeCommand Command { get; }
+    }
+
+    public static partial class MediaControlServer
+    {
+        public static event EventHandler<RepeatModeCommandReceivedEventArgs> RepeatModeCommandReceived;
+        public static event EventHandler<ShuffleModeCommandReceivedEventArgs> ShuffleModeCommandReceived;
+
+        public static MediaControlRepeatMode RepeatMode { get; private set; }
+        public static bool ShuffleModeEnabled { get; private set; }
+        public static MediaControlContentType PlaybackContentType { get; private set; } = MediaControlContentType.NotDecided;
+        public static MediaControlCapabilitySupport RepeatModeCapability { get; private set; } = MediaControlCapabilitySupport.NotDecided;
+        public static MediaControlCapabilitySupport ShuffleModeCapability { get; private set; } = MediaControlCapabilitySupport.NotDecided;
+
+        public static void SetRepeatMode(MediaControlRepeatMode mode)
+        {
+            RequireRunning();
+            RepeatMode = mode;
+        }
+
+        public static void SetShuffleModeEnabled(bool enabled)
+        {
+            RequireRunning();
+            ShuffleModeEnabled = enabled;
+        }
+
+        public static void SetPlaybackContentType(MediaControlContentType type)
+        {
+            RequireRunning();
+            PlaybackContentType = type;
+        }
+
+        public static void SetRepeatModeCapability(MediaControlCapabilitySupport support)
+        {
+            RequireRunning();
+            RepeatModeCapability = support;
+        }
+
+        public static void SetShuffleModeCapability(MediaControlCapabilitySupport support)
+        {
+            RequireRunning();
+            ShuffleModeCapability = support;
+        }
+
+        /// <summary>A client's repeat command, as the platform delivers it.</summary>
+        public static void SendRepeatModeCommand(MediaControlRepeatMode mode) =>
+            RepeatModeCommandReceived?.Invoke(null, new RepeatModeCommandReceivedEventArgs(new RepeatModeCommand(mode)));
+
+        /// <summary>A client's shuffle command, as the platform delivers it.</summary>
+        public static void SendShuffleModeCommand(bool enabled) =>
+            ShuffleModeCommandReceived?.Invoke(null, new ShuffleModeCommandReceivedEventArgs(new ShuffleModeCommand(enabled)));
+    }
+}
