@@ -1032,13 +1032,11 @@ namespace Tizen.TV.Service.MyContents
 
         {
 
-            // The operator && binds tighter than ||. This reads as (not DLNA and not mobile
-            // SmartView) or PC SmartView. So the result is false only for DLNA and mobile
-            // SmartView devices.
-            if ((MCLaunchParamters.GetInstance().DeviceType != MCCommonDefine.DeviceType.DEVICE_TYPE_DLNA)
+            // True for the devices reached through DLNA: DLNA, mobile SmartView and PC SmartView.
+            if ((MCLaunchParamters.GetInstance().DeviceType == MCCommonDefine.DeviceType.DEVICE_TYPE_DLNA)
 
 
-                    && (MCLaunchParamters.GetInstance().DeviceType != MCCommonDefine.DeviceType.DEVICE_TYPE_MOBILE_SMARTVIEW) ||
+                    || (MCLaunchParamters.GetInstance().DeviceType == MCCommonDefine.DeviceType.DEVICE_TYPE_MOBILE_SMARTVIEW) ||
 
 
                     (MCLaunchParamters.GetInstance().DeviceType == MCCommonDefine.DeviceType.DEVICE_TYPE_PC_SMARTVIEW))
