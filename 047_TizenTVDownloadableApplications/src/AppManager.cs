@@ -721,7 +721,16 @@ namespace Tizen.TV.DownloadableApplications
             Type_Install_Success = WAS_EVENT_INSTALL_SUCCESS,
             Type_Install_Failed = WAS_EVENT_INSTALL_FALIED,
             Type_Uninstall_Start = WAS_EVENT_UNINSTALL_START,
-            Type_Uninstall_Success = WAS_EVENT_UNINSTALL_SUCCESS
+            Type_Uninstall_Success = WAS_EVENT_UNINSTALL_SUCCESS,
+            // Names of the same events used by CoBA Core's app sync (061).
+            DaInstallStart = WAS_EVENT_INSTALL_START,
+            DaDownloadProgress = WAS_EVENT_DOWNLOAD_PROGRESS,
+            DaDownloadSuccess = WAS_EVENT_DOWNLOAD_SUCCESS,
+            DaDownloadFail = WAS_EVENT_DOWNLOAD_FAILED,
+            DaDownloadCancel = WAS_EVENT_DOWNLOAD_CANCELED,
+            DaInstallProgress = WAS_EVENT_INSTALL_PROGRESS,
+            DaInstallSuccess = WAS_EVENT_INSTALL_SUCCESS,
+            DaInstallFail = WAS_EVENT_INSTALL_FALIED
         }
 
         /// <summary>
@@ -760,6 +769,12 @@ namespace Tizen.TV.DownloadableApplications
             NotSupportByBIU = 19,
             InvalidArgument = 20,
             NotAvailableInProgressByAutoUpdate = 21,
+            // Per-app names used by CoBA Core's app sync (061): Stop is the app's install success.
+            Start = SyncInstallStart,
+            Transfer = SyncDownloadProgress,
+            ErrorDownloadFail = SyncDownloadFail,
+            ErrorInstallFail = SyncInstallFail,
+            Stop = SyncInstallSuccess,
         }
 
         /// <summary>

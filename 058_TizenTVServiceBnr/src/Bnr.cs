@@ -57,7 +57,8 @@ namespace Tizen.TV.Service.Bnr
             BNR_ERROR_SSO_NOT_LOGIN = 4,
             BNR_ERROR_INVALID_PARAMETER = 5,
             BNR_ERROR_BACKUP_UNAVAILABLE = 6,
-            BNR_ERROR_UNKNOWN = 7
+            BNR_ERROR_UNKNOWN = 7,
+            OK = BNR_ERROR_SUCCESS // the name CoBA Core (061) uses
         };
 
         /// <summary>

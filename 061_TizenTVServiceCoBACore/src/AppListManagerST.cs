@@ -578,7 +578,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
         private bool SetFocusOnMultiview()
         {
-            var appControlData = Singleton<TV.Service.CoBA.Core.Util.Vdb>.GetInstance().Data(Vdb.StringKey.AppControlData);
+            var appControlData = Singleton<TV.Service.CoBA.Core.Vdb>.GetInstance().Data(Vdb.StringKey.AppControlData);
             DebugC("AppControlData: %s1", s1: appControlData);
             if (appControlData == null || appControlData == "")
             {

@@ -26,6 +26,7 @@ namespace Tizen.TV.Service.CoBA.Core
             Move,
             MoveAndRemove,
             Remove,
+            HideAndRemove,
         }
 
         public SubMenu MenuOption { get; protected set; } = SubMenu.MoveAndRemove;

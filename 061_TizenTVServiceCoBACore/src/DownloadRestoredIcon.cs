@@ -311,8 +311,8 @@ namespace Tizen.TV.Service.CoBA.Core
             FSLogger.DebugC("json:%s1", json);
             using (var jsonParser = new JsonMap()) {
                 jsonParser.Parse(json);
-                var key_icon = jsonParser.GetValueStr(jsonParser.GetNode("icon"));
-                var key_id = jsonParser.GetValueStr(jsonParser.GetNode("appId"));
+                var key_icon = jsonParser.GetValueStr(jsonParser.GetNode("appId"));
+                var key_id = jsonParser.GetValueStr(jsonParser.GetNode("icon"));
 
                 if (string.IsNullOrWhiteSpace(key_icon))
                 {

@@ -14,7 +14,7 @@ namespace Tizen.TV.Service.CoBA.Core
     /// plus the category details saved to the settings config. All map access goes through
     /// autolock, and the listener list is guarded by locking on the list itself.
     /// </summary>
-    public class LauncherVconfManager : Singleton<LauncherVconfManager>, IAdditionalConfigStrListener, ITimer
+    public partial class LauncherVconfManager : Singleton<LauncherVconfManager>, IAdditionalConfigStrListener, ITimer
     {
         public interface ILauncherVconfChanged
         {

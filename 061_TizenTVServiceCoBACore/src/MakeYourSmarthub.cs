@@ -12,6 +12,7 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Net.Http;
 using System.Diagnostics;
+using ImageInfo = Tizen.TV.Service.CoBA.Common.FSImageInfo;
 
 namespace Tizen.TV.Service.CoBA.Core
 {

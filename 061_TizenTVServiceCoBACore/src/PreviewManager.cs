@@ -104,6 +104,12 @@ namespace Tizen.TV.Service.CoBA.Core
             singleton.Set(id, key, value, save);
         }
 
+        /// <summary>Sets one field without saving; a later Set with save true saves it.</summary>
+        public void Set(string id, string key, string value)
+        {
+            Set(id, key, value, false);
+        }
+
         public bool SetChilds(string id, List<string> childs, bool save)
         {
             FSLogger.DebugC("SetChlids:%s1", id);

@@ -78,6 +78,9 @@ namespace Tizen.TV.Service.CoBA.Core
             FSWebApp,
             Source,
             TvPlus,
+            // TV Plus without and with a login (LauncherMenuRemove); the remove texts are the same.
+            TvPlus1 = TvPlus,
+            TvPlus2 = TvPlus,
         }
 
         /// <summary>

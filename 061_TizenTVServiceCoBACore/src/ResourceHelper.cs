@@ -48,7 +48,7 @@ namespace Tizen.TV.Service.CoBA.Core
             }
         }
 
-        ResourceManager resourceManager = null;
+        global::System.Resources.ResourceManager resourceManager = null;
 
         /// <summary>
         /// The ResourceManager is bound to the primary assembly; satellite culture assemblies are
@@ -65,7 +65,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 {
                     throw new Exception($"primaryDll is not null!");
                 }
-                resourceManager = new ResourceManager(TEXT_RESOURCE_NAMESPACE, primaryDll);
+                resourceManager = new global::System.Resources.ResourceManager(TEXT_RESOURCE_NAMESPACE, primaryDll);
             }
         }
 

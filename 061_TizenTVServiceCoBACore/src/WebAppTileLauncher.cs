@@ -42,7 +42,7 @@ namespace Tizen.TV.Service.CoBA.Core
             FSLogger.DebugC("Extra App Id: %s1", launchData?.extra_app_id);
 
 
-            CoBA.Core.Util.AppLauncher.LaunchCommand(launchData.extra_app_id, launchData.action_play_url, command);
+            global::Tizen.TV.Service.CoBA.Core.Util.AppLauncher.LaunchCommand(launchData.extra_app_id, launchData.action_play_url, command);
             return true;
         }
 

@@ -53,6 +53,13 @@ namespace Tizen.TV.Service.CoBA.BPI
             ID = global::System.Threading.Interlocked.Increment(ref lastID);
         }
 
+        /// <summary>A box with a detail text under the contents (Disclaimer).</summary>
+        public MessageBox(string title, string contents, string detail, List<Button> buttons, int focusIndex = 0, DimType dimType = DimType.NONE)
+            : this(title, contents, buttons, focusIndex, dimType)
+        {
+            this.detail = detail;
+        }
+
         public int ID { get; set; }
 
         public string Image { get; private set; }

@@ -8,6 +8,8 @@ using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.Network.WiFi;
 using Button = Tizen.TV.Service.CoBA.BPI.MessageBox.Button;
+using ConnectionManager = Tizen.Network.Connection.ConnectionManager;
+using ConnectionType = Tizen.Network.Connection.ConnectionType;
 
 namespace Tizen.TV.Service.CoBA.Core.Util
 {

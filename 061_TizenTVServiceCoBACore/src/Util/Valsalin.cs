@@ -1,5 +1,6 @@
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System.Config;
+using Tizen.TV.Service.CoBA.BPI;
 
 using CAApi = Tizen.TV.Security.CA.API;
 

@@ -9,7 +9,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Interface
     /// <summary>
     /// Interface of Tizen.TV.Broadcast.TVService.API.Bridges.ServiceNavigation (its public methods).
     /// </summary>
-    public interface IServiceNavigation : IDisposable
+    public partial interface IServiceNavigation : IDisposable
     {
         int GetTvMode(TvMode tvMode);
         int SetTvMode(TvMode tvMode, string appID = "NoAppId");

@@ -9,7 +9,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Interface
     /// <summary>
     /// Interface of Tizen.TV.Broadcast.TVService.API.Bridges.SourceControl (its public methods).
     /// </summary>
-    public interface ISourceControl : IDisposable
+    public partial interface ISourceControl : IDisposable
     {
         int SetSource(Source sourceType, string appID = "NoAppId");
         int SetSource(Source sourceType, UInt64 serviceId, string appID = "NoAppId");
