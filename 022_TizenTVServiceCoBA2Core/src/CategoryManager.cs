@@ -1,8 +1,8 @@
 namespace Tizen.TV.Service.CoBA2.Core
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Runtime;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Runtime;
     using Tizen.Applications;
     using Tizen.Applications.Exceptions;
     using Tizen.TV.Service.CoBA.Common;
@@ -279,7 +279,7 @@ namespace Tizen.TV.Service.CoBA2.Core
                 }
                 catch (Exception e)
                 {
-                    if (e is LaunchRejectedException || e is System.TimeoutException || e is AppNotFoundException)
+                    if (e is LaunchRejectedException || e is global::System.TimeoutException || e is AppNotFoundException)
                     {
                         FSLogger.InfoC($"Remain retry({tryTimes}), Launch Fail: {e.Message}");
                         // continue jumps to the while condition, so the loop ends once the

@@ -1,5 +1,5 @@
 using System;
-using System.Threading.Tasks;
+using global::System.Threading.Tasks;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
@@ -225,7 +225,7 @@ namespace Tizen.TV.Service.CoBA2.Core
 			{
 				UpdateVconfCache();
 
-				var st = new System.Diagnostics.StackTrace();
+				var st = new global::System.Diagnostics.StackTrace();
 				return null;
 			}, null);
 
@@ -269,7 +269,7 @@ namespace Tizen.TV.Service.CoBA2.Core
 						if (assembly.GetName().Name.StartsWith("Tizen.TV.Service.CoBA"))
 						{
 							location = assembly.Location;
-							var assemblyInfo = System.Diagnostics.FileVersionInfo.GetVersionInfo(location);
+							var assemblyInfo = global::System.Diagnostics.FileVersionInfo.GetVersionInfo(location);
 							msg += ", " + assembly.GetName().Name + ":" + assemblyInfo.ProductVersion;
 						}
 					}

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Threading;
+using global::System.Threading;
 using System.Linq;
 
 using bpi = Tizen.TV.Service.CoBA2.BPI;

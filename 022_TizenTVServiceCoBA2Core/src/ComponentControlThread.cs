@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using System.Threading;
+using global::System.Threading;
 
 using common = Tizen.TV.Service.CoBA.Common;
 
@@ -46,7 +46,7 @@ namespace Tizen.TV.Service.CoBA2.Core
             {
                 sem.Release();
             }
-            catch (System.Exception ex)
+            catch (global::System.Exception ex)
             {
                 common.FSLogger.Error(ex);
             }
@@ -91,7 +91,7 @@ namespace Tizen.TV.Service.CoBA2.Core
                         {
                             task.job(task.obj);
                         }
-                        catch (System.Exception ke)
+                        catch (global::System.Exception ke)
                         {
                             common.FSLogger.Exception(ke);
                         }

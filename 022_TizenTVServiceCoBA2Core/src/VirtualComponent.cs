@@ -1,9 +1,10 @@
 using System;
-using System.Threading.Tasks;
+using global::System.Threading.Tasks;
 using System.ComponentModel;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
 
 namespace Tizen.TV.Service.CoBA2.Core
 {
@@ -20,7 +21,7 @@ namespace Tizen.TV.Service.CoBA2.Core
             // Components must be created and torn down on the main thread; other threads throw.
             if (CheckMainThread() == false)
             {
-                throw new System.Exception("Create not called by main thread");
+                throw new global::System.Exception("Create not called by main thread");
             }
 
             Component comp;
@@ -49,7 +50,7 @@ namespace Tizen.TV.Service.CoBA2.Core
 
             if (CheckMainThread() == false)
             {
-                throw new System.Exception("Destroy not called by main thread");
+                throw new global::System.Exception("Destroy not called by main thread");
             }
 
             FSLogger.DebugC(comp?.ID);
@@ -88,7 +89,7 @@ namespace Tizen.TV.Service.CoBA2.Core
         private static bool CheckMainThread()
         {
             int nMainThreadID = BPIFactory.GetInstance().MainThreadID();
-            int nCurThreadID = System.Threading.Thread.CurrentThread.ManagedThreadId;
+            int nCurThreadID = global::System.Threading.Thread.CurrentThread.ManagedThreadId;
             if (nMainThreadID != nCurThreadID)
             {
                 FSLogger.ErrorC("ThreadID[%d1]  (Main:[%d2])", nCurThreadID, nMainThreadID);

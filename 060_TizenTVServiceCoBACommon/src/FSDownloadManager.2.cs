@@ -16,7 +16,10 @@ namespace Tizen.TV.Service.CoBA.Common
         SUCCESS = Success,
         Fail,
         Equal,
-        Cancel
+        Cancel,
+        // The names the CoBA 2.0 core (022) uses: downloaded, or already there unchanged.
+        FS_DOWNLOAD_OK = Success,
+        FS_DOWNLOAD_EXISTS_OK = Equal,
     }
 
     public enum FailCase

@@ -14,6 +14,11 @@ namespace Tizen.TV.Service.CoBA.Core
             Hotplug,
             ManualSetup,
             User,
+            // The places the CoBA 2.0 core (022) adds from.
+            Media,
+            ApkFile,
+            MediaLauncher,
+            LauncherBookmarks,
         }
 
         public enum AddType
@@ -21,6 +26,7 @@ namespace Tizen.TV.Service.CoBA.Core
             None,
             App,
             Source,
+            SOURCE = Source,
         }
 
         internal class AddInfo

@@ -14,7 +14,8 @@ namespace Tizen.TV.Service.CoBA.Core
             MoveNavigation = 65,
             Select = 69,
             Home_Open = 90,
-            Home_Close = 89
+            Home_Close = 89,
+            BUTTON_PATTERN_2 = Home_Open, // the name the CoBA 2.0 core (022) plays on show
         }
 
         public static AudioFeedback audioFeedback;

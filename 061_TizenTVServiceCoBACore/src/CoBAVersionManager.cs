@@ -10,7 +10,8 @@ namespace Tizen.TV.Service.CoBA.Core
     {
         public enum Version
         {
-            CoBA_1, CoBA_2
+            CoBA_1, CoBA_2,
+            CoBA2_0 = CoBA_2,
         }
         private static Version version;
 

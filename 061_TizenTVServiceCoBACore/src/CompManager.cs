@@ -22,6 +22,9 @@ namespace Tizen.TV.Service.CoBA.Core
 
         Max,
         End = Max,
+        // The names the CoBA 2.0 core (022) notifies a created/destroyed component with.
+        NotifyTypeAdd = Run,
+        NotifyTypeRemove = Exit,
     }
 
     public enum CompEventType

@@ -72,6 +72,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         SRCCAT_EXTERNAL_INPUT = ExternalInput,
         SRCCAT_HDMI = HDMI,
         SRCCAT_SLIM_CEC,
+        NONE = None,
+        TV = TvSource,
     }
 
     /// <summary>The remote-control activity slot of a source (the MBR activity index numbers).</summary>
@@ -109,6 +111,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         AutoDetection,
         Manual,
         SOURCE_SETTING_PARTIAL,
+        EC_APP,
+        SETTABLE_NOT_REMOVABLE,
     }
 
     public enum SourcePowerState

@@ -25,6 +25,8 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             DisclaimerWarning = 2,
             SSOWarning = 3,
             CISBlock = 4,
+            NETWORK_DISABLE = NetworkDisable,
+            DISCLAIMER_WARNING = DisclaimerWarning,
         };
 
         /// <summary>
@@ -63,6 +65,12 @@ namespace Tizen.TV.Service.CoBA.Core.Util
                     return ShowSSOWarningMessage(appId, force);
             }
             return false;
+        }
+
+        /// <summary>The form the CoBA 2.0 core (022) calls: resetCountdown shows the message whoever the caller is (force).</summary>
+        public static bool Show(Type type, string appId, bool? resetCountdown)
+        {
+            return Show(type, appId, resetCountdown == true);
         }
 
         /// <summary>
