@@ -51,7 +51,7 @@ namespace CoBACore.Tests
     }
 
     /// <summary>One class: the tests share the process-wide presentation (BPIFactory).</summary>
-    public class CoreTests
+    public partial class CoreTests
     {
         static CoreTests()
         {
