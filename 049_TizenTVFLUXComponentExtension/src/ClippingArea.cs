@@ -11,7 +11,7 @@ namespace Tizen.TV.FLUX.Component.Extension
     /// Places and sizes clipRoot so list content can be drawn outside the component's own bounds.
     /// The mode is chosen by ExpandingType.
     /// </summary>
-    public class ClippingArea
+    public partial class ClippingArea
     {
         public bool IsScalable { get; set; } = false;
         public string ExpandingType { get; set; } = null;

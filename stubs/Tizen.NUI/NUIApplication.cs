@@ -92,8 +92,8 @@ namespace Tizen.NUI
             else
             {
                 string name = KeyName(words[0]);
-                window.DispatchKey(new Key(name, KeyString(name), 0, 0, keyTime += 10, Key.StateType.Down) { LogicalKey = name, DeviceName = "IR" });
-                window.DispatchKey(new Key(name, KeyString(name), 0, 0, keyTime += 10, Key.StateType.Up) { LogicalKey = name, DeviceName = "IR" });
+                window.DispatchKey(new Key(name, KeyString(name), KeyCodeOf(name), 0, keyTime += 10, Key.StateType.Down) { LogicalKey = name, DeviceName = "IR" });
+                window.DispatchKey(new Key(name, KeyString(name), KeyCodeOf(name), 0, keyTime += 10, Key.StateType.Up) { LogicalKey = name, DeviceName = "IR" });
             }
             float elapsed = (float)frameClock.Elapsed.TotalSeconds;
             frameClock.Restart();
@@ -131,6 +131,28 @@ namespace Tizen.NUI
         }
 
         private static string KeyString(string name) => name.Length == 1 ? name : (name == "Return" ? "\r" : "");
+
+        /// <summary>
+        /// The device's code of a typed key, for code readers (the remote's key table): X key codes, TV
+        /// keys from 600 (the codes of the Tizen.TV.Application stand-in's KeyCode); 0 for other keys.
+        /// </summary>
+        private static int KeyCodeOf(string name)
+        {
+            switch (name)
+            {
+                case "Return": return 36;
+                case "Up": return 111;
+                case "Left": return 113;
+                case "Right": return 114;
+                case "Down": return 116;
+                case "XF86Back": return 166;
+                case "XF86Home": return 180;
+                case "XF86PlayBack": return 609;
+                case "XF86Exit": return 612;
+                case "XF86More": return 613;
+                default: return 0;
+            }
+        }
 
         protected override void OnHostPrint(TextWriter output) => Window.Instance.PrintTree(output);
 

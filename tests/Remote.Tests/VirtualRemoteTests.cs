@@ -11,6 +11,7 @@ using VirtualRemoteControl.TizenTV.ContentPages;
 using VirtualRemoteControl.TizenTV.Infrastructures;
 using VirtualRemoteControl.TizenTV.Utils;
 using VirtualRemoteControl.TizenTV.Views;
+using LayoutKind = VirtualRemoteControl.Core.Shared.LayoutKind;
 using Xunit;
 
 namespace Remote.Tests
@@ -25,6 +26,13 @@ namespace Remote.Tests
 
         public RemoteFrontEnd()
         {
+            // The app's folders (res/images) come from the current application.
+            if (Application.Current == null)
+            {
+                new CoreApplication();
+            }
+            // This build's device is an interactive whiteboard (LFD): the pads show only with touch control on.
+            Vconf.SetBool("db/menu/system/touch_control/touch_enable", true);
             Services.Create();
             Parser = new ReceivedAppControlParser(Services);
             Pages = new ContentPageManager(Services);

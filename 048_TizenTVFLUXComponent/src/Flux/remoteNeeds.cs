@@ -1,5 +1,5 @@
 // FLUX core additions for 079 (the on-screen remote's TV front end; own code over the NUI stand-in): the icon
-// button of the number pad with a tooltip attached beside it, the icon of a text button, the root layout's
+// button of the number pad with a tooltip attached beside it, the icon of a text button, the layout stroke flag, the root layout's
 // orientation events, the UI direction of the system, custom colour presets from a file and the destroy helper.
 using System;
 using System.Collections.Generic;
@@ -50,6 +50,9 @@ namespace Tizen.TV.FLUX.Component
 
         /// <summary>The icon takes the theme's overlay colour instead of its own.</summary>
         public bool UseOverlayColor { get; set; }
+
+        /// <summary>Whether the button plays the default select motion when executed.</summary>
+        public bool DefaultSelectMotionEnabled { get; set; } = true;
 
         public Tooltip AttachedTooltip { get; private set; }
 
@@ -104,6 +107,12 @@ namespace Tizen.TV.FLUX.Component
     {
         /// <summary>Whether the plate draws its stroke colour.</summary>
         public bool BackgroundStrokeColorVisible { get; set; } = true;
+    }
+
+    public partial class Layout
+    {
+        /// <summary>Whether the layout draws its theme stroke around its background.</summary>
+        public bool StrokeEnabled { get; set; }
     }
 
     public partial class RootLayout

@@ -32,11 +32,11 @@ namespace Tizen.TV.FLUX.Component
         MatchParent = Frame,
         LinearVertical = Linear,
         USE_101UI = Frame,
-        // Names 079 uses: a landscape root and a relative layout stack like Frame; a grid is a table; a
-        // horizontal / flex layout is FlexH.
+        // Names 079 uses: a landscape root, a relative layout and a grid (set up without table rows and
+        // columns) stack like Frame; a horizontal / flex layout is FlexH.
         LANDSCAPE = Frame,
         Relative = Frame,
-        Grid = Table,
+        Grid = Frame,
         Horizontal = FlexH,
         Flex = FlexH,
         // Names the wizard (070) uses: a vertical box stacks like FlexV; a layer layout overlays like Frame.
