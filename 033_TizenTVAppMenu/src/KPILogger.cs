@@ -116,18 +116,18 @@ namespace Tizen.TV.App.Menu
 			else if (logType == KPILogType.SQA_HDMI_LEVEL_ITEM_SELECTED)
 			{
 				FSLogger.InfoC("20_sqa");
-				_ = Logger.AddEventLogAsync(LOG_SQA_SERVICE_NAME, m_strEventName, m_strCategory, m_streamDesc);
+				Logger.AddEventLogAsync(LOG_SQA_SERVICE_NAME, m_strEventName, m_strCategory, m_streamDesc);
 			}
 			else if (logType == KPILogType.ACCESSIBILITY_SHORTCUT_ITEM_SELECTED || logType == KPILogType.ACCESSIBILITY_SHORTCUT_LAUNCHED || logType == KPILogType.ACCESSIBILITY_SHORTCUT_TERMINATED ||
 					 logType == KPILogType.ACCESSIBILITY_SHORTCUT_SWITCH_ITEM_SELECTED || logType == KPILogType.ACCESSIBILITY_SHORTCUT_OTHER_VIEW_ITEM_SELECTED)
 			{
 				FSLogger.InfoC("21_accessibility");
-				_ = Logger.AddEventLogAsync(LOG_ACCESSIBILITY_SHORTCUT_SERVICE_NAME, m_strEventName, m_strCategory, m_streamDesc);
+				Logger.AddEventLogAsync(LOG_ACCESSIBILITY_SHORTCUT_SERVICE_NAME, m_strEventName, m_strCategory, m_streamDesc);
 			}
 			else if (logType == KPILogType.MENU_DISPLAY_MODE_PORTRAIT_SCREEN_SELECTED)
 			{
 				FSLogger.InfoC("display-mode-portrait-screen selected");
-				_ = Logger.AddEventLogAsync(LOG_DISPLAY_MODE_SERVICE_NAME, m_strEventName, m_strCategory, m_streamDesc);
+				Logger.AddEventLogAsync(LOG_DISPLAY_MODE_SERVICE_NAME, m_strEventName, m_strCategory, m_streamDesc);
 			}
 			else if (logType == KPILogType.MENU_PICTURE_MODE_INTELLIGENT_MODE_SELECTED)
 			{
@@ -136,7 +136,7 @@ namespace Tizen.TV.App.Menu
 				// nothing is sent.
 				if (m_streamDesc != "")
 				{
-					_ = Logger.AddEventLogAsync(LOG_DOMAIN_ADAPTIVE_PICTURE, m_strEventName, m_strCategory, m_streamDesc);
+					Logger.AddEventLogAsync(LOG_DOMAIN_ADAPTIVE_PICTURE, m_strEventName, m_strCategory, m_streamDesc);
 				}
 			}
 			else if (logType == KPILogType.MENU_SPEAKER_TYPE_SELECTED)
@@ -146,7 +146,7 @@ namespace Tizen.TV.App.Menu
 				// SPEKAER_TYPE_MAX.
 				if (m_streamDesc != "")
 				{
-					_ = Logger.AddEventLogAsync(LOG_SPEAKER_SELECT_SERVICE_NAME, m_strEventName, m_strCategory, m_streamDesc);
+					Logger.AddEventLogAsync(LOG_SPEAKER_SELECT_SERVICE_NAME, m_strEventName, m_strCategory, m_streamDesc);
 				}
 			}
 			else
@@ -155,11 +155,11 @@ namespace Tizen.TV.App.Menu
 				// Both branches send to the same service with the same arguments.
 				if (logType == KPILogType.MENU_MAIN_MENU_LAUNCHED)
 				{
-					_ = Logger.AddEventLogAsync(LOG_SERVICE_NAME, m_strEventName, m_strCategory, m_streamDesc);
+					Logger.AddEventLogAsync(LOG_SERVICE_NAME, m_strEventName, m_strCategory, m_streamDesc);
 				}
 				else
 				{
-					_ = Logger.AddEventLogAsync(LOG_SERVICE_NAME, m_strEventName, m_strCategory, m_streamDesc);
+					Logger.AddEventLogAsync(LOG_SERVICE_NAME, m_strEventName, m_strCategory, m_streamDesc);
 				}
 			}
 

@@ -5,6 +5,7 @@ namespace Tizen.TV.App.Menu
     using Tizen.TV.FLUX.Component;
     using Tizen.TV.FLUX.Component.Extension;
     using static Tizen.TV.FLUX.Component.Extension.NList;
+    using static Tizen.TV.FLUX.Component.Extension.NListBridge;
     using Tizen.TV.Service.CoBA.Common;
 
     /// <summary>

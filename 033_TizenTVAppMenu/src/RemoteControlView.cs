@@ -7,6 +7,7 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Component.Extension;
 using static Tizen.TV.FLUX.Component.Extension.NList;
+using static Tizen.TV.FLUX.Component.ComponentBase;
 using Tizen.TV.System;
 using Tizen.TV.UIFW.UIConfig;
 using Component = Tizen.TV.FLUX.Component.Component;

@@ -61,7 +61,7 @@ namespace Tizen.TV.App.Menu
                 return;
             }
 
-            CurrentState.UnGrabKey(Tizen.TV.ContextAware.GrabKeyTypes.Accessibility);
+            CurrentState.UnGrabKey(GrabKeyTypes.Accessibility);
             PopupEnLargeUtil.DisablePopupAutoScale();
 
             TreeSortUtil.FiniCAFService();
@@ -106,7 +106,7 @@ namespace Tizen.TV.App.Menu
         public void Resume(string menuId, bool defaultFocus)
         {
             FSLogger.InfoC("Resume +");
-            CurrentState.GrabKey(Tizen.TV.ContextAware.GrabKeyTypes.Accessibility);
+            CurrentState.GrabKey(GrabKeyTypes.Accessibility);
             TreeSortUtil.InitCAFService();
             PopupEnLargeUtil.EnablePopupAutoScale();
 

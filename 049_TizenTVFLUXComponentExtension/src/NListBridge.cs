@@ -195,6 +195,15 @@ namespace Tizen.TV.FLUX.Component.Extension
             /// </summary>
             /// <since_tizen> 9 </since_tizen>
             ConsiderVisibilityBasedOnAnimationCompletion = 1 << 5,
+            // Names the settings menu (033) uses, from another revision of this enum: the same flags where the
+            // meaning matches, else flags of their own that the list carries without acting on them.
+            NONE = None,
+            Hide = Unbindable,
+            Preload = PreloadItemView,
+            FlagPreload = PreloadItemView,
+            Pending = 1 << 6,
+            EndEdge = 1 << 7,
+            LOCKUP_ITEM = 1 << 8,
         }
 
         /// <summary>

@@ -237,7 +237,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A popup with a title, a message and buttons; pressing a button raises ButtonEvent.</summary>
-    public class PopupBase : Component
+    public partial class PopupBase : Component
     {
         public enum EventTypes
         {
