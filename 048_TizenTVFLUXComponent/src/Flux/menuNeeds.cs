@@ -14,7 +14,7 @@ namespace Tizen.TV.FLUX.Component
         public const float T16 = 16f;
         public const float T18 = 18f;
         public const float T22 = 22f;
-        public const float T32 = 32f;
+        // T32: mycontNeeds.cs.
         public const float T40 = 40f;
         public const float T44 = 44f;
         public const float T56 = 56f;
@@ -58,18 +58,22 @@ namespace Tizen.TV.FLUX.Component
         }
     }
 
-    /// <summary>A multi-line text with a "More" button (shown as the button's key and execute events) and a scroll bar.</summary>
-    public class TextArea : Component
+    /// <summary>The text area's "More" button (its key and execute events are the area's button events) and scroll bar.</summary>
+    public partial class TextArea
     {
-        private readonly TextBox text;
-        private readonly Component more;
+        private readonly Component more = new Component { Name = "More", Focusable = true };
+        private readonly ScrollBar scrollBar = new ScrollBar("C_ScrollBarV_01") { Name = "ScrollBar" };
         private int scrollLine;
 
-        public TextArea(string presetName) : base(presetName, "TextArea")
+        /// <summary>Registers the text, the more button and the scroll bar as the elements "Text", "More", "ScrollBar".</summary>
+        internal override void InitializeComponent(PresetBase preset)
         {
-            text = AddElement("Text", new TextBox("C_TextBoxMultiLine_01") { MultiLine = true });
-            more = AddElement("More", new Component { Focusable = true });
-            AddElement("ScrollBar", new ScrollBar("C_ScrollBarV_01"));
+            base.InitializeComponent(preset);
+            preset.elements["Text"] = text;
+            preset.elements["More"] = more;
+            preset.elements["ScrollBar"] = scrollBar;
+            Add(more);
+            Add(scrollBar);
             more.KeyEvent += (s, e) =>
             {
                 ButtonKeyEvent?.Invoke(this, e);
@@ -82,16 +86,6 @@ namespace Tizen.TV.FLUX.Component
 
         public event EventHandler<ExecuteEventArgs> ButtonExecute;
 
-        public string Text
-        {
-            get => text.Text;
-            set
-            {
-                text.Text = value;
-                scrollLine = 0;
-            }
-        }
-
         public string ButtonIconResourceUrl { get; set; }
 
         public Dictionary<string, object> TextPropertyMap
@@ -101,8 +95,6 @@ namespace Tizen.TV.FLUX.Component
 
         /// <summary>The first shown line after scrolling.</summary>
         public int ScrollLine => scrollLine;
-
-        public TextBox GetTextElement() => text;
 
         /// <summary>Scrolls the text one line "Up" or "Down"; false when it cannot move further.</summary>
         public bool ScrollText(string direction)
@@ -723,25 +715,6 @@ namespace Tizen.TV.FLUX.Component
             Body = (View)Activator.CreateInstance(bodyType);
             Body.Name = "BarBody";
             Add(Body);
-        }
-    }
-
-    /// <summary>A popup at the right edge of the screen.</summary>
-    public class PopupRight : PopupBase
-    {
-        public PopupRight(string presetName) : base(presetName) { }
-    }
-
-    public partial class PopupBase
-    {
-        /// <summary>Adds a view to the popup's custom area (element "Custom").</summary>
-        public void AddToCustom(View view)
-        {
-            if (!(GetElement("Custom") is Layout custom))
-            {
-                custom = AddElement("Custom", new Layout(LayoutTypes.FlexV));
-            }
-            custom.Add(view);
         }
     }
 }
