@@ -1,7 +1,10 @@
 /* Stand-in for the system settings library (libcapi-system-system-settings): values by key number
  * (int, bool or string) kept in memory; a key never set is an I/O error (-5). Setting a value calls the
- * one callback set for that key. */
+ * one callback set for that key. Values the device has from the start (the language...) are seeded at first
+ * use from system-settings.ini beside this library: lines "N=str:text", "N=int:5" or "N=bool:1", N the key number. */
+#define _GNU_SOURCE
 #include "standin.h"
+#include "standin_seed.h"
 #include <pthread.h>
 
 #define KEYS 256
@@ -24,8 +27,19 @@ static int set(int key, int type, int i, const char *s)
     return 0;
 }
 
+static void seed_one(const char *key, const char *value)
+{
+    int k = atoi(key);
+    if (k < 0 || k >= KEYS || values[k].type != NONE) return;
+    if (strncmp(value, "int:", 4) == 0) { values[k].type = INT; values[k].i = atoi(value + 4); }
+    else if (strncmp(value, "bool:", 5) == 0) { values[k].type = BOOL; values[k].i = atoi(value + 5) != 0; }
+    else { values[k].type = STR; values[k].s = strdup(strncmp(value, "str:", 4) == 0 ? value + 4 : value); }
+}
+
 static struct value *get(int key, int type)
 {
+    static int seeded;
+    if (!seeded) { seeded = 1; standin_seed_read("system-settings.ini", (void *)seed_one, seed_one); }
     return key >= 0 && key < KEYS && values[key].type == type ? &values[key] : NULL;
 }
 

@@ -232,10 +232,14 @@ namespace Tizen.TV.FLUX.Component
         private readonly TextLabel label = new TextLabel { Name = "Text" };
         private readonly ListOption listOption = new ListOption { Name = "ListOption" };
 
+        /// <summary>The drop-down's label and its indicator icon (element "Icon", which callers may hide).</summary>
         public ButtonDropDown(string presetName, string componentType) : base(presetName, componentType)
         {
             Focusable = true;
             Add(label);
+            var icon = new ImageBox { Name = "Icon" };
+            elements["Icon"] = icon;
+            Add(icon);
         }
 
         public enum ListOptionTypes
