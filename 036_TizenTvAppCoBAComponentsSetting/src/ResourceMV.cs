@@ -2,7 +2,6 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.UIFW.UIConfig;
-using Tizen.TV.UIFW.UIConfig.ConfigElements;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

@@ -113,6 +113,21 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             FunctionNotAvailable,
             TroubleShoot,
             EURegulationMessage,
+            // The names the network component (012) uses for these texts.
+            NetworkSettingsSelect = NetworkSetting,
+            NETWORK_STATUS = NetworkStatus,
+            NetworkPopupYes = YesButton,
+            NetworkPopupNo = NoButton,
+            NEW_NETWORKS_MESSAGEBOX_CONNECT = ConnectButton,
+            CANCEL = CancelButton,
+            NEW_NETWORKS_MESSAGEBOX_CANCEL = CancelButton,
+            SETUP_NO_NETWORK_TITLE = NoNetworkTitle,
+            SETUP_NO_NETWORK_CONTENTS = NoNetworkContent,
+            NetworkPopupSetWiFiOff = WiFiTitle,
+            NetworkPopupDisableWiFiConfirm = WiFiPopupContent,
+            DISABLE_MESSAGE = FunctionNotAvailable,
+            TROUBLESHOOT = TroubleShoot,
+            NetworkPopupEnergyRegulation = EURegulationMessage,
         };
 
         public enum UIType
@@ -135,6 +150,26 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             DisconnectedWifiVeryWeak,
             DisconnectedWifiWeak,
             WiFiOFF,
+            // The names the network component (012) uses for these states; INVALID is its
+            // "reconnect pending" state, shown as Checking.
+            INVALID = Checking,
+            CELLULAR_CONNECTED = ConnectedCellular,
+            CELLULAR_CONNECTED_NO_ACCESS = ConnectedCellularNoAccess,
+            WIRE_STRONG_CONNECTED = ConnectedWire,
+            WIRE_STRONG_CONNECTED_NO_ACCESS = ConnectedNoAccessWire,
+            WIRELESS_DISCONNECTED = DisconnectedNormal,
+            WIRELESS_NO_SIGNAL = DisconnectedWifiNoSignal,
+            WIRELESS_VERY_WEAK_CONNECTED = ConnectedWifiVeryWeak,
+            WIRELESS_WEAK_CONNECTED = ConnectedWifiWeak,
+            WIRELESS_MEDIUM_CONNECTED = ConnectedWifiMedium,
+            WIRELESS_STRONG_CONNECTED = ConnectedWifiStrong,
+            WIRELESS_VERY_STRONG_CONNECTED = ConnectedWifiVeryStrong,
+            WIRELESS_VERY_WEAK_NO_ACCESS = DisconnectedWifiVeryWeak,
+            WIRELESS_WEAK_NO_ACCESS = DisconnectedWifiWeak,
+            WIRELESS_MEDIUM_NO_ACCESS = DisconnectedWifiMedium,
+            WIRELESS_STRONG_NO_ACCESS = DisconnectedWifiStrong,
+            WIRELESS_VERY_STRONG_NO_ACCESS = DisconnectedWifiVeryStrong,
+            WIRELESS_OFF = WiFiOFF,
         };
 
         /// <summary>
