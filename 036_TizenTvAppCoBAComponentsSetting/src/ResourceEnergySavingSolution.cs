@@ -18,7 +18,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         public enum UIType
         {
             Off = 0,
-            On
+            On,
+            // The names the quick-settings component (007) uses.
+            OFF = Off,
+            ON = On,
         }
 
         /// <summary>

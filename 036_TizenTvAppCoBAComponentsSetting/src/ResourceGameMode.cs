@@ -39,7 +39,18 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             On,
             Auto,
             EnergyRegulation,
-            GameModePerformance
+            GameModePerformance,
+            EnergyRegulationCancel,
+            // The names the quick-settings component (007) uses.
+            GAME_MODE = GameMode,
+            TextOn = On,
+            TextAuto = Auto,
+            OK_BUTTON = Ok,
+            EnergyRegulationYes = Ok,
+            EnergyRegulationContent = EnergyRegulation,
+            GAME_MODE_SETTING_DISABLE_STRING = FunctionIsNotReady,
+            SOURCE_NOT_SUPPORTED = NotAvailableExternalSource,
+            CLOUD_GAME_SOURCE_NOT_SUPPORTED = NotAvailable,
         }
 
         /// <summary>
@@ -50,7 +61,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             Off = 0,
             On,
-            Auto
+            Auto,
+            // The names the quick-settings component (007) uses.
+            SETTING_MENU = On,
         }
 
         /// <summary>
@@ -108,6 +121,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 case TextType.EnergyRegulation:
                 {
                     return ResourceSettingHelper.Text("TV_SID_QUICKSETTINGS_MIX_CAJUL_CHANGE_THIS_MAY_INCREASE_PWR_OK");
+                }
+                case TextType.EnergyRegulationCancel:
+                {
+                    return ResourceSettingHelper.Text("COM_SID_CANCEL");
                 }
                 case TextType.GameModePerformance:
                 {

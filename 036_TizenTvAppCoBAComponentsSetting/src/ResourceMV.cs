@@ -21,7 +21,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Continue,
             Cancel,
             MultiControlMultiView,
-            KidsModeNotSupport
+            KidsModeNotSupport,
+            // The names the quick-settings component (007) uses.
+            OK = Continue,
+            PopUpContent = MinimapZoomMultiView,
+            DisableKids = KidsModeNotSupport,
+            DisableMessage = MultiControlMultiView,
         }
 
         /// <summary>

@@ -16,7 +16,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         /// </summary>
         public enum TextType
         {
-            GotoPictureSetup
+            GotoPictureSetup,
+            // The names the quick-settings component (007) uses.
+            Main = GotoPictureSetup,
         }
 
         /// <summary>
@@ -29,6 +31,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Custom,
             Ratio21to9,
             Ratio32to9,
+            // The names the quick-settings component (007) uses.
+            Ratio4x3 = Ratio4to3,
+            Ratio16x9 = Ratio16to9,
+            Zoom = Custom,
+            Ratio21x9 = Ratio21to9,
+            Ratio32x9 = Ratio32to9,
         }
 
         /// <summary>

@@ -19,6 +19,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Pip,
             PipIsNotAvaliable,
             Ok,
+            // The names the quick-settings component (007) uses.
+            Main = PipSetup,
+            _OK = Ok,
+            DisableInfomation = PipIsNotAvaliable,
         }
 
         /// <summary>
@@ -27,7 +31,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         public enum UIType
         {
             Off,
-            On
+            On,
+            // The names the quick-settings component (007) uses.
+            V1_Bar = Off,
+            V1 = On,
         }
 
         /// <summary>

@@ -19,6 +19,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             ScreenAdjustment,
             Focus,
             FunctionUnavailable,
+            // The names the quick-settings component (007) uses.
+            MENU_PROJECTOR_SETTINGS = ProjectorSettings,
+            MENU_SCREEN_ADJUSTMENT = ScreenAdjustment,
+            MENU_FOCUS = Focus,
+            MSG_NOT_AVAILABLE = FunctionUnavailable,
         }
 
         // ============================================================================

@@ -86,5 +86,15 @@ namespace Settings.Tests
             Assert.Equal(20, (int)tile["select_loading_time"]);
             Assert.Equal("deeplink", (string)tile["actionType"]);
         }
+    
+
+        [Fact]
+        public void GameModeSettingTileShowsTheBoostIconWhenBoosted()
+        {
+            var input = new Eden.ResourceGameMode.InputData { title = "Game Mode", uiType = Eden.ResourceGameMode.UIType.SETTING_MENU };
+            var tile = JObject.Parse(Eden.ResourceGameMode.Data(input, false, true));
+            Assert.Equal("On", (string)tile["subtitle"]);
+            Assert.EndsWith("Eden QuickSetting/59_gamemode_game boost.json", (string)tile["focused_icon"]);
+        }
     }
 }

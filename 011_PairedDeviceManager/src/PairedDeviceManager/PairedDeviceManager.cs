@@ -10,7 +10,7 @@ namespace PairedDeviceManager
 	/// <summary>
 	/// Shadows any other Log class inside this namespace.
 	/// </summary>
-	internal static class Log
+	internal static partial class Log
 	{
 		// Not to be localized
 		internal const string Tag = "PairedDeviceManager";
