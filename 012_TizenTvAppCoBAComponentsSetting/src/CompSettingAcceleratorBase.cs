@@ -6,7 +6,6 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Common;
 using System.Threading;
-using Tizen.TV.Service.CoBA.BPI.UI;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Tizen.Network.Connection;
 using Tizen.Network.WiFi;
 using Tizen.TV.Network.TVConnection;
+using ConnectionManager = Tizen.Network.Connection.ConnectionManager;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using static Tizen.TV.Service.CoBA.BPI.MessageBox;

@@ -1,7 +1,6 @@
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using TVNetworkConnection = Tizen.TV.Network.TVConnection.Connection;
 using Thread = System.Threading.Thread;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting

@@ -1,16 +1,17 @@
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
-  using System;
-  using System.Collections.Generic;
-  using System.Diagnostics;
-  using System.Globalization;
-  using System.Threading;
+  using global::System;
+  using global::System.Collections.Generic;
+  using global::System.Diagnostics;
+  using global::System.Globalization;
+  using global::System.Threading;
   using Newtonsoft.Json.Linq;
   using Tizen.Network.Connection;
   using Tizen.Network.WiFi;
   using Tizen.TV.Network.TVConnection;
   using Tizen.TV.Service.CoBA.BPI;
   using Tizen.TV.Service.CoBA.BPI.Library;
+  using ITimer = Tizen.TV.Service.CoBA.BPI.Library.ITimer;
   using Tizen.TV.Service.CoBA.Common;
   using Tizen.TV.Service.CoBA.Core;
 
@@ -266,7 +267,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
     /// <summary>
     /// check the perticular AP from scanresults
     /// </summary>
-    public async System.Threading.Tasks.Task ScanAndConnectSpecificAP(string WiFiName)
+    public async global::System.Threading.Tasks.Task ScanAndConnectSpecificAP(string WiFiName)
     {
       try
       {
@@ -312,7 +313,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
     /// </summary>
     /// <param name="WiFiName">Argument of type string to connect AP</param>
     /// <param name="pass">Argument of type string to connect AP</param>
-    public async System.Threading.Tasks.Task ConnectAP(string WiFiName, string pass)
+    public async global::System.Threading.Tasks.Task ConnectAP(string WiFiName, string pass)
     {
       try
       {

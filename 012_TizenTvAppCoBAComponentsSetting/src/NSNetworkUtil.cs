@@ -71,11 +71,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 apName = wifiAP.NetworkInformation.Essid;
                 FSLogger.Error("[cobaNS]ConnectionState: " + WiFiManager.ConnectionState + " /level: " + wifiAP.NetworkInformation.Rssi + " /ssid :" + apName);
             }
-            catch (System.InvalidOperationException iex)
+            catch (global::System.InvalidOperationException iex)
             {
                 FSLogger.Debug("[CobaNS]InvalidOperationException means no signal: " + iex.Message);
             }
-            catch (System.NotSupportedException nex)
+            catch (global::System.NotSupportedException nex)
             {
                 FSLogger.Debug("[CobaNS] System Not Supported: " + nex.Message);
             }
@@ -187,11 +187,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 FSLogger.Info($"[CobaNS] WiFiConfiguration  : {wifis.Count()}");
                 return wifis;
             }
-            catch (System.InvalidOperationException iex)
+            catch (global::System.InvalidOperationException iex)
             {
                 FSLogger.Info("[CobaNS]InvalidOperationException means no signal: " + iex.Message);
             }
-            catch (System.NotSupportedException nex)
+            catch (global::System.NotSupportedException nex)
             {
                 FSLogger.Info("[CobaNS] System Not Supported: " + nex.Message);
             }
@@ -260,12 +260,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     }
                 }
             }
-            catch (System.InvalidOperationException iex)
+            catch (global::System.InvalidOperationException iex)
             {
                 FSLogger.Error("[CobaNS]InvalidOperationException means no signal: " + iex.Message);
                 return false;
             }
-            catch (System.NotSupportedException nex)
+            catch (global::System.NotSupportedException nex)
             {
                 FSLogger.Error("[CobaNS] System Not Supported: " + nex.Message);
                 return false;
@@ -342,11 +342,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     default: return WiFiLevel(wifiAP.NetworkInformation.RssiLevel, flagOnline);
                 }
             }
-            catch (System.InvalidOperationException iex)
+            catch (global::System.InvalidOperationException iex)
             {
                 FSLogger.Debug("[CobaNS]InvalidOperationException means no signal: " + iex.Message);
             }
-            catch (System.NotSupportedException nex)
+            catch (global::System.NotSupportedException nex)
             {
                 FSLogger.Debug("[CobaNS] System Not Supported: " + nex.Message);
             }

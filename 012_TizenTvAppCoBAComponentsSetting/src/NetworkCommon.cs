@@ -192,7 +192,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 if(e.IsConnected == false)
                 {
                     // Blocks the calling thread for 500 ms before the reset request is written.
-                    System.Threading.Thread.Sleep(500);
+                    global::System.Threading.Thread.Sleep(500);
                     ResetWiFiBTChip();                    
                 }
             }

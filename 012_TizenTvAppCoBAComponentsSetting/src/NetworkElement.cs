@@ -17,6 +17,14 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         /// IsWifi is accepted but never read; the element's appearance depends only on type and
         /// enable.
         /// </summary>
+        /// <summary>
+        /// The network tile as CompSettingNetwork makes it: enabled (selecting it while disconnected
+        /// opens the no-network box).
+        /// </summary>
+        public NetworkElement(Component parent, ResourceNetwork.UIType type) : this(parent, type, true)
+        {
+        }
+
         public NetworkElement(Component parent, ResourceNetwork.UIType type, bool enable, bool IsWifi = false) : base(parent)
         {
             uiType = type;

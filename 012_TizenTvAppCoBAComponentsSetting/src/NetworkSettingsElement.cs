@@ -2,7 +2,6 @@ using Newtonsoft.Json.Linq;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.Network.WiFi;
-using Tizen.TV.Service.Settings.Network;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

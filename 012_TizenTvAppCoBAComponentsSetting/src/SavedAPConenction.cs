@@ -133,7 +133,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         /// Only events whose network name equals the recorded connecting name finish the attempt;
         /// events for any other network just refresh the view or clear the stored connected name.
         /// </summary>
-        private void OnConnectionChangedCallback(object sender, System.EventArgs e)
+        private void OnConnectionChangedCallback(object sender, global::System.EventArgs e)
         {
             FSLogger.Error("[CobaNS]OnConnectionChangedCallback start");
             // The cast assumes WiFiManager.ConnectionStateChanged always delivers

@@ -6,7 +6,6 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Util;
-using ResourceNetwork = ResourceSettingnetworksettings.ResourceNetwork;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

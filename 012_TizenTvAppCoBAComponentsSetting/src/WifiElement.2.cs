@@ -1,10 +1,8 @@
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.Common.Interface;
 using Newtonsoft.Json.Linq;
 using Tizen.Network.Bluetooth;
 using Tizen.Network.WiFi;
 using Tizen.TV.Service.Settings;
-using Tizen.TV.Network.Service.TVConnection;
 using Tizen.TV.System;
 
 

@@ -4,7 +4,6 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.System;
 using System.Text.Json;
 using System.Text.Json.Nodes;
-using ResourceNetwork = ResourceSettingnetworksettings.ResourceNetwork;
 
 
 namespace Tizen.Tv.App.CoBA.Components.Setting

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Tizen.TV.Service.CoBA.BPI
 {
     /// <summary>A message box: title, contents and buttons; Show hands it to the presentation.</summary>
-    public class MessageBox
+    public partial class MessageBox
     {
         public enum MsgType
         {
@@ -13,7 +13,7 @@ namespace Tizen.TV.Service.CoBA.BPI
         }
 
         /// <summary>A button of the message box; its handler runs when the user selects it.</summary>
-        public class Button
+        public partial class Button
         {
             public delegate void ButtonSelectHandler();
 
@@ -121,7 +121,7 @@ namespace Tizen.TV.Service.CoBA.BPI
     }
 
     /// <summary>A short message shown for a while; Show hands it to the presentation.</summary>
-    public class ToastPopup
+    public partial class ToastPopup
     {
         public enum Type
         {
