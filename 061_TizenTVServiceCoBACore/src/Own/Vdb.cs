@@ -26,8 +26,10 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             CallerAppId,
             CALLER_APP_ID = CallerAppId,
+            CALLERAPPID = CallerAppId,
             AppControlData,
             APP_CONTROL_DATA = AppControlData,
+            APPCONTROLDATA = AppControlData,
             AppControlReplyData,
             CustomAppId,
             BixbySetFocusCompID,

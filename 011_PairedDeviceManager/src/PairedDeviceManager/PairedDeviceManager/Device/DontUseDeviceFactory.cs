@@ -8,7 +8,7 @@ namespace PairedDeviceManager.PairedDeviceManager.Device
         /// </summary>
         internal PairedDevice CreatePairedDevice(BtSettingsApiWrapper.DontUseDevice device)
         {
-            return new PairedDevice(address: device.Address, connectionStrategy: new QuavilorSoundbarConnectionStrategy(device.Address))
+            return new PairedDevice(address: device.Address, connectionStrategy_: new QuavilorSoundbarConnectionStrategy(device.Address))
             {
                 DeviceType = new DeviceType{MajorType = MajorType.AUDIO, MinorType = MinorType.QUAVILOR_SOUNDBAR},
                 Name = QuavilorSoundbarNameModifier.GetModifiedName(device.Name),

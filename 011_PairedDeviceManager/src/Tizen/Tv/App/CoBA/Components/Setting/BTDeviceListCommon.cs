@@ -4,14 +4,11 @@ using Tizen.TV.Service.CoBA.Common;
 using System.Text.Json;
 using Newtonsoft.Json;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Event;
 using Tizen.TV.Service.CoBA.Core.Util;
-using Tizen.TV.Service.CoBA.BPI.Util;
 using Tizen.TV.System;
 using Tizen.TV.System.Config;
 using Newtonsoft.Json.Linq;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.Util.FocusNavigation;
 using PairedDeviceManager;
 using Tizen.TV.Network.BluetoothDevice;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ResourceSettingBTDeviceList;
 using Tizen.TV.Service.CoBA.BPI;
 using PairedDeviceManager;
 
@@ -41,7 +40,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 Tizen.Log.Info(Globals.LOG_TAG, "SKIPPING Getting list");
 
-            } catch (System.Exception e)
+            } catch (global::System.Exception e)
             {
                 Tizen.Log.Info(Globals.LOG_TAG, "ERROR : Get Bonded device crashed!" + e);
             }        
@@ -55,7 +54,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 base.Menu.Add(NonePairedObj);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 Tizen.Log.Info(Globals.LOG_TAG, "none failed :" + e);
             }

@@ -4,8 +4,6 @@ using Newtonsoft.Json.Linq;
 using Tizen;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Event;
-using Tizen.TV.Service.CoBA.BPI.Config;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting

@@ -2,7 +2,6 @@ using System;
 using Newtonsoft.Json.Linq;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
-using static Tizen.TV.Service.CoBA.Core.Debug;
 using Tizen.TV.UIFW.UIConfig;
 using static Tizen.TV.Service.CoBA.Core.CommonMenuItem;
 
@@ -65,7 +64,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 // fetched value is kept in the field for later calls.
                 if (string.IsNullOrEmpty(provider))
                 {
-                    PairedDeviceManager.BtSettingsApiWrapper.GetSettingsDeviceInfo(btAddr, out provider);
+                    PairedDeviceManager.BtSettingsApiWrapper.GetSettingsDeviceInfo(btAddr, ref provider);
                 }
                 PairedDeviceManager.DeviceTypeChecker MyChecker = new PairedDeviceManager.DeviceTypeChecker();
                 SbType = MyChecker.GetSoundBarType(provider);
@@ -96,7 +95,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             try
             {
                 byte[] DevID = null;
-                PairedDeviceManager.BtManufacturerData.ReadDeviceIdFromManufactureData(btAddr, out DevID);
+                PairedDeviceManager.BtManufacturerData.ReadDeviceIdFromManufactureData(btAddr, ref DevID);
                 for (int i = 0; i < DevID.Length; i++)
                 {
                     InternalLog.Info(Globals.LOG_TAG, string.Format("Budes device ID 0x{0:X2}", DevID[i]));

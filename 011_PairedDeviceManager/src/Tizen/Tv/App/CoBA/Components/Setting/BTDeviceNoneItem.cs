@@ -1,6 +1,5 @@
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
-using static Tizen.TV.Service.CoBA.Core.Debug;
 using static Tizen.TV.Service.CoBA.Core.CommonMenuItem;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting

@@ -12,7 +12,6 @@ using nuitron = Tizen.NUI;
 using System.Linq;
 using Tizen.TV.Network.Bluetooth;
 
-using static ElementIds;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

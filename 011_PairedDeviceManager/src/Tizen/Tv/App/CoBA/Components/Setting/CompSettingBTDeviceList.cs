@@ -5,10 +5,8 @@ using System.Linq;
 using static Tizen.TV.Service.CoBA.Core.Vdb;
 using static Tizen.TV.Service.CoBA.Common.FSLogger;
 using Component = Tizen.TV.Service.CoBA.Core.Component;
-using Utility = Tizen.TV.Service.CoBA.Core.Utility;
 using Tizen.Network.Bluetooth;
 using Tizen.TV.UIFW.UIConfig;
-using static ElementIds;
 using static Tizen.TV.Service.CoBA.BPI.BPIFactory;
 
 using nuitron = Tizen.NUI;
@@ -33,7 +31,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     new BTDeviceListElementCo(this, true,true)
                 };
                 CurrentElement = Elements[0];
-                m_control = new ComponentControl(this, cache: new CompSettingBluetoothCache());
+                m_control = new ComponentControl(this, list: new CompSettingBluetoothCache());
 
             }
 

@@ -2,8 +2,6 @@ using System.Text.Json;
 using Tizen;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Event;
-using Tizen.TV.Service.CoBA.BPI.Config;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
