@@ -31,7 +31,7 @@ namespace Tizen.Tv.App.CoBA.Components.EPG
 
             // These keys and values are passed through to the UI as JSON unchanged, so their names
             // must match what the renderer reads.
-            uiData.extension = new System.Text.Json.Nodes.JsonObject()
+            uiData.extension = new global::System.Text.Json.Nodes.JsonObject()
                                 {
                                     { "title_type", "none" },
                                     { "title_height", 0 },

@@ -15,7 +15,7 @@ namespace Tizen.TV.Broadcast.BroadcastAppUtil
         public static string GetGenreIcon(this CCNavigationModeInfo info) => "";
     }
 
-    public class CCCategoryUtil
+    public partial class CCCategoryUtil
     {
         private static readonly Dictionary<string, CCNavigationModeInfo> current = new Dictionary<string, CCNavigationModeInfo>();
         private static readonly Dictionary<string, SortMode> sortModes = new Dictionary<string, SortMode>();
