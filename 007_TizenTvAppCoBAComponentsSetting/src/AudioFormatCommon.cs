@@ -29,7 +29,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     FSLogger.ErrorC("isSupportMenuAudioPassThrough: %s1", isSupportMenuAudioPassThrough == true?"T":"F");
                     return (bool) isSupportMenuAudioPassThrough;
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.Error(e);
                 }

@@ -33,7 +33,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // the menu item.
             flagDim = !enable;
             this.audioLanguageElementData = data;
-            Menu = new System.Collections.Generic.List<MenuItem>();
+            Menu = new global::System.Collections.Generic.List<MenuItem>();
             Menu.Add(new AudioLangMenuItem(this, flagDim | audioLanguageElementData.flagDim));
             // ID is the parent ID, '@', then the track index, e.g. parent "audio" and index 2 give
             // "audio@2"; with a null parent it starts with '@'.

@@ -173,7 +173,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         //
         private void RegisterUpdateHandler(bool force)
         {
-            Tizen.TV.System.Vconf.NotifyKeyChanged(AuraCastCommon.AURACAST_DENIED, OnAuraCastDeniedChanged, System.IntPtr.Zero);
+            Tizen.TV.System.Vconf.NotifyKeyChanged(AuraCastCommon.AURACAST_DENIED, OnAuraCastDeniedChanged, global::System.IntPtr.Zero);
             AuraCastCommon.RegisterBoolDataChangedNofication(AuraCastCommon.BROADCAST_STATUS, OnBroadcastStatusChanged);
 
             if (force)
@@ -188,7 +188,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             AuraCastCommon.DeregisterBoolDataChangedNofication(AuraCastCommon.BROADCAST_STATUS, OnBroadcastStatusChanged);
         }
 
-        private void OnAuraCastDeniedChanged(System.IntPtr node, System.IntPtr userData)
+        private void OnAuraCastDeniedChanged(global::System.IntPtr node, global::System.IntPtr userData)
         {
             FSLogger.InfoC();
             UpdateEnable();

@@ -91,7 +91,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting {
                 // Throwing sends the failure to the catch below, which leaves CurrentElement
                 // unchanged.
                 if (currentIndex == INVALID_INDEX) {
-                    throw new System.Exception("currentIndex is invalid");
+                    throw new global::System.Exception("currentIndex is invalid");
                 }
 
                 CurrentElement = Elements[currentIndex];

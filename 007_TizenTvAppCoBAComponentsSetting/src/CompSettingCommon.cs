@@ -538,7 +538,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
           boost = new Boost();
         }
 
-        using (System.Diagnostics.Process current = System.Diagnostics.Process.GetCurrentProcess())
+        using (global::System.Diagnostics.Process current = global::System.Diagnostics.Process.GetCurrentProcess())
         {
           int processId = current.Id;
           BoostCsfsInfo boostData = new BoostCsfsInfo();
@@ -663,7 +663,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
       {
         FSLogger.InfoC("Launch rejected will be launched by AppControl!: %s", e.Message);
       }
-      catch (System.TimeoutException e)
+      catch (global::System.TimeoutException e)
       {
         FSLogger.InfoC("AppControl TimeoutException: %s", e.Message);
       }

@@ -55,7 +55,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         public static readonly string SOUND_OUTPUT = "soundoutput";
         public static readonly string ENERGY_SAVING_SOLUTION = "energy-saving-solution";
 
-        private Dictionary<string, System.Boolean> menuItemKey = null;
+        private Dictionary<string, global::System.Boolean> menuItemKey = null;
         private Dictionary<string, List<WeakReference<IEnableListener>>> keyNotifier = new Dictionary<string, List<WeakReference<IEnableListener>>>();
 
         Dictionary<String, int> enableMenuCount = new Dictionary<String, int>();
@@ -276,7 +276,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             }
         }
 
-        private void NotifyKeyChanged(string menuId, System.Boolean menuEnable)
+        private void NotifyKeyChanged(string menuId, global::System.Boolean menuEnable)
         {
             try
             {

@@ -4,7 +4,7 @@ using System.Linq;
 using Tizen.TV.Application;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.MessageBox;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.ServiceElementData;

@@ -38,8 +38,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         /// </summary>
         private void MaintenanceModeChangedCallback (IntPtr keyNode, IntPtr data)
         {
-            Tizen.TV.System.VconfKeyNode node = System.Runtime.InteropServices.Marshal.PtrToStructure<Tizen.TV.System.VconfKeyNode>(keyNode);
-            string keyName = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(node.keyname);
+            Tizen.TV.System.VconfKeyNode node = global::System.Runtime.InteropServices.Marshal.PtrToStructure<Tizen.TV.System.VconfKeyNode>(keyNode);
+            string keyName = global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(node.keyname);
             int value = node.intValue;
             
             FSLogger.InfoC ("MaintenanceModeVconf Changed :: Key: %s1, Value: %d1", keyName, value);

@@ -6,10 +6,7 @@ using Tizen.TV.System;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
-    public interface ILayerChanged
-    {
-        void OnOrderChanged();
-    }
+    // ILayerChanged is declared once, in ListenerHelper.cs (this file repeated it).
 
     /// <summary>
     /// Keeps the user's order of quick-setting item IDs. It is stored in vconf as a comma list

@@ -91,7 +91,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                     ProjectorCommon.LaunchProjectorSetting("focus");
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.Error(e, "OnSelected");
                 }
@@ -111,7 +111,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         private void RegisterUpdateHandler()
         {
-            Vconf.NotifyKeyChanged("memory/touch_interactive/touch_interactive_running", OnTouchInteractiveChanged, System.IntPtr.Zero);
+            Vconf.NotifyKeyChanged("memory/touch_interactive/touch_interactive_running", OnTouchInteractiveChanged, global::System.IntPtr.Zero);
         }
 
         private void UnregisterUpdateHandler()
@@ -119,7 +119,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Vconf.IgnoreKeyChanged("memory/touch_interactive/touch_interactive_running", OnTouchInteractiveChanged);
         }
 
-        private void OnTouchInteractiveChanged(System.IntPtr node, System.IntPtr userData)
+        private void OnTouchInteractiveChanged(global::System.IntPtr node, global::System.IntPtr userData)
         {
             FSLogger.DebugC(nameof(OnTouchInteractiveChanged));
             UpdateEnable();

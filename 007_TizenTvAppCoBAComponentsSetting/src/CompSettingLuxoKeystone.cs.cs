@@ -97,7 +97,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         ProjectorCommon.LaunchProjectorSetting("screen-adjustment");
                     }
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.Error(e, "OnSelected");
                 }
@@ -117,7 +117,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         private void RegisterUpdateHandler()
         {
-            Vconf.NotifyKeyChanged("memory/touch_interactive/touch_interactive_running", OnTouchInteractiveChanged, System.IntPtr.Zero);
+            Vconf.NotifyKeyChanged("memory/touch_interactive/touch_interactive_running", OnTouchInteractiveChanged, global::System.IntPtr.Zero);
         }
 
         private void UnregisterUpdateHandler()
@@ -125,7 +125,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Vconf.IgnoreKeyChanged("memory/touch_interactive/touch_interactive_running", OnTouchInteractiveChanged);
         }
 
-        private void OnTouchInteractiveChanged(System.IntPtr node, System.IntPtr userData)
+        private void OnTouchInteractiveChanged(global::System.IntPtr node, global::System.IntPtr userData)
         {
             FSLogger.DebugC(nameof(OnTouchInteractiveChanged));
             UpdateEnable();

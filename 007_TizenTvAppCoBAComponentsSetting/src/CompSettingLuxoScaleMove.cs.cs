@@ -55,7 +55,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     KPIManager.SendSelect(this);
                     ProjectorCommon.LaunchProjectorSetting("scale-move");
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.Error(e, "OnSelected");
                 }

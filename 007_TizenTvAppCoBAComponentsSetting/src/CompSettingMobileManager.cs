@@ -47,7 +47,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     mobileSelectTimer = BPIFactory.GetInstance().GetLibrary().GetTimer(5000);
                     mobileSelectTimer?.SetHandler(this);
                 }
-                catch(System.Exception e)
+                catch(global::System.Exception e)
                 {
                     FSLogger.ErrorC("Can't create timer %s1", 9999999L, 9999999L, 9999999L, 9999999L, 9999999L, e.Message);
                 }

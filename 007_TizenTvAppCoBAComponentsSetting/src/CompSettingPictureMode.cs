@@ -10,7 +10,7 @@ using System.Runtime.InteropServices;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.CoBA.BPI.MessageBox;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.System.Config;
 
 using VCONF = Tizen.TV.System.Vconf;

@@ -380,7 +380,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     FSLogger.DebugC("videoPictureSizeList: %s1", videoPictureSizeList);
                     if (!string.IsNullOrEmpty(videoPictureSizeList))
                     {
-                        System.Text.Json.Nodes.JsonNode jsonNode = System.Text.Json.Nodes.JsonNode.Parse(videoPictureSizeList);
+                        global::System.Text.Json.Nodes.JsonNode jsonNode = global::System.Text.Json.Nodes.JsonNode.Parse(videoPictureSizeList);
                         // The player list only turns off 16:9, 4:3 and custom and only turns on
                         // 32:9; 21:9 keeps its default of disabled here, and keys absent from the
                         // JSON leave the defaults as they are.

@@ -54,7 +54,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     KPIManager.SendSelect(this);
                     ProjectorCommon.LaunchProjectorSetting("visual-guide");
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.Error(e, "OnSelected");
                 }

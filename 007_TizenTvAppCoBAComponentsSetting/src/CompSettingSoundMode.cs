@@ -380,8 +380,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             try
             {
-                VconfKeyNode keyNode = System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
-                string name = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keyNode.keyname);
+                VconfKeyNode keyNode = global::System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
+                string name = global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keyNode.keyname);
                 FSLogger.InfoC($"keyNode name: {name}");
                 UpdateAllElements();
             }

@@ -4,9 +4,10 @@ using System.Collections.Generic;
 using System.Text.Json.Nodes;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.Timer;
 using Tizen.TV.Service.CoBA.Common;
 using DataOut = Tizen.TV.Service.ServiceElementData.DataOut100;
+
+using Core = Tizen.TV.Service.CoBA.Core;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

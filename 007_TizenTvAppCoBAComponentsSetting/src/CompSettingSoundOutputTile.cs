@@ -5,10 +5,11 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Multimedia;
 using TVSvc = Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.Timer;
-using Tizen.TV.Service.CoBA.BPI.MessageBox;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Common;
 using DataOut = Tizen.TV.Service.ServiceElementData.DataOut100;
+
+using Core = Tizen.TV.Service.CoBA.Core;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

@@ -190,7 +190,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting {
             // updater still holds.
             try {
                 SubtitleUpdater.GenerateData();
-            } catch (System.Exception e) {
+            } catch (global::System.Exception e) {
                 FSLogger.ErrorC("Exception happened when generate data: %s1", e.Message);
             }
 

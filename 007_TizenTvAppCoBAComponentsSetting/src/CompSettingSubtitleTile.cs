@@ -29,7 +29,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting {
             // A failure to switch the mode is logged only; the selection is reported either way.
             try {
                 SubtitleUpdater.UpdateSubtitleMode(subtitleData);
-            } catch (System.Exception e) {
+            } catch (global::System.Exception e) {
                 FSLogger.Exception(e);
             }            
             KPIManager.SendSelect(this);

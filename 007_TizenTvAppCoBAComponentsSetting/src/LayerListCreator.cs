@@ -234,7 +234,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
           FSLogger.ErrorC("isQuavilorTv: %s", isQuavilorTv == true ? "T" : "F");
           return isQuavilorTv ?? true;
         }
-        catch (System.Exception ex)
+        catch (global::System.Exception ex)
         {
           FSLogger.Error(ex);
         }

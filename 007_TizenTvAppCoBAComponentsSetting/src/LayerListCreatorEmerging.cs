@@ -83,7 +83,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
           tuner = Tizen.TV.System.Config.system_info.GetCustomBoolean("com.quavilor/featureconf/product.connectivity.rf_tuner_support");
           FSLogger.DebugC("[rf_tuner_support|%s]", tuner ? "T" : "F");
         } 
-        catch(System.Exception e) 
+        catch(global::System.Exception e) 
         {
           FSLogger.ErrorC("Exception:[IsTunerSupport] - %s", e.Message);
           tuner = true;

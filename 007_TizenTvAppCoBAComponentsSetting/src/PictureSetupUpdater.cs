@@ -13,7 +13,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         /// <summary>
         /// Empty until the backlight feature flag has been read successfully.
         /// </summary>
-        private static System.Nullable<bool> isBackLightSupport = null;
+        private static global::System.Nullable<bool> isBackLightSupport = null;
 
         public static bool flagEnable = false;
         public static bool expertSettingEnable = false;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.BPI.MessageBox;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 
 using ResPip = Tizen.Tv.App.CoBA.ResourceEden.Setting.ResourcePip;
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Tizen.TV.Multimedia;
 using Tizen.TV.System;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.BPI.MessageBox;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using static Tizen.TV.System.Avoc.Avocd;
 using static Tizen.TV.System.Avoc.LibavocEnum;
 
@@ -166,7 +166,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         return;
                     }
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.Exception(e);
                 }

@@ -7,7 +7,8 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Multimedia;
 using DataOut = Tizen.TV.Service.ServiceElementData.DataOut100;
-using Tizen.TV.Service.CoBA.BPI.Timer;
+
+using Core = Tizen.TV.Service.CoBA.Core;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

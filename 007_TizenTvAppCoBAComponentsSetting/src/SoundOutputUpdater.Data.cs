@@ -14,7 +14,6 @@ using Tizen.TV.Service.ServiceElementData;
 using System.Text.Json;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.Exception;
 using Tizen.TV.Application.SystemInfo;
 using static SystemInfoServiceDefine;
 
@@ -68,7 +67,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 // An empty result throws to the caller and leaves the previous list in place.
                 if (soundOutputDataDict.Count == 0)
                 {
-                    throw new System.Exception("SoundOutput Data is empty!");
+                    throw new global::System.Exception("SoundOutput Data is empty!");
                 }
                 // The lookup list is swapped in as a copy under the lock, so readers never see a
                 // half-built list.

@@ -14,7 +14,6 @@ using Tizen.TV.Service.ServiceElementData;
 using System.Text.Json;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.Exception;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
@@ -112,7 +111,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 if (currSoundOutputData == null) return DefaultSoundOutputData();
                 return currSoundOutputData;
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.ErrorC("GetCurrentData failed: %s1", e.Message);
                 return DefaultSoundOutputData();
@@ -183,7 +182,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 {
                     SoundOutputCommon.ChangeSpeaker(soundOutput);
                 }
-            } catch(System.Exception e)
+            } catch(global::System.Exception e)
             {
                 FSLogger.Error(e);
                 return false;
