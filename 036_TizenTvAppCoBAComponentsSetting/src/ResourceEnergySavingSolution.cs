@@ -2,7 +2,6 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.UIFW.UIConfig;
-using Tizen.TV.UIFW.UIConfig.ConfigElements;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
@@ -19,7 +18,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         public enum UIType
         {
             Off = 0,
-            On
+            On,
+            // The names the quick-settings component (007) uses.
+            OFF = Off,
+            ON = On,
         }
 
         /// <summary>

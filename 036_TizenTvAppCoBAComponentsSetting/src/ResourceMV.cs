@@ -2,7 +2,6 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.UIFW.UIConfig;
-using Tizen.TV.UIFW.UIConfig.ConfigElements;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
@@ -22,7 +21,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Continue,
             Cancel,
             MultiControlMultiView,
-            KidsModeNotSupport
+            KidsModeNotSupport,
+            // The names the quick-settings component (007) uses.
+            OK = Continue,
+            PopUpContent = MinimapZoomMultiView,
+            DisableKids = KidsModeNotSupport,
+            DisableMessage = MultiControlMultiView,
         }
 
         /// <summary>
