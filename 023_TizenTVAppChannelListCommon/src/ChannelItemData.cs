@@ -1026,6 +1026,8 @@ namespace Tizen.TV.App.ChannelList.Common
             return null;
         }
 
+        public void UpdateProgramInfo() => UpdateProgramInfo(true);
+
         public void UpdateProgramInfo(bool withIcons)
         {
             Logger.Debug($"Fetching Program info START {this}");

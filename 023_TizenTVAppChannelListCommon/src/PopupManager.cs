@@ -43,6 +43,11 @@ namespace Tizen.TV.App.ChannelList.Common
             RecordingOnEditChannelClicked,
             RecordingOnAntennaClicked,
             RenameChannelIME,
+            // Names the channel manager (003) uses: a plain popup, a confirm popup and a one-button popup are all
+            // generic popups whose texts and buttons come from the IGenericPopupData.
+            Basic = GenericPopup,
+            CONFIRM_POPUP = GenericPopup,
+            ONE_BUTTON = GenericPopup,
         };
 
         /// <summary>

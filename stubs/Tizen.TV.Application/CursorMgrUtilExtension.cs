@@ -21,6 +21,8 @@ namespace Tizen.TV.Application.Window
             Touch = 3,
             TOUCH = Touch,
             TOUCH_A = Touch,
+            // Name the channel manager (003) uses.
+            MOUSE = Mouse,
             KeyBoard = 4,
             FloatRFKeypad = 5,
             FORCE_DEVICE = 6,

@@ -1,7 +1,9 @@
 // FLUX core additions for the channel-list apps (023/002/003): posting work to the UI thread and the render-thread
-// boost request of FluxApplication.
+// boost request of FluxApplication; grabbing a list of keys at once (TVWindow).
 using System;
+using System.Collections.Generic;
 using Tizen.Applications;
+using Tizen.NUI;
 
 namespace Tizen.TV.FLUX
 {
@@ -14,6 +16,34 @@ namespace Tizen.TV.FLUX
         public void RenderThreadBoostUp(uint timeout = 0)
         {
             FluxLogger.Debug($"RenderThreadBoostUp {timeout}");
+        }
+    }
+}
+
+namespace Tizen.TV.FLUX
+{
+    public static partial class TVWindow
+    {
+        /// <summary>Grabs every key of the list; true when all were grabbed.</summary>
+        public static bool GrabKeyList(Window window, List<KeyValuePair<string, TVKeyGrabModes>> keys)
+        {
+            bool all = true;
+            foreach (var key in keys)
+            {
+                all &= GrabKey(window, key.Key, key.Value);
+            }
+            return all;
+        }
+
+        /// <summary>Releases every key of the list; true when each was grabbed.</summary>
+        public static bool UnGrabKeyList(Window window, List<KeyValuePair<string, TVKeyGrabModes>> keys)
+        {
+            bool all = true;
+            foreach (var key in keys)
+            {
+                all &= UnGrabKey(window, key.Key, key.Value);
+            }
+            return all;
         }
     }
 }

@@ -112,7 +112,7 @@ namespace Tizen.TV.FLUX.Component
         public enum LoadingStatusTypes { Preparing, Loading, Ready, Failed }
 
         /// <summary>The names ScaleType takes.</summary>
-        public static class ScaleTypes
+        public static partial class ScaleTypes
         {
             public const string FitXY = "FitXY";
             public const string FitCenter = "FitCenter";

@@ -154,7 +154,7 @@ namespace Tizen.NUI.Xaml
         }
     }
 
-    public class XmlNamespaceResolver : IXmlNamespaceResolver
+    public partial class XmlNamespaceResolver : IXmlNamespaceResolver
     {
         private readonly Dictionary<string, string> namespaces = new Dictionary<string, string>();
 

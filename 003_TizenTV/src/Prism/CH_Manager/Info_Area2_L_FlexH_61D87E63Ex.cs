@@ -1,7 +1,6 @@
 using Tizen.NUI;
 using Tizen.NUI.Binding;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.UIControls.PrismUI;
 using Application = Tizen.Applications.Application;
 
 namespace Tizen.TV.Prism.CH_Manager

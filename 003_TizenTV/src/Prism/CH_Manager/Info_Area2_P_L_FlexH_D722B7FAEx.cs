@@ -1,7 +1,6 @@
 using Tizen.TV.App.ChannelList.Common;
 using Tizen.TV.Prism;
 using Tizen.TV.Prism.CH_Manager;
-using Tizen.TV.UIControl.Components;
 
 namespace Tizen.TV.Prism.CH_Manager
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Tizen.NUI.BaseComponents;
-using Tizen.NUI.Constants;
 using Tizen.NUI.Xaml;
 using Tizen.TV.UIFW.UIConfig;
 using Tizen.NUI;

@@ -444,7 +444,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A component built from a named preset: the preset's elements (by tree index) become its children.</summary>
-    public class Component : ComponentBase
+    public partial class Component : ComponentBase
     {
         /// <summary>True while a partial (embedded) component is on screen: key focus is not restored then.</summary>
         internal static bool isPartialComponent = false;

@@ -471,7 +471,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A text tile (one, two or three lines) with an optional check box.</summary>
-    public class TextTileBase : Component
+    public partial class TextTileBase : Component
     {
         public TextTileBase(string presetName, bool focusable) : base(presetName, null)
         {

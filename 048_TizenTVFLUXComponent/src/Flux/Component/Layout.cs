@@ -39,6 +39,17 @@ namespace Tizen.TV.FLUX.Component
         // Names the wizard (070) uses: a vertical box stacks like FlexV; a layer layout overlays like Frame.
         VBox = FlexV,
         Layer = Frame,
+        // Names the channel apps (002/003) use: the generated layouts' frame/plain layouts stack like Frame, the
+        // flex/linear ones like FlexH/FlexV/Linear; a bottom (popup) and a fixed layout are frames too.
+        Layout = Frame,
+        LayoutFrame = Frame,
+        Fixed = Frame,
+        Bottom = Frame,
+        FluxLinearLayout = Linear,
+        FluxFlexLayout = FlexH,
+        HorizontalFlex = FlexH,
+        VerticalFlex = FlexV,
+        LayoutFlexVertical = FlexV,
     }
 
     public enum Aligns
@@ -69,6 +80,9 @@ namespace Tizen.TV.FLUX.Component
         // Names the wizard (070) uses.
         Vertical = CenterLeft,
         RightBottom = BottomRight,
+        // Names the channel apps (002/003) use: the start of the line.
+        Start = TopLeft,
+        Near = TopLeft,
     }
 
     public enum ResizePolicyTypes
@@ -93,6 +107,12 @@ namespace Tizen.TV.FLUX.Component
         // Names the wizard (070) uses: Fill fills the parent; AllocatedByParent takes the share the parent gives.
         Fill = MatchParent,
         AllocatedByParent = Shared,
+        // Names the channel apps (002/003) use: fixed to the parent's size fills it; wrap by parent / fit to
+        // content follow the content; weighted takes the share the parent gives.
+        FixedToParentSize = MatchParent,
+        WrapByParent = Wrap,
+        FitToContent = Wrap,
+        Weighted = Shared,
     }
 
     public enum RearrangeRules
@@ -105,12 +125,22 @@ namespace Tizen.TV.FLUX.Component
         Rearrange = On,
         // Name 079 uses: the items keep their order (lines are not placed here).
         WrapAround = Off,
+        // Names the channel apps (002/003) use: the default and horizontal rules keep the order; wrap and the old
+        // padding rule keep it too.
+        Default = Off,
+        Horizontal = Off,
+        Wrap = Off,
+        PadSizeSubOld = Off,
     }
 
     public enum OmissionRules
     {
         Off,
         On,
+        // Names the channel apps (002/003) use: nothing is omitted (None, Ignore); Clip cuts what does not fit.
+        None = Off,
+        Ignore = Off,
+        Clip = On,
     }
 
     /// <summary>Padding in layout units.</summary>

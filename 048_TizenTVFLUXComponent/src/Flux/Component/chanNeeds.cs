@@ -1,6 +1,7 @@
 // FLUX core additions for the channel-list apps (023/002/003): a list fed from a data source (ItemsSource) whose
 // item views come from a bridge or a data template, with its list/click events; the option list (ListOption) and
-// the popup base (PopupBase).
+// the popup base (PopupBase); the media area (MediaComponent), the header, the theme colours a generated layout
+// sets (ThemeColor), the text field (InputFieldStack) and short messages (ToastUtil).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -162,7 +163,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A vertical list of options of which one is selected (the drop-down of a button).</summary>
-    public class ListOption : ListV
+    public partial class ListOption : ListV
     {
         public class ItemData
         {
@@ -277,7 +278,17 @@ namespace Tizen.TV.FLUX.Component
             set => message.Text = value;
         }
 
-        public int ButtonCount => buttons.Count;
+        public int ButtonCount
+        {
+            get => buttons.Count;
+            set
+            {
+                for (int i = buttons.Count; i < value; i++)
+                {
+                    SetButtonText(i, string.Empty);
+                }
+            }
+        }
 
         /// <summary>Sets the text of button index (the button is made when new).</summary>
         public void SetButtonText(int index, string text)
@@ -303,6 +314,319 @@ namespace Tizen.TV.FLUX.Component
                     FocusManager.Instance.SetCurrentFocusView(buttons[value]);
                 }
             }
+        }
+    }
+}
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>The area of a layout where video is shown, with an overlay (AdditionalInfo) and a picture shown when there is no video.</summary>
+    public class MediaComponent : Component
+    {
+        public static readonly BindableProperty AlternativeResourceURLProperty =
+            BindableProperty.Create(nameof(AlternativeResourceURL), typeof(string), typeof(MediaComponent), null,
+                propertyChanged: (b, o, n) => ((MediaComponent)b).alternativeResourceURL = (string)n,
+                defaultValueCreator: b => ((MediaComponent)b).alternativeResourceURL);
+
+        private string alternativeResourceURL;
+        private Layout additionalInfo;
+
+        public MediaComponent(string presetName = "C_Media_01") : base(presetName, "MediaComponent") { }
+
+        public string AlternativeResourceURL
+        {
+            get => alternativeResourceURL;
+            set => SetValue(AlternativeResourceURLProperty, value);
+        }
+
+        /// <summary>A layout shown over the video.</summary>
+        public Layout AdditionalInfo
+        {
+            get => additionalInfo;
+            set
+            {
+                if (additionalInfo != null)
+                {
+                    Remove(additionalInfo);
+                }
+                additionalInfo = value;
+                if (value != null)
+                {
+                    Add(value);
+                }
+            }
+        }
+    }
+
+    /// <summary>The title bar of a screen: a main text with optional areas beside it.</summary>
+    public class Header : Component
+    {
+        private readonly TextLabel label = new TextLabel { Name = "Text" };
+
+        public Header(string presetName = "C_Header_01") : base(presetName, "Header")
+        {
+            Add(label);
+        }
+
+        public string Text
+        {
+            get => label.Text;
+            set => label.Text = value;
+        }
+
+        public Dictionary<string, object> MainTextPropertyMap { get; set; }
+        public List<ComponentBase> AdditionalAreaContent { get; set; }
+        public List<ComponentBase> FunctionAreaContent { get; set; }
+    }
+
+    public enum ThemeColorType
+    {
+        Chip,
+        Preset,
+    }
+
+    /// <summary>One theme colour of a property: a colour chip or a colour preset by name.</summary>
+    public class KeyValueOfThemeColor
+    {
+        public string PropertyName { get; set; }
+        public ThemeColorType ColorType { get; set; }
+        public string ColorValue { get; set; }
+    }
+
+    /// <summary>The theme colours set on a component (ThemeColorProperty), applied to it when added.</summary>
+    public class ThemeColor : List<KeyValueOfThemeColor>
+    {
+        internal ComponentBase Owner { get; set; }
+
+        public new void Add(KeyValueOfThemeColor item)
+        {
+            base.Add(item);
+            if (Owner != null && item != null)
+            {
+                if (item.ColorType == ThemeColorType.Chip)
+                {
+                    Owner.ThemeColor[item.PropertyName].ColorChip = item.ColorValue;
+                }
+                else
+                {
+                    Owner.ThemeColor[item.PropertyName].ColorPreset = item.ColorValue;
+                }
+            }
+        }
+    }
+
+    public partial class Component
+    {
+        public static readonly BindableProperty ThemeColorProperty =
+            BindableProperty.Create("ThemeColorList", typeof(ThemeColor), typeof(Component), null,
+                defaultValueCreator: b => new ThemeColor { Owner = (Component)b });
+    }
+
+    public partial class ImageBox
+    {
+        public static partial class ScaleTypes
+        {
+            // Names the channel manager's generated layouts (003) use.
+            public const string Best = "Best";
+            public const string FitInside = "FitInside";
+            public const string FitOutside = "FitOutside";
+        }
+
+        public static readonly BindableProperty ResourceUrlProperty =
+            BindableProperty.Create(nameof(ResourceUrl), typeof(string), typeof(ImageBox), null,
+                propertyChanged: (b, o, n) => ((ImageBox)b).ResourceUrl = (string)n);
+    }
+
+    /// <summary>A one-line text entry with the input panel (on-screen keyboard) events.</summary>
+    public class InputFieldStack : Component
+    {
+        private readonly TextLabel label = new TextLabel { Name = "Text" };
+        private string text = string.Empty;
+
+        public InputFieldStack(string presetName = "C_InputField_01") : base(presetName, "InputFieldStack")
+        {
+            Add(label);
+        }
+
+        /// <summary>A key name typed on the input panel.</summary>
+        public event EventHandler<string> InputPanelKey;
+        /// <summary>The input panel's area on the screen (empty when hidden).</summary>
+        public event EventHandler<Rectangle> InputPanelAreaInfoChanged;
+        public event EventHandler<string> TextChanged;
+
+        public string Text
+        {
+            get => text;
+            set
+            {
+                text = value ?? string.Empty;
+                if (MaximumInputtedTextLength > 0 && text.Length > MaximumInputtedTextLength)
+                {
+                    text = text.Substring(0, MaximumInputtedTextLength);
+                }
+                label.Text = text;
+                TextChanged?.Invoke(this, text);
+            }
+        }
+
+        public int MaximumInputtedTextLength { get; set; }
+        public string HintText { get; set; }
+        public bool TextPredictionEnabled { get; set; }
+        public bool IsInputPanelShown { get; private set; }
+        public string InputPanelData { get; private set; }
+
+        public void SendSpecificDataToInputPanel(string data) => InputPanelData = data;
+
+        public void ShowInputPanel()
+        {
+            IsInputPanelShown = true;
+            InputPanelAreaInfoChanged?.Invoke(this, new Rectangle(0, 700, 1920, 380));
+        }
+
+        public void HideInputPanel()
+        {
+            IsInputPanelShown = false;
+            InputPanelAreaInfoChanged?.Invoke(this, new Rectangle(0, 0, 0, 0));
+        }
+
+        /// <summary>A key typed on the input panel (e.g. "Select" accepts, "Cancel" cancels).</summary>
+        public void OnInputPanelKey(string keyName) => InputPanelKey?.Invoke(this, keyName);
+    }
+
+    /// <summary>Short messages shown for a while at the bottom of the screen (printed here).</summary>
+    public static class ToastUtil
+    {
+        public static string LastToast { get; private set; }
+
+        public static void BakeToast(string message, int durationMs)
+        {
+            LastToast = message;
+            Console.WriteLine($"toast: {message}");
+        }
+    }
+}
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>Whether a layout's margin area counts in its size (the names generated layouts set).</summary>
+    public static class MarginAreaPolicy
+    {
+        public const string NoMargin = "NoMargin";
+        public const string Default = "Default";
+        public const string Include = "Include";
+        public const string Exclude = "Exclude";
+    }
+
+    public partial class FluxLayoutParam
+    {
+        public string MarginAreaPolicy { get; set; }
+    }
+
+    public partial class TextTileBase
+    {
+        public enum SelectionTypes
+        {
+            None,
+            CheckBox,
+            RadioButton,
+        }
+
+        private TextLabel mainTextLabel;
+
+        public SelectionTypes SelectionType { get; set; }
+        public bool SelectionVisibility { get; set; }
+        public int MainTextWeight { get; set; }
+        public int MainTextUnitSizeHeight { get; set; }
+        public bool ImageBoxVisibility { get; set; } = true;
+        public Padding InfoAreaPadding { get; set; }
+        public int InfoAreaItemGap { get; set; }
+        public Aligns InfoAreaAlignment { get; set; }
+        public Dictionary<string, object> MainTextPropertyMap { get; set; }
+
+        /// <summary>The tile's main text (a "MainText" label made when first set).</summary>
+        public string MainText
+        {
+            get => mainTextLabel?.Text;
+            set
+            {
+                if (mainTextLabel == null)
+                {
+                    mainTextLabel = new TextLabel { Name = "MainText" };
+                    Add(mainTextLabel);
+                }
+                mainTextLabel.Text = value;
+            }
+        }
+    }
+
+    public partial class TextTileSingleLine
+    {
+        public TextTileSingleLine(bool focusable, string presetName, SelectionTypes selectionType, bool selectionVisibility) : base(presetName, focusable)
+        {
+            SelectionType = selectionType;
+            SelectionVisibility = selectionVisibility;
+        }
+    }
+
+    public partial class ButtonBasicText
+    {
+        public ButtonBasicText(string templateStyle, string dataText) : this(templateStyle)
+        {
+            Name = dataText;
+        }
+
+        public Dictionary<string, object> LabelPropertyMap { get; set; }
+        public Dictionary<string, object> BackgroundPropertyMap { get; set; }
+        public int InfoAreaItemGap { get; set; }
+        public Aligns InfoAreaAlignment { get; set; }
+    }
+
+    public partial class ListBase
+    {
+        /// <summary>How far the list draws its items beyond its own area.</summary>
+        public class ClippingArea
+        {
+            public string ExpandingType { get; set; }
+            public Extents ClippingUnitArea { get; set; }
+        }
+
+        public static readonly BindableProperty ItemsSourceProperty =
+            BindableProperty.Create(nameof(ItemsSource), typeof(IList), typeof(ListBase), null,
+                propertyChanged: (b, o, n) => ((ListBase)b).ItemsSource = (IList)n);
+
+        public bool ScrollShadowEnabled { get; set; }
+        public bool ItemDividerEnabled { get; set; }
+        public int EditModeFocusedItemGap { get; set; }
+        public int ScrollbarGap { get; set; }
+        public bool BounceBackWithFocusMovementEnabled { get; set; }
+        public Dictionary<string, object> UpEditArrowPropertyMap { get; set; }
+        public Dictionary<string, object> DownEditArrowPropertyMap { get; set; }
+        public Dictionary<string, object> GroupDividerPropertyMap { get; set; }
+        public ClippingArea ExpandingClippingArea { get; set; }
+    }
+
+    public partial class ListOption
+    {
+        public string ThemeBackgroundPlaneColorChip { get; set; }
+        public Dictionary<string, object> TextTilePropertyMap { get; set; }
+        public Dictionary<string, object> InfoTrayPropertyMap { get; set; }
+        public int ItemHeight { get; set; }
+    }
+}
+
+namespace Tizen.TV.FLUX
+{
+    /// <summary>Reads a unit size written "width, height" (as in XAML).</summary>
+    public class UnitSizeTypeConverter : Tizen.NUI.Binding.TypeConverter
+    {
+        public override object ConvertFromInvariantString(string value)
+        {
+            var parts = (value ?? string.Empty).Split(',');
+            if (parts.Length != 2 || !int.TryParse(parts[0].Trim(), out int width) || !int.TryParse(parts[1].Trim(), out int height))
+            {
+                throw new InvalidOperationException($"Cannot convert \"{value}\" into {typeof(UnitSize)}");
+            }
+            return new UnitSize(width, height);
         }
     }
 }

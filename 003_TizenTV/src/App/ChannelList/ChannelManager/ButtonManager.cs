@@ -119,7 +119,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         /// Keeps currentPosition in step with real focus so SetFocusOnButtons can return to the
         /// same button. IndexOf gives -1 if the sender is not in the list.
         /// </summary>
-        private void OnFocusGained(object sender, System.EventArgs e)
+        private void OnFocusGained(object sender, global::System.EventArgs e)
         {
             Logger.Debug($"sender={sender} {((ButtonBasicText)sender).Name}");
             currentPosition = buttons.IndexOf((ButtonBasicText)sender);

@@ -174,7 +174,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             // The panel is reopened only after a one second wait following the layer swap; an
             // orientation change during that wait runs this handler again while the first one is
             // still pending.
-            await System.Threading.Tasks.Task.Delay(1000);
+            await global::System.Threading.Tasks.Task.Delay(1000);
             UpdateInputPanel();
             return;
         }

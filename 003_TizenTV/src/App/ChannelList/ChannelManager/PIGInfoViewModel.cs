@@ -6,7 +6,6 @@ using Tizen.TV.App.ChannelList.Common;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.NUI.VideoWindowControl;
-using TVServiceSet = Tizen.TV.Service.Settings.Service;
 
 namespace Tizen.TV.App.ChannelList.ChannelManager
 {

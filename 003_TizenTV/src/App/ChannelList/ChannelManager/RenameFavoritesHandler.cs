@@ -127,7 +127,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         /// </summary>
         /// <param name="sender">sender</param>
         /// <param name="e">Event data</param>
-        private void CanceledEvent(object sender, System.EventArgs e)
+        private void CanceledEvent(object sender, global::System.EventArgs e)
         {
             Logger.Debug("");
             Hide();

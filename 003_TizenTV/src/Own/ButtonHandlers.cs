@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using Tizen.TV.App.ChannelList.Common;
+
+namespace Tizen.TV.App.ChannelList.ChannelManager
+{
+    /// <summary>What a button handler asks the app to do.</summary>
+    public enum HandlerAction
+    {
+        AddChannelsPopupShow,
+        AddChannelsPopupHide,
+    }
+
+    /// <summary>The owner of the button handlers: the view models they act on, activation and handler actions.</summary>
+    public interface IButtonHandlerController : IDisposable
+    {
+        ChannelListViewModel ChannelListViewModel { get; }
+        CategoryViewModel CategoryViewModel { get; }
+        event Action<HandlerAction, object> OnHandlerActionEvent;
+        void Activate();
+        void Deactivate();
+        void ResetController(ChannelListViewModel channelListViewModel, CategoryViewModel categoryViewModel);
+        void SendHandlerAction(HandlerAction action, object data);
+    }
+
+    /// <summary>Base of the handlers of the action buttons: they reach the view models through the controller.</summary>
+    internal abstract class AbstractHandler : IDisposable
+    {
+        protected readonly IButtonHandlerController controller;
+
+        protected AbstractHandler(IButtonHandlerController controller)
+        {
+            this.controller = controller;
+        }
+
+        public ChannelListViewModel ChannelListViewModel => controller.ChannelListViewModel;
+
+        public CategoryViewModel CategoryViewModel => controller.CategoryViewModel;
+
+        public virtual void Dispose() { }
+
+        public virtual void OnControllerActivated() { }
+
+        public virtual void OnControllerDeactivated() { }
+    }
+
+    /// <summary>
+    /// Creates the seven handlers of the action buttons (change number/order, delete/restore, remove favourite,
+    /// rename channel, rename favourites, search, restore TV Plus) and hands activation on to them.
+    /// </summary>
+    internal class ButtonHandlers : IButtonHandlerController
+    {
+        private readonly List<AbstractHandler> handlers = new List<AbstractHandler>();
+        private bool active;
+
+        public ButtonHandlers(ChannelListViewModel channelListViewModel, CategoryViewModel categoryViewModel)
+        {
+            ChannelListViewModel = channelListViewModel;
+            CategoryViewModel = categoryViewModel;
+            handlers.Add(new ChangeNumberAndOrderHandler(this));
+            handlers.Add(new RestoreDeleteHandler(this));
+            handlers.Add(new RemoveFavoriteHandler(this));
+            handlers.Add(new RenameChannelHandler(this));
+            handlers.Add(new RenameFavoritesHandler(this));
+            handlers.Add(new SearchHandler(this));
+            handlers.Add(new TVPlusRestoreHandler(this));
+            Activate();
+        }
+
+        public ChannelListViewModel ChannelListViewModel { get; private set; }
+
+        public CategoryViewModel CategoryViewModel { get; private set; }
+
+        public event Action<HandlerAction, object> OnHandlerActionEvent;
+
+        public void Activate()
+        {
+            if (active)
+            {
+                return;
+            }
+            active = true;
+            foreach (var handler in handlers)
+            {
+                handler.OnControllerActivated();
+            }
+        }
+
+        public void Deactivate()
+        {
+            if (!active)
+            {
+                return;
+            }
+            active = false;
+            foreach (var handler in handlers)
+            {
+                handler.OnControllerDeactivated();
+            }
+        }
+
+        public void ResetController(ChannelListViewModel channelListViewModel, CategoryViewModel categoryViewModel)
+        {
+            Deactivate();
+            ChannelListViewModel = channelListViewModel;
+            CategoryViewModel = categoryViewModel;
+            Activate();
+        }
+
+        public void SendHandlerAction(HandlerAction action, object data) => OnHandlerActionEvent?.Invoke(action, data);
+
+        public void Dispose()
+        {
+            foreach (var handler in handlers)
+            {
+                handler.Dispose();
+            }
+            handlers.Clear();
+        }
+    }
+}
