@@ -1,6 +1,8 @@
 // Stand-in additions for the toolkit's XAML and binding layer as the channel apps' generated layouts (003) use it:
 // Tizen.NUI.Binding.Element (the element a generated layout casts its views to, for StyleId), Binding (a binding
-// to a property path of the binding context) and a namespace resolver filled by a collection initializer.
+// to a property path of the binding context) and a namespace resolver filled by a collection initializer; the
+// visual factory; the window's focus: the shown window gains the focus once the app has resumed (the toolkit
+// gives it then), so Window.FocusChanged reports FocusGained on the loop's next turn after OnResume.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -62,5 +64,23 @@ namespace Tizen.NUI
         public bool PreCompiledShaderUsed { get; private set; }
 
         public void UsePreCompiledShader() => PreCompiledShaderUsed = true;
+    }
+}
+
+namespace Tizen.NUI
+{
+    public partial class Window
+    {
+        /// <summary>The window gains (or loses) the input focus: FocusChanged is raised.</summary>
+        internal void SetFocus(bool gained) => FocusChanged?.Invoke(this, new FocusChangedEventArgs { FocusGained = gained });
+    }
+
+    public partial class NUIApplication
+    {
+        protected override void OnResume()
+        {
+            base.OnResume();
+            Tizen.Applications.HostLoop.Post(() => Window.Instance.SetFocus(true));
+        }
     }
 }

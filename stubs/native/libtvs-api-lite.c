@@ -19,7 +19,8 @@
 enum {
     F_SERVICE_TYPE = 1, F_NUMBER = 2, F_MINOR = 3, F_ID = 4, F_CHANNEL_TYPE = 5, F_SERVICE_MODE = 6,
     F_SOURCE_ID = 7, F_SATELLITE = 8, F_NAME = 9, F_ORIGINAL_NAME = 10, F_FAVORITES = 11, F_IS_FAVORITE = 12,
-    F_HIDDEN = 25, F_DELETED = 28, F_LOCKED = 29, F_MODIFIED = 32
+    F_HIDDEN = 25, F_REMEMBERED = 26, F_DELETED = 28, F_LOCKED = 29, F_LOCKED_TIME_START = 30, F_LOCKED_TIME_END = 31,
+    F_MODIFIED = 32, F_SCRAMBLED = 33, F_DYNAMIC_STATUS = 34, F_EMBEDDED_A3 = 35, F_A3_UNSAFE_NUMBER = 36
 };
 /* Clauses of a criteria (Types.CriteriaHelper.Clause) */
 enum { C_FETCH = 1, C_WHERE, C_WHERE_NOT, C_WHERE_IN, C_ORDER_BY, C_GROUP_BY, C_WHERE_BIT };
@@ -113,9 +114,10 @@ static int64_t field_int(const channel *c, int f)
     case F_IS_FAVORITE: return c->favorites != 0;
     case F_HIDDEN: return c->hidden;
     case F_DELETED: return c->deleted;
+    case F_REMEMBERED: return !c->deleted; /* a channel is remembered (memorised) until it is deleted */
     case F_LOCKED: return c->locked;
     case F_MODIFIED: return c->modified;
-    default: return 0;
+    default: return 0; /* time lock, scrambled, dynamic status, ATSC 3.0 flags: none in the stand-in */
     }
 }
 
@@ -234,9 +236,13 @@ static int select_channels(const criteria *cr, channel **out)
     return n;
 }
 
+/* A record carries the fetched fields, and always its id and status fields (channel type, favourite, remembered,
+   time lock, scrambled, dynamic status, ATSC 3.0 flags): the channel apps read these of services fetched with
+   shorter lists, as the service daemon gives them. */
 static int fetched(const criteria *cr, int f)
 {
-    if (!cr || cr->fetch_all || f == F_ID) return 1;
+    if (!cr || cr->fetch_all || f == F_ID || f == F_CHANNEL_TYPE || f == F_IS_FAVORITE || f == F_REMEMBERED
+        || (f >= F_LOCKED_TIME_START && f <= F_A3_UNSAFE_NUMBER && f != F_MODIFIED)) return 1;
     for (int i = 0; i < cr->n; i++) if (cr->c[i].kind == C_FETCH && cr->c[i].field == f) return 1;
     return 0;
 }
@@ -254,7 +260,9 @@ static void put_int_field(tvs_buffer *b, int tag, int32_t v)
 static void put_record(tvs_buffer *b, const channel *c, const criteria *cr)
 {
     static const int ints[] = { F_SERVICE_TYPE, F_NUMBER, F_MINOR, F_CHANNEL_TYPE, F_SERVICE_MODE, F_SOURCE_ID,
-                                F_FAVORITES, F_IS_FAVORITE, 13, F_HIDDEN, F_DELETED, F_LOCKED, F_MODIFIED };
+                                F_FAVORITES, F_IS_FAVORITE, 13, F_HIDDEN, F_REMEMBERED, F_DELETED, F_LOCKED,
+                                F_LOCKED_TIME_START, F_LOCKED_TIME_END, F_MODIFIED, F_SCRAMBLED, F_DYNAMIC_STATUS,
+                                F_EMBEDDED_A3, F_A3_UNSAFE_NUMBER };
     uint32_t at = tvs_begin(b, TVS_BRANCH, 0);
     uint32_t leaf = tvs_begin(b, TVS_LEAF, F_ID);
     unsigned char kind = 1;
@@ -559,6 +567,29 @@ static int source_call(int code, request *r, tvs_buffer *out)
     return 0;
 }
 
+/* IUtil: the channel numbers may be edited (CheckRCNEditable, 6) and channels deleted (CheckServiceDeleteSupport, 15). */
+static int util_call(short code, tvs_buffer *out)
+{
+    if (code != 6 && code != 15) return 0;
+    unsigned char yes = 1;
+    put_i32(out, 1);
+    tvs_leaf(out, 0, &yes, 1);
+    return 1;
+}
+
+/* ISOSpecApp.Get(profile, sub id, tag) -> found, value: the operator spec of the stand-in lets the user edit channel
+   numbers (SOSPEC_TAG_EDIT_CHANNEL_NUMBER 1 -> 0, always supported); other tags are 0 (not supported). */
+static int sospec_call(short code, const request *r, tvs_buffer *out)
+{
+    if (code != 0) return 0;
+    unsigned char found = 1;
+    int32_t value = 0;
+    (void)r;
+    tvs_leaf(out, 0, &found, 1);
+    put_i32(out, value);
+    return 1;
+}
+
 int TCIPCConnection_Call(void *h, const char *iface, short code, void *input, void *output)
 {
     tvs_buffer *out = output;
@@ -578,6 +609,11 @@ int TCIPCConnection_Call(void *h, const char *iface, short code, void *input, vo
     } else if (strcmp(iface, "com.quavilor.ISourceControl") == 0) {
         parse_request(input, &r, 1);
         done = source_call(code, &r, out);
+    } else if (strcmp(iface, "com.quavilor.IUtil") == 0) {
+        done = util_call(code, out);
+    } else if (strcmp(iface, "com.quavilor.ISOSpecApp") == 0) {
+        parse_request(input, &r, 1);
+        done = sospec_call(code, &r, out);
     }
     if (!done) {
         /* Other calls: success. The operator-spec Get calls return a one-byte bool. */

@@ -46,11 +46,24 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
     /// <summary>
     /// Creates the seven handlers of the action buttons (change number/order, delete/restore, remove favourite,
-    /// rename channel, rename favourites, search, restore TV Plus) and hands activation on to them.
+    /// rename channel, rename favourites, search, restore TV Plus) and hands activation on to them. While active it
+    /// passes each button's event (what ButtonManager sends) on as the event its handler listens to.
     /// </summary>
     internal class ButtonHandlers : IButtonHandlerController
     {
+        private static readonly (Event button, Event handler)[] ButtonEvents =
+        {
+            (Event.ChangeChannelNumberClicked, Event.ButtonNumberOrder),
+            (Event.DeleteOrRestoreClicked, Event.RestoreDeleteButtonClicked),
+            (Event.RemoveFavorite, Event.BUTTON_REMOVE_FAVORITE_LIST_REGISTERED),
+            (Event.RenameChannelClicked, Event.BUTTON_RENAME_CHANNEL_REGISTERED),
+            (Event.RenameFavoriteListClicked, Event.BUTTON_RENAME_FAVORITE_LIST_REGISTERED),
+            (Event.SearchClicked, Event.SEARCH_BUTTON_CLICKED),
+            (Event.RequestRestoreTVPlus, Event.RESTORE_TV_PLUS_BUTTON_CLICKED),
+        };
+
         private readonly List<AbstractHandler> handlers = new List<AbstractHandler>();
+        private readonly List<(Event, EventManager.EventCallback)> forwards = new List<(Event, EventManager.EventCallback)>();
         private bool active;
 
         public ButtonHandlers(ChannelListViewModel channelListViewModel, CategoryViewModel categoryViewModel)
@@ -80,6 +93,13 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 return;
             }
             active = true;
+            foreach (var (button, handler) in ButtonEvents)
+            {
+                Event target = handler;
+                EventManager.EventCallback forward = (eventData, userData) => EventManager.Instance.SendEvent(target, eventData);
+                EventManager.Instance.RegisterEvent(button, forward);
+                forwards.Add((button, forward));
+            }
             foreach (var handler in handlers)
             {
                 handler.OnControllerActivated();
@@ -93,6 +113,11 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 return;
             }
             active = false;
+            foreach (var (button, forward) in forwards)
+            {
+                EventManager.Instance.UnregisterEvent(button, forward);
+            }
+            forwards.Clear();
             foreach (var handler in handlers)
             {
                 handler.OnControllerDeactivated();
@@ -111,6 +136,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
         public void Dispose()
         {
+            Deactivate();
             foreach (var handler in handlers)
             {
                 handler.Dispose();

@@ -474,7 +474,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                         if (label.Name == "Text")
                         {
                             label.Text = $"{item.ChannelNumber} {item.ChannelName}" + (item.IsSelected ? " (current)" : "")
-                                + (item.IsLocked ? " (locked)" : "") + (item.IsFavorite ? " (fav)" : "");
+                                + (item.IsLocked ? " (locked)" : "");
                         }
                         else if (label.Name == "Check")
                         {

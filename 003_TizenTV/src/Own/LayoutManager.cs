@@ -64,6 +64,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 RootLayout._componentC_ButtonBasicText_01_6AA87111,
                 RootLayout._componentC_ButtonBasicText_01_6A1083DC,
             };
+            Window.Instance.GetDefaultLayer().Add(RootLayout);
         }
 
         public MainCHManager RootLayout { get; }
@@ -106,6 +107,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
         public void Dispose()
         {
+            Window.Instance.GetDefaultLayer().Remove(RootLayout);
             RootLayout.Dispose();
         }
     }

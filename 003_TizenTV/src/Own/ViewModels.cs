@@ -48,7 +48,6 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             Pin = new PinBase("C_Pin_01", 1, PinPopupViewModel.PINLength) { Name = "PinPopupPin" };
             PopupBottom.Add(Pin);
             Add(PopupBottom);
-            parent?.Add(this);
         }
 
         public PopupBase PopupBottom { get; }

@@ -47,3 +47,31 @@ namespace Tizen.TV.FLUX
         }
     }
 }
+
+namespace Tizen.TV.FLUX
+{
+    public partial class FluxView
+    {
+        private bool isScalable = true;
+
+        /// <summary>Whether the view follows the UI scale factor (a component keeps its own flag, ComponentBase.IsScalable).</summary>
+        public bool IsScalable
+        {
+            get => this is Component.ComponentBase component ? component.IsScalable : isScalable;
+            set
+            {
+                if (this is Component.ComponentBase component)
+                {
+                    component.IsScalable = value;
+                }
+                else
+                {
+                    isScalable = value;
+                }
+            }
+        }
+
+        /// <summary>Whether the view takes IsScalable from its parent.</summary>
+        public bool InheritIsScalable { get; set; }
+    }
+}

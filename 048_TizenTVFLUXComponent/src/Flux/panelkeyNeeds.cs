@@ -64,18 +64,13 @@ namespace Tizen.TV.FLUX.Component
     public partial class ImageBox
     {
         public bool AutoTransparencyEnabled { get; set; }
-        public bool RoundCornerEnabled { get; set; }
+        // RoundCornerEnabled: in the core (ComponentBase, Component/ComponentMembers.cs).
         public int UnitPadding { get; set; }
         public string ScaleType { get; set; }
         public bool CropToMask { get; set; }
     }
 
-    public partial class TextBox
-    {
-        public string TextWeight { get; set; }
-        public HorizontalAlignment HorizontalAlign { get; set; }
-        public VerticalAlignment VerticalAlign { get; set; }
-    }
+    // TextBox.TextWeight / HorizontalAlign / VerticalAlign: in the core (Component/Controls.cs).
 
     /// <summary>An image tile with its main text below the picture; focusable.</summary>
     public class ImageTileBottom : Component

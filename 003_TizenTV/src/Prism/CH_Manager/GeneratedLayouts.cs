@@ -74,7 +74,6 @@ namespace Tizen.TV.Prism.CH_Manager
             Layout_1_1.Add(InputField);
             Layout_1_1.Add(CounterTextBox);
             Add(Layout_1_1);
-            parent?.Add(this);
         }
 
         public Layout Layout_1_1 { get; }
@@ -113,7 +112,6 @@ namespace Tizen.TV.Prism.CHANNEL
             _componentC_TextBoxSingleLine_01_EFD52173 = new TextBox("C_TextBoxSingleLine_01") { Name = "_componentC_TextBoxSingleLine_01_EFD52173" };
             Add(_componentC_ImageBox_01_CD05C6C4);
             Add(_componentC_TextBoxSingleLine_01_EFD52173);
-            parent?.Add(this);
             InitializeAppLogic();
         }
 

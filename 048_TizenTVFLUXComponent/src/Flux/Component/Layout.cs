@@ -22,6 +22,9 @@ namespace Tizen.TV.FLUX.Component
         Absolute = Frame,
         VERTICAL = FlexV,
         LinearX = Linear,
+        LinearY = Linear,
+        HORIZONTAL = FlexH,
+        BETWEEN = FlexH,
         // Names 031 uses: a relative/overlay/superimposed layout stacks like Frame; LinearVertical is Linear.
         RelativeLayout = Frame,
         OverlayLayout = Frame,
@@ -39,6 +42,10 @@ namespace Tizen.TV.FLUX.Component
         // Names the wizard (070) uses: a vertical box stacks like FlexV; a layer layout overlays like Frame.
         VBox = FlexV,
         Layer = Frame,
+        // Names the view plug-ins (077) use: horizontal/vertical boxes and an overlay of stacked children.
+        Hbox = FlexH,
+        Vbox = FlexV,
+        Overlay = Frame,
         // Names the channel apps (002/003) use: the generated layouts' frame/plain layouts stack like Frame, the
         // flex/linear ones like FlexH/FlexV/Linear; a bottom (popup) and a fixed layout are frames too.
         Layout = Frame,
@@ -50,6 +57,8 @@ namespace Tizen.TV.FLUX.Component
         HorizontalFlex = FlexH,
         VerticalFlex = FlexV,
         LayoutFlexVertical = FlexV,
+        // A free layout places its children where they are, like Frame (023's popup layout).
+        Free = Frame,
     }
 
     public enum Aligns
@@ -69,6 +78,11 @@ namespace Tizen.TV.FLUX.Component
         CENTER_START = CenterLeft,
         CENTER_END = CenterRight,
         BOTTOM_CENTER = BottomCenter,
+        BOTTOM_END = BottomRight,
+        LEFT = CenterLeft,
+        RIGHT = CenterRight,
+        Right = CenterRight,
+        Bottom = BottomCenter,
         // Names 031 uses.
         Top = TopCenter,
         CenterVertical = CenterLeft,
@@ -80,6 +94,9 @@ namespace Tizen.TV.FLUX.Component
         // Names the wizard (070) uses.
         Vertical = CenterLeft,
         RightBottom = BottomRight,
+        // Names the view plug-ins (077) use.
+        MIDDLE_CENTER = Center,
+        MIDDLE_LEFT = CenterLeft,
         // Names the channel apps (002/003) use: the start of the line.
         Start = TopLeft,
         Near = TopLeft,
@@ -102,6 +119,7 @@ namespace Tizen.TV.FLUX.Component
         SameAsSiblingOrParentItem = Shared,
         FitToParent = MatchParent,
         ResizeToFitContent = Wrap,
+        FixedInPixel = Fixed,
         // Name 079 uses: the size follows the content.
         InOut = Wrap,
         // Names the wizard (070) uses: Fill fills the parent; AllocatedByParent takes the share the parent gives.
@@ -319,8 +337,8 @@ namespace Tizen.TV.FLUX.Component
         {
             var spec = new Spec(view.LayoutParam, view)
             {
-                W = (int)Math.Round(view.UnitSizeWidth),
-                H = (int)Math.Round(view.UnitSizeHeight),
+                W = view.UnitSizeWidth,
+                H = view.UnitSizeHeight,
                 Visibility = view.Visibility,
             };
             if (view is Layout)

@@ -51,6 +51,7 @@ namespace Tizen.TV.FLUX.Component
         private Bridge bridge;
         private IList itemsSource;
         private readonly List<View> sourceViews = new List<View>();
+        private readonly List<Item> sourceItems = new List<Item>();
         private bool listEventsHooked;
         private int lastGroup = -1, lastItem = -1;
         private EventHandler<ListEventArgs> listEvent;
@@ -108,6 +109,8 @@ namespace Tizen.TV.FLUX.Component
                 }
             }
             sourceViews.Clear();
+            bridgeItems.RemoveAll(item => item.GroupIndex == 0 && sourceItems.Contains(item));
+            sourceItems.Clear();
             groups.Clear();
             for (int i = 0; i < itemsSource.Count; i++)
             {
@@ -138,6 +141,13 @@ namespace Tizen.TV.FLUX.Component
                     });
                 }
                 sourceViews.Add(view);
+                if (view is Component itemComponent)
+                {
+                    // Kept with the bridge's items so that GetFocusedItemIndex finds the focused item view.
+                    var item = new Item { GroupIndex = 0, ItemIndex = i, ItemView = itemComponent };
+                    sourceItems.Add(item);
+                    bridgeItems.Add(item);
+                }
                 AddItem(0, view);
             }
         }
@@ -512,6 +522,8 @@ namespace Tizen.TV.FLUX.Component
     public static class MarginAreaPolicy
     {
         public const string NoMargin = "NoMargin";
+        public const string Total = "Total";
+        public const string NoLimited = "NoLimited";
         public const string Default = "Default";
         public const string Include = "Include";
         public const string Exclude = "Exclude";
@@ -627,6 +639,27 @@ namespace Tizen.TV.FLUX
                 throw new InvalidOperationException($"Cannot convert \"{value}\" into {typeof(UnitSize)}");
             }
             return new UnitSize(width, height);
+        }
+    }
+}
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>A button with a text that opens a drop-down list of options (e.g. the antenna choice).</summary>
+    public class ButtonDropDown : Component
+    {
+        private readonly TextLabel label = new TextLabel { Name = "Text" };
+
+        public ButtonDropDown(string presetName = "C_ButtonDropDown_01") : base(presetName, "ButtonDropDown")
+        {
+            Focusable = true;
+            Add(label);
+        }
+
+        public string Text
+        {
+            get => label.Text;
+            set => label.Text = value;
         }
     }
 }
