@@ -236,13 +236,13 @@ static int select_channels(const criteria *cr, channel **out)
     return n;
 }
 
-/* A record carries the fetched fields, and always its id and status fields (channel type, favourite, remembered,
-   time lock, scrambled, dynamic status, ATSC 3.0 flags): the channel apps read these of services fetched with
-   shorter lists, as the service daemon gives them. */
+/* A record carries the fetched fields, and always its id and status fields (channel type, favourite, hidden,
+   remembered, deleted, lock, time lock, scrambled, dynamic status, ATSC 3.0 flags): the channel apps read these
+   of services fetched with shorter lists, as the service daemon gives them. */
 static int fetched(const criteria *cr, int f)
 {
-    if (!cr || cr->fetch_all || f == F_ID || f == F_CHANNEL_TYPE || f == F_IS_FAVORITE || f == F_REMEMBERED
-        || (f >= F_LOCKED_TIME_START && f <= F_A3_UNSAFE_NUMBER && f != F_MODIFIED)) return 1;
+    if (!cr || cr->fetch_all || f == F_ID || f == F_CHANNEL_TYPE || f == F_IS_FAVORITE
+        || (f >= F_HIDDEN && f <= F_A3_UNSAFE_NUMBER && f != F_MODIFIED)) return 1;
     for (int i = 0; i < cr->n; i++) if (cr->c[i].kind == C_FETCH && cr->c[i].field == f) return 1;
     return 0;
 }

@@ -46,6 +46,29 @@ namespace Tizen.TV.FLUX.Component
         Hbox = FlexH,
         Vbox = FlexV,
         Overlay = Frame,
+        // Names 029 uses: linear and horizontal/vertical boxes; a static/normal layout places children where they are.
+        FlexLayout = FlexH,
+        HBOX = FlexH,
+        HorizontalLayout = FlexH,
+        HorizontalLinearLayout = FlexH,
+        LAYOUT_HORIZONTAL = FlexH,
+        LAYOUT_LINEAR_HORIZON = FlexH,
+        LAYOUT_TYPE_HORIZONTAL = FlexH,
+        LayoutRelativeHorizontal = FlexH,
+        LinearHorizontal = FlexH,
+        LAYOUT_LINEAR_VECTICAL = FlexV,
+        LAYOUT_VERTICAL = FlexV,
+        LINEAR_VERTICAL = FlexV,
+        TYPE_LINEAR_VERTICAL = FlexV,
+        VERTICAL_BOX = FlexV,
+        VerticalBox = FlexV,
+        VerticalLayout = FlexV,
+        LAYOUT_TYPE_LINEAR = Linear,
+        LinearLayout = Linear,
+        TYPE_LINEAR = Linear,
+        LAYOUT_TYPE_STATIC = Frame,
+        Normal = Frame,
+        VerboseLayout = Frame,
         // Names the channel apps (002/003) use: the generated layouts' frame/plain layouts stack like Frame, the
         // flex/linear ones like FlexH/FlexV/Linear; a bottom (popup) and a fixed layout are frames too.
         Layout = Frame,
@@ -97,6 +120,18 @@ namespace Tizen.TV.FLUX.Component
         // Names the view plug-ins (077) use.
         MIDDLE_CENTER = Center,
         MIDDLE_LEFT = CenterLeft,
+        // Names 029 uses.
+        ALIGNS_BOTTOM = BottomCenter,
+        ALIGNS_CENTER = Center,
+        ALIGN_CENTER = Center,
+        MiddleCenter = Center,
+        Baseline = BottomLeft,
+        HORIZONTAL_LEFT = CenterLeft,
+        Left = CenterLeft,
+        MiddleLeft = CenterLeft,
+        VERTICAL_CENTER = CenterLeft,
+        HORIZONTAL_RIGHT = CenterRight,
+        VerticalBegin = TopLeft,
         // Names the channel apps (002/003) use: the start of the line.
         Start = TopLeft,
         Near = TopLeft,
@@ -125,6 +160,25 @@ namespace Tizen.TV.FLUX.Component
         // Names the wizard (070) uses: Fill fills the parent; AllocatedByParent takes the share the parent gives.
         Fill = MatchParent,
         AllocatedByParent = Shared,
+        // Names 029 uses: fill the parent, follow the content, a fixed (unit) size, or a weighted share.
+        Expansion = MatchParent,
+        FILL_TO_PARENT_WIDTH = MatchParent,
+        FillToScreen = MatchParent,
+        H_MATCH_PARENT = MatchParent,
+        MATCH_PARENT = MatchParent,
+        RES_POL_FILL_TO_PARENT = MatchParent,
+        W_MATCH_PARENT = MatchParent,
+        FIT = Wrap,
+        H_FIT_TO_CHILDREN = Wrap,
+        UseNaturalSize = Wrap,
+        UseNaturalValue = Wrap,
+        WRAP_CONTENT = Wrap,
+        W_FIT_TO_CHILDREN = Wrap,
+        RES_POL_FILL_TO_ASSIGNED_SIZE = Fixed,
+        Sizing = Fixed,
+        UnitUsing = Fixed,
+        UseFixedSize = Fixed,
+        Weight = Shared,
         // Names the channel apps (002/003) use: fixed to the parent's size fills it; wrap by parent / fit to
         // content follow the content; weighted takes the share the parent gives.
         FixedToParentSize = MatchParent,
@@ -143,10 +197,18 @@ namespace Tizen.TV.FLUX.Component
         Rearrange = On,
         // Name 079 uses: the items keep their order (lines are not placed here).
         WrapAround = Off,
+        // Names 029 uses: rearranged (mirrored for RTL) or kept in order.
+        RA_RULE_NEED_REARRANGE = On,
+        RIGHT_TO_LEFT = On,
+        TwoWay = On,
+        HORIZONTAL_LEFT_TO_LEFT = Off,
+        HideEnd = Off,
+        Horizontal = Off,
+        LEFT_RIGHT = Off,
+        NONE = Off,
         // Names the channel apps (002/003) use: the default and horizontal rules keep the order; wrap and the old
         // padding rule keep it too.
         Default = Off,
-        Horizontal = Off,
         Wrap = Off,
         PadSizeSubOld = Off,
     }

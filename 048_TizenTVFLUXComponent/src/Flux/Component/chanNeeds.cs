@@ -1,7 +1,7 @@
 // FLUX core additions for the channel-list apps (023/002/003): a list fed from a data source (ItemsSource) whose
 // item views come from a bridge or a data template, with its list/click events; the option list (ListOption) and
-// the popup base (PopupBase); the media area (MediaComponent), the header, the theme colours a generated layout
-// sets (ThemeColor), the text field (InputFieldStack) and short messages (ToastUtil).
+// the popup base (PopupBase); the media area (MediaComponent), the header's property maps, the theme colours a
+// generated layout sets (ThemeColor), the text field (InputFieldStack) and short messages (ToastUtil).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,6 +27,9 @@ namespace Tizen.TV.FLUX.Component
             FocusChanged,
             FocusLeft,
             RequestFocused,
+            // Names 029 uses for the focus moving to another item.
+            ItemFocused = FocusChanged,
+            ListFocused = FocusChanged,
         }
 
         public class ListEventArgs : EventArgs
@@ -248,7 +251,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A popup with a title, a message and buttons; pressing a button raises ButtonEvent.</summary>
-    public class PopupBase : Component
+    public partial class PopupBase : Component
     {
         public enum EventTypes
         {
@@ -256,6 +259,13 @@ namespace Tizen.TV.FLUX.Component
             ButtonPressed = ButtonClicked,
             Timeout,
             OnButtonClicked = ButtonClicked,
+            // Names 029 uses: a button click (by key or pointer), focus moving between buttons, the popup made.
+            Clicked = ButtonClicked,
+            CLICKED = ButtonClicked,
+            Click = ButtonClicked,
+            ClickOnHardKey = ButtonClicked,
+            FocusChanged = 100,
+            PopupCreated = 101,
         }
 
         public class ButtonEventArgs : EventArgs
@@ -288,17 +298,7 @@ namespace Tizen.TV.FLUX.Component
             set => message.Text = value;
         }
 
-        public int ButtonCount
-        {
-            get => buttons.Count;
-            set
-            {
-                for (int i = buttons.Count; i < value; i++)
-                {
-                    SetButtonText(i, string.Empty);
-                }
-            }
-        }
+        public int ButtonCount { get => buttons.Count; set { for (int i = buttons.Count; i < value; i++) SetButtonText(i, string.Empty); } }
 
         /// <summary>Sets the text of button index (the button is made when new).</summary>
         public void SetButtonText(int index, string text)
@@ -368,22 +368,8 @@ namespace Tizen.TV.FLUX.Component
         }
     }
 
-    /// <summary>The title bar of a screen: a main text with optional areas beside it.</summary>
-    public class Header : Component
+    public partial class Header
     {
-        private readonly TextLabel label = new TextLabel { Name = "Text" };
-
-        public Header(string presetName = "C_Header_01") : base(presetName, "Header")
-        {
-            Add(label);
-        }
-
-        public string Text
-        {
-            get => label.Text;
-            set => label.Text = value;
-        }
-
         public Dictionary<string, object> MainTextPropertyMap { get; set; }
         public List<ComponentBase> AdditionalAreaContent { get; set; }
         public List<ComponentBase> FunctionAreaContent { get; set; }
@@ -622,7 +608,6 @@ namespace Tizen.TV.FLUX.Component
         public string ThemeBackgroundPlaneColorChip { get; set; }
         public Dictionary<string, object> TextTilePropertyMap { get; set; }
         public Dictionary<string, object> InfoTrayPropertyMap { get; set; }
-        public int ItemHeight { get; set; }
     }
 }
 
@@ -645,21 +630,8 @@ namespace Tizen.TV.FLUX
 
 namespace Tizen.TV.FLUX.Component
 {
-    /// <summary>A button with a text that opens a drop-down list of options (e.g. the antenna choice).</summary>
-    public class ButtonDropDown : Component
+    public partial class ButtonDropDown
     {
-        private readonly TextLabel label = new TextLabel { Name = "Text" };
-
-        public ButtonDropDown(string presetName = "C_ButtonDropDown_01") : base(presetName, "ButtonDropDown")
-        {
-            Focusable = true;
-            Add(label);
-        }
-
-        public string Text
-        {
-            get => label.Text;
-            set => label.Text = value;
-        }
+        public ButtonDropDown(string presetName = "C_ButtonDropDown_01") : this(presetName, "ButtonDropDown") { }
     }
 }
