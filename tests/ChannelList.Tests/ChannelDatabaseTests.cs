@@ -32,6 +32,7 @@ namespace ChannelList.Tests
         public void NumberEntryFindsTheServiceOfTheNumber()
         {
             Assert.Equal(1006UL, TVSUtil.GetChannelByMajorMinor(7, 0, true));
+            Assert.Equal(1006UL, TVSUtil.GetChannelByMajorMinor(7, ushort.MaxValue, true)); // typed without a minor
             Assert.Equal(0UL, TVSUtil.GetChannelByMajorMinor(6, 0, true));
         }
 

@@ -53,7 +53,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             RootLayout = new MainCHManager();
             NoChannelTextBox = new TextBox("C_TextBoxSingleLine_01") { Name = "NoChannelTextBox", Text = R.TV_SID_NO_CHANNELS };
             NoChannelTextBox.Hide();
-            RootLayout.ListV_1.Add(NoChannelTextBox);
+            RootLayout._listL_FlexV_10ADB8A5.Add(NoChannelTextBox);
             ButtonList = new List<ButtonBasicText>
             {
                 RootLayout._componentC_ButtonBasicText_01_CD4863F8,
