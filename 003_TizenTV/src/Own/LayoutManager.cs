@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.App.ChannelList.Common;
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.NUI.VideoWindowControl;
 using Tizen.TV.Prism.CH_Manager;
@@ -64,6 +65,9 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 RootLayout._componentC_ButtonBasicText_01_6AA87111,
                 RootLayout._componentC_ButtonBasicText_01_6A1083DC,
             };
+            // The root of the screen takes the window's size, so that its layout places the views in it.
+            var windowSize = Window.Instance.WindowSize;
+            RootLayout.UnitSize = new UnitSize(RootLayout.PixelToUnit(windowSize.Width), RootLayout.PixelToUnit(windowSize.Height));
             Window.Instance.GetDefaultLayer().Add(RootLayout);
         }
 

@@ -45,7 +45,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         {
             Name = "PinPopupLayout";
             PopupBottom = new PopupBase("P_PopupBottom_01") { Name = "PopupBottom" };
-            Pin = new PinBase("C_Pin_01", 1, PinPopupViewModel.PINLength) { Name = "PinPopupPin" };
+            Pin = new Pin1Line((uint)PinPopupViewModel.PINLength) { Name = "PinPopupPin" };
             PopupBottom.Add(Pin);
             Add(PopupBottom);
         }
