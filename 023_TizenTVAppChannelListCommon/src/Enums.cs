@@ -172,11 +172,7 @@ namespace Tizen.TV.App.ChannelList.Common
         CopyChannelClicked,
         DebugHide,
         DeleteOrRestoreClicked,
-        EXIT,
         ExitChannelEwsDialog,
-        ExitChannelList,
-        ExitClicked,
-        Hide,
         HintCancel,
         HintChange,
         KEY_HANDLING_TIMEOUT,
@@ -212,6 +208,10 @@ namespace Tizen.TV.App.ChannelList.Common
         UPDATE_PROGRAM_INFO,
         UpdateServicesActionFinished,
         APP_EXIT = AppExit,
+        // The channel manager leaves through these too (Back, tune, Save and Exit, channel search): the app's exit.
+        EXIT = AppExit,
+        ExitChannelList = AppExit,
+        ExitClicked = AppExit,
         ATSC3_INSECURE_FLAG_CHANGED = ATSC3InsecureFlagChanged,
         AllChannelsDeleted = ALL_CHANNELS_DELETED,
         AppEventBixbyResponse = BixbySendResponse,
@@ -241,6 +241,8 @@ namespace Tizen.TV.App.ChannelList.Common
         ORIENTATION_CHANGED = AppOrientationChanged,
         PREVIEW_CATEGORY_CHANGED = PreviewCategoryChanged,
         PinLockIsValid = OnPinIsValid,
+        // The PIN popup hides itself with this after a valid PIN.
+        Hide = OnPinIsValid,
         SET_EDIT_MODE_OFF = SetEditModeOff,
         SET_EDIT_MODE_ON = SetEditModeOn,
         SHOW_NO_CHANNELS = ShowNoChannels,
@@ -280,7 +282,8 @@ namespace Tizen.TV.App.ChannelList.Common
         DeleteRestore = Delete,
         Rename = RenameChannel,
         RestoreTVPlus = RestoreTVPlusChannel,
-        VariantDVB,
+        // The channel manager asks with this whether channels can be locked (then locked ones need the PIN).
+        VariantDVB = Lock,
     }
 
     /// <summary>

@@ -12,7 +12,7 @@ using Tizen.NUI.BaseComponents;
 
 namespace Tizen.NUI
 {
-    public class NUIApplication : CoreUIApplication
+    public partial class NUIApplication : CoreUIApplication
     {
         private static readonly List<Assembly> assemblies = new List<Assembly>();
         private readonly Stopwatch frameClock = Stopwatch.StartNew();

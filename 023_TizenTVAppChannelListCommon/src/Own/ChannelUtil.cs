@@ -163,13 +163,13 @@ namespace Tizen.TV.App.ChannelList.Common.TVS2025NameSpace
             TuneChannel(serviceId);
         }
 
-        /// <summary>The service with that number (minor 0: any minor), in the current category unless ignored; 0 if none.</summary>
+        /// <summary>The service with that number (minor 0 or ushort.MaxValue: any minor), in the current category unless ignored; 0 if none.</summary>
         public static ulong GetChannelByMajorMinor(ushort major, ushort minor, bool ignoreCategory)
         {
             var category = ignoreCategory ? Category.CategoryAll : (TVState.Instance.GetCategory() ?? Category.CategoryAll);
             var criteria = CategoryCriteria(category);
             criteria.Where(CriteriaField.ServiceNumber, (int)major);
-            if (minor > 0)
+            if (minor > 0 && minor != ushort.MaxValue)
             {
                 criteria.Where((int)ServiceDataTag.Minor, (int)minor);
             }

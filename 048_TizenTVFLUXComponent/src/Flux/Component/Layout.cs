@@ -69,6 +69,19 @@ namespace Tizen.TV.FLUX.Component
         LAYOUT_TYPE_STATIC = Frame,
         Normal = Frame,
         VerboseLayout = Frame,
+        // Names the channel apps (002/003) use: the generated layouts' frame/plain layouts stack like Frame, the
+        // flex/linear ones like FlexH/FlexV/Linear; a bottom (popup) and a fixed layout are frames too.
+        Layout = Frame,
+        LayoutFrame = Frame,
+        Fixed = Frame,
+        Bottom = Frame,
+        FluxLinearLayout = Linear,
+        FluxFlexLayout = FlexH,
+        HorizontalFlex = FlexH,
+        VerticalFlex = FlexV,
+        LayoutFlexVertical = FlexV,
+        // A free layout places its children where they are, like Frame (023's popup layout).
+        Free = Frame,
     }
 
     public enum Aligns
@@ -119,6 +132,9 @@ namespace Tizen.TV.FLUX.Component
         VERTICAL_CENTER = CenterLeft,
         HORIZONTAL_RIGHT = CenterRight,
         VerticalBegin = TopLeft,
+        // Names the channel apps (002/003) use: the start of the line.
+        Start = TopLeft,
+        Near = TopLeft,
     }
 
     public enum ResizePolicyTypes
@@ -163,6 +179,12 @@ namespace Tizen.TV.FLUX.Component
         UnitUsing = Fixed,
         UseFixedSize = Fixed,
         Weight = Shared,
+        // Names the channel apps (002/003) use: fixed to the parent's size fills it; wrap by parent / fit to
+        // content follow the content; weighted takes the share the parent gives.
+        FixedToParentSize = MatchParent,
+        WrapByParent = Wrap,
+        FitToContent = Wrap,
+        Weighted = Shared,
     }
 
     public enum RearrangeRules
@@ -184,12 +206,21 @@ namespace Tizen.TV.FLUX.Component
         Horizontal = Off,
         LEFT_RIGHT = Off,
         NONE = Off,
+        // Names the channel apps (002/003) use: the default and horizontal rules keep the order; wrap and the old
+        // padding rule keep it too.
+        Default = Off,
+        Wrap = Off,
+        PadSizeSubOld = Off,
     }
 
     public enum OmissionRules
     {
         Off,
         On,
+        // Names the channel apps (002/003) use: nothing is omitted (None, Ignore); Clip cuts what does not fit.
+        None = Off,
+        Ignore = Off,
+        Clip = On,
     }
 
     /// <summary>Padding in layout units.</summary>
