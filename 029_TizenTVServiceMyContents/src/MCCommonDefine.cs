@@ -395,8 +395,9 @@ namespace Tizen.TV.Service.MyContents
         public enum ContentItemType
         {
             eItemNone = -1,
-            eItemVideo,
+            // Photo comes first: the callers take eItemPhoto as the lowest media type (range checks).
             eItemPhoto,
+            eItemVideo,
             eItemMusic,
             eItemPvr,
             eItemUHDVideo,
