@@ -1,0 +1,71 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace MyContents.Tests
+{
+    /// <summary>029: My Contents run as the program runs, browsing a USB device whose folder is made here
+    /// (a folder, a song, a clip and a photo); what it printed (its log, then its screens) is checked.</summary>
+    public class MyContentsTests
+    {
+        private static string Run(string input)
+        {
+            string media = Path.Combine(Path.GetTempPath(), "mycontents-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(media, "Holiday"));
+            foreach (string name in new[] { "a_song.mp3", "b_clip.mp4", "c_photo.jpg", "Holiday/beach.jpg" })
+            {
+                File.WriteAllText(Path.Combine(media, name), "x");
+            }
+            var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Tizen.TV.Service.MyContents.dll"));
+            start.ArgumentList.Add("device_path=" + media);
+            start.ArgumentList.Add("device_type=USB");
+            start.ArgumentList.Add("device_name=TestUSB");
+            start.Environment["TV_MEDIA_ROOT"] = media;
+            try
+            {
+                using Process app = Process.Start(start);
+                Task<string> log = app.StandardError.ReadToEndAsync();
+                Task<string> output = app.StandardOutput.ReadToEndAsync();
+                app.StandardInput.Write(input);
+                app.StandardInput.Close();
+                app.WaitForExit();
+                return log.Result + output.Result;
+            }
+            finally
+            {
+                Directory.Delete(media, true);
+            }
+        }
+
+        /// <summary>The last screen the program printed (its log comes first).</summary>
+        private static string LastScreen(string output) => output.Substring(output.LastIndexOf("Window \"\""));
+
+        [Fact]
+        public void UsbDeviceListsItsFolderAndEveryMediaFileWithTheGridFocused()
+        {
+            string screen = LastScreen(Run("wait 1500\n"));
+            foreach (string name in new[] { "Holiday", "a_song.mp3", "b_clip.mp4", "c_photo.jpg" })
+            {
+                Assert.Contains("TextLabel \"MainText\" text=\"" + name + "\"", screen);
+            }
+            Assert.Contains("MCAllContentThumbnailView \"Item0-0\" [focused]", screen);
+        }
+
+        [Fact]
+        public void ReturnOnAFolderOpensItWithTheUpperFolderFirst()
+        {
+            string screen = LastScreen(Run("wait 1500\nReturn\nwait 1500\n"));
+            Assert.Contains("TextLabel \"MainText\" text=\"..\"", screen);
+            Assert.Contains("TextLabel \"MainText\" text=\"beach.jpg\"", screen);
+            Assert.DoesNotContain("text=\"a_song.mp3\"", screen);
+        }
+    }
+}
