@@ -27,6 +27,14 @@ namespace Tizen.Tv.App.CoBA.Edenview.ResourceGUI
             MLEDMultiHDMI,
             MLEDMultiviewMSG,
             EditListPressHoldSelectButton,
+            // Names the home app (005) uses: two more texts, and the same texts under their string-table names.
+            IDS_BR_BUTTON_NOW,
+            IDS_HOME_BODY_PRESS_THE_MOTION_AND_VOICE_CONTROL_BUTTON_YE29,
+            SETTINGS_REMOTE_KEY_GUIDE = RemoteKeyGuide,
+            SETTINGS_REMOTE_KEY_GUIDE_SC = RemoteKeyGuideForSM,
+            WTH013 = HomePreparingTryAgain,
+            ELS001 = EditListPressHoldSelectButton,
+            IDS_TVSETTINGS_BUTTON_CLOSE_M_HELP_ABB = Close,
         }
 
         // List of culture names whose binary resource has been loaded.
@@ -87,6 +95,10 @@ namespace Tizen.Tv.App.CoBA.Edenview.ResourceGUI
                     break;
                 case TextType.EditListPressHoldSelectButton:
                     resId = "TV_SID_HOME_CCJAN_EDIT_LIST_PRESS_HOLD_SELECT_BUTTON";
+                    break;
+                case TextType.IDS_BR_BUTTON_NOW:
+                case TextType.IDS_HOME_BODY_PRESS_THE_MOTION_AND_VOICE_CONTROL_BUTTON_YE29:
+                    resId = type.ToString();
                     break;
                 // Only reached by a value outside the enum, such as a cast integer; the
                 // placeholder id then goes to the same lookup.

@@ -22,7 +22,14 @@ namespace Tizen.Tv.App.HomeUpdateView.ResourceHomeUpdateView
         /// </summary>
         private static List<string> dllCultures = new List<string>();
 
-        public enum TextType { Updating, DoNotTurnOffDuringUpdate, Monitor };
+        public enum TextType
+        {
+            Updating, DoNotTurnOffDuringUpdate, Monitor,
+            // The names the update app (006) uses for the same texts.
+            Home_PleaseWaitUpgrade = Updating,
+            Home_DontDisconnect_POWER_For_N_Info = DoNotTurnOffDuringUpdate,
+            SMART_MONITOR = Monitor,
+        };
 
         public static string Text(TextType type)
         {
