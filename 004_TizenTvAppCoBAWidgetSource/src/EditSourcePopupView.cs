@@ -9,6 +9,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Core;
+using Component = Tizen.TV.FLUX.Component.Component;
 
 namespace Tizen.Tv.App.CoBA.Widget.Source
 {
@@ -77,7 +78,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
             {
                 // A missing "uiJson" key throws KeyNotFoundException, and a missing node gives a
                 // NullReferenceException. Neither is caught here; only JsonException is.
-                var root = System.Text.Json.Nodes.JsonNode.Parse(editSourceUserData["uiJson"]);
+                var root = global::System.Text.Json.Nodes.JsonNode.Parse(editSourceUserData["uiJson"]);
                 result.editSourceInfo = JsonMap.Deserialize<EditSourceInfo>(root["editSourceInfo"].ToString());
                 result.fixedInfo = JsonMap.Deserialize<FixedInfo>(root["fixedInfo"].ToString());
                 result.deviceDataList = JsonMap.Deserialize<List<DeviceData>>(root["deviceDataList"].ToString());

@@ -39,7 +39,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // unregisters under the same condition so the two stay paired.
             if (Parent != null)
             {
-                Vconf.NotifyKeyChanged(maintenanceModeVconf, MaintenanceModeChangedCallback, System.IntPtr.Zero);
+                Vconf.NotifyKeyChanged(maintenanceModeVconf, MaintenanceModeChangedCallback, global::System.IntPtr.Zero);
             }
         }
 

@@ -7,6 +7,7 @@ using Tizen.Tv.App.CoBA.Components;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.Hybridcast;
 using Tizen.TV.Service.CoBA.Core.Util;
+using BPI = Tizen.TV.Service.CoBA.BPI;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

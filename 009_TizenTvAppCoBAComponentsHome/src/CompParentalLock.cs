@@ -6,6 +6,7 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.Settings;
+using BPI = Tizen.TV.Service.CoBA.BPI;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

@@ -8,6 +8,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Application;
 using Tizen.Applications;
 using System.Runtime.InteropServices;
+using BPI = Tizen.TV.Service.CoBA.BPI;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
@@ -185,7 +186,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // The product API index picks which UI layout version the search resource returns.
             FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.FsProductAPIIndex, out version);
             UIJson = ResourceSearch.Data(ResourceSearch.UIType.Search, version);
-            var json = System.Text.Json.Nodes.JsonNode.Parse(UIJson);
+            var json = global::System.Text.Json.Nodes.JsonNode.Parse(UIJson);
             var extension = json["extension"];
             // When the layout has no extension object, the error is logged and the JSON is
             // reserialized unchanged, without the colour override.

@@ -1,4 +1,4 @@
-using HomeCommon;
+using TVPlusSupport = Tizen.Tv.App.CoBA.Components.Home.HomeCommon.TVPlusSupport;
 using System.Collections.Generic;
 using System.Linq;
 using Tizen.TV.Service.CoBA.BPI;
@@ -41,7 +41,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 			// a. My Channel
 			children.Add(CompHomeTab.CLASS_ID, CompHomeTab.TAB_ID);
 
-			TVPlusSupport tvplusSupport = HomeCommon.HomeCommon.IsTVPlusSupportedCountry();
+			TVPlusSupport tvplusSupport = HomeCommon.IsTVPlusSupportedCountry();
 			if (tvplusSupport == TVPlusSupport.TVPlusSupportState)
 			{
 				// Support  for TVPLUS

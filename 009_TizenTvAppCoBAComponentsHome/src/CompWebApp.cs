@@ -437,7 +437,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 				{
 					ai = Singleton<WebAppCommon>.GetInstance().GetInstalledApplicationByStoreId(InstanceID);
 				}
-				catch (System.InvalidOperationException e)
+				catch (global::System.InvalidOperationException e)
 				{
 					FSLogger.Error($"InstanceID:{InstanceID}, ERROR:{e.Message}");
 				}

@@ -175,7 +175,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 FSLogger.DebugC("OnShow %s1", ID);
                 base.OnShow();
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }

@@ -7,7 +7,7 @@ using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Util;
-using Tizen.TV.Service.CoBA.Core.KPIManager;
+using static Tizen.TV.Service.CoBA.Core.KPIManager;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

@@ -62,8 +62,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         /// </summary>
         internal bool Exists()
         {
-            return (System.IO.File.Exists(cachePath + ".1")
-                 || System.IO.File.Exists(cachePath + ".2"));
+            return (global::System.IO.File.Exists(cachePath + ".1")
+                 || global::System.IO.File.Exists(cachePath + ".2"));
         }
 
         /// <summary>

@@ -153,7 +153,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     UIJson = JsonMap.Serialize(this.elementData);
                     FSLogger.DebugC("===> UIJson:%s1", UIJson);
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.Exception(e);
                 }
@@ -251,7 +251,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     )
                 );
             }
-            catch (System.Exception err)
+            catch (global::System.Exception err)
             {
                 FSLogger.Exception(err);
             }

@@ -402,7 +402,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 }
                 timer.Start();
             }
-            catch (System.Exception ex)
+            catch (global::System.Exception ex)
             {
                 FSLogger.ErrorC($"Can't create timer {ex.Message}");
             }

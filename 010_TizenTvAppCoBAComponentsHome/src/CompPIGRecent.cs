@@ -6,6 +6,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Component.Home;
+using Core = Tizen.TV.Service.CoBA.Core;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
@@ -388,7 +389,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 {
                     KPIManager.SendSelectPIG(info);
                 }
-                catch (System.Exception ex)
+                catch (global::System.Exception ex)
                 {
                     FSLogger.Error(ex, "SendSelectKPI");
                 }

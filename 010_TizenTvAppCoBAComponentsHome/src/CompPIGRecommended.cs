@@ -4,7 +4,7 @@ using System.Linq;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.KPIManager;
+using static Tizen.TV.Service.CoBA.Core.KPIManager;
 using Tizen.TV.Service.CoBA.Core.Manager;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
@@ -258,7 +258,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 				case SourceType.TV:
 					// Until the tv-service ready file exists the channel list cannot be checked,
 					// so the tile stays visible rather than being hidden by mistake.
-					if (!System.IO.File.Exists("/run/tvs_ready"))
+					if (!global::System.IO.File.Exists("/run/tvs_ready"))
 					{
 						FSLogger.DebugC("tv-service not ready");
 						return true;

@@ -1,6 +1,6 @@
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
-	using System.IO;
+	using global::System.IO;
 	using Tizen.TV.Service.CoBA.BPI;
 	using Tizen.TV.Service.CoBA.Common;
 	using Tizen.TV.Service.CoBA.Core;
@@ -92,7 +92,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 					FSLogger.DebugC($"{NO_RECENT_FLAG_PATH} is not exist.");
 				}
 			}
-			catch (System.Exception e)
+			catch (global::System.Exception e)
 			{
 				// A failed delete is only logged; the flag then stays and the row is hidden again
 				// at the next construction.

@@ -45,7 +45,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             RecommendationClick,
         }
 
-        private static System.Collections.Generic.Dictionary<TVPlusCallerType, string> TVPlusCallerValueDic = new System.Collections.Generic.Dictionary<TVPlusCallerType, string>()
+        private static global::System.Collections.Generic.Dictionary<TVPlusCallerType, string> TVPlusCallerValueDic = new global::System.Collections.Generic.Dictionary<TVPlusCallerType, string>()
         {
             { TVPlusCallerType.Launcher, "eden_launcher_tile" },
             { TVPlusCallerType.RecommendationClick, "eden_recommendation_row_click" },

@@ -43,7 +43,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             FSLogger.InfoC("value : %s1", 9999999L, 9999999L, 9999999L, 9999999L, 9999999L, value);
 
             param.Source = ParseSource(value);
-            param.HdmiPort = param.Source == ParamSource.HDMI ? int.Parse(value.Substring(4, 1), System.Globalization.NumberStyles.Any, CultureInfo.InvariantCulture) : 0;
+            param.HdmiPort = param.Source == ParamSource.HDMI ? int.Parse(value.Substring(4, 1), global::System.Globalization.NumberStyles.Any, CultureInfo.InvariantCulture) : 0;
             param.MbrIndex = ParseMbrActivityIndex(value, param);
             // The key id is everything after the first six characters, so for "TVKEY_abc" it is
             // "abc".
@@ -92,7 +92,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 // Everything after the last "/" must be a number. For example, "AV1/3" gives 3,
                 // and a non-numeric tail makes int.Parse throw.
-                return int.Parse(value.Substring(value.LastIndexOf("/", System.StringComparison.InvariantCulture) + 1), NumberStyles.Number, CultureInfo.InvariantCulture);
+                return int.Parse(value.Substring(value.LastIndexOf("/", global::System.StringComparison.InvariantCulture) + 1), NumberStyles.Number, CultureInfo.InvariantCulture);
             }
 
             return -1;

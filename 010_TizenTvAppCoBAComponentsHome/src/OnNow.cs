@@ -339,7 +339,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                             int position;
                             // If the "position" value is missing or not a number, TryParse leaves
                             // position at 0, and that child sorts first.
-                            int.TryParse(LiveTVUtil.GetJsonValue(data, "position"), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out position);
+                            int.TryParse(LiveTVUtil.GetJsonValue(data, "position"), global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out position);
                             // The position is zero-padded to five digits so that the
                             // SortedDictionary's ordinal string order matches numeric order. For
                             // example, 7 becomes "00007" and 12 becomes "00012", so 7 sorts before

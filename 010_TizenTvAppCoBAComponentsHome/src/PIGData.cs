@@ -191,7 +191,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 if (PIGUtil.IsUSBApp(AppID))// usb
                 {
-                    return new System.Collections.Generic.Dictionary<string, string>()
+                    return new global::System.Collections.Generic.Dictionary<string, string>()
                     {
                         { "device_name", AppTitle},
                         { "device_path", USBDevicePath ?? UniqueKey },

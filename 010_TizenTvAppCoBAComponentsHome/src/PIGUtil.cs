@@ -159,11 +159,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 {
                     try
                     {
-                        if (System.IO.File.Exists(FILE_ROSEP_OCL_CONFIG))
+                        if (global::System.IO.File.Exists(FILE_ROSEP_OCL_CONFIG))
                         {
-                            using (System.IO.Stream stream = System.IO.File.Open(FILE_ROSEP_OCL_CONFIG, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+                            using (global::System.IO.Stream stream = global::System.IO.File.Open(FILE_ROSEP_OCL_CONFIG, global::System.IO.FileMode.Open, global::System.IO.FileAccess.Read))
                             {
-                                using (System.IO.StreamReader sr = new System.IO.StreamReader(stream))
+                                using (global::System.IO.StreamReader sr = new global::System.IO.StreamReader(stream))
                                 {
                                     // Only the first line is kept, as read, so surrounding
                                     // whitespace makes the revision comparison fail.

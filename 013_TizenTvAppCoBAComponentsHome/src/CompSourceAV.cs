@@ -1,6 +1,7 @@
 using Component = Tizen.TV.Service.CoBA.Core.Component;
 using System;
 using System.Collections.Generic;
+using BPI = Tizen.TV.Service.CoBA.BPI;
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
     using Tizen.TV.Service.CoBA.BPI;

@@ -11,6 +11,7 @@ using static Tizen.TV.Service.CoBA.Common.FSConfigAdapter;
 using Utils = CompSource.UI.Utils;
 using Tizen.Applications.Exceptions;
 using Tizen.TV.Broadcast.TVService;
+using Core = Tizen.TV.Service.CoBA.Core;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

@@ -464,7 +464,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             if (!String.IsNullOrEmpty(path))
             {
-                var iconName = System.IO.Path.GetFileName(path);
+                var iconName = global::System.IO.Path.GetFileName(path);
                 // Only device-type icons, and icons from the listed content paths, may be used as
                 // unfocused icons. Any other path gives null, so the caller uses its own fallback.
                 if (iconName?.StartsWith("i_icon_device_") == true || iconName?.StartsWith("r_icon_device_") == true
@@ -618,7 +618,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                     FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.VCONFKEY_SMART_UX_FIRST_RUN_FLAG, out loadingDelayed);
 
-                    System.Text.Json.Nodes.JsonNode value = System.Text.Json.Nodes.JsonNode.Parse(UIJson);
+                    global::System.Text.Json.Nodes.JsonNode value = global::System.Text.Json.Nodes.JsonNode.Parse(UIJson);
 
                     value["type"] = "MVAddPreview";
                     value["default_focus"] = false;
@@ -677,7 +677,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 FSLogger.DebugC("%s1 is not original", parent.ID);
                 try
                 {
-                    System.Text.Json.Nodes.JsonNode value = System.Text.Json.Nodes.JsonNode.Parse(UIJson);
+                    global::System.Text.Json.Nodes.JsonNode value = global::System.Text.Json.Nodes.JsonNode.Parse(UIJson);
                     value["default_focus"] = true;
                     UIJson = value.ToJsonString();
                 }

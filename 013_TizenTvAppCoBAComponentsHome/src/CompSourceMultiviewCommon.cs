@@ -206,7 +206,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             FSLogger.ErrorC("[MVP] Launch Start");
             try
             {
-                var changeSourceValue = System.Convert.ToInt32(launchData["change_source"]);
+                var changeSourceValue = global::System.Convert.ToInt32(launchData["change_source"]);
                 string launchAppId = GetLaunchAppIDbySourceType(changeSourceValue);
                 // The USB camera app is launched only when it is installed; otherwise the user
                 // sees a retry message and nothing else happens.

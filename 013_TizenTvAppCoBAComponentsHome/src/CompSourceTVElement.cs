@@ -7,6 +7,7 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
+using BPI = Tizen.TV.Service.CoBA.BPI;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
@@ -59,11 +60,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 // unbranded JSON stays and the error is only logged.
                 if (tvKeyEnabled) {
                     try {
-                        System.Text.Json.Nodes.JsonNode json = System.Text.Json.Nodes.JsonNode.Parse(UIJson);
+                        global::System.Text.Json.Nodes.JsonNode json = global::System.Text.Json.Nodes.JsonNode.Parse(UIJson);
                         json["title"] = tvKeyOperatorName;
                         json["focused_icon"] = tvKeyIconPath;
                         json["unfocused_icon"] = tvKeyIconPath;
-                        UIJson = json.ToJsonString(new System.Text.Json.JsonSerializerOptions {});
+                        UIJson = json.ToJsonString(new global::System.Text.Json.JsonSerializerOptions {});
                     }
                     catch (Exception e) {
                         FSLogger.ErrorC("parse error - %s1", e.Message);

@@ -30,8 +30,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             }
             return instance;
         }
-        internal System.Collections.Generic.List<string> CurrentUSBList { get; set; } = new System.Collections.Generic.List<string>();
-        internal System.Collections.Generic.List<string> LuxoDeviceList { get; set; } = new System.Collections.Generic.List<string>();
+        internal global::System.Collections.Generic.List<string> CurrentUSBList { get; set; } = new global::System.Collections.Generic.List<string>();
+        internal global::System.Collections.Generic.List<string> LuxoDeviceList { get; set; } = new global::System.Collections.Generic.List<string>();
         internal bool IsServiceProviderOn { get; set; } = true;
         internal bool IsSelectedMSLayer { get; set; } = false;
         internal string LaunchData { get; set; } = null;
@@ -145,8 +145,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 {
                     using (new CheckTime("CP-B-FILEIO CompSourceLayerCache.LoadSourceCacheFile"))
                     {
-                        var sourceInfo = new System.IO.FileInfo(SORTED_ITEM_LIST_CACHE_PATH);
-                        using (var sr = new System.IO.StreamReader(sourceInfo.Open(System.IO.FileMode.Open)))
+                        var sourceInfo = new global::System.IO.FileInfo(SORTED_ITEM_LIST_CACHE_PATH);
+                        using (var sr = new global::System.IO.StreamReader(sourceInfo.Open(global::System.IO.FileMode.Open)))
                         {
                             data = sr.ReadToEnd();
                         }
@@ -164,23 +164,23 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     }
                 }
             }
-            catch (System.Security.SecurityException e)
+            catch (global::System.Security.SecurityException e)
             {
                 FSLogger.Exception(e);
                 // A file that cannot be accessed is deleted, so the next save can create it again.
                 // A missing file is normal on a first run and only gets logged.
                 TryToDelete(SORTED_ITEM_LIST_CACHE_PATH);
             }
-            catch (System.UnauthorizedAccessException e)
+            catch (global::System.UnauthorizedAccessException e)
             {
                 FSLogger.Exception(e);
                 TryToDelete(SORTED_ITEM_LIST_CACHE_PATH);
             }
-            catch (System.IO.FileNotFoundException e)
+            catch (global::System.IO.FileNotFoundException e)
             {
                 FSLogger.InfoC("MESSAGE:{0}", e.Message);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e);
             }
@@ -211,18 +211,18 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         return null;
                     }
 
-                    var sourceInfo = new System.IO.FileInfo(SORTED_ITEM_LIST_CACHE_PATH);
+                    var sourceInfo = new global::System.IO.FileInfo(SORTED_ITEM_LIST_CACHE_PATH);
                     lock (fileLock)
                     {
                         // FileMode.Create truncates the file. If the write fails, the catch
                         // deletes the file so that a partial JSON file is not loaded next time.
-                        using (var sw = new System.IO.StreamWriter(sourceInfo.Open(System.IO.FileMode.Create)))
+                        using (var sw = new global::System.IO.StreamWriter(sourceInfo.Open(global::System.IO.FileMode.Create)))
                         {
                             sw.Write(JsonMap.Serialize(itemList));
                         }
                     }
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.Error(e);
                     TryToDelete(SORTED_ITEM_LIST_CACHE_PATH);
@@ -232,12 +232,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             );
         }
 
-        internal void UpdateCurrentUSBList(System.Collections.Generic.List<string> currentList)
+        internal void UpdateCurrentUSBList(global::System.Collections.Generic.List<string> currentList)
         {
             // The list is rebuilt from scratch on every call, and ids that are not USB are
             // dropped.
             CurrentUSBList.Clear();
-            System.Collections.Generic.List<string> testUsbList = new System.Collections.Generic.List<string>();
+            global::System.Collections.Generic.List<string> testUsbList = new global::System.Collections.Generic.List<string>();
 
             foreach (string id in currentList)
             {
@@ -308,14 +308,14 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             try
             {
                 FSLogger.InfoC("Try to Delete : [{0}]", filepath);
-                var deleteTarget = new System.IO.FileInfo(filepath);
+                var deleteTarget = new global::System.IO.FileInfo(filepath);
 
                 lock (fileLock)
                 {
                     deleteTarget.Delete();
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }

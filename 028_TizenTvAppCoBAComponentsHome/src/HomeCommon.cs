@@ -23,7 +23,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             /// </summary>
             Unknown = -1,
             NotSupported = 0,
-            Supported
+            Supported,
+            // The names the home (009) and live TV (010) components use.
+            TVPlusSupportState = Supported,
+            TVPlusNotSupportState = NotSupported,
+            Success = Supported,
+            Failure = NotSupported,
         }
 
         /// <summary>
@@ -81,7 +86,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     FSLogger.Error($"Can't get TVPlus API.");
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e);
             }

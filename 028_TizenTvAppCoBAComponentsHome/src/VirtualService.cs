@@ -36,7 +36,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         /// Returns false only when the cache is still -1 after the synchronous refresh; count is
         /// written either way.
         /// </summary>
-        public bool GetAllTVPlusChannelsInDB(ref int count)
+        public bool GetAllTVPlusChannelsInDB(out int count)
         {
             // On an unknown cache this queries on the calling thread and may block for up to the
             // 5-second timeout.

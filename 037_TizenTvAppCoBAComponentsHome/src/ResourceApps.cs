@@ -95,7 +95,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     FSLogger.ErrorC("No image in %s1", imagePath);
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.ErrorC("Exception: %s1", e.Message);
                 imagePath = "";

@@ -18,7 +18,10 @@ namespace Tizen.TV.Service.CoBA.Common
         public enum ImageResolution
         {
             Image2K,
-            Image4K
+            Image4K,
+            // The names the home resources (037) compare with.
+            K2 = Image2K,
+            K4 = Image4K,
         };
         /// <summary>The names callers compare Resolution with: HD is the 2K image set, UHD the 4K one.</summary>
         public static class Resolutions

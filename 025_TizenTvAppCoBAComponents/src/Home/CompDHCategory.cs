@@ -52,7 +52,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                 BPIFactory.GetInstance().RegisterEvent(this);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -347,7 +347,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 return false;
             }
 
-            var childs = new System.Collections.Generic.List<string>();
+            var childs = new global::System.Collections.Generic.List<string>();
 
             int len = items.Length;
             FSLogger.Debug("Count : %d", len);
@@ -406,7 +406,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 sectionId = JsonMap.ParseGetValueStr(json, "additional_section_id");
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }

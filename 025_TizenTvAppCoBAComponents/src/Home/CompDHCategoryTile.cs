@@ -169,7 +169,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 {
                     return JsonMap.Deserialize<DHCategoryTileData>(data);
                 }
-                catch (System.Text.Json.JsonException jex)
+                catch (global::System.Text.Json.JsonException jex)
                 {
                     FSLogger.ErrorC(" Json could not be deserialized: %s1", data);
                     FSLogger.Exception(jex);
@@ -186,7 +186,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 {
                     return JsonMap.Deserialize<WebAppTileLaunchData>(data);
                 }
-                catch (System.Text.Json.JsonException jex)
+                catch (global::System.Text.Json.JsonException jex)
                 {
                     FSLogger.ErrorC(" Json could not be deserialized: %s1", data);
                     FSLogger.Exception(jex);
@@ -228,7 +228,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                             FSLogger.ErrorC("PreviewManager Data for %s1 is null", Parent.InstanceID);
                             return;
                         }
-                        System.Threading.Thread.Sleep(10);
+                        global::System.Threading.Thread.Sleep(10);
                     }
                     else
                     {
@@ -248,7 +248,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                 // The raw JSON is edited as a node tree so fields not in DHCategoryTileData
                 // survive into UIJson.
-                System.Text.Json.Nodes.JsonNode node = System.Text.Json.Nodes.JsonNode.Parse(data);
+                global::System.Text.Json.Nodes.JsonNode node = global::System.Text.Json.Nodes.JsonNode.Parse(data);
 
                 if (component.tileData?.extension?.is_lock == true)
                 {

@@ -1,7 +1,7 @@
 using System;
 using System.Text.Json;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Common.FSJson;
+using static Tizen.TV.Service.CoBA.Common.FSJson;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

@@ -12,7 +12,7 @@ namespace Tizen.TV.Broadcast.TVService.Types
     /// payload the field (int), an argument (int: sort order, or 1 for a text value), the value count
     /// (int) and the values (64-bit each, or UTF-8 text).
     /// </summary>
-    public class CriteriaHelper : ISpecialMarshal
+    public partial class CriteriaHelper : ISpecialMarshal
     {
         internal enum Clause : short
         {

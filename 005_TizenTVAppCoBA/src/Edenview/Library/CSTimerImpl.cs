@@ -1,9 +1,9 @@
 namespace Tizen.Tv.App.CoBA.Edenview.Library
 {
     using System;
-    using System.Diagnostics;
-    using System.Runtime.CompilerServices;
-    using System.Threading;
+    using global::System.Diagnostics;
+    using global::System.Runtime.CompilerServices;
+    using global::System.Threading;
     using Tizen.TV.Service.CoBA.BPI.Library;
     using Tizen.TV.Service.CoBA.Common;
     using Tizen.Tv.App.CoBA.Edenview.Library;

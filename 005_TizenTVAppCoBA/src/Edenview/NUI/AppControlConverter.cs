@@ -501,7 +501,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     boost = new Boost();
                 }
 
-                using (System.Diagnostics.Process pros = System.Diagnostics.Process.GetCurrentProcess())
+                using (global::System.Diagnostics.Process pros = global::System.Diagnostics.Process.GetCurrentProcess())
                 {
                     int pid = pros.Id;
                     FSLogger.InfoC("Request boosting for Pid(%d1)", pid);
@@ -540,7 +540,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     string content = proc.ReadToEnd();
                     string[] upArr = content.Split(' ');
 
-                    float uptime = float.Parse(upArr[0], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                    float uptime = float.Parse(upArr[0], global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
                     FSLogger.InfoC("current uptime = %f1", uptime);
                     if(uptime > 120)
                     {

@@ -106,7 +106,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         }
 
         //////////////////////////////////////////// ASVOC_SETTING ////////////////////////////////////////////
-        internal System.Action PanelMute = null;
+        internal global::System.Action PanelMute = null;
 
         /// <summary>
         /// Only the csfs case keeps the callback registered and defers the off step. The tv-viewer

@@ -37,7 +37,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             using CheckTime timer = new CheckTime("CT:ImplNUI()");
             // The thread that constructs this object becomes the reference for CheckMainThread, so
             // construct it on the UI thread that later makes the BPI calls.
-            mainThreadID = System.Threading.Thread.CurrentThread.ManagedThreadId;
+            mainThreadID = global::System.Threading.Thread.CurrentThread.ManagedThreadId;
             FSLogger.DebugC("MainThread ID: %d", mainThreadID);
 
             nuiApp = new NUIApp();
@@ -50,7 +50,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // stays blocked until the file exists.
             while (File.Exists(readyFile) == false)
             {
-                System.Threading.Thread.Sleep(100);
+                global::System.Threading.Thread.Sleep(100);
                 FSLogger.DebugC("Waiting for %s1...", readyFile);
             }
             FSLogger.CheckTimeC("%s1 done", readyFile);
@@ -378,7 +378,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             // A mismatch is only logged and reported as an exception object; the call still goes
             // ahead on the wrong thread.
-            int currentThreadID = System.Threading.Thread.CurrentThread.ManagedThreadId;
+            int currentThreadID = global::System.Threading.Thread.CurrentThread.ManagedThreadId;
             if (mainThreadID != currentThreadID)
             {
                 FSLogger.ErrorC("BPI Call has been called by ThreadID (%d1) / MainThreadID (%d2)", currentThreadID, mainThreadID);

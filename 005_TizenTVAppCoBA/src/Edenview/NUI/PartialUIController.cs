@@ -26,7 +26,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         private Layout partialUILayout = null;
         private bool skipAngleChanged = false;
 
-        internal event System.Action HidePartialUIEvent = null;
+        internal event global::System.Action HidePartialUIEvent = null;
         public Tile FocusedTile { get => focusedTile; set => focusedTile = value; }
 
         public PartialUIController()
@@ -44,7 +44,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // Without either object nothing is built or subscribed, so partialUILayout stays null.
             if (parentVM == null || bgLayout == null)
             {
-                FSLogger.Exception(new System.Exception("parentVM == null || bgLayout == null !!!!"));
+                FSLogger.Exception(new global::System.Exception("parentVM == null || bgLayout == null !!!!"));
                 return;
             }
 

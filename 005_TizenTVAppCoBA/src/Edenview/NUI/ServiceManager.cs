@@ -208,7 +208,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
                 WaitForDBusReady();
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }

@@ -64,7 +64,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // On light home, the marker file at this path means another full-screen app was
             // already seen on an earlier run, so the check is skipped and treated as satisfied;
             // otherwise the controller listens for full-screen app changes until one is seen.
-            if (FSSystemProperty.IsLightHome && !System.IO.File.Exists(FULLSCREEN_CEHCK_FILE_PATH))
+            if (FSSystemProperty.IsLightHome && !global::System.IO.File.Exists(FULLSCREEN_CEHCK_FILE_PATH))
             {
                 FSConfigAdapter.GetInstance().RegisterConfigStrChanged(StrKey.STR_FULLSCREEN_APP, this);
                 regstConfigStrChanged = true;
@@ -444,7 +444,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             try
             {
-                if (System.IO.File.Exists(filename))
+                if (global::System.IO.File.Exists(filename))
                 {
                     return;
                 }
@@ -453,8 +453,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 // The file is only a marker, so it is created empty; disposing the writer also
                 // closes the stream. Any I/O failure is logged and swallowed, leaving only the
                 // in-memory flag set.
-                var fileStream = System.IO.File.Open(filename, System.IO.FileMode.Create);
-                using (var binaryWriter = new System.IO.BinaryWriter(fileStream))
+                var fileStream = global::System.IO.File.Open(filename, global::System.IO.FileMode.Create);
+                using (var binaryWriter = new global::System.IO.BinaryWriter(fileStream))
                 {
                     // Do nothing
                 }

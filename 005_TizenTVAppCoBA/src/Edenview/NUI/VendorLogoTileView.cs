@@ -53,7 +53,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // linking a plugin to the data.
             if (rootViewPlugin == null)
             {
-                FSLogger.Exception(new System.Exception("rootViewPlugin==null"));
+                FSLogger.Exception(new global::System.Exception("rootViewPlugin==null"));
                 return;
             }
             vpManager.Update(rootViewPlugin, rootViewPlugin, data.Tile.ViewPluginEntity, CurrentState.PortraitMode);

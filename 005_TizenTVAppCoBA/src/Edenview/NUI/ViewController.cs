@@ -1690,7 +1690,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                                     // TryParse does not throw and writes 0 when it fails, so a
                                     // value such as "True" gives an interval of 0 and does not
                                     // keep the 1000 default.
-                                    uint.TryParse((string)args.param2, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out ui1000);
+                                    uint.TryParse((string)args.param2, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out ui1000);
                                 }
                                 catch
                                 {

@@ -288,7 +288,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 {
                     int perfMode = 0;
                     FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.COBA_OPTIMIZATION_MODE, out perfMode);
-                    bool isFile = System.IO.File.Exists("/tmp/app_recovery_at_boot");
+                    bool isFile = global::System.IO.File.Exists("/tmp/app_recovery_at_boot");
                     FSLogger.InfoC("perfmode = %d1, isFile = %s1", perfMode, isFile ? "T" : "F");
                     // The recovery notice shows only when the optimization mode is 1 and the
                     // marker file exists; if reading the config fails the exception is logged and

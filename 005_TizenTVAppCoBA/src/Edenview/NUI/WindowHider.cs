@@ -442,7 +442,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             }
                             if (e.Key.KeyPressedName == "XF86AndroidMenu")
                             {
-                                Vdb.GetInstance().SetCustomKey("Android_MenuKey", System.DateTime.Now.ToString());
+                                Vdb.GetInstance().SetCustomKey("Android_MenuKey", global::System.DateTime.Now.ToString());
                             }
                             else if (e.Key.KeyPressedName == "XF86KeyQuickSetting")
                             {

@@ -62,12 +62,12 @@ namespace Tizen.Tv.App.CoBA.Components
                 FSLogger.Debug("Load dll path : %s1", pre + Tizen.Tv.App.CoBA.Components.Home.Globals.HOME_COMMON_DLL);
                 // Order matters because the resource logic and text libraries may depend on the
                 // common library being in the default load context first.
-                System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(pre + Tizen.Tv.App.CoBA.Components.Home.Globals.HOME_COMMON_DLL);
+                global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(pre + Tizen.Tv.App.CoBA.Components.Home.Globals.HOME_COMMON_DLL);
                 FSLogger.Debug("Load dll path : %s1", pre + Tizen.Tv.App.CoBA.Components.Home.Globals.RESOURCE_LOGIC_DLL);
-                System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(pre + Tizen.Tv.App.CoBA.Components.Home.Globals.RESOURCE_LOGIC_DLL);
+                global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(pre + Tizen.Tv.App.CoBA.Components.Home.Globals.RESOURCE_LOGIC_DLL);
 
                 FSLogger.Debug("Load dll path : %s1", pre + Tizen.Tv.App.CoBA.Components.Home.Globals.TEXT_RESOURCE_DLL);
-                System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(pre + Tizen.Tv.App.CoBA.Components.Home.Globals.TEXT_RESOURCE_DLL);
+                global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(pre + Tizen.Tv.App.CoBA.Components.Home.Globals.TEXT_RESOURCE_DLL);
 
                 // The flag is set before Prepare runs. A failure inside Prepare is therefore not
                 // retried by later calls.

@@ -65,13 +65,13 @@ namespace Tizen.Tv.App.CoBA.Components
                 FSLogger.DebugC("Load dll path : %s1", s1: SharedLibPath + Home.Globals.HOME_COMMON_DLL);
                 // Loads into the default context so these types resolve for the rest of the app;
                 // the order is common, then resource logic, then text resource.
-                System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(SharedLibPath + Home.Globals.HOME_COMMON_DLL);
+                global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(SharedLibPath + Home.Globals.HOME_COMMON_DLL);
                 
                 FSLogger.DebugC("Load dll path : %s1", s1: SharedLibPath + Home.Globals.RESOURCE_LOGIC_DLL);
-                System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(SharedLibPath + Home.Globals.RESOURCE_LOGIC_DLL);
+                global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(SharedLibPath + Home.Globals.RESOURCE_LOGIC_DLL);
 
                 FSLogger.DebugC("Load dll path : %s1", s1: SharedLibPath + Home.Globals.TEXT_RESOURCE_DLL);
-                System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(SharedLibPath + Home.Globals.TEXT_RESOURCE_DLL);
+                global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(SharedLibPath + Home.Globals.TEXT_RESOURCE_DLL);
 
                 flagLoadResource = true;
 

@@ -1,0 +1,218 @@
+using System;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX.Component
+{
+    // FLUX components the home parts use (004 source widget, 006 update view).
+
+    /// <summary>Letter case the input panel applies.</summary>
+    public enum AutoCapitalTypes { NONE, WORD, SENTENCE, ALLCHARACTER }
+
+    /// <summary>A one-line text input field: the text (at most MaximumInputtedTextLength characters, 0 for no
+    /// limit), its input panel (shown and hidden with the field), and the events of text and panel keys.</summary>
+    public class InputFieldWide : Component
+    {
+        private readonly TextLabel label = new TextLabel { Name = "Text" };
+        private readonly InputMethodContext inputMethodContext = new InputMethodContext();
+
+        public InputFieldWide(string presetName) : base(presetName, "InputFieldWide")
+        {
+            Add(label);
+        }
+
+        /// <summary>Raised when the text changes, with the new text.</summary>
+        public event EventHandler<string> TextChanged;
+
+        /// <summary>Raised by a key of the input panel, with the key name.</summary>
+        public event EventHandler<string> InputPanelKey;
+
+        /// <summary>Raised when the field gains or loses focus.</summary>
+        public event EventHandler<bool> FocusChanged;
+
+        public bool EnableChangeStateFromFocusedToSelectedAutomatically { get; set; } = true;
+
+        public int MaximumInputtedTextLength { get; set; }
+
+        public AutoCapitalTypes AutoCapitalType { get; set; }
+
+        /// <summary>The last data sent to the input panel.</summary>
+        public string InputPanelData { get; private set; }
+
+        public string Text
+        {
+            get => label.Text ?? "";
+            set
+            {
+                string text = value ?? "";
+                if (MaximumInputtedTextLength > 0 && text.Length > MaximumInputtedTextLength)
+                {
+                    text = text.Substring(0, MaximumInputtedTextLength);
+                }
+                if (text != label.Text)
+                {
+                    label.Text = text;
+                    TextChanged?.Invoke(this, text);
+                }
+            }
+        }
+
+        public bool IsInputPanelShown => inputMethodContext.IsShown;
+
+        public void SendSpecificDataToInputPanel(string data)
+        {
+            InputPanelData = data;
+            inputMethodContext.SetInputPanelUserData(data);
+        }
+
+        public void ShowInputPanel(int x, int y, InputMethodContext.InputPanelAlign align)
+        {
+            inputMethodContext.SetInputPanelPositionAlign(x, y, align);
+            inputMethodContext.ShowInputPanel();
+        }
+
+        public void HideInputPanel()
+        {
+            inputMethodContext.HideInputPanel();
+        }
+
+        /// <summary>A key pressed on the input panel (the panel's own keys, e.g. "Done" or "Cancel").</summary>
+        public void OnInputPanelKey(string keyName)
+        {
+            InputPanelKey?.Invoke(this, keyName);
+        }
+
+        public override void OnFocusGained()
+        {
+            base.OnFocusGained();
+            FocusChanged?.Invoke(this, true);
+        }
+
+        public override void OnFocusLost()
+        {
+            base.OnFocusLost();
+            FocusChanged?.Invoke(this, false);
+        }
+    }
+
+    /// <summary>A horizontal progress bar: CurrentValue between MinValue and MaxValue, with the current and total
+    /// value texts shown beside it.</summary>
+    public class ProgressBarWide : Component
+    {
+        private readonly TextLabel valueLabel = new TextLabel { Name = "Value" };
+        private int currentValue;
+
+        public ProgressBarWide(string presetName) : base(presetName, "ProgressBarWide")
+        {
+            Add(valueLabel);
+        }
+
+        public int MinValue { get; set; }
+
+        public int MaxValue { get; set; } = 100;
+
+        public int CurrentValue
+        {
+            get => currentValue;
+            set
+            {
+                currentValue = Math.Max(MinValue, Math.Min(MaxValue, value));
+                UpdateText();
+            }
+        }
+
+        private string currentValueText;
+        public string CurrentValueText
+        {
+            get => currentValueText;
+            set
+            {
+                currentValueText = value;
+                UpdateText();
+            }
+        }
+
+        private string totalValueText;
+        public string TotalValueText
+        {
+            get => totalValueText;
+            set
+            {
+                totalValueText = value;
+                UpdateText();
+            }
+        }
+
+        /// <summary>The filled share of the bar, 0 to 1.</summary>
+        public float Ratio => MaxValue == MinValue ? 0 : (float)(currentValue - MinValue) / (MaxValue - MinValue);
+
+        private void UpdateText()
+        {
+            string text = currentValue + "%";
+            if (currentValueText != null || totalValueText != null)
+            {
+                text += " " + currentValueText + " / " + totalValueText;
+            }
+            valueLabel.Text = text;
+        }
+    }
+
+    /// <summary>A page template: a root layout on the given layer holding named areas (HEAD, BODY, FOOT) laid
+    /// out from top to bottom; items are added into an area by name.</summary>
+    public class Template : IDisposable
+    {
+        private readonly RootLayout rootLayout;
+        private readonly global::System.Collections.Generic.Dictionary<string, Layout> areas = new global::System.Collections.Generic.Dictionary<string, Layout>();
+
+        public Template(Layer layer, string templateName)
+        {
+            Name = templateName;
+            rootLayout = new RootLayout { Name = templateName };
+            rootLayout.LayoutType = LayoutTypes.LinearVertical;
+            foreach (string area in new[] { "HEAD", "BODY", "FOOT" })
+            {
+                var layout = new Layout(LayoutTypes.LinearVertical) { Name = area };
+                areas[area] = layout;
+                rootLayout.Add(layout);
+            }
+            layer?.Add(rootLayout);
+        }
+
+        public string Name { get; }
+
+        /// <summary>The root layout ("RootLayout") or an area layout by name; null for an unknown name.</summary>
+        public Layout GetAreaLayout(string name)
+        {
+            if (name == "RootLayout")
+            {
+                return rootLayout;
+            }
+            return name != null && areas.TryGetValue(name, out Layout layout) ? layout : null;
+        }
+
+        public void AddItem(string area, View item)
+        {
+            GetAreaLayout(area)?.Add(item);
+        }
+
+        public void Update()
+        {
+            UpdateLayout();
+        }
+
+        public void UpdateLayout()
+        {
+            foreach (Layout layout in areas.Values)
+            {
+                layout.UpdateLayout();
+            }
+            rootLayout.UpdateLayout();
+        }
+
+        public void Dispose()
+        {
+            rootLayout.GetParent()?.Remove(rootLayout);
+            rootLayout.Dispose();
+        }
+    }
+}
