@@ -7,7 +7,6 @@ using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Util;
-using Tizen.TV.Service.CoBA.Native;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

@@ -6,8 +6,6 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.System;
 using Tizen.TV.System.Config;
-using Tizen.TV.Service.CoBA.Core.Renderer;
-using Tizen.Tv.App.CoBA.Resource;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

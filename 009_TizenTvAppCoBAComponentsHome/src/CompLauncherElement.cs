@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.Core.Renderer;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Renderer;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System;
 using Tizen.TV.Service.CoBA.BPI;

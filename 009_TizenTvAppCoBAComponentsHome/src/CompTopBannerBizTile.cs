@@ -1,5 +1,4 @@
 using Tizen.Applications;
-using Tizen.Applications.Notification;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;

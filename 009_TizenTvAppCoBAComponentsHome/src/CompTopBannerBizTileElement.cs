@@ -1,11 +1,9 @@
 using System.Collections.Generic;
-using Tizen.Applications.Notification;
 using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Util;
-using ApplicationsManager = Tizen.Applications.ApplicationsManager;
 
 //*[CompTopBannerBizTile]*/
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using ResourceHome;
 using System.Threading;
 using System.Xml.Serialization;
 using Tizen.TV.Service.CoBA.Common;
