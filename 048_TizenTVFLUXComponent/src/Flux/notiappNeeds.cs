@@ -331,17 +331,7 @@ namespace Tizen.TV.FLUX.Component
     {
         private readonly Dictionary<string, Dictionary<string, object>> stateProperties = new Dictionary<string, Dictionary<string, object>>();
 
-        public int UnitPositionX
-        {
-            get => (int)Math.Round(PixelToUnit(PositionX));
-            set => PositionX = UnitToPixel(value);
-        }
-
-        public int UnitPositionY
-        {
-            get => (int)Math.Round(PixelToUnit(PositionY));
-            set => PositionY = UnitToPixel(value);
-        }
+        // UnitPositionX / UnitPositionY: in the core (Component/ComponentMembers.cs).
 
         /// <summary>Sets the value a property takes in a state (e.g. the scale when focused).</summary>
         public void UpdateStateProperty(string state, string property, object value)
