@@ -44,6 +44,12 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         RVU,
         REMOTEWORKSPACE,
         MultiView_IPTV,
+        // Names and sources the home components (028) use.
+        HDMI1_PC,
+        HDMI2_PC,
+        HDMI1_STB,
+        HDMI2_STB,
+        NONE = Undefined,
     }
 
     /// <summary>What kind of device is behind a source (parsed from device-type names too).</summary>
@@ -101,6 +107,10 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         Unknown,
         Receiver,
         Detected2nd,
+        // The names the home components (028) use: a TV alone, a receiver, a sound bar (second depth).
+        TVONLY = Unknown,
+        NOTCONNECTED = Receiver,
+        SOUNDBAR = Detected2nd,
     }
 
     public enum SourceSettingMethod
@@ -117,6 +127,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         POWER_ON,
         POWERED_OFF,
         SIGNAL_OFF,
+        // The name the home resources (037) use.
+        OFF = POWERED_OFF,
     }
 
     /// <summary>Conditions of a source, as flags.</summary>
