@@ -26,6 +26,20 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
         }
 
         /// <summary>
+        /// Hides, detaches and disposes a component, and nulls the caller's field (as for layouts).
+        /// </summary>
+        public static void DisposeAndEraseComponent<T>(ref T component) where T : Component
+        {
+            if (component != null)
+            {
+                component.Hide();
+                component.Unparent();
+                component.Dispose();
+                component = null;
+            }
+        }
+
+        /// <summary>
         /// Grabs digit keys 0 to 9 in shared mode, so this window gets them without taking them
         /// from other grabbers; pair it with SetUnGrabKey.
         /// </summary>

@@ -8,7 +8,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
     /// <summary>
     /// EraseUtil
     /// </summary>
-    public class EraseUtil
+    public partial class EraseUtil
     {
         /// <summary>
         /// Erase and dispose Timer

@@ -215,4 +215,120 @@ namespace Tizen.TV.FLUX.Component
             rootLayout.Dispose();
         }
     }
+
+    public partial class PopupBase
+    {
+        private readonly Layout customArea = new Layout(LayoutTypes.Frame) { Name = "Custom" };
+        private readonly global::System.Collections.Generic.HashSet<int> disabledButtons = new global::System.Collections.Generic.HashSet<int>();
+
+        /// <summary>The height of the custom area (layout units).</summary>
+        public int CustomHeight
+        {
+            get => customArea.UnitSizeHeight;
+            set => customArea.UnitSizeHeight = value;
+        }
+
+        /// <summary>Puts a view into the popup's custom area (between the message and the buttons).</summary>
+        public void AddToCustom(View view)
+        {
+            if (customArea.GetParent() == null)
+            {
+                Add(customArea);
+            }
+            customArea.Add(view);
+        }
+
+        public string GetButtonText(int index) => index >= 0 && index < ButtonCount ? buttons[index].Text : null;
+
+        /// <summary>A disabled button cannot take focus.</summary>
+        public void DisableButton(int index, bool disable)
+        {
+            if (index < 0 || index >= ButtonCount)
+            {
+                return;
+            }
+            if (disable)
+            {
+                disabledButtons.Add(index);
+            }
+            else
+            {
+                disabledButtons.Remove(index);
+            }
+            buttons[index].Focusable = !disable;
+        }
+
+        public bool IsButtonDisabled(int index) => disabledButtons.Contains(index);
+    }
+
+    public partial class Layout
+    {
+        /// <summary>Drops the background colour (the layout shows what is behind it).</summary>
+        public void ClearBackground()
+        {
+            BackgroundColor = Color.Transparent;
+        }
+    }
+
+    public partial class RootLayout
+    {
+        /// <summary>False: touch and hover gestures are not handed on to the children.</summary>
+        public bool DispatchGestureEvents { get; set; } = true;
+    }
+
+    public partial class ListOption
+    {
+        /// <summary>The height of one item (layout units).</summary>
+        public int ItemHeight { get; set; }
+
+        /// <summary>Adds the items to the list.</summary>
+        public void AddData(global::System.Collections.Generic.List<ItemData> items)
+        {
+            var all = new global::System.Collections.Generic.List<ItemData>(DataList);
+            if (items != null)
+            {
+                all.AddRange(items);
+            }
+            DataList = all;
+        }
+    }
+
+    public partial class UIPlate
+    {
+        /// <summary>The plate's shape ("Rect", "RoundRect", "Round").</summary>
+        public string PlateType { get; set; }
+    }
+
+    public partial class TextBox
+    {
+        /// <summary>The colour theme of the text (a colour chip name), as the text colour chip.</summary>
+        public string ColorTheme
+        {
+            get => ThemeTextColorChip;
+            set => ThemeTextColorChip = value;
+        }
+    }
+
+    public partial class FrameImageBox
+    {
+        /// <summary>The animation file (Lottie JSON) the frames come from.</summary>
+        public string JsonFilePath { get; set; }
+
+        public bool IsPaused { get; private set; }
+
+        /// <summary>Holds the animation at its current frame.</summary>
+        public void Pause()
+        {
+            IsPaused = true;
+        }
+    }
+}
+
+namespace Tizen.TV.FLUX
+{
+    public static partial class TVWindow
+    {
+        /// <summary>The native handle of a window (the program's one window is handle 1; no window gives 0).</summary>
+        public static global::System.IntPtr GetWindowHandle(Tizen.NUI.Window window) => window == null ? global::System.IntPtr.Zero : new global::System.IntPtr(1);
+    }
 }

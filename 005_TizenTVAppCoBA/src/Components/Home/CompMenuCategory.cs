@@ -7,11 +7,9 @@ using Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Resource;
 using Tizen.TV.System;
 using static Tizen.TV.Service.CoBA.BPI.BPIDefine;
 using static Tizen.TV.Service.CoBA.Core.Component;
-using ns = Tizen.TV.Service.CoBA.BPI.NativeMethods;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

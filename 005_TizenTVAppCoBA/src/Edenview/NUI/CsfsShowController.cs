@@ -13,15 +13,12 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.Applications;
 using Tizen.NUI;
 using Tizen.TV.System;
-using FSAppScenario = Tizen.TV.FLUX.Component.AppScenario;
 
 using Tizen.TV.Service.CNMedia;
 using System.Runtime.InteropServices;
 using System.Text.Json;
 using System.Text.Json.Serialization;
-using csfs.ResourceCSFS;
 
-using Interop = Com.Quavilor.TV.Service.CSFS.Interop;
 using FSEventManager = Tizen.TV.Service.CoBA.Common.FSEventManager;
 using FSThread = Tizen.TV.Service.CoBA.Common.FSThread;
 using Tizen.TV.Broadcast.TVServiceExtension.Constant;

@@ -1,4 +1,3 @@
-using csfs = ResourceCSFS.ResourceLoader;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -12,7 +11,6 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.TV.Service.ViewPlugin.Common;
-using VC = Tizen.TV.Service.VoiceInteraction.VoiceInteractionController;
 using VDB = Tizen.TV.Service.CoBA.Core.Vdb;
 using Timer = Tizen.NUI.Timer;
 using Tizen.TV.UIFW.UIConfig;

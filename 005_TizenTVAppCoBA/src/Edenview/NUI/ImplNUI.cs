@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using csfs.ResourceCSFS;
 using Tizen.Applications;
 using Tizen.TV.Broadcast;
 using Tizen.TV.Service.CoBA.BPI;
@@ -12,7 +11,7 @@ using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.TV.System.Boost;
 using Tizen.TV.System;
-using Tizen.Tracer;
+using static Tizen.Tracer;
 using static Tizen.TV.Service.CoBA.Common.FSLogger;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI

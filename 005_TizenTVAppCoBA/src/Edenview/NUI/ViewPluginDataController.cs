@@ -1,4 +1,3 @@
-using csfs.ResourceCSFS;
 using System;
 using System.Collections.Generic;
 using System.Linq;

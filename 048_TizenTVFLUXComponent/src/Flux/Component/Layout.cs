@@ -31,6 +31,10 @@ namespace Tizen.TV.FLUX.Component
         Superimpose = Frame,
         MatchParent = Frame,
         LinearVertical = Linear,
+        // Names the home parts (004, 006) use.
+        NONE = None,
+        FlexLayout = FlexH,
+        LinearHorizontal = Linear,
         USE_101UI = Frame,
         // Names 079 uses: a landscape root and a relative layout stack like Frame; a grid is a table; a
         // horizontal / flex layout is FlexH.
@@ -70,6 +74,9 @@ namespace Tizen.TV.FLUX.Component
         RIGHT = CenterRight,
         Right = CenterRight,
         Bottom = BottomCenter,
+        // Names the home parts (004, 006) use.
+        MiddleCenter = Center,
+        LeftCenter = CenterLeft,
         // Names 031 uses.
         Top = TopCenter,
         CenterVertical = CenterLeft,
@@ -99,6 +106,9 @@ namespace Tizen.TV.FLUX.Component
         FILL_TO_PARENT = MatchParent,
         FitToChildren = Wrap,
         FIT_TO_CHILDREN = Wrap,
+        // Names the home update view (006) uses.
+        UseNaturalSize = Wrap,
+        FixToContent = Wrap,
         USE_NATURAL_SIZE = Wrap,
         SameAsSiblingOrParentItem = Shared,
         FitToParent = MatchParent,

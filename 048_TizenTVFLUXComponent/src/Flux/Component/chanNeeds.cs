@@ -26,6 +26,8 @@ namespace Tizen.TV.FLUX.Component
             FocusChanged,
             FocusLeft,
             RequestFocused,
+            // The name the source widget (004) uses.
+            ItemFocusChanged = FocusChanged,
         }
 
         public class ListEventArgs : EventArgs
@@ -162,7 +164,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A vertical list of options of which one is selected (the drop-down of a button).</summary>
-    public class ListOption : ListV
+    public partial class ListOption : ListV
     {
         public class ItemData
         {
@@ -237,7 +239,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A popup with a title, a message and buttons; pressing a button raises ButtonEvent.</summary>
-    public class PopupBase : Component
+    public partial class PopupBase : Component
     {
         public enum EventTypes
         {
@@ -245,6 +247,11 @@ namespace Tizen.TV.FLUX.Component
             ButtonPressed = ButtonClicked,
             Timeout,
             OnButtonClicked = ButtonClicked,
+            // Names the home parts (004, 006) use: a chosen button, and a cancel (Back) of the popup.
+            Pressed = ButtonClicked,
+            Button = ButtonClicked,
+            Selected = ButtonClicked,
+            Canceled = Timeout + 1,
         }
 
         public class ButtonEventArgs : EventArgs
@@ -277,7 +284,18 @@ namespace Tizen.TV.FLUX.Component
             set => message.Text = value;
         }
 
-        public int ButtonCount => buttons.Count;
+        public int ButtonCount
+        {
+            get => buttons.Count;
+            // Setting the count makes the missing buttons (without text); the home update view (006) sets it.
+            set
+            {
+                for (int i = buttons.Count; i < value; i++)
+                {
+                    SetButtonText(i, string.Empty);
+                }
+            }
+        }
 
         /// <summary>Sets the text of button index (the button is made when new).</summary>
         public void SetButtonText(int index, string text)
