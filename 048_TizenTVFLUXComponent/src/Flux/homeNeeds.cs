@@ -216,50 +216,6 @@ namespace Tizen.TV.FLUX.Component
         }
     }
 
-    public partial class PopupBase
-    {
-        private readonly Layout customArea = new Layout(LayoutTypes.Frame) { Name = "Custom" };
-        private readonly global::System.Collections.Generic.HashSet<int> disabledButtons = new global::System.Collections.Generic.HashSet<int>();
-
-        /// <summary>The height of the custom area (layout units).</summary>
-        public int CustomHeight
-        {
-            get => customArea.UnitSizeHeight;
-            set => customArea.UnitSizeHeight = value;
-        }
-
-        /// <summary>Puts a view into the popup's custom area (between the message and the buttons).</summary>
-        public void AddToCustom(View view)
-        {
-            if (customArea.GetParent() == null)
-            {
-                Add(customArea);
-            }
-            customArea.Add(view);
-        }
-
-        public string GetButtonText(int index) => index >= 0 && index < ButtonCount ? buttons[index].Text : null;
-
-        /// <summary>A disabled button cannot take focus.</summary>
-        public void DisableButton(int index, bool disable)
-        {
-            if (index < 0 || index >= ButtonCount)
-            {
-                return;
-            }
-            if (disable)
-            {
-                disabledButtons.Add(index);
-            }
-            else
-            {
-                disabledButtons.Remove(index);
-            }
-            buttons[index].Focusable = !disable;
-        }
-
-        public bool IsButtonDisabled(int index) => disabledButtons.Contains(index);
-    }
 
     public partial class Layout
     {
@@ -276,22 +232,6 @@ namespace Tizen.TV.FLUX.Component
         public bool DispatchGestureEvents { get; set; } = true;
     }
 
-    public partial class ListOption
-    {
-        /// <summary>The height of one item (layout units).</summary>
-        public int ItemHeight { get; set; }
-
-        /// <summary>Adds the items to the list.</summary>
-        public void AddData(global::System.Collections.Generic.List<ItemData> items)
-        {
-            var all = new global::System.Collections.Generic.List<ItemData>(DataList);
-            if (items != null)
-            {
-                all.AddRange(items);
-            }
-            DataList = all;
-        }
-    }
 
     public partial class UIPlate
     {
@@ -311,9 +251,6 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class FrameImageBox
     {
-        /// <summary>The animation file (Lottie JSON) the frames come from.</summary>
-        public string JsonFilePath { get; set; }
-
         public bool IsPaused { get; private set; }
 
         /// <summary>Holds the animation at its current frame.</summary>

@@ -28,6 +28,9 @@ namespace Tizen.TV.FLUX.Component
             RequestFocused,
             // The name the source widget (004) uses.
             ItemFocusChanged = FocusChanged,
+            // Names 029 uses for the focus moving to another item.
+            ItemFocused = FocusChanged,
+            ListFocused = FocusChanged,
         }
 
         public class ListEventArgs : EventArgs
@@ -252,6 +255,13 @@ namespace Tizen.TV.FLUX.Component
             Button = ButtonClicked,
             Selected = ButtonClicked,
             Canceled = Timeout + 1,
+            // Names 029 uses: a button click (by key or pointer), focus moving between buttons, the popup made.
+            Clicked = ButtonClicked,
+            CLICKED = ButtonClicked,
+            Click = ButtonClicked,
+            ClickOnHardKey = ButtonClicked,
+            FocusChanged = 100,
+            PopupCreated = 101,
         }
 
         public class ButtonEventArgs : EventArgs
@@ -284,18 +294,7 @@ namespace Tizen.TV.FLUX.Component
             set => message.Text = value;
         }
 
-        public int ButtonCount
-        {
-            get => buttons.Count;
-            // Setting the count makes the missing buttons (without text); the home update view (006) sets it.
-            set
-            {
-                for (int i = buttons.Count; i < value; i++)
-                {
-                    SetButtonText(i, string.Empty);
-                }
-            }
-        }
+        public int ButtonCount { get => buttons.Count; set { for (int i = buttons.Count; i < value; i++) SetButtonText(i, string.Empty); } }
 
         /// <summary>Sets the text of button index (the button is made when new).</summary>
         public void SetButtonText(int index, string text)
