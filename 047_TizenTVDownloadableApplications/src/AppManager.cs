@@ -721,16 +721,7 @@ namespace Tizen.TV.DownloadableApplications
             Type_Install_Success = WAS_EVENT_INSTALL_SUCCESS,
             Type_Install_Failed = WAS_EVENT_INSTALL_FALIED,
             Type_Uninstall_Start = WAS_EVENT_UNINSTALL_START,
-            Type_Uninstall_Success = WAS_EVENT_UNINSTALL_SUCCESS,
-            // Names of the same events used by CoBA Core's app sync (061).
-            DaInstallStart = WAS_EVENT_INSTALL_START,
-            DaDownloadProgress = WAS_EVENT_DOWNLOAD_PROGRESS,
-            DaDownloadSuccess = WAS_EVENT_DOWNLOAD_SUCCESS,
-            DaDownloadFail = WAS_EVENT_DOWNLOAD_FAILED,
-            DaDownloadCancel = WAS_EVENT_DOWNLOAD_CANCELED,
-            DaInstallProgress = WAS_EVENT_INSTALL_PROGRESS,
-            DaInstallSuccess = WAS_EVENT_INSTALL_SUCCESS,
-            DaInstallFail = WAS_EVENT_INSTALL_FALIED
+            Type_Uninstall_Success = WAS_EVENT_UNINSTALL_SUCCESS
             ,
             // Names 029's installer and install progress use; BLOCKED/ASKUSER/SIZEINFO/PAUSE/DONE are events of their own.
             START = WAS_EVENT_INSTALL_START,
@@ -746,7 +737,16 @@ namespace Tizen.TV.DownloadableApplications
             ASKUSER = 601,
             SIZEINFO = 602,
             PAUSE = 603,
-            DONE = 604
+            DONE = 604,
+            // Names of the same events used by CoBA Core's app sync (061).
+            DaInstallStart = WAS_EVENT_INSTALL_START,
+            DaDownloadProgress = WAS_EVENT_DOWNLOAD_PROGRESS,
+            DaDownloadSuccess = WAS_EVENT_DOWNLOAD_SUCCESS,
+            DaDownloadFail = WAS_EVENT_DOWNLOAD_FAILED,
+            DaDownloadCancel = WAS_EVENT_DOWNLOAD_CANCELED,
+            DaInstallProgress = WAS_EVENT_INSTALL_PROGRESS,
+            DaInstallSuccess = WAS_EVENT_INSTALL_SUCCESS,
+            DaInstallFail = WAS_EVENT_INSTALL_FALIED
         }
 
         /// <summary>

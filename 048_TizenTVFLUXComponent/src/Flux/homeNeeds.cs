@@ -9,20 +9,11 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>Letter case the input panel applies.</summary>
     public enum AutoCapitalTypes { NONE, WORD, SENTENCE, ALLCHARACTER }
 
-    /// <summary>A one-line text input field: the text (at most MaximumInputtedTextLength characters, 0 for no
-    /// limit), its input panel (shown and hidden with the field), and the events of text and panel keys.</summary>
-    public class InputFieldWide : Component
+    /// <summary>The input panel side of the one-line input field: its options, the data sent to the panel, showing and
+    /// hiding it, its keys, and the focus events.</summary>
+    public partial class InputFieldWide
     {
-        private readonly TextLabel label = new TextLabel { Name = "Text" };
         private readonly InputMethodContext inputMethodContext = new InputMethodContext();
-
-        public InputFieldWide(string presetName) : base(presetName, "InputFieldWide")
-        {
-            Add(label);
-        }
-
-        /// <summary>Raised when the text changes, with the new text.</summary>
-        public event EventHandler<string> TextChanged;
 
         /// <summary>Raised by a key of the input panel, with the key name.</summary>
         public event EventHandler<string> InputPanelKey;
@@ -32,30 +23,13 @@ namespace Tizen.TV.FLUX.Component
 
         public bool EnableChangeStateFromFocusedToSelectedAutomatically { get; set; } = true;
 
+        /// <summary>The most characters the panel lets the user enter (0: no limit).</summary>
         public int MaximumInputtedTextLength { get; set; }
 
         public AutoCapitalTypes AutoCapitalType { get; set; }
 
         /// <summary>The last data sent to the input panel.</summary>
         public string InputPanelData { get; private set; }
-
-        public string Text
-        {
-            get => label.Text ?? "";
-            set
-            {
-                string text = value ?? "";
-                if (MaximumInputtedTextLength > 0 && text.Length > MaximumInputtedTextLength)
-                {
-                    text = text.Substring(0, MaximumInputtedTextLength);
-                }
-                if (text != label.Text)
-                {
-                    label.Text = text;
-                    TextChanged?.Invoke(this, text);
-                }
-            }
-        }
 
         public bool IsInputPanelShown => inputMethodContext.IsShown;
 
@@ -95,66 +69,10 @@ namespace Tizen.TV.FLUX.Component
         }
     }
 
-    /// <summary>A horizontal progress bar: CurrentValue between MinValue and MaxValue, with the current and total
-    /// value texts shown beside it.</summary>
-    public class ProgressBarWide : Component
+    public partial class ProgressBarWide
     {
-        private readonly TextLabel valueLabel = new TextLabel { Name = "Value" };
-        private int currentValue;
-
-        public ProgressBarWide(string presetName) : base(presetName, "ProgressBarWide")
-        {
-            Add(valueLabel);
-        }
-
-        public int MinValue { get; set; }
-
-        public int MaxValue { get; set; } = 100;
-
-        public int CurrentValue
-        {
-            get => currentValue;
-            set
-            {
-                currentValue = Math.Max(MinValue, Math.Min(MaxValue, value));
-                UpdateText();
-            }
-        }
-
-        private string currentValueText;
-        public string CurrentValueText
-        {
-            get => currentValueText;
-            set
-            {
-                currentValueText = value;
-                UpdateText();
-            }
-        }
-
-        private string totalValueText;
-        public string TotalValueText
-        {
-            get => totalValueText;
-            set
-            {
-                totalValueText = value;
-                UpdateText();
-            }
-        }
-
-        /// <summary>The filled share of the bar, 0 to 1.</summary>
-        public float Ratio => MaxValue == MinValue ? 0 : (float)(currentValue - MinValue) / (MaxValue - MinValue);
-
-        private void UpdateText()
-        {
-            string text = currentValue + "%";
-            if (currentValueText != null || totalValueText != null)
-            {
-                text += " " + currentValueText + " / " + totalValueText;
-            }
-            valueLabel.Text = text;
-        }
+        /// <summary>The text of the current value (e.g. the used size).</summary>
+        public string CurrentValueText { get; set; }
     }
 
     /// <summary>A page template: a root layout on the given layer holding named areas (HEAD, BODY, FOOT) laid

@@ -636,7 +636,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         }
         private void ShowPasswordVerificationWidget()
         {
-            if (Singleton<ServiceManager>.GetInstance().IsServiceReady("CNShowPasswordVerificationWidget"))
+            if (Singleton<Tizen.TV.Service.CoBA.Core.ServiceManager>.GetInstance().IsServiceReady("CNShowPasswordVerificationWidget"))
             {
                 // GetFocusedTile is dereferenced without a null check, so a focused tile must
                 // exist whenever this path runs.
@@ -645,7 +645,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 {
                     RemoteKeyGuideView.Instance.Show();
                 }
-                Singleton<ServiceManager>.GetInstance().InvokeService("CNShowPasswordVerificationWidget", new Dictionary<string, string> { { "callbackId", "FocusToSystem" } }, OnCallback);
+                Singleton<Tizen.TV.Service.CoBA.Core.ServiceManager>.GetInstance().InvokeService("CNShowPasswordVerificationWidget", new Dictionary<string, string> { { "callbackId", "FocusToSystem" } }, OnCallback);
             }
             else
             {
