@@ -6,7 +6,8 @@ using Tizen.TV.Application;
 using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
-using Tizen.TV.Service.CoBA.BPI.MessageBox.Button;
+using ITimer = Tizen.TV.Service.CoBA.BPI.Library.ITimer;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox.Button;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Util;
@@ -437,7 +438,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 				{
 					ai = Singleton<WebAppCommon>.GetInstance().GetInstalledApplicationByStoreId(InstanceID);
 				}
-				catch (System.InvalidOperationException e)
+				catch (global::System.InvalidOperationException e)
 				{
 					FSLogger.Error($"InstanceID:{InstanceID}, ERROR:{e.Message}");
 				}

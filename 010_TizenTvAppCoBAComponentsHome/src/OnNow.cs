@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
+using ITimer = Tizen.TV.Service.CoBA.BPI.Library.ITimer;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
@@ -339,7 +340,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                             int position;
                             // If the "position" value is missing or not a number, TryParse leaves
                             // position at 0, and that child sorts first.
-                            int.TryParse(LiveTVUtil.GetJsonValue(data, "position"), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out position);
+                            int.TryParse(LiveTVUtil.GetJsonValue(data, "position"), global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out position);
                             // The position is zero-padded to five digits so that the
                             // SortedDictionary's ordinal string order matches numeric order. For
                             // example, 7 becomes "00007" and 12 becomes "00012", so 7 sorts before

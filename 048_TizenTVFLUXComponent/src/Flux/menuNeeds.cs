@@ -505,7 +505,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A wide progress bar of CurrentValue within MinValue..MaxValue, with a total value text.</summary>
-    public class ProgressBarWide : Component
+    public partial class ProgressBarWide : Component
     {
         private readonly TextBox totalValue;
 
@@ -529,7 +529,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A one-line text input field with a hint text and an icon.</summary>
-    public class InputFieldWide : Component
+    public partial class InputFieldWide : Component
     {
         private readonly TextBox text;
         private readonly TextBox hint;
@@ -543,7 +543,8 @@ namespace Tizen.TV.FLUX.Component
             text = AddElement("Text", new TextBox("C_TextBoxSingleLine_01"));
         }
 
-        public event EventHandler TextChanged;
+        // The new text goes with the event (the home source widget, 004, reads it).
+        public event EventHandler<string> TextChanged;
 
         public string Text
         {
@@ -561,7 +562,7 @@ namespace Tizen.TV.FLUX.Component
                     {
                         hint.Hide();
                     }
-                    TextChanged?.Invoke(this, EventArgs.Empty);
+                    TextChanged?.Invoke(this, value);
                 }
             }
         }

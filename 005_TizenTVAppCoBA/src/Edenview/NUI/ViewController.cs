@@ -1205,19 +1205,19 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 {
                     focusTileAOT = focusTile;
 
-                    if (Singleton<ServiceManager>.GetInstance().IsServiceReady("CNShowPasswordVerificationWidget"))
+                    if (Singleton<Tizen.TV.Service.CoBA.Core.ServiceManager>.GetInstance().IsServiceReady("CNShowPasswordVerificationWidget"))
                     {
                         switch (key)
                         {
                             case "source_key":
                             case "quick_source":
                                 Dictionary<String, String> sourceBundle = new Dictionary<String, String>{{ "callbackId", "FocusToSource" }};
-                                Singleton<ServiceManager>.GetInstance().InvokeService("CNShowPasswordVerificationWidget", sourceBundle, OnSourceCallback);
+                                Singleton<Tizen.TV.Service.CoBA.Core.ServiceManager>.GetInstance().InvokeService("CNShowPasswordVerificationWidget", sourceBundle, OnSourceCallback);
                                 return true;
                             case "settings":
                             case "quick_setting":
                                 Dictionary<String, String> settingBundle = new Dictionary<String, String>{{ "callbackId", "FocusToSetting" }};
-                                Singleton<ServiceManager>.GetInstance().InvokeService("CNShowPasswordVerificationWidget", settingBundle, OnSettingCallback);
+                                Singleton<Tizen.TV.Service.CoBA.Core.ServiceManager>.GetInstance().InvokeService("CNShowPasswordVerificationWidget", settingBundle, OnSettingCallback);
                                 return true;
                             default:
                                 break;
@@ -1690,7 +1690,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                                     // TryParse does not throw and writes 0 when it fails, so a
                                     // value such as "True" gives an interval of 0 and does not
                                     // keep the 1000 default.
-                                    uint.TryParse((string)args.param2, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out ui1000);
+                                    uint.TryParse((string)args.param2, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out ui1000);
                                 }
                                 catch
                                 {

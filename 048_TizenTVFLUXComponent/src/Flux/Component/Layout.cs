@@ -31,6 +31,8 @@ namespace Tizen.TV.FLUX.Component
         Superimpose = Frame,
         MatchParent = Frame,
         LinearVertical = Linear,
+        // Name the home update view (006) uses.
+        NONE = None,
         USE_101UI = Frame,
         // Names 079 uses: a landscape root, a relative layout and a grid (set up without table rows and
         // columns) stack like Frame; a horizontal / flex layout is FlexH.
@@ -106,6 +108,8 @@ namespace Tizen.TV.FLUX.Component
         RIGHT = CenterRight,
         Right = CenterRight,
         Bottom = BottomCenter,
+        // Name the home parts (004, 006) use.
+        LeftCenter = CenterLeft,
         // Names 031 uses.
         Top = TopCenter,
         CenterVertical = CenterLeft,
@@ -150,6 +154,8 @@ namespace Tizen.TV.FLUX.Component
         FILL_TO_PARENT = MatchParent,
         FitToChildren = Wrap,
         FIT_TO_CHILDREN = Wrap,
+        // Name the home update view (006) uses.
+        FixToContent = Wrap,
         USE_NATURAL_SIZE = Wrap,
         SameAsSiblingOrParentItem = Shared,
         FitToParent = MatchParent,

@@ -27,6 +27,8 @@ namespace Tizen.TV.FLUX.Component
             FocusChanged,
             FocusLeft,
             RequestFocused,
+            // The name the source widget (004) uses.
+            ItemFocusChanged = FocusChanged,
             // Names 029 uses for the focus moving to another item.
             ItemFocused = FocusChanged,
             ListFocused = FocusChanged,
@@ -259,6 +261,11 @@ namespace Tizen.TV.FLUX.Component
             ButtonPressed = ButtonClicked,
             Timeout,
             OnButtonClicked = ButtonClicked,
+            // Names the home parts (004, 006) use: a chosen button, and a cancel (Back) of the popup.
+            Pressed = ButtonClicked,
+            Button = ButtonClicked,
+            Selected = ButtonClicked,
+            Canceled = Timeout + 1,
             // Names 029 uses: a button click (by key or pointer), focus moving between buttons, the popup made.
             Clicked = ButtonClicked,
             CLICKED = ButtonClicked,
