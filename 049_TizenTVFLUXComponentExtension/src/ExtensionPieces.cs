@@ -125,17 +125,27 @@ namespace Tizen.TV.FLUX.Component.Extension
         public event Action<Component, EventArgs> LongPressDetected;
         public event Func<Component, View.TouchEventArgs, bool> TouchDetected;
 
+        // Item views are bound on the list's worker threads as well as the main loop.
         internal void Attach(Component view)
         {
-            if (view != null && attached.Add(view))
+            lock (attached)
             {
-                view.TouchEvent += OnTouch;
+                if (view == null || !attached.Add(view))
+                {
+                    return;
+                }
             }
+            view.TouchEvent += OnTouch;
         }
 
         internal void Detach(Component view)
         {
-            if (view != null && attached.Remove(view))
+            bool removed;
+            lock (attached)
+            {
+                removed = view != null && attached.Remove(view);
+            }
+            if (removed)
             {
                 view.TouchEvent -= OnTouch;
             }

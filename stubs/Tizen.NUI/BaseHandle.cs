@@ -34,7 +34,7 @@ namespace Tizen.NUI
 
         public BaseHandle()
         {
-            ObjectId = nextId++;
+            ObjectId = global::System.Threading.Interlocked.Increment(ref nextId) - 1;
         }
 
         internal int ObjectId { get; }

@@ -385,9 +385,21 @@ namespace Tizen.NUI
         public FrameUpdateCallbackInterface() { }
         public FrameUpdateCallbackInterface(uint version) { }
 
-        internal static void Track(View view) => views[view.ID] = new WeakReference<View>(view);
+        // Views are made on the lists' worker threads too.
+        internal static void Track(View view)
+        {
+            lock (views) views[view.ID] = new WeakReference<View>(view);
+        }
 
-        private static View Find(uint id) => views.TryGetValue(id, out var w) && w.TryGetTarget(out View v) && !v.Disposed ? v : null;
+        private static View Find(uint id)
+        {
+            WeakReference<View> w;
+            lock (views)
+            {
+                if (!views.TryGetValue(id, out w)) return null;
+            }
+            return w.TryGetTarget(out View v) && !v.Disposed ? v : null;
+        }
 
         public virtual void OnUpdate(float elapsedSeconds) { }
 

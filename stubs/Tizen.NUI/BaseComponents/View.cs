@@ -18,7 +18,7 @@ namespace Tizen.NUI.BaseComponents
 
         public View()
         {
-            ID = nextViewId++;
+            ID = global::System.Threading.Interlocked.Increment(ref nextViewId) - 1;
             FrameUpdateCallbackInterface.Track(this);
             AliveCount++;
         }
