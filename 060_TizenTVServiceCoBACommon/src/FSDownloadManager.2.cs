@@ -14,6 +14,7 @@ namespace Tizen.TV.Service.CoBA.Common
         Unknown = 0,
         Success,
         SUCCESS = Success,
+        Complete = Success,
         Fail,
         Equal,
         Cancel

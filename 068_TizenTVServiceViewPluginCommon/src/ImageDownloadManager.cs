@@ -85,7 +85,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                     FSLogger.DebugC("Request Again");
                     // Repeated calls for the same missing URL add duplicate entries to the list.
                     // The completion handler removes only one entry per callback.
-                    dm.RequestDownloadImage(new CoBA.Common.FSDownloadManager.FSUrl(CoBA.Common.DB.PACKAGE_NAME, string.Empty, srcUrl), null);
+                    dm.RequestDownloadImage(new CoBA.Common.FSDownloadManager.FSUrl(CoBA.Common.DB.PACKAGE_NAME, string.Empty, srcUrl), (CoBA.Common.FSListener)null);
 
                     // Insert url for being notified when a task is completed
                     reqDownloadNotify.Add(srcUrl);
@@ -130,7 +130,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                     FSLogger.DebugC("Request Again");
                     // The resized download uses requestHeight and pixelToUnit. A height of 0 is
                     // passed through unchanged.
-                    dm.RequestDownloadResizedImage(new CoBA.Common.FSDownloadManager.FSUrl(CoBA.Common.DB.PACKAGE_NAME, string.Empty, srcUrl), null, requestHeight, pixelToUnit);
+                    dm.RequestDownloadResizedImage(new CoBA.Common.FSDownloadManager.FSUrl(CoBA.Common.DB.PACKAGE_NAME, string.Empty, srcUrl), (CoBA.Common.FSListener)null, requestHeight, pixelToUnit);
 
                     // Insert url for being notified when a task is completed
                     reqDownloadNotify.Add(srcUrl);
@@ -173,7 +173,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                     // Large items pass an extra 1 << 20 argument, which is 1048576, to FSUrl.
                     // Other items use the default constructor.
                     CoBA.Common.FSDownloadManager.FSUrl url = isLarge ? new CoBA.Common.FSDownloadManager.FSUrl(CoBA.Common.DB.PACKAGE_NAME, string.Empty, srcUrl, 1 << 20, null) : new CoBA.Common.FSDownloadManager.FSUrl(CoBA.Common.DB.PACKAGE_NAME, string.Empty, srcUrl);
-                    dm.RequestDownloadImage(url, null);
+                    dm.RequestDownloadImage(url, (CoBA.Common.FSListener)null);
 
                     // Insert url for being notified when a task is completed
                     reqDownloadNotify.Add(srcUrl);

@@ -467,7 +467,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                                 Avocd.AvocSetPanelMute(LibavocEnum.AvocSettingOnOffe.AVOC_ON);
                                 realPanelMute = true;
                             } else {
-                                SourceType type = CurrentSource;
+                                Source type = CurrentSource;
                                 // For an index inside 0 to 7 the id carries it, for example
                                 // "{type}/3" for index 3; any other index uses the type name
                                 // alone.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO; 
 using System.Linq; 
 using Tizen.TV.NUI; 
-using Tizen.TV.NUI.GenericComponents; 
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;

@@ -142,7 +142,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             return preloading == true && parent != null && parent == currentLoadingParent;
         }
 
-        internal void UpdateCompletedRoot(Entity root, Entity replaceRoot, bool completed)
+        internal void UpdateCompletedRoot(Entity root, Entity replaceRoot, bool completed = false)
         {
             if (root == null)
             {
@@ -235,7 +235,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         }
 
 
-        internal void RequestPreloadingModel(List<Entity> parents, bool start)
+        internal void RequestPreloadingModel(List<Entity> parents, bool start = false)
         {
             updateTimer.Stop();
 

@@ -30,7 +30,7 @@ namespace Tizen.TV.FLUX
     }
 
     /// <summary>A view that shows a video (the video plane punches through it).</summary>
-    public class VideoCanvasView : FluxView
+    public partial class VideoCanvasView : FluxView
     {
         public VideoCanvasView() : base() { }
     }

@@ -55,3 +55,51 @@ namespace Tizen.TV.FLUX.Component
         public UnitCornerRadiusSizeTypes UnitCornerRadiusSizeType { get; set; }
     }
 }
+
+namespace Tizen.TV.FLUX
+{
+    public partial class VideoCanvasView
+    {
+        private bool geometryUpdating;
+
+        /// <summary>The video plane starts following this view's geometry.</summary>
+        public void StartGeometryUpdate() => geometryUpdating = true;
+
+        /// <summary>The video plane stops following this view's geometry.</summary>
+        public void StopGeometryUpdate() => geometryUpdating = false;
+    }
+}
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>A view that scrolls its items (the page framework (069) keeps its scroll type).</summary>
+    public class ScrollView : FluxView
+    {
+        /// <summary>The item layout of a scroll view.</summary>
+        public class ScrollItemLayout : FluxView
+        {
+            /// <summary>How the view scrolls: following the focus.</summary>
+            public enum ScrollTypes
+            {
+                Focus,
+            }
+        }
+    }
+}
+
+namespace Tizen.TV.FLUX
+{
+    public static partial class TVWindow
+    {
+        /// <summary>The window's size in layout units (null without a window).</summary>
+        public static Tizen.NUI.Size2D GetWindowUnitSize(Tizen.NUI.Window window)
+        {
+            if (window?.WindowSize == null)
+            {
+                return null;
+            }
+            var metrics = DisplayMetrics.Instance;
+            return new Tizen.NUI.Size2D((int)metrics.PixelToUnit(window.WindowSize.Width), (int)metrics.PixelToUnit(window.WindowSize.Height));
+        }
+    }
+}

@@ -1,0 +1,203 @@
+using System;
+using System.Collections.Generic;
+using System.Text.Json;
+using Tizen.TV.Service.CoBA.BPI;
+using Tizen.TV.Service.CoBA.Common;
+
+namespace Tizen.TV.Service.ViewPlugin.Page
+{
+    /// <summary>
+    /// The element of a tile: what the home screen draws, read from the entity element's UI JSON (JsonParser.Parse).
+    /// </summary>
+    public class TileElement : Element
+    {
+        public TileElement(Entity parent, string json = null) : base(parent, json)
+        {
+        }
+
+        public string Title { get; set; }
+        public string Subtitle { get; set; }
+        public string Subtitle2 { get; set; }
+        public string Description { get; set; }
+        public string Type { get; set; }
+        /// <summary>True when a tile view plug-in (018) is registered for Type.</summary>
+        public bool SupportVP { get; set; }
+        public bool ItemSeparator { get; set; }
+        public int GroupGap { get; set; } = -1;
+        public bool KeepView { get; set; }
+        public bool FixedPosition { get; set; }
+        public bool TileFocusable { get; set; } = true;
+        public bool DefaultFocus { get; set; }
+        public string BgColor { get; set; }
+        public string ExpireTime { get; set; }
+        public bool HidesExpiredItem { get; set; }
+        public bool Playable { get; set; }
+        /// <summary>Image URLs not yet downloaded when the element was read.</summary>
+        public List<string> UnloadedUrls { get; set; }
+        public int Priority { get; set; }
+        public int OnSelectLoadingTime { get; set; }
+        public bool OnSelectLoadingVisible { get; set; }
+        /// <summary>The "ui_extension" object of the UI JSON as JSON text (null when there is none).</summary>
+        public string UiExtensionObject { get; set; }
+    }
+
+    /// <summary>
+    /// A node of the home screen's tile tree, mirrored from a presentation entity (FillTile).
+    /// </summary>
+    public class Tile
+    {
+        private readonly Action<Tile> onImageExistError;
+
+        /// <param name="onImageExistError">called when an image the tile shows is missing on disk</param>
+        public Tile(Action<Tile> onImageExistError)
+        {
+            this.onImageExistError = onImageExistError;
+        }
+
+        public string ID { get; set; }
+
+        public TileElement CurrentElement { get; set; }
+
+        /// <summary>The entity the tile was filled from.</summary>
+        public Entity ViewPluginEntity { get; set; }
+
+        /// <summary>The parent entity of a placeholder tile.</summary>
+        public Entity Parent { get; set; }
+
+        public bool Visible { get; set; } = true;
+
+        public bool LoadError { get; set; }
+
+        public bool NoImage { get; set; }
+
+        /// <summary>A placeholder for a child that is not loaded yet.</summary>
+        public bool Dummy { get; set; }
+
+        /// <summary>Raised up by each FillTile, so a view model can tell that the content changed.</summary>
+        public int Version { get; private set; }
+
+        /// <summary>Subscribers of the tile's child list: a child entity removed, a child moved (from, to).</summary>
+        public Action<Entity> Remove { get; set; }
+
+        public Action<int, int> Move { get; set; }
+
+        /// <summary>Called when the tile is clicked (the model's OnItemClick).</summary>
+        public Action Selected { get; set; }
+
+        public bool IsVisible()
+        {
+            return Visible && (ViewPluginEntity?.Visible ?? true);
+        }
+
+        /// <summary>Reports that an image of this tile is missing, so the model can fill it again.</summary>
+        public void ImageExistError()
+        {
+            onImageExistError?.Invoke(this);
+        }
+
+        /// <summary>Drops the tile's content and subscribers.</summary>
+        public void Clear()
+        {
+            CurrentElement = null;
+            ViewPluginEntity = null;
+            Parent = null;
+            Remove = null;
+            Move = null;
+            Selected = null;
+        }
+
+        /// <summary>
+        /// Fills the tile from the entity: its ID, the entity, and a new element read from the entity's current
+        /// element UI JSON. The image URLs not yet downloaded are handed to registerUnloadedUrl.
+        /// </summary>
+        public static void FillTile(Tile tile, Entity entity, Action<Entity, List<string>> registerUnloadedUrl)
+        {
+            if (tile == null || entity == null)
+            {
+                return;
+            }
+
+            tile.ID = entity.ID;
+            tile.ViewPluginEntity = entity;
+            tile.Visible = entity.Visible;
+            tile.Version++;
+
+            var element = new TileElement(entity, entity.CurrentElement?.UIJson);
+            if (entity.CurrentElement != null && JsonParser.Parse(entity.CurrentElement, element))
+            {
+                element.ElementID = entity.CurrentElement.ElementID;
+                element.Focusable = entity.CurrentElement.Focusable && element.TileFocusable;
+                element.UiExtensionObject = ReadUiExtension(entity.CurrentElement.UIJson);
+                tile.LoadError = false;
+                tile.NoImage = element.UnloadedUrls?.Count > 0;
+                if (element.UnloadedUrls?.Count > 0)
+                {
+                    registerUnloadedUrl?.Invoke(entity, element.UnloadedUrls);
+                }
+            }
+            else
+            {
+                tile.LoadError = true;
+            }
+
+            tile.CurrentElement = element;
+        }
+
+        private static string ReadUiExtension(string uiJson)
+        {
+            try
+            {
+                using (var doc = JsonDocument.Parse(uiJson))
+                {
+                    if (doc.RootElement.ValueKind == JsonValueKind.Object && doc.RootElement.TryGetProperty("ui_extension", out var ext))
+                    {
+                        return ext.ValueKind == JsonValueKind.String ? ext.GetString() : ext.GetRawText();
+                    }
+                }
+            }
+            catch (JsonException e)
+            {
+                FSLogger.Error($"ui_extension: {e.Message}");
+            }
+
+            return null;
+        }
+
+        public override string ToString()
+        {
+            return ID;
+        }
+    }
+
+    /// <summary>A tile as a list shows it: the tile and the version of its content when the list was built.</summary>
+    public class TileViewModel
+    {
+        public TileViewModel(Tile tile)
+        {
+            Tile = tile;
+            Version = tile?.Version ?? 0;
+        }
+
+        public Tile Tile { get; }
+
+        public int Version { get; }
+
+        public TileElement CurrentElement => Tile?.CurrentElement;
+
+        public bool SameTile(TileViewModel that)
+        {
+            return that != null && Tile == that.Tile;
+        }
+
+        /// <summary>The same tile with content of the same version.</summary>
+        public bool HasSameVersion(TileViewModel that)
+        {
+            return SameTile(that) && Version == that.Version;
+        }
+
+        public override string ToString()
+        {
+            return $"{Tile?.ID}:{Version}";
+        }
+    }
+}
