@@ -70,20 +70,3 @@ namespace Tizen.TV.FLUX.Component
         }
     }
 }
-
-namespace Tizen.TV.FLUX
-{
-    public static partial class TVWindow
-    {
-        /// <summary>The window's size in layout units (null without a window).</summary>
-        public static Tizen.NUI.Size2D GetWindowUnitSize(Tizen.NUI.Window window)
-        {
-            if (window?.WindowSize == null)
-            {
-                return null;
-            }
-            var metrics = DisplayMetrics.Instance;
-            return new Tizen.NUI.Size2D((int)metrics.PixelToUnit(window.WindowSize.Width), (int)metrics.PixelToUnit(window.WindowSize.Height));
-        }
-    }
-}
