@@ -69,6 +69,9 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         DISC_PLAYER,
         GAME_CONSOLE,
         HOME_THEATER,
+        // Names 068 uses (the USB type-C source, and GC for the game console).
+        Type_C,
+        GC = GAME_CONSOLE,
         SRCCAT_EXTERNAL_INPUT = ExternalInput,
         SRCCAT_HDMI = HDMI,
         SRCCAT_SLIM_CEC,
