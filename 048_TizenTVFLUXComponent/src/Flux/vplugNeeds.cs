@@ -39,3 +39,34 @@ namespace Tizen.TV.FLUX.Component
         public bool RoundCornerStrokeEnabled { get; set; }
     }
 }
+
+namespace Tizen.TV.FLUX
+{
+    public partial class VideoCanvasView
+    {
+        private bool geometryUpdating;
+
+        /// <summary>The video plane starts following this view's geometry.</summary>
+        public void StartGeometryUpdate() => geometryUpdating = true;
+
+        /// <summary>The video plane stops following this view's geometry.</summary>
+        public void StopGeometryUpdate() => geometryUpdating = false;
+    }
+}
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>A view that scrolls its items (the page framework (069) keeps its scroll type).</summary>
+    public class ScrollView : FluxView
+    {
+        /// <summary>The item layout of a scroll view.</summary>
+        public class ScrollItemLayout : FluxView
+        {
+            /// <summary>How the view scrolls: following the focus.</summary>
+            public enum ScrollTypes
+            {
+                Focus,
+            }
+        }
+    }
+}
