@@ -67,5 +67,14 @@ namespace MyContents.Tests
             Assert.Contains("TextLabel \"MainText\" text=\"beach.jpg\"", screen);
             Assert.DoesNotContain("text=\"a_song.mp3\"", screen);
         }
+
+        [Fact]
+        public void ReturnOnTheFocusedPhotoLaunchesThePhotoPlayerWithThatFile()
+        {
+            string output = Run("wait 1500\nRight\nRight\nRight\nReturn\n");
+            Assert.Contains("launch: org.tizen.mycontent-photo-player-tv", output);
+            Assert.Contains("file_name=c_photo.jpg", output);
+            Assert.DoesNotContain("launch: org.tizen.mycontent-video-player-tv", output);
+        }
     }
 }
