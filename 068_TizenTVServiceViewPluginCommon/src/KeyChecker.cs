@@ -3,7 +3,7 @@ using Tizen.TV.Service.CoBA.BPI;
 namespace Tizen.TV.Service.ViewPlugin.Common
 {
     /// <summary>The remote control the user last pressed a key on (set by the home app, sent with OnSelected).</summary>
-    public class KeyChecker
+    public partial class KeyChecker
     {
         private static readonly KeyChecker instance = new KeyChecker();
 

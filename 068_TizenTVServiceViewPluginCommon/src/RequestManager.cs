@@ -22,7 +22,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
     /// The child lists (nodes) of the CoBA 2 page model, and its requests to Core: each request names one child
     /// (type, child id, parent entity, sync) and goes to the request handler Core gives (BPIBase2.SetRequestHandler).
     /// </summary>
-    public class RequestManager
+    public partial class RequestManager
     {
         private static readonly RequestManager instance = new RequestManager();
 

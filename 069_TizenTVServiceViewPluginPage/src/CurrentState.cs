@@ -14,7 +14,11 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             FromLayer,
             FromBottom,
             FromSidebar,
-            Resume
+            Resume,
+            // Names the home app (005) uses.
+            TIME_AFTER_LAUNCH,
+            ResetTime,
+            FourHours,
         }
 
         public static event Action ShowFinished = null;

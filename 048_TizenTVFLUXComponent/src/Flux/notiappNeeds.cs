@@ -109,7 +109,7 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class ImageBox
     {
-        public enum LoadingStatusTypes { Preparing, Loading, Ready, Failed, Loaded = Ready }
+        public enum LoadingStatusTypes { Preparing, Loading, Ready, Failed, Loaded = Ready, LoadingSucceeded = Ready }
 
         /// <summary>The names ScaleType takes.</summary>
         public static partial class ScaleTypes

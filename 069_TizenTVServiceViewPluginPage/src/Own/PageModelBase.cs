@@ -22,6 +22,11 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             ViewModelDiffFinished,
             ViewModelReset,
+            // Names the home app (005) uses.
+            Update = ViewModelUpdateItem,
+            Remove = ViewModelRemoveItem,
+            Insert = ViewModelInsertItem,
+            ResetView = ViewModelReset,
         }
 
         public PageEventType Type { get; private set; }

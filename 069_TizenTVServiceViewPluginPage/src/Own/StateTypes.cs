@@ -26,6 +26,16 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         SELECTED,
         SPREADED,
         SYSTEM,
+        // Names the home app (005) uses.
+        SPREADED_HOME,
+        APP_DIMMING_WITH_HOME,
+        SYSTEM_FULLSCREEN,
+        APP_DIMMING,
+        SYSTEM_PARTIAL,
+        PARTIAL_MENU,
+        SELECTED_SOURCE_WITH_MLED,
+        MULTIVIEW_FULL,
+        FULL_MENU,
     }
 
     /// <summary>The kind of a show mode: partial (system UI over an app), full (home) or neither.</summary>
@@ -40,6 +50,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         ON,
         PartialScreen,
         X,
+        // Names the home app (005) uses.
+        X7SHOW,
     }
 
     /// <summary>Which area holds the focus.</summary>
@@ -131,10 +143,13 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         NONE,
         NOT,
         OVERLAY,
+        // Names the home app (005) uses.
+        NOT_SELECTED,
+        FULL_LAUNCHER,
     }
 
     /// <summary>The page the home screen shows.</summary>
-    public static class CurrentStateManager
+    public static partial class CurrentStateManager
     {
         public static Tile SelectedPageTile { get; set; }
     }

@@ -44,7 +44,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     /// <summary>
     /// A node of the home screen's tile tree, mirrored from a presentation entity (FillTile).
     /// </summary>
-    public class Tile
+    public partial class Tile
     {
         private readonly Action<Tile> onImageExistError;
 
@@ -170,7 +170,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     }
 
     /// <summary>A tile as a list shows it: the tile and the version of its content when the list was built.</summary>
-    public class TileViewModel
+    public partial class TileViewModel
     {
         public TileViewModel(Tile tile)
         {

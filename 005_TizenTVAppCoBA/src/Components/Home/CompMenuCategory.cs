@@ -8,7 +8,6 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.System;
-using static Tizen.TV.Service.CoBA.BPI.BPIDefine;
 using static Tizen.TV.Service.CoBA.Core.Component;
 
 namespace Tizen.Tv.App.CoBA.Components.Home

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.Tv.App.CoBA.Common;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

@@ -5,6 +5,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.Library
     using global::System.Runtime.CompilerServices;
     using global::System.Threading;
     using Tizen.TV.Service.CoBA.BPI.Library;
+    using ITimer = Tizen.TV.Service.CoBA.BPI.Library.ITimer;
     using Tizen.TV.Service.CoBA.Common;
     using Tizen.Tv.App.CoBA.Edenview.Library;
     using Tizen.TV.Service.ViewPlugin.Page;

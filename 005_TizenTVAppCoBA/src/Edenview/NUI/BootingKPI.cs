@@ -8,7 +8,6 @@ using Tizen.TV.Service.ViewPlugin.Data;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.UIFW.UIConfig;
-using Tizen.TV.Service.CoBA.Core.CoBAData;
 
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI

@@ -21,7 +21,6 @@ using System.Text.Json.Serialization;
 
 using FSEventManager = Tizen.TV.Service.CoBA.Common.FSEventManager;
 using FSThread = Tizen.TV.Service.CoBA.Common.FSThread;
-using Tizen.TV.Broadcast.TVServiceExtension.Constant;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {

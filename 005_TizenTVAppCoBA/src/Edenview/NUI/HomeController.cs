@@ -14,6 +14,7 @@ using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
+using Component = Tizen.TV.FLUX.Component.Component;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {

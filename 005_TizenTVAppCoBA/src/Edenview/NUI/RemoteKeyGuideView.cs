@@ -5,11 +5,8 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.System;
 using Tizen.TV.UIFW.UIConfig;
-using Tizen.TV.UIFW.Settings;
-using Tizen.Tv.App.CoBA.Edenview.Page;
 using Tizen.Tv.App.CoBA.Edenview.ResourceGUI;
 using static Tizen.Tv.App.CoBA.Edenview.ResourceGUI.ResourceTts;
-using static Tizen.Tv.UIFW.CommonWidget.CommonWidget;
 using Tizen.TV.System.Config;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI

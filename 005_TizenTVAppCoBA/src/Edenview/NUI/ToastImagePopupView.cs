@@ -1,9 +1,7 @@
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
-using Tizen.NUI.Constants;
 using Tizen.NUI.Components;
-using Tizen.NUI.Wearable;
 using System;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;

@@ -2,7 +2,6 @@ using Tizen.NUI;
 using Tizen.TV.FLUX.Component;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
-using Tizen.NUI.Constants;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
 using System;

@@ -4,11 +4,9 @@ using System.Linq;
 using System.Threading;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Attribute;
 using Tizen.TV.Service.ViewPlugin;
 using Tizen.TV.Service.ViewPlugin.Data;
 using Tizen.TV.Service.ViewPlugin.Page;
-using Tizen.TV.Service.ViewPlugin.Page.Component;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {

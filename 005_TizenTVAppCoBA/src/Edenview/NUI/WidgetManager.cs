@@ -9,7 +9,6 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
-using Tizen.TV.Service.ViewPlugin.Utils;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {

@@ -84,6 +84,15 @@ namespace Tizen.TV.FLUX.Component
         LayoutFlexVertical = FlexV,
         // A free layout places its children where they are, like Frame (023's popup layout).
         Free = Frame,
+        // Names the home app (005) uses.
+        VLinearLayout = FlexV,
+        HRelativeLayout = Frame,
+        Default = Frame,
+        Anchor = Frame,
+        FreeLayout = Frame,
+        FULLALIGNED = Frame,
+        FLEX_H = FlexH,
+        Default2D = Frame,
     }
 
     public enum Aligns
@@ -139,6 +148,9 @@ namespace Tizen.TV.FLUX.Component
         // Names the channel apps (002/003) use: the start of the line.
         Start = TopLeft,
         Near = TopLeft,
+        // Names the home app (005) uses.
+        TopBegin = TopLeft,
+        TL = TopLeft,
     }
 
     public enum ResizePolicyTypes
@@ -191,6 +203,14 @@ namespace Tizen.TV.FLUX.Component
         WrapByParent = Wrap,
         FitToContent = Wrap,
         Weighted = Shared,
+        // Names the home app (005) uses.
+        SizeMatchToParent = MatchParent,
+        KEEP = Fixed,
+        FILL = MatchParent,
+        INHERITED_FILL = MatchParent,
+        FILLTOPARENT = MatchParent,
+        FillToWidth = MatchParent,
+        FillToBoth = MatchParent,
     }
 
     public enum RearrangeRules
@@ -217,6 +237,10 @@ namespace Tizen.TV.FLUX.Component
         Default = Off,
         Wrap = Off,
         PadSizeSubOld = Off,
+        // Names the home app (005) uses.
+        Clip = Off,
+        FixedRatio = Off,
+        TOP_TO_BOTTOM = Off,
     }
 
     public enum OmissionRules

@@ -218,7 +218,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>State names and the opacities used in states.</summary>
-    public static class StateUtility
+    public static partial class StateUtility
     {
         public const string Normal = "Normal";
         public const string Focused = "Focused";

@@ -32,6 +32,10 @@ namespace Tizen.TV.FLUX.Component
             // Names 029 uses for the focus moving to another item.
             ItemFocused = FocusChanged,
             ListFocused = FocusChanged,
+            // Names the home app (005) uses.
+            FOCUS_TRANSITION = FocusChanged,
+            FOCUS_INITIALIZED = RequestFocused,
+            FOCUS_FAILED = FocusLeft,
         }
 
         public class ListEventArgs : EventArgs
@@ -273,6 +277,9 @@ namespace Tizen.TV.FLUX.Component
             ClickOnHardKey = ButtonClicked,
             FocusChanged = 100,
             PopupCreated = 101,
+            // Names the home app (005) uses.
+            Focused = FocusChanged,
+            ProcessedEvent = 102,
         }
 
         public class ButtonEventArgs : EventArgs
