@@ -5,6 +5,7 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 
 using Tizen.TV.Prism.CHANNEL;
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 
 using Tizen.TV.App.ChannelList.Common;

@@ -13,6 +13,7 @@ using Tizen.TV.Prism.CHANNEL;
 using Tizen.TV.Prism.STANDARD;
 using Tizen.TV.Broadcast.TVWindowControl;
 using Layer = Tizen.NUI.Layer;
+using Component = Tizen.TV.FLUX.Component.Component;
 
 namespace Tizen.TV.App.ChannelList.ChannelList
 {

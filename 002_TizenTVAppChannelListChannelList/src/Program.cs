@@ -1,4 +1,3 @@
-using Bixby;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -17,7 +16,6 @@ using Tizen.TV.FLUX.Component;
 using System.Globalization;
 using Tizen.TV.Application.Utility;
 using Tizen.TV.App.ChannelList.ChannelListTextResources;
-using Tizen.TV.App.ChannelList.Render;
 
 namespace Tizen.TV.App.ChannelList.ChannelList
 {

@@ -9,6 +9,7 @@ namespace ChannelList.Tests
     /// 1001-1008 with numbers 1, 2, 3, 4, 5, 7, 9, 12; 1001 and 1003 in favourite list 1). One class, so the
     /// changes to the shared database happen one after the other.
     /// </summary>
+    [Collection("TV service")]
     public class ChannelDatabaseTests
     {
         [Fact]

@@ -7,6 +7,7 @@ using Key = Tizen.NUI.Key;
 namespace ChannelList.Tests
 {
     /// <summary>The channel manager (003): its channel list.</summary>
+    [Collection("TV service")]
     public class ChannelManagerTests
     {
         private static void Press(string keyName)

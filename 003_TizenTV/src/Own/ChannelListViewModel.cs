@@ -385,8 +385,14 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         private void OnItemClicked(object sender, ListBase.ItemClickEventArgs e)
         {
             int index = e.ItemIndex;
-            if (index < 0 || index >= ChannelItems.Count || moveEnabled)
+            if (index < 0 || index >= ChannelItems.Count)
             {
+                return;
+            }
+            if (moveEnabled)
+            {
+                // In change number/order mode OK puts the moved channels at the focused place.
+                EventManager.Instance.SendEvent(Event.MoveConfirmed, index);
                 return;
             }
             var item = ChannelItems[index];
@@ -409,6 +415,10 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             {
                 int index = e.param[1];
                 lastFocusedSelectAll = false;
+                if (moveEnabled)
+                {
+                    MoveGroupTo(index);
+                }
                 if (index >= 0 && index < ChannelItems.Count)
                 {
                     EventManager.Instance.SendEvent(Event.FOCUSED_CHANNEL_CHANGED, ChannelItems[index]);
@@ -418,6 +428,21 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             {
                 EventManager.Instance.SendEvent(Event.CHANNEL_LIST_LOST_FOCUS, null);
             }
+        }
+
+        /// <summary>In change number/order mode the moved channels (their group tile) follow the focus.</summary>
+        private void MoveGroupTo(int index)
+        {
+            int groupIndex = ChannelItems.ToList().FindIndex(item => item is ChannelGroupItem);
+            if (groupIndex < 0 || index < 0 || index >= ChannelItems.Count || groupIndex == index)
+            {
+                return;
+            }
+            var group = ChannelItems[groupIndex];
+            ChannelItems.RemoveAt(groupIndex);
+            ChannelItems.Insert(index, group);
+            ApplyToView();
+            channelListView?.SetFocusTo(index);
         }
 
         private void SendSelectionChanged()

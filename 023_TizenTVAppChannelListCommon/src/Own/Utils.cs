@@ -115,7 +115,7 @@ namespace Tizen.TV.App.ChannelList.Common
         }
 
         /// <summary>The first child of type T of the parent, created and added when there is none.</summary>
-        public static T GetChildOrCreate<T>(View parent) where T : View, new()
+        public static T GetChildOrCreate<T>(this View parent) where T : View, new()
         {
             for (uint i = 0; i < parent.ChildCount; i++)
             {

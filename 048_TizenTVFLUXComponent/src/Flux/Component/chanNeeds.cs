@@ -338,7 +338,7 @@ namespace Tizen.TV.FLUX.Component
 namespace Tizen.TV.FLUX.Component
 {
     /// <summary>The area of a layout where video is shown, with an overlay (AdditionalInfo) and a picture shown when there is no video.</summary>
-    public class MediaComponent : Component
+    public partial class MediaComponent : Component
     {
         public static readonly BindableProperty AlternativeResourceURLProperty =
             BindableProperty.Create(nameof(AlternativeResourceURL), typeof(string), typeof(MediaComponent), null,

@@ -1,0 +1,51 @@
+using Tizen.NUI;
+using Tizen.TV.App.ChannelList.ChannelList;
+using Tizen.TV.App.ChannelList.Common;
+using Xunit;
+using Key = Tizen.NUI.Key;
+
+namespace ChannelList.Tests
+{
+    /// <summary>The channel list (002): its screen over the TV service stand-in's eight channels.</summary>
+    [Collection("TV service")]
+    public class ChannelListTests
+    {
+        private static void Press(string keyName)
+        {
+            Window.Instance.FeedKey(new Key(keyName, keyName, 0, 0, 0, Key.StateType.Down) { LogicalKey = keyName });
+            Window.Instance.FeedKey(new Key(keyName, keyName, 0, 0, 0, Key.StateType.Up) { LogicalKey = keyName });
+        }
+
+        private static (ChannelListApp, ChannelViewModel) Start()
+        {
+            var app = new ChannelListApp();
+            var model = new ChannelViewModel(CLViewType.ChannelList);
+            app.SetChannelViewModel(model);
+            app.CreateView();
+            app.LoadChannels(true);
+            return (app, model);
+        }
+
+        [Fact]
+        public void OkOnAChannelTunesIt()
+        {
+            var (app, model) = Start();
+            Assert.Equal(8, model.ChannelItems.Count);
+            Assert.True(ChannelListApp.LayoutManager.MainLayout.ChannelList.SetFocusTo(2));
+            Press("Return");
+            Assert.Equal(model.ChannelItems[2].ServiceId, TVSUtil.GetCurrentServiceId());
+            Assert.True(model.ChannelItems[2].IsSelected);
+            app.Dispose();
+        }
+
+        [Fact]
+        public void ATypedNumberTunesItsChannel()
+        {
+            var (app, _) = Start();
+            // What the number entry sends once the typed digits stand (after its pause, or on OK).
+            EventManager.Instance.SendEvent(Event.NumberEntered, "9");
+            Assert.Equal(1007UL, TVSUtil.GetCurrentServiceId());
+            app.Dispose();
+        }
+    }
+}
