@@ -94,7 +94,7 @@ namespace Tizen.TV.App.Menu
             if (viewModel.GetRoot().MenuID == "accessibility" && e.GroupIndex == 0)
             {
                 Singleton<MenuServiceUtil>.GetInstance().
-                    InvokeService(MenuServiceUtil.MenuServiceCommand.AccessibilityFirstGroupItemClicked);
+                    InvokeService(MenuServiceCommand.AccessibilityFirstGroupItemClicked);
             }
         }
 

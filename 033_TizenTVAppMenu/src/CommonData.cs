@@ -4,7 +4,7 @@ using Tizen.NUI;
 namespace Tizen.TV.App.Menu
 {
     // 模板信息
-    internal class CommonData
+    internal partial class CommonData
     {
         public CommonData()
         {

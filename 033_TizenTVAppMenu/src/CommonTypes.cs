@@ -24,6 +24,8 @@ namespace Tizen.TV.App.Menu
         ContextManager_Pause = 2,
         ContextManager_Resume = 3,
         ContextManager_Terminate = 4,
+        // Name callers use for the mode before the first set (the zero value).
+        ContextManager_None = ContextManager_Create,
     }
 
     /// <summary>
@@ -42,6 +44,9 @@ namespace Tizen.TV.App.Menu
         View_MenuPopup = 8,
         View_ToolsPopup = 9,
         Max = 10,
+        // Names callers use for the menu and tools popups.
+        View_Popup = View_MenuPopup,
+        View_Bubble = View_ToolsPopup,
     }
 
     public enum BrightneesShowFlag
@@ -76,6 +81,12 @@ namespace Tizen.TV.App.Menu
         InitAllData = 5,
         UpdateNodeDisplay = 6,
         UpdateDisplayForAll = 7,
+        // Names the node writer (DataDBOpr.PrepareCMD) uses for the tasks that reach it.
+        Insert = InitAllData,
+        Replace = InsertUpdateNode,
+        Update = InsertUpdateNodeList,
+        UpdateValue = UpdateNodeDisplay,
+        UpdateUIString = UpdateDisplayForAll,
     }
 
     public enum DataCommand
@@ -103,6 +114,11 @@ namespace Tizen.TV.App.Menu
         SetPositionAndZoomMMValue = 9,
         ResetPositionAndZoomMMValue = 10,
         SyncSliderValue = 11,
+        // Names the zoom and position view uses (PositionAndZoom* for the MM view).
+        ZoomandPositionChanged = SetPositionAndZoomValue,
+        ZoomandPositionReset = ResetPositionAndZoomValue,
+        PositionAndZoomChanged = SetPositionAndZoomMMValue,
+        PositionAndZoomReset = ResetPositionAndZoomMMValue,
     }
 
     /// <summary>
@@ -273,6 +289,8 @@ namespace Tizen.TV.App.Menu
         ITEM_AFTER_ACTION_NOTHING = 0,
         ITEM_AFTER_ACTION_SETTING_AND_ACTION = 1,
         ITEM_AFTER_ACTION_NOTSETTING_AND_ACTION = 2,
+        // Name the switch tile uses: the value is set, then the after action runs.
+        ITEM_AFTER_ACTION_ONLY_ACTION = ITEM_AFTER_ACTION_SETTING_AND_ACTION,
     }
 
     public interface IViewListener
@@ -295,5 +313,7 @@ namespace Tizen.TV.App.Menu
         Hide = 1,
         RequestShow = 2,
         RequestHide = 3,
+        // Name the search view uses.
+        Shown = Show,
     }
 }

@@ -54,7 +54,9 @@ namespace Tizen.TV.App.Menu
             Normal = 0,
             NormalFocused,
             Disabled,
-            DisabledFocused
+            DisabledFocused,
+            // Name the search title tile uses.
+            Focused = NormalFocused,
         }
 
         /// <summary>

@@ -188,7 +188,7 @@ namespace Tizen.TV.App.Menu
     /// A menu tile. The copy constructor copies UIData and HelpData into new objects rather than
     /// sharing them with the source.
     /// </summary>
-    public class NSTile
+    public partial class NSTile
     {
         /// <summary>
         /// 资源ID，用于申请资源文件
@@ -218,7 +218,7 @@ namespace Tizen.TV.App.Menu
 
         }
 
-        public NSTile(string menuID, string parentMenuID, string title, int depth, MenuItemUIData uIData, MenuItemHelpData helpData)
+        public NSTile(string menuID, string parentMenuID, string title, int depth, MenuItemUIData uIData, MenuItemHelpData helpData = null)
         {
             this.MenuID = menuID;
             this.ParentMenuID = parentMenuID;

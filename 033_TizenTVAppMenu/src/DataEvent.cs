@@ -8,10 +8,12 @@ namespace Tizen.TV.App.Menu
     {
         public object[] Params;
 
-        public DataEventArgs(object[] Params)
+        public DataEventArgs(params object[] Params)
         {
             this.Params = Params;
         }
+
+        public static implicit operator DataEventArgs(object[] param) => new DataEventArgs(param);
     }
 
     public class DataEventHandler : Singleton<DataEventHandler>
@@ -37,7 +39,7 @@ namespace Tizen.TV.App.Menu
             }
         }
 
-        public bool SendDataEvent(DataEvent e, object[] param = null)
+        public bool SendDataEvent(DataEvent e, params object[] param)
         {
             return SendDataEvent(e, new DataEventArgs(param));
         }

@@ -34,6 +34,8 @@ namespace Tizen.TV.App.Menu
             ViewModelFocusableChange,
             ViewModelUIJsonChange,
             ViewModelUpdateAllItem,
+            // Name the list view model uses for a change of the model data.
+            ViewModelChange = ModelDataChanged,
         }
 
         public PageEventType Type { get; private set; }

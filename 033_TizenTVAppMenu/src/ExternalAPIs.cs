@@ -1,3 +1,4 @@
+using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System.Avoc;
 
 namespace Tizen.TV.App.Menu

@@ -18,7 +18,7 @@ namespace Tizen.TV.App.Menu
         {
             if (levelSliderH.GetElement("Slider") is Component sliderComp)
             {
-                foreach (NUI.BaseComponents.View child in sliderComp.Children)
+                foreach (global::Tizen.NUI.BaseComponents.View child in sliderComp.Children)
                 {
                     // The empty check comes before EndsWith, so a child with no resource URL is
                     // skipped rather than causing a null reference.

@@ -44,7 +44,7 @@ namespace Tizen.TV.App.Menu
                 {
                     // Read only once, on the first get, from the default window. A later resize is
                     // not seen unless the setter is used.
-                    window_size = FLUX.TVWindow.GetWindowUnitSize(NUI.Window.Default);
+                    window_size = FLUX.TVWindow.GetWindowUnitSize(global::Tizen.NUI.Window.Default);
                 }
                 return window_size;
             }

@@ -84,7 +84,7 @@ namespace Tizen.TV.App.Menu
     /// Maps each text role to its weight, point size and theme colour, and measures text laid out
     /// with those settings.
     /// </summary>
-    internal class FontUtil
+    internal partial class FontUtil
     {
         public enum FontType
         {

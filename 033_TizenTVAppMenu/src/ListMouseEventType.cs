@@ -8,6 +8,8 @@ namespace Tizen.TV.App.Menu
         HoverIn,
         HoverChanged,
         HoverOut,
-        PrimaryClick
+        PrimaryClick,
+        // Name the item views use for the pointer leaving an item.
+        StopFocus = HoverOut,
     }
 }

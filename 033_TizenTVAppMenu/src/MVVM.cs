@@ -147,7 +147,7 @@ namespace Tizen.TV.App.Menu
         public abstract void OnDestroy();
         public abstract void OnUpdate();
 
-        public abstract bool TrySetFocus(bool defaultFocus, NSTile curr, bool selectFocusItem);
+        public abstract bool TrySetFocus(bool defaultFocus, NSTile curr = null, bool selectFocusItem = false);
 
         public abstract bool SetFocus(bool defaultFocus, NSTile curr, bool selectFocusItem);
 

@@ -1,5 +1,3 @@
-using Log = Tizen.TV.Service.CoBA.Common.FSLogger;
-
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +13,8 @@ using System.Runtime.InteropServices;
 using Tizen.TV.Broadcast.TVService;
 
 namespace Tizen.TV.App.Menu;
+
+using Log = Tizen.TV.Service.CoBA.Common.FSLogger;
 
 internal class MenuNListViewBase : MenuViewBase, IMenuServiceHandler
 {
@@ -186,9 +186,9 @@ internal class MenuNListViewBase : MenuViewBase, IMenuServiceHandler
             ItemFocusScaleValue = 1.04f,
             IsItemForFastScroll = true,
             GroupBackgroundEnabled = true,
-            GroupBackgroundUnitPadding = new NUI.Extents(0, 0, 1, 0),
+            GroupBackgroundUnitPadding = new global::Tizen.NUI.Extents(0, 0, 1, 0),
             GroupUnitGap = 1,
-            UnitPadding = new NUI.Extents(3, 3, 0, 5),
+            UnitPadding = new global::Tizen.NUI.Extents(3, 3, 0, 5),
             GroupDividerUnitSize = 0,
             GroupDividerEnabled = false,
             ItemDividerEnabled = true,
@@ -205,7 +205,7 @@ internal class MenuNListViewBase : MenuViewBase, IMenuServiceHandler
         menuItemList.ExpandingClippingArea = new ClippingArea
         {
             ExpandingType = "Fixed",
-            ClippingUnitArea = new NUI.Extents(1, 1, 0, 0)
+            ClippingUnitArea = new global::Tizen.NUI.Extents(1, 1, 0, 0)
         };
 
         View scrollbar = menuItemList.GetElement("ScrollBarArea");
@@ -274,7 +274,7 @@ internal class MenuNListViewBase : MenuViewBase, IMenuServiceHandler
 
         Position pos = GetFocusPosition(defaultFocus, curr, out bool findFocusTile);
 
-        NUI.FocusManager.Instance.SetCurrentFocusView(menuItemList);
+        global::Tizen.NUI.FocusManager.Instance.SetCurrentFocusView(menuItemList);
         menuItemList.SetFocusTo(pos.Group, pos.Item);
 
         // The item is selected only when the given tile was found in the model. The selection
@@ -799,7 +799,7 @@ internal class MenuNListViewBase : MenuViewBase, IMenuServiceHandler
         }
         CommonUtil.SetRemoteDeviceName(e.Key.DeviceName);
 
-        if (e.Key.State == NUI.Key.StateType.Down) {
+        if (e.Key.State == global::Tizen.NUI.Key.StateType.Down) {
             // Key presses go to the focused item's view first. Returning false lets the list
             // handle the key.
             ComponentWrapper wrapper = menuItemList.GetLoadedItemView(currentFocusGroupIndex, currentFocusItemIndex) as ComponentWrapper;
@@ -1358,11 +1358,11 @@ internal class MenuNListViewBase : MenuViewBase, IMenuServiceHandler
         float itemPositionY = showPageRequested ? currentFocusItemPositionY : (float)itemView.ScreenPosition.Y;
         // The unit height is converted to pixels and scaled when focus zoom is on. The item tile
         // is enlarged in that mode, so the fit test has to use the enlarged size.
-        float itemHeight = (float)(DisplayMetrics.Instance.UnitToPixel(listHeight) * (CommonFlag.FocusZoomFlag ? UIFW.UIConfig.CommonUIData.EnlargeScale : 1f));
+        float itemHeight = (float)(DisplayMetrics.Instance.UnitToPixel(listHeight) * (CommonFlag.FocusZoomFlag ? CommonUIData.EnlargeScale : 1f));
 
         float menuBottomPositionY = CurrentState.GetMenuScreenPosition().Item4;
 
-        UIFW.UIConfig.GUIConfig.VerticalDirection direction = GUIConfig.VerticalDirection.Down;
+        GUIConfig.VerticalDirection direction = GUIConfig.VerticalDirection.Down;
         Log.InfoC("itemPositionY: %f1, itemHeight: %f2, menuBottomPositionY: %f3",
             itemPositionY,
             itemHeight,
@@ -1381,7 +1381,7 @@ internal class MenuNListViewBase : MenuViewBase, IMenuServiceHandler
         subList.OnHide = () =>
         {
             itemView.SetEnableHover(true);
-            NUI.FocusManager.Instance.SetCurrentFocusView(menuItemList);
+            global::Tizen.NUI.FocusManager.Instance.SetCurrentFocusView(menuItemList);
             // Focus goes back to the parent item before the sub-list is disposed.
             menuItemList?.SetFocusTo(currentFocusGroupIndex, currentFocusItemIndex);
             RequestHideSubList();
@@ -1485,7 +1485,7 @@ internal class MenuNListViewBase : MenuViewBase, IMenuServiceHandler
         // Back and Home close the sub-list and put focus back on the parent item.
         if (key == "XF86Back" || key == "XF86Home") {
             component.SetEnableHover(true);
-            NUI.FocusManager.Instance.SetCurrentFocusView(menuItemList);
+            global::Tizen.NUI.FocusManager.Instance.SetCurrentFocusView(menuItemList);
             menuItemList?.SetFocusTo(currentFocusGroupIndex, currentFocusItemIndex);
             RequestHideSubList();
         }
@@ -1496,7 +1496,7 @@ internal class MenuNListViewBase : MenuViewBase, IMenuServiceHandler
         Log.InfoC("SetSubListValueAndHideSubList Start");
         Singleton<DataEventHandler>.GetInstance().SendDataEvent(DataEvent.SetSubListValue, menuID,
             value, preview, viewModel.GetRoot().MenuID);
-        NUI.FocusManager.Instance.SetCurrentFocusView(menuItemList);
+        global::Tizen.NUI.FocusManager.Instance.SetCurrentFocusView(menuItemList);
         menuItemList?.SetFocusTo(currentFocusGroupIndex, currentFocusItemIndex);
         RequestHideSubList();
         Log.InfoC("SetSubListValueAndHideSubList End");

@@ -64,7 +64,7 @@ namespace Tizen.TV.App.Menu
             }
         }
 
-        public void InvokeService(MenuServiceCommand command, Dictionary<string, object> values)
+        public void InvokeService(MenuServiceCommand command, Dictionary<string, object> values = null)
         {
             if (!handlerMaps.ContainsKey(command))
             {

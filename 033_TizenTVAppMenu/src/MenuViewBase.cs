@@ -8,6 +8,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
+using static Tizen.TV.FLUX.Component.Constant;
 
 namespace Tizen.TV.App.Menu
 {
@@ -116,7 +117,7 @@ namespace Tizen.TV.App.Menu
             FSLogger.InfoC("View CreateViews End!");
         }
 
-        public override bool TrySetFocus(bool defaultFocus, NSTile curr, bool selectFocusItem)
+        public override bool TrySetFocus(bool defaultFocus, NSTile curr = null, bool selectFocusItem = false)
         {
             FSLogger.InfoC($"TrySetFocus, PageShowAnimationFinished: {isPageShowAnimationFinished}");
             // Until the show animation has finished, the focus request is only recorded and any

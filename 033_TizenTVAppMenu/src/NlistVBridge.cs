@@ -124,7 +124,7 @@ namespace Tizen.TV.App.Menu
                 return;
             }
             propertyMap.Add("UnitSizeWidth", mDatas[groupIndex][itemIndex].UIJson.WrapperWidth);
-            propertyMap.Add("UnitPadding", new NUI.Extents(1, 1, 0, 0));
+            propertyMap.Add("UnitPadding", new global::Tizen.NUI.Extents(1, 1, 0, 0));
             propertyMap.Add("MainColorChip", "CC_Basic110");
             propertyMap.Add("SubColorChip", "CC_Basic110");
         }

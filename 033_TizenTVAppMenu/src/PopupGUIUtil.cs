@@ -46,7 +46,7 @@ namespace Tizen.TV.App.Menu
         /// <summary>
         /// Default timeout is 60 * 1000 = 60 seconds.
         /// </summary>
-        public static PopupAttributes GetMenuCommonSmallBottomPopupAttributes(string content, List<Button> buttons, int focusButtonIndex, uint autoHideTime = 60 * 1000)
+        public static PopupAttributes GetMenuCommonSmallBottomPopupAttributes(string content, List<Button> buttons, int focusButtonIndex = 0, uint autoHideTime = 60 * 1000)
         {
             return new PopupAttributes()
             {
@@ -160,7 +160,7 @@ namespace Tizen.TV.App.Menu
             };
         }
 
-        public static ButtonSelectHandler GetCloseAndShowNewPopupHandler(PopupAttributes popupAttributes, bool focusToPage, bool fullViewPopup)
+        public static ButtonSelectHandler GetCloseAndShowNewPopupHandler(PopupAttributes popupAttributes, bool focusToPage, bool fullViewPopup = false)
         {
             return () =>
             {

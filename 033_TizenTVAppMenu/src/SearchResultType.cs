@@ -8,6 +8,8 @@ namespace Tizen.TV.App.Menu
         None,
         Recent,
         SearchResult,
-        HintText
+        HintText,
+        // Name the search view uses.
+        NONE = None,
     }
 }

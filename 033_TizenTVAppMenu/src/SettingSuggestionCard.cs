@@ -76,7 +76,7 @@ namespace Tizen.TV.App.Menu
                 LineGap = 0,
                 Name = "MainText",
                 TextEnlargeEnabled = false,
-                UnitPadding = new NUI.Extents(0, 0, 0, 0),
+                UnitPadding = new global::Tizen.NUI.Extents(0, 0, 0, 0),
                 VerticalAlign = VerticalAlignment.Top,
                 HorizontalAlign = HorizontalAlignment.Begin
             };

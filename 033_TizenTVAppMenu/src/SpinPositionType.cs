@@ -6,6 +6,8 @@ namespace Tizen.TV.App.Menu
     public enum SpinPositionType
     {
         LONGITUDE,
-        LATITUDE
+        LATITUDE,
+        // Name the position spinner uses.
+        Longitude = LONGITUDE,
     }
 }

@@ -45,7 +45,7 @@ namespace Tizen.TV.App.Menu
             /// result is kept unless clearResult is true, so the no-result message can survive a
             /// cleared input.
             /// </summary>
-            public static void ClearKeyword(bool clearResult)
+            public static void ClearKeyword(bool clearResult = false)
             {
                 FSLogger.Info("clear search keys clearResult " + clearResult.ToString());
                 Keyword = string.Empty;

@@ -32,7 +32,7 @@ namespace Tizen.TV.App.Menu
         public string LastText { get; private set; }
 
         /// <summary>Speaks text after delay milliseconds (0: at once); nothing while the voice guide is off.</summary>
-        public void Play(string text, int delay = 0)
+        public void Play(string text, uint delay = 0, Action started = null, Action finished = null)
         {
             if (string.IsNullOrEmpty(text) || !TTSOn)
             {
@@ -46,6 +46,8 @@ namespace Tizen.TV.App.Menu
                 client.Stop();
                 client.AddText(text, null, 0, 0);
                 client.Play();
+                started?.Invoke();
+                finished?.Invoke();
             }
             catch (Exception e)
             {
@@ -54,9 +56,9 @@ namespace Tizen.TV.App.Menu
         }
 
         /// <summary>Speaks text in the default voice at once.</summary>
-        public void DefaultPlay(string text)
+        public void DefaultPlay(string text, uint delay = 0, Action started = null, Action finished = null)
         {
-            Play(text, 0);
+            Play(text, delay, started, finished);
         }
 
         public void Stop()

@@ -42,5 +42,8 @@ namespace Tizen.TV.App.Menu
         CheckTitle,
 
         Max,
+        // Names the tile manager uses.
+        NONE = None,
+        MAX = Max,
     }
 }

@@ -7,5 +7,7 @@ namespace Tizen.TV.App.Menu
     {
         Item,
         SubPage,
+        // Name the item wrapper uses for a plain list item.
+        DefaultList = Item,
     }
 }

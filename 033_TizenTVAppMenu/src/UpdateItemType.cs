@@ -6,6 +6,8 @@ namespace Tizen.TV.App.Menu
     public enum UpdateItemType
     {
         UpdateValue,
-        UpdateAll
+        UpdateAll,
+        // Name the data manager uses for the display name and value update.
+        ItemDisplayNameAndValue = UpdateValue,
     }
 }

@@ -32,7 +32,7 @@ namespace Tizen.TV.App.Menu
             // If the UI JSON is not an ImageTileUIJson, the preset is set to null.
             iconButton.ThemeColor["PlaneColorInternal"].ColorPreset = (TileViewModel.UIJson as ImageTileUIJson)?.PlaneThemeColorPreset;
             // The focus scale is applied to x and y only, with z fixed at 1.
-            iconButton.UpdateStateProperty(StateUtility.Focused, "Scale", new NUI.Vector3(TileViewModel.UIJson.focusScale, TileViewModel.UIJson.focusScale, 1.0f));
+            iconButton.UpdateStateProperty(StateUtility.Focused, "Scale", new global::Tizen.NUI.Vector3(TileViewModel.UIJson.focusScale, TileViewModel.UIJson.focusScale, 1.0f));
             MyFluxView.Add(iconButton);
 
             // The first UpdateView call must come after the button exists, since UpdateView uses

@@ -34,7 +34,7 @@ namespace Tizen.TV.App.Menu
             {
                 this.animationView = new ImageView
                 {
-                    Size2D = new NUI.Size2D(24, 24),
+                    Size2D = new global::Tizen.NUI.Size2D(24, 24),
                 };
                 componentArea.Add(this.animationView);
                 // Frames are numbered 1 to 15 in file names, while the array index is zero-based,
@@ -67,9 +67,9 @@ namespace Tizen.TV.App.Menu
         {
             // Stopped before Detach, so no frame update targets a view that is about to be
             // disposed.
-            if (this.frameAnimation.AnimationState == NUI.Animation.States.Playing)
+            if (this.frameAnimation.AnimationState == global::Tizen.NUI.Animation.States.Playing)
             {
-                this.frameAnimation.Stop(NUI.Animation.EndActions.Cancel);
+                this.frameAnimation.Stop(global::Tizen.NUI.Animation.EndActions.Cancel);
             }
             this.frameAnimation.Detach();
             EraseUtil.DisposeAndErase(ref this.animationView);
@@ -84,8 +84,8 @@ namespace Tizen.TV.App.Menu
                 this.animationView.Show();
                 // Play is skipped when the animation is already playing, so repeated updates do
                 // not restart it.
-                if (this.frameAnimation.AnimationState == NUI.Animation.States.Stopped ||
-                    this.frameAnimation.AnimationState == NUI.Animation.States.Paused)
+                if (this.frameAnimation.AnimationState == global::Tizen.NUI.Animation.States.Stopped ||
+                    this.frameAnimation.AnimationState == global::Tizen.NUI.Animation.States.Paused)
                 {
                     this.frameAnimation.Play();
                 }
@@ -93,9 +93,9 @@ namespace Tizen.TV.App.Menu
             else
             {
                 this.animationView.Hide();
-                if (this.frameAnimation.AnimationState == NUI.Animation.States.Playing)
+                if (this.frameAnimation.AnimationState == global::Tizen.NUI.Animation.States.Playing)
                 {
-                    this.frameAnimation.Stop(NUI.Animation.EndActions.Cancel);
+                    this.frameAnimation.Stop(global::Tizen.NUI.Animation.EndActions.Cancel);
                 }
             }
         }

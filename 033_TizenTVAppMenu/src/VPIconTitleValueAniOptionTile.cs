@@ -40,7 +40,7 @@ namespace Tizen.TV.App.Menu
             {
                 this.animationView = new ImageView
                 {
-                    Size2D = new NUI.Size2D(24, 24),
+                    Size2D = new global::Tizen.NUI.Size2D(24, 24),
                 };
                 componentArea.Add(this.animationView);
                 string[] imageArray = new string[15];
@@ -61,9 +61,9 @@ namespace Tizen.TV.App.Menu
 
         protected override void DestroyView()
         {
-            if (this.frameAnimation.AnimationState == NUI.Animation.States.Playing)
+            if (this.frameAnimation.AnimationState == global::Tizen.NUI.Animation.States.Playing)
             {
-                this.frameAnimation.Stop(NUI.Animation.EndActions.Cancel);
+                this.frameAnimation.Stop(global::Tizen.NUI.Animation.EndActions.Cancel);
             }
             this.frameAnimation.Detach();
             EraseUtil.DisposeAndErase(ref this.animationView);
@@ -98,8 +98,8 @@ namespace Tizen.TV.App.Menu
             if (TileViewModel.UIJson is OptionTileUIJson tileUIJson && (tileUIJson.Selected ?? false))
             {
                 this.animationView.Show();
-                if (this.frameAnimation.AnimationState == NUI.Animation.States.Stopped ||
-                    this.frameAnimation.AnimationState == NUI.Animation.States.Paused)
+                if (this.frameAnimation.AnimationState == global::Tizen.NUI.Animation.States.Stopped ||
+                    this.frameAnimation.AnimationState == global::Tizen.NUI.Animation.States.Paused)
                 {
                     this.frameAnimation.Play();
                 }
@@ -107,9 +107,9 @@ namespace Tizen.TV.App.Menu
             else
             {
                 this.animationView.Hide();
-                if (this.frameAnimation.AnimationState == NUI.Animation.States.Playing)
+                if (this.frameAnimation.AnimationState == global::Tizen.NUI.Animation.States.Playing)
                 {
-                    this.frameAnimation.Stop(NUI.Animation.EndActions.Cancel);
+                    this.frameAnimation.Stop(global::Tizen.NUI.Animation.EndActions.Cancel);
                 }
             }
         }

@@ -42,7 +42,7 @@ namespace Tizen.TV.App.Menu
             // Only tap and long press are turned off; touch stays on, unlike the icon tile.
             textTileComplex.DisableTap();
             textTileComplex.DisableTouchLongPress();
-            textTileComplex.UpdateStateProperty(StateUtility.Focused, "Scale", new NUI.Vector3(TileViewModel.UIJson.focusScale, TileViewModel.UIJson.focusScale, 1.0f));
+            textTileComplex.UpdateStateProperty(StateUtility.Focused, "Scale", new global::Tizen.NUI.Vector3(TileViewModel.UIJson.focusScale, TileViewModel.UIJson.focusScale, 1.0f));
             MyFluxView.Add(textTileComplex);
             FSLogger.InfoC("CreateView end");
         }

@@ -29,7 +29,7 @@ namespace Tizen.TV.App.Menu
                 FontUtil.FontType.ValueTextTile,
                 TileViewModel.MenuID);
 
-            textTile.UpdateStateProperty(StateUtility.Focused, "Scale", new NUI.Vector3(TileViewModel.UIJson.focusScale, TileViewModel.UIJson.focusScale, 1.0f));
+            textTile.UpdateStateProperty(StateUtility.Focused, "Scale", new global::Tizen.NUI.Vector3(TileViewModel.UIJson.focusScale, TileViewModel.UIJson.focusScale, 1.0f));
             // Touch and tap are turned off after the focus scale is set and before the tile is
             // added to the view.
             textTile.DisableTouchAndTap();

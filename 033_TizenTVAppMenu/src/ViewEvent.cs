@@ -7,10 +7,12 @@ namespace Tizen.TV.App.Menu
     public class ViewEventArgs
     {
         public object[] Params;
-        public ViewEventArgs(object[] Params)
+        public ViewEventArgs(params object[] Params)
         {
             this.Params = Params;
         }
+
+        public static implicit operator ViewEventArgs(object[] param) => new ViewEventArgs(param);
     }
 
     public class ViewEventHandler : Singleton<ViewEventHandler>
@@ -33,7 +35,7 @@ namespace Tizen.TV.App.Menu
             }
         }
 
-        public bool SendViewEvent(ViewEvent e, object[] param = null)
+        public bool SendViewEvent(ViewEvent e, params object[] param)
         {
             return SendViewEvent(e, new ViewEventArgs(param));
         }

@@ -746,7 +746,11 @@ namespace Tizen.TV.DownloadableApplications
             DaDownloadCancel = WAS_EVENT_DOWNLOAD_CANCELED,
             DaInstallProgress = WAS_EVENT_INSTALL_PROGRESS,
             DaInstallSuccess = WAS_EVENT_INSTALL_SUCCESS,
-            DaInstallFail = WAS_EVENT_INSTALL_FALIED
+            DaInstallFail = WAS_EVENT_INSTALL_FALIED,
+            // Names the settings menu (033) uses for the built-in app reset.
+            BUILTIN_APP_RESET_START = WAS_EVENT_BUILTIN_APP_SERVICE_RESET_START,
+            BUILTIN_APP_SERVICE_RESET_PROGRESS = WAS_EVENT_BUILTIN_APP_SERVICE_RESET_PROGRESS,
+            BUILTIN_APP_SERVICE_RESET_SUCCESS = WAS_EVENT_BUILTIN_APP_SERVICE_RESET_END,
         }
 
         /// <summary>

@@ -19,6 +19,8 @@ namespace Tizen.TV.FLUX.Component
             // Names the FLUX lists use for the same two sounds.
             Scrollable = MoveNavigation,
             SelectSoft = Select,
+            // Name the settings menu (033) uses.
+            ArrowNavigation = MoveNavigation,
         }
 
         static readonly AudioFeedback instance = new AudioFeedback();

@@ -5,7 +5,7 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>
     /// ComponentType is Selection / Switch.
     /// </summary>
-    public class Switch : Selection
+    public partial class Switch : Selection
     {
         /// <summary>
         /// Initialize a new instance of the Switch class.

@@ -571,6 +571,24 @@ namespace Tizen.TV.FLUX.Component.Extension
             /// EditModeExited event on NList.
             /// </summary>
             EditModeExited = 15,
+            // Names the settings menu (033) uses: focus gained / moved / lost, focus entering the list, touch scroll, items changed.
+            ItemFocused = ItemFocusGained,
+            ItemBecomeFocused = ItemFocusGained,
+            ItemFocusedKeyEvent = FocusChange,
+            ItemFocus = FocusChange,
+            GroupItemFocus = FocusChange,
+            FocusChanged = FocusChange,
+            Focus = FocusChange,
+            FocusOverShortcutTab = FocusChange,
+            ItemFocusFinished = FocusChange,
+            SelectedItemChanged = FocusChange,
+            GroupFocus = FocusMoveIn,
+            ItemLostFocus = ItemFocusLost,
+            ItemUnfocused = ItemFocusLost,
+            Blur = ItemFocusLost,
+            StartTouchScroll = TouchScrollStarted,
+            ItemsChangingEnded = ItemInserted,
+            RlistdataReset = ItemDeleted,
         }
 
         /// <summary>

@@ -29,6 +29,11 @@ namespace Tizen.TV.FLUX.Component.Extension
         FitToBottom,
         FitToLeft,
         FitToRight,
+        // Names the settings menu (033) uses.
+        NONE = None,
+        SCROLL_TO_START = FitToTop,
+        GridScroll = FitToTop,
+        FocusScroll = Offset,
     }
 
     internal interface IVisibilityChecker

@@ -2,7 +2,7 @@
 // (033) shows its suggestion cards in: a looping list of its bridge's items (preset P_NBasicBanner_01).
 namespace Tizen.TV.FLUX.Component.Extension
 {
-    public class NBasicBanner : NList
+    public partial class NBasicBanner : NList
     {
         private bool enableLoop;
         private bool enableAutoScroll;

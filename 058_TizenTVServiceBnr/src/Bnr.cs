@@ -58,7 +58,10 @@ namespace Tizen.TV.Service.Bnr
             BNR_ERROR_INVALID_PARAMETER = 5,
             BNR_ERROR_BACKUP_UNAVAILABLE = 6,
             BNR_ERROR_UNKNOWN = 7,
-            OK = BNR_ERROR_SUCCESS // the name CoBA Core (061) uses
+            OK = BNR_ERROR_SUCCESS, // the name CoBA Core (061) uses
+            // Names the settings menu (033) uses.
+            None = BNR_ERROR_SUCCESS,
+            Unknown = BNR_ERROR_UNKNOWN,
         };
 
         /// <summary>

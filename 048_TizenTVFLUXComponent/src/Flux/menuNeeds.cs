@@ -110,7 +110,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A tile of a main/sub text, main image, check box, slider and a free component area.</summary>
-    public class TextTileComplex : TextTileBase
+    public partial class TextTileComplex : TextTileBase
     {
         private readonly TextBox mainText;
         private readonly TextBox subText;
@@ -349,7 +349,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A horizontal slider: Right raises, Left lowers the value (before the caller's own key handlers see the key).</summary>
-    public class BasicSliderH : SliderBase
+    public partial class BasicSliderH : SliderBase
     {
         public BasicSliderH(string presetName) : base(presetName, "BasicSliderH", "Right", "Left")
         {
@@ -682,7 +682,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A blurred, dimmed panel behind the menu.</summary>
-    public class BlurView : Component
+    public partial class BlurView : Component
     {
         public enum BlurViewType { Low, Medium, High }
 

@@ -89,6 +89,8 @@ namespace Tizen.TV.FLUX.Component
             RoundedCapsule,
             Left,
             Right,
+            // Name the settings menu (033) uses.
+            Somewhat = RoundedCapsule,
         }
     }
 
@@ -368,7 +370,7 @@ namespace Tizen.TV.FLUX.Component
     public partial class FluxLayoutParam
     {
         /// <summary>The layout type (the name 031 reads).</summary>
-        public LayoutTypes type => LayoutType;
+        public LayoutTypes type { get => LayoutType; set => LayoutType = value; }
     }
 
     public partial class Layout

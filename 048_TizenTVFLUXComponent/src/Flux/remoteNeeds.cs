@@ -216,7 +216,7 @@ namespace Tizen.TV.FLUX.Component
     public partial class Tooltip
     {
         /// <summary>The side of the tooltip its arrow points from.</summary>
-        public enum ArrowImagePosition { Top, Bottom, Left, Right, Up = Top, BOTTOM_CENTER = Bottom, BOTTOM_LEFT = Bottom, BOTTOM_RIGHT = Bottom }
+        public enum ArrowImagePosition { Top, Bottom, Left, Right, Up = Top, BOTTOM_CENTER = Bottom, BOTTOM_LEFT = Bottom, BOTTOM_RIGHT = Bottom, BottomRight = Bottom, TopLeft = Top, TopRight = Top }
 
         public Tooltip(string presetName, string text) : this(presetName)
         {

@@ -18,6 +18,8 @@ namespace Tizen.TV.FLUX.Component
         Default = MEDIUM,
         Smaller = SMALL,
         Larger = LARGE,
+        // Name the settings menu (033) uses.
+        Short = SMALL,
     }
 
     /// <summary>Bezier curves of the FLUX motions (x1, y1, x2, y2).</summary>

@@ -526,7 +526,7 @@ namespace Tizen.TV.FLUX.Component
         public TextTileSingleLine(string presetName = "C_TextTileSingleLine_01", bool focusable = true) : base(presetName, focusable) { }
     }
 
-    public class TextTileDoubleLine : TextTileBase
+    public partial class TextTileDoubleLine : TextTileBase
     {
         public TextTileDoubleLine(string presetName = "C_TextTileDoubleLine_01", bool focusable = true) : base(presetName, focusable) { }
     }
@@ -555,7 +555,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A vertical number spinner between MinValue and MaxValue; Up/Down step it, digits type it.</summary>
-    public class SpinControlV : SpinControlBase
+    public partial class SpinControlV : SpinControlBase
     {
         private int currentValue;
         private string typed = "";

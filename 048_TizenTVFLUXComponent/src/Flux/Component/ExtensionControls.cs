@@ -15,7 +15,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A scroll bar: the thumb shows which part of the content is in view.</summary>
-    public class ScrollBar : Component
+    public partial class ScrollBar : Component
     {
         public enum DirectionType { Vertical, Horizontal }
 
@@ -46,7 +46,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A divider line between items or groups (type "DividerV" / "DividerH" ...).</summary>
-    public class Divider : Component
+    public partial class Divider : Component
     {
         public Divider(string presetName) : base(presetName, "Divider")
         {

@@ -84,6 +84,24 @@ namespace Tizen.TV.FLUX.Component
         LayoutFlexVertical = FlexV,
         // A free layout places its children where they are, like Frame (023's popup layout).
         Free = Frame,
+        // Names the settings menu (033) uses: linear, vertical (top to bottom) and horizontal boxes; an absolute, page, grid or default layout stacks like Frame.
+        LayoutLinear = Linear,
+        LINEAR_LAYOUT = Linear,
+        Vertical = FlexV,
+        VBOX = FlexV,
+        Column = FlexV,
+        LAYOUT_TYPE_HORIZONTAL_TOP_TO_BOTTOM = FlexV,
+        LayoutHorizontal = FlexH,
+        HORIZONTAL_LAYOUT_LEFT = FlexH,
+        Row = FlexH,
+        LAYOUT_FLEXIBLE = FlexH,
+        LayoutAbsolute = Frame,
+        Page = Frame,
+        Default = Frame,
+        Dynamic = Frame,
+        FluxType = Frame,
+        GRID = Frame,
+        GridLayout = Frame,
     }
 
     public enum Aligns
@@ -139,6 +157,16 @@ namespace Tizen.TV.FLUX.Component
         // Names the channel apps (002/003) use: the start of the line.
         Start = TopLeft,
         Near = TopLeft,
+        // Names the settings menu (033) uses.
+        Middle = Center,
+        HORIZONTAL_CENTER = TopCenter,
+        CenterHorizontal = TopCenter,
+        CENTER_BEGIN = CenterLeft,
+        LineCenter = Center,
+        CenterBottom = BottomCenter,
+        ALIGN_TOP = TopCenter,
+        RightFill = CenterRight,
+        All = Center,
     }
 
     public enum ResizePolicyTypes
@@ -191,6 +219,24 @@ namespace Tizen.TV.FLUX.Component
         WrapByParent = Wrap,
         FitToContent = Wrap,
         Weighted = Shared,
+        // Names the settings menu (033) uses: follow the content, fill the parent, a fixed (unit) size, or the share beside a sibling.
+        WrapContent = Wrap,
+        Resizing = Wrap,
+        DependToChild = Wrap,
+        RESIZE_POLICY_USE_CONTENT = Wrap,
+        Fit = Wrap,
+        HEIGHT_MAXIMUM = Wrap,
+        WIDTH_MAXIMUM = Wrap,
+        FIT_TO_PARENT = MatchParent,
+        FillToWidth = MatchParent,
+        FillToParentConsiderMargin = MatchParent,
+        RESIZE_POLICY_FILL_TO_PARENT = MatchParent,
+        SIZE_RELATIVE_TO_PARENT = MatchParent,
+        RESIZE_POLICY_USE_ASSIGNED_SIZE = Fixed,
+        FixedSize = Fixed,
+        OwnSpaceUnit = Fixed,
+        UseSiblingX = Shared,
+        UseSiblingY = Shared,
     }
 
     public enum RearrangeRules

@@ -32,6 +32,11 @@ namespace Tizen.TV.FLUX.Component
             // Names 029 uses for the focus moving to another item.
             ItemFocused = FocusChanged,
             ListFocused = FocusChanged,
+            // Names the settings menu (033) uses: the focus events, and an item selected / unselected in a list.
+            GetFocusEvent = FocusChanged,
+            UpdateFocusInfo = FocusChanged,
+            ItemSelected = 50,
+            ItemUnSelected = 51,
         }
 
         public class ListEventArgs : EventArgs
@@ -180,7 +185,7 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>A vertical list of options of which one is selected (the drop-down of a button).</summary>
     public partial class ListOption : ListV
     {
-        public class ItemData
+        public partial class ItemData
         {
             public ItemData() { }
 
@@ -273,6 +278,12 @@ namespace Tizen.TV.FLUX.Component
             ClickOnHardKey = ButtonClicked,
             FocusChanged = 100,
             PopupCreated = 101,
+            // Names the settings menu (033) uses: a button chosen, focus moving, no focusable button left, a key grabbed by the popup.
+            ButtonSelect = ButtonClicked,
+            ButtonSelected = ButtonClicked,
+            OnFocus = FocusChanged,
+            Unfocusable = 102,
+            KeyGrabbed = 103,
         }
 
         public class ButtonEventArgs : EventArgs
