@@ -93,6 +93,23 @@ namespace Tizen.TV.FLUX.Component
         FULLALIGNED = Frame,
         FLEX_H = FlexH,
         Default2D = Frame,
+        // Names the settings menu (033) uses: linear, vertical (top to bottom) and horizontal boxes; an absolute, page, grid or default layout stacks like Frame.
+        LayoutLinear = Linear,
+        LINEAR_LAYOUT = Linear,
+        Vertical = FlexV,
+        VBOX = FlexV,
+        Column = FlexV,
+        LAYOUT_TYPE_HORIZONTAL_TOP_TO_BOTTOM = FlexV,
+        LayoutHorizontal = FlexH,
+        HORIZONTAL_LAYOUT_LEFT = FlexH,
+        Row = FlexH,
+        LAYOUT_FLEXIBLE = FlexH,
+        LayoutAbsolute = Frame,
+        Page = Frame,
+        Dynamic = Frame,
+        FluxType = Frame,
+        GRID = Frame,
+        GridLayout = Frame,
     }
 
     public enum Aligns
@@ -151,6 +168,16 @@ namespace Tizen.TV.FLUX.Component
         // Names the home app (005) uses.
         TopBegin = TopLeft,
         TL = TopLeft,
+        // Names the settings menu (033) uses.
+        Middle = Center,
+        HORIZONTAL_CENTER = TopCenter,
+        CenterHorizontal = TopCenter,
+        CENTER_BEGIN = CenterLeft,
+        LineCenter = Center,
+        CenterBottom = BottomCenter,
+        ALIGN_TOP = TopCenter,
+        RightFill = CenterRight,
+        All = Center,
     }
 
     public enum ResizePolicyTypes
@@ -211,6 +238,23 @@ namespace Tizen.TV.FLUX.Component
         FILLTOPARENT = MatchParent,
         FillToWidth = MatchParent,
         FillToBoth = MatchParent,
+        // Names the settings menu (033) uses: follow the content, fill the parent, a fixed (unit) size, or the share beside a sibling.
+        WrapContent = Wrap,
+        Resizing = Wrap,
+        DependToChild = Wrap,
+        RESIZE_POLICY_USE_CONTENT = Wrap,
+        Fit = Wrap,
+        HEIGHT_MAXIMUM = Wrap,
+        WIDTH_MAXIMUM = Wrap,
+        FIT_TO_PARENT = MatchParent,
+        FillToParentConsiderMargin = MatchParent,
+        RESIZE_POLICY_FILL_TO_PARENT = MatchParent,
+        SIZE_RELATIVE_TO_PARENT = MatchParent,
+        RESIZE_POLICY_USE_ASSIGNED_SIZE = Fixed,
+        FixedSize = Fixed,
+        OwnSpaceUnit = Fixed,
+        UseSiblingX = Shared,
+        UseSiblingY = Shared,
     }
 
     public enum RearrangeRules
