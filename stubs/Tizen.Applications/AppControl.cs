@@ -1,6 +1,7 @@
 // Stand-in for the platform's app controls: a launch request to another application is printed as one
 // line on standard output ("launch: <app id> <operation> key=value ...") and answered as launched (the
-// stand-in ApplicationManager then counts that application as running, in the foreground).
+// stand-in ApplicationManager then counts that application as running, in the foreground); an application
+// whose stand-in runs in this process (StandInApplications) also receives the request.
 using System;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
@@ -75,6 +76,7 @@ namespace Tizen.Applications
             SentRequests.Add(launchRequest);
             ApplicationManager.MarkLaunched(launchRequest.ApplicationId);
             Console.WriteLine("launch: " + launchRequest.ApplicationId + " " + launchRequest.Operation + launchRequest.ExtraData.Describe());
+            StandInApplications.Launch(launchRequest);
             if (replyAfterLaunching != null)
             {
                 var reply = new AppControl { ApplicationId = launchRequest.ApplicationId, Operation = launchRequest.Operation };

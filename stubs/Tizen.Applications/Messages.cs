@@ -1,14 +1,14 @@
-// Stand-in for the platform's message ports (Tizen.Applications.Messages): a message sent to a port of this
-// program's application that is listening here is delivered to it (a copy of the bundle, on the host loop);
-// a message to another application's port (not here) is printed as one line ("message: <app id> <port>
-// key=value ...") and dropped.
+// Stand-in for the platform's message ports (Tizen.Applications.Messages): a message sent to a port that is
+// listening here (this program's, or one of an application whose stand-in runs in this process, see
+// StandInApplications) is delivered to it (a copy of the bundle, on the host loop); a message to any other
+// application's port is printed as one line ("message: <app id> <port> key=value ...") and dropped.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace Tizen.Applications.Messages
 {
-    public class MessagePort : IDisposable
+    public partial class MessagePort : IDisposable
     {
         private static readonly List<MessagePort> listening = new List<MessagePort>();
 
@@ -73,19 +73,15 @@ namespace Tizen.Applications.Messages
                 Console.WriteLine("message: " + remoteAppId + " " + remotePortName + message.Describe());
                 return;
             }
-            var args = new MessageReceivedEventArgs(message.Copy(), new RemoteValues(ApplicationManager.CurrentApplication.ApplicationId, PortName));
+            var args = new MessageReceivedEventArgs(message.Copy(), new RemoteValues(AppId, PortName));
             HostLoop.Deliver(() => target.MessageReceived?.Invoke(target, args));
         }
 
         internal static MessagePort Find(string appId, string portName, bool trusted)
         {
-            if (appId != ApplicationManager.CurrentApplication.ApplicationId)
-            {
-                return null;
-            }
             lock (listening)
             {
-                return listening.FirstOrDefault(p => p.PortName == portName && p.trusted == trusted);
+                return listening.FirstOrDefault(p => p.AppId == appId && p.PortName == portName && p.trusted == trusted);
             }
         }
 

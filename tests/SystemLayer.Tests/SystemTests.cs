@@ -103,7 +103,7 @@ namespace SystemLayer.Tests
         [Fact]
         public void SessionBusIsReady()
         {
-            Assert.Equal(0, SysEventApi.WaitDbusReady(SysEventApi.BusType.SESSION_BUS));
+            Assert.Equal(1, SysEventApi.WaitDbusReady(SysEventApi.BusType.SESSION_BUS));
         }
 
         [Fact]

@@ -18,8 +18,8 @@ namespace Tizen.TV.System.SysEvent
         }
 
         /// <summary>
-        /// Blocks until the bus is ready or the timeout (milliseconds) passes; 0 when ready, else the
-        /// native error.
+        /// Blocks until the bus is ready or the timeout (milliseconds) passes; 1 when ready (as every
+        /// caller reads it), else 0 or the native error.
         /// </summary>
         public static int WaitDbusReady(BusType busType, uint timeout = 10000)
         {
