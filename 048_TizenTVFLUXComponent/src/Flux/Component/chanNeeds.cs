@@ -32,6 +32,10 @@ namespace Tizen.TV.FLUX.Component
             // Names 029 uses for the focus moving to another item.
             ItemFocused = FocusChanged,
             ListFocused = FocusChanged,
+            // Names the home app (005) uses.
+            FOCUS_TRANSITION = FocusChanged,
+            FOCUS_INITIALIZED = RequestFocused,
+            FOCUS_FAILED = FocusLeft,
         }
 
         public class ListEventArgs : EventArgs
@@ -273,6 +277,9 @@ namespace Tizen.TV.FLUX.Component
             ClickOnHardKey = ButtonClicked,
             FocusChanged = 100,
             PopupCreated = 101,
+            // Names the home app (005) uses.
+            Focused = FocusChanged,
+            ProcessedEvent = 102,
         }
 
         public class ButtonEventArgs : EventArgs
@@ -338,7 +345,7 @@ namespace Tizen.TV.FLUX.Component
 namespace Tizen.TV.FLUX.Component
 {
     /// <summary>The area of a layout where video is shown, with an overlay (AdditionalInfo) and a picture shown when there is no video.</summary>
-    public class MediaComponent : Component
+    public partial class MediaComponent : Component
     {
         public static readonly BindableProperty AlternativeResourceURLProperty =
             BindableProperty.Create(nameof(AlternativeResourceURL), typeof(string), typeof(MediaComponent), null,
