@@ -5,10 +5,8 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using static Tizen.TV.Service.CoBA.Common.AppEventProvider.AppResponse;
 using static Tizen.TV.Service.CoBA.Common.FSConfigAdapter;
 using static Tizen.TV.Service.CoBA.Common.FSConfigAdapter.StrKey;
-using static Tizen.TV.Service.CoBA.Core.PlatformIntegrator;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

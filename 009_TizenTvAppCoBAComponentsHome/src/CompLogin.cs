@@ -2,7 +2,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Util;
 using static Tizen.TV.Service.CoBA.Core.ComponentControl;
-using static Tizen.TV.Service.CoBA.BPI.Element;
+using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI;
 
 namespace Tizen.Tv.App.CoBA.Components.Home

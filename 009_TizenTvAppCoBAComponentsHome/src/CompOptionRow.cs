@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using static Tizen.TV.Service.CoBA.BPI.Element;
+using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;

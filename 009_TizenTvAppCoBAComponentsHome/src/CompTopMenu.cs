@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using static Tizen.Tv.App.CoBA.Components.Home.ResourceTab.Label;
 using static Tizen.TV.Service.CoBA.Common.FSConfigAdapter;
 using Vconf = Tizen.TV.System.Vconf;
 using VconfKeyNode = Tizen.TV.System.VconfKeyNode;

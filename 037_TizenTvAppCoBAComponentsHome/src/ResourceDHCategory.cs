@@ -49,6 +49,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             TV_SID_EDEN_MOVE_TO_TOP,
             TV_SID_EDEN_CADEC_INCORRECT_SOURCE,
             OK,
+            Users_Content_kws,
         }
 
         /// <summary>
@@ -65,6 +66,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                 case TextType.OK:
                     return ResourceHelper.Text("COM_SID_OK");
+                case TextType.Users_Content_kws:
+                    return ResourceHelper.Text("Users_Content_kws");
             }
             return "";
         }

@@ -243,6 +243,44 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             Always
         }
 
+        /// <summary>
+        /// Classifies a preview tile by its display window (extension display_from / display_until, UTC
+        /// seconds): no window is Always; before display_from is NotNow; inside the window (an empty or 0
+        /// display_until is open-ended) is Now; past display_until, or no data, is None.
+        /// </summary>
+        private ExpireTime CheckExpire(string id, ulong nowTime)
+        {
+            string data = pm.Data(id);
+            if (string.IsNullOrEmpty(data))
+            {
+                return ExpireTime.None;
+            }
+            DHPreviewData preview;
+            try
+            {
+                preview = DHPreviewData.Deserializer<DHPreviewData>(data);
+            }
+            catch (Exception)
+            {
+                return ExpireTime.None;
+            }
+            ulong.TryParse(preview?.extension?.display_from, out ulong from);
+            ulong.TryParse(preview?.extension?.display_until, out ulong until);
+            if (from == 0 && until == 0)
+            {
+                return ExpireTime.Always;
+            }
+            if (nowTime < from)
+            {
+                return ExpireTime.NotNow;
+            }
+            if (until == 0 || nowTime <= until)
+            {
+                return ExpireTime.Now;
+            }
+            return ExpireTime.None;
+        }
+
         public override bool GetItems(out string[] items)
         {
             FSLogger.DebugC("parent:%s1, InstanceID:%s2", parent?.Parent?.InstanceID, InstanceID);
