@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Tizen.TV.Broadcast.Hybridcast;
+using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;

@@ -145,7 +145,7 @@ namespace Tizen.Tv.App.CoBA.Components
         {
             try
             {
-                ResourceHelper.Prepare();
+                Home.ResourceHelper.Prepare();
             }
             catch (Exception e)
             {
