@@ -8,7 +8,6 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Core.Util;
 using static Tizen.TV.Service.CoBA.Common.FSConfigAdapter;
-using Utils = CompSource.UI.Utils;
 using Tizen.Applications.Exceptions;
 using Tizen.TV.Broadcast.TVService;
 using Core = Tizen.TV.Service.CoBA.Core;

@@ -4,24 +4,12 @@ using System.Text.Json;
 using System.Diagnostics;
 using System.Collections.Generic;
 
-using Tizen.TV.Service.ScreenOnScreen;
-using Tizen.TV.Service.ScreenOnScreen.Types;
-using Tizen.TV.Service.ScreenOnScreen.Types.Sourceinfo;
-using Tizen.TV.Service.SourceList.Vconf;
-using Tizen.TV.Service.SourceList.Vconf.Device;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.MessageBox;
-using Tizen.TV.Service.CoBA.BPI.EventSystem;
-using Tizen.TV.Service.CoBA.BPI.EventSystem.System;
-using Tizen.TV.Service.CoBA.BPI.JSON;
-using Tizen.TV.Service.CoBA.BPI.Logic.Event;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Core.Util;
-using Tizen.TV.Service.CoBA.Core.Logic.Source;
-using Tizen.TV.Service.CoBA.Core.Messaging.TV;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Broadcast.TVService.TV;
 using System.IO;
 
 namespace Tizen.Tv.App.CoBA.Components.Home

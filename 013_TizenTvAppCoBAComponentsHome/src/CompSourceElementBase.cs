@@ -9,7 +9,6 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Manager;
 
-using Tizen.Tv.App.SourceList;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

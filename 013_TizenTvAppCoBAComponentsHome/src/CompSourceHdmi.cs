@@ -9,7 +9,6 @@ using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.System.Mbr;
 using Tizen.TV.System;
 using Tizen.TV.Broadcast.TVService;
-using Tizen.TV.Service.CoBA.Framework.Common;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

@@ -15,7 +15,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
     /// Static helpers that decide whether multi-view can be used and launch it for a chosen input
     /// source.
     /// </summary>
-    public static class CompSourceMultiviewCommon
+    public static partial class CompSourceMultiviewCommon
     {
         /// <summary>
         /// Does nothing when the set lacks multi-view; otherwise asks the allocator to place the

@@ -2,10 +2,8 @@ using System;
 using System.IO;
 using System.Text.Json;
 using Tizen.Applications;
-using Tizen.TV.Service.ScreenOnScreen.Policy;
 using Tizen.TV.System;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.CoBA.Core.Policy;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.Tv.App.CoBA.Components.Home

@@ -7,12 +7,13 @@ using System.Threading.Tasks;
 using Tizen.Applications;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.ScreenOnScreen;
 
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
-    using static FSConstants;
+    // Core's source types (StrKey, imported below, has a member of that name); FSConstants was imported but
+    // never declared or used.
+    using SourceType = Tizen.TV.Service.CoBA.Core.Manager.SourceType;
     using static FSConfigAdapter;
     using static FSConfigAdapter.StrKey;
 

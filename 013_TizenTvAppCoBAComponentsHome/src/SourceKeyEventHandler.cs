@@ -9,10 +9,8 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Manager;
 using Tizen.TV.Service.CoBA.BPI;
 
-using Tizen.Tv.App.CoBA.Components.Broadcast;
 
 using Tizen.TV.System;
 using Tizen.TV.System.Config;

@@ -42,7 +42,14 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             SourceLauncherPreview,
             BrandLogo,
             FeaturedPreviewLayer,
-            SourcePreviewWithAnimation
+            SourcePreviewWithAnimation,
+            // The names the source components (013) use: a source's own resources, and its launcher tile.
+            SOURCE = SourcePreview,
+            Source = SourcePreview,
+            USB_C = SourcePreview,
+            Launcher = SourceLauncher,
+            TV = SourceLauncher,
+            SideMenu = SourceLauncher,
         }
 
         /// <summary>
@@ -62,7 +69,18 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             TV_SID_MULTIVIEW_CAOCT_LAUNCH,
             TV_SID_MULTI_VIEW_NAME_KR_REMOTE,
             TV_SID_ACC_MIX_CAOCT_FUNCTION_NOT_AVAIL_USING_KR_MULTIVIEW,
-            TV_SID_SETTINGS_CCJUL_MAGNIFICATION
+            TV_SID_SETTINGS_CCJUL_MAGNIFICATION,
+            // Texts the source components (013) name.
+            TVPLUS_DISABLED_TITLE,
+            TV_TIME_OUT_FORMAT,
+            GLOBAL_RETRY,
+            OK = Ok,
+            GLOBAL_CANCEL = Cancel,
+            TVPLUS_DISABLED_CONTENT = TVplusDisabledStatus,
+            LAUNCH = TV_SID_MULTIVIEW_CAOCT_LAUNCH,
+            MULTIVIEW = TV_SID_MULTI_VIEW_NAME_KR_REMOTE,
+            MV_SUPPORTED_DEVICE_FORMAT = TV_SID_CHI_HOME_MIX_CCJJUL_CURRENT_FUNCTION_UNAVAIL_INSTEAD,
+            MV_NOT_SUPPORTED_FORMAT = TV_SID_MVIEW_MIX_CANOV_CURRENT_FUNCTION_UNAVAIL_APP_INSTEAD,
         }
 
         /// <summary>
@@ -1414,6 +1432,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     return ResourceHelper.Text("TV_SID_ACC_MIX_CAOCT_FUNCTION_NOT_AVAIL_USING_KR_MULTIVIEW");
                 case TextType.TV_SID_SETTINGS_CCJUL_MAGNIFICATION:
                     return ResourceHelper.Text("TV_SID_SETTINGS_CCJUL_MAGNIFICATION");
+                case TextType.TVPLUS_DISABLED_TITLE:
+                    return ResourceHelper.Text("TV_SID_QUAVILOR_TV_PLUS");
+                case TextType.TV_TIME_OUT_FORMAT:
+                    return ResourceHelper.Text("TV_SID_MIX_TIME_OUT_TRY_AGAIN");
+                case TextType.GLOBAL_RETRY:
+                    return ResourceHelper.Text("COM_SID_RETRY");
                 default:
                     return "Wrong Type:" + type.ToString();
             }

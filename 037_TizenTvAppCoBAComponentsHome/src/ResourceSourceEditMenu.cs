@@ -18,7 +18,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             GAME_CONSOLE,
             PC,
             DISC_PLAYER,
-            HOME_THEATER
+            HOME_THEATER,
+            // The name the source components (013) use.
+            UNKNOWN = None,
         };
 
         /// <summary>

@@ -10,3 +10,16 @@ namespace Tizen.TV.Service.CoBA.Common
         V10 = 10,
     }
 }
+
+namespace Tizen.TV.Service.CoBA.Common
+{
+    // The form the source components (013) call: Run<object>(o => ...) with no argument object.
+    public partial class FSTimeoutCall
+    {
+        /// <summary>Run a callback of any argument type with a default argument and the default timeout.</summary>
+        public static bool Run<T>(FunctionCall<T> func)
+        {
+            return Run<T>(func, default(T), DefaultTimeoutMs, false);
+        }
+    }
+}

@@ -19,6 +19,8 @@ namespace Tizen.TV.Service.CoBA.Core
             ApkFile,
             MediaLauncher,
             LauncherBookmarks,
+            // The source tile's info card (013).
+            INFOCARD,
         }
 
         public enum AddType

@@ -34,7 +34,9 @@ namespace Tizen.TV.Service.CoBA.Core
         public enum Status
         {
             Normal,
-            WaitingForUserResponse
+            WaitingForUserResponse,
+            // The name the source components (013) use.
+            WAIT = WaitingForUserResponse,
         }
 
         public Status status = Status.Normal;

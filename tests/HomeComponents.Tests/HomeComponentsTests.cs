@@ -60,6 +60,19 @@ namespace HomeComponents.Tests
         }
 
         [Fact]
+        public void ComponentManager_FindsTheSourceClassesInTheNewhomePackage()
+        {
+            ComponentManager manager = Singleton<ComponentManager>.GetInstance();
+
+            manager.LoadDllComponents(Newhome, Newhome.RootPath + "/shared/res/", true, false);
+
+            Assert.True(manager.AvailableClassID("s/source"));
+            Assert.True(manager.AvailableClassID("s/source.layer"));
+            Assert.True(manager.AvailableClassID("s/source.layer.tv"));
+            Assert.True(manager.AvailableClassID("s/source.layer.hdmi"));
+        }
+
+        [Fact]
         public void PreviewRow_ShowsTilesInsideTheirDisplayWindowOnly()
         {
             PreviewManager pm = PreviewManager.GetInstance();

@@ -86,6 +86,12 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             none = None,
             current = Selected,
             vc = Selected_TVPlus,
+            // The names the source components (013) use: TV Plus selected, and the tuner's states
+            // while its tile waits for focus or for its thumbnail.
+            TVPLUS = Selected_TVPlus,
+            RingPlus = Selected_TVPlus,
+            FocusMonitoring = 3,
+            ReadyForThumbnail = 4,
         }
         public class SourceInfoStatus
         {

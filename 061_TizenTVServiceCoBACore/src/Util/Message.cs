@@ -27,6 +27,8 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             CISBlock = 4,
             NETWORK_DISABLE = NetworkDisable,
             DISCLAIMER_WARNING = DisclaimerWarning,
+            // The name the source components (013) use.
+            DisclaimerDlg = DisclaimerWarning,
         };
 
         /// <summary>

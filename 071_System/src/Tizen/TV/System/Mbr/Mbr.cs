@@ -83,7 +83,7 @@ namespace Tizen.TV.System.Mbr
     /// The multi-brand remote: the activities set up on the inputs, the current activity, and the
     /// keys and channel numbers sent to the controlled devices. A lookup that finds nothing gives null.
     /// </summary>
-    public static class Mbr
+    public static partial class Mbr
     {
         private const int KeyMapSize = 64;
         private static readonly Dictionary<(MBREventCallBack, IntPtr), Interop.Mbr.EventCallback> registrations = new Dictionary<(MBREventCallBack, IntPtr), Interop.Mbr.EventCallback>();
