@@ -33,7 +33,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
   /// <summary>
   /// Class CompSettingCommon.
   /// </summary>
-  public sealed class CompSettingCommon
+  public sealed partial class CompSettingCommon
   {
     /// <summary>
     /// The process name

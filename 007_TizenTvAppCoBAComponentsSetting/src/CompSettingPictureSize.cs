@@ -2,8 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using Tizen.TV.Broadcast.TVService;
+using Tizen.TV.Broadcast.TVService.Types;
+using Types = Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
+using ITimer = Tizen.TV.Service.CoBA.BPI.Library.ITimer;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
@@ -93,11 +96,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             FSLogger.DebugC("RegisterUpdateHandler");
             FSConfigAdapter.GetInstance().RegisterConfigIntChanged(CompSettingCommon.VCONF_HOME_SETTING_CHANGED, this);
-            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.SharedKey.MM_PLAYER_FOREGROUND, this);
-            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.SharedKey.QUICK_SETTING_PICTURE_OPTION_CHANGE, this);
-            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.SharedKey.PICTURE_ENABLE_VIDEO, this);
-            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.SharedKey.PICTURE_ENABLE_MM_VIDEO, this);
-            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.SharedKey.PICTURE_ENABLE_MM_PHOTO, this);
+            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.MM_PLAYER_FOREGROUND, this);
+            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.QUICK_SETTING_PICTURE_OPTION_CHANGE, this);
+            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.PICTURE_ENABLE_VIDEO, this);
+            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.PICTURE_ENABLE_MM_VIDEO, this);
+            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.PICTURE_ENABLE_MM_PHOTO, this);
             Singleton<CompSettingEnableChecker>.GetInstance().RegisterEnableChanged(CompSettingEnableChecker.PICTURE_SIZE_MENU_ID, this);
             Singleton<CompSettingEnableChecker>.GetInstance().RegisterEnableChanged(CompSettingEnableChecker.PICTURE_SIZE_VIDEO, this);
             Singleton<CompSettingEnableChecker>.GetInstance().RegisterEnableChanged(CompSettingEnableChecker.PICTURE_SIZE_MYCONTENTS_VIDEO, this);
@@ -115,11 +118,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             FSLogger.DebugC("UnregisterUpdateHandler");
             FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(CompSettingCommon.VCONF_HOME_SETTING_CHANGED, this);
-            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.SharedKey.MM_PLAYER_FOREGROUND, this);
-            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.SharedKey.QUICK_SETTING_PICTURE_OPTION_CHANGE, this);
-            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.SharedKey.PICTURE_ENABLE_VIDEO, this);
-            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.SharedKey.PICTURE_ENABLE_MM_VIDEO, this);
-            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.SharedKey.PICTURE_ENABLE_MM_PHOTO, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.MM_PLAYER_FOREGROUND, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.QUICK_SETTING_PICTURE_OPTION_CHANGE, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.PICTURE_ENABLE_VIDEO, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.PICTURE_ENABLE_MM_VIDEO, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.PICTURE_ENABLE_MM_PHOTO, this);
             Singleton<CompSettingEnableChecker>.GetInstance().UnregisterEnableChanged(CompSettingEnableChecker.PICTURE_SIZE_MENU_ID, this);
             Singleton<CompSettingEnableChecker>.GetInstance().UnregisterEnableChanged(CompSettingEnableChecker.PICTURE_SIZE_VIDEO, this);
             Singleton<CompSettingEnableChecker>.GetInstance().UnregisterEnableChanged(CompSettingEnableChecker.PICTURE_SIZE_MYCONTENTS_VIDEO, this);
@@ -376,7 +379,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 string videoPictureSizeList = null;
                 if (PictureSizeCommon.IsMMPlayerForeground())
                 {
-                    FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.SharedKey.PICTURE_ENABLE_VIDEO, out videoPictureSizeList);
+                    FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.PICTURE_ENABLE_VIDEO, out videoPictureSizeList);
                     FSLogger.DebugC("videoPictureSizeList: %s1", videoPictureSizeList);
                     if (!string.IsNullOrEmpty(videoPictureSizeList))
                     {
@@ -512,7 +515,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 {
                     if (PictureSizeCommon.IsMMPlayerForeground())
                     {
-                        FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.SharedKey.MM_PICTURE_SIZE_TYPE, out int pictureSizeType);
+                        FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.MM_PICTURE_SIZE_TYPE, out int pictureSizeType);
                         // The player reports the same numbering as the local enum, so the int is
                         // cast without a range check; an unknown number gives a value the switch
                         // in AcceleratorInfo logs as a wrong type.
@@ -563,7 +566,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 // lookup for it would throw KeyNotFoundException.
                 string sizeControlValue = pictureSizePayloadData[pictureSize];
                 FSLogger.DebugC("Set sizeControlValue: %s1", sizeControlValue);
-                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.SharedKey.QUICK_SETTING_PICTURE_OPTION_CHANGE, sizeControlValue);
+                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.QUICK_SETTING_PICTURE_OPTION_CHANGE, sizeControlValue);
             }
             else
             {

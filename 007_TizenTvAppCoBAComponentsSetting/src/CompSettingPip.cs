@@ -7,7 +7,7 @@ using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.System.Avoc;
 using System;
 
-using ResPip = Tizen.Tv.App.CoBA.ResourceEden.Setting.ResourcePip;
+using ResPip = Tizen.Tv.App.CoBA.Components.Setting.ResourcePip;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

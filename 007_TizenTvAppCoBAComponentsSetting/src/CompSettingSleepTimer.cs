@@ -5,7 +5,7 @@ using Tizen.TV.Service.CoBA.Common;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using ResourceSleepTimer = ResourceEdenSetting.ResourceSleepTimer;
+using ResourceSleepTimer = Tizen.Tv.App.CoBA.Components.Setting.ResourceSleepTimer;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting {
     /// <summary>

@@ -12,7 +12,6 @@ using Tizen.TV.Multimedia;
 using Tizen.TV.System;
 using Tizen.TV.System.Boost;
 using Tizen.Tv.App.CoBA.Components;
-using Tizen.TV.Service.ServiceElement;
 using Tizen.TV.Connectivity.Datamgr;
 using Tizen.TV.Accessory.Usbsound;
 using Tizen.TV.Network.Speaker;

@@ -5,7 +5,6 @@ using System.Text.Json.Nodes;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
-using DataOut = Tizen.TV.Service.ServiceElementData.DataOut100;
 
 using Core = Tizen.TV.Service.CoBA.Core;
 

@@ -7,7 +7,6 @@ using TVSvc = Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Service.CoBA.BPI;
 using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Common;
-using DataOut = Tizen.TV.Service.ServiceElementData.DataOut100;
 
 using Core = Tizen.TV.Service.CoBA.Core;
 
@@ -61,7 +60,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 // answer instead of running here.
                 if (SoundOutputCommon.FlagCenterSpeaker == true)
                 {
-                    SoundTvOutputRoute soundOutputType = SoundOutputUpdater.GetCurrentData(false).soundOutputType;
+                    SoundTvOutputRoute soundOutputType = (SoundTvOutputRoute)SoundOutputUpdater.GetCurrentData(false).soundOutputType;
                     if (soundOutputType == SoundTvOutputRoute.CenterSpeakerMode ||
                         soundOutputType == SoundTvOutputRoute.CenterSpeakerOffMode)
                     {

@@ -1,4 +1,3 @@
-using Tizen.TV.Broadcast.TVService.Manager;
 using Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.ContextAware;
 using Tizen.TV.Service.CoBA.BPI;
@@ -7,8 +6,6 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.System;
 
-using Supermode = Tizen.TV.System.Supermode;
-using static Tizen.TV.Broadcast.TVService.Manager.ChannelSubtitleManager;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting {
     /// <summary>

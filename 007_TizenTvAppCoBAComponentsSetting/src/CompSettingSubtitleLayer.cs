@@ -1,5 +1,6 @@
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
+using Tizen.TV.Service.CoBA.Common;
 
 
 namespace Tizen.Tv.App.CoBA.Components.Setting {

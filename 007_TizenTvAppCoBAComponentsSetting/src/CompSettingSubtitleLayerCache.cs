@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Core;
+using Tizen.TV.Service.CoBA.Common;
 
 
 namespace Tizen.Tv.App.CoBA.Components.Setting {

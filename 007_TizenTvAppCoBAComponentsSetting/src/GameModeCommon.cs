@@ -4,6 +4,7 @@ using Tizen.TV.System.Avoc;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.API.Interface;
 using Tizen.TV.Broadcast.TVService.Types;
+using Tizen.TV.Service.CoBA.BPI;
 using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.Settings;

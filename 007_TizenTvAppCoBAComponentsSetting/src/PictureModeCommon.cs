@@ -96,6 +96,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             AdativePictureHdr = 589825,
             ComfortPicture = 589826,
             ComfortPictureHdr = 589827,
+            AIPicture = 589826,
+            AIPictureHdr = 589827,
             AICustomization = 589828,
             AICustomizationHdr = 589829,
             FilmMaker = 655360,

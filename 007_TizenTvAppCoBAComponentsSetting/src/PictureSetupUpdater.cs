@@ -1,6 +1,7 @@
 using System;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
+using Common = Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

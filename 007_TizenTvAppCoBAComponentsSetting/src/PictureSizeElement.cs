@@ -3,7 +3,7 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 
-using ResPictureSize = Tizen.Tv.App.CoBA.ResourceEden.Setting.ResourcePictureSize;
+using ResPictureSize = Tizen.Tv.App.CoBA.Components.Setting.ResourcePictureSize;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

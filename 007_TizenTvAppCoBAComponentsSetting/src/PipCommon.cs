@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Common;
 using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 
-using ResPip = Tizen.Tv.App.CoBA.ResourceEden.Setting.ResourcePip;
+using ResPip = Tizen.Tv.App.CoBA.Components.Setting.ResourcePip;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

@@ -6,7 +6,6 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Multimedia;
-using DataOut = Tizen.TV.Service.ServiceElementData.DataOut100;
 
 using Core = Tizen.TV.Service.CoBA.Core;
 

@@ -34,6 +34,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             HeadPhone           = 13,
             UsbHeadSet          = 15,
             TVDualSoundFrame    = 16,
+            // The sound-frame outputs (one Sound Frame and its Eco and cable/wall variants).
+            TVSoundFrame = 19,
+            TVSoundFrameECO = 20,
+            TVSoundFrame_Cable_Wall = 21,
             OpticalBass         = 18,
             HDMIBass            = 17
         }

@@ -2,7 +2,6 @@ using System.Text.Json.Nodes;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
-using DataOut = Tizen.TV.Service.ServiceElementData.DataOut100;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

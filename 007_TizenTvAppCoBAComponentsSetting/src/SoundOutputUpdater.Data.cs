@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using SoundOutputElementCommon;
+using static Tizen.Tv.App.CoBA.Components.Setting.SoundOutputElementCommon;
 using Tizen.TV.Multimedia;
 using Tizen.TV.Network.BluetoothDevice;
 using Tizen.TV.Network.Speaker;
@@ -15,7 +15,7 @@ using System.Text.Json;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Application.SystemInfo;
-using static SystemInfoServiceDefine;
+using static Tizen.TV.Application.SystemInfo.SystemInfoServiceDefine;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using SoundOutputElementCommon;
+using static Tizen.Tv.App.CoBA.Components.Setting.SoundOutputElementCommon;
 using Tizen.TV.Multimedia;
 using Tizen.TV.Network.BluetoothDevice;
 using Tizen.TV.Network.Speaker;
@@ -135,7 +135,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 {
                     // Throws KeyNotFoundException if currentKey is not in the current list; the
                     // catch below turns that into a false return.
-                    soundOutput = currSoundOutputDataDict[currentKey].soundOutputType;
+                    soundOutput = (sound_tv_out_route_t)currSoundOutputDataDict[currentKey].soundOutputType;
                     FSLogger.ErrorC("soundOutput: %s1, speakerSelection: %s2", FSLogger.GetEnumName(currSoundOutputDataDict[currentKey].soundOutputType),
                                                             FSLogger.GetEnumName(soundOutput));
                 }

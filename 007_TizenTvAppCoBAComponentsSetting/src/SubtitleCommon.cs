@@ -1,7 +1,5 @@
 using Tizen.TV.Broadcast.TVService.Types;
-using static Tizen.TV.Broadcast.TVService.Manager.ChannelSubtitleManager;
 using Tizen.TV.Service.CoBA.Common;
-using Supermode = Tizen.TV.System.Supermode;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting {
     public sealed class SubtitleCommon {

@@ -1,5 +1,4 @@
 using Tizen.TV.Broadcast.TVService.Types;
-using static Tizen.TV.Broadcast.TVService.Manager.ChannelSubtitleManager;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting {
     /// <summary>

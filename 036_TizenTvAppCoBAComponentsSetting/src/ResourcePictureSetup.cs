@@ -20,7 +20,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Brightness,
             Backlight,
             CellLight,
-            PictureSetup
+            PictureSetup,
+            // The names the quick-settings component (007) uses.
+            picture_settings = PictureSetup,
+            picture_settings_dlv1 = Brightness,
+            picture_settings_dlv2 = Backlight,
+            expert_settings = PictureSetup,
         }
 
         /// <summary>

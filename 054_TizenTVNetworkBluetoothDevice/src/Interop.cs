@@ -32,7 +32,9 @@ namespace Tizen.TV.Network.BluetoothDevice
     {
         None = 0,
         InProgress = 1,
-        Done = 2
+        Done = 2,
+        // The name the quick settings (007) use.
+        BLUETOOTH_SPEAKER_CONNECTED = Done,
     }
 
     internal static class Interop

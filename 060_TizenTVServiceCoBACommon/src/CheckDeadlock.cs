@@ -7,7 +7,7 @@ namespace Tizen.TV.Service.CoBA.Common
     /// Registers the calling thread with the watchdog for the length of a using block, so a block
     /// that is still running after about 50 ticks gets logged.
     /// </summary>
-    public class CheckDeadlock : IDisposable
+    public partial class CheckDeadlock : IDisposable
     {
         private string member;
         private string source;

@@ -355,6 +355,10 @@ namespace Tizen.TV.Service.CoBA.Common
             WebAppChanged,
             WizardAutoDetectStart,
             __PRIVATE_APPSYNC_H_READY,
+            // The quick settings (007).
+            QUICK_SETTING_PICTURE_OPTION_CHANGE,
+            MM_PLAYER_FOREGROUND,
+            MM_PICTURE_SIZE_TYPE,
         }
 
         /// <summary>Every string setting name the CoBA parts use.</summary>
@@ -561,6 +565,11 @@ namespace Tizen.TV.Service.CoBA.Common
             YoutubeUrl,
             fullscrreen_appid,
             show_window_state,
+            // The quick settings (007).
+            PICTURE_ENABLE_VIDEO,
+            PICTURE_ENABLE_MM_VIDEO,
+            PICTURE_ENABLE_MM_PHOTO,
+            QUICK_SETTING_PICTURE_OPTION_CHANGE,
         }
 
         /// <summary>Values of the home visibility setting.</summary>

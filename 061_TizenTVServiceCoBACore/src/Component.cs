@@ -1075,7 +1075,11 @@ namespace Tizen.TV.Service.CoBA.Core
             FocusGained,
             FocusLost,
             Show,
-            Hide
+            Hide,
+            // The names the quick settings (007) use.
+            CREATED = Add,
+            DELETED = Remove,
+            SETTING_CHILD_SELECTED = Selected,
         }
     }
 }

@@ -5,7 +5,7 @@ namespace Tizen.TV.Service.CoBA.Core
     /// <summary>
     /// Base cache that holds no items; GetItems returns false with null output unless overridden.
     /// </summary>
-    public class ComponentCache
+    public partial class ComponentCache
     {
         protected Component m_component = null;
 

@@ -15,7 +15,7 @@ namespace Tizen.TV.Service.CoBA.Core
 	///
 	/// @ingroup Fiber_CoBAComponent
 	///
-	public class ComponentControl
+	public partial class ComponentControl
 	{
 		private const string PREFIX_EXTRA_SECTIONS = "extrasection&";
 		public List<Component> listComponent = new List<Component>();

@@ -62,6 +62,10 @@ namespace Tizen.TV.Multimedia
         SoundTvOutputRouteMovie = 19,
         SoundTvOutputRouteNews = 20,
         SoundTvOutputRouteStudio = 21,
+        // The routes the quick settings (007) name.
+        SoundTvOutputExtReceiver = Receiver,
+        SoundTvOutputMultiRoom = 22,
+        SoundTvOutputBTLowLatency = 23,
     }
 
     public class SpeakerSelectionChangeEvent : EventArgs

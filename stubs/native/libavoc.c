@@ -10,7 +10,7 @@
 
 enum { PICTURE_MODE, SOUND_MODE, BACKLIGHT, CONTRAST, SHARPNESS, GAME_MODE, GAME_BOOST, COLOR_TONE, COLOR_SPACE,
        DYNAMIC_CONTRAST, AUTO_MOTION, ENERGY_SAVING, COLOR_STRENGTH, COLOR_TINT, BALANCE, EQ7 /* 7 bands */,
-       AI_ILLUMINATION = EQ7 + 7, AI_AUDIO_SCENE, PANEL_MUTE, NEW_HOME, FOCUS_MODE, SCALE, SETTINGS };
+       AI_ILLUMINATION = EQ7 + 7, AI_AUDIO_SCENE, PANEL_MUTE, NEW_HOME, FOCUS_MODE, SCALE, AUDIO_FORMAT, SETTINGS };
 #define DESKTOPS 4
 
 static int values[DESKTOPS][SETTINGS];
@@ -206,3 +206,8 @@ static int read_zero(int *v) { if (!v) return -1; *v = 0; return 0; }
 int avoc_get_hdr_status(int *on_off) { return read_zero(on_off); }
 int avoc_get_hdr_type(int *type) { return read_zero(type); }
 int avoc_get_graphic_card_type(int *type) { return read_zero(type); }
+
+/* The digital audio output format: every format is available (0 = OK), the one set is the one read. */
+int avoc_check_audio_format(int format) { return 0; }
+int avoc_set_audio_format(int format) { return set(0, AUDIO_FORMAT, format); }
+int avoc_get_audio_format(int *format) { return get(0, AUDIO_FORMAT, format); }

@@ -48,11 +48,15 @@ namespace Tizen.TV.Broadcast.TVService.Types
         [Tag(4)]
         public string apdPresentationName;
         [Tag(5)]
-        public bool IsAudioDescription;
+        public bool isAudioDescription;
         [Tag(6)]
-        public bool IsDialogueEnhancement;
+        public bool isDialogueEnhancement;
         [Tag(7)]
-        public bool IsSpokenSubtitles;
+        public bool isSpokenSubtitles;
+
+        public bool IsAudioDescription() => isAudioDescription;
+        public bool IsDialogueEnhancement() => isDialogueEnhancement;
+        public bool IsSpokenSubtitles() => isSpokenSubtitles;
     }
 
     /// <summary>A hybrid subtitle track.</summary>

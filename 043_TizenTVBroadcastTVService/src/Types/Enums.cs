@@ -120,6 +120,7 @@ namespace Tizen.TV.Broadcast.TVService.Types
         ChangeCategoryOrder = 8,
         ChangedAtsc3InsecureFlag = 9,
         ChangedPicSize = 10,
+        PICTURE_FORMAT_CHANGED = ChangedPicSize,
         ChannelSearchCompleted = 11,
         ContextAware = 12,
         HBBTV_SET_AUDIO_TRACK_SIGNAL = 13,

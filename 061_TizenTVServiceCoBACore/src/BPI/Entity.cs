@@ -7,7 +7,7 @@ namespace Tizen.TV.Service.CoBA.BPI
     /// (the class ID alone when there is no instance). It holds its visual states (Elements) and the
     /// one shown now (CurrentElement).
     /// </summary>
-    public abstract class Entity
+    public abstract partial class Entity
     {
         public string ClassID { get; set; }
 

@@ -2,7 +2,7 @@ using System;
 
 namespace Tizen.TV.System.Config
 {
-    public class system_info
+    public partial class system_info
     {
         public static bool GetPlatformBoolean(string key)
         {

@@ -3,6 +3,7 @@ using System.Runtime.Loader;
 using Tizen.TV.Application;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
+using Tizen.Tv.App.CoBA.Components.Setting;
 using static Tizen.Tv.App.CoBA.Components.Setting.Globals;
 
 namespace Tizen.Tv.App.CoBA.Components
