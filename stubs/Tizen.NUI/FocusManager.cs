@@ -1,7 +1,7 @@
 // Stand-in for the toolkit's keyboard focus manager (Tizen.NUI.FocusManager): keeps the focused view,
 // raises FocusGained/FocusLost and FocusChanged, and moves focus on arrow keys that no view consumed:
 // the view's own Left/Right/Up/DownFocusableView first, else the custom algorithm, else the
-// PreFocusChange handler, else the nearest focusable shown view in that direction on the window.
+// PreFocusChange handler (null: the default), else the nearest focusable shown view in that direction on the window.
 using System;
 using System.Collections.Generic;
 using Tizen.NUI.BaseComponents;
@@ -117,7 +117,8 @@ namespace Tizen.NUI
                 }
                 else if (PreFocusChange != null)
                 {
-                    proposed = PreFocusChange(this, new PreFocusChangeEventArgs { CurrentView = current, ProposedView = nearest, Direction = direction });
+                    // A handler that proposes no view leaves the move to the default algorithm.
+                    proposed = PreFocusChange(this, new PreFocusChangeEventArgs { CurrentView = current, ProposedView = nearest, Direction = direction }) ?? nearest;
                 }
                 else
                 {
@@ -216,7 +217,7 @@ namespace Tizen.NUI
                     case View.FocusDirection.Down: main = dy; side = Math.Abs(dx); break;
                     default: continue;
                 }
-                if (main <= 0)
+                if (main <= 0 || !IsCandidate(current, v, direction))
                 {
                     continue;
                 }
@@ -233,6 +234,24 @@ namespace Tizen.NUI
                 return i >= 0 && i < candidates.Count ? candidates[i] : null;
             }
             return best;
+        }
+
+        /// <summary>As the toolkit's focus finder: a view lies in the direction when its rectangle moves past
+        /// the current one's that way (a view that covers the current one, such as a full-screen layer, does not).</summary>
+        private static bool IsCandidate(View current, View v, View.FocusDirection direction)
+        {
+            var s = current.ScreenPosition;
+            var d = v.ScreenPosition;
+            float sl = s.X, st = s.Y, sr = s.X + current.SizeWidth, sb = s.Y + current.SizeHeight;
+            float dl = d.X, dt = d.Y, dr = d.X + v.SizeWidth, db = d.Y + v.SizeHeight;
+            switch (direction)
+            {
+                case View.FocusDirection.Left: return (sr > dr || sl >= dr) && sl > dl;
+                case View.FocusDirection.Right: return (sl < dl || sr <= dl) && sr < dr;
+                case View.FocusDirection.Up: return (sb > db || st >= db) && st > dt;
+                case View.FocusDirection.Down: return (st < dt || sb <= dt) && sb < db;
+            }
+            return false;
         }
 
         private static Vector2 Centre(View v)

@@ -18,6 +18,10 @@ namespace MyContents.Tests
             {
                 File.WriteAllText(Path.Combine(media, name), "x");
             }
+            // Dates rise with the names: a sort by date (newest first) reverses the title order.
+            File.SetLastWriteTime(Path.Combine(media, "a_song.mp3"), new DateTime(2020, 1, 1));
+            File.SetLastWriteTime(Path.Combine(media, "b_clip.mp4"), new DateTime(2021, 1, 1));
+            File.SetLastWriteTime(Path.Combine(media, "c_photo.jpg"), new DateTime(2022, 1, 1));
             var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
             {
                 RedirectStandardInput = true,
@@ -75,6 +79,24 @@ namespace MyContents.Tests
             Assert.Contains("launch: org.tizen.mycontent-photo-player-tv", output);
             Assert.Contains("file_name=c_photo.jpg", output);
             Assert.DoesNotContain("launch: org.tizen.mycontent-video-player-tv", output);
+        }
+    
+        [Fact]
+        public void SortByDateFromTheFooterListsTheNewestFileFirst()
+        {
+            // Down leaves the grid for the footer (Filter By), Right to Sort By, OK opens it, Down to Date, OK.
+            string screen = LastScreen(Run("wait 1500\nDown\nRight\nReturn\nDown\nReturn\nwait 1500\n"));
+            Assert.Contains("text=\"Sort By : Date\"", screen);
+            Assert.True(screen.IndexOf("text=\"c_photo.jpg\"") < screen.IndexOf("text=\"a_song.mp3\""));
+        }
+
+        [Fact]
+        public void FilterByPhotosListsOnlyThePhotos()
+        {
+            string screen = LastScreen(Run("wait 1500\nDown\nReturn\nDown\nDown\nReturn\nwait 1500\n"));
+            Assert.Contains("text=\"Filter By : Photos\"", screen);
+            Assert.Contains("TextLabel \"MainText\" text=\"c_photo.jpg\"", screen);
+            Assert.DoesNotContain("text=\"a_song.mp3\"", screen);
         }
     }
 }

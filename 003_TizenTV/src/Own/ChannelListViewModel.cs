@@ -413,7 +413,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         {
             if (e.EventType == ListBase.ListEventType.FocusChanged)
             {
-                int index = e.param[1];
+                int index = e.param[3];
                 lastFocusedSelectAll = false;
                 if (moveEnabled)
                 {

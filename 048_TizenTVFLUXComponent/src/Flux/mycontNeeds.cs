@@ -227,7 +227,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A button that opens a drop-down option list under it.</summary>
-    public partial class ButtonDropDown : Component
+    public partial class ButtonDropDown : ButtonBase
     {
         private readonly TextLabel label = new TextLabel { Name = "Text" };
         private readonly ListOption listOption = new ListOption { Name = "ListOption" };

@@ -17,7 +17,14 @@ namespace Tizen.TV.FLUX
     {
         public UnitSize MinimumUnitSize { get; set; }
 
-        public UnitSize MaximumUnitSize { get; set; }
+        private UnitSize maximumUnitSize;
+
+        /// <summary>The largest size the view may take; by default the window's size.</summary>
+        public UnitSize MaximumUnitSize
+        {
+            get => maximumUnitSize ??= TVWindow.GetWindowUnitSize(Window.Instance);
+            set => maximumUnitSize = value;
+        }
     }
 }
 
@@ -25,9 +32,10 @@ namespace Tizen.TV.FLUX.Component
 {
     public partial class RootLayout
     {
-        /// <summary>A root layout shown on a window layer (it is added to the layer).</summary>
+        /// <summary>A root layout shown on a window layer (it is added to the layer and takes the window's size).</summary>
         public RootLayout(Layer parent, LayoutTypes type, bool enableDefaultBackground) : this(type)
         {
+            UnitSize = TVWindow.GetWindowUnitSize(Window.Instance);
             parent?.Add(this);
         }
 

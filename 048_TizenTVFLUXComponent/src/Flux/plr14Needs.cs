@@ -1,36 +1,32 @@
 // FLUX core additions for part 029 (My Contents), branch plr14.
-using System;
 using System.Collections.Generic;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
 
 namespace Tizen.TV.FLUX.Component
 {
-    public partial class GridH
+    public partial class ListOption
     {
-        private readonly Dictionary<EventHandler<ListEventArgs>, EventHandler<ListEventArgs>> fromToHandlers =
-            new Dictionary<EventHandler<ListEventArgs>, EventHandler<ListEventArgs>>();
+        private readonly Dictionary<EventHandlerWithReturnType<object, View.KeyEventArgs, bool>, EventHandlerWithReturnType<object, View.KeyEventArgs, bool>> keyHandlers =
+            new Dictionary<EventHandlerWithReturnType<object, View.KeyEventArgs, bool>, EventHandlerWithReturnType<object, View.KeyEventArgs, bool>>();
 
-        /// <summary>The list events with a focus change given as 029's grid reads them:
-        /// param = [from group, from item, to group, to item, layout index], data = [from view, to view].</summary>
-        public new event EventHandler<ListEventArgs> ListEvent
+        /// <summary>The keys of an open option list: Up/Down move the focused item first; a key the list
+        /// did not use (Back, OK, an arrow at either end) then reaches these handlers.</summary>
+        public new event EventHandlerWithReturnType<object, View.KeyEventArgs, bool> KeyEvent
         {
             add
             {
-                EventHandler<ListEventArgs> handler = (s, e) =>
-                {
-                    if (e.EventType == ListEventType.FocusChanged)
-                    {
-                        e.param = new[] { e.param[2], e.param[3], e.param[0], e.param[1], e.param[4] };
-                    }
-                    value(s, e);
-                };
-                fromToHandlers[value] = handler;
-                base.ListEvent += handler;
+                EventHandlerWithReturnType<object, View.KeyEventArgs, bool> handler = (s, e) =>
+                    (e.Key.State == Key.StateType.Down && (e.Key.KeyPressedName == "Up" || e.Key.KeyPressedName == "Down")
+                        && MoveFocus(e.Key.KeyPressedName == "Down")) || value(s, e);
+                keyHandlers[value] = handler;
+                base.KeyEvent += handler;
             }
             remove
             {
-                if (fromToHandlers.Remove(value, out EventHandler<ListEventArgs> handler))
+                if (keyHandlers.Remove(value, out EventHandlerWithReturnType<object, View.KeyEventArgs, bool> handler))
                 {
-                    base.ListEvent -= handler;
+                    base.KeyEvent -= handler;
                 }
             }
         }

@@ -48,7 +48,8 @@ namespace Tizen.TV.FLUX.Component
         Hbox = FlexH,
         Vbox = FlexV,
         Overlay = Frame,
-        // Names 029 uses: linear and horizontal/vertical boxes; a static/normal layout places children where they are.
+        // Names 029 uses: linear and horizontal/vertical boxes (its LAYOUT_TYPE_LINEAR stacks its children downwards);
+        // a static/normal layout places children where they are.
         FlexLayout = FlexH,
         HBOX = FlexH,
         HorizontalLayout = FlexH,
@@ -65,7 +66,7 @@ namespace Tizen.TV.FLUX.Component
         VERTICAL_BOX = FlexV,
         VerticalBox = FlexV,
         VerticalLayout = FlexV,
-        LAYOUT_TYPE_LINEAR = Linear,
+        LAYOUT_TYPE_LINEAR = FlexV,
         LinearLayout = Linear,
         TYPE_LINEAR = Linear,
         LAYOUT_TYPE_STATIC = Frame,

@@ -41,7 +41,7 @@ namespace Tizen.TV.FLUX.Component
         public class ListEventArgs : EventArgs
         {
             public ListEventType EventType { get; set; }
-            /// <summary>[current group, current item, last group, last item, layout index]</summary>
+            /// <summary>[last group, last item, current group, current item, layout index]</summary>
             public int[] param = new int[5];
             /// <summary>object[] { view focus came from, view focus went to }</summary>
             public object data;
@@ -167,7 +167,7 @@ namespace Tizen.TV.FLUX.Component
         private void RaiseFocusChanged(int group, int item)
         {
             var args = new ListEventArgs { EventType = ListEventType.FocusChanged };
-            args.param = new[] { group, item, lastGroup, lastItem, 0 };
+            args.param = new[] { lastGroup, lastItem, group, item, 0 };
             args.data = new object[] { GetLoadedItemView(lastGroup, lastItem), GetLoadedItemView(group, item) };
             lastGroup = group;
             lastItem = item;
