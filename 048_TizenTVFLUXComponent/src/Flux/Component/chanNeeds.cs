@@ -36,6 +36,11 @@ namespace Tizen.TV.FLUX.Component
             FOCUS_TRANSITION = FocusChanged,
             FOCUS_INITIALIZED = RequestFocused,
             FOCUS_FAILED = FocusLeft,
+            // Names the settings menu (033) uses: the focus events, and an item selected / unselected in a list.
+            GetFocusEvent = FocusChanged,
+            UpdateFocusInfo = FocusChanged,
+            ItemSelected = 50,
+            ItemUnSelected = 51,
         }
 
         public class ListEventArgs : EventArgs
@@ -184,7 +189,7 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>A vertical list of options of which one is selected (the drop-down of a button).</summary>
     public partial class ListOption : ListV
     {
-        public class ItemData
+        public partial class ItemData
         {
             public ItemData() { }
 
@@ -280,6 +285,12 @@ namespace Tizen.TV.FLUX.Component
             // Names the home app (005) uses.
             Focused = FocusChanged,
             ProcessedEvent = 102,
+            // Names the settings menu (033) uses: a button chosen, focus moving, no focusable button left, a key grabbed by the popup.
+            ButtonSelect = ButtonClicked,
+            ButtonSelected = ButtonClicked,
+            OnFocus = FocusChanged,
+            Unfocusable = 103,
+            KeyGrabbed = 104,
         }
 
         public class ButtonEventArgs : EventArgs
