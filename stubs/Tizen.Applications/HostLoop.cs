@@ -219,7 +219,8 @@ namespace Tizen.Applications
 
             public override void Send(SendOrPostCallback d, object state)
             {
-                if (Environment.CurrentManagedThreadId == ThreadId)
+                // On the loop's thread, or with no loop running to wait for (a library used from a test), it runs at once.
+                if (Environment.CurrentManagedThreadId == ThreadId || !IsRunning)
                 {
                     d(state);
                     return;

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
+using Tizen.Applications;
 using Tizen.NUI;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Component.Extension;
@@ -15,11 +17,28 @@ namespace FluxExtension.Tests
             ComponentExtensionEntry.Initialize();
         }
 
-        private static void Press(string keyName)
+        // Runs UI work as the program's main loop does: with the loop's context current (so the lists' EventManager
+        // posts to the loop, not to the test runner's threads), then runs what it posted.
+        internal static void OnLoop(Action work)
+        {
+            var runner = SynchronizationContext.Current;
+            TizenSynchronizationContext.Initialize();
+            try
+            {
+                work();
+                HostLoop.RunPending();
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(runner);
+            }
+        }
+
+        private static void Press(string keyName) => OnLoop(() =>
         {
             Window.Instance.FeedKey(new Key(keyName, keyName, 0, 0, 0, Key.StateType.Down) { LogicalKey = keyName });
             Window.Instance.FeedKey(new Key(keyName, keyName, 0, 0, 0, Key.StateType.Up) { LogicalKey = keyName });
-        }
+        });
 
         private class TextBridge : NListBridge
         {
@@ -39,14 +58,18 @@ namespace FluxExtension.Tests
             Assert.True(PresetManager.IsRegistered("C_NSpinControlV_01"));
         }
 
-        [Fact(Skip = "Flaky: the list's item views are built on two threads at once here (View.Restack / view registry races); to be mended in the FLUX list stand-in path")]
+        [Fact]
         public void ListKeysMoveFocusAndReturnClicks()
         {
-            var list = new NList("P_NListH_01", new TextBridge()) { UnitSizeWidth = 200, UnitSizeHeight = 20 };
-            Window.Instance.GetDefaultLayer().Add(list);
+            NList list = null;
             var clicked = new List<int>();
-            list.ItemClickEvent += (s, e) => { if (e.Type == "Click") clicked.Add(e.ItemIndex); };
-            FocusManager.Instance.SetCurrentFocusView(list);
+            OnLoop(() =>
+            {
+                list = new NList("P_NListH_01", new TextBridge()) { UnitSizeWidth = 200, UnitSizeHeight = 20 };
+                Window.Instance.GetDefaultLayer().Add(list);
+                list.ItemClickEvent += (s, e) => { if (e.Type == "Click") clicked.Add(e.ItemIndex); };
+                FocusManager.Instance.SetCurrentFocusView(list);
+            });
 
             Press("Right");
             Press("Right");

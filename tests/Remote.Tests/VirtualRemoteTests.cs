@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
+using System.Threading;
 using Tizen.Applications;
 using Tizen.NUI;
 using Tizen.TV.Application.Window;
@@ -21,10 +22,29 @@ namespace Remote.Tests
     public class RemoteFrontEnd
     {
         public readonly TizenTVServiceManager Services = new TizenTVServiceManager(new TizenTVLogger("VIRTUALREMOTE"));
-        public readonly ReceivedAppControlParser Parser;
-        public readonly ContentPageManager Pages;
+        public ReceivedAppControlParser Parser { get; private set; }
+        public ContentPageManager Pages { get; private set; }
 
-        public RemoteFrontEnd()
+        public RemoteFrontEnd() => OnLoop(Start);
+
+        // Runs UI work as the program's main loop does: with the loop's context current (so the number list's
+        // EventManager posts to the loop, not to the test runner's threads), then runs what it posted.
+        public static void OnLoop(Action work)
+        {
+            var runner = SynchronizationContext.Current;
+            TizenSynchronizationContext.Initialize();
+            try
+            {
+                work();
+                HostLoop.RunPending();
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(runner);
+            }
+        }
+
+        private void Start()
         {
             // The app's folders (res/images) come from the current application.
             if (Application.Current == null)
@@ -62,7 +82,7 @@ namespace Remote.Tests
             return a;
         }
 
-        private void Process(params string[] extras) => _app.Pages.ProcessCommand(_app.Parser.Parse(Launch(extras)));
+        private void Process(params string[] extras) => RemoteFrontEnd.OnLoop(() => _app.Pages.ProcessCommand(_app.Parser.Parse(Launch(extras))));
 
         // Presses the keys (down, then up) and returns what was printed meanwhile (injected keys).
         private static string Press(params string[] keys)
@@ -74,8 +94,11 @@ namespace Remote.Tests
             {
                 foreach (var k in keys)
                 {
-                    Window.Instance.FeedKey(new Key(k, "", 0, 0, 0, Key.StateType.Down));
-                    Window.Instance.FeedKey(new Key(k, "", 0, 0, 0, Key.StateType.Up));
+                    RemoteFrontEnd.OnLoop(() =>
+                    {
+                        Window.Instance.FeedKey(new Key(k, "", 0, 0, 0, Key.StateType.Down));
+                        Window.Instance.FeedKey(new Key(k, "", 0, 0, 0, Key.StateType.Up));
+                    });
                 }
             }
             finally
@@ -116,10 +139,13 @@ namespace Remote.Tests
         [Fact]
         public void PageFactoryKeepsOnePagePerKindAndFallsBackToNumberPad()
         {
-            var factory = new ContentPageFactory(_app.Services);
-            var color = factory.GetContentPage(CategoryKind.ColorPad, LayoutKind.kColorPadSolo);
-            Assert.Same(color, factory.GetContentPage(CategoryKind.kColorPadSolo, LayoutKind.kNone));
-            Assert.IsType<NumericPadSoloContentPage>(factory.GetContentPage(CategoryKind.TTX, LayoutKind.kNone));
+            RemoteFrontEnd.OnLoop(() =>
+            {
+                var factory = new ContentPageFactory(_app.Services);
+                var color = factory.GetContentPage(CategoryKind.ColorPad, LayoutKind.kColorPadSolo);
+                Assert.Same(color, factory.GetContentPage(CategoryKind.kColorPadSolo, LayoutKind.kNone));
+                Assert.IsType<NumericPadSoloContentPage>(factory.GetContentPage(CategoryKind.TTX, LayoutKind.kNone));
+            });
         }
 
         [Fact]
