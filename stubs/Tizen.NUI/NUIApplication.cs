@@ -134,7 +134,8 @@ namespace Tizen.NUI
 
         /// <summary>
         /// The device's code of a typed key, for code readers (the remote's key table): X key codes, TV
-        /// keys from 600 (the codes of the Tizen.TV.Application stand-in's KeyCode); 0 for other keys.
+        /// keys from 600 (the codes of the Tizen.TV.Application stand-in's KeyCode), the front panel's keys from 620;
+        /// 0 for other keys.
         /// </summary>
         private static int KeyCodeOf(string name)
         {
@@ -150,6 +151,12 @@ namespace Tizen.NUI
                 case "XF86PlayBack": return 609;
                 case "XF86Exit": return 612;
                 case "XF86More": return 613;
+                case "XF86PanelEnter": return 620;
+                case "XF86PanelExit": return 621;
+                case "XF86PanelUp": return 622;
+                case "XF86PanelDown": return 623;
+                case "XF86PanelMinus": return 624;
+                case "XF86PanelPlus": return 625;
                 default: return 0;
             }
         }
