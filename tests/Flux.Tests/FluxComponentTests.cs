@@ -85,5 +85,21 @@ namespace Flux.Tests
             Assert.False(steps[1].Selected);
             Assert.True(steps[2].Selected);
         }
+    
+        [Fact]
+        public void LevelSliderStopsAtLastDotAndSelectsCurrent()
+        {
+            var slider = new LevelSlider { DotCount = 3 };
+            int selected = -1;
+            slider.SelectedDotChangedEvent += (s, e) => selected = e.NewSelectedDotIndex;
+
+            Assert.True(slider.IncreaseCurrentDot());
+            Assert.True(slider.IncreaseCurrentDot());
+            Assert.False(slider.IncreaseCurrentDot());
+            slider.SelectCurrentDot();
+
+            Assert.Equal(2, selected);
+            slider.Dispose();
+        }
     }
 }

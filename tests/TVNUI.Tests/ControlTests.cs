@@ -113,6 +113,24 @@ namespace TVNUI.Tests
         }
 
         [Fact]
+        public void PinPopupTellsWhetherTheDigitsMatchTheSavedPin()
+        {
+            Tizen.TV.System.Information.SystemSettings.SetValueString(Tizen.TV.System.Information.SystemSettingsKey.TvInputPin1, "1234");
+            var popup = new PinPopup("C_PIN1Line_White") { Focusable = true };
+            Window.Instance.Add(popup);
+            bool? correct = null;
+            popup.PinInputCompletedEvent += (s, e) => correct = e.AreInputtedPinsCorrect;
+
+            foreach (string digit in new[] { "1", "2", "3", "4" })
+            {
+                Press(popup, digit);
+            }
+
+            Assert.True(correct);
+            popup.Unparent();
+        }
+
+        [Fact]
         public void ToastPopupHidesAfterItsTime()
         {
             var toast = new ToastPopup("C_PopupToast_White") { Text = "Installed" };
