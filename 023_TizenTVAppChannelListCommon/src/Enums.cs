@@ -203,10 +203,11 @@ namespace Tizen.TV.App.ChannelList.Common
         TvContentInfoUpdate,
         UPDATE_CHANNEL_LIST,
         UPDATE_CURRENT_CHANNEL_VIEW,
-        UPDATE_FAVORITES_NAME,
         UPDATE_PREVIEW_CATEGORY,
         UPDATE_PROGRAM_INFO,
         UpdateServicesActionFinished,
+        // The channel manager's name of the renamed favourite list's event (CategoryViewModel listens to CategoryNameChanged).
+        UPDATE_FAVORITES_NAME = CategoryNameChanged,
         APP_EXIT = AppExit,
         // The channel manager leaves through these too (Back, tune, Save and Exit, channel search): the app's exit.
         EXIT = AppExit,

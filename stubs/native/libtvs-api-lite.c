@@ -4,7 +4,9 @@
  * deleted), the current channel, the current source and the TV mode. The calls read and change it, and
  * changes are sent as signals to the subscribers (match rules and callback of the connection).
  * The database is seeded from the file named by TVS_CHANNELS_FILE, else tvs-channels.txt beside this
- * library; an empty or missing file gives an empty database (the "no channel" case).
+ * library; an empty or missing file gives an empty database (the "no channel" case). When the variable
+ * names another file than the one read (set, changed or unset in the process), the next call reads that
+ * file afresh: the database starts again from its seed.
  * A request is a branch tagged with the function code holding its in-arguments as nodes; the reply is a
  * branch holding the out-values (the return code first). Calls it does not model succeed (return 1). */
 #define _GNU_SOURCE
@@ -30,6 +32,7 @@ enum { SIG_CHANNEL_CHANGED = 0, SIG_SERVICE_LIST_UPDATED = 1, SIG_SIGNAL_CHANNEL
 typedef struct channel {
     uint64_t id;
     int number, minor, channel_type, service_type, service_mode, source_id, favorites, locked, hidden, deleted, modified;
+    int favpos[5];                      /* place in favourite list n+1 (1, 2, ...), 0 when not in it */
     char name[128];
 } channel;
 
@@ -63,15 +66,24 @@ static channel *add_channel(void)
     return c;
 }
 
+static void list_updated(void);
+
 /* Line format: id|number|minor|name|channel type|service type|favourite lists (bit n-1 = list n)|locked */
 static void load(void)
 {
-    if (loaded) return;
-    loaded = 1;
+    static char loaded_path[PATH_MAX];
     char buf[PATH_MAX];
     const char *path = getenv("TVS_CHANNELS_FILE");
-    FILE *f = fopen(path && *path ? path : here("tvs-channels.txt", buf), "r");
-    if (!f) return;
+    path = path && *path ? path : here("tvs-channels.txt", buf);
+    if (loaded && strcmp(path, loaded_path) == 0) return;
+    /* first call, or TVS_CHANNELS_FILE named another file since: the database is that file's */
+    int reload = loaded;
+    loaded = 1;
+    snprintf(loaded_path, sizeof loaded_path, "%s", path);
+    nchans = 0;
+    current_id = 0;
+    FILE *f = fopen(path, "r");
+    if (!f) { if (reload) list_updated(); return; }
     char line[512];
     while (fgets(line, sizeof line, f)) {
         if (line[0] == '#' || line[0] == '\n') continue;
@@ -88,10 +100,12 @@ static void load(void)
         if (n > 4) c->channel_type = atoi(field[4]);
         if (n > 5) c->service_type = atoi(field[5]);
         if (n > 6) c->favorites = atoi(field[6]);
+        for (int l = 0; l < 5; l++) if (c->favorites & (1 << l)) c->favpos[l] = nchans; /* the file's order */
         if (n > 7) c->locked = atoi(field[7]);
     }
     fclose(f);
     if (nchans) current_id = chans[0].id;
+    if (reload) list_updated();
 }
 
 static channel *find(uint64_t id)
@@ -201,15 +215,30 @@ static int matches(const criteria *cr, const channel *ch)
     return 1;
 }
 
+/* The favourite list (0-4) a criteria selects with a one-bit WhereBit on the favourite flags, or -1. */
+static int one_list(const criteria *cr)
+{
+    for (int i = 0; i < cr->n; i++) {
+        int64_t bit;
+        if (cr->c[i].kind != C_WHERE_BIT || cr->c[i].field != F_FAVORITES) continue;
+        memcpy(&bit, cr->c[i].values, 8);
+        for (int l = 0; l < 5; l++) if (bit == (1 << l)) return l;
+    }
+    return -1;
+}
+
 static const criteria *sort_by;
 static int compare(const void *a, const void *b)
 {
     const channel *x = *(channel *const *)a, *y = *(channel *const *)b;
+    int list = one_list(sort_by);
     for (int i = 0; i < sort_by->n; i++) {
         const clause *cl = &sort_by->c[i];
         if (cl->kind != C_ORDER_BY) continue;
         int r;
         if (cl->field == F_NAME || cl->field == F_ORIGINAL_NAME) r = strcmp(x->name, y->name);
+        /* in a query of one favourite list, the favourite field orders by the list's own order */
+        else if (cl->field == F_FAVORITES && list >= 0) r = (x->favpos[list] > y->favpos[list]) - (x->favpos[list] < y->favpos[list]);
         else { int64_t u = field_int(x, cl->field), v = field_int(y, cl->field); r = (u > v) - (u < v); }
         if (r) return cl->arg == 1 ? -r : r;
     }
@@ -425,6 +454,13 @@ static void tune(uint64_t id, int profile, int screen)
 
 static void list_updated(void) { emit(SIG_SERVICE_LIST_UPDATED, 0, 0, 0); }
 
+static int last_favpos(int l)
+{
+    int last = 0;
+    for (int i = 0; i < nchans; i++) if (chans[i].favpos[l] > last) last = chans[i].favpos[l];
+    return last;
+}
+
 /* IService (no profile in the request) */
 static int service_call(int code, request *r, tvs_buffer *out)
 {
@@ -480,8 +516,45 @@ static int service_call(int code, request *r, tvs_buffer *out)
             memcpy(&id, t.p, 8);
             channel *c = find(id);
             if (!c) continue;
+            if (t.p[8] && !c->favpos[fav - 1]) c->favpos[fav - 1] = last_favpos(fav - 1) + 1; /* added at the end */
+            if (!t.p[8]) c->favpos[fav - 1] = 0;
             if (t.p[8]) c->favorites |= 1 << (fav - 1); else c->favorites &= ~(1 << (fav - 1));
         }
+        put_i32(out, 1);
+        list_updated();
+        return 1;
+    }
+    case 8: { /* MoveFavorites(service ids, target position, list number, tv mode): the moved services stand
+                 together at the target position (0 = first) of the list, the others keep their order */
+        int fav = r->n > 2 ? (int)tvs_int(&r->arg[2]) : 0;
+        if (fav < 1 || fav > 5) { put_i32(out, -1); return 1; }
+        int l = fav - 1, target = (int)tvs_int(&r->arg[1]), n = 0, m = 0;
+        channel **order = malloc((nchans + 1) * sizeof *order), **moved = malloc((nchans + 1) * sizeof *moved);
+        uint32_t p = 0;
+        tvs_node t;
+        while (tvs_next(r->arg[0].p, &p, (uint32_t)r->arg[0].len, &t)) {
+            uint64_t id = 0;
+            memcpy(&id, t.p, t.len < 8 ? (size_t)t.len : 8);
+            channel *c = find(id);
+            if (c && c->favpos[l]) moved[m++] = c;
+        }
+        for (int pos = 1, more = 1; more; pos++) { /* the others, in list order */
+            more = 0;
+            for (int i = 0; i < nchans; i++) {
+                if (chans[i].favpos[l] > pos) more = 1;
+                if (chans[i].favpos[l] != pos) continue;
+                int is_moved = 0;
+                for (int j = 0; j < m; j++) is_moved |= moved[j] == &chans[i];
+                if (!is_moved) order[n++] = &chans[i];
+            }
+        }
+        if (target > n) target = n;
+        int next = 1;
+        for (int i = 0; i < target; i++) order[i]->favpos[l] = next++;
+        for (int j = 0; j < m; j++) moved[j]->favpos[l] = next++;
+        for (int i = target; i < n; i++) order[i]->favpos[l] = next++;
+        free(order);
+        free(moved);
         put_i32(out, 1);
         list_updated();
         return 1;

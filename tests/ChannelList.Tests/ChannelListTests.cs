@@ -18,6 +18,7 @@ namespace ChannelList.Tests
 
         private static (ChannelListApp, ChannelViewModel) Start()
         {
+            CategoryCache.CurrentCategory = Category.CategoryAll; // the channel manager tests leave a favourite list chosen
             var app = new ChannelListApp();
             var model = new ChannelViewModel(CLViewType.ChannelList);
             app.SetChannelViewModel(model);
@@ -36,6 +37,18 @@ namespace ChannelList.Tests
             Assert.Equal(model.ChannelItems[2].ServiceId, TVSUtil.GetCurrentServiceId());
             Assert.True(model.ChannelItems[2].IsSelected);
             app.Dispose();
+        }
+
+        [Fact]
+        public void AnEmptyDatabaseShowsTheNoChannelScreen()
+        {
+            using (TVServiceSeed.Lines(""))
+            {
+                var (app, model) = Start();
+                Assert.Empty(model.ChannelItems);
+                Assert.True(ChannelListApp.LayoutManager.MainLayout.IsNoChannelLayout());
+                app.Dispose();
+            }
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Tizen.NUI;
 using Tizen.TV.App.ChannelList.ChannelManager;
 using Tizen.TV.App.ChannelList.Common;
@@ -6,28 +7,147 @@ using Key = Tizen.NUI.Key;
 
 namespace ChannelList.Tests
 {
-    /// <summary>The channel manager (003): its channel list.</summary>
+    /// <summary>
+    /// The channel manager (003) as its program starts it, driven by keys, over a fresh copy of the TV service
+    /// stand-in's seed (channels 1 One HD, 2 Two, 3 Three News, 4 Four Sport, 5, 7, 9, 12; list 1: 1 and 3).
+    /// </summary>
     [Collection("TV service")]
     public class ChannelManagerTests
     {
-        private static void Press(string keyName)
+        private static void Press(params string[] keyNames)
         {
-            Window.Instance.FeedKey(new Key(keyName, keyName, 0, 0, 0, Key.StateType.Down) { LogicalKey = keyName });
-            Window.Instance.FeedKey(new Key(keyName, keyName, 0, 0, 0, Key.StateType.Up) { LogicalKey = keyName });
+            foreach (string keyName in keyNames)
+            {
+                Window.Instance.FeedKey(new Key(keyName, keyName, 0, 0, 0, Key.StateType.Down) { LogicalKey = keyName });
+                Window.Instance.FeedKey(new Key(keyName, keyName, 0, 0, 0, Key.StateType.Up) { LogicalKey = keyName });
+            }
+        }
+
+        /// <summary>The channel manager from its start (what Program.OnCreate, OnResume and the first focus gain do) to
+        /// its pause; focus on the first channel.</summary>
+        private sealed class Session : System.IDisposable
+        {
+            private readonly ChannelManagerApp app = new ChannelManagerApp();
+            private readonly ButtonManager buttons;
+
+            public Session()
+            {
+                TVSUtil.SetContext((AppContext)"com.quavilor.tv.channel-manager");
+                CategoryCache.CurrentCategory = Category.CategoryAll;
+                Model = new ChannelListViewModel(CLViewType.ManagableSatellite);
+                buttons = new ButtonManager(Model);
+                app.SetChannelListViewModel(Model);
+                app.SetButtonManager(buttons);
+                app.CreateView();
+                // The categories are shown once their loading thread is done (the program's loop runs that on its thread).
+                using (var loaded = new System.Threading.ManualResetEventSlim())
+                {
+                    EventManager.EventCallback done = (data, user) => loaded.Set();
+                    EventManager.Instance.RegisterEvent(Event.CategoriesListLoaded, done);
+                    app.LoadData();
+                    Assert.True(loaded.Wait(10000));
+                    EventManager.Instance.UnregisterEvent(Event.CategoriesListLoaded, done);
+                }
+                app.OnResume();
+                app.AfterOnResume();
+                app.LoadChannels(false);
+                app.FirstFocusGained();
+                Assert.True(ChannelManagerApp.LayoutManager.MainLayout.ChannelList.SetFocusTo(0));
+            }
+
+            public ChannelListViewModel Model { get; }
+
+            /// <summary>The program's pause (it exits then); its TV service sessions stay for the next test.</summary>
+            public void Dispose()
+            {
+                app.OnPause();
+                buttons.MuteEvents();
+                ChannelManagerApp.LayoutManager.Dispose();
+                Model.Dispose();
+            }
         }
 
         [Fact]
         public void TheListShowsTheChannelsAndReturnChecksTheFocusedOne()
         {
-            var layouts = new LayoutManager();
-            var model = new ChannelListViewModel(CLViewType.ManagableSatellite);
-            model.BindLayout(layouts);
-            Assert.Equal(8, model.LoadChannels());
-            Assert.True(layouts.MainLayout.ChannelList.SetFocusTo(1));
-            Press("Return");
-            Assert.Equal(new[] { 1 }, model.CheckedItems);
-            Assert.True(model.ChannelItems[1].IsChecked);
-            layouts.Dispose();
+            using (TVServiceSeed.Shipped())
+            {
+                using var session = new Session();
+                var model = session.Model;
+                Assert.Equal(8, model.ChannelItems.Count);
+                Press("Down", "Return");
+                Assert.Equal(new[] { 1 }, model.CheckedItems);
+                Assert.True(model.ChannelItems[1].IsChecked);
+            }
+        }
+
+        [Fact]
+        public void ChangeNumberMovesTheCheckedChannelAndWritesTheNumbers()
+        {
+            using (TVServiceSeed.Shipped())
+            {
+                using var session = new Session();
+                // Check 2 Two, Right to the buttons, Change Number, one place down, Return.
+                Press("Down", "Return", "Right", "Down", "Return", "Down", "Return");
+                Assert.Equal(1002UL, TVSUtil.GetChannelByMajorMinor(3, 0, true));
+                Assert.Equal(1003UL, TVSUtil.GetChannelByMajorMinor(2, 0, true));
+            }
+        }
+
+        [Fact]
+        public void RenameChannelWritesTheTypedName()
+        {
+            using (TVServiceSeed.Shipped())
+            {
+                using var session = new Session();
+                var model = session.Model;
+                // Check 2 Two, Rename Channel (fourth button), "Two" becomes "Tw2".
+                Press("Down", "Return", "Right", "Down", "Down", "Down", "Down", "Return", "BackSpace", "2", "Return");
+                model.Invalidate();
+                model.LoadChannels();
+                Assert.Equal("Tw2", model.ChannelItems[1].ChannelName);
+            }
+        }
+
+        [Fact]
+        public void ChangeOrderMovesTheCheckedChannelInTheFavouriteList()
+        {
+            using (TVServiceSeed.Shipped())
+            {
+                using var session = new Session();
+                var model = session.Model;
+                // To the category list, down to Favourites 1, Right; check 3 Three News; Change Order (third button), up, Return.
+                Press("Left", "Down", "Down", "Down", "Down", "Right", "Down", "Return", "Right", "Down", "Down", "Down", "Return", "Up", "Return");
+                Assert.Equal(new List<ulong> { 1003, 1001 }, TVSUtil.GetServicesFromTVS(Category.CategoryFavorite(1), false));
+                Assert.Equal(1003UL, model.ChannelItems[0].ServiceId);
+            }
+        }
+
+        [Fact]
+        public void RemoveTakesTheCheckedChannelOutOfTheFavouriteList()
+        {
+            using (TVServiceSeed.Shipped())
+            {
+                using var session = new Session();
+                var model = session.Model;
+                // Favourites 1, check 1 One HD, Remove (second button), confirm.
+                Press("Left", "Down", "Down", "Down", "Down", "Right", "Return", "Right", "Down", "Down", "Return", "Return");
+                Assert.False(TVSUtil.IsServiceIdInFavorite(1001, 1));
+                Assert.Equal(new List<ulong> { 1003 }, TVSUtil.GetServicesFromTVS(Category.CategoryFavorite(1), false));
+                Assert.Single(model.ChannelItems);
+            }
+        }
+
+        [Fact]
+        public void RenameFavouritesStoresTheTypedName()
+        {
+            using (TVServiceSeed.Shipped())
+            {
+                using var session = new Session();
+                // Favourites 1, Rename Favourites (fourth button), "Favourites 1" becomes "Favourites X".
+                Press("Left", "Down", "Down", "Down", "Down", "Right", "Right", "Down", "Down", "Down", "Down", "Return", "BackSpace", "X", "Return");
+                Assert.Equal("Favourites X", Tizen.TV.App.ChannelList.Common.TVS2025NameSpace.Utils.GetFavoriteName(1));
+            }
         }
     }
 }

@@ -113,6 +113,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             {
                 channelListView.ItemClickEvent -= OnItemClicked;
                 channelListView.ListEvent -= OnListEvent;
+                EventManager.Instance.UnregisterEvent(Event.CHANNEL_LIST_UI_UPDATE, OnUIUpdate, null);
             }
             eventsMuted = true;
         }
@@ -123,9 +124,13 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             {
                 channelListView.ItemClickEvent += OnItemClicked;
                 channelListView.ListEvent += OnListEvent;
+                EventManager.Instance.RegisterEvent(Event.CHANNEL_LIST_UI_UPDATE, OnUIUpdate, null);
                 eventsMuted = false;
             }
         }
+
+        /// <summary>A channel's shown data changed (e.g. its name): the tiles show it again.</summary>
+        private void OnUIUpdate(object eventData, object userData) => bridge.Refresh();
 
         public void ChannelItemIsVisible(object eventData, object userData) => channelItemVisible = true;
 
@@ -179,6 +184,8 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             {
                 SendSelectionChanged();
             }
+            // The buttons follow the category whose channels are shown (ButtonManager).
+            EventManager.Instance.SendEvent(Event.ChannelListReloaded, PreviewCategory);
             return ChannelItems.Count;
         }
 
@@ -214,9 +221,14 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             return ChannelItems.FirstOrDefault();
         }
 
+        /// <summary>The chosen category (Right or OK on a category): its channels are shown and focus moves to them.</summary>
         public void SetCategory(Category category)
         {
             SetPreviewCategory(category, true);
+            if (ChannelItems.Count > 0)
+            {
+                SetFocusOnChannelList();
+            }
         }
 
         public void SetPreviewCategory(Category category, bool reload = true)

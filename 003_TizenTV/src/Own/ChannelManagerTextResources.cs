@@ -14,7 +14,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManagerTextResources
 
         public static string COM_CHANGE_NUMBER_ABBR_13 => "Change Number";
         public static string COM_IDS_CALENDAR_LAST => "Last";
-        public static string COM_MIX_ENTER_NEW_NAME_MAX_LEN_MSG => "Enter a new name (up to {0} characters).";
+        public static string COM_MIX_ENTER_NEW_NAME_MAX_LEN_MSG => "Enter a new name for {0} (up to {1} characters).";
         public static string COM_REMOVED_SUCCESSFULLY => "Removed successfully.";
         public static string COM_SID_PRINCIPLE_MIX_CDJUN_PIN_ENTERED_DELETED_PIN_MUST_DIGITS_LENGTH => "PIN deleted. The PIN must be {0} digits long.";
         public static string COM_SID_RESTORE_KR_CHANNEL => "Restore";
@@ -43,8 +43,8 @@ namespace Tizen.TV.App.ChannelList.ChannelManagerTextResources
         public static string TV_SID_DELETE_SELECTED_CHANNELS => "Delete the selected channels?";
         public static string TV_SID_DELETE_SELECTED_LOCKED_CHANNELS => "The selection holds locked channels. Delete them?";
         public static string TV_SID_LOCK_UNLOCK => "Lock/Unlock";
-        public static string TV_SID_MIX_CHANGED_TO => "{0} changed to {1}";
-        public static string TV_SID_MIX_ENTER_NEW_NAME_CH_MAX_MSG => "Enter a new channel name (up to {0} characters).";
+        public static string TV_SID_MIX_CHANGED_TO => "Changed to {0}";
+        public static string TV_SID_MIX_ENTER_NEW_NAME_CH_MAX_MSG => "Enter a new name for channel {0} (up to {1} characters).";
         public static string TV_SID_NAGSAM_PIN_ENTERED_INCORRECT_TRY_AGAIN_KR_PRINCIPLE => "The PIN you entered is incorrect. Try again.";
         public static string TV_SID_NO_CHANNELS => "No channels";
         public static string TV_SID_NO_CHANNEL_SELECTED => "No channel selected.";

@@ -17,8 +17,9 @@ namespace Tizen.TV.App.ChannelList.Common
             Favorite,
             Favorites = Favorite,
             FAVORITES = Favorite,
-            ALL_FAVORITES,
-            MyChannels,
+            // The channel manager's names of a favourite list tab (its favourite buttons: add, remove, order, rename).
+            ALL_FAVORITES = Favorite,
+            MyChannels = Favorite,
             Genre,
             ChannelType,
             TVPlus,

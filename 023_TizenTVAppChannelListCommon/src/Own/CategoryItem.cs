@@ -85,7 +85,10 @@ namespace Tizen.TV.App.ChannelList.Common
             if (data is CategoryItem item)
             {
                 itemView.Name = "CategoryItem";
-                itemView.Add(new TextLabel { Name = "Text", Text = item.Name });
+                var label = new TextLabel { Name = "Text", Text = item.Name };
+                itemView.Add(label);
+                // A renamed tab shows its new name.
+                item.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(CategoryItem.Name)) label.Text = item.Name; };
                 while (views.Count <= itemIndex)
                 {
                     views.Add((null, null));

@@ -190,15 +190,16 @@ namespace Tizen.TV.Broadcast.TVService.Types
     {
         /// <summary>
         /// Adds the conditions of the mode (deleted services are never in a navigation) and the
-        /// sort by channel number. Returns false for a mode that needs a parameter.
+        /// sort by channel number. Favorite without a list number selects the services any favourite
+        /// list may hold (callers narrow it by the favourite flags). Returns false for a mode that needs a parameter.
         /// </summary>
         public static bool GetNavigationCriteria(NavigationMode mode, ref CriteriaHelper criteria, NavigationSortMode sortMode = NavigationSortMode.VirtualchMajor)
         {
-            if (mode == NavigationMode.Favorite || mode == NavigationMode.SourceID || mode == NavigationMode.Satellite)
+            if (mode == NavigationMode.SourceID || mode == NavigationMode.Satellite)
             {
                 return false;
             }
-            return GetNavigationCriteria(mode, 0, ref criteria);
+            return GetNavigationCriteria(mode == NavigationMode.Favorite ? NavigationMode.All : mode, 0, ref criteria);
         }
 
         /// <summary>
@@ -223,6 +224,9 @@ namespace Tizen.TV.Broadcast.TVService.Types
                         return false;
                     }
                     criteria.WhereBit((int)ServiceDataTag.FavoriteFlags, 1UL << (int)(param - 1));
+                    // In a query of one favourite list, ordering by the favourite field orders by the list's own order
+                    // (the order MoveFavorites changes).
+                    criteria.OrderBy((int)ServiceDataTag.FavoriteFlags);
                     break;
                 case NavigationMode.SourceID:
                     criteria.Where((int)ServiceDataTag.SourceId, param);

@@ -50,3 +50,39 @@ namespace Tizen.TV.FLUX.Component
         public bool PageScrollRecycleEnabled { get; set; }
     }
 }
+
+namespace Tizen.TV.FLUX.Component
+{
+    public partial class InputFieldStack
+    {
+        /// <summary>
+        /// While the input panel is shown it takes the keys, as the on-screen keyboard does: a typed character is
+        /// added to the text, BackSpace removes the last one, "space" adds a space; Return, Select, Cancel and
+        /// XF86Back are the panel's own keys (InputPanelKey).
+        /// </summary>
+        public override bool OnKey(Tizen.NUI.Key key)
+        {
+            if (!IsInputPanelShown)
+            {
+                return base.OnKey(key);
+            }
+            string name = key.KeyPressedName;
+            if (key.State == Tizen.NUI.Key.StateType.Down)
+            {
+                if (name == "Return" || name == "Select" || name == "Cancel" || name == "XF86Back")
+                {
+                    OnInputPanelKey(name);
+                }
+                else if (name == "BackSpace")
+                {
+                    Text = Text.Length > 0 ? Text.Substring(0, Text.Length - 1) : Text;
+                }
+                else if (name == "space" || name.Length == 1)
+                {
+                    Text += name == "space" ? " " : name;
+                }
+            }
+            return true;
+        }
+    }
+}

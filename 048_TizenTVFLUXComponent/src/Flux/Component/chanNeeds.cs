@@ -138,6 +138,9 @@ namespace Tizen.TV.FLUX.Component
                 {
                     bridge?.OnBindItemView(component, data, 0, i);
                     int index = i;
+                    // Focus that reaches an item from outside the list (arrow key from another view) is the list's focus too.
+                    component.FocusGained += (s, e) => OnItemViewFocusGained(0, index);
+                    component.FocusLost += (s, e) => { if (reportedView == s) reportedView = null; };
                     component.Execute += (s, e) => ItemClickEvent?.Invoke(this, new ItemClickEventArgs
                     {
                         ItemIndex = index,
@@ -160,8 +163,28 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>Focuses the item at this index of the first group.</summary>
         public bool SetFocusTo(int itemIndex) => FocusItem(0, itemIndex);
 
+        /// <summary>The item view whose focus the list last reported (null once it lost focus).</summary>
+        private View reportedView;
+
+        private void OnItemViewFocusGained(int group, int item)
+        {
+            if (reportedView != null && reportedView == GetLoadedItemView(group, item))
+            {
+                return;
+            }
+            FocusedGroupIndex = group;
+            FocusedItemIndex = item;
+            ItemFocused?.Invoke(this, new ItemFocusedEventArgs { GroupIndex = group, ItemIndex = item });
+        }
+
         private void RaiseFocusChanged(int group, int item)
         {
+            View focusedView = GetLoadedItemView(group, item);
+            if (focusedView != null && focusedView == reportedView)
+            {
+                return; // reported already (the focus arrived by the item's focus event first)
+            }
+            reportedView = focusedView;
             var args = new ListEventArgs { EventType = ListEventType.FocusChanged };
             args.param = new[] { group, item, lastGroup, lastItem, 0 };
             args.data = new object[] { GetLoadedItemView(lastGroup, lastItem), GetLoadedItemView(group, item) };
@@ -441,7 +464,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A one-line text entry with the input panel (on-screen keyboard) events.</summary>
-    public class InputFieldStack : Component
+    public partial class InputFieldStack : Component
     {
         private readonly TextLabel label = new TextLabel { Name = "Text" };
         private string text = string.Empty;
