@@ -124,6 +124,19 @@ namespace ChannelList.Tests
         }
 
         [Fact]
+        public void AddChannelsPutsTheCheckedChannelsAtTheEndOfTheFavouriteList()
+        {
+            using (TVServiceSeed.Shipped())
+            {
+                using var session = new Session();
+                // Favourites 1, Add Channels (first button); in the popup check 2 Two, Right to its Add button, OK.
+                Press("Left", "Down", "Down", "Down", "Down", "Right", "Right", "Down", "Return", "Return", "Right", "Return");
+                Assert.Equal(new List<ulong> { 1001, 1003, 1002 }, TVSUtil.GetServicesFromTVS(Category.CategoryFavorite(1), false));
+                Assert.Equal(3, session.Model.ChannelItems.Count);
+            }
+        }
+
+        [Fact]
         public void RemoveTakesTheCheckedChannelOutOfTheFavouriteList()
         {
             using (TVServiceSeed.Shipped())

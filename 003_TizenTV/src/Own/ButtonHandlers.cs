@@ -45,8 +45,8 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
     }
 
     /// <summary>
-    /// Creates the seven handlers of the action buttons (change number/order, delete/restore, remove favourite,
-    /// rename channel, rename favourites, search, restore TV Plus) and hands activation on to them. While active it
+    /// Creates the handlers of the action buttons (change number/order, delete/restore, remove favourite,
+    /// rename channel, rename favourites, search, restore TV Plus, add favourites) and hands activation on to them. While active it
     /// passes each button's event (what ButtonManager sends) on as the event its handler listens to.
     /// </summary>
     internal class ButtonHandlers : IButtonHandlerController
@@ -77,6 +77,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             handlers.Add(new RenameFavoritesHandler(this));
             handlers.Add(new SearchHandler(this));
             handlers.Add(new TVPlusRestoreHandler(this));
+            handlers.Add(new AddFavoritesHandler(this));
             Activate();
         }
 

@@ -98,10 +98,13 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             this.mainIconShadow = mainIconShadow;
         }
 
-        public void BindLayout(LayoutManager layoutManager)
+        public void BindLayout(LayoutManager layoutManager) => BindList(layoutManager.MainLayout.ChannelList);
+
+        /// <summary>Shows the channels in this list view (the main list, or a popup's).</summary>
+        public void BindList(ListBase list)
         {
             MuteEvents();
-            channelListView = layoutManager.MainLayout.ChannelList;
+            channelListView = list;
             channelListView.SetBridge(bridge);
             UnmuteEvents();
             ApplyToView();
