@@ -185,7 +185,6 @@ namespace Tizen.TV.App.ChannelList.Common
         PopupShown,
         REFRESH_SIDEBAR_SELECTED_ITEM,
         RESTORE_TV_PLUS_BUTTON_CLICKED,
-        RESUME_TTS_FOR_CHANNEL_MANAGER,
         RemoveFavorite,
         RenameChannelClicked,
         RenameFavoriteListClicked,
@@ -208,6 +207,8 @@ namespace Tizen.TV.App.ChannelList.Common
         UpdateServicesActionFinished,
         // The channel manager's name of the renamed favourite list's event (CategoryViewModel listens to CategoryNameChanged).
         UPDATE_FAVORITES_NAME = CategoryNameChanged,
+        // After an input field or popup closes: focus (and speech) back on the named button (ButtonManager).
+        RESUME_TTS_FOR_CHANNEL_MANAGER = SetFocusToButton,
         APP_EXIT = AppExit,
         // The channel manager leaves through these too (Back, tune, Save and Exit, channel search): the app's exit.
         EXIT = AppExit,

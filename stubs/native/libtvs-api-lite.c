@@ -246,15 +246,30 @@ static int compare(const void *a, const void *b)
 }
 
 /* The channels the criteria select, in its order, one per group. */
+/* Grouped by the favourite field, a row stands for one favourite list (the list's number in that field, as the
+   service's favourite table gives it); row_list holds it per row, 0 for other queries. */
+static int row_list[6 * 1024];
+
 static int select_channels(const criteria *cr, channel **out)
 {
     int n = 0;
+    memset(row_list, 0, sizeof row_list);
     for (int i = 0; i < nchans; i++) if (matches(cr, &chans[i])) out[n++] = &chans[i];
     sort_by = cr;
     qsort(out, n, sizeof *out, compare);
     for (int g = 0; g < cr->n; g++) {
         if (cr->c[g].kind != C_GROUP_BY) continue;
         int m = 0;
+        if (cr->c[g].field == F_FAVORITES) {
+            channel **rows = malloc((n + 1) * 5 * sizeof *rows);
+            for (int l = 0; l < 5; l++)
+                for (int i = 0; i < n; i++)
+                    if (out[i]->favorites & (1 << l)) { rows[m] = out[i]; row_list[m++] = l + 1; break; }
+            memcpy(out, rows, m * sizeof *out);
+            free(rows);
+            n = m;
+            continue;
+        }
         for (int i = 0; i < n; i++) {
             int seen = 0;
             for (int j = 0; j < m && !seen; j++) seen = field_int(out[j], cr->c[g].field) == field_int(out[i], cr->c[g].field);
@@ -286,7 +301,11 @@ static void put_int_field(tvs_buffer *b, int tag, int32_t v)
     tvs_end(b, at);
 }
 
-static void put_record(tvs_buffer *b, const channel *c, const criteria *cr)
+static void put_record_of(tvs_buffer *b, const channel *c, const criteria *cr, int list);
+static void put_record(tvs_buffer *b, const channel *c, const criteria *cr) { put_record_of(b, c, cr, 0); }
+
+/* list: the favourite list a grouped row stands for (its favourite field), or 0 */
+static void put_record_of(tvs_buffer *b, const channel *c, const criteria *cr, int list)
 {
     static const int ints[] = { F_SERVICE_TYPE, F_NUMBER, F_MINOR, F_CHANNEL_TYPE, F_SERVICE_MODE, F_SOURCE_ID,
                                 F_FAVORITES, F_IS_FAVORITE, 13, F_HIDDEN, F_REMEMBERED, F_DELETED, F_LOCKED,
@@ -299,7 +318,7 @@ static void put_record(tvs_buffer *b, const channel *c, const criteria *cr)
     tvs_buf_put(b, &c->id, 8);
     tvs_end(b, leaf);
     for (size_t i = 0; i < sizeof ints / sizeof *ints; i++)
-        if (fetched(cr, ints[i])) put_int_field(b, ints[i], (int32_t)field_int(c, ints[i]));
+        if (fetched(cr, ints[i])) put_int_field(b, ints[i], list && ints[i] == F_FAVORITES ? list : (int32_t)field_int(c, ints[i]));
     if (fetched(cr, F_NAME) || fetched(cr, F_ORIGINAL_NAME)) {
         leaf = tvs_begin(b, TVS_LEAF, F_NAME);
         kind = 2;
@@ -428,17 +447,17 @@ static void put_i32(tvs_buffer *b, int32_t v) { tvs_leaf(b, 0, &v, 4); }
 
 static void reply_list(tvs_buffer *out, const criteria *cr)
 {
-    channel **sel = malloc((nchans + 1) * sizeof *sel);
+    channel **sel = malloc((nchans + 1) * 5 * sizeof *sel);
     int n = select_channels(cr, sel);
     uint32_t at = tvs_begin(out, TVS_BRANCH, 0);
-    for (int i = 0; i < n; i++) put_record(out, sel[i], cr);
+    for (int i = 0; i < n; i++) put_record_of(out, sel[i], cr, row_list[i]);
     tvs_end(out, at);
     free(sel);
 }
 
 static int count_of(const criteria *cr)
 {
-    channel **sel = malloc((nchans + 1) * sizeof *sel);
+    channel **sel = malloc((nchans + 1) * 5 * sizeof *sel);
     int n = select_channels(cr, sel);
     free(sel);
     return n;
@@ -473,7 +492,7 @@ static int service_call(int code, request *r, tvs_buffer *out)
         return 1;
     case 1: { /* FindService(criteria, onlyStored) -> rtn, service */
         parse_criteria(&r->arg[0], &cr);
-        channel **sel = malloc((nchans + 1) * sizeof *sel);
+        channel **sel = malloc((nchans + 1) * 5 * sizeof *sel);
         int n = select_channels(&cr, sel);
         put_i32(out, n > 0 ? 1 : -1);
         if (n > 0) put_record(out, sel[0], &cr);
