@@ -1,6 +1,6 @@
 // Stand-in for the toolkit's application class (Tizen.NUI.NUIApplication) on the stand-in host of
 // Tizen.Applications: input lines become key presses (down, then up) delivered to the focused view
-// and the window; "touch X Y" presses and releases at a window point. After each line the window's
+// and the window; "hold KEY MS" holds a key down for MS milliseconds; "touch X Y" presses and releases at a window point. After each line the window's
 // visible view tree is printed.
 using System;
 using System.Collections.Generic;
@@ -78,7 +78,7 @@ namespace Tizen.NUI
 
         public override void Run(string[] args) => base.Run(args);
 
-        /// <summary>A key name (Up, Return, Back, Red, 0-9 ...) as key down then key up; "touch X Y" as a press and release.</summary>
+        /// <summary>A key name (Up, Return, Back, Red, 0-9 ...) as key down then key up; "hold KEY MS" as key down, MS milliseconds of the loop, key up; "touch X Y" as a press and release.</summary>
         protected override void OnHostInput(string line)
         {
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -88,6 +88,19 @@ namespace Tizen.NUI
                 View hit = window.HitTest(x, y);
                 window.DispatchTouch(new Touch(PointStateType.Down, new Vector2(x, y), hit, keyTime += 10));
                 window.DispatchTouch(new Touch(PointStateType.Up, new Vector2(x, y), hit, keyTime += 10));
+            }
+            else if (words.Length == 3 && words[0] == "hold" && int.TryParse(words[2], out int ms))
+            {
+                // A key held down: its down, the loop running for the time held (timers that count from the down fire), its up.
+                string name = KeyName(words[1]);
+                window.DispatchKey(new Key(name, KeyString(name), KeyCodeOf(name), 0, keyTime += 10, Key.StateType.Down) { LogicalKey = name, DeviceName = "IR" });
+                var until = DateTime.UtcNow.AddMilliseconds(ms);
+                while (DateTime.UtcNow < until)
+                {
+                    HostLoop.RunPending();
+                    global::System.Threading.Thread.Sleep(5);
+                }
+                window.DispatchKey(new Key(name, KeyString(name), KeyCodeOf(name), 0, keyTime += (uint)ms, Key.StateType.Up) { LogicalKey = name, DeviceName = "IR" });
             }
             else
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -10,11 +11,15 @@ namespace MyContents.Tests
     /// (a folder, a song, a clip and a photo); what it printed (its log, then its screens) is checked.</summary>
     public class MyContentsTests
     {
-        private static string Run(string input)
+        /// <summary>Runs the program on the test folder (plus the extra files, if any) with the input; the folder's
+        /// file names after the run are given back too.</summary>
+        private static string Run(string input, string[] extraFiles = null, string systemInfo = null) => Run(input, out _, extraFiles, systemInfo);
+
+        private static string Run(string input, out string[] filesAfter, string[] extraFiles = null, string systemInfo = null)
         {
             string media = Path.Combine(Path.GetTempPath(), "mycontents-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(media, "Holiday"));
-            foreach (string name in new[] { "a_song.mp3", "b_clip.mp4", "c_photo.jpg", "Holiday/beach.jpg" })
+            foreach (string name in new[] { "a_song.mp3", "b_clip.mp4", "c_photo.jpg", "Holiday/beach.jpg" }.Concat(extraFiles ?? new string[0]))
             {
                 File.WriteAllText(Path.Combine(media, name), "x");
             }
@@ -33,6 +38,10 @@ namespace MyContents.Tests
             start.ArgumentList.Add("device_type=USB");
             start.ArgumentList.Add("device_name=TestUSB");
             start.Environment["TV_MEDIA_ROOT"] = media;
+            if (systemInfo != null)
+            {
+                start.Environment["TV_SYSTEM_INFO"] = systemInfo;
+            }
             try
             {
                 using Process app = Process.Start(start);
@@ -41,6 +50,7 @@ namespace MyContents.Tests
                 app.StandardInput.Write(input);
                 app.StandardInput.Close();
                 app.WaitForExit();
+                filesAfter = Directory.GetFiles(media).Select(Path.GetFileName).ToArray();
                 return log.Result + output.Result;
             }
             finally
@@ -97,6 +107,27 @@ namespace MyContents.Tests
             Assert.Contains("text=\"Filter By : Photos\"", screen);
             Assert.Contains("TextLabel \"MainText\" text=\"c_photo.jpg\"", screen);
             Assert.DoesNotContain("text=\"a_song.mp3\"", screen);
+        }
+    
+        [Fact]
+        public void HoldingOkOnARecordingOffersDeleteAndDeletesTheFile()
+        {
+            // With recording support on, a recording (.srf) held down ~1 s gets Information/Delete; Down, OK,
+            // Left to Delete in the confirm box, OK; then OK on the finished box.
+            string output = Run("wait 1500\nRight\nRight\nRight\nRight\nhold Return 1200\nDown\nReturn\nwait 500\nLeft\nReturn\nwait 1500\nReturn\nwait 1500\n",
+                out string[] files, new[] { "d_rec.srf" }, "com.quavilor/featureconf/pvr.pvr_support=true");
+            Assert.Contains("text=\"Deleted successfully.\"", output);
+            Assert.DoesNotContain("d_rec.srf", files);
+            Assert.Contains("c_photo.jpg", files);
+            Assert.DoesNotContain("text=\"d_rec\"", LastScreen(output));
+        }
+
+        [Fact]
+        public void NextChapterInTheMusicPlayerPlaysTheNextSong()
+        {
+            string output = Run("wait 1500\nRight\nReturn\nwait 1500\nNextChapter\nwait 1000\n", new[] { "a_tune.mp3" });
+            Assert.EndsWith("a_tune.mp3]", output.Split('\n').Last(l => l.Contains("prepare async url = [")).TrimEnd());
+            Assert.Contains("TextLabel \"Text\" text=\"a_tune\"", LastScreen(output));
         }
     }
 }

@@ -168,7 +168,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A popup at the bottom of the screen.</summary>
-    public class PopupBottom : PopupBase
+    public class PopupBottom : PopupToastBase
     {
         public PopupBottom(string presetName) : base(presetName) { }
 

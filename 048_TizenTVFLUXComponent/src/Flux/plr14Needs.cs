@@ -31,4 +31,21 @@ namespace Tizen.TV.FLUX.Component
             }
         }
     }
+
+    public partial class PopupBase
+    {
+        /// <summary>The popup's buttons stand in one row, each to the right of the one before, so that
+        /// Left/Right move the focus between them.</summary>
+        public override void Add(View child)
+        {
+            base.Add(child);
+            int index = child is TextBox button ? buttons.IndexOf(button) : -1;
+            if (index > 0)
+            {
+                View before = buttons[index - 1];
+                child.PositionX = before.PositionX + global::System.Math.Max(before.SizeWidth, 1f);
+                child.PositionY = before.PositionY;
+            }
+        }
+    }
 }
