@@ -32,7 +32,7 @@ namespace Tizen.TV.App.Menu
             // MainView is set only when the view model is a SettingListViewModel.
             if (ViewModel is SettingListViewModel svm)
             {
-                MenuNListViewBase nListView = new BalanceView(svm);
+                MenuViewBase nListView = new BalanceView(svm);
                 nListView?.CreateViews(myView);
                 MainView = nListView;
             }

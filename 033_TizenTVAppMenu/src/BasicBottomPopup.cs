@@ -4,6 +4,7 @@ using Tizen.Applications;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX.Component;
+using UnitSize = Tizen.TV.FLUX.UnitSize;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.TV.App.Menu

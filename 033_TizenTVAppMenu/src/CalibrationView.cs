@@ -152,7 +152,7 @@ namespace Tizen.TV.App.Menu
             // Under high contrast, a black fill is painted over the background image.
             if (CommonFlag.HighContrastFlag)
             {
-                MatLayout.BackgroundColor = Utility.Hex2Color(0x00000000, 1f);
+                MatLayout.BackgroundColor = Tizen.TV.FLUX.Component.Utility.Hex2Color(0x00000000, 1f);
             }
 
             this.parentLayout?.Add(MatLayout);

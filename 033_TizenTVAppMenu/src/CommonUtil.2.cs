@@ -8,7 +8,7 @@ using Tizen.TV.System.Manager;
 
 namespace Tizen.TV.App.Menu
 {
-    public static class CommonUtil
+    public static partial class CommonUtil
     {
         public static string Bool2String(bool b)
         {

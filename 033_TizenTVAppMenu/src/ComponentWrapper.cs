@@ -263,8 +263,7 @@ namespace Tizen.TV.App.Menu
             {
                 Singleton<ViewEventHandler>.GetInstance().SendViewEvent(ViewEvent.HideRis, null);
             }
-            // The returned value of OnSelected is discarded without being awaited.
-            _ = Singleton<SettingViewPluginTileManager>.GetInstance().OnSelected(viewPluginTile);
+            Singleton<SettingViewPluginTileManager>.GetInstance().OnSelected(viewPluginTile);
         }
 
         public void SetEnableHover(bool enable)

@@ -22,7 +22,7 @@ namespace Tizen.TV.App.Menu
     /// the native side to fill and return its bool result unchanged; list getters parse
     /// delimiter-separated strings returned as ANSI pointers.
     /// </summary>
-    internal class DataProvider : Singleton<DataProvider>
+    internal partial class DataProvider : Singleton<DataProvider>
     {
 
         private static readonly object energyRegulationHelptextSync = new object();

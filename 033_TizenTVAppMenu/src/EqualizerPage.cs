@@ -32,7 +32,7 @@ namespace Tizen.TV.App.Menu
             // No view is created unless the view model is a SettingListViewModel.
             if (ViewModel is SettingListViewModel svm)
             {
-                MenuNListViewBase nListView = new EqualizerView(svm);
+                MenuViewBase nListView = new EqualizerView(svm);
                 nListView?.CreateViews(myView);
                 MainView = nListView;
             }

@@ -1,3 +1,4 @@
+using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.CoBA.Common;
 

@@ -10,7 +10,7 @@ namespace Tizen.TV.App.Menu
     /// Static settings read from device feature flags and marker files. Each value is computed on
     /// first use and cached for the life of the process.
     /// </summary>
-    internal class GUIConfig
+    internal partial class GUIConfig
     {
         public enum E_IMAGE_TYPE
         {

@@ -3,6 +3,7 @@ using Tizen.TV.NUI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System;
 using static Tizen.TV.NUI.AudioFeedback;
+using Manager = Tizen.TV.System.Manager;
 
 namespace Tizen.TV.App.Menu
 {

@@ -951,7 +951,7 @@ namespace Tizen.TV.App.Menu
         /// <summary>
         /// Selected
         /// </summary>
-        public bool Selected { get; set; }
+        public bool? Selected { get; set; }
 
 
         /// <summary>

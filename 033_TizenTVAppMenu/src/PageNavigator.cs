@@ -15,6 +15,20 @@ namespace Tizen.TV.App.Menu
         private FullView fullView;
         private PopupManager popupManager;
         private bool started;
+        private global::Tizen.NUI.Timer autoHideTimer;
+        private bool autoHideEnabled = true;
+        private Tizen.TV.FLUX.Component.Layout menuTouchLayout;
+
+        /// <summary>The key names each grab type takes from the window while grabbed.</summary>
+        private static readonly Dictionary<GrabKeyTypes, string[]> GrabKeyNames = new Dictionary<GrabKeyTypes, string[]>()
+        {
+            { GrabKeyTypes.Normal, new[] { "XF86Back", "XF86Exit", "XF86Home" } },
+            { GrabKeyTypes.Number, new[] { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9" } },
+            { GrabKeyTypes.Info, new[] { "XF86Info" } },
+            { GrabKeyTypes.All, new[] { "XF86Back", "XF86Exit", "XF86Home", "XF86Info", "0", "1", "2", "3", "4", "5", "6", "7", "8", "9" } },
+            { GrabKeyTypes.Accessibility, new[] { "XF86Accessibility" } },
+            { GrabKeyTypes.BrightnessKey, new[] { "XF86BrightnessUp", "XF86BrightnessDown" } },
+        };
 
         /// <summary>Builds the window views and listens to the view events; a second call does nothing.</summary>
         public void Start()
@@ -26,8 +40,63 @@ namespace Tizen.TV.App.Menu
             started = true;
             fullView = new FullView();
             popupManager = new PopupManager();
+            CurrentState.SetAutoHideTime = SetAutoHideTime;
+            CurrentState.SetAutoHideEnable = SetAutoHideEnable;
+            CurrentState.GrabKey = type => GrabKeys(type, true);
+            CurrentState.UnGrabKey = type => GrabKeys(type, false);
+            CurrentState.GrabSingleKey = key => Tizen.TV.NUI.TVWindow.GrabKey(global::Tizen.NUI.Window.Default, key, Tizen.TV.NUI.TVKeyGrabModes.Exclusive);
+            CurrentState.UnGrabSingleKey = key => Tizen.TV.NUI.TVWindow.UnGrabKey(global::Tizen.NUI.Window.Default, key, Tizen.TV.NUI.TVKeyGrabModes.Exclusive);
+            CurrentState.SetMenuTouchDummyLayout = layout => menuTouchLayout = layout;
             fullView.CreateWindowViews();
             Singleton<ViewEventHandler>.GetInstance().RegisterEvent(this);
+        }
+
+        /// <summary>
+        /// (Re)starts the auto-hide countdown: when it runs out with auto-hide on and the window shown, the menu
+        /// window hides (as by the menu itself). 0 or less stops the countdown.
+        /// </summary>
+        private void SetAutoHideTime(int milliseconds)
+        {
+            autoHideTimer?.Stop();
+            if (milliseconds <= 0)
+            {
+                return;
+            }
+            if (autoHideTimer == null)
+            {
+                autoHideTimer = new global::Tizen.NUI.Timer((uint)milliseconds);
+                autoHideTimer.Tick += (sender, e) =>
+                {
+                    if (autoHideEnabled && (CurrentState.GetWindowVisible?.Invoke() ?? false))
+                    {
+                        FSLogger.InfoC("auto hide");
+                        CurrentState.SetWindowVisible?.Invoke(false, true);
+                    }
+                    return false;
+                };
+            }
+            autoHideTimer.Interval = (uint)milliseconds;
+            autoHideTimer.Start();
+        }
+
+        private void SetAutoHideEnable(bool enable)
+        {
+            autoHideEnabled = enable;
+        }
+
+        private static void GrabKeys(GrabKeyTypes type, bool grab)
+        {
+            foreach (string key in GrabKeyNames[type])
+            {
+                if (grab)
+                {
+                    Tizen.TV.NUI.TVWindow.GrabKey(global::Tizen.NUI.Window.Default, key, Tizen.TV.NUI.TVKeyGrabModes.Exclusive);
+                }
+                else
+                {
+                    Tizen.TV.NUI.TVWindow.UnGrabKey(global::Tizen.NUI.Window.Default, key, Tizen.TV.NUI.TVKeyGrabModes.Exclusive);
+                }
+            }
         }
 
         public override void Stop()
@@ -38,6 +107,7 @@ namespace Tizen.TV.App.Menu
             }
             Singleton<ViewEventHandler>.GetInstance().UnregisterEvent(this);
             popupManager?.Stop();
+            autoHideTimer?.Stop();
             fullView?.Destroy();
             started = false;
         }
@@ -310,7 +380,7 @@ namespace Tizen.TV.App.Menu
                 Dictionary<string, string> args = Singleton<DataProvider>.GetInstance().GetItemSettingsUIArgsList(menuID);
                 string appID = args != null && args.TryGetValue("after-typename", out string name) ? name : menuID;
                 fullView.HideFullView();
-                DeeplinkUtil.LaunchApp(appID, args, null);
+                DeepLinkUtil.LaunchApp(appID, args, null);
             }
             else
             {
@@ -322,16 +392,9 @@ namespace Tizen.TV.App.Menu
         {
             string content = EnergyRegulationPopupManager.GetErpPopupContent(menuID);
             FSLogger.InfoC("ERP popup for %s1: %s2", menuID, content);
-            PopupAttributes attributes = PopupGUIUtil.GetMenuCommonSmallBottomPopupAttributes(content, null, 0, 60000u);
-            attributes.ListHandlers = new Dictionary<PopupHandlerType, ButtonSelectHandler>();
-            if (okHandler != null)
-            {
-                attributes.ListHandlers[PopupHandlerType.OK] = okHandler;
-            }
-            if (cancelHandler != null)
-            {
-                attributes.ListHandlers[PopupHandlerType.Cancel] = cancelHandler;
-            }
+            // Yes runs the change behind the warning, No closes it.
+            List<Button> buttons = new List<Button>() { Buttons.YesButton(okHandler), Buttons.NoButton(cancelHandler) };
+            PopupAttributes attributes = PopupGUIUtil.GetMenuCommonSmallBottomPopupAttributes(content, buttons, 0, 60000u);
             popupManager.ShowPopup(attributes, fullView.GetPopupLayout());
         }
 

@@ -17,7 +17,7 @@ namespace Tizen.TV.App.Menu
 
         public override void CreateViews(dynamic parent)
         {
-            base.CreateViews(parent);
+            base.CreateViews((object)parent);
             string timeText = "30";
             int tcondevice = system_info.GetInt(SystemInfoKeye.TCONDEVICE);
             FSLogger.Info($"tcondevice : {tcondevice}");

@@ -18,7 +18,7 @@ namespace Tizen.TV.App.Menu
 
         private bool imeShown;
 
-        private View parentTile;
+        private object parentTile;
 
         private SearchInputField() : base("C_InputFieldW_01")
         {
@@ -38,7 +38,7 @@ namespace Tizen.TV.App.Menu
         }
 
         /// <summary>The tile now hosting the field.</summary>
-        public void SetParent(View tile) => parentTile = tile;
+        public void SetParent(object tile) => parentTile = tile;
 
         public void InputBoxSetFocus() => SetFocus();
 

@@ -1,6 +1,7 @@
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
+using Tizen.NUI;
 using Tizen.TV.Service.ViewPlugin.Common;
 
 namespace Tizen.TV.App.Menu

@@ -58,4 +58,52 @@ namespace Tizen.TV.App.Menu
         /// <summary>The element name of a list's scroll bar area.</summary>
         public static readonly string ScrollBarArea = "ScrollBarArea";
     }
+
+    /// <summary>Which accessibility setting the accessibility key toggles (by the factory region).</summary>
+    internal enum ToggleAccType
+    {
+        NONE,
+        CAPTION,
+        AUDIODISCRIPTION,
+    }
+
+    /// <summary>State of the smoke-test flag file check: not checked yet, found, not found.</summary>
+    internal enum SmokeTestFileExist
+    {
+        Checking,
+        Exist,
+        NotExist,
+    }
+
+    /// <summary>Message ids of the common translated words (each is its own msgid).</summary>
+    internal static class BaseTranslationStr
+    {
+        public const string COM_SID_LEFT = "COM_SID_LEFT";
+        public const string COM_SID_SEARCH = "COM_SID_SEARCH";
+        public const string TV_SID_BUTTON = "TV_SID_BUTTON";
+    }
+
+    public static partial class CommonUtil
+    {
+        /// <summary>Values of the feature key product.product_type (4 is the signage (LFD) range start).</summary>
+        public enum SystemInfoAudioVideoProductType
+        {
+            PRODUCT_TYPE_SMARTSIGN_RANGE_START = 4,
+        }
+    }
+
+    internal partial class DataProvider
+    {
+        /// <summary>The engine's group codes of items (GetItemGroupId); the large-text items form their own group.</summary>
+        public enum GroupType
+        {
+            FontSize = 100,
+        }
+    }
+
+    internal partial class GUIConfig
+    {
+        /// <summary>The basic ease-out curve of the menu's panel animations.</summary>
+        public static readonly global::Tizen.NUI.AlphaFunction Bezier2 = new global::Tizen.NUI.AlphaFunction(new global::Tizen.NUI.Vector2(0.17f, 0.17f), new global::Tizen.NUI.Vector2(0.3f, 1.0f));
+    }
 }

@@ -142,6 +142,49 @@ namespace Tizen.TV.FLUX.Component
     public partial class TextTileSingleLine
     {
         public HorizontalAlignment MainTextHorizontalAlignment { get; set; }
+
+        /// <summary>A tile whose text may be shortened (ellipsis) when it does not fit.</summary>
+        public TextTileSingleLine(string presetName, bool isShortenText, bool focusable = true) : this(presetName, focusable)
+        {
+            IsShortenText = isShortenText;
+        }
+
+        /// <summary>Whether the text is shortened (ellipsis) when it does not fit.</summary>
+        public bool IsShortenText { get; }
+    }
+
+    public static partial class Constant
+    {
+        public static partial class TextOverflowType
+        {
+            /// <summary>Ellipsis at rest, scrolling (marquee) while focused.</summary>
+            public const int Auto = 5;
+        }
+    }
+
+    /// <summary>The default values of the popups: the scale of a focused (enlarged) popup, portrait and landscape.</summary>
+    public static class PopupDefaultValues
+    {
+        public static float EnlargePortraitScale { get; set; } = 1.08f;
+        public static float EnlargeLandscapeScale { get; set; } = 1.2f;
+    }
+
+    public static partial class Utility
+    {
+        /// <summary>The colour of a 0xRRGGBB value with the given alpha.</summary>
+        public static Color Hex2Color(uint hex, float alpha)
+        {
+            return new Color(((hex >> 16) & 0xFF) / 255f, ((hex >> 8) & 0xFF) / 255f, (hex & 0xFF) / 255f, alpha);
+        }
+    }
+
+    public abstract partial class Bridge
+    {
+        /// <summary>Items were added at the end of the group; the list shows the data again.</summary>
+        public void NotifyDataAdded(int groupIndex, int count) => List?.ReloadFromBridge();
+
+        /// <summary>One item was inserted (motionEnabled: with the insert motion); the list shows the data again.</summary>
+        public void NotifyDataInserted(int groupIndex, int itemIndex, bool motionEnabled) => NotifyDataInserted(groupIndex, itemIndex, 1);
     }
 
     public partial class TextTileComplex

@@ -168,7 +168,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A popup at the bottom of the screen.</summary>
-    public class PopupBottom : PopupBase
+    public class PopupBottom : PopupToastBase
     {
         public PopupBottom(string presetName) : base(presetName) { }
 
@@ -354,7 +354,7 @@ namespace Tizen.TV.FLUX.Component
     public static partial class Constant
     {
         /// <summary>The values of TextBox.OverflowOption.</summary>
-        public static class TextOverflowType
+        public static partial class TextOverflowType
         {
             public const int None = 0;
             public const int Ellipsis = 1;

@@ -27,6 +27,7 @@ namespace Tizen.TV.NUI
         {
             MoveNavigation,
             Navi = MoveNavigation,
+            ArrowNavigation = MoveNavigation,
             Select,
         }
 

@@ -263,7 +263,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>Corner radius helpers.</summary>
-    public static class Utility
+    public static partial class Utility
     {
         /// <summary>The corner radius in units of a radius type ("Default" is 2 units).</summary>
         public static double GetUnitCornerRadiusSize(string type) => type == Constant.CORNER_RADIUS_DEFAULT_TYPE ? 2.0 : 0.0;

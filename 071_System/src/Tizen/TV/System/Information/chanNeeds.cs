@@ -6,7 +6,6 @@ namespace Tizen.TV.System.Information
     {
         Unknown = 0,
         Usa,
-        UnitedStatesOfAmerica = Usa,
         NorthAmerica = Usa,
         UnitedStatesOfAmericaWithSpanish,
         Canada,
@@ -32,5 +31,7 @@ namespace Tizen.TV.System.Information
         Nigeria,
         Russian,
         EmiratesUnionofTheUnitedArabEmirates,
+        // A country value of its own: the menu's PIN check lists it beside NorthAmerica (= Usa) in one switch.
+        UnitedStatesOfAmerica,
     }
 }
