@@ -1,0 +1,80 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Tizen.TV.App.Menu;
+using Tizen.TV.Service.CoBA.Common;
+using Xunit;
+
+namespace Menu.Tests
+{
+    /// <summary>033: the settings menu. Values are set the way its tiles set them (data events to DataEventControl)
+    /// and read back from the native settings engine stand-in; the program's start runs as a process.</summary>
+    public class MenuTests
+    {
+        private static readonly string RepoRoot = typeof(MenuTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "RepoRoot").Value;
+
+        [Fact]
+        public void PictureModeSetFromTheOptionListIsKeptByTheEngine()
+        {
+            var control = new DataEventControl();
+            Assert.True(control.OnDataEvent(DataEvent.SetOptionValue, new DataEventArgs("picturemode_2", "2", false)));
+
+            string name = "", value = "";
+            Assert.True(Singleton<DataProvider>.GetInstance().GetItemValue("picturemode", ref name, ref value));
+            Assert.Equal("2", value);
+            Assert.Equal("Movie", name);
+        }
+
+        [Fact]
+        public void BalanceSetOnTheSliderIsKeptShiftedByTen()
+        {
+            var control = new DataEventControl();
+            control.OnDataEvent(DataEvent.SetBalanceValue, new DataEventArgs(-4));
+
+            uint balance = 0;
+            Assert.True(ExternalAPIs.GetSoundBalance(ref balance));
+            Assert.Equal(6u, balance);
+        }
+
+        [Fact]
+        public void PinCheckRefusesAWrongPin()
+        {
+            // The stored PIN is the one seeded in stubs/native/vconf.ini (0000).
+            Assert.False(CommonUtil.CheckPinValid("1234"));
+            Assert.True(CommonUtil.CheckPinValid("0000"));
+        }
+
+        [Fact]
+        public void ProgramStartsAndShowsTheRootPage()
+        {
+            var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                WorkingDirectory = RepoRoot,
+            };
+            start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Tizen.TV.App.Menu.dll"));
+            using Process app = Process.Start(start);
+            var log = new global::System.Text.StringBuilder();
+            app.ErrorDataReceived += (s, e) => { lock (log) log.AppendLine(e.Data); };
+            app.BeginErrorReadLine();
+            app.StandardInput.Close();
+            string output = app.StandardOutput.ReadToEnd();
+            if (!app.WaitForExit(60000))
+            {
+                app.Kill();
+            }
+
+            Assert.Contains("RootLayout \"SettingRootView\"", output);
+            Assert.Contains("Layout \"PageRootView\"", output);
+            lock (log)
+            {
+                Assert.Contains("ViewPluginPage Show [mainmenu]", log.ToString());
+            }
+        }
+    }
+}
