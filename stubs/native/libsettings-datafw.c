@@ -141,10 +141,9 @@ char *CSharpGetMenuItemPath(const char *id)
 {
     const char *chain[32];
     int n = 0;
-    for (const char *cur = id; cur && known(cur) && n < 32; cur = field(cur, "parent")) {
-        if (!field(cur, "parent")) break; /* the root itself is not part of the path */
+    /* From the root ("mainmenu") down to the item: "mainmenu;picture;picturemode;". */
+    for (const char *cur = id; cur && known(cur) && n < 32; cur = field(cur, "parent"))
         chain[n++] = cur;
-    }
     size_t len = 1;
     for (int i = 0; i < n; i++) len += strlen(chain[i]) + 1;
     char *out = calloc(1, len);

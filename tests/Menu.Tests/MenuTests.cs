@@ -7,6 +7,7 @@ using System.Threading;
 using Tizen.TV.App.Menu;
 using Tizen.TV.Service.CoBA.Common;
 using Xunit;
+using MenuSingleton = Tizen.TV.App.Menu.Singleton;
 
 namespace Menu.Tests
 {
@@ -37,6 +38,32 @@ namespace Menu.Tests
             uint balance = 0;
             Assert.True(ExternalAPIs.GetSoundBalance(ref balance));
             Assert.Equal(6u, balance);
+        }
+
+        [Fact]
+        public void SubMenuPageListsItsItemsAndNamesTheParentBackGoesTo()
+        {
+            PageData page = Singleton<DataList>.GetInstance().GetPageData("picture");
+
+            Assert.Equal("mainmenu", page.strParentMenuID);
+            Assert.Equal(2, page.depth);
+            Assert.Equal(new[] { "picturemode", "backlight" }, page.SectionDataList.SelectMany(s => s.MenuItemDataList).Select(i => i.strMenuID));
+        }
+
+        [Fact]
+        public void SearchFindsAnItemByPartOfItsName()
+        {
+            FSEventManager.Initialize();
+            DB.Initialize(CommonData.PackageName);
+            var cache = new DataDBCache();
+            MenuSingleton.Register(cache);
+            MenuSingleton.Resolve<DataDBCache>().Init();
+            // Walking a page puts its items into the menu cache the search reads.
+            Singleton<DataList>.GetInstance().GetPageData("picture", false, true);
+
+            var found = MenuSingleton.Resolve<DataDBCache>().GetMenuNodeListWithKeyword("backl");
+
+            Assert.Contains(found, node => node.strCurrentMenuID == "backlight");
         }
 
         [Fact]
