@@ -34,7 +34,9 @@ namespace Tizen.TV.Service.CoBA.Core
         public enum Status
         {
             Normal,
-            WaitingForUserResponse
+            WaitingForUserResponse,
+            // The name the source components (013) use.
+            WAIT = WaitingForUserResponse,
         }
 
         public Status status = Status.Normal;
@@ -1075,7 +1077,11 @@ namespace Tizen.TV.Service.CoBA.Core
             FocusGained,
             FocusLost,
             Show,
-            Hide
+            Hide,
+            // The names the quick settings (007) use.
+            CREATED = Add,
+            DELETED = Remove,
+            SETTING_CHILD_SELECTED = Selected,
         }
     }
 }
