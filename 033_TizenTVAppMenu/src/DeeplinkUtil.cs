@@ -4,6 +4,7 @@ using Tizen.Applications.Exceptions;
 using Tizen.TV.Service.Sso;
 using Tizen.TV.System;
 using Tizen.TV.Application;
+using AppOperation = Tizen.TV.Service.CoBA.Core.Util.AppOperation;
 using System;
 using System.Collections.Generic;
 
