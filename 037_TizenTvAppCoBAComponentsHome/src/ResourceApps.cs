@@ -12,12 +12,16 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public enum UIType
         {
             LAUNCHER,
+            // 009: the apps tile of the launcher row.
+            APPLIST_AppsLauncher = LAUNCHER,
         }
 
         public enum TextType
         {
             UpdateingTryAgain,
             OK,
+            // 009: the apps store cannot be opened yet.
+            SourceServiceNotReady,
         }
 
         /// <summary>
@@ -32,6 +36,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     return ResourceHelper.Text("COM_TV_SID_SMART_HUB_UPDATED_TRY_AGAIN_LATER_KR_SMARTHUB");
                 case TextType.OK:
                     return ResourceHelper.Text("COM_SID_OK");
+                case TextType.SourceServiceNotReady:
+                    return ResourceHelper.Text("TV_SID_HOME_SERVICE_NOT_READY_TRY_AGAIN_LATER");
             }
             FSLogger.DebugC("Wrong type !!! : %s1", FSLogger.GetEnumName(type));
             return "";

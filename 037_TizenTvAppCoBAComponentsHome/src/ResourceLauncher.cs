@@ -14,6 +14,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             LAUNCHER_EDIT_ICON,
             LOGIN,
             LOGIN_RTL,
+            // 009: the names the edit and sign-in tiles use.
+            FocusedEdit = LAUNCHER_EDIT_ICON,
+            IDLE_LAYER_LOGIN = LOGIN,
+            FocusIcon_Arrow_Right = LOGIN_RTL,
         }
 
         public enum TextType
@@ -22,6 +26,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             EDIT_GUIDE_MSG,
             LOGIN_TITLE,
             AppAvailMsg,
+            // 009: the names the edit and sign-in tiles use.
+            EditTooltip = EDIT_TOOLTIP,
+            HomeLauncher_ToastEdit = EDIT_GUIDE_MSG,
+            Login = LOGIN_TITLE,
+            Info = AppAvailMsg,
         }
 
         public static string Text(TextType type)

@@ -1178,7 +1178,9 @@ namespace Tizen.TV.DownloadableApplications
             /// Application is not present(Which means it is not supported in the country).
             /// </summary>
             /// <since_tizen> 7 </since_tizen>
-            AppNotSupport = 3
+            AppNotSupport = 3,
+            // 009: the store server could not answer.
+            SERVER_ERROR = 4,
         }
 
         /// <summary>

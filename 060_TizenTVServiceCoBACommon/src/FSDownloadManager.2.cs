@@ -21,6 +21,8 @@ namespace Tizen.TV.Service.CoBA.Common
         // The names the CoBA 2.0 core (022) uses: downloaded, or already there unchanged.
         FS_DOWNLOAD_OK = Success,
         FS_DOWNLOAD_EXISTS_OK = Equal,
+        // 009: the file is already there unchanged.
+        Duplicate = Equal,
     }
 
     public enum FailCase

@@ -263,6 +263,9 @@ namespace Tizen.TV.Service.CoBA.Common
             WasAcceleratorNormalSize,
             Normal = WasLauncherNormalSize,
             Focused = WasLauncherFocusedSize,
+            // 009: the names the web app row uses.
+            UNFOCUSED = WasLauncherNormalSize,
+            FOCUSED = WasLauncherFocusedSize,
         }
 
         /// <summary>

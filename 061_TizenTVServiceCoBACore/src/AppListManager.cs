@@ -16,7 +16,9 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             All = 0,
             App = 1,
-            System = 2
+            System = 2,
+            // 009: the launcher's component list is the app layer.
+            COMPONENT_LIST = App,
         }
 
         /// <summary>

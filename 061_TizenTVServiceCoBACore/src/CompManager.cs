@@ -59,7 +59,17 @@ namespace Tizen.TV.Service.CoBA.Core
         Insert = 3,
         Move = 4,
         Remove = 5,
-        Rename = 6
+        Rename = 6,
+        // 009: the names the home components use; a child's ready notice, a migrated app and
+        // pending installs are their own kinds.
+        Reset = Init,
+        ADD = Add,
+        REMOVE = Remove,
+        CHANGE = Rename,
+        ChildReadyDone = 7,
+        MIGRATE = 8,
+        PENDING_ADD = 9,
+        PENDING_REPLACE = 10,
     }
 
     public interface IChangeApp

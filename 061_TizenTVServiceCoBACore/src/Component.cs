@@ -27,6 +27,11 @@ namespace Tizen.TV.Service.CoBA.Core
             MoveAndRemove,
             Remove,
             HideAndRemove,
+            // 009: the names the web app row uses ("remove" in its metadata allows all, as the default does).
+            MOVE = Move,
+            ALL = MoveAndRemove,
+            NONE = None,
+            DEFAULT = MoveAndRemove,
         }
 
         public SubMenu MenuOption { get; protected set; } = SubMenu.MoveAndRemove;
@@ -37,6 +42,8 @@ namespace Tizen.TV.Service.CoBA.Core
             WaitingForUserResponse,
             // The name the source components (013) use.
             WAIT = WaitingForUserResponse,
+            // 009: a launcher tile held focused while it is moved.
+            Focus,
         }
 
         public Status status = Status.Normal;
@@ -1082,6 +1089,11 @@ namespace Tizen.TV.Service.CoBA.Core
             CREATED = Add,
             DELETED = Remove,
             SETTING_CHILD_SELECTED = Selected,
+            // 009: the names the home components use.
+            OnAdd = Add,
+            Added = Add,
+            OnFocus = FocusGained,
+            Focused = FocusGained,
         }
     }
 }

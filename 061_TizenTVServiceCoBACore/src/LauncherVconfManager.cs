@@ -27,7 +27,9 @@ namespace Tizen.TV.Service.CoBA.Core
             CategoryName,
             ProcessName,
             MenuSID,
-            LauncherVconf
+            LauncherVconf,
+            // 009: the category's shown name.
+            Name = CategoryName,
         }
 
         public class CategoryInfo

@@ -188,3 +188,18 @@ namespace Tizen.TV.System.Mbr
         public const Tizen.TV.Service.CoBA.Core.Manager.SourceMbrActivityIndex MainApplication = Tizen.TV.Service.CoBA.Core.Manager.SourceMbrActivityIndex.LIVE_TV;
     }
 }
+
+namespace Tizen.TV.Service.CoBA.Core
+{
+    public sealed partial class PreviewManager
+    {
+        /// <summary>
+        /// Sets one field; a broadcast value is saved at once, so every holder of the id reads it (009's web app
+        /// element shares a store app's title and icons this way).
+        /// </summary>
+        public void Set(string id, string key, string value, bool save = false, bool isBroadcasting = false)
+        {
+            Set(id, key, value, save || isBroadcasting);
+        }
+    }
+}

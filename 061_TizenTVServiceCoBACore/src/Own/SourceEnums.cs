@@ -76,6 +76,13 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         VENDOR_APP,
         MEDIA,
         ANDROID_LAUNCHER,
+        // 009: sources the home launcher names that Core has no name for; MAX ends the list.
+        E_SOURCE_LIVETV,
+        APP_VIEW,
+        CATV,
+        CADTVROOT,
+        SOURCE_TYPE_MAX,
+        SOURCE_TYPE_UNKNOWN = Undefined,
         NONE = Undefined,
         // The names the source components (013) use for Core's sources.
         SOURCE_DTV = TV,

@@ -17,7 +17,9 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             SmartHubSetup,
             TvSetup,
             NetworkSetup,
-            OtherSetup
+            OtherSetup,
+            // 009: the sign-in tile opens the Smart Hub setup.
+            Default = SmartHubSetup,
         }
 
         private DisclaimerAgreeData DisclaimerDataCache = null;
