@@ -11,6 +11,7 @@ using com.quavilor.tv.homeupdateview;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
+using Tizen.TV.DownloadableApplications;
 using Xunit;
 
 namespace HomeComponents.Tests
@@ -70,6 +71,48 @@ namespace HomeComponents.Tests
             Assert.True(manager.AvailableClassID("s/source.layer"));
             Assert.True(manager.AvailableClassID("s/source.layer.tv"));
             Assert.True(manager.AvailableClassID("s/source.layer.hdmi"));
+        }
+
+        [Fact]
+        public void ComponentManager_FindsTheHomeTabLauncherAndBannerClassesInTheNewhomePackage()
+        {
+            ComponentManager manager = Singleton<ComponentManager>.GetInstance();
+
+            manager.LoadDllComponents(Newhome, Newhome.RootPath + "/shared/res/", true, false);
+
+            Assert.True(manager.AvailableClassID("d/home.tab"));
+            Assert.True(manager.AvailableClassID("d/launcher.zero.layer"));
+            Assert.True(manager.AvailableClassID("d/webapp"));
+            Component tile = manager._Instance("d/topbanner.immersive.tile", null, null);
+            Assert.Equal("CompTopBannerImmersiveTile", tile.GetType().Name);
+        }
+
+        [Fact]
+        public void LauncherRow_HasOneWebAppTilePerInstalledApp()
+        {
+            // The web-app service stand-in (stubs/native/was-apps.ini) has 3201000000001 and 3201000000002 installed;
+            // 3201000000003 is only in the store and 3201000000004 is still downloading.
+            Assert.True(new CompLauncherZeroLayerCache().GetItems(out string[] items));
+
+            Assert.Equal(new[] { "d/webapp@3201000000001", "d/webapp@3201000000002" }, items);
+        }
+
+        [Fact]
+        public void WebAppTile_SelectedAfterSetupIsAgreed_LaunchesItsApp()
+        {
+            FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.DisclaimerAgree, "{\"tnc\":\"true\",\"pp\":\"true\"}");
+            var launched = new List<string>();
+            AppLaunch.LaunchStatusChangedEventHandler handler = e => { lock (launched) launched.Add(e.StoreId + " " + e.State); };
+            AppLaunch.LaunchStatusChanged += handler;
+            Component tile = CompWebApp.Alloc(null, "3201000000001");
+            tile.SetID("3201000000001");
+
+            tile.OnSelected(tile.CurrentElement);
+
+            // The web-app service launches the app by its store id (the stand-in prints "launch: newsreader.web ...").
+            for (int i = 0; i < 50 && !launched.Contains("3201000000001 Launched"); i++) Thread.Sleep(100);
+            AppLaunch.LaunchStatusChanged -= handler;
+            Assert.Contains("3201000000001 Launched", launched);
         }
 
         [Fact]
