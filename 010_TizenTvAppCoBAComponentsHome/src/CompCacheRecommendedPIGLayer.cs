@@ -1,6 +1,6 @@
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
-	using System;
+	using global::System;
 	using Tizen.TV.Broadcast.TVService.Types;
 	using Tizen.TV.Service.CoBA.BPI;
 	using Tizen.TV.Service.CoBA.Common;

@@ -1,10 +1,7 @@
 using CoreUtil = Tizen.TV.Service.CoBA.Core.Util;
-using Util = Tizen.TV.Service.CoBA.Core.Rendering.Util;
-using Compositor = Tizen.TV.Service.CoBA.Core.Rendering.Compositor;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
-using ElementType = Tizen.TV.Service.CoBA.Core.ElementType;
 using Tizen.TV.Service.CoBA.Core.Manager;
 
 namespace Tizen.Tv.App.CoBA.Components.Home

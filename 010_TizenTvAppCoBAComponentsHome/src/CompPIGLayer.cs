@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Tizen.Tv.App.CoBA.Util;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
@@ -17,7 +16,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home {
      *                               DEFAULT = "Default.[SourceID].[MaxChNum]"
      */
 
-    public class CompPIGLayer : Component, ITimer, IChangeValue {
+    public partial class CompPIGLayer : Component, ITimer, IChangeValue {
 
         public const string CLASS_ID = "s/livetv.pig_layer";
 

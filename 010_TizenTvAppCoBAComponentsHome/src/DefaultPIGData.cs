@@ -4,8 +4,6 @@ using Tizen.Applications;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.BPI;
-using static Tizen.Tv.App.CoBA.Components.Home.Common.Constants;
-using static Tizen.Tv.App.CoBA.Components.Home.Constants;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

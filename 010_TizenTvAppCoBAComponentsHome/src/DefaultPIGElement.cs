@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
-using static Tizen.Tv.App.CoBA.Components.Home.Constants;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

@@ -8,12 +8,10 @@ using System.Net.Http;
 
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Common.ExtensionAPI;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.System.Mbr;
 using Tizen.TV.Broadcast.TVService;
-using Tizen.TV.Broadcast.Config;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
@@ -276,7 +274,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     }
                     // Power sync runs only for HDMI sources that have a non-negative Mbr activity
                     // index and are powered on.
-                    if (source == ParamSource.HDMI && targetSource.MbrActivityIndex >= (MbrActivityIndex)0)
+                    if (source == ParamSource.HDMI && targetSource.MbrActivityIndex >= (SourceMbrActivityIndex)0)
                     {
                         isPowerONState = targetSource.PowerState == SourcePowerState.POWER_ON;
                         // do power sync if target source is on for APP
@@ -313,7 +311,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             param.Add("__K_RELOCATE_BELOW", DB.PACKAGE_NAME);
 
             TVServiceAPI api = TVServiceAPI.Instance();
-            Tizen.TV.Broadcast.TVService.Types.Source type = LiveTVParameter.GetSourceType(source, hdmiPort);
+            Tizen.TV.Broadcast.TVService.Types.Source type = LiveTVParameter.GetTVServiceSourceType(source, hdmiPort);
             using (var ct = new CheckTime($"SetSource {type}"))
             {
                 // ret stays -1 unless SetSource returns. It is only logged; a failure does not

@@ -112,6 +112,34 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         }
 
         /// <summary>
+        /// The TV service's number of the source (SetSource): TVPlus and TVKey are the TV like RF; HDMI by port
+        /// (1-8); unsupported sources give Undefined.
+        /// </summary>
+        public static Tizen.TV.Broadcast.TVService.Types.Source GetTVServiceSourceType(ParamSource paramSource, int hdmiPort)
+        {
+            switch (paramSource)
+            {
+                case ParamSource.RF:
+                case ParamSource.TVPlus:
+                case ParamSource.TVKey:
+                    return Tizen.TV.Broadcast.TVService.Types.Source.Tv;
+                case ParamSource.AV:
+                    return Tizen.TV.Broadcast.TVService.Types.Source.AV1;
+                case ParamSource.COMP:
+                    return Tizen.TV.Broadcast.TVService.Types.Source.COMP1;
+                case ParamSource.HDMI:
+                    Tizen.TV.Broadcast.TVService.Types.Source[] hdmi = {
+                        Tizen.TV.Broadcast.TVService.Types.Source.HDMI1, Tizen.TV.Broadcast.TVService.Types.Source.HDMI2,
+                        Tizen.TV.Broadcast.TVService.Types.Source.HDMI3, Tizen.TV.Broadcast.TVService.Types.Source.HDMI4,
+                        Tizen.TV.Broadcast.TVService.Types.Source.HDMI5, Tizen.TV.Broadcast.TVService.Types.Source.HDMI6,
+                        Tizen.TV.Broadcast.TVService.Types.Source.HDMI7, Tizen.TV.Broadcast.TVService.Types.Source.HDMI8 };
+                    return hdmiPort >= 1 && hdmiPort <= hdmi.Length ? hdmi[hdmiPort - 1] : Tizen.TV.Broadcast.TVService.Types.Source.Undefined;
+                default:
+                    return Tizen.TV.Broadcast.TVService.Types.Source.Undefined;
+            }
+        }
+
+        /// <summary>
         /// TVPlus and TVKey share DTV with RF. Unsupported sources are logged and give MAX.
         /// </summary>
         public static SourceType GetSourceType(ParamSource paramSource, int hdmiPort)

@@ -2,6 +2,7 @@ using Tizen.TV.Broadcast.ItvsHybridInfo;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Service.CoBA.Common;
 using static Tizen.TV.Service.CoBA.Common.FSLogger;
+using Types = Tizen.TV.Broadcast.TVService.Types;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

@@ -3,7 +3,7 @@ using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using static Tizen.Tv.App.CoBA.Components.Home.RecentImageControl;
+using Types = Tizen.TV.Broadcast.TVService.Types;
 using static Tizen.TV.Service.CoBA.Common.FSLogger;
 
 namespace Tizen.Tv.App.CoBA.Components.Home

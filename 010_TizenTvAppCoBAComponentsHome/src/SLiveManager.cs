@@ -54,7 +54,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         private void OnHybridcastEvent(HybridcastEvent eventName, int param1, int param2, int param3)
         {
             FSLogger.ErrorC("Event Received [EVENT] %s1, param1: %d1, param2: %d2, param3: %d3", param1, param2, param3,
-                        paramString1: FSLogger.GetEnumName((Enum)eventName));
+                        s1: FSLogger.GetEnumName((Enum)eventName));
 
             switch (eventName)
             {
@@ -98,7 +98,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 listSLiveEventNotify.Add(new WeakReference<ISLiveEventListener>(handler));
 
                 FSLogger.DebugC("RegisterEventHandler %s1 Total : %d1", listSLiveEventNotify.Count,
-                    paramString1: handler?.ToString());
+                    s1: handler?.ToString());
             }
         }
 
@@ -120,14 +120,14 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 });
 
                 FSLogger.DebugC("UnregisterEventHandler %s1 Total : %d1", listSLiveEventNotify.Count,
-                    paramString1: handler?.ToString());
+                    s1: handler?.ToString());
             }
         }
 
         private void NotifySLiveUpdate(HybridcastEvent eventName, int param1 = -1)
         {
             FSLogger.DebugC("Notifying SLive Event: %s1",
-                paramString1: FSLogger.GetEnumName((Enum)eventName));
+                s1: FSLogger.GetEnumName((Enum)eventName));
 
             SLiveEventArgs args = new SLiveEventArgs();
             args.EventName = eventName;
@@ -212,7 +212,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                                         out logoDownloadID, out logoPath);
 
                             FSLogger.InfoC("RequestDownloadItem [%s1] %s2, %d1, %s3", logoDownloadID,
-                                paramString1: chKey, paramString2: FSLogger.GetEnumName((Enum)dnRet), paramString3: logoPath);
+                                s1: chKey, s2: FSLogger.GetEnumName((Enum)dnRet), s3: logoPath);
                         }
 
                         // An empty path is folded to null so callers check one value; the download
@@ -225,7 +225,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 }
                 catch (Exception e)
                 {
-                    FSLogger.ErrorC("Can't retrieve logo path %s1: %s2", paramString1: chKey, paramString2: e.Message);
+                    FSLogger.ErrorC("Can't retrieve logo path %s1: %s2", s1: chKey, s2: e.Message);
                 }
             }
         }
@@ -255,7 +255,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 {
                     dnRet = thumbnailApi.GetDownloadedItem(downloadID, out logoPath);
                     FSLogger.InfoC("GetDownloadedItem [%d1] %s1, %s2", downloadID,
-                        paramString1: FSLogger.GetEnumName((Enum)dnRet), paramString2: logoPath);
+                        s1: FSLogger.GetEnumName((Enum)dnRet), s2: logoPath);
                 }
 
                 if (String.IsNullOrEmpty(logoPath))
@@ -265,7 +265,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             }
             catch (Exception e)
             {
-                FSLogger.ErrorC("Can't retrieve logo path %d1: %s1", downloadID, paramString1: e.Message);
+                FSLogger.ErrorC("Can't retrieve logo path %d1: %s1", downloadID, s1: e.Message);
             }
         }
     }

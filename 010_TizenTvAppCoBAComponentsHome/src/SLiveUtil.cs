@@ -1,6 +1,5 @@
 using System;
 using Tizen.Applications;
-using Tizen.TV.Broadcast.Hybridcast.Tuner;
 using Tizen.TV.Broadcast.Hybridcast.TVPlus;
 using Tizen.TV.Broadcast.Hybridcast.Live;
 using Tizen.TV.Broadcast.Hybridcast.Types;
@@ -8,14 +7,11 @@ using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.CoBA.Core.Service;
 using Tizen.TV.System.Mbr;
 using Buffer = System.Buffer;
 using Tizen.TV.Broadcast.Hybridcast;
-using Tizen.TV.Service.CoBA.Common.ConfigSchema;
 using Tizen.TV.Broadcast.TVService;
 
-using Util = Tizen.TV.Service.CoBA.Core.Rendering.Util;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

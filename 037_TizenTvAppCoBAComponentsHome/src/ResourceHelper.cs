@@ -13,7 +13,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
     /// Loads localized texts for the current menu language and resolves resource paths for this
     /// package.
     /// </summary>
-    public static class ResourceHelper
+    public static partial class ResourceHelper
     {
         private static readonly string TEXT_RESOURCE_LOCAL_DLL = "TextResourceHome.resources.dll";
 

@@ -7,7 +7,7 @@ namespace Tizen.TV.Service.CoBA.Common
 {
 	public partial class FSEventManager
 	{
-		public class Object
+		public partial class Object
 		{
 			public Object(object ud, params object[] param)
 			{

@@ -11,7 +11,7 @@ namespace Tizen.TV.Service.CoBA.Common
     /// Process-wide worker pool: Initialize starts NumOfTasks threads that each take one job at a
     /// time from a shared FIFO list, one semaphore release per job.
     /// </summary>
-    public class FSParallelThread
+    public partial class FSParallelThread
     {
         public static int NumOfTasks = 2;
 

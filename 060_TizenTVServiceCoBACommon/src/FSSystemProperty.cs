@@ -22,6 +22,10 @@ namespace Tizen.TV.Service.CoBA.Common
             // The names the home resources (037) compare with.
             K2 = Image2K,
             K4 = Image4K,
+            // 010: the names the recent tile compares with (the 720 set has no images of its own).
+            Image720,
+            Resolution1080 = Image2K,
+            Resolution720 = Image720,
         };
         /// <summary>The names callers compare Resolution with: HD is the 2K image set, UHD the 4K one.</summary>
         public static class Resolutions

@@ -27,6 +27,8 @@ namespace Tizen.TV.Service.CoBA.Core
             MoveAndRemove,
             Remove,
             HideAndRemove,
+            // 010: the live TV tile's menu (edit only).
+            MenuEdit,
         }
 
         public SubMenu MenuOption { get; protected set; } = SubMenu.MoveAndRemove;
@@ -37,6 +39,8 @@ namespace Tizen.TV.Service.CoBA.Core
             WaitingForUserResponse,
             // The name the source components (013) use.
             WAIT = WaitingForUserResponse,
+            // 010: being moved in its row (the live TV tile shows its movable icons).
+            MOVE = WaitingForUserResponse + 1,
         }
 
         public Status status = Status.Normal;

@@ -4,7 +4,7 @@ using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.TV.Service.CoBA.Core
 {
-    public sealed class PreviewManager
+    public sealed partial class PreviewManager
     {
         private static PreviewManagerDBST singleton = null;
         private static int referenceCount = 0;

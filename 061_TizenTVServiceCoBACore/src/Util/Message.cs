@@ -29,6 +29,8 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             DISCLAIMER_WARNING = DisclaimerWarning,
             // The name the source components (013) use.
             DisclaimerDlg = DisclaimerWarning,
+            // 010: the sign-in warning before a TV Plus launch.
+            NotLogin = SSOWarning,
         };
 
         /// <summary>
