@@ -98,10 +98,13 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             this.mainIconShadow = mainIconShadow;
         }
 
-        public void BindLayout(LayoutManager layoutManager)
+        public void BindLayout(LayoutManager layoutManager) => BindList(layoutManager.MainLayout.ChannelList);
+
+        /// <summary>Shows the channels in this list view (the main list, or a popup's).</summary>
+        public void BindList(ListBase list)
         {
             MuteEvents();
-            channelListView = layoutManager.MainLayout.ChannelList;
+            channelListView = list;
             channelListView.SetBridge(bridge);
             UnmuteEvents();
             ApplyToView();
@@ -113,6 +116,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             {
                 channelListView.ItemClickEvent -= OnItemClicked;
                 channelListView.ListEvent -= OnListEvent;
+                EventManager.Instance.UnregisterEvent(Event.CHANNEL_LIST_UI_UPDATE, OnUIUpdate, null);
             }
             eventsMuted = true;
         }
@@ -123,9 +127,13 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             {
                 channelListView.ItemClickEvent += OnItemClicked;
                 channelListView.ListEvent += OnListEvent;
+                EventManager.Instance.RegisterEvent(Event.CHANNEL_LIST_UI_UPDATE, OnUIUpdate, null);
                 eventsMuted = false;
             }
         }
+
+        /// <summary>A channel's shown data changed (e.g. its name): the tiles show it again.</summary>
+        private void OnUIUpdate(object eventData, object userData) => bridge.Refresh();
 
         public void ChannelItemIsVisible(object eventData, object userData) => channelItemVisible = true;
 
@@ -179,6 +187,8 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             {
                 SendSelectionChanged();
             }
+            // The buttons follow the category whose channels are shown (ButtonManager).
+            EventManager.Instance.SendEvent(Event.ChannelListReloaded, PreviewCategory);
             return ChannelItems.Count;
         }
 
@@ -214,9 +224,14 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             return ChannelItems.FirstOrDefault();
         }
 
+        /// <summary>The chosen category (Right or OK on a category): its channels are shown and focus moves to them.</summary>
         public void SetCategory(Category category)
         {
             SetPreviewCategory(category, true);
+            if (ChannelItems.Count > 0)
+            {
+                SetFocusOnChannelList();
+            }
         }
 
         public void SetPreviewCategory(Category category, bool reload = true)
