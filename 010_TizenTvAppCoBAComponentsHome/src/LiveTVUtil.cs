@@ -26,7 +26,6 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         private const string VCONF_CURRENT_SOURCE = "memory/eden/source/current_source";
         private const string VCONF_FULLSCREEN_APPID = "memory/appfw/current_fullscreen_appid";
-        private const string TV_VIEWER_APPID = "org.tizen.tv-viewer";
 
         public static bool IsPIGAutoPlaySupport => Config.system_info.GetCustomBoolean("com.quavilor/featureconf/eden.pig_autoplay", false);
 
@@ -100,11 +99,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             return !IsHomeShowState();
         }
 
-        /// <summary>True while the TV viewer (live TV) is the full-screen app.</summary>
+        /// <summary>True while the home (this package's app) is the full-screen app.</summary>
         public static bool IsCurrentFullScreen()
         {
             FSConfigAdapter.GetInstance().GetConfigStr(VCONF_FULLSCREEN_APPID, out string appID);
-            return appID == TV_VIEWER_APPID;
+            return appID == DB.PACKAGE_NAME;
         }
 
         /// <summary>A channel change is refused while that channel's tuner records another one (no recording here is known).</summary>
