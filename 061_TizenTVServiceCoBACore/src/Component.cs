@@ -32,6 +32,8 @@ namespace Tizen.TV.Service.CoBA.Core
             ALL = MoveAndRemove,
             NONE = None,
             DEFAULT = MoveAndRemove,
+            // 010: the live TV tile's menu (edit only).
+            MenuEdit = HideAndRemove + 1,
         }
 
         public SubMenu MenuOption { get; protected set; } = SubMenu.MoveAndRemove;
@@ -44,6 +46,8 @@ namespace Tizen.TV.Service.CoBA.Core
             WAIT = WaitingForUserResponse,
             // 009: a launcher tile held focused while it is moved.
             Focus,
+            // 010: being moved in its row (the live TV tile shows its movable icons).
+            MOVE,
         }
 
         public Status status = Status.Normal;
