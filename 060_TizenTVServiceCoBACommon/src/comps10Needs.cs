@@ -3,17 +3,6 @@ using System;
 // comps10: members the live TV components (010) call.
 namespace Tizen.TV.Service.CoBA.Common
 {
-    public partial class FSEventManager
-    {
-        public partial class Object
-        {
-            /// <summary>An event object without user data.</summary>
-            public Object() : this(null)
-            {
-            }
-        }
-    }
-
     public partial class FSParallelThread
     {
         /// <summary>Runs the job on the worker threads after delayTimeMs milliseconds (not waited for).</summary>
