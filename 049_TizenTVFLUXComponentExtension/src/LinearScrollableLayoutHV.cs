@@ -55,9 +55,31 @@ namespace Tizen.TV.FLUX.Component.Extension
                 item.ItemIndex = itemIndex;
                 int x = UIDirection == UIDirection.LeftToRight ? 0 : containerPixelWidth - (int)item.ItemRect.Width;
                 item.ItemRect.SetChanges(x, y);
+                SetColumn(group, item, y, (int)item.ItemRect.Height);
                 y += ItemStep(item);
             }
             CalculateGroupSize(group);
+        }
+
+        /// <summary>
+        /// In a list each item is a column of its own (the base finds the items on screen by their columns):
+        /// the column lies where the item lies along the scroll axis.
+        /// </summary>
+        internal static void SetColumn(Group group, Item item, int position, int size)
+        {
+            while (group.Columns.Count <= item.ItemIndex)
+            {
+                group.Columns.Add(new Column());
+            }
+            if (group.Columns.Count > group.Items.Count)
+            {
+                group.Columns.RemoveRange(group.Items.Count, group.Columns.Count - group.Items.Count);
+            }
+            Column column = group.Columns[item.ItemIndex];
+            column.Position = position;
+            column.Size = size;
+            column.StartItemIndex = column.EndItemIndex = item.ItemIndex;
+            item.ColumnIndex = item.ItemIndex;
         }
 
         protected override void OffsetItem(Item item, int offset, bool flagMotion) => item.ItemRect.Y += offset;
@@ -213,6 +235,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 item.ItemIndex = itemIndex;
                 int xPos = UIDirection == UIDirection.LeftToRight ? x : containerPixelWidth - x - (int)item.ItemRect.Width;
                 item.ItemRect.SetChanges(xPos, y);
+                LinearScrollableLayoutV.SetColumn(group, item, x, (int)item.ItemRect.Width);
                 x += ItemStep(item);
             }
             CalculateGroupSize(group);

@@ -360,6 +360,7 @@ namespace Tizen.NUI
             {
                 frameCallbacks.Add(frameUpdateCallback);
             }
+            RequestFrame();
         }
 
         public void AddFrameUpdateCallback(FrameUpdateCallbackInterface frameUpdateCallback, View rootView) => AddFrameUpdateCallback(frameUpdateCallback);
@@ -372,6 +373,24 @@ namespace Tizen.NUI
 
         public void AddFrameRenderedCallback(FrameCallbackType callback, int frameId) => Tizen.Applications.HostLoop.Post(() => callback(frameId));
 
+        private int framePending;
+        private readonly System.Diagnostics.Stopwatch frameClock = System.Diagnostics.Stopwatch.StartNew();
+
+        /// <summary>As the toolkit renders a frame after an event: the frame callbacks run once on the loop's next turn.</summary>
+        internal void RequestFrame()
+        {
+            if (System.Threading.Interlocked.Exchange(ref framePending, 1) == 0)
+            {
+                Tizen.Applications.HostLoop.Post(() =>
+                {
+                    framePending = 0;
+                    float elapsed = (float)frameClock.Elapsed.TotalSeconds;
+                    frameClock.Restart();
+                    RunFrameCallbacks(elapsed);
+                });
+            }
+        }
+
         internal void RunFrameCallbacks(float elapsedSeconds)
         {
             foreach (var callback in frameCallbacks.ToArray())
@@ -382,7 +401,11 @@ namespace Tizen.NUI
 
         // Input
         /// <summary>Feeds a key to the focused view and then to this window, as the device would.</summary>
-        public void FeedKey(Key keyEvent) => DispatchKey(keyEvent);
+        public void FeedKey(Key keyEvent)
+        {
+            DispatchKey(keyEvent);
+            RequestFrame();
+        }
 
         /// <summary>
         /// A key goes first to the window's intercept handlers, then to the focused view and its parents

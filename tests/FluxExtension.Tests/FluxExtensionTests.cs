@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Tizen.Applications;
 using Tizen.NUI;
@@ -48,6 +49,105 @@ namespace FluxExtension.Tests
             public override int GetGroupCount() => 1;
             public override int GetItemCount(int groupIndex) => 5;
             public override int GetExpectedWidth(int groupIndex, int itemIndex) => 40;
+        }
+
+        // Twelve 40x10 items in one group, for the grids and the vertical list.
+        private class GridBridge : TextBridge
+        {
+            public override int GetItemCount(int groupIndex) => 12;
+            public override Tizen.TV.FLUX.UnitSize ExpectedItemUnitSize(int groupIndex, int itemIndex) => new Tizen.TV.FLUX.UnitSize(40, 10);
+        }
+
+        // Makes a list on the loop (its EventManager takes the loop's context), puts it on the window with the bridge,
+        // lays it out, focuses it, presses the keys and gives the list and the items clicked.
+        private static List<int> ClicksAfterKeys(Func<ScrollableBase> make, out ScrollableBase list, params string[] keys)
+        {
+            var clicked = new List<int>();
+            ScrollableBase made = null;
+            OnLoop(() =>
+            {
+                made = make();
+                Window.Instance.GetDefaultLayer().Add(made);
+                made.SetBridge(new GridBridge());
+                made.UpdateLayout();
+                made.ItemClickEvent += (s, e) => { if (e.Type == "Click") clicked.Add(e.ItemIndex); };
+                FocusManager.Instance.SetCurrentFocusView(made);
+            });
+            foreach (string key in keys)
+            {
+                Press(key);
+            }
+            list = made;
+            return clicked;
+        }
+
+        private static string[] BoundTexts(ScrollableBase list) => list.GetLoadedItemViews<ButtonBasicText>().Select(b => b.Text).ToArray();
+
+        private static void Remove(Tizen.NUI.BaseComponents.View view)
+        {
+            FocusManager.Instance.ClearFocus();
+            view.Unparent();
+        }
+
+        [Fact]
+        public void VerticalGridBindsRowsOfFourAndDownMovesARow()
+        {
+            // 200 units less the padding and the scroll bar column hold four 40-unit columns: Right, Down reach item 5.
+            var clicked = ClicksAfterKeys(() => new NGridV("P_NGridV_01") { UnitSizeWidth = 200, UnitSizeHeight = 40 }, out var grid, "Right", "Down", "Return");
+
+            Assert.Equal(new[] { 5 }, clicked);
+            Assert.Contains("Item11", BoundTexts(grid));
+            Remove(grid);
+        }
+
+        [Fact]
+        public void HorizontalGridFillsColumnsAndRightMovesAColumn()
+        {
+            // 40 units hold three rows: items run down a column first, so Right, Down reach item 4.
+            var clicked = ClicksAfterKeys(() => new NGridH("P_NGridH_01") { UnitSizeWidth = 200, UnitSizeHeight = 40 }, out var grid, "Right", "Down", "Return");
+
+            Assert.Equal(new[] { 4 }, clicked);
+            Assert.Contains("Item0", BoundTexts(grid));
+            Remove(grid);
+        }
+
+        [Fact]
+        public void VerticalListBindsItemsAndDownMovesFocus()
+        {
+            var clicked = ClicksAfterKeys(() => new NListV { UnitSizeWidth = 60, UnitSizeHeight = 40 }, out var list, "Down", "Down", "Return");
+
+            Assert.Equal(new[] { 2 }, clicked);
+            Assert.Contains("Item2", BoundTexts(list));
+            Remove(list);
+        }
+
+        [Fact]
+        public void BannerRightShowsNextItemAndReturnGivesItsButton()
+        {
+            ImmersiveBanner banner = null;
+            var keyEvents = new List<ImmersiveBanner.ImmersiveBannerEventArgs>();
+            OnLoop(() =>
+            {
+                banner = new ImmersiveBanner { UnitSizeWidth = 480, UnitSizeHeight = 270 };
+                banner.ImmersiveBannerEvent += (s, e) => { if (e.EventType == ImmersiveBanner.ImmersiveBannerEventType.ItemButtonKeyEvent) keyEvents.Add(e); };
+                Window.Instance.GetDefaultLayer().Add(banner);
+                banner.InitialItems(new List<ImmersiveBannerItemData>
+                {
+                    new ImmersiveBannerItemData { MainResourceURL = "a.png", ButtonTextString = "Watch A" },
+                    new ImmersiveBannerItemData { MainResourceURL = "b.png", ButtonTextString = "Watch B" },
+                });
+                banner.UpdateLayout();
+                FocusManager.Instance.SetCurrentFocusView(banner);
+            });
+
+            // Both items are bound and the first is shown; Right shows the second.
+            Press("Right");
+            Press("Return");
+
+            Assert.Single(keyEvents);
+            Assert.Equal(1, keyEvents[0].param[0]);
+            Assert.NotNull(keyEvents[0].data[0]);
+            Remove(banner);
         }
 
         [Fact]

@@ -21,8 +21,9 @@ namespace Tizen.TV.FLUX.Component
         ABSOLUTE = Frame,
         Absolute = Frame,
         VERTICAL = FlexV,
-        LinearX = Linear,
-        LinearY = Linear,
+        // 049's linear rows and columns: fixed children keep their size and shared ones take the rest (Flex).
+        LinearX = FlexH,
+        LinearY = FlexV,
         HORIZONTAL = FlexH,
         BETWEEN = FlexH,
         // Names 031 uses: a relative/overlay/superimposed layout stacks like Frame; LinearVertical is Linear.
@@ -467,6 +468,7 @@ namespace Tizen.TV.FLUX.Component
             Spec spec = BuildSpec(this);
             spec.IsRootLayout = IsRootLayout;
             PolicyManager.Instance.ApplyPolicy(spec);
+            LayoutNone(spec);
             Apply(spec, true);
         }
 
@@ -488,7 +490,50 @@ namespace Tizen.TV.FLUX.Component
                     }
                 }
             }
+            else if (view.GetType() == typeof(ComponentBase))
+            {
+                // A plain container fitted to its children whose content the layout does not place (a list's
+                // MainRoot: its items are placed by the list in that area) has nothing to fit: it takes the
+                // share of its parent layout, as the list's viewport.
+                if (spec.WidthResizePolicy == ResizePolicyTypes.Wrap)
+                {
+                    spec.WidthResizePolicy = ResizePolicyTypes.Shared;
+                }
+                if (spec.HeightResizePolicy == ResizePolicyTypes.Wrap)
+                {
+                    spec.HeightResizePolicy = ResizePolicyTypes.Shared;
+                }
+            }
             return spec;
+        }
+
+        /// <summary>
+        /// A layout of type None keeps its children where they are (no policy places them); a child that fills
+        /// or shares gets the layout's size inside its padding, and each child then lays out its own children.
+        /// </summary>
+        private static void LayoutNone(Spec spec)
+        {
+            if (spec.LayoutType == LayoutTypes.None && spec.View is Layout)
+            {
+                foreach (Spec child in spec.children)
+                {
+                    if (child.WidthResizePolicy == ResizePolicyTypes.MatchParent || child.WidthResizePolicy == ResizePolicyTypes.Shared)
+                    {
+                        child.X = spec.GetLayoutLeftPadding();
+                        child.W = spec.W - spec.GetLayoutLeftPadding() - spec.GetLayoutRightPadding();
+                    }
+                    if (child.HeightResizePolicy == ResizePolicyTypes.MatchParent || child.HeightResizePolicy == ResizePolicyTypes.Shared)
+                    {
+                        child.Y = spec.GetLayoutTopPadding();
+                        child.H = spec.H - spec.GetLayoutTopPadding() - spec.GetLayoutBottomPadding();
+                    }
+                    PolicyManager.Instance.ApplyPolicy(child);
+                }
+            }
+            foreach (Spec child in spec.children)
+            {
+                LayoutNone(child);
+            }
         }
 
         private static void Apply(Spec spec, bool isRoot)
