@@ -88,11 +88,11 @@ public class HomeUpdateViewControl
         visible = visble;
     }
 
-    public void RequestHomeUpdateView(string launchReason)
+    public void RequestHomeUpdateView(string APP_ID)
     {
         try
         {
-            AppControlSendLaunchRequest(HOME_UPDATEVIEW_APPID, launchReason);
+            AppControlSendLaunchRequest(HOME_UPDATEVIEW_APPID, APP_ID);
         }
         catch (Exception e)
         {

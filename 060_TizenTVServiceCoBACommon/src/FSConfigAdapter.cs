@@ -227,6 +227,7 @@ namespace Tizen.TV.Service.CoBA.Common
             IsDisclaimerNeedRevise,
             IsFingTV,
             KEY_COUNTRY_SETTING,
+            KEY_MEDIAMENU_PRELOAD,
             KEY_NUMBER_OF_ATV,
             KEY_NUMBER_OF_DTV,
             KEY_NUMBER_OF_PHYSICAL_DISPLAY_PIP,

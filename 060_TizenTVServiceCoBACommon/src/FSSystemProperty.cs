@@ -22,6 +22,9 @@ namespace Tizen.TV.Service.CoBA.Common
             // The names the home resources (037) compare with.
             K2 = Image2K,
             K4 = Image4K,
+            // The names the home app (005) uses.
+            EUHD = Image4K,
+            _4K = Image4K,
         };
         /// <summary>The names callers compare Resolution with: HD is the 2K image set, UHD the 4K one.</summary>
         public static class Resolutions

@@ -27,6 +27,8 @@ namespace Tizen.TV.Service.CoBA.Core
             App,
             Source,
             SOURCE = Source,
+            // The name the home app (005) uses for an app tile.
+            ADD_TILE = App,
         }
 
         internal class AddInfo

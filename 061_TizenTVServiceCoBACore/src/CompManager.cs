@@ -25,6 +25,8 @@ namespace Tizen.TV.Service.CoBA.Core
         // The names the CoBA 2.0 core (022) notifies a created/destroyed component with.
         NotifyTypeAdd = Run,
         NotifyTypeRemove = Exit,
+        // The name the home app (005) uses.
+        Added = Create,
     }
 
     public enum CompEventType

@@ -1075,7 +1075,11 @@ namespace Tizen.TV.Service.CoBA.Core
             FocusGained,
             FocusLost,
             Show,
-            Hide
+            Hide,
+            // The names the home app (005) uses.
+            SELECTED = Selected,
+            FOCUSED = FocusGained,
+            UNFOCUSED = FocusLost,
         }
     }
 }

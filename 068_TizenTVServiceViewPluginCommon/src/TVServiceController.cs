@@ -267,9 +267,9 @@ namespace Tizen.TV.Service.ViewPlugin.Common
         /// TvsSession flips here, on the caller's thread, before the work is queued, so a repeated
         /// start or end call does nothing and does not queue a second task.
         /// </summary>
-        public void TvsExclusiveAVSession(bool start)
+        public void TvsExclusiveAVSession(bool is_start)
         {
-            if (start == true && TvsSession == false) {
+            if (is_start == true && TvsSession == false) {
                 TvsSession = true;
                 FSParallelThread.Task((Object o) => {
                     try {
@@ -301,7 +301,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                     return null;
                 }, null, false, 5000);
             }
-            else if (start == false && TvsSession == true) {
+            else if (is_start == false && TvsSession == true) {
                 TvsSession = false;
                 FSParallelThread.Task((Object o) => {
                     try {

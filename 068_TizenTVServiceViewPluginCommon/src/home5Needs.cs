@@ -19,6 +19,20 @@ namespace Tizen.TV.Service.ViewPlugin.Common
         }
     }
 
+    public partial class EraseUtil
+    {
+        /// <summary>The FLUX animation form of DisposeAndEraseAni that the home app (005) calls.</summary>
+        public static void DisposeAndEraseAni(ref Tizen.TV.FLUX.FluxAnimation animation)
+        {
+            if (animation != null)
+            {
+                animation.Stop(Tizen.NUI.Animation.EndActions.Cancel);
+                animation.Clear();
+                animation = null;
+            }
+        }
+    }
+
     public partial class RequestManager
     {
         /// <summary>Asks Core to create the entity id (a root such as "s/firstscreen", no parent).</summary>

@@ -15,6 +15,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 			Select = 69,
 			Home_Open = 90,
 			Home_Close = 89,
+			// The name the home app (005) uses for the home-open sound.
+			PLAY_MENU_OPEN_NOTI = Home_Open,
 		}
 
 		public static AudioFeedback audioFeedback;

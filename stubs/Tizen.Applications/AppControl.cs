@@ -98,7 +98,7 @@ namespace Tizen.Applications
             Console.WriteLine("auto-restart: " + appControl?.ApplicationId);
         }
 
-        public class ExtraDataCollection
+        public partial class ExtraDataCollection
         {
             private readonly Dictionary<string, object> data = new Dictionary<string, object>();
 

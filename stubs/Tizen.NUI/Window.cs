@@ -142,7 +142,7 @@ namespace Tizen.NUI
         // Events
         public event EventHandler<KeyEventArgs> KeyEvent;
         public event EventHandler<TouchEventArgs> TouchEvent;
-        public event EventHandlerWithReturnType<object, TouchEventArgs, bool> InterceptTouchEvent;
+        public event ReturnTypeEventHandler<object, TouchEventArgs, bool> InterceptTouchEvent;
         public event EventHandlerWithReturnType<object, KeyEventArgs, bool> InterceptKeyEvent;
         public event EventHandler<HoverEventArgs> HoverEvent;
         public event EventHandler<WheelEventArgs> WheelEvent;

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace Tizen.TV.Service.Settings
 {
-    public static class Settings
+    public static partial class Settings
     {
         private static readonly Dictionary<string, HashSet<string>> disabledByApp = new Dictionary<string, HashSet<string>>();
 

@@ -89,7 +89,7 @@ namespace CoBACore.Tests
             Assert.True(new ToastPopup("Saved").Show());
 
             Assert.Contains(record.Calls, c => c.method == "ShowMessageBox" && c.args[0] == box);
-            Assert.Contains(record.Calls, c => c.method == "ShowToastPopup" && ((ToastPopup)c.args[0]).Message == "Saved");
+            Assert.Contains(record.Calls, c => c.method == "ShowToastPopup" && ((ToastPopup)c.args[0]).Message() == "Saved");
         }
 
         [Fact]

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.CoBA.BPI;
@@ -13,7 +15,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
     internal abstract class PageViewBase : IViewModelObserver
     {
         public virtual void OnNotify(PageViewModelEventArgs args) { }
-        public virtual void CreateViews(object parent) { }
+        public virtual void CreateViews(object parent = null) { }
         public virtual Tile GetFocusedTile() { return null; }
         public virtual void OnShow(bool withAni = true) { }
         public virtual void OnHide() { }
@@ -145,24 +147,98 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         public void OnDimStateChanged(bool isDim) { }
         public void OnHighContrastChanged() { }
         public void OnAngleChanged() { }
+
+        /// <summary>The screen turned: the page takes the new window size.</summary>
+        public void OnAngleChanged(Tizen.TV.FLUX.UnitSize size)
+        {
+            if (pageLayout != null && size != null)
+            {
+                pageLayout.UnitSize = size;
+            }
+        }
         public void OnEnlargeChanged() { }
     }
 
-    /// <summary>The loading indicator shown over a page while it loads.</summary>
-    internal class PageLoadingView
+    /// <summary>A loading indicator: a named view added to its parent while shown, taken away when hidden.</summary>
+    internal class LoadingView
     {
-        public PageLoadingView(View parent) { }
+        private readonly Container parent;
+        private readonly string name;
+        private TextLabel view;
+
+        protected LoadingView(Container parent, string name)
+        {
+            this.parent = parent;
+            this.name = name;
+        }
+
+        /// <summary>Shows the indicator for the tile that is loading (or launching).</summary>
+        public void Show(Tile tile = null)
+        {
+            if (parent == null)
+            {
+                return;
+            }
+            if (view == null)
+            {
+                view = new TextLabel { Name = name };
+                parent.Add(view);
+            }
+            view.Text = tile?.ID ?? "";
+            view.Show();
+        }
+
+        public void Hide()
+        {
+            view?.Hide();
+        }
+
+        /// <summary>Takes the indicator away for good.</summary>
+        public void DestroyItems()
+        {
+            if (view != null)
+            {
+                view.Unparent();
+                view.Dispose();
+                view = null;
+            }
+        }
+    }
+
+    /// <summary>The loading indicator shown over a page while it loads.</summary>
+    internal class PageLoadingView : LoadingView
+    {
+        public PageLoadingView(View parent) : base(parent, "PageLoading") { }
     }
 
     /// <summary>The loading indicator shown after a tile is selected, until the launched app shows.</summary>
-    internal class OnSelectLoadingView
+    internal class OnSelectLoadingView : LoadingView
     {
-        public OnSelectLoadingView(View layer) { }
+        public OnSelectLoadingView(Layer layer) : base(layer, "OnSelectLoading") { }
     }
 
-    /// <summary>The light image behind the side bar.</summary>
+    /// <summary>The light image beside the side bar: one image for landscape and one for portrait.</summary>
     internal class LightingImageBox : ImageBox
     {
+        private string landscapeUrl;
+        private string portraitUrl;
+
+        /// <summary>Takes the category's two images and shows the one of the current orientation.</summary>
+        public void Init(string url, string urlPortrait, bool portrait)
+        {
+            landscapeUrl = url;
+            portraitUrl = urlPortrait;
+            SetLightingResource(portrait);
+        }
+
+        public void SetLightingResource(bool portrait)
+        {
+            string wanted = portrait && !string.IsNullOrEmpty(portraitUrl) ? portraitUrl : landscapeUrl;
+            if (ResourceUrl != wanted)
+            {
+                ResourceUrl = wanted;
+            }
+        }
     }
 
     /// <summary>A tile of a tile list: binds a tile view model.</summary>
@@ -203,17 +279,184 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
     /// <summary>The side bar's vertical list.</summary>
     internal class SideBarListV : ListV
     {
+        public SideBarListV(string name)
+        {
+            Name = name;
+        }
+
+        /// <summary>False: touch and hover gestures are not handed on to the items.</summary>
+        public bool DispatchGestureEvents { get; set; } = true;
+
+        /// <summary>The gap a divider between two items takes, in layout units.</summary>
+        public int ItemDividerGap { get; set; } = 1;
+
+        /// <summary>The list's margin in layout units.</summary>
+        public Extents UnitMargin { get; set; } = new Extents(0, 0, 0, 0);
+
+        /// <summary>The place of an item view in the list; -1, -1 when the view is not one of its items.</summary>
+        public void GetChildIndex(Component view, out int groupIndex, out int itemIndex)
+        {
+            Item item = GetLoadedItems().Find(i => i.ItemView == view);
+            groupIndex = item?.GroupIndex ?? -1;
+            itemIndex = item?.ItemIndex ?? -1;
+        }
     }
 
-    /// <summary>The bridge between the side bar's list view model and its list.</summary>
+    /// <summary>The bridge between the side bar's list view model and its list: groups of tile view models.</summary>
     internal class SideBarListBridge : Bridge
     {
+        private readonly List<List<TileViewModel>> data;
+        private readonly List<TileViewModel> groups;
+
+        public SideBarListBridge(List<List<TileViewModel>> data, List<TileViewModel> groups)
+        {
+            this.data = data ?? new List<List<TileViewModel>>();
+            this.groups = groups ?? new List<TileViewModel>();
+        }
+
+        public Func<Component, TileViewModel> GetTileViewModelByComponent { get; set; }
+        public Func<int> GetTotalItemCount { get; set; }
+        public Func<Component, int> GetFocusedItemIndex { get; set; }
+
+        /// <summary>The next focus on the list is its first one (the list takes its default focus).</summary>
+        public bool FirstFocus { get; set; }
+
+        public override int GetGroupCount() => data.Count;
+
+        public override int GetItemCount(int groupIndex) => groupIndex >= 0 && groupIndex < data.Count ? data[groupIndex].Count : 0;
+
+        public override string GetItemViewType(int groupIndex, int itemIndex) => Get(groupIndex, itemIndex)?.Type ?? "";
+
+        /// <summary>The account tile has a round icon; system tiles (type "System..." or "Global...") scale; the rest are plain items.</summary>
+        public override Component OnCreateItemView(string viewType)
+        {
+            if (viewType == "SsoTileView")
+            {
+                return new SsoTileView(viewType);
+            }
+            if (viewType.StartsWith("System") || viewType.StartsWith("Global"))
+            {
+                return new SystemTileView(viewType);
+            }
+            return new SideBarItemTileView("SideBarItemTileViewPreset");
+        }
+
+        public override void OnBindItemView(Component itemView, int groupIndex, int itemIndex)
+        {
+            (itemView as TileView)?.BindData(Get(groupIndex, itemIndex));
+        }
+
+        public override void OnDestroyItemView(Component itemView)
+        {
+            (itemView as TileView)?.DisposeItem();
+            itemView?.Dispose();
+        }
+
+        public void Update(int groupIndex, int itemIndex, TileViewModel tile, bool notify)
+        {
+            if (Get(groupIndex, itemIndex) == null)
+            {
+                return;
+            }
+            data[groupIndex][itemIndex] = tile;
+            if (notify)
+            {
+                NotifyDataChanged(groupIndex, itemIndex, 1);
+            }
+        }
+
+        public void InsertItem(int groupIndex, int itemIndex, TileViewModel tile, bool withAni)
+        {
+            while (data.Count <= groupIndex)
+            {
+                data.Add(new List<TileViewModel>());
+            }
+            data[groupIndex].Insert(Math.Max(0, Math.Min(itemIndex, data[groupIndex].Count)), tile);
+            NotifyDataInserted(groupIndex, itemIndex, 1);
+        }
+
+        public void Remove(int groupIndex, int itemIndex, bool withAni, bool notify)
+        {
+            if (Get(groupIndex, itemIndex) == null)
+            {
+                return;
+            }
+            data[groupIndex].RemoveAt(itemIndex);
+            if (notify)
+            {
+                NotifyDataRemoved(groupIndex, itemIndex, 1);
+            }
+        }
+
+        /// <summary>The list shows these groups from now on.</summary>
+        public void Reset(IReadOnlyList<IReadOnlyList<TileViewModel>> dataList, IReadOnlyList<TileViewModel> groupList)
+        {
+            data.Clear();
+            foreach (IReadOnlyList<TileViewModel> group in dataList ?? new List<IReadOnlyList<TileViewModel>>())
+            {
+                data.Add(new List<TileViewModel>(group));
+            }
+            groups.Clear();
+            groups.AddRange(groupList ?? new List<TileViewModel>());
+            NotifyDataReset();
+        }
+
+        private TileViewModel Get(int groupIndex, int itemIndex)
+        {
+            return groupIndex >= 0 && groupIndex < data.Count && itemIndex >= 0 && itemIndex < data[groupIndex].Count ? data[groupIndex][itemIndex] : null;
+        }
     }
 
-    /// <summary>The popup frame a message box with custom content uses.</summary>
-    internal class CustomPopup : PopupBase
+    /// <summary>The custom area of a message box: its contents, extra lines and image, made from the box.</summary>
+    internal class CustomPopup
     {
-        public CustomPopup() : base(null) { }
+        private string contents = "";
+
+        /// <summary>The view the popup shows in its custom area; null when the box needs none.</summary>
+        public Layout CustomView { get; private set; }
+
+        /// <summary>Makes the custom view for the box: only a box with extra lines or an image has one.</summary>
+        public void CreateCustom(MessageBox msgBox)
+        {
+            contents = msgBox?.Contents() ?? "";
+            List<string> extra = msgBox?.ExtraContents;
+            string image = msgBox?.Image;
+            if ((extra == null || extra.Count == 0) && string.IsNullOrEmpty(image))
+            {
+                return;
+            }
+            CustomView = new Layout { Name = "CustomPopup" };
+            if (!string.IsNullOrEmpty(image))
+            {
+                CustomView.Add(new ImageBox { Name = "CustomImage", ResourceUrl = image });
+            }
+            foreach (string line in extra ?? new List<string>())
+            {
+                CustomView.Add(new TextBox { Name = "CustomText", Text = line });
+                contents += ", " + line;
+            }
+        }
+
+        /// <summary>The text the box reads out: its contents and extra lines.</summary>
+        public string GetContents() => contents;
+
+        /// <summary>The custom view's height in layout units (one line each item).</summary>
+        public int Height() => CustomView == null ? 0 : (int)CustomView.ChildCount * 6;
+
+        public void UpdateLayout()
+        {
+            CustomView?.UpdateLayout();
+        }
+
+        public void DestroyCustom()
+        {
+            if (CustomView != null)
+            {
+                CustomView.Unparent();
+                CustomView.Dispose();
+                CustomView = null;
+            }
+        }
     }
 }
 

@@ -166,7 +166,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A popup at the bottom of the screen.</summary>
-    public class PopupBottom : PopupBase
+    public partial class PopupBottom : PopupBase
     {
         public PopupBottom(string presetName) : base(presetName) { }
 

@@ -18,14 +18,15 @@ namespace Tizen.TV.Service.CoBA.BPI
             public delegate void ButtonSelectHandler();
 
             private readonly string text;
+            private readonly ButtonSelectHandler handler;
 
             public Button(string text, ButtonSelectHandler handler = null)
             {
                 this.text = text;
-                Handler = handler;
+                this.handler = handler;
             }
 
-            public ButtonSelectHandler Handler { get; set; }
+            public ButtonSelectHandler Handler() => handler;
 
             public string Text()
             {
@@ -58,6 +59,12 @@ namespace Tizen.TV.Service.CoBA.BPI
             : this(title, contents, buttons, focusIndex, dimType)
         {
             this.detail = detail;
+        }
+
+        /// <summary>A box with the dimming given by name type (the home app, 005).</summary>
+        public MessageBox(string title, string contents, List<Button> buttons, DimType type)
+            : this(title, contents, buttons, 0, type)
+        {
         }
 
         public int ID { get; set; }
@@ -147,34 +154,41 @@ namespace Tizen.TV.Service.CoBA.BPI
 
         public const int DefaultTimeout = 3000;
 
+        private readonly string message;
+        private readonly Type type;
+        private readonly Position position;
+        private readonly int timeout;
+        private string imageUrl;
+        private string bgImageUrl;
+
         public ToastPopup(string message, Type type = Type.NORMAL, Position position = Position.Bottom, int timeout = DefaultTimeout)
         {
-            Message = message;
-            ToastType = type;
-            ToastPosition = position;
-            Timeout = timeout;
+            this.message = message;
+            this.type = type;
+            this.position = position;
+            this.timeout = timeout;
         }
 
-        public string Message { get; set; }
+        public string Message() => message;
 
-        public Type ToastType { get; set; }
+        public Type ToastType() => type;
 
-        public Position ToastPosition { get; set; }
+        public Position ToastPosition() => position;
 
-        public int Timeout { get; set; }
+        public uint Timeout() => (uint)timeout;
 
-        public string ImageUrl { get; set; }
+        public string ImageUrl() => imageUrl;
 
-        public string BGImageUrl { get; set; }
+        public string BGImageUrl() => bgImageUrl;
 
         public void SetImageUrl(string url)
         {
-            ImageUrl = url;
+            imageUrl = url;
         }
 
         public void SetBGImageUrl(string url)
         {
-            BGImageUrl = url;
+            bgImageUrl = url;
         }
 
         /// <summary>Shows the toast through the presentation; false when there is none.</summary>

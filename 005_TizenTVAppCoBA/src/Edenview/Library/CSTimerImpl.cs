@@ -1,6 +1,6 @@
 namespace Tizen.Tv.App.CoBA.Edenview.Library
 {
-    using System;
+    using global::System;
     using global::System.Diagnostics;
     using global::System.Runtime.CompilerServices;
     using global::System.Threading;

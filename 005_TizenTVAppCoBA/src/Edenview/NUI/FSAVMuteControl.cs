@@ -22,7 +22,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
     /// Singleton that mutes audio-video output (AVOC) while the home screen is in full mode and
     /// lifts the mute when it leaves, driven by changes to the fullscreen app id.
     /// </summary>
-    internal class FSAVMuteControl : Singleton<FSAVMuteControl>, IConfigStrListener
+    internal partial class FSAVMuteControl : Singleton<FSAVMuteControl>, IConfigStrListener
     {
         private FSPowerManager pm = null;
 

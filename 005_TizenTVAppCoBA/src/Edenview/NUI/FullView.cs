@@ -676,7 +676,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         /// It should create views to show page
         /// </summary>
         /// the object parent is the parent view.
-        public override void CreateViews(object parent)
+        public override void CreateViews(object parent = null)
         {
             categoryRootLayout = new FSRootLayout(Window.Instance.GetDefaultLayer(), LayoutTypes.Absolute) { Name = "categoryRootLayout" };
             categoryRootLayout.LayoutParam.ItemGap = 0;
@@ -1384,7 +1384,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             homeController.ShowLauncherToastPopup(popup);
         }
 
-        public void SetFocusToPage(SetFocusToPageType focustype, string focusTileID = null, bool withAni = true, bool toRow = false)
+        public void SetFocusToPage(SetFocusToPageType focustype, string focusTileID = null, bool withAni = true, bool defaultFocus = false)
         {
             FSLogger.InfoC($"FocusType[{FSLogger.GetEnumName(focustype)}] focusTileID[{focusTileID}]");
             // In maintenance mode no page is focused; the sidebar is left without focus and the
@@ -1411,7 +1411,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 {
                     if (focustype == SetFocusToPageType.TopLayer)
                     {
-                        if (toRow == true)
+                        if (defaultFocus == true)
                             wantTile = vm.CurrentTabDefaultFocusTile();
                         else
                             wantTile = vm.CurrentTabTile();

@@ -22,7 +22,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
     /// Static screen, feature and resource settings. Most flags are read once on first access and
     /// cached for the life of the process.
     /// </summary>
-    public class GUIDef
+    public partial class GUIDef
     {
         /*
          * Window serise
@@ -556,7 +556,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             string app_id = "";
             if (tile?.CurrentElement?.UiExtensionObject != null)
             {
-                app_id = JsonMap.ParseGetValueStr((IDictionary<string, object>)tile.CurrentElement.UiExtensionObject, "bp_id");
+                app_id = JsonMap.ParseGetValueStr(tile.CurrentElement.UiExtensionObject, "bp_id");
             }
 
 

@@ -14,6 +14,8 @@ using Tizen.TV.Application.Window;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Extension;
 using Tizen.TV.FLUX.Component;
+using Tizen.TV.FLUX.Component.Extension;
+using VirtualScreenLinker = Tizen.TV.Application.Window.VirtualScreenLinker;
 using Tizen.TV.System;
 using Tizen.TV.System.Config;
 using Tizen.TV.System.SysEvent;
@@ -42,9 +44,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         private FluxAnimation imageAnimation = null;
         private ImageBox image = null;
 
-        public PowerOnKnoxLogoView(Layer bgLayer)
+        public PowerOnKnoxLogoView(Layer layer)
         {
-            this.bgLayer = bgLayer;
+            this.bgLayer = layer;
         }
 
         private void CreateAndShowAnimation()
@@ -347,7 +349,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         private const string PACKAGE_ID = "com.quavilor.tv.csfs";
     }
 
-    static internal class Globals
+    static internal partial class Globals
     {
         private static string basePath = null;
         public static readonly string PACKAGE_ID = "com.quavilor.tv.csfs";

@@ -966,9 +966,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
         }
 
-        public void PageInitState(bool withTab = false)
+        public void PageInitState(bool isResume = false)
         {
-            fullView.PageInitState(withTab);
+            fullView.PageInitState(isResume);
         }
 
         private void SetOpacity(float opacity)

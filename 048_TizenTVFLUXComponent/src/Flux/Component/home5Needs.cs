@@ -1,5 +1,7 @@
+using System;
 using System.Runtime.CompilerServices;
 using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
 
 // The home app (005) defines presets of its own (PresetBase.elements).
 [assembly: InternalsVisibleTo("Com.Quavilor.TV.CSFS")]
@@ -39,6 +41,126 @@ namespace Tizen.TV.FLUX.Component
             public const int Ellipsis = 1;
             public const int Marquee = 2;
             public const int Shrink = 3;
+        }
+    }
+
+    /// <summary>Preset names of the FLUX components, as the home app (005) names them.</summary>
+    public static class UIType
+    {
+        public const string C_InputFieldW_01 = "C_InputFieldW_01";
+        public const string P_PopupBasicBottom_01 = "P_PopupBasicBottom_01";
+    }
+
+    /// <summary>The input-box settings of an input field (InputFieldWide).</summary>
+    public static class InputBox
+    {
+        /// <summary>The kind of keyboard the input panel shows.</summary>
+        public enum InputMethodTypes
+        {
+            Normal,
+            Number,
+            Password,
+            Email,
+            Url,
+        }
+
+        /// <summary>The letter-case values under the names the home app uses.</summary>
+        public static class AutoCapitalTypes
+        {
+            public const Tizen.TV.FLUX.Component.AutoCapitalTypes None = Tizen.TV.FLUX.Component.AutoCapitalTypes.NONE;
+        }
+    }
+
+    public partial class InputFieldWide
+    {
+        private EventHandler<int> maxLengthReached;
+
+        /// <summary>Raised with the text length when the text reaches MaximumInputtedTextLength.</summary>
+        public event EventHandler<int> MaxLengthReached
+        {
+            add
+            {
+                TextChanged -= CheckTextLength;
+                TextChanged += CheckTextLength;
+                maxLengthReached += value;
+            }
+            remove
+            {
+                maxLengthReached -= value;
+            }
+        }
+
+        /// <summary>Raised with the input panel's area when the panel is shown.</summary>
+        public event EventHandler<Rectangle> InputPanelAreaInfoChanged;
+
+        /// <summary>Raised when the input panel is shown (true) or hidden (false).</summary>
+        public event EventHandler<bool> InputPanelVisibilityChanged;
+
+        /// <summary>Raised with a command the input panel sends (its own data, e.g. "entrylimit=30").</summary>
+        public event EventHandler<string> InputPanelSpecificCommandReceived;
+
+        /// <summary>Whether the field shows its state label.</summary>
+        public bool StateLabelEnabled { get; set; } = true;
+
+        public InputBox.InputMethodTypes InputMethodType { get; set; }
+
+        /// <summary>Shows the input panel at the bottom centre of the screen.</summary>
+        public void ShowInputPanel()
+        {
+            ShowInputPanel(0, 0, InputMethodContext.InputPanelAlign.BottomCenter);
+            InputPanelAreaInfoChanged?.Invoke(this, new Rectangle(0, 0, 0, 0));
+            InputPanelVisibilityChanged?.Invoke(this, true);
+        }
+
+        /// <summary>A command from the input panel.</summary>
+        public void OnInputPanelCommand(string command)
+        {
+            InputPanelSpecificCommandReceived?.Invoke(this, command);
+        }
+
+        private void CheckTextLength(object sender, string text)
+        {
+            int length = text?.Length ?? 0;
+            if (MaximumInputtedTextLength > 0 && length >= MaximumInputtedTextLength)
+            {
+                maxLengthReached?.Invoke(this, length);
+            }
+        }
+    }
+
+    public partial class PopupBase
+    {
+        /// <summary>Takes the view out of the popup's custom area.</summary>
+        public void RemoveFromCustom(View view)
+        {
+            if (view != null && view.GetParent() == customArea)
+            {
+                customArea.Remove(view);
+            }
+        }
+
+        /// <summary>Gives the focus to the popup's first button that takes focus, else to the popup.</summary>
+        public void FocusToSelf()
+        {
+            foreach (TextBox button in buttons)
+            {
+                if (button.Focusable)
+                {
+                    FocusManager.Instance.SetCurrentFocusView(button);
+                    return;
+                }
+            }
+            FocusManager.Instance.SetCurrentFocusView(this);
+        }
+    }
+
+    public partial class PopupBottom
+    {
+        /// <summary>The image drawn behind the popup (the account guide's nudge image).</summary>
+        public string BackgroundImageURL
+        {
+            get => BackgroundImage;
+            set => BackgroundImage = value;
         }
     }
 }
