@@ -270,6 +270,12 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         public virtual void SetFakeColorChip() { }
         public virtual void SetRealColorChip() { }
         public virtual void PageChanged(string selectedIcon = null, string systemColorPreset = null) { }
+
+        /// <summary>Shows the tile's title.</summary>
+        public override void BindData(TileViewModel data)
+        {
+            title.Text = data?.CurrentElement?.Title ?? "";
+        }
         public virtual void UpdateNormalVisual(bool withAni) { }
         public virtual void UpdateFocusedVisual(bool withAni) { }
         public virtual void OnFocused(TileViewModel tile, string tts = null) { }
@@ -286,6 +292,13 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
         /// <summary>False: touch and hover gestures are not handed on to the items.</summary>
         public bool DispatchGestureEvents { get; set; } = true;
+
+        /// <summary>Takes the bridge and shows its items at once (the bridge's changes are shown from then on).</summary>
+        public new void SetBridge(Bridge bridge)
+        {
+            base.SetBridge(bridge);
+            ReloadFromBridge();
+        }
 
         /// <summary>The gap a divider between two items takes, in layout units.</summary>
         public int ItemDividerGap { get; set; } = 1;
