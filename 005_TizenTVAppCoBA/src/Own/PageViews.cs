@@ -288,6 +288,18 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         public SideBarListV(string name)
         {
             Name = name;
+            // The list moves between its items before its key listeners hear the key (the home
+            // controller consumes Up and Down so that they never leave the bar).
+            KeyEvent += MoveBetweenItems;
+        }
+
+        private bool MoveBetweenItems(object source, KeyEventArgs e)
+        {
+            if (e.Key.State == Key.StateType.Down && (e.Key.KeyPressedName == "Down" || e.Key.KeyPressedName == "Up"))
+            {
+                return MoveFocus(e.Key.KeyPressedName == "Down");
+            }
+            return false;
         }
 
         /// <summary>False: touch and hover gestures are not handed on to the items.</summary>
