@@ -312,6 +312,12 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             ReloadFromBridge();
         }
 
+        /// <summary>An item made from the bridge raises ItemClickEvent when it is executed or clicked.</summary>
+        internal void WireClick(Component itemView, int groupIndex, int itemIndex)
+        {
+            itemView.Execute += (s, e) => RaiseItemClick(itemView, groupIndex, itemIndex, e);
+        }
+
         /// <summary>The gap a divider between two items takes, in layout units.</summary>
         public int ItemDividerGap { get; set; } = 1;
 
@@ -369,6 +375,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         public override void OnBindItemView(Component itemView, int groupIndex, int itemIndex)
         {
             (itemView as TileView)?.BindData(Get(groupIndex, itemIndex));
+            (List as SideBarListV)?.WireClick(itemView, groupIndex, itemIndex);
         }
 
         public override void OnDestroyItemView(Component itemView)

@@ -163,4 +163,19 @@ namespace Tizen.TV.FLUX.Component
             set => BackgroundImage = value;
         }
     }
+
+    public partial class ListBase
+    {
+        /// <summary>An item the list made from its bridge is executed (OK) or clicked (touch): ItemClickEvent.</summary>
+        protected void RaiseItemClick(Component itemView, int groupIndex, int itemIndex, ExecuteEventArgs e)
+        {
+            ItemClickEvent?.Invoke(this, new ItemClickEventArgs
+            {
+                GroupIndex = groupIndex,
+                ItemIndex = itemIndex,
+                ItemView = itemView,
+                Type = e.EventType == EventTypes.Touch ? "Click" : "Execute",
+            });
+        }
+    }
 }
