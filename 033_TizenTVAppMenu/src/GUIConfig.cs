@@ -10,7 +10,7 @@ namespace Tizen.TV.App.Menu
     /// Static settings read from device feature flags and marker files. Each value is computed on
     /// first use and cached for the life of the process.
     /// </summary>
-    internal class GUIConfig
+    internal partial class GUIConfig
     {
         public enum E_IMAGE_TYPE
         {
@@ -44,7 +44,7 @@ namespace Tizen.TV.App.Menu
                 {
                     // Read only once, on the first get, from the default window. A later resize is
                     // not seen unless the setter is used.
-                    window_size = FLUX.TVWindow.GetWindowUnitSize(NUI.Window.Default);
+                    window_size = FLUX.TVWindow.GetWindowUnitSize(global::Tizen.NUI.Window.Default);
                 }
                 return window_size;
             }

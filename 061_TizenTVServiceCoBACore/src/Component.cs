@@ -34,7 +34,9 @@ namespace Tizen.TV.Service.CoBA.Core
         public enum Status
         {
             Normal,
-            WaitingForUserResponse
+            WaitingForUserResponse,
+            // The name the source components (013) use.
+            WAIT = WaitingForUserResponse,
         }
 
         public Status status = Status.Normal;
@@ -1080,6 +1082,10 @@ namespace Tizen.TV.Service.CoBA.Core
             SELECTED = Selected,
             FOCUSED = FocusGained,
             UNFOCUSED = FocusLost,
+            // The names the quick settings (007) use.
+            CREATED = Add,
+            DELETED = Remove,
+            SETTING_CHILD_SELECTED = Selected,
         }
     }
 }

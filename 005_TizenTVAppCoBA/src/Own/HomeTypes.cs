@@ -19,6 +19,13 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         public const string Down = "Down";
     }
 
+    /// <summary>Preset names of the FLUX components the home app's popups use.</summary>
+    internal static class UIType
+    {
+        public const string C_InputFieldW_01 = "C_InputFieldW_01";
+        public const string P_PopupBasicBottom_01 = "P_PopupBasicBottom_01";
+    }
+
     /// <summary>A focus state that lasts a while (a popup): when it ends, focus returns to ReturnToState.</summary>
     internal class TemporaryState : FocusState
     {

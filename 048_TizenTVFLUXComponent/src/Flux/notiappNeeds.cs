@@ -89,6 +89,8 @@ namespace Tizen.TV.FLUX.Component
             RoundedCapsule,
             Left,
             Right,
+            // Name the settings menu (033) uses.
+            Somewhat = RoundedCapsule,
         }
     }
 
@@ -166,7 +168,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A popup at the bottom of the screen.</summary>
-    public partial class PopupBottom : PopupBase
+    public partial class PopupBottom : PopupToastBase
     {
         public PopupBottom(string presetName) : base(presetName) { }
 
@@ -352,7 +354,7 @@ namespace Tizen.TV.FLUX.Component
     public static partial class Constant
     {
         /// <summary>The values of TextBox.OverflowOption.</summary>
-        public static class TextOverflowType
+        public static partial class TextOverflowType
         {
             public const int None = 0;
             public const int Ellipsis = 1;
@@ -368,7 +370,7 @@ namespace Tizen.TV.FLUX.Component
     public partial class FluxLayoutParam
     {
         /// <summary>The layout type (the name 031 reads).</summary>
-        public LayoutTypes type => LayoutType;
+        public LayoutTypes type { get => LayoutType; set => LayoutType = value; }
     }
 
     public partial class Layout

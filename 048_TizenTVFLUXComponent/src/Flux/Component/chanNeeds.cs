@@ -36,12 +36,17 @@ namespace Tizen.TV.FLUX.Component
             FOCUS_TRANSITION = FocusChanged,
             FOCUS_INITIALIZED = RequestFocused,
             FOCUS_FAILED = FocusLeft,
+            // Names the settings menu (033) uses: the focus events, and an item selected / unselected in a list.
+            GetFocusEvent = FocusChanged,
+            UpdateFocusInfo = FocusChanged,
+            ItemSelected = 50,
+            ItemUnSelected = 51,
         }
 
         public class ListEventArgs : EventArgs
         {
             public ListEventType EventType { get; set; }
-            /// <summary>[current group, current item, last group, last item, layout index]</summary>
+            /// <summary>[last group, last item, current group, current item, layout index]</summary>
             public int[] param = new int[5];
             /// <summary>object[] { view focus came from, view focus went to }</summary>
             public object data;
@@ -142,6 +147,9 @@ namespace Tizen.TV.FLUX.Component
                 {
                     bridge?.OnBindItemView(component, data, 0, i);
                     int index = i;
+                    // Focus that reaches an item from outside the list (arrow key from another view) is the list's focus too.
+                    component.FocusGained += (s, e) => OnItemViewFocusGained(0, index);
+                    component.FocusLost += (s, e) => { if (reportedView == s) reportedView = null; };
                     component.Execute += (s, e) => ItemClickEvent?.Invoke(this, new ItemClickEventArgs
                     {
                         ItemIndex = index,
@@ -164,10 +172,30 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>Focuses the item at this index of the first group.</summary>
         public bool SetFocusTo(int itemIndex) => FocusItem(0, itemIndex);
 
+        /// <summary>The item view whose focus the list last reported (null once it lost focus).</summary>
+        private View reportedView;
+
+        private void OnItemViewFocusGained(int group, int item)
+        {
+            if (reportedView != null && reportedView == GetLoadedItemView(group, item))
+            {
+                return;
+            }
+            FocusedGroupIndex = group;
+            FocusedItemIndex = item;
+            ItemFocused?.Invoke(this, new ItemFocusedEventArgs { GroupIndex = group, ItemIndex = item });
+        }
+
         private void RaiseFocusChanged(int group, int item)
         {
+            View focusedView = GetLoadedItemView(group, item);
+            if (focusedView != null && focusedView == reportedView)
+            {
+                return; // reported already (the focus arrived by the item's focus event first)
+            }
+            reportedView = focusedView;
             var args = new ListEventArgs { EventType = ListEventType.FocusChanged };
-            args.param = new[] { group, item, lastGroup, lastItem, 0 };
+            args.param = new[] { lastGroup, lastItem, group, item, 0 };
             args.data = new object[] { GetLoadedItemView(lastGroup, lastItem), GetLoadedItemView(group, item) };
             lastGroup = group;
             lastItem = item;
@@ -184,7 +212,7 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>A vertical list of options of which one is selected (the drop-down of a button).</summary>
     public partial class ListOption : ListV
     {
-        public class ItemData
+        public partial class ItemData
         {
             public ItemData() { }
 
@@ -280,6 +308,12 @@ namespace Tizen.TV.FLUX.Component
             // Names the home app (005) uses.
             Focused = FocusChanged,
             ProcessedEvent = 102,
+            // Names the settings menu (033) uses: a button chosen, focus moving, no focusable button left, a key grabbed by the popup.
+            ButtonSelect = ButtonClicked,
+            ButtonSelected = ButtonClicked,
+            OnFocus = FocusChanged,
+            Unfocusable = 103,
+            KeyGrabbed = 104,
         }
 
         public class ButtonEventArgs : EventArgs
@@ -448,7 +482,7 @@ namespace Tizen.TV.FLUX.Component
     }
 
     /// <summary>A one-line text entry with the input panel (on-screen keyboard) events.</summary>
-    public class InputFieldStack : Component
+    public partial class InputFieldStack : Component
     {
         private readonly TextLabel label = new TextLabel { Name = "Text" };
         private string text = string.Empty;

@@ -44,13 +44,6 @@ namespace Tizen.TV.FLUX.Component
         }
     }
 
-    /// <summary>Preset names of the FLUX components, as the home app (005) names them.</summary>
-    public static class UIType
-    {
-        public const string C_InputFieldW_01 = "C_InputFieldW_01";
-        public const string P_PopupBasicBottom_01 = "P_PopupBasicBottom_01";
-    }
-
     /// <summary>The input-box settings of an input field (InputFieldWide).</summary>
     public static class InputBox
     {
