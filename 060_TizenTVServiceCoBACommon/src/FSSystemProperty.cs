@@ -26,6 +26,9 @@ namespace Tizen.TV.Service.CoBA.Common
             Image720,
             Resolution1080 = Image2K,
             Resolution720 = Image720,
+            // The names the home app (005) uses.
+            EUHD = Image4K,
+            _4K = Image4K,
         };
         /// <summary>The names callers compare Resolution with: HD is the 2K image set, UHD the 4K one.</summary>
         public static class Resolutions

@@ -1089,6 +1089,10 @@ namespace Tizen.TV.Service.CoBA.Core
             FocusLost,
             Show,
             Hide,
+            // The names the home app (005) uses.
+            SELECTED = Selected,
+            FOCUSED = FocusGained,
+            UNFOCUSED = FocusLost,
             // The names the quick settings (007) use.
             CREATED = Add,
             DELETED = Remove,
