@@ -46,7 +46,7 @@ namespace Tizen.TV.Service.SourceList
     public static class SourceList
     {
         /// <summary>Source type numbers of the sources held here.</summary>
-        public const int TV = 0, HDMI1 = 1, HDMI2 = 2, USB = 3;
+        public const int TV = 0, HDMI1 = 1, HDMI2 = 2, USB = 10;
 
         private static readonly List<SourceItem> sources = new List<SourceItem>
         {

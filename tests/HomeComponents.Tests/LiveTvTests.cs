@@ -80,5 +80,13 @@ namespace HomeComponents.Tests
             AppControl viewer = Assert.Single(AppControl.SentRequests, r => r.ApplicationId == "org.tizen.tv-viewer");
             Assert.Equal("1002", viewer.ExtraData.Get<string>("change_source_with_svcid"));
         }
+
+        [Fact]
+        public void ContextAwareCacheMapsHdmi3ToItsOwnInput()
+        {
+            ContextAwareChCache.GetContextAwareSourceType(SourceType.HDMI3, out var srcType, out var extType);
+            Assert.Equal(Tizen.TV.ContextAware.ContextAwareSrcType.SRC_EXT_INPUT, srcType);
+            Assert.Equal(Tizen.TV.ContextAware.ContextAwareSrcExtType.SRC_EXT_INPUT_HDMI3, extType);
+        }
     }
 }

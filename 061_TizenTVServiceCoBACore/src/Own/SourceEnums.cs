@@ -1,14 +1,13 @@
 namespace Tizen.TV.Service.CoBA.Core.Manager
 {
     /// <summary>Source kinds as Core keeps them; the numbers are the source list service's source-type
-    /// numbers (SourceItem.sourceType is cast to it), the first four as the service numbers them.</summary>
+    /// numbers (SourceItem.sourceType is cast to it). HDMI1..8 are consecutive (callers add an offset to HDMI1).</summary>
     public enum SourceType
     {
         Undefined = -1,
         TV = 0,
         HDMI1 = 1,
         HDMI2 = 2,
-        USB = 3,
         HDMI3,
         HDMI4,
         HDMI5,
@@ -16,6 +15,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         HDMI7,
         HDMI8,
         HDMIPBP,
+        USB,
         AV1,
         AV2,
         AV3,
@@ -98,7 +98,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         UsbCam = USBCAM,
         Usb = USB,
         // 010: the names the live TV components use (MAX: past the last source, "no source yet").
-        MAX = ANDROID_LAUNCHER + 1,
+        MAX = SOURCE_TYPE_MAX,
         Max = MAX,
         None = Undefined,
         Invalid = Undefined,
@@ -157,7 +157,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         GC = GAME_CONSOLE,
         SRCCAT_EXTERNAL_INPUT = ExternalInput,
         SRCCAT_HDMI = HDMI,
-        SRCCAT_SLIM_CEC,
+        SRCCAT_SLIM_CEC = Type_C + 1,
         NONE = None,
         TV = TvSource,
     }
