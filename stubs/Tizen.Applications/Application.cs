@@ -3,7 +3,8 @@
 // standard-input line at a time until the end of input or Exit(): "appcontrol key=value ..." delivers
 // another app control, "wait N" lets N milliseconds of timers run, "Exit" exits, and any other line is
 // handed to OnHostInput (UI applications deliver it as a key). After each line OnHostPrint prints the
-// program's state. At the end: OnPause, OnTerminate.
+// program's state. At the end: OnPause, OnTerminate; once Main has returned the process ends with Main's exit
+// code, as the launcher ends it on the device when the main loop ends (worker threads do not keep it).
 using System;
 using System.IO;
 using System.Reflection;
@@ -105,6 +106,28 @@ namespace Tizen.Applications
             OnPause();
             OnTerminate();
             RaiseTerminated();
+            EndProcessAfterMain();
+        }
+
+        /// <summary>
+        /// Run on the program's main thread (a test calling Run on another thread is left alone): once Main has returned (that thread is no longer alive), the process
+        /// ends with Main's exit code, whatever foreground threads are still waiting.
+        /// </summary>
+        private static void EndProcessAfterMain()
+        {
+            var main = global::System.Threading.Thread.CurrentThread;
+            if (main.ManagedThreadId != 1)
+            {
+                return;
+            }
+            new global::System.Threading.Thread(() =>
+            {
+                while (main.IsAlive)
+                {
+                    global::System.Threading.Thread.Sleep(20);
+                }
+                Environment.Exit(Environment.ExitCode);
+            }) { IsBackground = true, Name = "end-after-main" }.Start();
         }
 
         protected virtual void OnPreCreate() { }

@@ -69,6 +69,14 @@ namespace Tizen.Applications
             RootPath = rootPath;
             // An installed package has its folders, whether or not a build put plug-ins there yet.
             Directory.CreateDirectory(Path.Combine(rootPath, "shared", "res"));
+            // A rebuilt package reads as a reinstalled one (as an update does on the device): without a version in
+            // the list, the last number of its version is the newest write time of its DLLs (Unix seconds), so the
+            // hosts' caches kept by package version (061's component caches) read the new DLLs.
+            DateTime newest = Directory.GetFiles(Path.Combine(rootPath, "shared", "res"), "*.dll").Select(File.GetLastWriteTimeUtc).DefaultIfEmpty().Max();
+            if (newest != default)
+            {
+                Version = "1.0.0." + new DateTimeOffset(newest).ToUnixTimeSeconds();
+            }
         }
 
         public string Id { get; }
