@@ -128,23 +128,28 @@ namespace Tizen.TV.FLUX
             }
         }
 
+        /// <summary>
+        /// The width in layout units. Where the pixel width was set apart from it (a clip area sized in pixels by
+        /// its list), it is read from the pixel width; setting it sets the pixel width only.
+        /// </summary>
         public int UnitSizeWidth
         {
-            get => unitSize.Width;
+            get => UnitToPixel(unitSize.Width) == (int)SizeWidth ? unitSize.Width : PixelToUnit(SizeWidth);
             set
             {
                 unitSize.Width = value;
-                SyncPixelSize();
+                SizeWidth = UnitToPixel(value);
             }
         }
 
+        /// <summary>The height in layout units, read and set as <see cref="UnitSizeWidth"/>.</summary>
         public int UnitSizeHeight
         {
-            get => unitSize.Height;
+            get => UnitToPixel(unitSize.Height) == (int)SizeHeight ? unitSize.Height : PixelToUnit(SizeHeight);
             set
             {
                 unitSize.Height = value;
-                SyncPixelSize();
+                SizeHeight = UnitToPixel(value);
             }
         }
 
