@@ -151,6 +151,26 @@ namespace FluxExtension.Tests
         }
 
         [Fact]
+        public void SpinControlBindsVisibleItemsAndDownSpinsToNext()
+        {
+            NSpinControlV spin = null;
+            OnLoop(() =>
+            {
+                spin = new NSpinControlV { UnitSizeWidth = 39 };
+                Window.Instance.GetDefaultLayer().Add(spin);
+                spin.SetBridgeData(new[] { "A", "B", "C" }.Select(t => new NSpinControlItemData { TextString = t }).ToList());
+                spin.UpdateLayout();
+                FocusManager.Instance.SetCurrentFocusView(spin);
+            });
+
+            Press("Down");
+
+            Assert.Equal(1, spin.CurrentItemIndex);
+            Assert.Equal(new[] { "A", "B", "C" }, spin.GetLoadedItemViews<TextBox>().Select(t => t.Text).OrderBy(t => t).ToArray());
+            Remove(spin);
+        }
+
+        [Fact]
         public void InitializeRegistersTheExtensionPresets()
         {
             Assert.True(PresetManager.IsRegistered("P_NListH_01"));
