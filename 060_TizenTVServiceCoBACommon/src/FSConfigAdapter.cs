@@ -135,7 +135,6 @@ namespace Tizen.TV.Service.CoBA.Common
             CURRENT_SUBTITLE_INDEX,
             CURRENT_SUBTITLE_INDEX_CORE_APP,
             Caption,
-            CaptionOnOff,
             CheckInStatus,
             CisBlock,
             ConfigContext_MultivewBroadcastSupport,
@@ -359,6 +358,8 @@ namespace Tizen.TV.Service.CoBA.Common
             QUICK_SETTING_PICTURE_OPTION_CHANGE,
             MM_PLAYER_FOREGROUND,
             MM_PICTURE_SIZE_TYPE,
+            // The quick settings' name for the caption switch (db/menu/caption/caption).
+            CaptionOnOff = Caption,
         }
 
         /// <summary>Every string setting name the CoBA parts use.</summary>

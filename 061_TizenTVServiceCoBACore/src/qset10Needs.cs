@@ -1,3 +1,8 @@
+using System.Runtime.CompilerServices;
+
+// The settings tests create 007/011/012 components by class id through the component manager, as the home app does.
+[assembly: InternalsVisibleTo("Settings.Tests")]
+
 namespace Tizen.TV.Service.CoBA.Core
 {
     public partial class ComponentControl

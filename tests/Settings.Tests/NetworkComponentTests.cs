@@ -7,6 +7,7 @@ using NSNetworkUtil = netcomp::Tizen.Tv.App.CoBA.Components.Setting.NSNetworkUti
 
 namespace Settings.Tests
 {
+    [Collection("CoBA components")]
     public class NetworkComponentTests
     {
         [Fact]

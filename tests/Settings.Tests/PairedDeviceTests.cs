@@ -7,6 +7,7 @@ using BTUtil = btcomp::Tizen.Tv.App.CoBA.Components.Setting.BTUtil;
 
 namespace Settings.Tests
 {
+    [Collection("CoBA components")]
     public class PairedDeviceTests
     {
         [Fact]

@@ -1,13 +1,122 @@
 extern alias qs;
 extern alias eden;
+using System;
+using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json.Linq;
+using Tizen.Applications;
+using Tizen.TV.Service.CoBA.BPI;
+using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.CoBA.Core;
+using Tizen.TV.System;
+using Tizen.TV.System.Avoc;
 using Xunit;
+using CompSettingAcceleratorBase = qs::Tizen.Tv.App.CoBA.Components.Setting.CompSettingAcceleratorBase;
 using ResourceSleepTimer = eden::Tizen.Tv.App.CoBA.Components.Setting.ResourceSleepTimer;
 
 namespace Settings.Tests
 {
+    /// <summary>The running application whose data folder (a temporary one) holds the CoBA caches.</summary>
+    internal class TestApp : Application
+    {
+    }
+
+    /// <summary>A presentation for the tests: answers every BPI call with a default value.</summary>
+    public class QuietBpi : DispatchProxy
+    {
+        protected override object Invoke(MethodInfo method, object[] args)
+        {
+            if (method.Name == "MainThreadID") return Environment.CurrentManagedThreadId;
+            if (method.Name == "GetLibrary") return new QuietLibrary();
+            return method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
+        }
+    }
+
+    /// <summary>The presentation's library: started timers fire when the test lets time pass (Elapse).</summary>
+    internal class QuietLibrary : Tizen.TV.Service.CoBA.BPI.Library.LibraryBase
+    {
+        private static readonly System.Collections.Generic.List<Timer> started = new System.Collections.Generic.List<Timer>();
+
+        private class Timer : Tizen.TV.Service.CoBA.BPI.Library.CSTimer
+        {
+            public Tizen.TV.Service.CoBA.BPI.Library.ITimer Handler;
+            public override void Start(string memberName = "", string sourceFilePath = "", int sourceLineNumber = 0) { lock (started) started.Add(this); }
+            public override void Stop(bool sync = false) { lock (started) started.Remove(this); }
+            public override void SetHandler(Tizen.TV.Service.CoBA.BPI.Library.ITimer timer) => Handler = timer;
+            public override void Delete() => Stop();
+        }
+
+        public override Tizen.TV.Service.CoBA.BPI.Library.CSTimer GetTimer(uint ms) => new Timer();
+
+        /// <summary>Each timer started so far fires once.</summary>
+        public static void Elapse()
+        {
+            Timer[] due;
+            lock (started) { due = started.ToArray(); started.Clear(); }
+            foreach (Timer timer in due) timer.Handler?.OnTimer();
+        }
+    }
+
+    /// <summary>The CoBA state of the test process, set up once: the app, its data folder, the event loop and a presentation.</summary>
+    internal static class Host
+    {
+        private static bool started;
+
+        public static void Start()
+        {
+            if (started) return;
+            started = true;
+            Environment.SetEnvironmentVariable("AUL_ROOT_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "settings-tests-" + Environment.ProcessId));
+            new TestApp();
+            DB.Initialize("com.quavilor.tv.settings-tests");
+            FSEventManager.Initialize();
+            BPIFactory.SetInstance(DispatchProxy.Create<BPIBase, QuietBpi>());
+        }
+
+        /// <summary>Loads the component DLLs of an installed package, as the host's component manager does.</summary>
+        public static void Load(string packageId)
+        {
+            Package package = PackageManager.GetPackage(packageId);
+            Singleton<ComponentManager>.GetInstance().LoadDllComponents(package, package.RootPath + "/shared/res/", true, false);
+        }
+
+        /// <summary>Creates the component by class id as a parent's list would, and runs it.</summary>
+        public static Component Create(string classId, string instanceId = null)
+        {
+            Component component = Singleton<ComponentManager>.GetInstance()._Instance(classId, instanceId, null);
+            component.Run();
+            return component;
+        }
+
+        /// <summary>What the component shows once pending work and due timers have run.</summary>
+        public static JObject Shown(Component component)
+        {
+            HostLoop.RunPending();
+            QuietLibrary.Elapse();
+            HostLoop.RunPending();
+            return JObject.Parse(component.CurrentElement.UIJson);
+        }
+    }
+
+    /// <summary>
+    /// The quick-settings tiles (007) as the home app gets them: the component manager loads CompSetting.dll from
+    /// the package folder and creates each tile by its class id; the quick settings are open (the presentation's
+    /// input-selector view event reached the settings root).
+    /// </summary>
+    [Collection("CoBA components")]
     public class QuickSettingsTests
     {
+        static QuickSettingsTests()
+        {
+            Host.Start();
+            Host.Load("com.quavilor.tv.coba.setting");
+            ((OnBPIListener)Singleton<ComponentManager>.GetInstance()._Instance("s/setting", null, null)).OnBPIEvent(BPIEvent.INPUT_SELECTOR_VIEW);
+        }
+
+        private static Component Tile(string classId, string instanceId = null) => Host.Create(classId, instanceId);
+
+        private static JObject Shown(Component tile) => Host.Shown(tile);
+
         [Fact]
         public void HostLoaderRegistersTheQuickSettingsFromThePackageFolder()
         {
@@ -22,6 +131,36 @@ namespace Settings.Tests
             var tile = JObject.Parse(ResourceSleepTimer.Data(30, false));
             Assert.Equal("Sleep Timer", (string)tile["title"]);
             Assert.Equal("30 min", (string)tile["subtitle"]);
+        }
+
+        [Fact]
+        public void GameModeTileTurnsTheDeviceGameModeOnAndShowsItWhenShownAgain()
+        {
+            Avocd.AvocSetGameMode(LibavocEnum.AvocSaveTypee.AVOC_SAVE_TO_LOCAL, LibavocEnum.AvocGameModee.AVOC_GAME_MODE_OFF);
+            Component tile = Tile("s/setting.layer.gamemode");
+            Assert.Equal("Off", (string)Shown(tile)["subtitle"]);
+
+            tile.OnSelected(tile.Elements.Single(e => e.ElementID.EndsWith("@On")));
+
+            Avocd.AvocGetGameMode(LibavocEnum.AvocSaveTypee.AVOC_SAVE_TO_LOCAL, out LibavocEnum.AvocGameModee mode);
+            Assert.Equal(LibavocEnum.AvocGameModee.AVOC_GAME_MODE_ON, mode);
+            ((CompSettingAcceleratorBase)tile).UpdateByOnShow();
+            Assert.Equal("On", (string)Shown(tile)["subtitle"]);
+        }
+
+        [Fact]
+        public void CaptionOnTileSwitchesCaptionsOnAndTheCaptionTileShowsIt()
+        {
+            Vconf.SetInt("db/menu/caption/caption", 0);
+            Component caption = Tile("s/setting.layer.caption");
+            Assert.Equal("Off", (string)Shown(caption)["subtitle"]);
+
+            Component on = Tile("s/setting.layer.captiontile", "On");
+            on.OnSelected(on.CurrentElement);
+
+            Vconf.GetInt("db/menu/caption/caption", out int value);
+            Assert.Equal(1, value);
+            Assert.Equal("On", (string)Shown(caption)["subtitle"]);
         }
     }
 }

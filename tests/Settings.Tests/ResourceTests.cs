@@ -10,6 +10,7 @@ using Eden = eden::Tizen.Tv.App.CoBA.Components.Setting;
 
 namespace Settings.Tests
 {
+    [Collection("CoBA components")]
     public class ResourceTests
     {
         [Fact]
