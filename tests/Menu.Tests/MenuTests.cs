@@ -75,7 +75,7 @@ namespace Menu.Tests
         }
 
         [Fact]
-        public void ProgramStartsAndShowsTheRootPage()
+        public void ProgramStartsAndShowsTheRootListRows()
         {
             var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
             {
@@ -89,6 +89,8 @@ namespace Menu.Tests
             var log = new global::System.Text.StringBuilder();
             app.ErrorDataReceived += (s, e) => { lock (log) log.AppendLine(e.Data); };
             app.BeginErrorReadLine();
+            // The list binds its rows on the loop's later turns.
+            app.StandardInput.WriteLine("wait 2500");
             app.StandardInput.Close();
             string output = app.StandardOutput.ReadToEnd();
             if (!app.WaitForExit(60000))
@@ -98,6 +100,9 @@ namespace Menu.Tests
 
             Assert.Contains("RootLayout \"SettingRootView\"", output);
             Assert.Contains("Layout \"PageRootView\"", output);
+            // The root list's rows: the first-depth menu items.
+            Assert.Contains("TextLabel \"MainText\" text=\"COM_IDS_TXT_PICTURE\"", output);
+            Assert.Contains("TextLabel \"MainText\" text=\"SID_SOUND_KR_SUB\"", output);
             lock (log)
             {
                 Assert.Contains("ViewPluginPage Show [mainmenu]", log.ToString());

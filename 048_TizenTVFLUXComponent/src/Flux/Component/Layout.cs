@@ -263,9 +263,10 @@ namespace Tizen.TV.FLUX.Component
     {
         Off,
         On,
-        // Names callers use: None keeps the order; REVERSE reverses it (mirrored like RTL).
+        // Names callers use: None keeps the order; REVERSE is one row too (its children are not wrapped into
+        // rows, so a shared child such as a list's viewport takes the rest of the row).
         None = Off,
-        REVERSE = On,
+        REVERSE = Off,
         Rearrange = On,
         // Name 079 uses: the items keep their order (lines are not placed here).
         WrapAround = Off,
@@ -544,7 +545,13 @@ namespace Tizen.TV.FLUX.Component
                 view.PositionX = view.UnitToPixel(spec.X);
                 view.PositionY = view.UnitToPixel(spec.Y);
             }
+            bool resized = view.UnitSizeWidth != spec.W || view.UnitSizeHeight != spec.H;
             view.SetUnitSizeInternal(spec.W, spec.H);
+            if (!isRoot && resized && !(view is Layout))
+            {
+                // A component the layout resized lays out its own element tree to its new size (a list's viewport).
+                view.UpdateLayout();
+            }
             foreach (Spec child in spec.children)
             {
                 Apply(child, false);
