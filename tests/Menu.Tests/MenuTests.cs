@@ -91,6 +91,7 @@ namespace Menu.Tests
             app.BeginErrorReadLine();
             // The list binds its rows on the loop's later turns.
             app.StandardInput.WriteLine("wait 2500");
+            app.StandardInput.WriteLine("wait 2500");
             app.StandardInput.Close();
             string output = app.StandardOutput.ReadToEnd();
             if (!app.WaitForExit(60000))
