@@ -41,10 +41,54 @@ namespace Tizen.NUI
             }
             View previous = focused;
             focused = view;
-            previous?.EmitFocusLost();
+            // A view that hands focus to its own descendant keeps its focused state (a list and its
+            // rows); it loses focus when focus moves to a view outside its subtree (not on a clear).
+            LoseFocusOutside(previous, view);
             view.EmitFocusGained();
             FocusChanged?.Invoke(this, new FocusChangedEventArgs { CurrentView = previous, NextView = view, Previous = previous, Current = view });
             return true;
+        }
+
+        private readonly List<View> holding = new List<View>();
+
+        private void LoseFocusOutside(View previous, View next)
+        {
+            var lost = new List<View>();
+            foreach (var v in holding)
+            {
+                if (next != null && !IsWithin(next, v))
+                {
+                    lost.Add(v);
+                }
+            }
+            holding.RemoveAll(lost.Contains);
+            if (previous != null && IsWithin(next, previous) && next != previous)
+            {
+                holding.Add(previous);
+            }
+            else if (previous != null)
+            {
+                previous.EmitFocusLost();
+            }
+            for (int i = lost.Count - 1; i >= 0; i--)
+            {
+                if (!lost[i].Disposed)
+                {
+                    lost[i].EmitFocusLost();
+                }
+            }
+        }
+
+        private static bool IsWithin(View view, View ancestor)
+        {
+            for (View v = view; v != null; v = v.GetParent() as View)
+            {
+                if (v == ancestor)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         public View GetCurrentFocusView()
@@ -62,7 +106,7 @@ namespace Tizen.NUI
             focused = null;
             if (previous != null)
             {
-                previous.EmitFocusLost();
+                LoseFocusOutside(previous, null);
                 FocusChanged?.Invoke(this, new FocusChangedEventArgs { CurrentView = previous, NextView = null, Previous = previous, Current = null });
             }
         }
