@@ -117,6 +117,7 @@ namespace Tizen.TV.App.Menu
         {
             Start();
             fullView.CreateMenuViews();
+            fullView.InitPageAnimation();
         }
 
         public void Show()

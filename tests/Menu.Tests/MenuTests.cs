@@ -75,7 +75,7 @@ namespace Menu.Tests
         }
 
         [Fact]
-        public void ProgramStartsAndShowsTheRootListRows()
+        public void ProgramShowsTheRootListRowsAndReturnOpensPicture()
         {
             var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
             {
@@ -92,6 +92,11 @@ namespace Menu.Tests
             // The list binds its rows on the loop's later turns.
             app.StandardInput.WriteLine("wait 2500");
             app.StandardInput.WriteLine("wait 2500");
+            // Down moves focus row by row (search, recent, suggestions, menu items); Return opens Picture.
+            foreach (string line in new[] { "Down", "Down", "Down", "wait 500", "Return", "wait 1500" })
+            {
+                app.StandardInput.WriteLine(line);
+            }
             app.StandardInput.Close();
             string output = app.StandardOutput.ReadToEnd();
             if (!app.WaitForExit(60000))
@@ -107,6 +112,7 @@ namespace Menu.Tests
             lock (log)
             {
                 Assert.Contains("ViewPluginPage Show [mainmenu]", log.ToString());
+                Assert.Contains("SwitchPage from [mainmenu] to [picture]", log.ToString());
             }
         }
     }
