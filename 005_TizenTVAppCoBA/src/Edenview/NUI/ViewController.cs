@@ -1726,6 +1726,30 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     RequestPreloading((bool)args.param1, (bool)args.param2);
                     break;
 
+                // A page that cannot take the focus, or a folded side bar, hands it to the side bar.
+                case ViewEvent.RequestFocusSideBar:
+                case ViewEvent.FocusToSideBar:
+                    FocusTo(FocusType.SideBar);
+                    break;
+                // The side bar list reports that it holds the focus; only the state is recorded.
+                case ViewEvent.FocusChanged:
+                    if (args.param1 is FocusState changedFocus)
+                    {
+                        CurrentState.FocusedState = changedFocus;
+                    }
+                    break;
+                // Back/Home on the side bar: true asks for the menu's default focus.
+                case ViewEvent.FocusToMenu:
+                    fullView.SetFocusToPage(SetFocusToPageType.Menu, null, defaultFocus: (bool?)args.param1 ?? false);
+                    break;
+                // Launch focus to the page; held like MenuFocusChanged while DUMMY_FOCUS is set.
+                case ViewEvent.SetFocus:
+                    return OnViewEvent(ViewEvent.MenuFocusChanged, args);
+                // Focus on show: param1 true = default focus, false = last focus or the tile id in param2.
+                case ViewEvent.FOCUS_ON_SHOW:
+                    fullView.SetFocusToPage(SetFocusToPageType.Menu, args.param2 as string, defaultFocus: (bool?)args.param1 ?? false);
+                    break;
+
                 default:
                     ret = false;
                     break;
