@@ -83,7 +83,6 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         PartialWidget,
         PopUp,
         SIDEBAR_ITEM,
-        SIDE_BAR,
         SYSTEM,
         SYSTEM_PAGE,
         SideBarAndPartialMenu,
@@ -97,6 +96,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         TOP_PANEL,
         TopBar,
         VOICE,
+        // The name the home controller (005) sends for the side bar.
+        SIDE_BAR = SideBar,
     }
 
     /// <summary>The focused area (CurrentState.FocusedState), sent with focus view events.</summary>
