@@ -326,6 +326,9 @@ namespace Tizen.TV.App.Menu
                 case ViewEvent.SetFocusForFirstPageFirstShow:
                 case ViewEvent.CompleteLogicForFirstPageFirstRender:
                     fullView.FocusToFirstPageForFirstRender();
+                    // The first render is done: the deferred full menu data load starts now
+                    // (only the root's default items are in the cache until then).
+                    Singleton.Resolve<DataDBCache>().Load();
                     break;
                 case ViewEvent.SetFocusZoom:
                     fullView.UpdateViewScale();
