@@ -149,7 +149,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 using (var doc = JsonDocument.Parse(uiJson))
                 {
-                    if (doc.RootElement.ValueKind == JsonValueKind.Object && doc.RootElement.TryGetProperty("ui_extension", out var ext))
+                    if (doc.RootElement.ValueKind == JsonValueKind.Object && doc.RootElement.TryGetProperty("extension", out var ext))
                     {
                         return ext.ValueKind == JsonValueKind.String ? ext.GetString() : ext.GetRawText();
                     }
@@ -157,7 +157,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             }
             catch (JsonException e)
             {
-                FSLogger.Error($"ui_extension: {e.Message}");
+                FSLogger.Error($"extension: {e.Message}");
             }
 
             return null;
