@@ -14,7 +14,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
     {
         public static readonly string CLASS_ID = "s/source.layer.comp";
 
-        public CompSourceComponent(Component parent, string instanceId, SourceInfo sourceInfo) : base(parent, CLASS_ID, instanceId, sourceInfo)
+        public CompSourceComponent(Component parent, string instanceId, SourceInfo sourceInfo) : this(parent, CLASS_ID, instanceId, sourceInfo)
+        {
+        }
+
+        /// <summary>An input of another class id that is switched to the same way (OPS, SDI).</summary>
+        protected CompSourceComponent(Component parent, string classId, string instanceId, SourceInfo sourceInfo) : base(parent, classId, instanceId, sourceInfo)
         {
             Elements = new Element[]
             {

@@ -1,84 +1,22 @@
-using System;
-using System.Collections.Generic;
-using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
     /// <summary>
-    /// OPS (slot-in PC) tiles: an input of the TV, switched to through the TV viewer.
+    /// OPS (slot-in PC) tiles: an input of the TV, switched to through the TV viewer like a component input.
     /// </summary>
-    public class CompSourceOPS : CompSourceBase
+    public class CompSourceOPS : CompSourceComponent
     {
-        public static readonly string CLASS_ID = "s/source.layer.ops";
+        public static new readonly string CLASS_ID = "s/source.layer.ops";
 
         public CompSourceOPS(Component parent, string instanceId, SourceInfo sourceInfo) : base(parent, CLASS_ID, instanceId, sourceInfo)
         {
-            Elements = new Element[]
-            {
-                new CompSourceOPSElement(this)
-            };
-            CurrentElement = Elements[0];
         }
 
-        public static Component Alloc(Component parent, string instanceId)
+        public static new Component Alloc(Component parent, string instanceId)
         {
             return CreateSourceInstance(typeof(CompSourceOPS), parent, instanceId);
-        }
-
-        /// <summary>
-        /// Switches to this input; the name and icon come from the resource table for the source type unless
-        /// the source or its element gives its own.
-        /// </summary>
-        public override void DoSourceChange()
-        {
-            if (SourceInfo == null)
-            {
-                throw new Exception("Invalid Source Info : [" + ID + "]");
-            }
-
-            CompSourceOPSElement element = CurrentElement as CompSourceOPSElement;
-            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.SOURCE, SourceInfo.SourceType.ToString(), out Tuple<string, string, string, string, string> res);
-            if (res == null)
-            {
-                FSLogger.ErrorC("[%s1] resourceInfo is null", ID);
-                return;
-            }
-            string name = (SourceInfo.DetectedName != null) ? SourceInfo.SourceType.ToString() : res.Item1;
-            string icon = element?.sourceIconPath ?? res.Item2;
-            CompSourceCommon.ChangeSource(InstanceID, new Tuple<string, string>(name, icon), element?.prefixTitle, IsSupportMSLayer);
-        }
-
-        public override bool IsEditable()
-        {
-            return true;
-        }
-    }
-
-    class CompSourceOPSElement : CompSourceElementBase
-    {
-        public CompSourceOPSElement(Entity entity) : base(entity, true)
-        {
-        }
-
-        /// <summary>The icon path first, so the base update draws the refreshed icon.</summary>
-        public override bool Update(CurrentSourceState currentSourceState)
-        {
-            UpdateIconPath();
-            return base.Update(currentSourceState);
-        }
-
-        public override List<string> GetInterestAPPIDs()
-        {
-            return new List<string>() { "org.tizen.tv-viewer" };
-        }
-
-        public override void RegisterEvent()
-        {
-            base.RegisterEvent();
-            CreateCurrentSourceMonitor();
         }
     }
 }
