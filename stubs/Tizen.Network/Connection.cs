@@ -1,6 +1,9 @@
 // Stand-in for the platform's Tizen.Network.Connection (connection manager): the current connection of an
-// in-memory network, with the events the platform raises when it changes.
+// in-memory network, with the events the platform raises when it changes. Like the TV's network daemon it
+// keeps the settings store's network keys in step (db/menu/network/network_type Wired/Wireless,
+// db/wifi/enabled: the Wi-Fi switch, which the Wi-Fi device follows).
 using System;
+using System.Runtime.InteropServices;
 
 namespace Tizen.Network.Connection
 {
@@ -41,6 +44,12 @@ namespace Tizen.Network.Connection
     {
         private static ConnectionType type = Initial();
 
+        static ConnectionManager()
+        {
+            SettingsStore.Publish(type);
+            SettingsStore.WatchWifiSwitch();
+        }
+
         public static event EventHandler<ConnectionTypeEventArgs> ConnectionTypeChanged;
         public static event EventHandler<EthernetCableStateEventArgs> EthernetCableStateChanged;
         public static event EventHandler<AddressEventArgs> IPAddressChanged;
@@ -58,6 +67,7 @@ namespace Tizen.Network.Connection
                 return;
             }
             type = newType;
+            SettingsStore.Publish(newType);
             if (old == ConnectionType.Ethernet || newType == ConnectionType.Ethernet)
             {
                 EthernetCableStateChanged?.Invoke(null, new EthernetCableStateEventArgs(
@@ -84,5 +94,59 @@ namespace Tizen.Network.Connection
                     return ConnectionType.Ethernet;
             }
         }
+    }
+
+    /// <summary>The network keys of the settings store (the vconf library), as the network daemon writes them.</summary>
+    internal static class SettingsStore
+    {
+        internal const string NetworkTypeKey = "db/menu/network/network_type";
+        internal const string WifiEnabledKey = "db/wifi/enabled";
+        private static VconfCallback s_wifiSwitch;
+
+        /// <summary>The network type follows the connection (a lost connection keeps the type); the Wi-Fi switch starts on.</summary>
+        internal static void Publish(ConnectionType type)
+        {
+            if (type == ConnectionType.Ethernet || type == ConnectionType.WiFi)
+            {
+                vconf_set_str(NetworkTypeKey, type == ConnectionType.WiFi ? "Wireless" : "Wired");
+            }
+            if (vconf_get_int(WifiEnabledKey, out _) != 0)
+            {
+                vconf_set_int(WifiEnabledKey, 1);
+            }
+        }
+
+        internal static bool IsWireless()
+        {
+            IntPtr value = vconf_get_str(NetworkTypeKey);
+            string type = Marshal.PtrToStringAnsi(value);
+            Marshal.FreeHGlobal(value);
+            return type == "Wireless";
+        }
+
+        /// <summary>Switching Wi-Fi off or on turns the Wi-Fi device off or on.</summary>
+        internal static void WatchWifiSwitch()
+        {
+            s_wifiSwitch = (node, data) => Tizen.Network.WiFi.WiFiManager.OnSwitch(vconf_get_int(WifiEnabledKey, out int on) == 0 && on == 1);
+            vconf_notify_key_changed(WifiEnabledKey, s_wifiSwitch, IntPtr.Zero);
+        }
+
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+        private delegate void VconfCallback(IntPtr node, IntPtr userData);
+
+        [DllImport("libvconf.so.0")]
+        private static extern int vconf_set_str(string key, string value);
+
+        [DllImport("libvconf.so.0")]
+        private static extern IntPtr vconf_get_str(string key);
+
+        [DllImport("libvconf.so.0")]
+        private static extern int vconf_set_int(string key, int value);
+
+        [DllImport("libvconf.so.0")]
+        private static extern int vconf_get_int(string key, out int value);
+
+        [DllImport("libvconf.so.0")]
+        private static extern int vconf_notify_key_changed(string key, VconfCallback callback, IntPtr userData);
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform's Tizen.Network.WiFi (Wi-Fi manager): a Wi-Fi device that is on, a scan list of
-// a few access points, saved configurations, and connection-state events raised when a connection changes.
+// a few access points, saved configurations, and connection-state events raised when a connection changes;
+// the device follows the Wi-Fi switch of the settings store (see SettingsStore in Connection.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -123,6 +124,22 @@ namespace Tizen.Network.WiFi
                 saved.Add(new WiFiConfiguration(ap.NetworkInformation.Essid, ap.NetworkInformation.Frequency));
             }
             ConnectionManager.SetConnection(ConnectionType.WiFi);
+        }
+
+        /// <summary>The Wi-Fi switch changed: off drops a Wi-Fi connection; on joins a saved access point in range
+        /// when the network type is wireless and nothing is connected.</summary>
+        internal static void OnSwitch(bool on)
+        {
+            if (!on && ConnectionManager.CurrentConnection.Type == ConnectionType.WiFi)
+            {
+                ConnectionManager.SetConnection(ConnectionType.Disconnected);
+            }
+            DeviceStateChanged?.Invoke(null, new DeviceStateChangedEventArgs(on ? WiFiDeviceState.Activated : WiFiDeviceState.Deactivated));
+            WiFiNetwork known = air.FirstOrDefault(n => saved.Any(c => c.Name == n.Essid));
+            if (on && known != null && SettingsStore.IsWireless() && ConnectionManager.CurrentConnection.Type == ConnectionType.Disconnected)
+            {
+                Connect(new WiFiAP(known));
+            }
         }
 
         internal static void OnConnectionChanged(ConnectionType old, ConnectionType now)

@@ -30,10 +30,11 @@ typedef struct {
     int manufacturer_data_len; char *manufacturer_data;
 } bt_device_info_s;
 
+/* service_mask: the services of the device (HID 0x200000, A2DP 0x040000), as bt_device_get_service_mask answers. */
 struct dev { const char *addr, *name; int major, minor, service_mask; const char *uuid;
              bool a2dp, hid; unsigned short vid, pid; };
 static struct dev devs[] = {
-    { "AA:BB:CC:00:00:01", "Smart Remote", 0x0500, 0x0C, 0x002000, "00001124-0000-1000-8000-00805F9B34FB", false, true, 0x1234, 0x0001 },
+    { "AA:BB:CC:00:00:01", "Smart Remote", 0x0500, 0x0C, 0x200000, "00001124-0000-1000-8000-00805F9B34FB", false, true, 0x1234, 0x0001 },
     { "AA:BB:CC:00:00:02", "Soundbar", 0x0400, 0x14, 0x240000, "0000110B-0000-1000-8000-00805F9B34FB", false, false, 0x1234, 0x0002 },
     { "AA:BB:CC:00:00:03", "Headphones", 0x0400, 0x18, 0x240000, "0000110B-0000-1000-8000-00805F9B34FB", false, false, 0x5678, 0x0003 },
 };
