@@ -9,6 +9,7 @@ using Xunit;
 namespace ViewPlugin.Tests
 {
     /// <summary>The page framework (069): the tile tree built from entities, the list view model, view events.</summary>
+    [Collection("Page model")]
     public class PageTests
     {
         private class PageEntity : Entity
