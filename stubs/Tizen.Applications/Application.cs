@@ -87,6 +87,9 @@ namespace Tizen.Applications
                 {
                     OnAppControlReceived(new AppControlReceivedEventArgs(ReceivedAppControl.FromArguments(trimmed.Substring(10).Split(' ', StringSplitOptions.RemoveEmptyEntries))));
                 }
+                else if (RPCPort.StandInRpcClient.HostLine(trimmed))
+                {
+                }
                 else if (trimmed.StartsWith("wait ", StringComparison.Ordinal) && int.TryParse(trimmed.Substring(5), out int ms))
                 {
                     var until = DateTime.UtcNow.AddMilliseconds(ms);
