@@ -31,7 +31,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
     }
 
     /// <summary>A page of tiles (one category, the system tiles or the partial UI).</summary>
-    internal class PageView : PageViewBase
+    internal partial class PageView : PageViewBase
     {
         private Layout pageLayout;
         private Tile parentTile;
@@ -53,6 +53,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             pageLayout = new Layout { Name = "Page " + tile.ID };
             pageLayout.Add(new TextLabel { Name = "PageTitle", Text = tile.CurrentElement?.Title ?? tile.ID });
             parent.Add(pageLayout);
+            BuildRows();
             return true;
         }
 
@@ -74,6 +75,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             {
                 title.Text = tile.CurrentElement?.Title ?? tile.ID;
             }
+            BuildRows();
         }
 
         /// <summary>The tile's page plug-in data changed: the page shows the tile again (force: even the same one).</summary>
@@ -131,7 +133,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 return false;
             }
             focusTile = curr ?? focusTile;
-            return FocusManager.Instance.SetCurrentFocusView(pageLayout);
+            return FocusRows(defaultFocus) || FocusManager.Instance.SetCurrentFocusView(pageLayout);
         }
 
         public void OnItemClick(Tile tile) => tile?.Selected?.Invoke();

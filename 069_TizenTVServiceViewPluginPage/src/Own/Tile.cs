@@ -121,6 +121,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             tile.ViewPluginEntity = entity;
             tile.Visible = entity.Visible;
             tile.Version++;
+            // A click on the tile selects its entity (the component's OnSelected with its current element).
+            tile.Selected = () => entity.OnSelected(entity.CurrentElement);
 
             var element = new TileElement(entity, entity.CurrentElement?.UIJson);
             if (entity.CurrentElement != null && JsonParser.Parse(entity.CurrentElement, element))

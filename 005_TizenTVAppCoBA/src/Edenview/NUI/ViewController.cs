@@ -1740,7 +1740,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     break;
                 // Back/Home on the side bar: true asks for the menu's default focus.
                 case ViewEvent.FocusToMenu:
-                    fullView.SetFocusToPage(SetFocusToPageType.Menu, null, defaultFocus: (bool?)args.param1 ?? false);
+                    fullView.SetFocusToPage(SetFocusToPageType.Menu, null, defaultFocus: (bool?)args?.param1 ?? false);
                     break;
                 // Launch focus to the page; held like MenuFocusChanged while DUMMY_FOCUS is set.
                 case ViewEvent.SetFocus:

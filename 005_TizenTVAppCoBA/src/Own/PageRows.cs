@@ -1,0 +1,139 @@
+using System.Collections.Generic;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+using Tizen.TV.FLUX.Component;
+using Tizen.TV.Service.ViewPlugin.Page;
+
+namespace Tizen.Tv.App.CoBA.Edenview.NUI
+{
+    /// <summary>
+    /// The rows and tiles of a category page, read from the page model (NewPageModel): a child tile that has
+    /// children of its own is a row (tab, layer), the others are tiles. Keys move over the tiles: Up/Down between
+    /// rows, Left/Right in a row (Left from the first tile hands the focus back to the side bar), Return selects.
+    /// </summary>
+    internal partial class PageView
+    {
+        private Layout rowsLayout;
+        private readonly List<List<TextLabel>> rows = new List<List<TextLabel>>();
+        private readonly Dictionary<View, Tile> tileOfView = new Dictionary<View, Tile>();
+        private int focusRow;
+        private int focusColumn;
+
+        /// <summary>Shows the page tile's rows and tiles again, as the page model holds them now.</summary>
+        private void BuildRows()
+        {
+            if (pageLayout == null || parentTile == null)
+            {
+                return;
+            }
+            if (rowsLayout == null)
+            {
+                pageLayout.KeyEvent += OnPageKey;
+            }
+            else
+            {
+                rowsLayout.Unparent();
+                rowsLayout.Dispose();
+            }
+            rows.Clear();
+            tileOfView.Clear();
+            rowsLayout = new Layout { Name = "Rows" };
+            AddRows(rowsLayout, parentTile);
+            pageLayout.Add(rowsLayout);
+        }
+
+        private void AddRows(View parent, Tile tile)
+        {
+            IReadOnlyList<Tile> children = NewPageModel.GetInstance().GetChildren(tile);
+            List<TextLabel> row = null;
+            foreach (Tile child in children ?? new List<Tile>())
+            {
+                if (!child.IsVisible())
+                {
+                    continue;
+                }
+                if (NewPageModel.GetInstance().GetChildren(child)?.Count > 0)
+                {
+                    var rowLayout = new Layout { Name = "Row " + child.ID };
+                    if (!string.IsNullOrEmpty(child.CurrentElement?.Title))
+                    {
+                        rowLayout.Add(new TextLabel { Name = "RowTitle", Text = child.CurrentElement.Title });
+                    }
+                    parent.Add(rowLayout);
+                    AddRows(rowLayout, child);
+                    row = null;
+                    continue;
+                }
+                if (row == null)
+                {
+                    row = new List<TextLabel>();
+                    rows.Add(row);
+                }
+                var view = new TextLabel { Name = "Tile " + child.ID, Text = child.CurrentElement?.Title ?? "", Focusable = true };
+                tileOfView[view] = child;
+                parent.Add(view);
+                row.Add(view);
+            }
+        }
+
+        /// <summary>Focuses the remembered tile (the first one on default focus, or after the rows changed); false without tiles.</summary>
+        private bool FocusRows(bool defaultFocus)
+        {
+            BuildRows();
+            if (defaultFocus)
+            {
+                focusRow = 0;
+                focusColumn = 0;
+            }
+            return MoveTo(focusRow, focusColumn) || MoveTo(0, 0);
+        }
+
+        private bool MoveTo(int row, int column)
+        {
+            if (row < 0 || row >= rows.Count || column < 0)
+            {
+                return false;
+            }
+            column = global::System.Math.Min(column, rows[row].Count - 1);
+            if (!FocusManager.Instance.SetCurrentFocusView(rows[row][column]))
+            {
+                return false;
+            }
+            focusRow = row;
+            focusColumn = column;
+            focusTile = tileOfView[rows[row][column]];
+            CurrentStateManager.FocusedPageTile = focusTile;
+            return true;
+        }
+
+        private bool OnPageKey(object source, View.KeyEventArgs e)
+        {
+            if (e.Key.State != Key.StateType.Down || rows.Count == 0)
+            {
+                return false;
+            }
+            switch (e.Key.KeyPressedName)
+            {
+                case "Up":
+                    MoveTo(focusRow - 1, focusColumn);
+                    return true;
+                case "Down":
+                    MoveTo(focusRow + 1, focusColumn);
+                    return true;
+                case "Right":
+                    MoveTo(focusRow, focusColumn + 1);
+                    return true;
+                case "Left":
+                    if (!MoveTo(focusRow, focusColumn - 1))
+                    {
+                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.FocusToSideBar, null);
+                    }
+                    return true;
+                case "Return":
+                    OnItemClick(focusTile);
+                    return true;
+            }
+            return false;
+        }
+    }
+}
