@@ -7,7 +7,7 @@ using System.Threading;
 
 namespace Tizen.Applications
 {
-    public static class HostLoop
+    public static partial class HostLoop
     {
         private class Entry
         {

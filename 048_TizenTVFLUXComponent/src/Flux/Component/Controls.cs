@@ -218,13 +218,21 @@ namespace Tizen.TV.FLUX.Component
         public string Text
         {
             get => label.Text;
-            set => label.Text = value;
+            set
+            {
+                label.Text = value;
+                FitHeightToText();
+            }
         }
 
         public float PointSize
         {
             get => label.PointSize;
-            set => label.PointSize = value;
+            set
+            {
+                label.PointSize = value;
+                FitHeightToText();
+            }
         }
 
         public bool MultiLine
@@ -598,10 +606,10 @@ namespace Tizen.TV.FLUX.Component
 
         public void SetProperty(Dictionary<string, object> propertyMap) => ComponentProperties.Set(this, propertyMap);
 
-        /// <summary>One step up (true) or down (false), wrapping round when Loop is on.</summary>
-        public void PlayAnimation(bool isUp)
+        /// <summary>One step: down the values (true) or up (false, the picker's Up key), wrapping round when Loop is on.</summary>
+        public void PlayAnimation(bool isDown)
         {
-            int next = currentValue + (isUp ? 1 : -1);
+            int next = currentValue + (isDown ? -1 : 1);
             if (next > MaxValue)
             {
                 next = Loop ? MinValue : MaxValue;
