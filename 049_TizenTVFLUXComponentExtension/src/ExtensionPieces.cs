@@ -197,8 +197,33 @@ namespace Tizen.TV.FLUX.Component.Extension
     {
         public ImmersiveBannerScrollableLayout(LayoutOrientation orientation) : base(orientation) { }
 
-        internal int BannerItemWidth { get; set; }
-        internal int BannerItemHeight { get; set; }
+        private int bannerItemWidth;
+        private int bannerItemHeight;
+
+        /// <summary>The banner's size in pixels: the layers under this layout take it, so the item layer gives it to the items.</summary>
+        internal int BannerItemWidth
+        {
+            get => bannerItemWidth;
+            set { bannerItemWidth = value; SizeLayers(); }
+        }
+
+        internal int BannerItemHeight
+        {
+            get => bannerItemHeight;
+            set { bannerItemHeight = value; SizeLayers(); }
+        }
+
+        private void SizeLayers()
+        {
+            foreach (Tizen.NUI.BaseComponents.View child in Children)
+            {
+                if (child is ComponentBase layer)
+                {
+                    layer.UnitSizeWidth = PixelToUnit(bannerItemWidth);
+                    layer.UnitSizeHeight = PixelToUnit(bannerItemHeight);
+                }
+            }
+        }
         internal int CacheSize { get; set; }
         internal int totalItemCount { get; set; }
         internal uint ArrowLayoutID { get; set; }
