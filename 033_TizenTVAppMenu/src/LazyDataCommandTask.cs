@@ -206,7 +206,8 @@ namespace Tizen.TV.App.Menu
         private static void UpdataPageData(DataCommand commondType, string commondID)
         {
             StateMachine.UIStatus.FirstRender = false;
-            DataManager.GetInstance().SyncPageData(commondID);
+            // The items are synced with their enable states (an item built without them reads as disabled).
+            DataManager.GetInstance().SyncPageData(commondID, true);
             var updateID = commondID;
             if (updateID == "mainmenu")
             {

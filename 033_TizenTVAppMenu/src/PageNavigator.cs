@@ -49,6 +49,8 @@ namespace Tizen.TV.App.Menu
             CurrentState.SetMenuTouchDummyLayout = layout => menuTouchLayout = layout;
             fullView.CreateWindowViews();
             Singleton<ViewEventHandler>.GetInstance().RegisterEvent(this);
+            // A page whose data the lazy task has synced from the settings engine is refreshed in the stack.
+            LazyDataCommandTask.menuDataListUpdated = (menuID, commandType) => fullView.UpdatePageInStack(menuID);
         }
 
         /// <summary>
@@ -322,13 +324,15 @@ namespace Tizen.TV.App.Menu
                     ShowErpPopup(Arg<string>(p, 0, null), Arg<ButtonSelectHandler>(p, 1, null), Arg<ButtonSelectHandler>(p, 2, null));
                     break;
                 case ViewEvent.SetFocusForFirstPageFirstRender:
-                case ViewEvent.SetFocusForFirstPageLaunch:
-                case ViewEvent.SetFocusForFirstPageFirstShow:
                 case ViewEvent.CompleteLogicForFirstPageFirstRender:
                     fullView.FocusToFirstPageForFirstRender();
-                    // The first render is done: the deferred full menu data load starts now
-                    // (only the root's default items are in the cache until then).
-                    Singleton.Resolve<DataDBCache>().Load();
+                    // The first render is done: the deferred start-up step runs now (full menu data load,
+                    // SSO, vconf and API callbacks, suggestions; only the root's default items are in the cache until then).
+                    (global::Tizen.Applications.Application.Current as Program)?.CompleteMenuInitTask();
+                    break;
+                case ViewEvent.SetFocusForFirstPageLaunch:
+                case ViewEvent.SetFocusForFirstPageFirstShow:
+                    fullView.FocusToFirstPageForFirstRender();
                     break;
                 case ViewEvent.SetFocusZoom:
                     fullView.UpdateViewScale();

@@ -412,7 +412,7 @@ namespace Tizen.TV.App.Menu
         /// app is paused or launched again first. It loads the DB cache, clears the changed menu id
         /// list and registers the vconf and API callbacks that OnTerminate unregisters.
         /// </summary>
-        private void CompleteMenuInitTask()
+        internal void CompleteMenuInitTask()
         {
             FSLogger.InfoC("[MENU PERF] CompleteMenuInitTask START");
             Singleton.Resolve<DataDBCache>().Load();

@@ -141,7 +141,7 @@ namespace Mono.Data.Sqlite
         }
     }
 
-    public class SqliteCommand : Ms.SqliteCommand
+    public partial class SqliteCommand : Ms.SqliteCommand
     {
         public SqliteCommand(string commandText, SqliteConnection connection) : base(commandText, connection)
         {

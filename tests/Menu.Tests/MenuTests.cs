@@ -74,8 +74,8 @@ namespace Menu.Tests
             Assert.True(CommonUtil.CheckPinValid("0000"));
         }
 
-        [Fact]
-        public void ProgramShowsTheRootListRowsAndReturnOpensPicture()
+        /// <summary>Runs the menu program as `dotnet run` does, feeds it the key lines, returns what it printed and logged.</summary>
+        private static (string output, string log) RunMenu(params string[] lines)
         {
             var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
             {
@@ -89,11 +89,7 @@ namespace Menu.Tests
             var log = new global::System.Text.StringBuilder();
             app.ErrorDataReceived += (s, e) => { lock (log) log.AppendLine(e.Data); };
             app.BeginErrorReadLine();
-            // The list binds its rows on the loop's later turns.
-            app.StandardInput.WriteLine("wait 2500");
-            app.StandardInput.WriteLine("wait 2500");
-            // Down moves focus row by row (search, recent, suggestions, menu items); Return opens Picture.
-            foreach (string line in new[] { "Down", "Down", "Down", "wait 500", "Return", "wait 1500" })
+            foreach (string line in lines)
             {
                 app.StandardInput.WriteLine(line);
             }
@@ -103,17 +99,42 @@ namespace Menu.Tests
             {
                 app.Kill();
             }
+            lock (log)
+            {
+                return (output, log.ToString());
+            }
+        }
+
+        [Fact]
+        public void ProgramShowsTheRootListRowsAndReturnOpensPicture()
+        {
+            // The list binds its rows on the loop's later turns; Down moves focus row by row (account, search,
+            // suggestions, menu items); Return opens Picture.
+            var (output, log) = RunMenu("wait 2500", "wait 2500", "Down", "Down", "Down", "wait 500", "Return", "wait 1500");
 
             Assert.Contains("RootLayout \"SettingRootView\"", output);
             Assert.Contains("Layout \"PageRootView\"", output);
             // The root list's rows: the first-depth menu items.
             Assert.Contains("TextLabel \"MainText\" text=\"COM_IDS_TXT_PICTURE\"", output);
             Assert.Contains("TextLabel \"MainText\" text=\"SID_SOUND_KR_SUB\"", output);
-            lock (log)
-            {
-                Assert.Contains("ViewPluginPage Show [mainmenu]", log.ToString());
-                Assert.Contains("SwitchPage from [mainmenu] to [picture]", log.ToString());
-            }
+            Assert.Contains("ViewPluginPage Show [mainmenu]", log);
+            Assert.Contains("SwitchPage from [mainmenu] to [picture]", log);
+            // After the first render the deferred start-up step (data load, SSO, callbacks, suggestions) ran.
+            Assert.Contains("[MENU PERF] CompleteMenuInitTask END", log);
+        }
+
+        [Fact]
+        public void PictureModeChosenByKeysIsSetInTheEngineAndShownBack()
+        {
+            // Picture page; Return on Picture Mode opens its option list, Down + Return picks the second (Dynamic).
+            var (output, log) = RunMenu("wait 2500", "wait 2500", "Down", "Down", "Down", "wait 500", "Return", "wait 2500",
+                "Return", "wait 1500", "Down", "Return", "wait 1500");
+
+            Assert.Contains("SetSubListValue menuID: picturemode, value: 1", log);
+            // The tile's value is read back from the settings engine stand-in.
+            string lastTree = output.Substring(output.LastIndexOf("Window \"", StringComparison.Ordinal));
+            Assert.Contains("text=\"Picture Mode\"", lastTree);
+            Assert.Contains("text=\"Dynamic\"", lastTree);
         }
     }
 }

@@ -27,8 +27,8 @@ namespace Tizen.TV.FLUX.Component
         public const float SCALE_ORIGINAL = 1f;
         public const float OPACITY_PRESSED_65 = 0.65f;
         public const string CORNER_RADIUS_DEFAULT_TYPE = "Default";
-        public const float T20 = 20f;
-        public const float T24 = 24f;
+        public const int T20 = 20;
+        public const int T24 = 24;
         public const int T28 = 28;
         public const float OPACITY_PRESSED = 0.65f;
         public const float SCALE_DISAPPEAR_01 = 0.9f;

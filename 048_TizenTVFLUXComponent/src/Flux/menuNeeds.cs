@@ -11,13 +11,13 @@ namespace Tizen.TV.FLUX.Component
 {
     public static partial class Constant
     {
-        public const float T16 = 16f;
-        public const float T18 = 18f;
-        public const float T22 = 22f;
+        public const int T16 = 16;
+        public const int T18 = 18;
+        public const int T22 = 22;
         // T32: mycontNeeds.cs.
-        public const float T40 = 40f;
-        public const float T44 = 44f;
-        public const float T56 = 56f;
+        public const int T40 = 40;
+        public const int T44 = 44;
+        public const int T56 = 56;
     }
 
     public partial class Component

@@ -505,6 +505,12 @@ namespace Tizen.TV.FLUX.Component
                     spec.HeightResizePolicy = ResizePolicyTypes.Shared;
                 }
             }
+            else if (view is IGraphicZoomGeometryUpdater && spec.HeightResizePolicy == ResizePolicyTypes.Wrap && spec.MeasureHeightDelegate == null)
+            {
+                // A list fitted to its items (which the layout does not measure) takes the share of its parent
+                // layout as its viewport, so it gets a height to place its items in.
+                spec.HeightResizePolicy = ResizePolicyTypes.Shared;
+            }
             return spec;
         }
 
