@@ -34,38 +34,43 @@ namespace Tizen.TV.Multimedia
         public void Deactivate() => IsActive = false;
     }
 
+    /// <summary>
+    /// The sound output routes in the numbering the callers cast to and from (the quick settings' SoundOutput: TV
+    /// speaker 0, optical 1, receiver 2, network speaker 4, Bluetooth 5, headphone 13, USB 15; the routes 1-4 and
+    /// 8-10 are external speakers). Routes no caller numbers have values of their own outside these.
+    /// </summary>
     public enum SoundTvOutputRoute
     {
-        None = 0,
+        None = -1,
         SoundTvOutputRouteNone = None,
-        InternalSpeaker = 1,
+        InternalSpeaker = 0,
         SoundTvOutputRouteSpeaker = InternalSpeaker,
-        ALL_SPEAKER = 2,
-        TvSpeakersAndHeadphone = 3,
-        SoundTvOutputRouteHphone = 4,
-        Receiver = 5,
+        ALL_SPEAKER = 22,
+        TvSpeakersAndHeadphone = 23,
+        SoundTvOutputRouteHphone = 13,
+        Receiver = 2,
         SoundTvOutputRouteAmplifier = Receiver,
-        ReceiverArc = 6,
-        Hdmi = 7,
-        SoundTvOutputRouteExternal = 8,
-        BluetoothAudio = 9,
+        ReceiverArc = 24,
+        Hdmi = Receiver,
+        SoundTvOutputRouteExternal = 1,
+        BluetoothAudio = 5,
         SoundTvOutputRouteBT = BluetoothAudio,
-        BluetoothMediaHeadset = 10,
-        BluetoothMediaSpk = 11,
-        SoundTvOutputRouteUSB = 12,
-        SpdifWithHpBypass = 13,
-        Telecom = 14,
-        BD = 15,
-        CenterSpeakerMode = 16,
-        CenterSpeakerOffMode = 17,
-        SoundTvOutputRouteHome = 18,
-        SoundTvOutputRouteMovie = 19,
-        SoundTvOutputRouteNews = 20,
-        SoundTvOutputRouteStudio = 21,
+        BluetoothMediaHeadset = 6,
+        BluetoothMediaSpk = 7,
+        SoundTvOutputRouteUSB = 15,
+        SpdifWithHpBypass = 25,
+        Telecom = 26,
+        BD = 27,
+        CenterSpeakerMode = 12,
+        CenterSpeakerOffMode = 11,
+        SoundTvOutputRouteHome = 28,
+        SoundTvOutputRouteMovie = 29,
+        SoundTvOutputRouteNews = 30,
+        SoundTvOutputRouteStudio = 31,
         // The routes the quick settings (007) name.
         SoundTvOutputExtReceiver = Receiver,
-        SoundTvOutputMultiRoom = 22,
-        SoundTvOutputBTLowLatency = 23,
+        SoundTvOutputMultiRoom = 4,
+        SoundTvOutputBTLowLatency = 32,
     }
 
     public class SpeakerSelectionChangeEvent : EventArgs

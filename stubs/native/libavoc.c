@@ -1,10 +1,12 @@
 /* Stand-in for the AV output control library (libavoc), the picture and sound settings of the set:
  * each setting keeps the value last set (per display) and answers it back; a setting never set answers
- * 0. Setting the picture mode, sound mode, game mode, AI illumination, AI audio scene or screen scale
- * raises the library's signal ("picture-mode-changed", "sound-mode-changed", "game-item-changed",
+ * 0, but the picture mode starts as Standard (65537) and the sound mode as Standard (1). Setting the
+ * picture mode, sound mode, game mode, AI illumination, AI audio scene or screen scale raises the
+ * library's signal ("picture-mode-changed", "sound-mode-changed", "game-item-changed",
  * "ai-illumination-changed", "ai-audio-scene-based-changed", "screen-scale-changed") to the callbacks
  * registered for it, with the new value. Checks answer every mode as available (1 per mode in a group,
- * 1 = enabled for a colour tone); the set's HDR, graphic card and ezcal state read 0 (none/off). */
+ * 1 = enabled for a colour tone or a sound mode); the set's HDR, graphic card and ezcal state read 0
+ * (none/off). */
 #include "standin.h"
 #include <pthread.h>
 
@@ -14,6 +16,15 @@ enum { PICTURE_MODE, SOUND_MODE, BACKLIGHT, CONTRAST, SHARPNESS, GAME_MODE, GAME
 #define DESKTOPS 4
 
 static int values[DESKTOPS][SETTINGS];
+
+#define PICTURE_MODE_STANDARD 65537
+#define SOUND_MODE_STANDARD 1
+
+__attribute__((constructor)) static void defaults(void)
+{
+    for (int d = 0; d < DESKTOPS; d++) values[d][PICTURE_MODE] = PICTURE_MODE_STANDARD;
+    values[0][SOUND_MODE] = SOUND_MODE_STANDARD;
+}
 
 typedef void (*avoc_callback)(void *element, int value, void *data);
 struct reg { long id; char *signal; avoc_callback cb; void *data; struct reg *next; };
@@ -188,7 +199,7 @@ int avoc_set_scale(int size)
 int avoc_get_scale(int *size) { return get(0, SCALE, size); }
 int avoc_exit_osd(void) { return 0; }
 
-int avoc_check_sound_mode_by_mode(int mode) { return 0; }
+int avoc_check_sound_mode_by_mode(int mode) { return 1; }
 int avoc_check_picture_mode_by_mode(int desktop, int mode) { return 0; }
 int avoc_check_picture_mode_by_group(int desktop, const int *modes, int *visibility, int n)
 {

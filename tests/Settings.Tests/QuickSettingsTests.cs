@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
 using Tizen.Applications;
+using Tizen.TV.Multimedia;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
@@ -12,6 +13,7 @@ using Tizen.TV.System;
 using Tizen.TV.System.Avoc;
 using Xunit;
 using CompSettingAcceleratorBase = qs::Tizen.Tv.App.CoBA.Components.Setting.CompSettingAcceleratorBase;
+using CompSettingSoundOutputLayerCache = qs::Tizen.Tv.App.CoBA.Components.Setting.CompSettingSoundOutputLayerCache;
 using ResourceSleepTimer = eden::Tizen.Tv.App.CoBA.Components.Setting.ResourceSleepTimer;
 
 namespace Settings.Tests
@@ -73,6 +75,45 @@ namespace Settings.Tests
             BPIFactory.SetInstance(DispatchProxy.Create<BPIBase, QuietBpi>());
         }
 
+        /// <summary>
+        /// The host loop's context as the test's thread sees it: work posted to it waits for the loop's next turn, and
+        /// it counts the async methods started on it (the components' rebuilds) until they have finished.
+        /// </summary>
+        private class LoopContext : System.Threading.SynchronizationContext
+        {
+            private int running;
+
+            public bool Busy => System.Threading.Volatile.Read(ref running) > 0;
+
+            public override void OperationStarted() => System.Threading.Interlocked.Increment(ref running);
+
+            public override void OperationCompleted() => System.Threading.Interlocked.Decrement(ref running);
+
+            public override void Post(System.Threading.SendOrPostCallback d, object state) => HostLoop.Post(() => d(state));
+
+            public override void Send(System.Threading.SendOrPostCallback d, object state) => d(state);
+        }
+
+        private static readonly LoopContext loop = new LoopContext();
+
+        /// <summary>
+        /// Makes the test's thread the host loop's thread (in place of the test framework's context, which would wait
+        /// at the end of the test for rebuilds whose continuations only the loop runs).
+        /// </summary>
+        public static void OnLoop() => System.Threading.SynchronizationContext.SetSynchronizationContext(loop);
+
+        /// <summary>Runs the loop's pending work until the rebuilds started on it have finished, for at most 5 s.</summary>
+        private static void Settle()
+        {
+            DateTime deadline = DateTime.UtcNow.AddSeconds(5);
+            HostLoop.RunPending();
+            while (loop.Busy && DateTime.UtcNow < deadline)
+            {
+                System.Threading.Thread.Sleep(5);
+                HostLoop.RunPending();
+            }
+        }
+
         /// <summary>Loads the component DLLs of an installed package, as the host's component manager does.</summary>
         public static void Load(string packageId)
         {
@@ -88,12 +129,12 @@ namespace Settings.Tests
             return component;
         }
 
-        /// <summary>What the component shows once pending work and due timers have run.</summary>
+        /// <summary>What the component shows once pending work, its rebuilds and due timers have run.</summary>
         public static JObject Shown(Component component)
         {
-            HostLoop.RunPending();
+            Settle();
             QuietLibrary.Elapse();
-            HostLoop.RunPending();
+            Settle();
             return JObject.Parse(component.CurrentElement.UIJson);
         }
     }
@@ -136,6 +177,7 @@ namespace Settings.Tests
         [Fact]
         public void GameModeTileTurnsTheDeviceGameModeOnAndShowsItWhenShownAgain()
         {
+            Host.OnLoop();
             Avocd.AvocSetGameMode(LibavocEnum.AvocSaveTypee.AVOC_SAVE_TO_LOCAL, LibavocEnum.AvocGameModee.AVOC_GAME_MODE_OFF);
             Component tile = Tile("s/setting.layer.gamemode");
             Assert.Equal("Off", (string)Shown(tile)["subtitle"]);
@@ -151,6 +193,7 @@ namespace Settings.Tests
         [Fact]
         public void CaptionOnTileSwitchesCaptionsOnAndTheCaptionTileShowsIt()
         {
+            Host.OnLoop();
             Vconf.SetInt("db/menu/caption/caption", 0);
             Component caption = Tile("s/setting.layer.caption");
             Assert.Equal("Off", (string)Shown(caption)["subtitle"]);
@@ -161,6 +204,58 @@ namespace Settings.Tests
             Vconf.GetInt("db/menu/caption/caption", out int value);
             Assert.Equal(1, value);
             Assert.Equal("On", (string)Shown(caption)["subtitle"]);
+        }
+
+        [Fact]
+        public void PictureModeTileSetsTheChosenModeAndShowsIt()
+        {
+            Host.OnLoop();
+            Avocd.AvocSetPictureMode(LibavocEnum.AvocPictureModee.AVOC_PICTURE_MODEE_STANDARD, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPEE_SAVE);
+            Component tile = Tile("s/setting.layer.picturemode");
+            Assert.Equal("Standard", (string)Shown(tile)["subtitle"]);
+
+            tile.OnSelected(tile.Elements.Single(e => e.ElementID.EndsWith("@Entertain")));
+
+            Avocd.AvocGetPictureMode(out LibavocEnum.AvocPictureModee mode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPEE_SAVE);
+            Assert.Equal(65541, (int)mode);
+            Assert.Equal("Entertain", (string)Shown(tile)["subtitle"]);
+        }
+
+        [Fact]
+        public void SoundModeTileSetsTheChosenModeAndShowsIt()
+        {
+            Host.OnLoop();
+            Audio.SoundManagerSetSpeakerSelection(SoundTvOutputRoute.InternalSpeaker);
+            Avocd.AvocSetSoundMode(LibavocEnum.AvocAudioSoundModee.AVOC_SOUNDMODE_STANDARD, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_DB_VALUE);
+            Component tile = Tile("s/setting.layer.soundmode");
+            ((CompSettingAcceleratorBase)tile).UpdateByOnShow();
+            Assert.Equal("Standard", (string)Shown(tile)["subtitle"]);
+
+            tile.OnSelected(tile.Elements.Single(e => e.ElementID.EndsWith("@AMPLIFY")));
+
+            Avocd.AvocGetSoundMode(out LibavocEnum.AvocAudioSoundModee mode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_DB_VALUE);
+            Assert.Equal(5, (int)mode);
+            Assert.Equal("Amplify", (string)Shown(tile)["subtitle"]);
+        }
+
+        [Fact]
+        public void SoundOutputTileRoutesTheSoundToTheChosenSpeakerAndShowsIt()
+        {
+            Host.OnLoop();
+            Audio.SoundManagerSetSpeakerSelection(SoundTvOutputRoute.InternalSpeaker);
+            Component output = Tile("s/setting.layer.soundoutput");
+            ((CompSettingAcceleratorBase)output).UpdateByOnShow();
+            Assert.Equal("TV Speaker", (string)Shown(output)["subtitle"]);
+
+            new CompSettingSoundOutputLayerCache().GetItems(out string[] items);
+            Component external = items.Select(id => Tile(id.Split('@')[0], id.Split('@')[1]))
+                .Single(tile => (string)Shown(tile)["title"] == "Soundbar (HDMI)");
+            external.OnSelected(external.CurrentElement);
+
+            SoundTvOutputRoute route = SoundTvOutputRoute.None;
+            Audio.SoundManagerGetSpeakerSelection(ref route);
+            Assert.Equal(SoundTvOutputRoute.SoundTvOutputRouteExternal, route);
+            Assert.Equal("Soundbar (HDMI)", (string)Shown(output)["subtitle"]);
         }
     }
 }

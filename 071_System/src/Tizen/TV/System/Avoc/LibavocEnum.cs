@@ -14,7 +14,8 @@ namespace Tizen.TV.System.Avoc
             Success = AVOC_ERROR_NONE,
             AVOC_ERR_NONE = AVOC_ERROR_NONE,
             AvocExitSuccess = AVOC_ERROR_NONE,
-            AVOC_ERROR = -1,
+            /// <summary>Also the answer of a sound-mode check for an available mode (the quick settings list a mode whose check is AVOC_ERROR).</summary>
+            AVOC_ERROR = 1,
             _ = AVOC_ERROR,
             AvocExitNoSupport = -2,
             /// <summary>A check that answers "available".</summary>
@@ -54,9 +55,11 @@ namespace Tizen.TV.System.Avoc
             _AVOC_SETTING_ON = AVOC_ON,
         }
 
+        /// <summary>The picture modes in the library's numbering (group * 65536 + mode: Standard 65537, Movie 65538 ...; the
+        /// quick settings' and the menu's picture mode numbers).</summary>
         public enum AvocPictureModee
         {
-            AVOC_PICTURE_MODEE_STANDARD = 0,
+            AVOC_PICTURE_MODEE_STANDARD = 65537,
             MODE_IN_THE_BOX = 1,
             AVOC_AI_PICTURE_MODE_AIAUTO1 = 2,
             AVOC_AI_PICTURE_MODE_AIAUTO2 = 3,
@@ -75,9 +78,10 @@ namespace Tizen.TV.System.Avoc
             GAME_MODE_STREAMING = 3,
         }
 
+        /// <summary>The sound modes in the library's numbering (Standard 1, Music 2, Movie 3 ...; the quick settings' numbers).</summary>
         public enum AvocAudioSoundModee
         {
-            AVOC_SOUNDMODE_STANDARD = 0,
+            AVOC_SOUNDMODE_STANDARD = 1,
             AVOC_SOUNDMODE_CUSTOM = 1,
         }
 
