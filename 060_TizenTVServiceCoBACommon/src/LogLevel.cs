@@ -11,7 +11,8 @@ namespace Tizen.TV.Service.CoBA.Common
         INF,
         CKT,
         EXCEPTION,
-        /// <summary>The name callers use for CKT.</summary>
-        CHECK = CKT
+        /// <summary>The name CheckCallstack uses for the level whose messages become the develop-mode
+        /// "DOTNET_EXCEPTION" overlay: exceptions (not the CKT time checks, which every start logs).</summary>
+        CHECK = EXCEPTION
     }
 }

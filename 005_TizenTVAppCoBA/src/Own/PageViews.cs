@@ -31,7 +31,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
     }
 
     /// <summary>A page of tiles (one category, the system tiles or the partial UI).</summary>
-    internal class PageView : PageViewBase
+    internal partial class PageView : PageViewBase
     {
         private Layout pageLayout;
         private Tile parentTile;
@@ -120,7 +120,12 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             }
         }
 
-        public void CurrentFocusTile(Tile tile) => focusTile = tile;
+        /// <summary>The page's focused item (a system tile of the side bar): the page shows its layers.</summary>
+        public void CurrentFocusTile(Tile tile)
+        {
+            focusTile = tile;
+            ShowLayers(tile);
+        }
 
         public override Tile GetFocusedTile() => focusTile;
 
@@ -131,7 +136,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 return false;
             }
             focusTile = curr ?? focusTile;
-            return FocusManager.Instance.SetCurrentFocusView(pageLayout);
+            return FocusManager.Instance.SetCurrentFocusView(TileViewToFocus() ?? (View)pageLayout);
         }
 
         public void OnItemClick(Tile tile) => tile?.Selected?.Invoke();

@@ -316,6 +316,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // entities; a null parent passes a null parent entity.
             Entity parentEntity = parent != null ? pageModel.GetEntity(parent as Tile) : null;
             var tile = pageModel.AddItem(parentEntity, entity, true);
+            SelectOnClick(tile, entity);
 
             return tile;
         }
@@ -325,7 +326,17 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             CheckMainThread();
             FSLogger.DebugC("ImplNUI.InsertItem entity= %s1 to parent= %s2", entity?.ID, (parent as Entity)?.ID ?? "null");
             var tile = pageModel.InsertItem(parent as Tile, previous as Tile, entity, false);
+            SelectOnClick(tile, entity);
             return null;
+        }
+
+        /// <summary>A click on the tile (NewPageModel.OnItemClick) selects the entity's current element.</summary>
+        private static void SelectOnClick(Tile tile, Entity entity)
+        {
+            if (tile != null)
+            {
+                tile.Selected = () => entity.OnSelected(entity.CurrentElement);
+            }
         }
 
         public bool UpdateItem(object curr, Entity entity)

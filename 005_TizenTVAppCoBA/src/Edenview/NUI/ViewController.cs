@@ -1742,6 +1742,10 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 case ViewEvent.FocusToMenu:
                     fullView.SetFocusToPage(SetFocusToPageType.Menu, null, defaultFocus: (bool?)args.param1 ?? false);
                     break;
+                // Right or OK on a system tile of the side bar: the system page takes the focus.
+                case ViewEvent.FocusToPage:
+                    FocusTo(FocusType.System, true);
+                    break;
                 // Launch focus to the page; held like MenuFocusChanged while DUMMY_FOCUS is set.
                 case ViewEvent.SetFocus:
                     return OnViewEvent(ViewEvent.MenuFocusChanged, args);
