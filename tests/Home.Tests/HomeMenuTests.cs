@@ -61,11 +61,11 @@ namespace Home.Tests
         [Fact]
         public void MenuCategorySourceTilesMoveAndReturnChangesTheSource()
         {
-            // Down to Menu, Down to the source tile (its page shows the source list), Right into it, Down to TV.
-            string output = Run("wait 3000", "Down", "Down", "Right", "Down", "Return");
+            // Down to Menu, Down to the source tile (its page shows the source list), Right into it, Right to TV.
+            string output = Run("wait 3000", "Down", "Down", "Right", "Right", "Return");
 
-            Assert.Contains("Layout \"Layer s/source.layer\"", output);
-            Assert.Contains("PageTileView \"s/source.layer.tv@TV\" [focused]", output);
+            Assert.Contains("Layout \"Row s/source.layer\"", output);
+            Assert.Contains("TextLabel \"Tile s/source.layer.tv@TV\" text=\"Tv\" [focused]", output);
             Assert.Contains("launch: org.tizen.tv-viewer  change_source=0 sourceType=0 sourceName=TV", output);
             Assert.DoesNotContain("DOTNET_EXCEPTION", output);
         }
