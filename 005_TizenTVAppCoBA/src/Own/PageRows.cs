@@ -38,7 +38,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             rows.Clear();
             tileOfView.Clear();
             rowsLayout = new Layout { Name = "Rows" };
-            AddRows(rowsLayout, parentTile);
+            AddRows(rowsLayout, layersOwner ?? parentTile);
             pageLayout.Add(rowsLayout);
         }
 

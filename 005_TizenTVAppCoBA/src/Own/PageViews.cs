@@ -122,7 +122,12 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             }
         }
 
-        public void CurrentFocusTile(Tile tile) => focusTile = tile;
+        /// <summary>The page's focused item (a system tile of the side bar): the page shows its layers.</summary>
+        public void CurrentFocusTile(Tile tile)
+        {
+            focusTile = tile;
+            ShowLayers(tile);
+        }
 
         public override Tile GetFocusedTile() => focusTile;
 
