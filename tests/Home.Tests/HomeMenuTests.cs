@@ -48,23 +48,37 @@ namespace Home.Tests
         }
 
         [Fact]
-        public void FirstScreenShowsTheSideBarWithHomeFocused()
+        public void FirstScreenShowsTheSideBarAndTheHomePageWithTheFocusInThePage()
         {
             string output = Run("wait 3000");
 
             Assert.Contains("SideBarListV \"Category\"", output);
             Assert.Contains("TextLabel \"Text\" text=\"Home\"", output);
             Assert.Contains("TextLabel \"Text\" text=\"Menu\"", output);
-            Assert.Contains("SideBarItemTileView [focused]", output);
+            Assert.Contains("Layout \"Page d/media.zero.category\"", output);
+            Assert.Matches("Tile d/topbanner.setup.tile\".*\\[focused\\]", output);
+        }
+
+        [Fact]
+        public void HomeKeyOnTheSideBarSendsTheFocusBackToThePage()
+        {
+            // Left from the page's first tile hands the focus to the side bar; Home there goes to the page.
+            string output = Run("wait 3000", "Left", "Home");
+            string last = output.Substring(output.LastIndexOf("Window \""));
+
+            Assert.Matches("SideBarItemTileView \\[focused\\]", output);
+            Assert.Matches("Tile d/topbanner.setup.tile\".*\\[focused\\]", last);
         }
 
         [Fact]
         public void MenuCategorySourceTilesMoveAndReturnChangesTheSource()
         {
-            // Down to Menu, Down to the source tile (its page shows the source list), Right into it, Right to TV.
-            string output = Run("wait 3000", "Down", "Down", "Right", "Right", "Return");
+            // Left to the side bar, Down to Menu, Down to the source tile (its page shows the source list), Right into
+            // it, Right to TV.
+            string output = Run("wait 3000", "Left", "Down", "Down", "Right", "Right", "Return");
 
             Assert.Contains("Layout \"Row s/source.layer\"", output);
+            Assert.DoesNotContain("Tile s/source.defaultlayer", output);
             Assert.Contains("TextLabel \"Tile s/source.layer.tv@TV\" text=\"Tv\" [focused]", output);
             Assert.Contains("launch: org.tizen.tv-viewer  change_source=0 sourceType=0 sourceName=TV", output);
             Assert.DoesNotContain("DOTNET_EXCEPTION", output);

@@ -8,7 +8,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {
     /// <summary>
     /// The rows and tiles of a category page, read from the page model (NewPageModel): a child tile that has
-    /// children of its own is a row (tab, layer), the others are tiles. Keys move over the tiles: Up/Down between
+    /// children of its own, or whose element is a layer (type containing "Layer", as JsonParser reads it), is a row
+    /// (tab, layer), the others are tiles. Keys move over the tiles: Up/Down between
     /// rows, Left/Right in a row (Left from the first tile hands the focus back to the side bar), Return selects.
     /// </summary>
     internal partial class PageView
@@ -52,7 +53,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 {
                     continue;
                 }
-                if (NewPageModel.GetInstance().GetChildren(child)?.Count > 0)
+                if (NewPageModel.GetInstance().GetChildren(child)?.Count > 0 || (child.CurrentElement?.Type?.Contains("Layer") ?? false))
                 {
                     var rowLayout = new Layout { Name = "Row " + child.ID };
                     if (!string.IsNullOrEmpty(child.CurrentElement?.Title))

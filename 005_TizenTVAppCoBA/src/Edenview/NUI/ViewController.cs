@@ -1749,6 +1749,13 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 // Launch focus to the page; held like MenuFocusChanged while DUMMY_FOCUS is set.
                 case ViewEvent.SetFocus:
                     return OnViewEvent(ViewEvent.MenuFocusChanged, args);
+                // A page asked for by its id (launch focus, app control switch_page, Home key, the late default
+                // category): switched like the widget event (param1 the page id, empty for the default one).
+                case ViewEvent.SHOW_MENU_BY_KEY:
+                case ViewEvent.SWITCH_PAGE:
+                case ViewEvent.SwitchPageRequested:
+                case ViewEvent.LoadPage:
+                    return OnViewEvent(ViewEvent.WidgetEvent, args);
                 // Focus on show: param1 true = default focus, false = last focus or the tile id in param2.
                 case ViewEvent.FOCUS_ON_SHOW:
                     fullView.SetFocusToPage(SetFocusToPageType.Menu, args.param2 as string, defaultFocus: (bool?)args.param1 ?? false);
