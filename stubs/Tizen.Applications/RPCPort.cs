@@ -2,7 +2,8 @@
 // in this process on the named port (any application id names this program); each connection has a main and
 // a callback port, each a queue of parcels. A parcel sent to a stub's main port raises the stub's
 // OnReceivedEvent, one sent to a proxy's callback port the proxy's; reading a parcel from a port waits for
-// the next one. A connect to a port that nobody listens on here is printed as one line and rejected.
+// the next one. A connect to a port that nobody listens on here is printed as one line and fails
+// (InvalidIOException), as the platform's connect to an app it cannot reach.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -256,8 +257,7 @@ namespace Tizen.Applications.RPCPort
             if (target == null)
             {
                 Console.WriteLine("rpc-port: " + appId + " " + portName + " (not listening here)");
-                OnRejectedEvent(appId, portName);
-                return;
+                throw new InvalidIOException();
             }
             Port[] ends = target.Accept(ApplicationManager.CurrentApplication.ApplicationId, out instance);
             stub = target;

@@ -70,7 +70,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     row = new List<TextLabel>();
                     rows.Add(row);
                 }
-                var view = new TextLabel { Name = "Tile " + child.ID, Text = child.CurrentElement?.Title ?? "", Focusable = true };
+                var view = new TextLabel { Name = "Tile " + child.ID, Text = string.IsNullOrEmpty(child.CurrentElement?.Title) ? child.CurrentElement?.Subtitle ?? "" : child.CurrentElement.Title, Focusable = true };
                 tileOfView[view] = child;
                 parent.Add(view);
                 row.Add(view);
