@@ -277,11 +277,17 @@ namespace Tizen.TV.App.Menu
                     fullView.UpdatePageInStack(CommonData.RootMenuID);
                     break;
                 case ViewEvent.PrepareSearchResultPage:
+                    // The typed keyword is searched in the background; its result comes back as
+                    // UpdateSearchResultPage / UpdateSearchNoResultPage.
+                    Singleton.Resolve<SearchManager>().StartSearchTask(Arg<string>(p, 0, string.Empty));
+                    break;
+                case ViewEvent.UpdateEnableForSearchResultPage:
+                    Singleton.Resolve<SearchManager>().UpdateEnableForSearchResult();
+                    break;
                 case ViewEvent.ShowSearchResult:
                 case ViewEvent.ShowEmptySearchResult:
                 case ViewEvent.UpdateSearchResultPage:
                 case ViewEvent.UpdateSearchNoResultPage:
-                case ViewEvent.UpdateEnableForSearchResultPage:
                     fullView.UpdatePageInStack("searchpage");
                     break;
                 case ViewEvent.ClearSearchResult:

@@ -40,10 +40,13 @@ namespace Tizen.NUI
                 return true;
             }
             View previous = focused;
-            focused = view;
             // A view that hands focus to its own descendant keeps its focused state (a list and its
             // rows); it loses focus when focus moves to a view outside its subtree (not on a clear).
+            // As in the toolkit, the views losing focus are told before the new view is focused, so a
+            // focus-lost handler that kills focus on the new view does not take it away.
+            focused = null;
             LoseFocusOutside(previous, view);
+            focused = view;
             view.EmitFocusGained();
             FocusChanged?.Invoke(this, new FocusChangedEventArgs { CurrentView = previous, NextView = view, Previous = previous, Current = view });
             return true;

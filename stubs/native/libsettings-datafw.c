@@ -2,10 +2,13 @@
  * part 033, calls through Tizen.TV.App.Menu.Interop.SettingsCSharpAPI): it holds the menu tree and the value of
  * every setting. The tree is read from settings-datafw.ini beside this library, lines
  *   <id>.<field>=<text>    fields: parent, name, style, uistyle, value, list (value:Name;value:Name;...),
- *                          help, pin (1), visible (0), enable (0), icon, args (key,value;...)
+ *                          help, pin (1), visible (0), enable (0), icon, args (key,value;...),
+ *                          action (reset: setting this item runs the factory reset)
  *   tr.<msgid>=<text>      translations
  * Items are listed under their parent in file order. A value set (CSharpSetItemValue, date, time) is the value
- * later read back; lists are returned in the engine's forms ("a,b,c," and "a;b;"). */
+ * later read back; lists are returned in the engine's forms ("a,b,c," and "a;b;"). The factory reset puts every
+ * value back to the one read from the file (values set later without one are dropped) and prints
+ * "settings-datafw: factory reset (<item>): N values back to their defaults" on standard error. */
 #define _GNU_SOURCE
 #include <stdbool.h>
 #include <stdio.h>
@@ -18,7 +21,7 @@
 /* The managed side marshals bool as a 4-byte BOOL. */
 typedef int BOOL;
 
-typedef struct { char *key; char *value; } entry;
+typedef struct { char *key; char *value; char *seeded; } entry;
 static entry entries[MAX_ENTRIES];
 static int entry_count;
 static int loaded;
@@ -29,6 +32,7 @@ static void seed_one(const char *key, const char *value)
     if (entry_count < MAX_ENTRIES) {
         entries[entry_count].key = strdup(key);
         entries[entry_count].value = strdup(value);
+        entries[entry_count].seeded = loaded == 1 ? strdup(value) : NULL;
         entry_count++;
     }
 }
@@ -38,6 +42,7 @@ static void ensure_loaded(void)
     if (!loaded) {
         loaded = 1;
         standin_seed_read("settings-datafw.ini", (void *)ensure_loaded, seed_one);
+        loaded = 2;
     }
 }
 
@@ -64,7 +69,7 @@ static void set_field(const char *id, const char *name, const char *value)
     ensure_loaded();
     entry *e = find_entry(id, name);
     if (e) {
-        free(e->value);
+        free(e->value); /* free(NULL) for a value the reset dropped */
         e->value = strdup(value ? value : "");
     } else {
         char key[600];
@@ -253,11 +258,32 @@ BOOL CSharpGetItemSliderData(const char *id, double *value)
     return v != NULL;
 }
 
+/* The factory reset: every ".value" back to the file's value; one set later without a file value is dropped. */
+static void factory_reset(const char *id)
+{
+    int restored = 0;
+    size_t suffix = strlen(".value");
+    for (int i = 0; i < entry_count; i++) {
+        size_t len = strlen(entries[i].key);
+        if (len < suffix || strcmp(entries[i].key + len - suffix, ".value") != 0) continue;
+        if (entries[i].value && entries[i].seeded && strcmp(entries[i].value, entries[i].seeded) == 0) continue;
+        free(entries[i].value);
+        entries[i].value = entries[i].seeded ? strdup(entries[i].seeded) : NULL;
+        restored++;
+    }
+    fprintf(stderr, "settings-datafw: factory reset (%s): %d values back to their defaults\n", id, restored);
+}
+
 BOOL CSharpSetItemValue(const char *id, const char *value, BOOL preview)
 {
     if (!id || !value) return false;
     pthread_mutex_lock(&lock);
-    set_field(id, "value", value);
+    const char *action = field(id, "action");
+    if (action && strcmp(action, "reset") == 0) {
+        factory_reset(id);
+    } else {
+        set_field(id, "value", value);
+    }
     pthread_mutex_unlock(&lock);
     return true;
 }

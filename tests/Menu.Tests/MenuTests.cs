@@ -7,7 +7,6 @@ using System.Threading;
 using Tizen.TV.App.Menu;
 using Tizen.TV.Service.CoBA.Common;
 using Xunit;
-using MenuSingleton = Tizen.TV.App.Menu.Singleton;
 
 namespace Menu.Tests
 {
@@ -48,30 +47,6 @@ namespace Menu.Tests
             Assert.Equal("mainmenu", page.strParentMenuID);
             Assert.Equal(2, page.depth);
             Assert.Equal(new[] { "picturemode", "backlight" }, page.SectionDataList.SelectMany(s => s.MenuItemDataList).Select(i => i.strMenuID));
-        }
-
-        [Fact]
-        public void SearchFindsAnItemByPartOfItsName()
-        {
-            FSEventManager.Initialize();
-            DB.Initialize(CommonData.PackageName);
-            var cache = new DataDBCache();
-            MenuSingleton.Register(cache);
-            MenuSingleton.Resolve<DataDBCache>().Init();
-            // Walking a page puts its items into the menu cache the search reads.
-            Singleton<DataList>.GetInstance().GetPageData("picture", false, true);
-
-            var found = MenuSingleton.Resolve<DataDBCache>().GetMenuNodeListWithKeyword("backl");
-
-            Assert.Contains(found, node => node.strCurrentMenuID == "backlight");
-        }
-
-        [Fact]
-        public void PinCheckRefusesAWrongPin()
-        {
-            // The stored PIN is the one seeded in stubs/native/vconf.ini (0000).
-            Assert.False(CommonUtil.CheckPinValid("1234"));
-            Assert.True(CommonUtil.CheckPinValid("0000"));
         }
 
         /// <summary>Runs the menu program as `dotnet run` does, feeds it the key lines, returns what it printed and logged.</summary>
@@ -135,6 +110,46 @@ namespace Menu.Tests
             string lastTree = output.Substring(output.LastIndexOf("Window \"", StringComparison.Ordinal));
             Assert.Contains("text=\"Picture Mode\"", lastTree);
             Assert.Contains("text=\"Dynamic\"", lastTree);
+        }
+
+        /// <summary>General (Down x7, Return), Reset (Down, Return): the Enter PIN screen; the digits go to its PIN line.</summary>
+        private static readonly string[] ToResetPin = { "wait 2500", "wait 2500", "wait 2500", "Down", "Down", "Down", "Down", "Down", "Down", "Down",
+            "wait 500", "Return", "wait 2500", "Down", "Return", "wait 2500" };
+
+        [Fact]
+        public void WrongPinOnTheResetPinScreenIsRefused()
+        {
+            var (output, log) = RunMenu(ToResetPin.Concat(new[] { "1", "2", "3", "4", "wait 1500" }).ToArray());
+
+            Assert.Contains("launch: org.tizen.function-osd  type=NUM_PIN", output);
+            string lastTree = output.Substring(output.LastIndexOf("Window \"", StringComparison.Ordinal));
+            Assert.Contains("text=\"TV_SID_NAGSAM_PIN_ENTERED_INCORRECT_TRY_AGAIN_KR_PRINCIPLE\"", lastTree);
+            Assert.DoesNotContain("text=\"SID_RESET\"", output);
+            Assert.DoesNotContain("factory reset", log);
+        }
+
+        [Fact]
+        public void RightPinOpensTheResetConfirmationAndConfirmingResets()
+        {
+            // The stored PIN is the one seeded in stubs/native/vconf.ini (0000); Return confirms on the Reset button.
+            var (output, log) = RunMenu(ToResetPin.Concat(new[] { "0", "0", "0", "0", "wait 1500", "Return", "wait 1500" }).ToArray());
+
+            Assert.Contains("text=\"SID_RESET\"", output);
+            Assert.Contains("SetResetItemValue result: true", log);
+            Assert.Contains("settings-datafw: factory reset (reset)", log);
+        }
+
+        [Fact]
+        public void SearchTypedByKeysFindsAnItem()
+        {
+            // Return on the focused search row opens the search page with its input panel; typed letters search the menu.
+            var (output, _) = RunMenu("wait 2500", "wait 2500", "wait 2500", "Return", "wait 2500", "b", "wait 300", "a", "wait 300", "c",
+                "wait 300", "k", "wait 2500", "wait 1000");
+
+            string lastTree = output.Substring(output.LastIndexOf("Window \"", StringComparison.Ordinal));
+            Assert.Contains("TextLabel \"Text\" text=\"back\"", lastTree);
+            Assert.Contains("ComponentWrapper \"CW_backlight\"", lastTree);
+            Assert.Contains("</color>light\"", lastTree);
         }
     }
 }

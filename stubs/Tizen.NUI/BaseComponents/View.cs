@@ -253,7 +253,7 @@ namespace Tizen.NUI.BaseComponents
 
         private void OnSizeSet()
         {
-            if (Relayout != null)
+            if (Relayout != null && SizeChangedSinceRelayout())
             {
                 Tizen.Applications.HostLoop.Post(() => Relayout?.Invoke(this, EventArgs.Empty));
             }
