@@ -27,7 +27,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting {
             Timer60Min,
             Timer120Min,
             Timer180Min,
-            TimerMax
+            TimerMax,
+            // The names of the tile elements' IDs (ResourceSleepTimer.UIType), which OnSelected parses.
+            OFF = TimerOff, THIRTY_MIN = Timer30Min, SIXTY_MIN = Timer60Min, HUNDRED_TWENTY_MIN = Timer120Min, HUNDRED_EIGHTY_MIN = Timer180Min,
         }
 
         private SleepTimerType sleepTimerType;

@@ -4,9 +4,9 @@
  * picture mode, sound mode, game mode, AI illumination, AI audio scene or screen scale raises the
  * library's signal ("picture-mode-changed", "sound-mode-changed", "game-item-changed",
  * "ai-illumination-changed", "ai-audio-scene-based-changed", "screen-scale-changed") to the callbacks
- * registered for it, with the new value. Checks answer every mode as available (1 per mode in a group,
- * 1 = enabled for a colour tone or a sound mode); the set's HDR, graphic card and ezcal state read 0
- * (none/off). */
+ * registered for it, with the new value. Checks answer every mode as available (1 = enabled for a colour tone
+ * or a sound mode; a picture-mode group check: every mode but those of the multiview, HDR and PC groups); the
+ * set's HDR, graphic card and ezcal state read 0 (none/off). */
 #include "standin.h"
 #include <pthread.h>
 
@@ -204,7 +204,9 @@ int avoc_check_picture_mode_by_mode(int desktop, int mode) { return 0; }
 int avoc_check_picture_mode_by_group(int desktop, const int *modes, int *visibility, int n)
 {
     if (n < 0 || (n && (!modes || !visibility))) return -1;
-    for (int i = 0; i < n; i++) visibility[i] = 1;
+    /* the set shows a plain SDR picture, not in multiview or PC mode: the modes of the multiview/retail (5), HDR (6)
+     * and PC (7) groups (mode = group * 65536 + n) are hidden, the others shown */
+    for (int i = 0; i < n; i++) visibility[i] = modes[i] >> 16 < 5 || modes[i] >> 16 > 7;
     return 0;
 }
 int avoc_get_ezcal_status_by_pmode_group(const int *modes, int *ezcal, int n)

@@ -11,8 +11,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
     /// children of its own, or whose element is a layer (type containing "Layer", as JsonParser reads it), is a row
     /// (tab, layer), the others are tiles. Keys move over the tiles: Up/Down between
     /// rows, Left/Right in a row (Left from the first tile hands the focus back to the side bar), Return selects.
+    /// A tile that changes in the model (a component's UpdateItem) shows its new title and subtitle.
     /// </summary>
-    internal partial class PageView
+    internal partial class PageView : IModelObserver
     {
         private Layout rowsLayout;
         private readonly List<List<TextLabel>> rows = new List<List<TextLabel>>();
@@ -30,6 +31,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             if (rowsLayout == null)
             {
                 pageLayout.KeyEvent += OnPageKey;
+                NewPageModel.GetInstance().AddObserver(this);
             }
             else
             {
@@ -70,10 +72,44 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     row = new List<TextLabel>();
                     rows.Add(row);
                 }
-                var view = new TextLabel { Name = "Tile " + child.ID, Text = string.IsNullOrEmpty(child.CurrentElement?.Title) ? child.CurrentElement?.Subtitle ?? "" : child.CurrentElement.Title, Focusable = true };
+                var view = new TextLabel { Name = "Tile " + child.ID, Focusable = true };
+                ShowTileText(view, child);
                 tileOfView[view] = child;
                 parent.Add(view);
                 row.Add(view);
+            }
+        }
+
+        /// <summary>The tile's title (its subtitle where it has none); a subtitle beside a title (a quick setting's value) under it.</summary>
+        private static void ShowTileText(TextLabel view, Tile tile)
+        {
+            view.Text = string.IsNullOrEmpty(tile.CurrentElement?.Title) ? tile.CurrentElement?.Subtitle ?? "" : tile.CurrentElement.Title;
+            string subtitle = string.IsNullOrEmpty(tile.CurrentElement?.Title) ? null : tile.CurrentElement.Subtitle;
+            var subtitleView = view.ChildCount > 0 ? view.GetChildAt(0) as TextLabel : null;
+            if (!string.IsNullOrEmpty(subtitle) && subtitleView == null)
+            {
+                view.Add(subtitleView = new TextLabel { Name = "Subtitle" });
+            }
+            if (subtitleView != null)
+            {
+                subtitleView.Text = subtitle ?? "";
+            }
+        }
+
+        /// <summary>A parent's tiles changed in the model: the shown tiles are read again.</summary>
+        public void OnNotify(PageModelEventArgs args)
+        {
+            if (pageLayout == null)
+            {
+                NewPageModel.GetInstance().RemoveObserver(this);
+                return;
+            }
+            if (args.Type == PageEventArgs.PageEventType.ModelDataChanged)
+            {
+                foreach (KeyValuePair<View, Tile> shown in tileOfView)
+                {
+                    ShowTileText((TextLabel)shown.Key, shown.Value);
+                }
             }
         }
 

@@ -121,8 +121,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             tile.ViewPluginEntity = entity;
             tile.Visible = entity.Visible;
             tile.Version++;
-            // A click on the tile selects its entity (the component's OnSelected with its current element).
-            tile.Selected = () => entity.OnSelected(entity.CurrentElement);
+            // A click on the tile selects its entity: the component's OnSelected with its current element, on a toggle
+            // tile (UI JSON actionType "toggle", the quick settings) with the next one, so each click steps the value.
+            tile.Selected = () => entity.OnSelected(ToggleTarget(entity));
 
             var element = new TileElement(entity, entity.CurrentElement?.UIJson);
             if (entity.CurrentElement != null && JsonParser.Parse(entity.CurrentElement, element))
@@ -143,6 +144,27 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             }
 
             tile.CurrentElement = element;
+        }
+
+        private static Element ToggleTarget(Entity entity)
+        {
+            Element current = entity.CurrentElement;
+            int index = Array.IndexOf(entity.Elements ?? new Element[0], current);
+            try
+            {
+                using (var doc = JsonDocument.Parse(current?.UIJson ?? "{}"))
+                {
+                    if (index < 0 || doc.RootElement.ValueKind != JsonValueKind.Object || !doc.RootElement.TryGetProperty("actionType", out var action) || action.ValueKind != JsonValueKind.String || action.GetString() != "toggle")
+                    {
+                        return current;
+                    }
+                }
+            }
+            catch (JsonException)
+            {
+                return current;
+            }
+            return entity.Elements[(index + 1) % entity.Elements.Length];
         }
 
         private static string ReadUiExtension(string uiJson)
