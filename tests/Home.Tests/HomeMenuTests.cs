@@ -17,7 +17,7 @@ namespace Home.Tests
         private static readonly string RepoRoot = typeof(HomeMenuTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "RepoRoot").Value;
 
         /// <summary>Runs the program with the keys on its standard input; its printed windows.</summary>
-        private static string Run(params string[] keys)
+        internal static string Run(params string[] keys)
         {
             // The device's flags: the window manager and the source service are ready.
             File.WriteAllText("/run/.wm_ready", "");

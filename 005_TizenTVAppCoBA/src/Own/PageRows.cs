@@ -78,13 +78,19 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         }
 
         /// <summary>Focuses the remembered tile (the first one on default focus, or after the rows changed); false without tiles.</summary>
-        private bool FocusRows(bool defaultFocus)
+        private bool FocusRows(bool defaultFocus, Tile wantTile = null)
         {
             BuildRows();
             if (defaultFocus)
             {
                 focusRow = 0;
                 focusColumn = 0;
+            }
+            // A tile of this page asked for by id (setfocusto) takes the focus.
+            int wanted = rows.FindIndex(r => r.Exists(v => tileOfView[v].ID == wantTile?.ID));
+            if (wanted >= 0)
+            {
+                return MoveTo(wanted, rows[wanted].FindIndex(v => tileOfView[v].ID == wantTile.ID));
             }
             return MoveTo(focusRow, focusColumn) || MoveTo(0, 0);
         }
@@ -104,6 +110,12 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             focusColumn = column;
             focusTile = tileOfView[rows[row][column]];
             CurrentStateManager.FocusedPageTile = focusTile;
+            CurrentState.FocusedTile = focusTile;
+            if (layersOwner == null)
+            {
+                // The category page holds the focus (the side bar reports SIDE_BAR the same way): Back/Home act on the page.
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.FocusChanged, new FocusState(FocusType.PAGE));
+            }
             return true;
         }
 

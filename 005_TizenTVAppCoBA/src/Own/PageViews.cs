@@ -138,7 +138,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 return false;
             }
             focusTile = curr ?? focusTile;
-            return FocusRows(defaultFocus) || FocusManager.Instance.SetCurrentFocusView(pageLayout);
+            return FocusRows(defaultFocus, curr) || FocusManager.Instance.SetCurrentFocusView(pageLayout);
         }
 
         public void OnItemClick(Tile tile) => tile?.Selected?.Invoke();

@@ -1616,6 +1616,10 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
                     break;
 
+                // The key an app control names (FocusPosition's SHOW_PROVIDER on show: entry_point or FocusToSystemByKey;
+                // AppControlConverter's KEY_POSTED while shown) focuses its system tile like the key itself.
+                case ViewEvent.SHOW_PROVIDER:
+                case ViewEvent.KEY_POSTED:
                 case ViewEvent.KeyEvent:
                     // 부분 UI KEY 입력시점에서 KeyChecker.CheckNotArrivedKeyEvent 정상동작을 위한 조치
                     Singleton<ViewPluginDataController>.GetInstance().SyncSystemViewModel();
@@ -1727,8 +1731,10 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     break;
 
                 // A page that cannot take the focus, or a folded side bar, hands it to the side bar.
+                // Back in the page when the focus stayed on its first tile (WindowHider's check after Back) goes there too.
                 case ViewEvent.RequestFocusSideBar:
                 case ViewEvent.FocusToSideBar:
+                case ViewEvent.PAGE_FOCUS_FORCE:
                     FocusTo(FocusType.SideBar);
                     break;
                 // The side bar list reports that it holds the focus; only the state is recorded.
@@ -1756,9 +1762,14 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 case ViewEvent.SwitchPageRequested:
                 case ViewEvent.LoadPage:
                     return OnViewEvent(ViewEvent.WidgetEvent, args);
-                // Focus on show: param1 true = default focus, false = last focus or the tile id in param2.
+                // Focus on show: param1 true = default focus, false = last focus or the tile id in param2. Back/Home in the
+                // page (WindowHider: TO_FIRST or true, a tile id in param2), Home in the category page (RequestFocus
+                // FocusTab) and an app control's setfocusto / focus_to_page (SET_FOCUS) focus the page the same way.
                 case ViewEvent.FOCUS_ON_SHOW:
-                    fullView.SetFocusToPage(SetFocusToPageType.Menu, args.param2 as string, defaultFocus: (bool?)args.param1 ?? false);
+                case ViewEvent.SET_FOCUS:
+                case ViewEvent.PAGE_FOCUS_LIMITED_WITH_ANGLE:
+                case ViewEvent.RequestFocus:
+                    fullView.SetFocusToPage(SetFocusToPageType.Menu, args?.param2 as string, defaultFocus: args?.param1 is true || args?.param1 is SetFocusToPageType);
                     break;
 
                 default:

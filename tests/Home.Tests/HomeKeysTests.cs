@@ -1,0 +1,40 @@
+using System;
+using Xunit;
+
+namespace Home.Tests
+{
+    /// <summary>The home app (005) as it is started: Back in the page, and app controls that name a tile or a key.</summary>
+    public class HomeKeysTests
+    {
+        private static string Last(string output) => output.Substring(output.LastIndexOf("Window \"", StringComparison.Ordinal));
+
+        [Fact]
+        public void BackInThePageOnItsFirstTileHandsTheFocusToTheSideBar()
+        {
+            // The page reports PAGE focus: Back focuses its first tile, and, the focus being there already, the side bar.
+            string last = Last(HomeMenuTests.Run("wait 3000", "Back", "wait 300"));
+
+            Assert.Contains("SideBarItemTileView [focused]", last);
+            Assert.DoesNotContain("Tile d/topbanner.setup.tile\" text=\"\" [focused]", last);
+        }
+
+        [Fact]
+        public void QuickSettingAppControlFocusesTheQuickSettingsRow()
+        {
+            string last = Last(HomeMenuTests.Run("wait 3000", "appcontrol entry_point=quick_setting", "wait 300"));
+
+            Assert.Contains("Layout \"Row s/setting.layer\"", last);
+            Assert.Contains("TextLabel \"Tile s/setting.layer.more\" text=\"All Settings\" [focused]", last);
+        }
+
+        [Fact]
+        public void SetFocusToAppControlFocusesTheNamedPageTile()
+        {
+            // From the side bar back to the page tile the app control names.
+            string last = Last(HomeMenuTests.Run("wait 3000", "Left", "appcontrol setfocusto=d/topbanner.setup.tile", "wait 300"));
+
+            Assert.Contains("Tile d/topbanner.setup.tile\" text=\"\" [focused]", last);
+            Assert.DoesNotContain("SideBarItemTileView [focused]", last);
+        }
+    }
+}
