@@ -1,7 +1,10 @@
 // Stand-in for the TV's player and sound-output extensions (Tizen.TV.Multimedia.Player with its stream control,
 // Tizen.TV.Multimedia.Audio with the speaker selection). The speaker selection is kept in memory: the value set is
-// the value read, and a change raises speakerChanged.
+// the value read, and a change raises speakerChanged. A Bluetooth speaker's connection moves it, as the sound system
+// does: the A2DP bit of the Bluetooth device-state key (vconf memory/bluetooth/device) switches the selection to
+// Bluetooth audio, and its clearing switches a Bluetooth selection back to the TV speaker.
 using System;
+using System.Runtime.InteropServices;
 
 namespace Tizen.TV.Multimedia
 {
@@ -82,6 +85,35 @@ namespace Tizen.TV.Multimedia
     public static class Audio
     {
         private static SoundTvOutputRoute speaker = SoundTvOutputRoute.InternalSpeaker;
+
+        private const string BtDeviceKey = "memory/bluetooth/device";
+        private const int BtDeviceA2dpConnected = 0x04;
+        private delegate void VconfCallback(IntPtr node, IntPtr data);
+        private static readonly VconfCallback onBtDevice = OnBtDevice;
+
+        [DllImport("/usr/lib/libvconf.so.0")]
+        private static extern int vconf_notify_key_changed(string key, VconfCallback callback, IntPtr data);
+
+        [DllImport("/usr/lib/libvconf.so.0")]
+        private static extern int vconf_get_int(string key, out int value);
+
+        static Audio()
+        {
+            vconf_notify_key_changed(BtDeviceKey, onBtDevice, IntPtr.Zero);
+        }
+
+        private static void OnBtDevice(IntPtr node, IntPtr data)
+        {
+            vconf_get_int(BtDeviceKey, out int state);
+            if ((state & BtDeviceA2dpConnected) != 0)
+            {
+                SoundManagerSetSpeakerSelection(SoundTvOutputRoute.BluetoothAudio);
+            }
+            else if (speaker == SoundTvOutputRoute.BluetoothAudio)
+            {
+                SoundManagerSetSpeakerSelection(SoundTvOutputRoute.InternalSpeaker);
+            }
+        }
 
         public static event EventHandler<SpeakerSelectionChangeEvent> speakerChanged;
 

@@ -1,7 +1,8 @@
 /* Stand-in for the Bluetooth settings service's library (libbt-settings-api). It keeps in memory:
  * - the last (previously connected) speakers, seeded with the two below, and the connected speakers
  *   (set by vs id, from the serialized JSON or the struct), which also become last speakers;
- *   connecting or disconnecting the last speakers sets their connected flag and reports the
+ *   connecting or disconnecting the last speakers sets their connected flag and the A2DP bit of the
+ *   vconf key memory/bluetooth/device (the sound output moves to Bluetooth), then reports the
  *   connecting status (in progress, done); replacing the current speaker connects the last speaker
  *   with that address and disconnects the others;
  * - a volume per speaker address (0..100, default 50), controllable for a connected speaker;
@@ -191,12 +192,22 @@ int bt_settings_unset_last_bluetooth_speakers_changed_cb(void) { on_last = NULL;
 int bt_settings_set_last_bluetooth_speakers_connecting_status_changed_cb(status_cb cb, void *user) { on_status = cb; on_status_user = user; return cb ? OK : FAIL; }
 int bt_settings_unset_last_bluetooth_speakers_connecting_status_changed_cb(void) { on_status = NULL; return OK; }
 
+/* The Bluetooth stack's device state (vconf memory/bluetooth/device, in the vconf stand-in this library links
+ * to): its A2DP bit is set while a speaker is connected, and the sound output follows it. */
+int vconf_get_int(const char *key, int *value);
+int vconf_set_int(const char *key, int value);
+#define BT_DEVICE_KEY "memory/bluetooth/device"
+#define BT_DEVICE_A2DP_CONNECTED 0x04
+
 static int connect_last(const char *only, int connect)
 {
     if (!nlast) return FAIL;
     if (on_status) on_status(1, on_status_user);
+    int any = 0, state = 0;
     for (int i = 0; i < nlast; i++)
-        last[i].connected = only ? strcmp(last[i].info.address, only) == 0 : connect;
+        any |= last[i].connected = only ? strcmp(last[i].info.address, only) == 0 : connect;
+    vconf_get_int(BT_DEVICE_KEY, &state);
+    vconf_set_int(BT_DEVICE_KEY, any ? state | BT_DEVICE_A2DP_CONNECTED : state & ~BT_DEVICE_A2DP_CONNECTED);
     if (on_status) on_status(2, on_status_user);
     last_changed();
     return OK;

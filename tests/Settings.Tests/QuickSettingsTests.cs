@@ -145,7 +145,7 @@ namespace Settings.Tests
     /// input-selector view event reached the settings root).
     /// </summary>
     [Collection("CoBA components")]
-    public class QuickSettingsTests
+    public partial class QuickSettingsTests
     {
         static QuickSettingsTests()
         {

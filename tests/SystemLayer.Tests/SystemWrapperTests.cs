@@ -28,6 +28,8 @@ namespace SystemLayer.Tests
             EventHandler<AvocPictureModeChangedEventArgs> handler = (s, e) => seen.Add(e.Option);
             Avocd.PictureModeChanged += handler;
             Avocd.AvocSetPictureMode(LibavocEnum.AvocPictureModee.AVOC_AI_PICTURE_MODE_AIBRIGHT, LibavocEnum.AvocSaveTypee.User);
+            // The signal comes after the call, through the test thread's synchronization context.
+            System.Threading.SpinWait.SpinUntil(() => seen.Count > 0, 5000);
             Avocd.PictureModeChanged -= handler;
             Avocd.AvocSetPictureMode(LibavocEnum.AvocPictureModee.AVOC_PICTURE_MODEE_STANDARD, LibavocEnum.AvocSaveTypee.User);
 

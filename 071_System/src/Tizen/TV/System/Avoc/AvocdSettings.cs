@@ -267,15 +267,27 @@ namespace Tizen.TV.System.Avoc
             remove { Signal<AvocScreenScaleChangedEventArgs>.Remove("screen-scale-changed", value); }
         }
 
-        /// <summary>The handlers of one signal, registered with the library while there is one.</summary>
+        /// <summary>
+        /// The handlers of one signal, registered with the library while there is one. The library's signals come
+        /// through the main loop, after the call that raised them has returned: a signal is posted to the
+        /// synchronization context of the thread that registered the first handler (handled at once without one).
+        /// </summary>
         private static class Signal<T> where T : AvocOptionEventArgs, new()
         {
             private static EventHandler<T> handlers;
             private static long id;
+            private static global::System.Threading.SynchronizationContext loop;
             private static readonly AvocCallback callback = (element, value, data) =>
             {
-                EventHandler<T> h = handlers;
-                h?.Invoke(null, new T { Option = value });
+                global::System.Threading.SendOrPostCallback raise = _ => handlers?.Invoke(null, new T { Option = value });
+                if (loop != null)
+                {
+                    loop.Post(raise, null);
+                }
+                else
+                {
+                    raise(null);
+                }
             };
 
             internal static void Add(string signal, EventHandler<T> handler)
@@ -284,6 +296,7 @@ namespace Tizen.TV.System.Avoc
                 {
                     if (handlers == null)
                     {
+                        loop = global::System.Threading.SynchronizationContext.Current;
                         id = AvocRegisterCallbackId(signal, callback, IntPtr.Zero);
                     }
                     handlers += handler;
