@@ -1,9 +1,12 @@
 // Stand-in for the platform's application classes. Run(args) drives the lifecycle here:
-// OnCreate, OnAppControlReceived (the key=value arguments as extra data), OnResume, then one
+// OnCreate, OnAppControlReceived (the key=value arguments as extra data), the launch raise, OnResume, then one
 // standard-input line at a time until the end of input or Exit(): "appcontrol key=value ..." delivers
 // another app control, "wait N" lets N milliseconds of timers run, "Exit" exits, and any other line is
 // handed to OnHostInput (UI applications deliver it as a key). After each line OnHostPrint prints the
-// program's state. At the end: OnPause, OnTerminate; once Main has returned the process ends with Main's exit
+// program's state. While the loop runs the platform pauses the program once when the user no longer sees it
+// (a UI program's window hidden or lowered: PauseByHost), and an app control reaching a paused program is
+// followed by the launch raise and OnResume (ResumeByHost). At the end: OnPause (unless paused already),
+// OnTerminate; once Main has returned the process ends with Main's exit
 // code, as the launcher ends it on the device when the main loop ends (worker threads do not keep it).
 using System;
 using System.IO;
@@ -66,10 +69,14 @@ namespace Tizen.Applications
             base.Run(args);
             HostLoop.Attach();
             OnPreCreate();
+            object mark = LaunchMark();
             OnCreate();
             RaiseCreated();
             OnAppControlReceived(new AppControlReceivedEventArgs(ReceivedAppControl.FromArguments(args)));
+            RaiseForLaunch(mark);
             OnResume();
+            OnHostResumed();
+            hostStarted = true;
             OnHostPrint(Console.Out);
             HostLoop.Run(line =>
             {
@@ -85,7 +92,14 @@ namespace Tizen.Applications
                 }
                 if (trimmed.StartsWith("appcontrol", StringComparison.Ordinal))
                 {
+                    // A paused program: the app control, then the launch raise and OnResume (the platform brings it to the front).
+                    bool wasPaused = hostPaused;
+                    object launch = LaunchMark();
                     OnAppControlReceived(new AppControlReceivedEventArgs(ReceivedAppControl.FromArguments(trimmed.Substring(10).Split(' ', StringSplitOptions.RemoveEmptyEntries))));
+                    if (wasPaused && RaiseForLaunch(launch))
+                    {
+                        ResumeByHost();
+                    }
                 }
                 else if (RPCPort.StandInRpcClient.HostLine(trimmed))
                 {
@@ -106,7 +120,10 @@ namespace Tizen.Applications
                 HostLoop.RunPending();
                 OnHostPrint(Console.Out);
             });
-            OnPause();
+            if (!hostPaused)
+            {
+                OnPause();
+            }
             OnTerminate();
             RaiseTerminated();
             EndProcessAfterMain();
@@ -132,6 +149,42 @@ namespace Tizen.Applications
                 Environment.Exit(Environment.ExitCode);
             }) { IsBackground = true, Name = "end-after-main" }.Start();
         }
+
+        private bool hostStarted;
+        private bool hostPaused;
+
+        /// <summary>True from the first OnResume while the host loop runs.</summary>
+        protected bool IsHostStarted => hostStarted;
+
+        /// <summary>The platform pauses the running program (once, until it is resumed).</summary>
+        protected void PauseByHost()
+        {
+            if (hostStarted && !hostPaused)
+            {
+                hostPaused = true;
+                OnPause();
+            }
+        }
+
+        /// <summary>The platform resumes a paused program.</summary>
+        protected void ResumeByHost()
+        {
+            if (hostStarted && hostPaused)
+            {
+                hostPaused = false;
+                OnResume();
+                OnHostResumed();
+            }
+        }
+
+        /// <summary>Taken before a launch is handled; handed to RaiseForLaunch.</summary>
+        protected virtual object LaunchMark() => null;
+
+        /// <summary>The platform's raise after a launch was handled: true when the program is then seen (one without a window always is).</summary>
+        protected virtual bool RaiseForLaunch(object mark) => true;
+
+        /// <summary>After each OnResume that the host made.</summary>
+        protected virtual void OnHostResumed() { }
 
         protected virtual void OnPreCreate() { }
         protected virtual void OnCreate() { }

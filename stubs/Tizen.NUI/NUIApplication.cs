@@ -1,5 +1,6 @@
 // Stand-in for the toolkit's application class (Tizen.NUI.NUIApplication) on the stand-in host of
-// Tizen.Applications: input lines become key presses (down, then up) delivered to the focused view
+// Tizen.Applications: the app is paused when its window is hidden or lowered and resumed when it is seen again,
+// and a launch raises and shows the window; input lines become key presses (down, then up) delivered to the focused view
 // and the window; "hold KEY MS" holds a key down for MS milliseconds; "touch X Y" presses and releases at a window point. After each line the window's
 // visible view tree is printed.
 using System;
@@ -76,7 +77,50 @@ namespace Tizen.NUI
 
         public static void AddIdleCallback(Delegate func) => HostLoop.Post(() => func.DynamicInvoke());
 
-        public override void Run(string[] args) => base.Run(args);
+        public override void Run(string[] args)
+        {
+            Window.ShownChanged += WindowShownChanged;
+            base.Run(args);
+        }
+
+        /// <summary>
+        /// The platform follows the window: one that stops being seen (hidden or lowered) loses the focus and the app
+        /// is paused; one that is seen again resumes a paused app. Both on the loop's next turn, for changes after the start.
+        /// </summary>
+        private void WindowShownChanged()
+        {
+            if (IsHostStarted)
+            {
+                HostLoop.Post(FollowWindow);
+            }
+        }
+
+        private void FollowWindow()
+        {
+            if (Window.Instance.IsShown)
+            {
+                ResumeByHost();
+            }
+            else
+            {
+                Window.Instance.SetFocus(false);
+                PauseByHost();
+            }
+        }
+
+        protected override object LaunchMark() => Window.Instance.HideCount;
+
+        /// <summary>The launch raise: the window comes to the front and is shown, unless the app hid it while it handled the launch.</summary>
+        protected override bool RaiseForLaunch(object mark)
+        {
+            Window window = Window.Instance;
+            if ((int)mark != window.HideCount)
+            {
+                return false;
+            }
+            window.Activate();
+            return true;
+        }
 
         /// <summary>A key name (Up, Return, Back, Red, 0-9 ...) as key down then key up; "hold KEY MS" as key down, MS milliseconds of the loop, key up; "touch X Y" as a press and release.</summary>
         protected override void OnHostInput(string line)

@@ -248,20 +248,57 @@ namespace Tizen.NUI
         public bool IsVisible() => visible;
 
         public void Show() => SetVisible(true);
-        public void Hide() => SetVisible(false);
+        public void Hide()
+        {
+            HideCount++;
+            SetVisible(false);
+        }
 
         private void SetVisible(bool value)
         {
             if (visible != value)
             {
+                bool shown = IsShown;
                 visible = value;
                 VisibilityChanged?.Invoke(this, new VisibilityChangedEventArgs { Visibility = value });
+                OnShownChanged(shown);
             }
         }
 
-        public void Raise() { }
-        public void Lower() { }
-        public void Activate() => Show();
+        /// <summary>Raise brings a lowered window back to the front; Lower puts it below the other apps' windows (not seen).</summary>
+        public void Raise() => SetLowered(false);
+        public void Lower() => SetLowered(true);
+        public void Activate()
+        {
+            Raise();
+            Show();
+        }
+
+        private bool lowered;
+
+        /// <summary>Hide calls so far (a launch raise leaves a window hidden while it was handled as it is).</summary>
+        internal int HideCount { get; private set; }
+
+        /// <summary>The user sees the window: shown and not lowered.</summary>
+        internal bool IsShown => visible && !lowered;
+
+        /// <summary>The default window came to be seen or stopped being seen (the platform resumes or pauses the app).</summary>
+        internal static event Action ShownChanged;
+
+        private void SetLowered(bool value)
+        {
+            bool shown = IsShown;
+            lowered = value;
+            OnShownChanged(shown);
+        }
+
+        private void OnShownChanged(bool before)
+        {
+            if (before != IsShown && this == instance)
+            {
+                ShownChanged?.Invoke();
+            }
+        }
         public void Minimize(bool minimize) => IsMinimized = minimize;
         public void RenderOnce() { }
         public void KeepRendering(float durationSeconds) { }
@@ -523,7 +560,7 @@ namespace Tizen.NUI
         /// <summary>Prints the shown layers and views as an indented tree.</summary>
         public void PrintTree(TextWriter output)
         {
-            output.WriteLine($"Window \"{Title}\" {size.Width}x{size.Height}{(visible ? "" : " hidden")}");
+            output.WriteLine($"Window \"{Title}\" {size.Width}x{size.Height}{(visible ? "" : " hidden")}{(lowered ? " lowered" : "")}");
             View focused = FocusManager.Instance.GetCurrentFocusView();
             foreach (var layer in layers.ToArray())
             {

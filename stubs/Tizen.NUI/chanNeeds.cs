@@ -1,8 +1,9 @@
 // Stand-in additions for the toolkit's XAML and binding layer as the channel apps' generated layouts (003) use it:
 // Tizen.NUI.Binding.Element (the element a generated layout casts its views to, for StyleId), Binding (a binding
 // to a property path of the binding context) and a namespace resolver filled by a collection initializer; the
-// visual factory; the window's focus: the shown window gains the focus once the app has resumed (the toolkit
-// gives it then), so Window.FocusChanged reports FocusGained on the loop's next turn after OnResume.
+// visual factory; the window's focus: the window gains the focus once the app has resumed (the toolkit
+// gives it then), so Window.FocusChanged reports FocusGained on the loop's next turn after OnResume, and loses it
+// when it is hidden or lowered (before the app's pause).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -71,16 +72,21 @@ namespace Tizen.NUI
 {
     public partial class Window
     {
-        /// <summary>The window gains (or loses) the input focus: FocusChanged is raised.</summary>
-        internal void SetFocus(bool gained) => FocusChanged?.Invoke(this, new FocusChangedEventArgs { FocusGained = gained });
+        private bool hasFocus;
+
+        /// <summary>The window gains (or loses) the input focus: FocusChanged is raised when that changes it.</summary>
+        internal void SetFocus(bool gained)
+        {
+            if (hasFocus != gained)
+            {
+                hasFocus = gained;
+                FocusChanged?.Invoke(this, new FocusChangedEventArgs { FocusGained = gained });
+            }
+        }
     }
 
     public partial class NUIApplication
     {
-        protected override void OnResume()
-        {
-            base.OnResume();
-            Tizen.Applications.HostLoop.Post(() => Window.Instance.SetFocus(true));
-        }
+        protected override void OnHostResumed() => Tizen.Applications.HostLoop.Post(() => Window.Instance.SetFocus(true));
     }
 }

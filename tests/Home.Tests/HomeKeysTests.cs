@@ -28,6 +28,19 @@ namespace Home.Tests
         }
 
         [Fact]
+        public void EntryPointAppControlBringsTheHiddenHomeBack()
+        {
+            // pause=1 hides the home (the platform pauses it); the entry point then raises it and it resumes with its side bar.
+            string output = HomeMenuTests.Run("wait 3000", "appcontrol pause=1", "wait 300", "appcontrol entry_point=quicksetting_key", "wait 300");
+            string last = Last(output);
+
+            Assert.Contains("Window \"\" 1920x1080 hidden lowered", output);
+            Assert.StartsWith("Window \"\" 1920x1080\n", last.Replace("\r", ""));
+            Assert.Contains("FSRootLayout \"sidebarRootLayout\"", last);
+            Assert.Contains("[focused]", last);
+        }
+
+        [Fact]
         public void SetFocusToAppControlFocusesTheNamedPageTile()
         {
             // From the side bar back to the page tile the app control names.
