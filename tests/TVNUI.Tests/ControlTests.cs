@@ -68,7 +68,7 @@ namespace TVNUI.Tests
             Assert.Equal(1, events);
         }
 
-        private static System.Collections.Generic.IEnumerable<View> Descendants(View view)
+        internal static System.Collections.Generic.IEnumerable<View> Descendants(View view)
         {
             for (uint i = 0; i < view.ChildCount; i++)
             {

@@ -20,19 +20,6 @@ namespace TVNUI.Tests
             HostLoop.RunPending();
         }
 
-        private static IEnumerable<View> Descendants(View view)
-        {
-            for (uint i = 0; i < view.ChildCount; i++)
-            {
-                View child = view.GetChildAt(i);
-                yield return child;
-                foreach (View inner in Descendants(child))
-                {
-                    yield return inner;
-                }
-            }
-        }
-
         [Fact]
         public void TextItemShowsItsTextAndTheProgressOfItsBar()
         {
@@ -51,10 +38,10 @@ namespace TVNUI.Tests
             item.ProgressCurrentValue = 40;
             HostLoop.RunPending();
 
-            Assert.Contains(Descendants(item).OfType<TextLabel>(), t => t.Text == "Downloading");
-            ProgressBar bar = Descendants(item).OfType<ProgressBar>().Single();
+            Assert.Contains(ControlTests.Descendants(item).OfType<TextLabel>(), t => t.Text == "Downloading");
+            ProgressBar bar = ControlTests.Descendants(item).OfType<ProgressBar>().Single();
             Assert.Equal(40u, bar.CurrentValue);
-            Assert.Equal(80, Descendants(bar).First(v => v.Name == "progress").SizeWidth);
+            Assert.Equal(80, ControlTests.Descendants(bar).First(v => v.Name == "progress").SizeWidth);
             item.Unparent();
         }
 
@@ -62,7 +49,7 @@ namespace TVNUI.Tests
         public void ProgressBarStopsAtItsEnds()
         {
             var bar = new ProgressBar { Size2D = new Size2D(400, 8), MinValue = 100, MaxValue = 300 };
-            View progress = Descendants(bar).First(v => v.Name == "progress");
+            View progress = ControlTests.Descendants(bar).First(v => v.Name == "progress");
 
             bar.CurrentValue = 150;
             Assert.Equal(100, progress.SizeWidth);
