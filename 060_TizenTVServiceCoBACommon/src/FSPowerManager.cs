@@ -17,8 +17,10 @@ namespace Tizen.TV.Service.CoBA.Common
             SUSPENDED,
             POWER_OFF,
             TERMINATE,
+            // Just powered on (the home focuses its menu on the next window focus gain, ViewController); not ACTIVE.
+            POWER_ON,
             // The names callers use.
-            ON = ACTIVE, On = ACTIVE, POWER_ON = ACTIVE, Running = ACTIVE, Foreground = ACTIVE,
+            ON = ACTIVE, On = ACTIVE, Running = ACTIVE, Foreground = ACTIVE,
             SUSPEND = SUSPENDED, STANDBY = SUSPENDED, Standby = SUSPENDED, Background = SUSPENDED,
             Off = POWER_OFF, INSTANT_OFF = POWER_OFF,
         }

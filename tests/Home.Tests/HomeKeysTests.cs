@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using Tizen.TV.Service.ViewPlugin.Page;
 using Xunit;
 
 namespace Home.Tests
@@ -28,16 +30,20 @@ namespace Home.Tests
         }
 
         [Fact]
-        public void EntryPointAppControlBringsTheHiddenHomeBack()
+        public void QuickSettingKeyOverTheHiddenHomeShowsTheSettingsOverlayAndBackHidesIt()
         {
-            // pause=1 hides the home (the platform pauses it); the entry point then raises it and it resumes with its side bar.
-            string output = HomeMenuTests.Run("wait 3000", "appcontrol pause=1", "wait 300", "appcontrol entry_point=quicksetting_key", "wait 300");
-            string last = Last(output);
+            // pause=1 hides the home (the platform pauses it); the key's entry point brings it back as the partial
+            // overlay (System mode): the settings row alone, All Settings focused, no side bar. Back hides it again.
+            string output = HomeMenuTests.Run("wait 3000", "appcontrol pause=1", "wait 300", "appcontrol entry_point=quicksetting_key", "wait 500", "Back", "wait 300");
+            string[] windows = output.Replace("\r", "").Split("Window \"\"");
+            string overlay = windows.Last(w => w.Contains("All Settings\" [focused]"));
 
-            Assert.Contains("Window \"\" 1920x1080 hidden lowered", output);
-            Assert.StartsWith("Window \"\" 1920x1080\n", last.Replace("\r", ""));
-            Assert.Contains("FSRootLayout \"sidebarRootLayout\"", last);
-            Assert.Contains("[focused]", last);
+            Assert.Contains(" 1920x1080 hidden lowered\n", output.Replace("\r", ""));
+            Assert.StartsWith(" 1920x1080\n", overlay);
+            Assert.DoesNotContain("sidebarRootLayout", overlay);
+            Assert.StartsWith(" 1920x1080 lowered\n", windows.Last());
+            // The mode's name (vconf memory/eden/current_show_mode) is the 069 name, not an alias's.
+            Assert.Equal("System", ShowMode.PARTIALGUIKEY.ToString());
         }
 
         [Fact]

@@ -6,10 +6,22 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         None,
         Unknown,
         Home,
+        // 005's names of these modes follow them (FullView.ChangeMode: Home, System, PartialUI, PartialUIWithHome;
+        // a key or launch for the partial UI while hidden opens the system pages over the app, System, which
+        // WindowHider calls PARTIAL_MENU with its show state "partial_menu"). Each stands
+        // after its mode's name so that ToString gives that name (written to vconf memory/eden/current_show_mode);
+        // HomeKeysTests checks it.
+        SPREADED_HOME = Home,
         System,
+        SYSTEM_FULLSCREEN = System,
+        PARTIALGUIKEY = System,
+        PARTIALGUIOPEN = System,
+        PARTIAL_MENU = System,
         SystemLauncher,
         PartialUI,
+        APP_DIMMING = PartialUI,
         PartialUIWithHome,
+        APP_DIMMING_WITH_HOME = PartialUIWithHome,
         PartialLauncher,
         PartialLauncherWidget,
         PartialSystem,
@@ -21,18 +33,11 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         MULTIVIEW,
         PARTIAL,
         PARTIALGUI,
-        PARTIALGUIKEY,
-        PARTIALGUIOPEN,
         SELECTED,
         SPREADED,
         SYSTEM,
         // Names the home app (005) uses.
-        SPREADED_HOME,
-        APP_DIMMING_WITH_HOME,
-        SYSTEM_FULLSCREEN,
-        APP_DIMMING,
         SYSTEM_PARTIAL,
-        PARTIAL_MENU,
         SELECTED_SOURCE_WITH_MLED,
         MULTIVIEW_FULL,
         FULL_MENU,
@@ -43,15 +48,15 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     {
         None,
         Partial,
+        // 005's names of the two kinds (FullView; WindowHider: a partial mode hides on Back and on the auto-hide timer).
+        PartialScreen = Partial,
+        X7SHOW = Partial,
         Full,
+        FullScreen = Full,
         AOT,
-        FullScreen,
         HomeScreen,
         ON,
-        PartialScreen,
         X,
-        // Names the home app (005) uses.
-        X7SHOW,
     }
 
     /// <summary>Which area holds the focus.</summary>
