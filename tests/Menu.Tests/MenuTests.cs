@@ -112,6 +112,19 @@ namespace Menu.Tests
             Assert.Contains("text=\"Dynamic\"", lastTree);
         }
 
+        [Fact]
+        public void BalanceMovedByKeysIsKeptAndReadBackWhenThePageOpensAgain()
+        {
+            // Sound (Down x4, Return), Balance (Return); Right twice from the centre (10), Back, open Balance again.
+            var (_, log) = RunMenu("wait 2500", "wait 2500", "Down", "Down", "Down", "Down", "wait 500", "Return", "wait 2500",
+                "Return", "wait 2500", "Right", "wait 500", "Right", "wait 500", "Back", "wait 2500", "Return", "wait 2500");
+
+            Assert.Contains("SwitchPage from [sound] to [balance]", log);
+            Assert.Contains("SetSoundBalance(34) > nValue: 12", log);
+            string reopened = log.Substring(log.LastIndexOf("SwitchPage from [sound] to [balance]", StringComparison.Ordinal));
+            Assert.Contains("GetSoundBalance(19) > nData: 12", reopened);
+        }
+
         /// <summary>General (Down x7, Return), Reset (Down, Return): the Enter PIN screen; the digits go to its PIN line.</summary>
         private static readonly string[] ToResetPin = { "wait 2500", "wait 2500", "wait 2500", "Down", "Down", "Down", "Down", "Down", "Down", "Down",
             "wait 500", "Return", "wait 2500", "Down", "Return", "wait 2500" };
