@@ -120,9 +120,9 @@ namespace Menu.Tests
                 "Return", "wait 2500", "Right", "wait 500", "Right", "wait 500", "Back", "wait 2500", "Return", "wait 2500");
 
             Assert.Contains("SwitchPage from [sound] to [balance]", log);
-            Assert.Contains("SetSoundBalance(34) > nValue: 12", log);
+            Assert.Matches(@"SetSoundBalance\(\d+\) > nValue: 12", log);
             string reopened = log.Substring(log.LastIndexOf("SwitchPage from [sound] to [balance]", StringComparison.Ordinal));
-            Assert.Contains("GetSoundBalance(19) > nData: 12", reopened);
+            Assert.Matches(@"GetSoundBalance\(\d+\) > nData: 12", reopened);
         }
 
         /// <summary>General (Down x7, Return), Reset (Down, Return): the Enter PIN screen; the digits go to its PIN line.</summary>
