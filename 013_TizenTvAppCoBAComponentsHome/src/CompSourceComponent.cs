@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
@@ -23,7 +22,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             Elements = new Element[]
             {
-                new CompSourceComponentElement(this)
+                new CompSourceDVIElement(this)
             };
             CurrentElement = Elements[0];
         }
@@ -44,7 +43,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 throw new Exception("Invalid Source Info : [" + ID + "]");
             }
 
-            CompSourceComponentElement element = CurrentElement as CompSourceComponentElement;
+            // The element is the DVI input's: the same icon refresh and current-source watch.
+            CompSourceDVIElement element = CurrentElement as CompSourceDVIElement;
             ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.SOURCE, SourceInfo.SourceType.ToString(), out Tuple<string, string, string, string, string> res);
             if (res == null)
             {
@@ -59,31 +59,6 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public override bool IsEditable()
         {
             return true;
-        }
-    }
-
-    class CompSourceComponentElement : CompSourceElementBase
-    {
-        public CompSourceComponentElement(Entity entity) : base(entity, true)
-        {
-        }
-
-        /// <summary>The icon path first, so the base update draws the refreshed icon.</summary>
-        public override bool Update(CurrentSourceState currentSourceState)
-        {
-            UpdateIconPath();
-            return base.Update(currentSourceState);
-        }
-
-        public override List<string> GetInterestAPPIDs()
-        {
-            return new List<string>() { "org.tizen.tv-viewer" };
-        }
-
-        public override void RegisterEvent()
-        {
-            base.RegisterEvent();
-            CreateCurrentSourceMonitor();
         }
     }
 }
