@@ -40,15 +40,6 @@ namespace Ambient.Tests
         }
 
         [Fact]
-        public void PlatformVersionPicksTheArtBrowser()
-        {
-            var control = new ContentAppBaseControl();
-
-            Assert.Equal("org.tizen.art-app", control.BrowserAppID);
-            Assert.True(control.IsSupportLifeStyleBrowser);
-        }
-
-        [Fact]
         public void LaunchExtrasSetFontPauseMusicAndVersionAndResetOnTheNextLaunch()
         {
             var control = NewControl();

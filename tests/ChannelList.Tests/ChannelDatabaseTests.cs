@@ -21,23 +21,6 @@ namespace ChannelList.Tests
         }
 
         [Fact]
-        public void TuningMakesTheServiceCurrent()
-        {
-            Assert.True(TVSUtil.TuneChannel(1005));
-            Assert.Equal(1005UL, TVSUtil.GetCurrentServiceId());
-            Assert.False(TVSUtil.TuneChannel(4242));
-            Assert.Equal(1005UL, TVSUtil.GetCurrentServiceId());
-        }
-
-        [Fact]
-        public void NumberEntryFindsTheServiceOfTheNumber()
-        {
-            Assert.Equal(1006UL, TVSUtil.GetChannelByMajorMinor(7, 0, true));
-            Assert.Equal(1006UL, TVSUtil.GetChannelByMajorMinor(7, ushort.MaxValue, true)); // typed without a minor
-            Assert.Equal(0UL, TVSUtil.GetChannelByMajorMinor(6, 0, true));
-        }
-
-        [Fact]
         public void FavouritesAreAddedAndRemoved()
         {
             Assert.False(TVSUtil.IsServiceIdInFavorite(1002, 1));

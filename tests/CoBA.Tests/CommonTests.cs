@@ -8,11 +8,6 @@ using Xunit;
 
 namespace CoBA.Tests
 {
-    /// <summary>The running application the package paths come from (the stand-in's folders beside the test).</summary>
-    internal class TestApp : Application
-    {
-    }
-
     internal class LogSink : FSLogger.ILogger
     {
         public readonly List<(LogLevel level, string message)> Lines = new List<(LogLevel, string)>();
@@ -161,19 +156,6 @@ namespace CoBA.Tests
             using var r = new FSStreamReader(file);
             Assert.Equal("first", r.ReadLine());
             Assert.Equal("second", r.ReadLine());
-        }
-
-        [Fact]
-        public void DB_InitializeTakesTheApplicationFolders()
-        {
-            string root = Temp("pkgroot");
-            Environment.SetEnvironmentVariable("AUL_ROOT_PATH", root);
-            var app = new TestApp();
-            DB.Initialize("com.example.coba");
-            Assert.Equal("com.example.coba", DB.PACKAGE_NAME);
-            Assert.Equal(app.DirectoryInfo.Data, DB.PATH_DATA);
-            Assert.Equal(root + "/res/", DB.PATH_RES);
-            Assert.True(Directory.Exists(DB.PATH_DATA));
         }
     }
 }

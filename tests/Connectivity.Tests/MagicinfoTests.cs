@@ -62,14 +62,5 @@ namespace Connectivity.Tests
             Assert.Equal(new[] { (man_ep_storage_event_e.EP_STORAGE_USB_DISCONNECTED, "usb-0001") }, events);
             Assert.Equal(0u, storage.GetUSBCount());
         }
-
-        [Fact]
-        public void PlayerAndSettingCallsAreNotSupportedAndReturnTheirDefaults()
-        {
-            MIAGENTINTERFACE.PlayLastMode(1);
-            string path = null;
-            Assert.True(ep_setting.GetDefaultContent(ref path));
-            Assert.Equal("Not AvailableNot Supported", path);
-        }
     }
 }

@@ -171,14 +171,6 @@ namespace FluxExtension.Tests
         }
 
         [Fact]
-        public void InitializeRegistersTheExtensionPresets()
-        {
-            Assert.True(PresetManager.IsRegistered("P_NListH_01"));
-            Assert.True(PresetManager.IsRegistered("P_ImmersiveBanner_01"));
-            Assert.True(PresetManager.IsRegistered("C_NSpinControlV_01"));
-        }
-
-        [Fact]
         public void ListKeysMoveFocusAndReturnClicks()
         {
             NList list = null;

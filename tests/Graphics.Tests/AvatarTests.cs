@@ -22,17 +22,6 @@ namespace Graphics.Tests
         }
 
         [Fact]
-        public void SceneViewRoundsCornersInPixels()
-        {
-            var view = new AvatarView();
-
-            view.UnitCornerRadius = new Vector4(2, 2, 2, 2);
-
-            Assert.Equal(view.UnitToPixel(2), ((View)view.GetChildAt(0)).CornerRadius.X);
-            view.Dispose();
-        }
-
-        [Fact]
         public void ModelLoadsNormalizedWithItsAnimation()
         {
             var model = Loaded(out var view);

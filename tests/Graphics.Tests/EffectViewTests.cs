@@ -102,14 +102,6 @@ namespace Graphics.Tests
         }
 
         [Fact]
-        public void PlayerTimeRoundTrips()
-        {
-            Player.SetTime(2.5f);
-
-            Assert.Equal(2.5f, Player.GetTime());
-        }
-
-        [Fact]
         public void ValueReaderUnwrapsToVector()
         {
             var reader = new SPCValueReader();

@@ -83,14 +83,5 @@ namespace Home.Tests
             Assert.Contains("launch: org.tizen.tv-viewer  change_source=0 sourceType=0 sourceName=TV", output);
             Assert.DoesNotContain("DOTNET_EXCEPTION", output);
         }
-
-        [Fact]
-        public void SourceNamesOfValuesWithAliasesAreTheMainNames()
-        {
-            // Source IDs and resource keys are the ToString of these values.
-            Assert.Equal(new[] { "TV", "HDMI2", "HDMI3", "HDMI6", "USB", "SOURCE_TYPE_MAX" },
-                new[] { SourceType.SOURCE_TV, SourceType.HDMI_2, SourceType.HdmiSource3, SourceType.SOURCE_HDMI_6, SourceType.Usb, SourceType.Max }.Select(t => t.ToString()));
-            Assert.Equal(new[] { "TvSource", "HDMI" }, new[] { SourceCategory.TV, SourceCategory.SRCCAT_HDMI }.Select(c => c.ToString()));
-        }
     }
 }

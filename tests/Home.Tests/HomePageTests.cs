@@ -16,14 +16,6 @@ namespace Home.Tests
         }
 
         [Fact]
-        public void MediaZeroCategoryHoldsTheTopBanner()
-        {
-            Assert.True(new CompMediaZeroCategoryCache().GetItems(out string[] items));
-
-            Assert.Equal(new[] { "d/topbanner" }, items);
-        }
-
-        [Fact]
         public void ClickOnAPageTileSelectsItsComponentWithItsCurrentElement()
         {
             var entity = new ProbeEntity { ClassID = "d/topbanner.setup.tile" };

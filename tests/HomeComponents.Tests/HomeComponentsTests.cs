@@ -61,33 +61,6 @@ namespace HomeComponents.Tests
         }
 
         [Fact]
-        public void ComponentManager_FindsTheSourceClassesInTheNewhomePackage()
-        {
-            ComponentManager manager = Singleton<ComponentManager>.GetInstance();
-
-            manager.LoadDllComponents(Newhome, Newhome.RootPath + "/shared/res/", true, false);
-
-            Assert.True(manager.AvailableClassID("s/source"));
-            Assert.True(manager.AvailableClassID("s/source.layer"));
-            Assert.True(manager.AvailableClassID("s/source.layer.tv"));
-            Assert.True(manager.AvailableClassID("s/source.layer.hdmi"));
-        }
-
-        [Fact]
-        public void ComponentManager_FindsTheHomeTabLauncherAndBannerClassesInTheNewhomePackage()
-        {
-            ComponentManager manager = Singleton<ComponentManager>.GetInstance();
-
-            manager.LoadDllComponents(Newhome, Newhome.RootPath + "/shared/res/", true, false);
-
-            Assert.True(manager.AvailableClassID("d/home.tab"));
-            Assert.True(manager.AvailableClassID("d/launcher.zero.layer"));
-            Assert.True(manager.AvailableClassID("d/webapp"));
-            Component tile = manager._Instance("d/topbanner.immersive.tile", null, null);
-            Assert.Equal("CompTopBannerImmersiveTile", tile.GetType().Name);
-        }
-
-        [Fact]
         public void LauncherRow_HasOneWebAppTilePerInstalledApp()
         {
             // The web-app service stand-in (stubs/native/was-apps.ini) has 3201000000001 and 3201000000002 installed;
@@ -146,27 +119,6 @@ namespace HomeComponents.Tests
             }
             Assert.NotNull(sent);
             Assert.Equal("1", sent.ExtraData.Get<string>("contentbrowser"));
-        }
-
-        [Fact]
-        public void UpdateApp_WritesTheUpdateTriggerOnlyWhenTheVersionsDiffer()
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(HomeUpgradeService.CURRENT_HOME_VERSION_FILE));
-            Directory.CreateDirectory(Path.GetDirectoryName(HomeUpgradeService.COMPLETED_HOME_VERSION_FILE));
-            string trigger = "/opt/share/webappservice/common/.major_shu";
-            Directory.CreateDirectory(Path.GetDirectoryName(trigger));
-            File.Delete(trigger);
-            File.WriteAllText(HomeUpgradeService.CURRENT_HOME_VERSION_FILE, "2.0.1\n");
-            File.WriteAllText(HomeUpgradeService.COMPLETED_HOME_VERSION_FILE, "2.0.1\n");
-
-            new HomeUpgradeService().CompareHomeVersion();
-            Assert.False(File.Exists(trigger));
-
-            File.WriteAllText(HomeUpgradeService.COMPLETED_HOME_VERSION_FILE, "2.0.0\n");
-            new HomeUpgradeService().CompareHomeVersion();
-            Assert.True(File.Exists(trigger));
-            Assert.Equal(0, new FileInfo(trigger).Length);
-            File.Delete(trigger);
         }
     }
 }

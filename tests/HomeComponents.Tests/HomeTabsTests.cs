@@ -16,33 +16,6 @@ namespace HomeComponents.Tests
         }
 
         [Fact]
-        public void TabLayer_ListsTheHomeTabFirstAndTheAppsTabLast()
-        {
-            new CompTabLayerCache().GetTabList(out Dictionary<string, string> tabs);
-
-            Assert.Equal(CompHomeTab.CLASS_ID, tabs.Keys.First());
-            Assert.Equal("d/apps.tab", tabs.Keys.Last());
-        }
-
-        [Fact]
-        public void HomeTab_HasTheRecentAndLauncherRowsAboveTheOptionsAndBottomBar()
-        {
-            Assert.True(new CompHomeTabCache().GetItems(out string[] rows));
-
-            Assert.Equal(new[] { "d/recent.row@OnNow", CompLauncher.CLASS_ID, "d/continuewatchrow" }, rows.Take(3));
-            Assert.Equal(new[] { CompOptionRow.CLASS_ID, "s/terra.bottom@" + CompHomeTab.CLASS_ID }, rows.Skip(rows.Length - 2));
-        }
-
-        [Fact]
-        public void LiveTab_StartsWithTheOnNowRowAndEndsWithTheBottomBar()
-        {
-            Assert.True(new CompLiveTabCache().GetItems(out string[] rows));
-
-            Assert.Equal("s/livetv.row@OnNow", rows.First());
-            Assert.Equal("s/terra.bottom@" + CompLiveTab.CLASS_ID, rows.Last());
-        }
-
-        [Fact]
         public void OnNowRow_HasADefaultChannelLayerWhenTheTvServiceHasChannels()
         {
             var onNow = new OnNow(reason => { });

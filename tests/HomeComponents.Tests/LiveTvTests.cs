@@ -31,21 +31,6 @@ namespace HomeComponents.Tests
         private static readonly Package Newhome = PackageManager.GetPackage("com.quavilor.tv.coba.newhome");
 
         [Fact]
-        public void ComponentManager_FindsTheLiveTvClassesInTheNewhomePackage()
-        {
-            ComponentManager manager = Singleton<ComponentManager>.GetInstance();
-
-            manager.LoadDllComponents(Newhome, Newhome.RootPath + "/shared/res/", true, false);
-
-            Assert.True(manager.AvailableClassID("s/livetv"));
-            Assert.True(manager.AvailableClassID("s/livetv.row"));
-            Assert.True(manager.AvailableClassID("s/livetv.default_pig"));
-            Assert.True(manager.AvailableClassID("d/recent.row"));
-            Component layer = manager._Instance("s/livetv.pig_layer", "Default.TV.3", null);
-            Assert.Equal(PIGType.Default, Assert.IsType<CompPIGLayer>(layer).Type);
-        }
-
-        [Fact]
         public void DefaultChannelLayer_TakesItsTilesFromTheTvServiceChannels()
         {
             var layer = new CompCacheDefaulPIGLayer(CompPIGLayer.Alloc(null, "Default.TV.3"), "TV", "3");

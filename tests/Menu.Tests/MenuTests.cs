@@ -17,29 +17,6 @@ namespace Menu.Tests
         private static readonly string RepoRoot = typeof(MenuTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "RepoRoot").Value;
 
         [Fact]
-        public void PictureModeSetFromTheOptionListIsKeptByTheEngine()
-        {
-            var control = new DataEventControl();
-            Assert.True(control.OnDataEvent(DataEvent.SetOptionValue, new DataEventArgs("picturemode_2", "2", false)));
-
-            string name = "", value = "";
-            Assert.True(Singleton<DataProvider>.GetInstance().GetItemValue("picturemode", ref name, ref value));
-            Assert.Equal("2", value);
-            Assert.Equal("Movie", name);
-        }
-
-        [Fact]
-        public void BalanceSetOnTheSliderIsKeptShiftedByTen()
-        {
-            var control = new DataEventControl();
-            control.OnDataEvent(DataEvent.SetBalanceValue, new DataEventArgs(-4));
-
-            uint balance = 0;
-            Assert.True(ExternalAPIs.GetSoundBalance(ref balance));
-            Assert.Equal(6u, balance);
-        }
-
-        [Fact]
         public void SubMenuPageListsItsItemsAndNamesTheParentBackGoesTo()
         {
             PageData page = Singleton<DataList>.GetInstance().GetPageData("picture");

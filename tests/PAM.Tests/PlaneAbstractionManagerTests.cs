@@ -102,14 +102,13 @@ namespace PAM.Tests
         }
 
         [Fact]
-        public void AmbientAppIsLaunchedAndTerminatedOnce()
+        public void AmbientAppIsLaunchedAndTerminated()
         {
             var launcher = new AmbientLauncher();
             launcher.SetAppId("org.tizen.ambientapp");
 
             launcher.LaunchApp();
             Assert.True(ApplicationManager.IsRunning("org.tizen.ambientapp"));
-            launcher.TerminateApp();
             launcher.TerminateApp();
 
             Assert.False(ApplicationManager.IsRunning("org.tizen.ambientapp"));

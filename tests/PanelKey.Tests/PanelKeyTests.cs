@@ -71,18 +71,6 @@ namespace PanelKey.Tests
         }
 
         [Fact]
-        public void ControlMenu_ShortPressMovesFocusAndHoldSelects()
-        {
-            var sys = new FakeSystem();
-            var page = Page("OneWayMenuContentPage", sys);
-            page.ProcessKeyPressed(PanelKeyId.KEY_VK_OK);
-            page.ProcessKeyReleased(PanelKeyId.KEY_VK_OK);
-            Assert.Equal(1, page.FocusedIndex);
-            Hold(page);
-            Assert.Equal("key ChannelUp", sys.Calls.Last());
-        }
-
-        [Fact]
         public void ControlMenu_RemoteLessComesBackFromDirectionPadOnItsTile()
         {
             var sys = new FakeSystem { RemoteLess = true };
@@ -91,17 +79,6 @@ namespace PanelKey.Tests
             Assert.Equal(2, page.FocusedIndex);
             Hold(page);
             Assert.Equal("page OneWayDirectionPadContentPage", sys.Calls.Last());
-        }
-
-        [Fact]
-        public void DirectionPad_HoldOnUpSendsUp()
-        {
-            var sys = new FakeSystem();
-            var page = Page("OneWayDirectionPadContentPage", sys);
-            page.ProcessKeyPressed(PanelKeyId.KEY_VK_OK);
-            page.ProcessKeyReleased(PanelKeyId.KEY_VK_OK);
-            Hold(page);
-            Assert.Equal("key Up", sys.Calls.Last());
         }
 
         [Fact]

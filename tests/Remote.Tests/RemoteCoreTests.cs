@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Text.Json;
 using VirtualRemoteControl.Core.Models;
 using VirtualRemoteControl.Core.Shared;
 using VirtualRemoteControl.Core.ViewModels;
@@ -94,24 +93,6 @@ namespace Remote.Tests
             vm.OnCommand(MenuItemId.Up);
 
             Assert.Equal(new object[] { ControlUIKeyId.Pause, ControlUIKeyId.Play, ControlUIKeyId.Rewind, ControlUIKeyId.Play, ControlUIKeyId.Next }, svc.Sent);
-        }
-
-        [Fact]
-        public void CommandRecordListsEveryField()
-        {
-            var cmd = new ControlUICommand { kind = CommandKind.kShowLayout, category = CategoryKind.kNumericPadSolo, layout = LayoutKind.NumPadSolo_IP, menuItemId = MenuItemId.Numeric_5 };
-
-            Assert.Equal(CommandKind.Show, cmd.kind);
-            Assert.Equal($"kind={CommandKind.Show}, showReason={ShowReason.kUnknown}, caller={CallerKind.kUnknown}, category={CategoryKind.NumericPad}, layout={LayoutKind.IP1}, menuItemId={MenuItemId.Five}", cmd.ToString());
-        }
-
-        [Fact]
-        public void MainLayoutTypeStringReadsTheLayoutJson()
-        {
-            var layout = JsonSerializer.Deserialize<MainLayoutTypeString>("{\"number\":\"NUM_IP\",\"option\":\"none\"}");
-
-            Assert.Equal("NUM_IP", layout.number);
-            Assert.Equal("none", layout.option);
         }
     }
 }

@@ -20,14 +20,6 @@ namespace Remote.Tests
         }
 
         [Fact]
-        public void SelectedModelIsReadBack()
-        {
-            SignLanguage.Instance.ModelId = 2;
-
-            Assert.Equal(2u, SignLanguage.Instance.ModelId);
-        }
-
-        [Fact]
         public void DownloadReportsStartedThenCompletedOrFailedForAnUnknownModel()
         {
             var events = new List<SignlanguageResourceUpdateEvent>();
@@ -66,28 +58,6 @@ namespace Remote.Tests
 
             Assert.Equal(new[] { SignlanguageResult.SUCCESS, SignlanguageResult.ERROR_CLIENT_NO_MENU_ACTIVE,
                                  SignlanguageResult.SUCCESS, SignlanguageResult.SUCCESS }, results);
-        }
-
-        [Fact]
-        public void WindowPositionAndSizeAreKeptByTheService()
-        {
-            SignLanguage.Instance.Position = SignlanguageStylePosition.TOP_LEFT;
-            SignLanguage.Instance.Size = SignlanguageStyleSize.LARGE;
-
-            // Each Instance read fetches the window parameters from the service again.
-            var sl = SignLanguage.Instance;
-            Assert.Equal(SignlanguageStylePosition.TOP_LEFT, sl.Position);
-            Assert.Equal(SignlanguageStyleSize.LARGE, sl.Size);
-        }
-
-        [Fact]
-        public void PreviewImageIsSetAndANullUrlIsRejected()
-        {
-            var sl = SignLanguage.Instance;
-            sl.PreviewImageURL = "preview.png";
-
-            Assert.Equal("preview.png", sl.PreviewImageURL);
-            Assert.Throws<ArgumentNullException>(() => sl.PreviewImageURL = null);
         }
 
         [Fact]

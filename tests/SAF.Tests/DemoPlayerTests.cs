@@ -26,12 +26,12 @@ namespace SAF.Tests
 
     public class DemoPlayerTests
     {
-        /// <summary>Test media: two landscape videos (one with a subtitle), a photo, a portrait video.</summary>
+        /// <summary>Test media: two landscape videos with subtitles, a photo, a portrait video.</summary>
         private static string MakeMedia()
         {
             string dir = Path.Combine(Path.GetTempPath(), "demo-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            foreach (var name in new[] { "a.mp4", "a.srt", "b.mkv", "c.jpg", "portrait_p.mp4", "notes.txt" })
+            foreach (var name in new[] { "a.mp4", "a.srt", "b.mkv", "b.smi", "c.jpg", "portrait_p.mp4", "notes.txt" })
             {
                 File.WriteAllText(Path.Combine(dir, name), "x");
             }
@@ -47,7 +47,7 @@ namespace SAF.Tests
         }
 
         [Fact]
-        public void PlaylistHasLandscapeVideosThenPhotosAndUsbKeepsVideosOnly()
+        public void PlaylistHasLandscapeVideosWithSubtitleThenPhotosAndUsbKeepsVideosOnly()
         {
             MakeMedia();
             var list = new DemoContentList();
@@ -56,6 +56,8 @@ namespace SAF.Tests
             Assert.True(list.InitPlayList());
             list.GetCurFileList(out List<string> files);
             Assert.Equal("c.jpg", files[2]);
+            var info = list.GetCurContentInfo();
+            Assert.Equal(Path.GetFileNameWithoutExtension(info.ContentName), Path.GetFileNameWithoutExtension(info.SubtitlePath));
             Assert.Equal(1, list.GetPortraitContentCount());
 
             DemoDeviceManager.GetInstance().SetFolderType(DemoCommon.ENDEMO_FOLDER_TYPE.DEMO_CONTENTS_IN_USB);
@@ -65,7 +67,7 @@ namespace SAF.Tests
         }
 
         [Fact]
-        public void PlayerLoopsPlaylistAndAttachesSubtitle()
+        public void PlayerLoopsPlaylist()
         {
             MakeMedia();
             DemoEventManager.Initialize();

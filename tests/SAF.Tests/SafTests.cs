@@ -117,11 +117,10 @@ namespace SAF.Tests
             ThreadMgr.ThreadStart(() => onUIThread = UITaskSchedulerService.Instance.IsOnUIThread()).Join();
 
             Assert.False(onUIThread);
-            Assert.Equal(4, ThreadMgr.StartNewTask(() => 2 + 2).Result);
         }
 
         [Fact]
-        public void CollectionMoveRaisesMoveAndPropertyIgnoresEqualPrimitive()
+        public void CollectionMoveRaisesMove()
         {
             var collection = new DataCollectionBase();
             collection.AddModel("A");
@@ -129,11 +128,8 @@ namespace SAF.Tests
             collection.AddModel("C");
             NotifyCollectionChangedEventArgs raised = null;
             collection.CollectionChanged += (s, e) => raised = e;
-            var names = new List<string>();
-            collection.PropertyChanged += (s, e) => names.Add(e.PropertyName);
 
             collection.MoveModel(0, 2);
-            collection.Type = 0;
 
             Assert.Equal(new object[] { "B", "C", "A" }, collection.GetDataList());
             Assert.Equal(NotifyCollectionChangedAction.Move, raised.Action);

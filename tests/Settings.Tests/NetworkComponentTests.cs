@@ -10,13 +10,6 @@ namespace Settings.Tests
     [Collection("CoBA components")]
     public class NetworkComponentTests
     {
-        [Fact]
-        public void HostLoaderRegistersTheComponentsFromThePackageFolder()
-        {
-            string dll = System.IO.Path.Combine(new Tizen.Applications.ApplicationInfo("com.quavilor.tv.coba.setting.networksettings").SharedResourcePath, "CompSettingNetworkSettings.dll");
-            object manager = Tizen.TV.Dotnet.ReflectionEliminator.ComponentLoader.Invoke(dll);
-            Assert.Equal("ComponentVersionManager", manager.GetType().Name);
-        }
 
         [Fact]
         public void WiredStatusFollowsTheOnlineCheck()

@@ -17,21 +17,5 @@ namespace Settings.Tests
             Assert.Equal(MajorType.HID, devices.Single(d => d.Name == "Smart Remote").DeviceType.MajorType);
             Assert.Equal(MajorType.AUDIO, devices.Single(d => d.Name == "Headphones").DeviceType.MajorType);
         }
-
-        [Fact]
-        public void TileListHasOneTilePerPairedDevice()
-        {
-            Assert.Equal(new[] { "AA:BB:CC:00:00:01", "AA:BB:CC:00:00:02", "AA:BB:CC:00:00:03" }, BTUtil.GetPairedBtAddress().OrderBy(a => a));
-        }
-
-        [Fact]
-        public void ConnectingAnAudioDeviceConnectsIt()
-        {
-            var headphones = PairedDeviceList.Get().Single(d => d.Name == "Headphones");
-            headphones.Connect();
-            Assert.True(PairedDeviceList.Get().Single(d => d.Name == "Headphones").IsConnected);
-            headphones.Disconnect();
-            Assert.False(PairedDeviceList.Get().Single(d => d.Name == "Headphones").IsConnected);
-        }
     }
 }

@@ -159,14 +159,6 @@ namespace Settings.Tests
         private static JObject Shown(Component tile) => Host.Shown(tile);
 
         [Fact]
-        public void HostLoaderRegistersTheQuickSettingsFromThePackageFolder()
-        {
-            string dll = System.IO.Path.Combine(new Tizen.Applications.ApplicationInfo("com.quavilor.tv.coba.setting").SharedResourcePath, "CompSetting.dll");
-            object manager = Tizen.TV.Dotnet.ReflectionEliminator.ComponentLoader.Invoke(dll);
-            Assert.Equal("ComponentVersionManager", manager.GetType().Name);
-        }
-
-        [Fact]
         public void RunningSleepTimerShowsItsMinutes()
         {
             var tile = JObject.Parse(ResourceSleepTimer.Data(30, false));

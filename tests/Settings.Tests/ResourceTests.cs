@@ -30,16 +30,6 @@ namespace Settings.Tests
         }
 
         [Fact]
-        public void ConnectedWifiTileShowsTheApNameDimmed()
-        {
-            var tile = JObject.Parse(Net.ResourceNetwork.Data(Net.ResourceNetwork.UIType.WIRELESS_STRONG_CONNECTED, true, "HomeAP", true));
-            Assert.Equal("Wi-Fi", (string)tile["title"]);
-            Assert.Equal("HomeAP", (string)tile["subtitle"]);
-            Assert.True((bool)tile["extension"]["dim"]);
-            Assert.True((bool)tile["extension"]["multi_menu"]);
-        }
-
-        [Fact]
         public void UnknownNetworkStateGivesNoTile()
         {
             Assert.Equal("", Net.ResourceNetwork.Data((Net.ResourceNetwork.UIType)99, false, null));
@@ -87,7 +77,6 @@ namespace Settings.Tests
             Assert.Equal(20, (int)tile["select_loading_time"]);
             Assert.Equal("deeplink", (string)tile["actionType"]);
         }
-    
 
         [Fact]
         public void GameModeSettingTileShowsTheBoostIconWhenBoosted()

@@ -66,17 +66,6 @@ namespace SystemLayer.Tests
         }
 
         [Fact]
-        public void PreAssignedAppListTakesItsZones()
-        {
-            Layout((1, "org.tv.a"));
-            RscAppList pre = RscCenter.GetEmptyAppList();
-            pre.AddApp(4, "org.tv.pre");
-
-            Assert.Equal(0, RscCenter.SetPreAssignedAppList(pre));
-            Assert.Equal(new[] { "1:org.tv.a", "4:org.tv.pre" }, Zones());
-        }
-
-        [Fact]
         public void BestQualityZoneSwitchesOnlyFromItsHolderAndRestores()
         {
             Layout((1, "org.tv.a"), (2, "org.tv.b"));

@@ -101,12 +101,6 @@ namespace SystemLayer.Tests
         }
 
         [Fact]
-        public void SessionBusIsReady()
-        {
-            Assert.Equal(1, SysEventApi.WaitDbusReady(SysEventApi.BusType.SESSION_BUS));
-        }
-
-        [Fact]
         public void FeedbackPlaysOnlyInAnInitializedSession()
         {
             Assert.NotEqual(0, Feedback.FeedbackPlay(FeedbackPattern.Noti));

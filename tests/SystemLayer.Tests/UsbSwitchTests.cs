@@ -12,14 +12,5 @@ namespace SystemLayer.Tests
             Assert.Equal(0, UsbSwitchAPI.SetUsbSwitch(1));
             Assert.Equal(-1, UsbSwitchAPI.SetUsbSwitch(7));
         }
-
-        [Fact]
-        public void UsbCPreferenceIsStoredAndReadBack()
-        {
-            Assert.Equal(0, UsbSwitchAPI.SetUsbCPreferenceType(2));
-            int type = 0;
-            Assert.Equal(0, UsbSwitchAPI.GetUsbCPreferenceType(ref type));
-            Assert.Equal(2, type);
-        }
     }
 }

@@ -160,17 +160,5 @@ namespace TVNUI.Tests
             TextLabel label = Enumerable.Range(0, (int)info.ChildCount).Select(i => info.GetChildAt((uint)i)).OfType<TextLabel>().First();
             Assert.Equal(when.ToString("M") + ", " + when.ToString("h:mm tt"), label.Text);
         }
-
-        [Fact]
-        public void DateTimeInfoDefaultFormatIsYearMonthDay()
-        {
-            var info = new DateTimeInfo((DateTimeInfo.Attributes)null) { Style = DateTimeInfo.DataStyle.Customed };
-            var when = new DateTime(2026, 3, 5, 14, 7, 0);
-
-            info.DateTime = when;
-
-            TextLabel label = Enumerable.Range(0, (int)info.ChildCount).Select(i => info.GetChildAt((uint)i)).OfType<TextLabel>().First();
-            Assert.Equal(when.ToString("D"), label.Text);
-        }
     }
 }

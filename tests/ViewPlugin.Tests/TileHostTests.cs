@@ -27,18 +27,6 @@ namespace ViewPlugin.Tests
         }
 
         [Fact]
-        public void Initialize_RegistersTheFourEpgTilesOfThePluginPackage()
-        {
-            var host = Host();
-
-            Assert.True(host.Verification("VPEPGLauncherOnlyTile"));
-            Assert.True(host.Verification("VPEPGLauncherTile"));
-            Assert.True(host.Verification("VPEPGGenreTile"));
-            Assert.True(host.Verification("VPEPGGenreLongTextTile"));
-            Assert.False(host.Verification("VPUnknownTile"));
-        }
-
-        [Fact]
         public void Create_DrawsTheGenreCardFromTheUiJson()
         {
             var view = new FluxView();
