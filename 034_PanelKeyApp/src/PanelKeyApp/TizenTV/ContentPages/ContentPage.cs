@@ -17,6 +17,7 @@ namespace PanelKeyApp.TizenTV.ContentPages
         protected readonly INavigation _navi;
         protected readonly ITimer _durationTimer = new TizenTVTimer();
         private readonly uint _durationInMs;
+        private bool _isPressed;
 
         protected ContentPage(ILogger logger, ISystemInfoManager sysMgr, ITtsService tts, INavigation navi, uint durationInMs)
         {
@@ -58,6 +59,7 @@ namespace PanelKeyApp.TizenTV.ContentPages
         public void ProcessKeyPressed(PanelKeyId keyId)
         {
             _logger.Info($"{keyId}");
+            _isPressed = true;
             StartDurationTimer();
             OnKeyPressed(keyId);
         }
@@ -65,7 +67,11 @@ namespace PanelKeyApp.TizenTV.ContentPages
         public void ProcessKeyReleased(PanelKeyId keyId)
         {
             _logger.Info($"{keyId}");
-            OnKeyReleased(keyId);
+            // The release of a key pressed before this page was shown (held to open it) is not this page's.
+            if (_isPressed)
+            {
+                OnKeyReleased(keyId);
+            }
         }
 
         public virtual void OnWindowRotated()
