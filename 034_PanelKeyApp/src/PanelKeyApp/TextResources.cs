@@ -34,7 +34,10 @@ namespace PanelKeyAppTextResource
         public static string TV_SID_NOT_AVAILABLE => "Not available.";
         public static string TV_SID_PANEL_KEY_LOCKED => "The control buttons are locked.";
         public static string TV_SID_MOVE_SELECT => "Up/Down/Left/Right: Move, Press: Select";
-        public static string TV_SID_CHANNEL_VOLUME => "Up/Down: Channel, Left/Right: Volume";
+        public static string TV_SID_UP_DOWN_CHANNEL => "Up/Down: Channel";
+        public static string TV_SID_LEFT_RIGHT_VOLUME => "Left/Right: Volume";
+        public static string TV_SID_MOVE => "Up/Down/Left/Right: Move";
+        public static string TV_SID_PRESS_SELECT => "Press: Select";
         public static string TV_SID_PRESS_MENU => "Press: Menu";
     }
 }

@@ -32,6 +32,7 @@ namespace PanelKeyApp.TizenTV.ContentPages
                 "OneWayDirectionPadContentPage" => new OneWayDirectionPadContentPage(_logger, _sysMgr, _tts, _navi),
                 "OneWayLockContentPage" => new OneWayLockContentPage(_logger, _sysMgr, _tts, _navi),
                 "FiveWayGuidanceContentPage" => new FiveWayGuidanceContentPage(_logger, _sysMgr, _tts, _navi),
+                "FiveWayMenuContentPage" => new FiveWayMenuContentPage(_logger, _sysMgr, _tts, _navi),
                 "FiveWayLockContentPage" => new FiveWayLockContentPage(_logger, _sysMgr, _tts, _navi),
                 "FiveWayGuidanceInvisibleContentPage" => new FiveWayGuidanceInvisibleContentPage(_logger, _sysMgr, _tts, _navi, false),
                 "FiveWayUIGuidanceInvisibleContentPage" => new FiveWayGuidanceInvisibleContentPage(_logger, _sysMgr, _tts, _navi, true),

@@ -12,14 +12,14 @@ namespace PanelKeyApp.TizenTV.ContentPages
     /// monitor, monitor, TV); Left/Right move the focus, Enter runs the focused item, Back closes.
     /// It stays 10000 ms after the last key.
     /// </summary>
-    public class FiveWayGuidanceContentPage : ContentPage
+    public class FiveWayMenuContentPage : ContentPage
     {
         private RootLayout _view;
         private readonly List<Component> _tiles = new List<Component>();
         private readonly List<MenuItemId> _items = new List<MenuItemId>();
         private int _focusedIndex;
 
-        public FiveWayGuidanceContentPage(ILogger logger, ISystemInfoManager sysMgr, ITtsService tts, INavigation navi)
+        public FiveWayMenuContentPage(ILogger logger, ISystemInfoManager sysMgr, ITtsService tts, INavigation navi)
             : base(logger, sysMgr, tts, navi, 10000)
         {
         }
@@ -144,8 +144,8 @@ namespace PanelKeyApp.TizenTV.ContentPages
     /// </summary>
     public class FiveWayGuidanceInvisibleContentPage : ContentPage
     {
-        private readonly bool _isUI;
-        private FiveWayInvisibleView _view;
+        protected readonly bool _isUI;
+        protected RootLayout _view;
 
         public FiveWayGuidanceInvisibleContentPage(ILogger logger, ISystemInfoManager sysMgr, ITtsService tts, INavigation navi, bool isUI)
             : base(logger, sysMgr, tts, navi, 3000)
@@ -209,8 +209,36 @@ namespace PanelKeyApp.TizenTV.ContentPages
                     }
                     break;
                 case PanelKeyId.Enter:
-                    _navi.SwitchTo("FiveWayGuidanceContentPage");
+                    _navi.SwitchTo("FiveWayMenuContentPage");
                     break;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The five-way start guide: what the panel keys do now (with an OSD up: move and select; else
+    /// channel where the source has channels, volume and the menu). The keys work as on the invisible page.
+    /// </summary>
+    public class FiveWayGuidanceContentPage : FiveWayGuidanceInvisibleContentPage
+    {
+        public FiveWayGuidanceContentPage(ILogger logger, ISystemInfoManager sysMgr, ITtsService tts, INavigation navi)
+            : base(logger, sysMgr, tts, navi, sysMgr.IsOsdDisplaying())
+        {
+        }
+
+        protected override void OnCreate()
+        {
+            if (_isUI)
+            {
+                _view = new GuidanceForPanelButtonsUIEx { Hint1Text = Resources.TV_SID_MOVE, Hint2Text = Resources.TV_SID_PRESS_SELECT };
+            }
+            else if (_sysMgr.CanChangeChannel())
+            {
+                _view = new GuidanceForPanelButtonsSourceEx { Hint1Text = Resources.TV_SID_UP_DOWN_CHANNEL, Hint2Text = Resources.TV_SID_LEFT_RIGHT_VOLUME, Hint3Text = Resources.TV_SID_PRESS_MENU };
+            }
+            else
+            {
+                _view = new GuidanceForPanelButtonsSourcePCEx { Hint2Text = Resources.TV_SID_LEFT_RIGHT_VOLUME, Hint3Text = Resources.TV_SID_PRESS_MENU };
             }
         }
     }
