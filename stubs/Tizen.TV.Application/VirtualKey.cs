@@ -1,10 +1,11 @@
 // Stand-in for the TV platform's virtual key injection (Tizen.TV.Application.Window.VirtualKey, KeyCode,
 // ActionType): an application sends a key as if the named input device had pressed it. An injection is printed
-// as one line "key: <name>" ("key: <name> down" / "up" for a half press) and delivered to this program's NUI
-// window as the toolkit delivers a remote key (key down, then key up; focused view first), on the host loop's
-// next turn (at once when no loop runs). Key codes are the X keycodes for the keys a keyboard has (22 BackSpace,
-// 36 Return, 111 Up ...) and codes from 600 on for the TV's own keys; a code not in the table is delivered with
-// the code as its name.
+// as one line "key: <name>" ("key: <name> down" / "up" for a half press) and goes to the focused window: this
+// program's NUI window, as the toolkit delivers a remote key (key down, then key up; focused view first), on the
+// host loop's next turn (at once when no loop runs); a window that does not accept the focus (an overlay such as
+// the on-screen remote) does not get it back: the key goes to the app under it, which is not here. Key codes are
+// the X keycodes for the keys a keyboard has (22 BackSpace, 36 Return, 111 Up ...) and codes from 600 on for the
+// TV's own keys; a code not in the table is delivered with the code as its name.
 using System;
 using System.Collections.Generic;
 using global::Tizen.NUI;
@@ -117,6 +118,10 @@ namespace Tizen.TV.Application.Window
             bool down = action != ActionType.KeyUp;
             bool up = action != ActionType.KeyDown;
             Console.WriteLine("key: " + name + (down && up ? "" : down ? " down" : " up"));
+            if (!global::Tizen.NUI.Window.Instance.IsFocusAcceptable())
+            {
+                return;
+            }
             PlatformEvents.Deliver(() =>
             {
                 if (down)
