@@ -66,6 +66,7 @@ namespace PanelKey.Tests
             var sys = new FakeSystem { RemoteLess = true };
             var page = new ContentPageFactory(sys, sys, sys, sys).CreateContentPage("OneWayMobileRemoteGuidePage");
             page.Show();
+            page.ProcessKeyPressed(PanelKeyId.KEY_VK_OK);
             page.ProcessKeyReleased(PanelKeyId.KEY_VK_OK);
             Assert.Contains("quit", sys.Calls);
         }
@@ -119,8 +120,11 @@ namespace PanelKey.Tests
             var sys = new FakeSystem { FiveWay = true };
             var factory = new ContentPageFactory(sys, sys, sys, sys);
             var plain = factory.CreateContentPage("FiveWayGuidanceInvisibleContentPage");
-            plain.ProcessKeyReleased(PanelKeyId.Right);
-            plain.ProcessKeyReleased(PanelKeyId.Down);
+            foreach (var key in new[] { PanelKeyId.Right, PanelKeyId.Down })
+            {
+                plain.ProcessKeyPressed(key);
+                plain.ProcessKeyReleased(key);
+            }
             var ui = factory.CreateContentPage("FiveWayUIGuidanceInvisibleContentPage");
             ui.ProcessKeyPressed(PanelKeyId.Up);
             Assert.Equal(new[] { "key VolumeUp", "key ChannelDown", "press Up" }, sys.Calls);
@@ -130,11 +134,27 @@ namespace PanelKey.Tests
         public void FiveWayMenu_RightThenEnterRunsSecondItem()
         {
             var sys = new FakeSystem { FiveWay = true };
-            var page = new ContentPageFactory(sys, sys, sys, sys).CreateContentPage("FiveWayGuidanceContentPage");
+            var page = new ContentPageFactory(sys, sys, sys, sys).CreateContentPage("FiveWayMenuContentPage");
             page.Show();
+            page.ProcessKeyPressed(PanelKeyId.Right);
             page.ProcessKeyReleased(PanelKeyId.Right);
+            page.ProcessKeyPressed(PanelKeyId.Enter);
             page.ProcessKeyReleased(PanelKeyId.Enter);
             Assert.Equal(new[] { "source app", "quit" }, sys.Calls.TakeLast(2));
+        }
+
+        [Fact]
+        public void FiveWayStartGuide_ShowsTheGuideOfWhatTheKeysDoNowAndEnterOpensTheMenu()
+        {
+            object Guide(FakeSystem sys) => new ContentPageFactory(sys, sys, sys, sys).CreateContentPage("FiveWayGuidanceContentPage").GetLayout();
+            Assert.IsType<GuidanceForPanelButtonsUIEx>(Guide(new FakeSystem { FiveWay = true, Osd = true }));
+            Assert.IsType<GuidanceForPanelButtonsSourcePCEx>(Guide(new FakeSystem { FiveWay = true, Channel = false }));
+            var tv = new FakeSystem { FiveWay = true };
+            var page = new ContentPageFactory(tv, tv, tv, tv).CreateContentPage("FiveWayGuidanceContentPage");
+            Assert.IsType<GuidanceForPanelButtonsSourceEx>(page.GetLayout());
+            page.ProcessKeyPressed(PanelKeyId.Enter);
+            page.ProcessKeyReleased(PanelKeyId.Enter);
+            Assert.Equal("page FiveWayMenuContentPage", tv.Calls.Last());
         }
 
         [Fact]
@@ -160,6 +180,37 @@ namespace PanelKey.Tests
             var tiles = Window.Instance.GetDefaultLayer().Children.OfType<ControlMenuForScreenEx>().Last().ImageTiles;
             navigation.Destroy();
             Assert.True(tiles[1].HasFocus());
+        }
+
+        [Fact]
+        public void Navigation_HoldOnMobileRemoteOpensTheQrPageWhichKeepsItsImageAndTheRelease()
+        {
+            var sys = new FakeSystem { RemoteLess = true };
+            var navigation = new TizenTVNavigation(sys, sys);
+            string folder = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = "/"; // the working folder the device gives the app
+            try
+            {
+                navigation.Create();
+                navigation.SwitchTo("OneWayMenuContentPage");
+                void Feed(Key.StateType state) => Window.Instance.FeedKey(new Key("XF86PanelEnter", "", (int)PanelKeyIdConverter.XF86PanelEnter, 0, 0, state) { DeviceName = "5-way function" });
+                Feed(Key.StateType.Down);
+                Feed(Key.StateType.Up);
+                Feed(Key.StateType.Down);
+                for (var until = DateTime.UtcNow.AddSeconds(30); DateTime.UtcNow < until && !Window.Instance.GetDefaultLayer().Children.OfType<MobileRemoteGuideEx>().Any();)
+                {
+                    HostLoop.RunPending();
+                    System.Threading.Thread.Sleep(10);
+                }
+                Feed(Key.StateType.Up);
+                Assert.DoesNotContain("quit", sys.Calls);
+                Assert.Contains("remoteless://", File.ReadAllText("tmp/mr_qr.png"));
+                navigation.Destroy();
+            }
+            finally
+            {
+                Environment.CurrentDirectory = folder;
+            }
         }
 
         [Fact]

@@ -159,6 +159,15 @@ namespace Remote.Tests
         }
 
         [Fact]
+        public void NumberPadArrowKeyGoesToTheAppUnderTheRemoteNotToThePad()
+        {
+            Process("type=NUM_IP");
+            Press("Right", "Right", "Right", "Right", "Right", "Right");
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(Press("Return", "Return"), "key: Left").Count);
+            Process("cmd=hide");
+        }
+
+        [Fact]
         public void ColorPadSendsColourKeyOfDirection()
         {
             Process("type=color");
