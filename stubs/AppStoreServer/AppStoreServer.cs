@@ -2,7 +2,7 @@
 // (GET /store/conf/builtin/v1/checkversion?...) and for the versions of one app
 // (GET /apps/internal/<id>/support/versions). It listens on 127.0.0.1 only, on the port given, and
 // answers from a JSON file of app records: [{"id","packageId","version","targetGroupTag","bgUpdateMode",
-// "versions":[..]}, ...]. The list reply carries an ETag (the file's content hash) and is 304 when the
+// "versions":[..]}, ...]. Every reply carries an ETag (the file's content hash); the list reply is 304 when the
 // request's If-None-Match equals it. A refusing server answers every request 403 with
 // {"rsp":{"stat":"fail","err":{"code":"403","msg":"..."}}}.
 //   dotnet run --project stubs/AppStoreServer -- <port> <apps.json> [refuse]
@@ -70,17 +70,17 @@ namespace AppStoreServer
             string path = context.Request.Url.AbsolutePath;
             Requests.Enqueue(context.Request.Url.PathAndQuery);
             Console.Error.WriteLine("AppStoreServer: GET " + context.Request.Url.PathAndQuery);
+            string text = File.ReadAllText(appsFile);
+            JsonArray apps = JsonNode.Parse(text).AsArray();
+            string eTag = "\"" + Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(text))) + "\"";
+            context.Response.AddHeader("ETag", eTag);
             if (Refuse)
             {
                 Write(context, 403, Fail("403", "request refused by the store"));
                 return;
             }
-            string text = File.ReadAllText(appsFile);
-            JsonArray apps = JsonNode.Parse(text).AsArray();
             if (path == "/store/conf/builtin/v1/checkversion")
             {
-                string eTag = "\"" + Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(text))) + "\"";
-                context.Response.AddHeader("ETag", eTag);
                 if (context.Request.Headers["If-None-Match"] == eTag)
                 {
                     context.Response.StatusCode = 304;

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
 using AppStoreServer;
 using Xunit;
 
@@ -23,8 +24,8 @@ namespace AppInfo.Tests
             return file;
         }
 
-        /// <summary>Runs the viewer with the input lines; the screens it printed.</summary>
-        private static string RunViewer(string input)
+        /// <summary>Runs the viewer with the input lines; the screens it printed (its log lines into log).</summary>
+        private static string RunViewer(string input, StringBuilder log = null)
         {
             var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "AppInfoViewer.dll"))
             {
@@ -34,12 +35,13 @@ namespace AppInfo.Tests
                 WorkingDirectory = AppContext.BaseDirectory,
             };
             using Process process = Process.Start(start);
-            process.ErrorDataReceived += (s, e) => { };
+            process.ErrorDataReceived += (s, e) => log?.AppendLine(e.Data);
             process.BeginErrorReadLine();
             process.StandardInput.Write(input);
             process.StandardInput.Close();
             string output = process.StandardOutput.ReadToEnd();
             Assert.True(process.WaitForExit(60000));
+            process.WaitForExit();
             return output;
         }
 
@@ -68,11 +70,24 @@ namespace AppInfo.Tests
         public void ShowsTheErrorWhenTheServerRefuses()
         {
             using var server = new StoreServer(Port, AppsFile()) { Refuse = true };
-            string screen = LastScreen(RunViewer("wait 3000\nGreen\n"));
+            var log = new StringBuilder();
+            string screen = LastScreen(RunViewer("wait 3000\nGreen\n", log));
 
             Assert.Contains("text=\"Network is not connected\"", screen);
             Assert.Contains("[ total: 0 Packages", screen);
             Assert.NotEmpty(server.Requests);
+            // The code reads the refusal's body: the store's "fail" with its code and message.
+            Assert.Contains("Response status is 'fail'. code: 403, message: request refused by the store", log.ToString());
+        }
+
+        [Fact]
+        public void BlueListsTheInstalledWebAppWithTheWebAppServicesData()
+        {
+            // Package newsreader (stubs/Tizen.Applications/packages.txt) is web app 3201000000001 (stubs/native/was-apps.ini).
+            string screen = LastScreen(RunViewer("wait 3000\nBlue\n"));
+
+            Assert.Contains("text=\"newsreader | News Reader | NewsReader | 1.2.0 |", screen);
+            Assert.Contains("[ total: 1 Packages ( dotnet: 1 / capp: 0 ) ] - WAS list", screen);
         }
     }
 }
