@@ -318,6 +318,10 @@ namespace Tizen.TV.Multimedia.ContentService
                 json["PLAY_COUNT"] = played;
                 json["CHANNEL_NAME"] = "";
                 json["CHANNEL_NUM"] = "";
+                // No channel is known here (type unknown, -1); a recording's date is the day (yyyyMMdd).
+                json["CHANNEL_TYPE"] = -1;
+                json["INCOMPLETE_REASON"] = "None";
+                json["MODIFIED_MONTH"] = Modified.ToString("yyyyMMdd");
             }
             return json;
         }

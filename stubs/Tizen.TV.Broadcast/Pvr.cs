@@ -1,6 +1,7 @@
 // Stand-in for the TV's recorder service (Tizen.TV.Broadcast.Pvr, Tizen.TV.Broadcast.Pvr.Types): callbacks for
 // recording events and the recorded-file queries. No recorder exists here: callbacks are kept and raised only by
-// Notify(); a file is a recording only when it ends in ".pvr" (then it is unlocked, unrated, recorded here).
+// Notify(); a file is a recording only when it ends in ".srf", the type My Contents lists (then it is unlocked,
+// unrated, recorded here).
 using System;
 using System.Collections.Generic;
 using Tizen.TV.Broadcast.Pvr.Types;
@@ -54,7 +55,7 @@ namespace Tizen.TV.Broadcast.Pvr
 
         public static UtilAPI GetInstance() => instance;
 
-        private static bool IsRecording(string path) => path != null && path.EndsWith(".pvr", StringComparison.OrdinalIgnoreCase);
+        private static bool IsRecording(string path) => path != null && path.EndsWith(".srf", StringComparison.OrdinalIgnoreCase);
 
         public int GetPvrFileInfo(string path, ref PvrFileInfo info)
         {

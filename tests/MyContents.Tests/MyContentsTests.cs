@@ -71,6 +71,9 @@ namespace MyContents.Tests
                 Assert.Contains("TextLabel \"MainText\" text=\"" + name + "\"", screen);
             }
             Assert.Contains("MCAllContentThumbnailView \"Item0-0\" [focused]", screen);
+            // The photo's tile (from its view to its name) shows the thumbnail made of it.
+            string tile = screen.Substring(0, screen.IndexOf("text=\"c_photo.jpg\""));
+            Assert.Contains("image=\"/opt/usr/home/owner/share/mycontents_temp/", tile.Substring(tile.LastIndexOf("ThumbnailView")));
         }
 
         [Fact]
@@ -120,6 +123,17 @@ namespace MyContents.Tests
             Assert.DoesNotContain("d_rec.srf", files);
             Assert.Contains("c_photo.jpg", files);
             Assert.DoesNotContain("text=\"d_rec\"", LastScreen(output));
+        }
+
+        [Fact]
+        public void InformationOnARecordingOpensItsDetails()
+        {
+            string output = Run("wait 1500\nRight\nRight\nRight\nRight\nhold Return 1200\nReturn\nwait 500\n",
+                new[] { "d_rec.srf" }, "com.quavilor/featureconf/pvr.pvr_support=true");
+            Assert.Contains("TextLabel \"Text\" text=\"Information\"", LastScreen(output));
+            Assert.Contains("text=\"Title: d_rec\"", LastScreen(output));
+            // The recorder knows the file as a recording (its retention query answers).
+            Assert.Contains("IsThisWholeFileExceededRetentionLimit result: [0]", output);
         }
 
         [Fact]

@@ -460,7 +460,12 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class ImageTileBottom
     {
-        public string MainImageResourceURL { get; set; }
+        /// <summary>The picture of the preset's MainImage.</summary>
+        public string MainImageResourceURL
+        {
+            get => (GetElement("MainImage") as ImageBox)?.ResourceUrl;
+            set { if (GetElement("MainImage") is ImageBox image) image.ResourceUrl = value; }
+        }
         /// <summary>The icons of the info tray over the picture.</summary>
         public List<string> InfoTrayResourceURLList { get; set; }
         public bool CheckBoxVisibility { get; set; }

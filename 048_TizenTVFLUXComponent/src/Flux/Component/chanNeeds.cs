@@ -330,6 +330,8 @@ namespace Tizen.TV.FLUX.Component
         {
             Add(title);
             Add(message);
+            elements["Title"] = title;
+            elements["Message"] = message;
         }
 
         public event EventHandler<ButtonEventArgs> ButtonEvent;
