@@ -1,10 +1,13 @@
 // Stand-in for the platform's media player (Tizen.Multimedia.Player and its sources, display and events).
 // It keeps the player's states over a source path or URI without decoding anything: PrepareAsync checks that a
 // local file exists (the platform's "no such file" error otherwise), the play position is the time spent
-// playing, and Start/Pause/Stop move the states as the platform does.
+// playing, and Start/Pause/Stop move the states as the platform does. The length is read from an MP4/MOV header
+// (moov/mvhd), else taken from the setting TV_PLAYER_LENGTH_MS (milliseconds); a played item whose position reaches
+// its length raises PlaybackCompleted (on a worker thread, as the platform does); with no length it plays on.
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Tizen.Multimedia
@@ -53,8 +56,10 @@ namespace Tizen.Multimedia
     public class StreamInfo
     {
         internal StreamInfo() { }
-        /// <summary>The duration in milliseconds; 0 as nothing is decoded.</summary>
-        public int GetDuration() => 0;
+        internal int Duration;
+
+        /// <summary>The duration in milliseconds; 0 when no length is known.</summary>
+        public int GetDuration() => Duration;
     }
 
     public class PlayerErrorOccurredEventArgs : EventArgs
@@ -81,6 +86,7 @@ namespace Tizen.Multimedia
         private readonly Stopwatch playing = new Stopwatch();
         private int startPosition;
         private MediaSource source;
+        private Timer ending;
 
         public event EventHandler<EventArgs> PlaybackCompleted;
         public event EventHandler<PlaybackInterruptedEventArgs> PlaybackInterrupted;
@@ -116,6 +122,7 @@ namespace Tizen.Multimedia
             BufferingProgressChanged?.Invoke(this, new BufferingProgressChangedEventArgs(100));
             State = PlayerState.Ready;
             startPosition = 0;
+            StreamInfo.Duration = ReadLength(path);
             return Task.CompletedTask;
         }
 
@@ -123,6 +130,7 @@ namespace Tizen.Multimedia
         {
             playing.Reset();
             State = PlayerState.Idle;
+            ScheduleEnd();
         }
 
         public void Start()
@@ -130,6 +138,7 @@ namespace Tizen.Multimedia
             RequireState(PlayerState.Ready, PlayerState.Paused, PlayerState.Playing);
             playing.Start();
             State = PlayerState.Playing;
+            ScheduleEnd();
         }
 
         public void Pause()
@@ -137,6 +146,7 @@ namespace Tizen.Multimedia
             RequireState(PlayerState.Playing, PlayerState.Paused);
             playing.Stop();
             State = PlayerState.Paused;
+            ScheduleEnd();
         }
 
         public void Stop()
@@ -145,6 +155,7 @@ namespace Tizen.Multimedia
             playing.Reset();
             startPosition = 0;
             State = PlayerState.Ready;
+            ScheduleEnd();
         }
 
         /// <summary>The play position in milliseconds: where playback started plus the time spent playing.</summary>
@@ -160,6 +171,7 @@ namespace Tizen.Multimedia
             {
                 playing.Start();
             }
+            ScheduleEnd();
             return Task.CompletedTask;
         }
 
@@ -167,6 +179,66 @@ namespace Tizen.Multimedia
         {
             playing.Reset();
             State = PlayerState.Idle;
+            ScheduleEnd();
+        }
+
+        /// <summary>While playing, PlaybackCompleted is due when the position reaches the length.</summary>
+        private void ScheduleEnd()
+        {
+            ending?.Dispose();
+            ending = null;
+            if (State == PlayerState.Playing && StreamInfo.Duration > 0)
+            {
+                Timer timer = null;
+                timer = ending = new Timer(_ => { if (ending == timer) PlaybackCompleted?.Invoke(this, EventArgs.Empty); });
+                timer.Change(Math.Max(0, StreamInfo.Duration - GetPlayPosition()), Timeout.Infinite);
+            }
+        }
+
+        /// <summary>The length in milliseconds from an MP4/MOV file's moov/mvhd box, else the setting.</summary>
+        private static int ReadLength(string path)
+        {
+            try
+            {
+                using var file = new BinaryReader(File.OpenRead(path));
+                for (long end = file.BaseStream.Length; file.BaseStream.Position + 8 <= end;)
+                {
+                    long at = file.BaseStream.Position, size = Number(file, 4);
+                    string type = global::System.Text.Encoding.ASCII.GetString(file.ReadBytes(4));
+                    if (type == "mvhd")
+                    {
+                        int version = file.ReadByte();
+                        file.ReadBytes(version == 1 ? 19 : 11);
+                        long scale = Number(file, 4);
+                        return (int)(Number(file, version == 1 ? 8 : 4) * 1000 / scale);
+                    }
+                    if (type == "moov")
+                    {
+                        end = at + size;
+                        continue;
+                    }
+                    if (size < 8)
+                    {
+                        break;
+                    }
+                    file.BaseStream.Position = at + size;
+                }
+            }
+            catch (Exception)
+            {
+            }
+            int.TryParse(Environment.GetEnvironmentVariable("TV_PLAYER_LENGTH_MS"), out int length);
+            return length;
+        }
+
+        private static long Number(BinaryReader file, int bytes)
+        {
+            long number = 0;
+            foreach (byte b in file.ReadBytes(bytes))
+            {
+                number = number << 8 | b;
+            }
+            return number;
         }
 
         private void RequireState(params PlayerState[] states)

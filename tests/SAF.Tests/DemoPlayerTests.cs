@@ -86,6 +86,30 @@ namespace SAF.Tests
         }
 
         [Fact]
+        public void VideoEndsAfterItsLengthAndTheNextItemPlays()
+        {
+            // Both videos (the playlist's first items) get an MP4 header (moov/mvhd) of 0.2 s: time scale 1000, duration 200.
+            string dir = MakeMedia();
+            foreach (var name in new[] { "a.mp4", "b.mkv" })
+            {
+                File.WriteAllBytes(Path.Combine(dir, name), new byte[] { 0, 0, 0, 36, 109, 111, 111, 118, 0, 0, 0, 28, 109, 118, 104, 100,
+                    0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 3, 232, 0, 0, 0, 200 });
+            }
+            DemoEventManager.Initialize();
+            var manager = new DemoAppManager();
+            manager.Initialize();
+            manager.PrepareDemoContent(DemoCommon.ENDEMO_FOLDER_TYPE.DEMO_CONTENTS_IN_INTERNAL);
+            manager.PlayDemoContent();
+            string first = manager.CurrentContentName;
+            for (DateTime deadline = DateTime.UtcNow.AddSeconds(30); manager.CurrentContentName == first && DateTime.UtcNow < deadline;)
+            {
+                HostLoop.RunFor(100);
+            }
+            manager.Destroy();
+            Assert.NotEqual(first, manager.CurrentContentName);
+        }
+
+        [Fact]
         public void EmptyFolderEndsWithNoFilesStatus()
         {
             Environment.SetEnvironmentVariable("DEMO_CONTENT_USB", Directory.CreateTempSubdirectory().FullName);
