@@ -1,6 +1,6 @@
 // Stand-in for the platform's notification listener (Tizen.Applications.NotificationEventListener): the
-// viewer side of the notifications posted in this process (Notifications.cs). Added/Updated/Deleted are
-// raised when a notification is posted, updated or deleted; a user event sent back to the poster is
+// viewer side of the notifications posted by any program (the shared store of Notifications.cs). Added/Updated/
+// Deleted are raised when a notification is posted, updated or deleted; a user event sent back to the poster is
 // printed as one line ("notification-event: <unique number> <event>").
 using System;
 using System.Collections.Generic;
@@ -200,11 +200,12 @@ namespace Tizen.Applications.NotificationEventListener
             return new NotificationEventArgs(entry);
         }
 
+        /// <summary>Deletes the notification; InvalidOperationException when there is none (already deleted).</summary>
         public static void Delete(string appId, int uniqueNumber)
         {
             if (!NotificationStore.Delete(uniqueNumber))
             {
-                throw new ArgumentException("No notification " + uniqueNumber + " of " + appId, nameof(uniqueNumber));
+                throw new InvalidOperationException("No notification " + uniqueNumber + " of " + appId);
             }
         }
 
@@ -218,11 +219,7 @@ namespace Tizen.Applications.NotificationEventListener
 
         public static void SetChecked(NotificationEventArgs eventArgs, bool checkedValue)
         {
-            NotificationStore.Entry entry = NotificationStore.Find(eventArgs?.UniqueNumber ?? 0);
-            if (entry != null)
-            {
-                entry.Checked = checkedValue;
-            }
+            NotificationStore.SetChecked(eventArgs?.UniqueNumber ?? 0, checkedValue);
         }
 
         public static void SendEvent(int uniqueNumber, UserEventType type)

@@ -1,9 +1,14 @@
 // Stand-in for the platform's notifications (Tizen.Applications.Notifications: Notification, its active
-// style and buttons, NotificationManager): posted notifications are kept in memory, one store for the
-// process, which the notification listener (NotificationEventListener.cs) reads and is told about.
+// style and buttons, NotificationManager): posted notifications are kept in one store that every program
+// shares (the file .notifications.json in the platform's share folder TZ_USER_SHARE), which the notification
+// listener (NotificationEventListener.cs) reads and is told about, also of posts made by another program.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+using System.Threading;
 
 namespace Tizen.Applications
 {
@@ -24,7 +29,9 @@ namespace Tizen.Applications.Notifications
 {
     public class Notification : IDisposable
     {
-        internal readonly Dictionary<string, Bundle> extraData = new Dictionary<string, Bundle>();
+        [JsonInclude]
+        internal Dictionary<string, Bundle> extraData = new Dictionary<string, Bundle>();
+        [JsonInclude]
         internal ActiveStyle activeStyle;
 
         public string Title { get; set; }
@@ -41,8 +48,11 @@ namespace Tizen.Applications.Notifications
 
         public sealed class ActiveStyle : StyleBase
         {
-            internal readonly List<ButtonAction> buttons = new List<ButtonAction>();
+            [JsonInclude]
+            internal List<ButtonAction> buttons = new List<ButtonAction>();
+            [JsonInclude]
             internal int hideTimeout;
+            [JsonInclude]
             internal int deleteTimeout;
 
             public bool IsAutoRemove { get; set; } = true;
@@ -155,7 +165,11 @@ namespace Tizen.Applications.Notifications
         }
     }
 
-    /// <summary>The notifications posted in this process, in posting order.</summary>
+    /// <summary>
+    /// The posted notifications, in posting order, kept in one file for every program. Each change is made on
+    /// the file under its lock; while the host loop runs the file is looked at every 100 ms, and what another
+    /// program added, updated or deleted there raises the same events as a change made here.
+    /// </summary>
     internal static class NotificationStore
     {
         internal class Entry
@@ -164,75 +178,169 @@ namespace Tizen.Applications.Notifications
             public string AppId;
             public Notification Notification;
             public bool Checked;
+            public int Version;
         }
 
-        private static readonly List<Entry> entries = new List<Entry>();
-        private static int nextNumber = 1;
+        private class Saved
+        {
+            public int Next { get; set; } = 1;
+            public List<Entry> Entries { get; set; } = new List<Entry>();
+        }
+
+        /// <summary>An app control in the file: its ids and its text extra data.</summary>
+        private record SavedControl(string Operation, string ApplicationId, string Uri, string Mime, Dictionary<string, string> Extra);
+
+        private class AppControlForm : JsonConverter<AppControl>
+        {
+            public override AppControl Read(ref Utf8JsonReader reader, Type type, JsonSerializerOptions options)
+            {
+                SavedControl saved = JsonSerializer.Deserialize<SavedControl>(ref reader, options);
+                var control = new AppControl { Operation = saved.Operation, ApplicationId = saved.ApplicationId, Uri = saved.Uri, Mime = saved.Mime };
+                foreach (var item in saved.Extra)
+                {
+                    control.ExtraData.Add(item.Key, item.Value);
+                }
+                return control;
+            }
+
+            public override void Write(Utf8JsonWriter writer, AppControl value, JsonSerializerOptions options) =>
+                JsonSerializer.Serialize(writer, new SavedControl(value.Operation, value.ApplicationId, value.Uri, value.Mime,
+                    value.ExtraData.GetKeys().ToDictionary(k => k, k => value.ExtraData.Get(k) as string)), options);
+        }
+
+        private class BundleForm : JsonConverter<Bundle>
+        {
+            public override Bundle Read(ref Utf8JsonReader reader, Type type, JsonSerializerOptions options) => Bundle.Decode(reader.GetString());
+
+            public override void Write(Utf8JsonWriter writer, Bundle value, JsonSerializerOptions options) => writer.WriteStringValue(value.Encode());
+        }
+
+        private static readonly string share = Environment.GetEnvironmentVariable("TZ_USER_SHARE");
+        private static readonly string file = Path.Combine(string.IsNullOrEmpty(share) ? Path.Combine(AppContext.BaseDirectory, "platform", "tz_user_share") : share, ".notifications.json");
+        private static readonly JsonSerializerOptions form = new JsonSerializerOptions { IncludeFields = true, Converters = { new AppControlForm(), new BundleForm() } };
+        private static List<Entry> entries = new List<Entry>();
+        private static DateTime written;
+        private static readonly Timer look;
 
         internal static event Action<Entry> Added;
         internal static event Action<Entry> Updated;
         internal static event Action<int> Deleted;
 
+        static NotificationStore()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            Change(saved => false, false);
+            look = new Timer(_ =>
+            {
+                // Heard while the loop runs. A write in the same clock tick as the last one read leaves the time
+                // alike: a recent file is read again.
+                DateTime time = File.GetLastWriteTimeUtc(file);
+                if (HostLoop.IsRunning && (time != written || time > DateTime.UtcNow.AddSeconds(-1)))
+                {
+                    Change(saved => false);
+                }
+            }, null, 100, 100);
+        }
+
+        /// <summary>
+        /// Reads the file under its lock, writes it back when change changed it, then raises the events of what
+        /// differs from the entries last read here.
+        /// </summary>
+        private static List<Entry> Change(Func<Saved, bool> change, bool raise = true)
+        {
+            var events = new List<Action>();
+            Saved saved;
+            lock (file)
+            {
+                using (FileStream stream = Open())
+                {
+                    saved = stream.Length == 0 ? new Saved() : JsonSerializer.Deserialize<Saved>(stream, form);
+                    if (change(saved))
+                    {
+                        stream.SetLength(0);
+                        JsonSerializer.Serialize(stream, saved, form);
+                    }
+                }
+                written = File.GetLastWriteTimeUtc(file);
+                foreach (Entry entry in saved.Entries)
+                {
+                    Entry before = entries.FirstOrDefault(e => e.UniqueNumber == entry.UniqueNumber);
+                    if (before == null || before.Version != entry.Version)
+                    {
+                        events.Add(() => (before == null ? Added : Updated)?.Invoke(entry));
+                    }
+                }
+                foreach (Entry gone in entries.Where(e => !saved.Entries.Any(s => s.UniqueNumber == e.UniqueNumber)))
+                {
+                    events.Add(() => Deleted?.Invoke(gone.UniqueNumber));
+                }
+                entries = saved.Entries;
+            }
+            if (raise)
+            {
+                events.ForEach(HostLoop.Deliver);
+            }
+            return saved.Entries;
+        }
+
+        /// <summary>The file, open and locked against the other programs (waits while one holds it).</summary>
+        private static FileStream Open()
+        {
+            while (true)
+            {
+                try
+                {
+                    return new FileStream(file, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+                }
+                catch (IOException)
+                {
+                    Thread.Sleep(10);
+                }
+            }
+        }
+
         internal static void Post(Notification notification)
         {
             var entry = new Entry { AppId = ApplicationManager.CurrentApplication.ApplicationId, Notification = notification.Copy() };
-            lock (entries)
+            Change(saved =>
             {
-                entry.UniqueNumber = nextNumber++;
-                entries.Add(entry);
-            }
-            HostLoop.Deliver(() => Added?.Invoke(entry));
+                entry.UniqueNumber = saved.Next++;
+                saved.Entries.Add(entry);
+                return true;
+            });
         }
 
         internal static void Update(Notification notification)
         {
-            Entry entry = FindByTag(notification.Tag);
-            if (entry == null)
+            Change(saved =>
             {
-                throw new ArgumentException("Not posted: " + notification.Tag, nameof(notification));
-            }
-            entry.Notification = notification.Copy();
-            HostLoop.Deliver(() => Updated?.Invoke(entry));
+                Entry entry = saved.Entries.FirstOrDefault(e => notification.Tag != null && e.Notification.Tag == notification.Tag);
+                if (entry == null)
+                {
+                    throw new ArgumentException("Not posted: " + notification.Tag, nameof(notification));
+                }
+                entry.Notification = notification.Copy();
+                entry.Version++;
+                return true;
+            });
         }
 
         internal static bool Delete(int uniqueNumber)
         {
-            lock (entries)
-            {
-                if (entries.RemoveAll(e => e.UniqueNumber == uniqueNumber) == 0)
-                {
-                    return false;
-                }
-            }
-            HostLoop.Deliver(() => Deleted?.Invoke(uniqueNumber));
-            return true;
+            bool deleted = false;
+            Change(saved => deleted = saved.Entries.RemoveAll(e => e.UniqueNumber == uniqueNumber) > 0);
+            return deleted;
         }
 
-        internal static Entry FindByTag(string tag)
+        internal static void SetChecked(int uniqueNumber, bool checkedValue)
         {
-            lock (entries)
-            {
-                return tag == null ? null : entries.FirstOrDefault(e => e.Notification.Tag == tag);
-            }
+            Change(saved => saved.Entries.Where(e => e.UniqueNumber == uniqueNumber).Select(e => e.Checked = checkedValue).Any());
         }
 
-        internal static Entry Find(int uniqueNumber)
-        {
-            lock (entries)
-            {
-                return entries.FirstOrDefault(e => e.UniqueNumber == uniqueNumber);
-            }
-        }
+        internal static Entry FindByTag(string tag) => tag == null ? null : All.FirstOrDefault(e => e.Notification.Tag == tag);
 
-        internal static List<Entry> All
-        {
-            get
-            {
-                lock (entries)
-                {
-                    return entries.ToList();
-                }
-            }
-        }
+        internal static Entry Find(int uniqueNumber) => All.FirstOrDefault(e => e.UniqueNumber == uniqueNumber);
+
+        internal static List<Entry> All => Change(saved => false).ToList();
     }
 }
