@@ -523,7 +523,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             // Rotary left/right key is set as same with Channel Up/Down left/right key
             e.Key.KeyPressedName = e.Key.KeyPressedNameInVerticalDirection();
 
-            // Only key-down is handled; the release is left unconsumed.
+            // Only a press (OK key-down) is handled; other keys and the release are left unconsumed.
             if (!e.IsPressed())
             {
                 return false;

@@ -787,7 +787,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
         #endregion
         private bool OnReturnButtonKeyEvent(object source, View.KeyEventArgs e)
         {
-            // Any key pressed on the close button closes the center.
+            // An OK press on the close button closes the center.
             if (e.IsPressed())
             {
                 OnReturnButtonClick?.Invoke();
