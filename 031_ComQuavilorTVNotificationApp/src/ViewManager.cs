@@ -118,10 +118,14 @@ namespace Com.Quavilor.TV.NotificationApp
             views.Remove(view);
             views.Add(view);
             view.Create();
-            // Creating may already have closed the view again.
+            // Creating may already have closed the view again. A banner that starts as a pair has no main
+            // banner (info) to focus: its pair banner takes no keys.
             if (Current == view)
             {
-                view.SetFocus();
+                if (!(view is NotificationBanner banner && banner.info == null))
+                {
+                    view.SetFocus();
+                }
                 HideTimer.Start(view.HideTime);
             }
         }
