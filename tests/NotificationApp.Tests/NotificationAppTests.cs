@@ -20,7 +20,7 @@ namespace NotificationApp.Tests
     {
         private static readonly string Share = Path.Combine(Path.GetTempPath(), "notiapp-tests-" + Environment.ProcessId);
 
-        private static string Run(string input, params string[] args)
+        private static Process Start(string program, params string[] args)
         {
             var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
             {
@@ -28,10 +28,23 @@ namespace NotificationApp.Tests
                 RedirectStandardOutput = true,
                 RedirectStandardError = true,
             };
-            start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Com.Quavilor.TV.NotificationApp.dll"));
+            start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, program));
             args.ToList().ForEach(start.ArgumentList.Add);
             start.Environment["TZ_USER_SHARE"] = Share;
-            using Process app = Process.Start(start);
+            return Process.Start(start);
+        }
+
+        /// <summary>The programs of one share folder share its notification store: each test starts it empty.</summary>
+        private static void EmptyStore()
+        {
+            Directory.CreateDirectory(Share);
+            File.Delete(Path.Combine(Share, ".notifications.json"));
+        }
+
+        private static string Run(string input, params string[] args)
+        {
+            EmptyStore();
+            using Process app = Start("Com.Quavilor.TV.NotificationApp.dll", args);
             Task<string> log = app.StandardError.ReadToEndAsync();
             Task<string> output = app.StandardOutput.ReadToEndAsync();
             app.StandardInput.Write(input);
@@ -55,11 +68,44 @@ namespace NotificationApp.Tests
         [Fact]
         public void BannerButtonGoesBackToTheSenderAndDeletesTheNotification()
         {
-            string output = Run("appcontrol testtest=send\nwait 300\nReturn\n");
+            string output = Run("appcontrol testtest=send\nwait 300\nReturn\nReturn\n");
             Assert.Contains("NotificationBannerView", output);
             Assert.Contains("event=BTN_SEL", output);
             Assert.Contains("launch:", output);
             Assert.Contains("OnNotificationDeleted(510) > 1 deleted", output);
+            // The second press finds the notification already deleted: the app goes on.
+            Assert.Contains("Failed to Delete a notification (1", output);
+        }
+
+        [Fact]
+        public void DownAndBackOnABannerMoveAndHideWithoutPressingItsButton()
+        {
+            string output = Run("appcontrol testtest=send\nwait 300\nDown\nBack\n");
+            Assert.DoesNotContain("event=BTN_SEL", output);
+            Assert.Contains("closetype Return", output);
+            Assert.Contains("OnNotificationDeleted(510) > 1 deleted", output);
+        }
+
+        [Fact]
+        public void NotificationPostedByTheServiceShowsInTheOpenCentre()
+        {
+            File.WriteAllText("/tmp/smack_early_ready", "");
+            EmptyStore();
+            using Process centre = Start("Com.Quavilor.TV.NotificationApp.dll", "view=center");
+            _ = centre.StandardError.ReadToEndAsync();
+            while (!centre.StandardOutput.ReadLine().StartsWith("Window")) { }
+            using (Process service = Start("Com.Quavilor.TV.NotificationServiceApp.dll", "firstboot=true", "test=post"))
+            {
+                service.StandardInput.Close();
+                Task.WaitAll(service.StandardOutput.ReadToEndAsync(), service.StandardError.ReadToEndAsync());
+                service.WaitForExit();
+            }
+            centre.StandardInput.Write("wait 2000\n");
+            centre.StandardInput.Close();
+
+            string screen = LastScreen(centre.StandardOutput.ReadToEnd());
+            Assert.Contains("text=\"Match starts\"", screen);
+            Assert.Contains("text=\"Notification (1)\"", screen);
         }
 
         [Fact]
@@ -80,6 +126,13 @@ namespace NotificationApp.Tests
             Assert.Equal(2, screen.Split("NotificationBannerView").Length - 1);
             Assert.Contains("text=\"Pair\"", screen);
             Assert.Contains("text=\"Test notification 1\"", screen);
+        }
+
+        [Fact]
+        public void PairBannerStartsAlone()
+        {
+            string screen = LastScreen(Run("wait 300\n", "view=banner", "banner_type=pair", "title=Pair", "text=Second"));
+            Assert.Contains("text=\"Pair\"", screen);
         }
 
         [Fact]
@@ -122,8 +175,8 @@ namespace NotificationApp.Tests
             Assert.False(ServiceManager.GetService("com.example.news").service_onoff_option);
         }
 
-        /// <summary>The one run in this process: first boot resets the notifications once, and the count
-        /// setting follows the list.</summary>
+        /// <summary>The one run in this process: first boot resets the notifications once (the device starts
+        /// with the reset not yet done), and the count setting follows the list.</summary>
         [Fact]
         public void FirstBootResetDeletesEveryNotificationAndTheCountFollows()
         {
@@ -133,7 +186,6 @@ namespace NotificationApp.Tests
                 SystemSettings.GetValueInt(key, out int value);
                 counts.Add(value);
             }, IntPtr.Zero);
-            SystemSettings.SetValueInt(SystemSettingsKey.TIZENIDMANAGER_INITIALIZED, (int)BooleanState.False);
 
             var output = new StringWriter();
             TextWriter old = Console.Out;
