@@ -21,12 +21,15 @@ namespace Home.Tests
         }
 
         [Fact]
-        public void QuickSettingAppControlFocusesTheQuickSettingsRow()
+        public void QuickSettingAppControlFocusesTheQuickSettingsRowAndReturnThereLaunchesTheMenu()
         {
-            string last = Last(HomeMenuTests.Run("wait 3000", "appcontrol entry_point=quick_setting", "wait 300"));
+            // Return on the tile focused as the page opens (the page's focus state was reset after it was focused).
+            string output = HomeMenuTests.Run("wait 3000", "appcontrol entry_point=quick_setting", "wait 300", "Return");
+            string last = Last(output);
 
             Assert.Contains("Layout \"Row s/setting.layer\"", last);
             Assert.Contains("TextLabel \"Tile s/setting.layer.more\" text=\"All Settings\" [focused]", last);
+            Assert.Contains("launch: org.tizen.menu ", output);
         }
 
         [Fact]

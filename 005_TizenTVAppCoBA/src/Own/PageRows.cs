@@ -179,7 +179,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     }
                     return true;
                 case "Return":
-                    OnItemClick(focusTile);
+                    // The tile that holds the focus (InitState may have cleared focusTile since it was focused).
+                    OnItemClick(tileOfView.GetValueOrDefault(FocusManager.Instance.GetCurrentFocusView()));
                     return true;
             }
             return false;
