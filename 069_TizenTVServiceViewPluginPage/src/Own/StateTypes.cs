@@ -234,7 +234,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         Value,
         ViewViewGetFocused,
         WIDGET_VISIBLE_CHANGCE,
-        WINDOW_SUSPEND,
+        // ImplNUI's name for a widget's popup shown or hidden (visible, dim type).
+        WINDOW_SUSPEND = PopUpVisibilityChanged,
         WidgetEvent,
     }
 }

@@ -1737,11 +1737,12 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 case ViewEvent.PAGE_FOCUS_FORCE:
                     FocusTo(FocusType.SideBar);
                     break;
-                // The side bar list reports that it holds the focus; only the state is recorded.
+                // The side bar or a page reports that it holds the focus: a transition like FocusTransition's (leaving
+                // a popup's focus hides the popups and widgets).
                 case ViewEvent.FocusChanged:
                     if (args.param1 is FocusState changedFocus)
                     {
-                        CurrentState.FocusedState = changedFocus;
+                        DoFocusTransition(changedFocus);
                     }
                     break;
                 // Back/Home on the side bar: true asks for the menu's default focus.
