@@ -230,9 +230,19 @@ namespace Tizen.TV.FLUX.Component
 
         private List<ItemData> dataList = new List<ItemData>();
 
+        // The selection is the callers' (set on click); each item view shows its text, also when the list rebuilds them.
         public ListOption(string presetName = "P_ListOption_01") : base(presetName)
         {
-            ListEvent += (s, e) => SelectItemIndex = FocusedItemIndex;
+            SetBridge(new TextBridge());
+        }
+
+        private sealed class TextBridge : Bridge
+        {
+            public override void OnBindItemView(Component itemView, object data, int groupIndex, int itemIndex)
+            {
+                itemView.Name = "ListOptionItem";
+                itemView.Add(new TextLabel { Name = "Text", Text = (string)data });
+            }
         }
 
         public int MaxWrapItemNum { get; set; }
@@ -253,34 +263,7 @@ namespace Tizen.TV.FLUX.Component
                     texts.Add(d.Text);
                 }
                 ItemsSource = texts;
-                int i = 0;
-                foreach (var view in SourceViews)
-                {
-                    if (view is TextTileBase tile)
-                    {
-                        tile.Name = "ListOptionItem";
-                        tile.Add(new TextLabel { Name = "Text", Text = dataList[i].Text });
-                    }
-                    i++;
-                }
             }
-        }
-
-        private IEnumerable<View> SourceViews
-        {
-            get
-            {
-                for (int i = 0; i < NumOfItem; i++)
-                {
-                    yield return GetLoadedItemView(0, i);
-                }
-            }
-        }
-
-        public new bool SetFocusTo(int index)
-        {
-            SelectItemIndex = index;
-            return base.SetFocusTo(index);
         }
     }
 
