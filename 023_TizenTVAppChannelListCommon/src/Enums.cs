@@ -242,8 +242,9 @@ namespace Tizen.TV.App.ChannelList.Common
         OPTION_LIST_VISIBLE = OptionListVisible,
         ORIENTATION_CHANGED = AppOrientationChanged,
         PREVIEW_CATEGORY_CHANGED = PreviewCategoryChanged,
-        PinLockIsValid = OnPinIsValid,
-        // The PIN popup hides itself with this after a valid PIN.
+        // A valid PIN for deleting locked channels (RestoreDeleteHandler deletes on it).
+        PinLockIsValid = ChannelManagerOnPinIsValid,
+        // The PIN popup sends this after a valid PIN, with the kind of PIN it asked (LockUnlockHandler passes a delete's on as PinLockIsValid).
         Hide = OnPinIsValid,
         SET_EDIT_MODE_OFF = SetEditModeOff,
         SET_EDIT_MODE_ON = SetEditModeOn,

@@ -1,7 +1,7 @@
 // Stand-in for the TV's hybrid-cast services (Tizen.TV.Broadcast.Hybridcast and .TVPlus, .Live, .Thumbnail, .Types):
 // the event subscriber, the TV Plus (internet channels) API, the live-channel API, the service finder and the
-// thumbnail downloader. No internet channel service exists here: channel lists are empty, TV Plus is not launched,
-// and an event raised with Raise() reaches the handler set with SetEventHandler when it was subscribed.
+// thumbnail downloader. No internet channel service exists here: channel lists are empty, TV Plus is not launched
+// (recovering deleted TV Plus channels restores those of the TV service, part 043), and an event raised with Raise() reaches the handler set with SetEventHandler when it was subscribed.
 using System;
 using System.Collections.Generic;
 using Tizen.TV.Broadcast.Hybridcast.Live;
@@ -85,7 +85,21 @@ namespace Tizen.TV.Broadcast.Hybridcast
         public bool CheckTVPlusRatingLock() => false;
         /// <summary>1: TV Plus is not installed here.</summary>
         public int LaunchTVPlusHomeScreenWithError() => 1;
-        public bool RecoverDeletedTvplusServices() => true;
+
+        /// <summary>Brings back the TV Plus channels deleted from the TV service's channel list.</summary>
+        public bool RecoverDeletedTvplusServices()
+        {
+            using (var service = TVService.TVServiceAPI.Instance().CreateService())
+            {
+                var criteria = new TVService.Types.CriteriaHelper();
+                criteria.Where((int)TVService.Types.ServiceDataTag.Deleted, 1);
+                criteria.Where((int)TVService.Types.ServiceDataTag.CHANNEL_TYPE, (int)TVService.Types.ChannelType.NETWORK_TVPLUS);
+                var services = new List<TVService.Types.ServiceData>();
+                service.FindServiceList(criteria, ref services);
+                services.ForEach(s => s.Set(TVService.Types.ServiceDataTag.Deleted, 0));
+                return services.Count == 0 || service.UpdateServiceList(services) > 0;
+            }
+        }
     }
 
     internal class LiveAPI : ILive

@@ -22,7 +22,7 @@ enum {
     F_SERVICE_TYPE = 1, F_NUMBER = 2, F_MINOR = 3, F_ID = 4, F_CHANNEL_TYPE = 5, F_SERVICE_MODE = 6,
     F_SOURCE_ID = 7, F_SATELLITE = 8, F_NAME = 9, F_ORIGINAL_NAME = 10, F_FAVORITES = 11, F_IS_FAVORITE = 12,
     F_HIDDEN = 25, F_REMEMBERED = 26, F_DELETED = 28, F_LOCKED = 29, F_LOCKED_TIME_START = 30, F_LOCKED_TIME_END = 31,
-    F_MODIFIED = 32, F_SCRAMBLED = 33, F_DYNAMIC_STATUS = 34, F_EMBEDDED_A3 = 35, F_A3_UNSAFE_NUMBER = 36
+    F_MODIFIED = 32, F_SCRAMBLED = 33, F_DYNAMIC_STATUS = 34, F_EMBEDDED_A3 = 35, F_A3_UNSAFE_NUMBER = 36, F_KIDS_RESTORE = 37
 };
 /* Clauses of a criteria (Types.CriteriaHelper.Clause) */
 enum { C_FETCH = 1, C_WHERE, C_WHERE_NOT, C_WHERE_IN, C_ORDER_BY, C_GROUP_BY, C_WHERE_BIT };
@@ -148,6 +148,7 @@ static void set_field(channel *c, int f, int64_t v, const char *text)
     case F_FAVORITES: c->favorites = (int)v; break;
     case F_HIDDEN: c->hidden = (int)v; break;
     case F_DELETED: c->deleted = (int)v; break;
+    case F_KIDS_RESTORE: c->deleted = !v; break; /* the restore flag the channel manager sends: 1 restores a deleted channel, 0 deletes it */
     case F_LOCKED: c->locked = (int)v; break;
     case F_MODIFIED: c->modified = (int)v; break;
     }
@@ -578,14 +579,10 @@ static int service_call(int code, request *r, tvs_buffer *out)
         list_updated();
         return 1;
     }
-    case 11: { /* DeleteServiceList(criteria, force): the channels leave the database */
+    case 11: { /* DeleteServiceList(criteria, force): the channels stay, deleted: out of the lists that ask for Deleted 0, in those asking for 1 */
         parse_criteria(&r->arg[0], &cr);
-        int m = 0;
-        for (int i = 0; i < nchans; i++) {
-            if (matches(&cr, &chans[i])) { if (chans[i].id == current_id) current_id = 0; continue; }
-            chans[m++] = chans[i];
-        }
-        nchans = m;
+        for (int i = 0; i < nchans; i++)
+            if (matches(&cr, &chans[i])) { chans[i].deleted = 1; if (chans[i].id == current_id) current_id = 0; }
         put_i32(out, 1);
         list_updated();
         return 1;

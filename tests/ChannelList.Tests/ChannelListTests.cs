@@ -52,6 +52,27 @@ namespace ChannelList.Tests
         }
 
         [Fact]
+        public void TheEditButtonShowsItsText()
+        {
+            var (app, _) = Start();
+            Assert.Equal("Edit", ChannelListApp.LayoutManager.MainLayout.EditButton.Text);
+            app.Dispose();
+        }
+
+        [Fact]
+        public void ATypedNumberOfNoChannelTunesNothing()
+        {
+            // Service 0 is a channel here: a number of no channel once answered 0 and tuned it.
+            using (TVServiceSeed.Lines("1001|1|0|One|2|1|0|0\n0|5|0|Five|2|1|0|0\n"))
+            {
+                var (app, _) = Start();
+                EventManager.Instance.SendEvent(Event.NumberEntered, "6");
+                Assert.Equal(1001UL, TVSUtil.GetCurrentServiceId());
+                app.Dispose();
+            }
+        }
+
+        [Fact]
         public void ATypedNumberTunesItsChannel()
         {
             var (app, _) = Start();

@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
+using Tizen.Applications;
 using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
 using Tizen.TV.App.ChannelList.ChannelManager;
 using Tizen.TV.App.ChannelList.Common;
 using Xunit;
@@ -23,15 +26,33 @@ namespace ChannelList.Tests
             }
         }
 
+        /// <summary>The texts shown under a view.</summary>
+        private static IEnumerable<string> Texts(View view) => view.Children.SelectMany(Texts).Prepend((view as TextLabel)?.Text);
+
+        /// <summary>Runs the loop until the condition holds (the PIN popup answers a valid PIN from a timer).</summary>
+        private static void RunUntil(System.Func<bool> done)
+        {
+            for (int i = 0; i < 200 && !done(); i++)
+            {
+                HostLoop.RunFor(50);
+            }
+            Assert.True(done());
+        }
+
         /// <summary>The channel manager from its start (what Program.OnCreate, OnResume and the first focus gain do) to
         /// its pause; focus on the first channel.</summary>
         private sealed class Session : System.IDisposable
         {
-            private readonly ChannelManagerApp app = new ChannelManagerApp();
+            private readonly System.Threading.SynchronizationContext runner = System.Threading.SynchronizationContext.Current;
+            private readonly ChannelManagerApp app;
             private readonly ButtonManager buttons;
 
             public Session()
             {
+                // The app posts its timers' work to the context it starts on: the loop's (RunUntil runs it).
+                TizenSynchronizationContext.Initialize();
+                app = new ChannelManagerApp();
+                Tizen.TV.FLUX.Component.ComponentEntry.Initialize();
                 TVSUtil.SetContext((AppContext)"com.quavilor.tv.channel-manager");
                 CategoryCache.CurrentCategory = Category.CategoryAll;
                 Model = new ChannelListViewModel(CLViewType.ManagableSatellite);
@@ -39,13 +60,13 @@ namespace ChannelList.Tests
                 app.SetChannelListViewModel(Model);
                 app.SetButtonManager(buttons);
                 app.CreateView();
-                // The categories are shown once their loading thread is done (the program's loop runs that on its thread).
+                // The categories are shown once their loading thread is done (it posts that to the loop).
                 using (var loaded = new System.Threading.ManualResetEventSlim())
                 {
                     EventManager.EventCallback done = (data, user) => loaded.Set();
                     EventManager.Instance.RegisterEvent(Event.CategoriesListLoaded, done);
                     app.LoadData();
-                    Assert.True(loaded.Wait(10000));
+                    RunUntil(() => loaded.IsSet);
                     EventManager.Instance.UnregisterEvent(Event.CategoriesListLoaded, done);
                 }
                 app.OnResume();
@@ -64,6 +85,7 @@ namespace ChannelList.Tests
                 buttons.MuteEvents();
                 ChannelManagerApp.LayoutManager.Dispose();
                 Model.Dispose();
+                System.Threading.SynchronizationContext.SetSynchronizationContext(runner);
             }
         }
 
@@ -78,6 +100,43 @@ namespace ChannelList.Tests
                 Press("Down", "Return");
                 Assert.Equal(new[] { 1 }, model.CheckedItems);
                 Assert.True(model.ChannelItems[1].IsChecked);
+                // The shown texts: the count of checked channels, the category names (their string ids' text).
+                var texts = Texts(ChannelManagerApp.LayoutManager.MainLayout.RootLayout).ToList();
+                Assert.Contains("Selected : 1/8", texts);
+                Assert.Contains("All", texts);
+                Assert.Contains("TV", texts);
+            }
+        }
+
+        [Fact]
+        public void LockAndUnlockAskThePinAndWriteTheLock()
+        {
+            using (TVServiceSeed.Shipped())
+            {
+                using var session = new Session();
+                var model = session.Model;
+                // Check 2 Two, Right to Select all, Down to Lock (third button), Return, the PIN 0000 (vconf.ini).
+                Press("Down", "Return", "Right", "Down", "Down", "Down", "Return", "0", "0", "0", "0");
+                RunUntil(() => model.ChannelItems[1].IsLocked);
+                // Check it again: the button is Unlock now.
+                Press("Down", "Return", "Right", "Down", "Down", "Down", "Return", "0", "0", "0", "0");
+                RunUntil(() => !model.ChannelItems[1].IsLocked);
+            }
+        }
+
+        [Fact]
+        public void DeletedTVPlusChannelIsRestored()
+        {
+            using (TVServiceSeed.Lines("2001|1|0|News One|2|1|0|0\n2002|2|0|Plus Movies|14|1|0|0\n2003|3|0|Sport Three|2|1|0|0\n"))
+            {
+                using var session = new Session();
+                var model = session.Model;
+                // Check 2 Plus Movies (a TV Plus channel), Delete (second button), confirm.
+                Press("Down", "Return", "Right", "Down", "Down", "Return", "Return");
+                Assert.Equal(new ulong[] { 2001, 2003 }, model.ChannelItems.Select(c => c.ServiceId));
+                // Restore TV Plus (shown after Lock now that a channel is deleted), confirm.
+                Press("Right", "Down", "Down", "Down", "Down", "Return", "Return");
+                Assert.Equal(new ulong[] { 2001, 2002, 2003 }, model.ChannelItems.Select(c => c.ServiceId));
             }
         }
 

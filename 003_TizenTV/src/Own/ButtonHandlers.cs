@@ -46,7 +46,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
     /// <summary>
     /// Creates the handlers of the action buttons (change number/order, delete/restore, remove favourite,
-    /// rename channel, rename favourites, search, restore TV Plus, add favourites) and hands activation on to them. While active it
+    /// rename channel, rename favourites, search, restore TV Plus, add favourites, lock/unlock) and hands activation on to them. While active it
     /// passes each button's event (what ButtonManager sends) on as the event its handler listens to.
     /// </summary>
     internal class ButtonHandlers : IButtonHandlerController
@@ -60,6 +60,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             (Event.RenameFavoriteListClicked, Event.BUTTON_RENAME_FAVORITE_LIST_REGISTERED),
             (Event.SearchClicked, Event.SEARCH_BUTTON_CLICKED),
             (Event.RequestRestoreTVPlus, Event.RESTORE_TV_PLUS_BUTTON_CLICKED),
+            (Event.LockClicked, Event.LockUnlockButtonClicked),
         };
 
         private readonly List<AbstractHandler> handlers = new List<AbstractHandler>();
@@ -78,6 +79,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             handlers.Add(new SearchHandler(this));
             handlers.Add(new TVPlusRestoreHandler(this));
             handlers.Add(new AddFavoritesHandler(this));
+            handlers.Add(new LockUnlockHandler(this));
             Activate();
         }
 

@@ -68,6 +68,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         private ParentOnOffHandler selectedIconOnOff;
         private ParentOnOffMainIconShadow mainIconShadow;
         private List<ChannelItemData> filter;
+        private TextBox selectedCount;
 
         public ChannelListViewModel(CLViewType viewType)
         {
@@ -98,7 +99,12 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             this.mainIconShadow = mainIconShadow;
         }
 
-        public void BindLayout(LayoutManager layoutManager) => BindList(layoutManager.MainLayout.ChannelList);
+        /// <summary>Shows the channels in the main layout's list, and their checked count in its "Selected" text.</summary>
+        public void BindLayout(LayoutManager layoutManager)
+        {
+            selectedCount = layoutManager.MainLayout.RootLayout._componentC_TextBoxSingleLine_01_783B55DF;
+            BindList(layoutManager.MainLayout.ChannelList);
+        }
 
         /// <summary>Shows the channels in this list view (the main list, or a popup's).</summary>
         public void BindList(ListBase list)
@@ -212,6 +218,15 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             if (channelListView != null)
             {
                 channelListView.ItemsSource = ChannelItems.ToList();
+            }
+            ShowSelectedCount();
+        }
+
+        private void ShowSelectedCount()
+        {
+            if (selectedCount != null)
+            {
+                selectedCount.Text = $"Selected : {CheckedItems.Count}/{ChannelItems.Count}";
             }
         }
 
@@ -462,6 +477,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
         private void SendSelectionChanged()
         {
+            ShowSelectedCount();
             EventManager.Instance.SendEvent(Event.CHANNEL_LIST_SELECTION_CHANGED, (CheckedItems, ChannelItems));
         }
 

@@ -32,8 +32,8 @@ namespace Tizen.TV.App.ChannelList.Common
 
         public bool HasSubcategories => SubCategories.Count > 0;
 
-        /// <summary>The name shown on the tab: the chosen sub-category's for genres and channel types.</summary>
-        public string Name => SubCategories.Count > 1 ? SubCategories[CurrentSubcategoryIndex].categoryName : category.categoryName;
+        /// <summary>The name shown on the tab (the text of its string id): the chosen sub-category's for genres and channel types.</summary>
+        public string Name => Utils.GetTextFromSIDOrEnterSID(SubCategories.Count > 1 ? SubCategories[CurrentSubcategoryIndex].categoryName : category.categoryName);
 
         public bool Selected
         {

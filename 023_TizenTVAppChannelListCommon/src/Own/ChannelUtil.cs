@@ -163,7 +163,7 @@ namespace Tizen.TV.App.ChannelList.Common.TVS2025NameSpace
             TuneChannel(serviceId);
         }
 
-        /// <summary>The service with that number (minor 0 or ushort.MaxValue: any minor), in the current category unless ignored; 0 if none.</summary>
+        /// <summary>The service with that number (minor 0 or ushort.MaxValue: any minor), in the current category unless ignored; ulong.MaxValue if none.</summary>
         public static ulong GetChannelByMajorMinor(ushort major, ushort minor, bool ignoreCategory)
         {
             var category = ignoreCategory ? Category.CategoryAll : (TVState.Instance.GetCategory() ?? Category.CategoryAll);
@@ -175,7 +175,7 @@ namespace Tizen.TV.App.ChannelList.Common.TVS2025NameSpace
             }
             var services = new List<ServiceData>();
             Navigation?.GetServiceList(criteria, services);
-            return services.Count > 0 ? services[0].GetServiceId() : 0;
+            return services.Count > 0 ? services[0].GetServiceId() : ulong.MaxValue;
         }
 
         public static ulong ChannelSourceIdToServiceId(string channelSourceId)

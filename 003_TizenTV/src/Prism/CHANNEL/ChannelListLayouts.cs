@@ -74,7 +74,7 @@ namespace Tizen.TV.Prism.CHANNEL
             _componentP_ListV_01_80370AB9 = new ListV("P_ListV_01") { Name = "_componentP_ListV_01_80370AB9" };
             _componentL_Frame_FD042E4F.Add(_componentC_TextBoxSingleLine_01_8BA2F058);
             _componentL_Frame_FD042E4F.Add(_componentP_ListV_01_80370AB9);
-            _componentC_ButtonBasicText_01_93A41D75 = new ButtonBasicText("C_ButtonBasicText_01") { Name = "_componentC_ButtonBasicText_01_93A41D75" };
+            _componentC_ButtonBasicText_01_93A41D75 = new ButtonBasicText("C_ButtonBasicText_01") { Name = "_componentC_ButtonBasicText_01_93A41D75", Text = "Edit" };
             _componentL_FlexV_FC7E8C6D.Add(_componentL_Frame_58821ABF);
             _componentL_FlexV_FC7E8C6D.Add(_componentL_Frame_FD042E4F);
             _componentL_FlexV_FC7E8C6D.Add(_componentC_ButtonBasicText_01_93A41D75);
@@ -144,7 +144,7 @@ namespace Tizen.TV.Prism.CHANNEL
             _componentP_ListV_01_72399775 = new ListV("P_ListV_01") { Name = "_componentP_ListV_01_72399775" };
             _componentL_Frame_B827080E.Add(_componentC_TextBoxSingleLine_01_FC7E6EC5);
             _componentL_Frame_B827080E.Add(_componentP_ListV_01_72399775);
-            _componentC_ButtonBasicText_01_E5626FF4 = new ButtonBasicText("C_ButtonBasicText_01") { Name = "_componentC_ButtonBasicText_01_E5626FF4" };
+            _componentC_ButtonBasicText_01_E5626FF4 = new ButtonBasicText("C_ButtonBasicText_01") { Name = "_componentC_ButtonBasicText_01_E5626FF4", Text = "Edit" };
             _componentL_FlexV_E73FA9B7.Add(_componentL_Frame_CD78111B);
             _componentL_FlexV_E73FA9B7.Add(_componentL_Frame_B827080E);
             _componentL_FlexV_E73FA9B7.Add(Layout_6);

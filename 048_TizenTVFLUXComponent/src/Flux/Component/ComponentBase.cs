@@ -130,12 +130,17 @@ namespace Tizen.TV.FLUX.Component
         public ComponentBase() : base()
         {
             ThemeColor = new ThemeColorCollection(this);
+            VisibilityChanged += RelayoutParent;
         }
 
         public ComponentBase(bool shown) : base(shown)
         {
             ThemeColor = new ThemeColorCollection(this);
+            VisibilityChanged += RelayoutParent;
         }
+
+        /// <summary>A component shown or hidden takes or leaves its place: its layout places its children again.</summary>
+        private void RelayoutParent(object sender, VisibilityChangedEventArgs e) => (Parent as Layout)?.UpdateLayout();
 
         /// <summary>Raised when the component is executed (Return key, tap).</summary>
         public event EventHandler<ExecuteEventArgs> Execute;
