@@ -1,12 +1,16 @@
 using System;
 using System.Collections.Generic;
+using Tizen.TV.System.Manager;
+using DevicePower = Tizen.TV.System.Manager.PowerState;
 
 namespace Tizen.TV.Service.CoBA.Common
 {
     /// <summary>
     /// The TV's power state as the CoBA parts see it, one state for the process: a new
     /// FSPowerManager reads it, SetPowerState changes it and tells every listener set on any
-    /// FSPowerManager (current, previous). It starts ACTIVE (the TV is on and showing).
+    /// FSPowerManager (current, previous). It follows the device's power (Deviced): Normal is
+    /// ACTIVE, Off POWER_OFF, the standby and suspend states SUSPENDED; a change to Normal from
+    /// another state is told as POWER_ON (just powered on), then ACTIVE.
     /// </summary>
     public class FSPowerManager
     {
@@ -31,8 +35,25 @@ namespace Tizen.TV.Service.CoBA.Common
         }
 
         private static readonly object stateLock = new object();
-        private static State current = State.ACTIVE;
+        private static State current = Of(Deviced.DevicePowerGetState());
         private static readonly List<IListener> listeners = new List<IListener>();
+
+        static FSPowerManager()
+        {
+            Deviced.StateChanged += (s, e) =>
+            {
+                if (e.CurState == DevicePower.Normal && e.PrevState != DevicePower.Normal)
+                {
+                    new FSPowerManager().SetPowerState(State.POWER_ON);
+                }
+                new FSPowerManager().SetPowerState(Of(e.CurState));
+            };
+        }
+
+        private static State Of(DevicePower state)
+        {
+            return state == DevicePower.Normal ? State.ACTIVE : state == DevicePower.Off ? State.POWER_OFF : State.SUSPENDED;
+        }
 
         public State PowerState()
         {

@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
+using Tizen.TV.System.Manager;
 using Xunit;
 
 namespace ViewPlugin.Tests
@@ -99,6 +101,20 @@ namespace ViewPlugin.Tests
             Assert.True(consumed);
             Assert.Equal(1, first.Calls);
             Assert.Equal(0, second.Calls);
+        }
+
+        [Fact]
+        public void AudioFeedback_IsSilentWhileTheSetIsInStandby()
+        {
+            // The sound plays only while the power manager, following the device's power, says ON.
+            AudioFeedback feedback = Singleton<AudioFeedback>.GetInstance();
+            for (int i = 0; i < 100 && !feedback.Play(AudioFeedback.Pattern.Select); i++) Thread.Sleep(50);
+            Deviced.DevicePowerSetState(PowerState.Standby, 1);
+            bool standby = feedback.Play(AudioFeedback.Pattern.Select);
+            Deviced.DevicePowerSetState(PowerState.Normal, 1);
+
+            Assert.False(standby);
+            Assert.True(feedback.Play(AudioFeedback.Pattern.Select));
         }
     }
 
