@@ -21,7 +21,7 @@ namespace Tizen.TV.Service.CoBA.Common
             SUSPENDED,
             POWER_OFF,
             TERMINATE,
-            // Just powered on (the home focuses its menu on the next window focus gain, ViewController); not ACTIVE.
+            // Just powered on: the state while a power-on is told, before ACTIVE; not ACTIVE.
             POWER_ON,
             // The names callers use.
             ON = ACTIVE, On = ACTIVE, Running = ACTIVE, Foreground = ACTIVE,
