@@ -67,7 +67,7 @@ namespace Tizen.TV.App.DemoPlayer
             }
 
             ContentList.GetCurFileList(out List<string> fileList);
-            Console.WriteLine("demo playlist: " + string.Join(", ", fileList));
+            DemoLog.Info("demo playlist: " + string.Join(", ", fileList));
             DemoUtil.SetDemoPlayBackStatus(DemoCommon.ENDEMO_PLAYBACK_STATUS.DEMO_PLAYBACK_PLAYING);
             IsPlaying = true;
             PlayCurrentContent();
@@ -78,7 +78,7 @@ namespace Tizen.TV.App.DemoPlayer
             StopCurrentContent();
             DemoContentInfo info = ContentList.GetCurContentInfo();
             CurrentContentName = info.ContentName;
-            Console.WriteLine("demo play: " + info.ContentName + (string.IsNullOrEmpty(info.SubtitlePath) ? "" : " (subtitle " + global::System.IO.Path.GetFileName(info.SubtitlePath) + ")"));
+            DemoLog.Info("demo play: " + info.ContentName + (string.IsNullOrEmpty(info.SubtitlePath) ? "" : " (subtitle " + global::System.IO.Path.GetFileName(info.SubtitlePath) + ")"));
             if (ContentList.IsVideoContent())
             {
                 ContentView = new TextLabel { Name = "DemoVideo", Text = info.ContentName };
@@ -173,7 +173,7 @@ namespace Tizen.TV.App.DemoPlayer
             DemoLog.Info("");
             if (IsPlaying)
             {
-                Console.WriteLine("demo stop");
+                DemoLog.Info("demo stop");
             }
             IsPlaying = false;
             StopCurrentContent();

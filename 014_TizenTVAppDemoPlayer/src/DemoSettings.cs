@@ -1,5 +1,6 @@
 using System;
 using Tizen.NUI;
+using Tizen.TV.Application.Window;
 using Tizen.TV.System;
 
 namespace Tizen.TV.App.DemoPlayer
@@ -80,6 +81,13 @@ namespace Tizen.TV.App.DemoPlayer
     {
         private const string RotatorFeature = "http://tizen.org/feature/display.rotator";
         private static readonly DemoAutoRotation Instance = new DemoAutoRotation();
+        private readonly VirtualKey RotationKey = new VirtualKey("demo player");
+
+        private DemoAutoRotation()
+        {
+            // The panel has turned when the window takes its new size.
+            Window.Instance.Resized += (s, e) => PanelRotating = false;
+        }
 
         public static DemoAutoRotation GetInstance() => Instance;
 
@@ -95,7 +103,7 @@ namespace Tizen.TV.App.DemoPlayer
         {
             DemoLog.Info("rotation requested");
             PanelRotating = true;
-            Console.WriteLine("virtual key: Rotate");
+            RotationKey.Send(KeyCode.KeyRotatePanel, ActionType.KeyPress);
         }
     }
 

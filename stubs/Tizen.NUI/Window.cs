@@ -206,7 +206,7 @@ namespace Tizen.NUI
             get => new Size2D(size.Width, size.Height);
             set
             {
-                if (value == null)
+                if (value == null || (value.Width == size.Width && value.Height == size.Height))
                 {
                     return;
                 }

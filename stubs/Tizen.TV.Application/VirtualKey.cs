@@ -66,6 +66,7 @@ namespace Tizen.TV.Application.Window
         public const uint KeyApps = 614;
         public const uint KeyTTXMIX = 615;
         public const uint KeyLFDScreenLock = 616;
+        public const uint KeyRotatePanel = 617;
 
         private static readonly KeyCode instance = new KeyCode();
 
@@ -84,7 +85,7 @@ namespace Tizen.TV.Application.Window
             { KeyRed, "XF86Red" }, { KeyGreen, "XF86Green" }, { KeyYellow, "XF86Yellow" }, { KeyBlue, "XF86Blue" },
             { KeyPlayBack, "XF86PlayBack" }, { KeyPreviousChapter, "XF86PreviousChapter" }, { KeyNextChapter, "XF86NextChapter" },
             { KeyExit, "XF86Exit" }, { KeyMore, "XF86More" }, { KeyApps, "XF86LaunchApps" },
-            { KeyTTXMIX, "XF86TTXMIX" }, { KeyLFDScreenLock, "XF86LFDScreenLock" },
+            { KeyTTXMIX, "XF86TTXMIX" }, { KeyLFDScreenLock, "XF86LFDScreenLock" }, { KeyRotatePanel, "XF86KeyRotatePanel" },
         };
 
         public static KeyCode Instance() => instance;

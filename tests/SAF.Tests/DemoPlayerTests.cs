@@ -116,5 +116,30 @@ namespace SAF.Tests
 
             Assert.Equal((int)DemoCommon.ENDEMO_PLAYBACK_STATUS.DEMO_PLAYBACK_STOPPED, Status());
         }
+
+        [Fact]
+        public void PortraitContentTurnsThePanelAndPlaysOnceItHasTurned()
+        {
+            // Only portrait content on the landscape panel (a rotator): the resume sends the rotation key and waits;
+            // the window's new size ends the turn and the next resume plays.
+            string dir = Directory.CreateTempSubdirectory().FullName;
+            File.WriteAllText(Path.Combine(dir, "portrait_p.mp4"), "x");
+            Environment.SetEnvironmentVariable("DEMO_CONTENT_INTERNAL", dir);
+            var app = new TestDemoPlayer();
+            app.Create();
+            app.Launch("demo_content_folder", "demo_content_in_internal");
+            app.Resume();
+            bool rotating = DemoAutoRotation.GetInstance().PanelRotating;
+            int before = Status();
+            Tizen.NUI.Window.Instance.WindowSize = new Tizen.NUI.Size2D(1080, 1920);
+            app.Resume();
+            int after = Status();
+            app.Launch("mode", "factory_stop");
+            Tizen.NUI.Window.Instance.WindowSize = new Tizen.NUI.Size2D(1920, 1080);
+
+            Assert.True(rotating);
+            Assert.NotEqual((int)DemoCommon.ENDEMO_PLAYBACK_STATUS.DEMO_PLAYBACK_PLAYING, before);
+            Assert.Equal((int)DemoCommon.ENDEMO_PLAYBACK_STATUS.DEMO_PLAYBACK_PLAYING, after);
+        }
     }
 }
