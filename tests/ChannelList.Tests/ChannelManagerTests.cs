@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
 using Tizen.NUI;
+using Tizen.TV.FLUX.Component;
 using Tizen.TV.App.ChannelList.ChannelManager;
 using Tizen.TV.App.ChannelList.Common;
 using Xunit;
@@ -133,6 +135,11 @@ namespace ChannelList.Tests
                 Press("Left", "Down", "Down", "Down", "Down", "Right", "Right", "Down", "Return", "Return", "Right", "Return");
                 Assert.Equal(new List<ulong> { 1001, 1003, 1002 }, TVSUtil.GetServicesFromTVS(Category.CategoryFavorite(1), false));
                 Assert.Equal(3, session.Model.ChannelItems.Count);
+                // The toast is on screen, and gone after its 3 s.
+                bool Toast() => Window.Instance.GetDefaultLayer().Children.OfType<PopupToast>().Any(t => t.MessageText == "1 channels have been added.");
+                Assert.True(Toast());
+                for (var deadline = System.DateTime.UtcNow.AddSeconds(30); Toast() && System.DateTime.UtcNow < deadline;) Tizen.Applications.HostLoop.RunFor(100);
+                Assert.False(Toast());
             }
         }
 

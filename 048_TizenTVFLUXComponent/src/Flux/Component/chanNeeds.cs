@@ -537,7 +537,7 @@ namespace Tizen.TV.FLUX.Component
         public void OnInputPanelKey(string keyName) => InputPanelKey?.Invoke(this, keyName);
     }
 
-    /// <summary>Short messages shown for a while at the bottom of the screen (printed here).</summary>
+    /// <summary>Short messages shown for a while at the bottom of the screen: a FLUX toast on the window, removed after its time.</summary>
     public static class ToastUtil
     {
         public static string LastToast { get; private set; }
@@ -545,7 +545,16 @@ namespace Tizen.TV.FLUX.Component
         public static void BakeToast(string message, int durationMs)
         {
             LastToast = message;
-            Console.WriteLine($"toast: {message}");
+            var toast = new PopupToast("P_PopupToast_01") { Name = "Toast", MessageText = message, Focusable = false, PositionUsesPivotPoint = true, ParentOrigin = ParentOrigin.BottomCenter, PivotPoint = PivotPoint.BottomCenter };
+            Window.Instance.Add(toast);
+            var timer = new Timer((uint)durationMs);
+            timer.Tick += (s, e) =>
+            {
+                toast.Unparent();
+                toast.Dispose();
+                return false;
+            };
+            timer.Start();
         }
     }
 }
