@@ -12,6 +12,7 @@ namespace Tizen.TV.App.Menu
     {
         private static TTSWrapper instance;
         private TtsClient client;
+        private Tizen.NUI.Timer delayTimer;
 
         public static TTSWrapper Instance => instance ??= new TTSWrapper();
 
@@ -20,8 +21,8 @@ namespace Tizen.TV.App.Menu
         {
             get
             {
-                global::Tizen.TV.System.Vconf.GetInt("db/setting/accessibility/tts", out int on);
-                return on != 0;
+                global::Tizen.TV.System.Vconf.GetBool("db/setting/accessibility/tts", out bool on);
+                return on;
             }
         }
 
@@ -39,6 +40,19 @@ namespace Tizen.TV.App.Menu
                 return;
             }
             FSLogger.InfoC("TTS Play [%s1] delay %d1", text, delay);
+            delayTimer?.Stop();
+            if (delay > 0)
+            {
+                // Spoken on the loop once the delay has passed, unless a later text comes first.
+                delayTimer = new Tizen.NUI.Timer(delay);
+                delayTimer.Tick += (s, e) =>
+                {
+                    Play(text, 0, started, finished);
+                    return false;
+                };
+                delayTimer.Start();
+                return;
+            }
             LastText = text;
             try
             {
@@ -63,6 +77,7 @@ namespace Tizen.TV.App.Menu
 
         public void Stop()
         {
+            delayTimer?.Stop();
             try
             {
                 client?.Stop();

@@ -26,6 +26,33 @@ namespace Menu.Tests
             Assert.Equal(new[] { "picturemode", "backlight" }, page.SectionDataList.SelectMany(s => s.MenuItemDataList).Select(i => i.strMenuID));
         }
 
+        [Fact]
+        public void SliderValueIsSpokenAfterItsDelayOnTheLoop()
+        {
+            // With the voice guide on, a slider value set by its tile is spoken 400 ms later, on the loop (the menu's
+            // data store set up as the program's OnCreate does).
+            global::Tizen.TV.System.Vconf.SetBool("db/setting/accessibility/tts", true);
+            DB.Initialize(CommonData.PackageName);
+            Tizen.TV.App.Menu.Singleton.Register(new DataDBCache());
+            Tizen.TV.App.Menu.Singleton.Resolve<DataDBCache>().Init();
+            TextWriter stdout = Console.Out;
+            var printed = new StringWriter();
+            Console.SetOut(printed);
+            try
+            {
+                Singleton<DataEventControl>.GetInstance().OnDataEvent(DataEvent.SetSliderValue, new object[] { "backlight", "0.3", false });
+                bool atOnce = printed.ToString().Contains("tts: ");
+                for (var deadline = DateTime.UtcNow.AddSeconds(30); !printed.ToString().Contains("tts: ") && DateTime.UtcNow < deadline;) Tizen.Applications.HostLoop.RunFor(100);
+
+                Assert.False(atOnce);
+                Assert.Contains("tts: ", printed.ToString());
+            }
+            finally
+            {
+                Console.SetOut(stdout);
+            }
+        }
+
         /// <summary>Runs the menu program as `dotnet run` does, feeds it the key lines, returns what it printed and logged.</summary>
         private static (string output, string log) RunMenu(params string[] lines)
         {
