@@ -60,5 +60,15 @@ namespace ChannelList.Tests
             Assert.Equal(1007UL, TVSUtil.GetCurrentServiceId());
             app.Dispose();
         }
+
+        [Fact]
+        public void TheGenreOptionListIsAnnouncedByItsTitle()
+        {
+            // The text the option list speaks before its first item when a genre list opens (the categories ask the
+            // layout for the list).
+            var (app, _) = Start();
+            Assert.Equal("Genre selection", ChannelListApp.LayoutManager.MainLayout.GetListOption(ListOptionVariant.Genre, null).Item2);
+            app.Dispose();
+        }
     }
 }

@@ -24,9 +24,9 @@ namespace Tizen.TV.App.ChannelList.ChannelList
         public static string AntennaButtonCallback(Component component, object data) =>
             component is ButtonDropDown button ? button.Text : string.Empty;
 
-        public static string SortButtonCallback(Component component, object data) => "Sort";
+        public static string SortButtonCallback(Component component, object data) => GetFirstEntryTTS(ListOptionVariant.Sort);
 
-        /// <summary>The text spoken for the first entry of an option list.</summary>
-        public static string GetFirstEntryTTS(ListOptionVariant variant) => variant.ToString();
+        /// <summary>The text spoken for the first entry of an option list: the channel manager's (003) texts.</summary>
+        public static string GetFirstEntryTTS(ListOptionVariant variant) => ChannelManager.ChannelManagerApp.GetFirstEntryTTS(variant);
     }
 }
