@@ -214,5 +214,18 @@ namespace PanelKey.Tests
             sources.PrepareSourceData();
             Assert.False(sources.CanSwitchToNextSource());
         }
+
+        [Fact]
+        public void SourceSwitching_SignageGoesToTheNextSignageInput()
+        {
+            // The signage inputs (HDMI1 current, HDMI2, DP, MagicInfo, URL launcher): the source key goes to HDMI2.
+            var sources = new TizenEPSourceManager(new FakeSystem());
+            sources.PrepareSourceData();
+            sources.SwitchToNextSource();
+            int current = 0;
+            Tizen.TV.System.Source.SourceAPI.GetSource(ref current, 0);
+            Tizen.TV.System.Source.SourceAPI.SetSource(2, 0);
+            Assert.Equal(3, current);
+        }
     }
 }
