@@ -291,7 +291,8 @@ namespace Tizen.TV.App.Menu
                     fullView.UpdatePageInStack("searchpage");
                     break;
                 case ViewEvent.ClearSearchResult:
-                    Singleton<SearchController>.GetInstance().ClearSearchResult();
+                    // The controller has cleared the field (and set the page's view); the published result goes.
+                    Singleton.Resolve<SearchManager>().Clear();
                     break;
                 case ViewEvent.ShowPopup:
                     {

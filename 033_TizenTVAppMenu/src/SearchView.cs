@@ -131,7 +131,9 @@ namespace Tizen.TV.App.Menu
         {
             // While the page is hidden, a full notify is not processed; only a finished diff is
             // applied, through the bridge reset, so the data stays current without a layout pass.
-            if (isPageShowFlag)
+            // An empty result is the page's no-result state: the page stays and shows its hint text.
+            bool noResult = args.Type == PageEventArgs.PageEventType.ViewModelDiffFinished && (viewModel as SearchResultViewModel).searchResultType == SearchResultType.HintText;
+            if (isPageShowFlag && !noResult)
             {
                 base.OnNotify(args);
             }
@@ -140,6 +142,10 @@ namespace Tizen.TV.App.Menu
                 //if not page show, will not update layout
                 if (args.Type == PageEventArgs.PageEventType.ViewModelDiffFinished)
                 {
+                    if (isPageShowFlag)
+                    {
+                        RequestHideLoading();
+                    }
                     NotifyBridgeDataReset();
                 }
             }
