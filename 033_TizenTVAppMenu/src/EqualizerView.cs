@@ -327,7 +327,7 @@ namespace Tizen.TV.App.Menu
 
         private void OnListEvent(object sender, NList.ListEventArgs e)
         {
-            if (e.EventType == NList.ListEventType.ItemFocused)
+            if (e.EventType == NList.ListEventType.FocusChange)
             {
                 if(sliderList.HasFocus())
                 {
