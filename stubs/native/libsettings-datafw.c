@@ -5,9 +5,10 @@
  *                          help, pin (1), visible (0), enable (0), icon, args (key,value;...),
  *                          action (reset: setting this item runs the factory reset)
  *   tr.<msgid>=<text>      translations
- * Items are listed under their parent in file order. A value set (CSharpSetItemValue, date, time) is the value
- * later read back; lists are returned in the engine's forms ("a,b,c," and "a;b;"). The factory reset puts every
- * value back to the one read from the file (values set later without one are dropped) and prints
+ * Items are listed under their parent in file order; the balance item's value is the sound library's (libavoc,
+ * linked). A value set (CSharpSetItemValue, date, time) is the value later read back; lists are returned in the
+ * engine's forms ("a,b,c," and "a;b;"). The factory reset puts every value back to the one read from the file
+ * (values set later without one are dropped) and prints
  * "settings-datafw: factory reset (<item>): N values back to their defaults" on standard error. */
 #define _GNU_SOURCE
 #include <stdbool.h>
@@ -158,9 +159,18 @@ char *CSharpGetMenuItemPath(const char *id)
 
 BOOL CSharpGetItemStyle(const char *id, char *out) { return copy_out(out, field(id, "style")); }
 
+int avoc_get_balance(unsigned int *value, int save_type);
+
 BOOL CSharpGetItemValue(const char *id, char *name_out, char *value_out)
 {
     const char *value = field(id, "value");
+    char balance[16];
+    unsigned int centred;
+    /* The balance is the sound library's (libavoc, 0..20, centre 10), given -10..10 as the menu sets it. */
+    if (id && strcmp(id, "balance") == 0 && avoc_get_balance(&centred, 0) == 0) {
+        snprintf(balance, sizeof balance, "%d", (int)centred - 10);
+        value = balance;
+    }
     if (!value) { copy_out(name_out, ""); copy_out(value_out, ""); return false; }
     copy_out(value_out, value);
     if (!list_name(id, value, name_out)) copy_out(name_out, value);
@@ -189,7 +199,7 @@ char *CSharpGetItemDataList(const char *id)
     return out;
 }
 
-/* The options as "value[##]Name;..." */
+/* The options as "value==Name//..." */
 char *CSharpGetItemDataListByString(const char *id)
 {
     const char *list = field(id, "list");
@@ -198,9 +208,9 @@ char *CSharpGetItemDataListByString(const char *id)
     char *copy = strdup(list), *save = NULL;
     for (char *tok = strtok_r(copy, ";", &save); tok; tok = strtok_r(NULL, ";", &save)) {
         char *colon = strchr(tok, ':');
-        if (colon) { *colon = 0; strcat(out, tok); strcat(out, "[##]"); strcat(out, colon + 1); }
+        if (colon) { *colon = 0; strcat(out, tok); strcat(out, "=="); strcat(out, colon + 1); }
         else strcat(out, tok);
-        strcat(out, ";");
+        strcat(out, "//");
     }
     free(copy);
     return out;
@@ -292,6 +302,7 @@ BOOL CSharpGetTranslationStr(const char *msgid, char *out)
 {
     const char *text = NULL;
     char key[600];
+    ensure_loaded();
     if (!text && msgid) {
         snprintf(key, sizeof key, "tr.%s", msgid);
         for (int i = 0; i < entry_count; i++)
@@ -364,9 +375,11 @@ BOOL CSharpGetCategoryListData(const char *id, char *ids, char *names)
 }
 
 BOOL CSharpFindListItemIconStyleByValue(const char *id, const char *value, int *style) { *style = 0; return false; }
-BOOL CSharpFindListItemAfterActionTypeByValue(const char *id, const char *value, int *type) { *type = 0; return false; }
+/* The tree's list entries carry no after action: a value in the item's list is found, with "nothing" (0). */
+BOOL CSharpFindListItemAfterActionTypeByValue(const char *id, const char *value, int *type) { *type = 0; return list_name(id, value, NULL); }
 
-BOOL CSharpGetValidId(const char *id, char *out) { return copy_out(out, known(id) ? id : NULL); }
+/* A known item is valid as it is; for any other id the tree's root is the valid one. */
+BOOL CSharpGetValidId(const char *id, char *out) { return copy_out(out, known(id) ? id : "mainmenu"); }
 void CSharpUpdateDisabledItemList(void) { }
 BOOL CSharpGetItemPreView(const char *id) { return false; }
 

@@ -2,7 +2,7 @@
  * use from vconf.ini beside this library (lines "key=int:5", "key=bool:1", "key=dbl:0.5", "key=str:text",
  * or "key=text" for a string). A set stores the value and calls every callback registered for the key
  * with the key node; the async sets store and then call the response callback. A key never set or seeded
- * is an error (-1) for the getters, and vconf_get_str answers NULL. */
+ * is an error (-1) for the getters, and vconf_get_str answers NULL. The setting TV_VCONF overrides seeds. */
 #define _GNU_SOURCE
 #include "standin.h"
 #include "standin_seed.h"
@@ -63,6 +63,13 @@ static void seed(void)
     if (seeded) return;
     seeded = 1;
     standin_seed_read("vconf.ini", (void *)seed, seed_one);
+    /* The setting TV_VCONF ("key=int:1;key=str:text") seeds keys after the file for one program run. */
+    char *copy = getenv("TV_VCONF") ? strdup(getenv("TV_VCONF")) : NULL, *save = NULL;
+    for (char *item = copy ? strtok_r(copy, ";", &save) : NULL; item; item = strtok_r(NULL, ";", &save)) {
+        char *eq = strchr(item, '=');
+        if (eq) { *eq = 0; seed_one(item, eq + 1); }
+    }
+    free(copy);
 }
 
 static void notify(keynode_t *n)
