@@ -536,7 +536,11 @@ namespace Tizen.TV.FLUX.Component
 
     public partial class TextTileDoubleLine : TextTileBase
     {
-        public TextTileDoubleLine(string presetName = "C_TextTileDoubleLine_01", bool focusable = true) : base(presetName, focusable) { }
+        public TextTileDoubleLine(string presetName = "C_TextTileDoubleLine_01", bool focusable = true) : base(presetName, focusable)
+        {
+            // The free area beside the texts (e.g. the menu's account picture).
+            AddElement("ComponentArea", new Component());
+        }
     }
 
     public class TextTileTripleLine : TextTileBase

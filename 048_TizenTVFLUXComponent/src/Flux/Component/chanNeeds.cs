@@ -141,6 +141,11 @@ namespace Tizen.TV.FLUX.Component
                 if (view == null)
                 {
                     view = new TextTileBase("C_TextTileSingleLine_01", true);
+                    // A text item (ListOption's) shows its text, also when the list is laid out again.
+                    if (data is string text)
+                    {
+                        view.Add(new TextLabel { Name = "Text", Text = text });
+                    }
                 }
                 view.BindingContext = data;
                 if (view is Component component)
@@ -253,15 +258,12 @@ namespace Tizen.TV.FLUX.Component
                     texts.Add(d.Text);
                 }
                 ItemsSource = texts;
-                int i = 0;
                 foreach (var view in SourceViews)
                 {
                     if (view is TextTileBase tile)
                     {
                         tile.Name = "ListOptionItem";
-                        tile.Add(new TextLabel { Name = "Text", Text = dataList[i].Text });
                     }
-                    i++;
                 }
             }
         }
