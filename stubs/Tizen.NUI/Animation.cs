@@ -165,8 +165,8 @@ namespace Tizen.NUI
                 set();
             }
             CurrentProgress = 1f;
-            // The toolkit renders frames while an animation plays: the frame callbacks run on the loop's next turn.
-            Window.Instance.RequestFrame();
+            // The toolkit renders frames while an animation plays: the frame callbacks run on the loop's turns for its duration.
+            Window.Instance.RequestFrames(Duration);
             if (!Looping && LoopCount <= 1)
             {
                 HostLoop.Post(() =>

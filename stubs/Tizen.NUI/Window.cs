@@ -428,6 +428,23 @@ namespace Tizen.NUI
             }
         }
 
+        private long framesUntil;
+
+        /// <summary>As the toolkit renders while an animation plays: a frame now and one every 16 ms for the given time.</summary>
+        internal void RequestFrames(int milliseconds)
+        {
+            long until = Environment.TickCount64 + milliseconds;
+            if (until > framesUntil)
+            {
+                if (framesUntil <= Environment.TickCount64)
+                {
+                    Tizen.Applications.HostLoop.AddTimer(16, () => { RequestFrame(); return Environment.TickCount64 < framesUntil; });
+                }
+                framesUntil = until;
+            }
+            RequestFrame();
+        }
+
         internal void RunFrameCallbacks(float elapsedSeconds)
         {
             foreach (var callback in frameCallbacks.ToArray())

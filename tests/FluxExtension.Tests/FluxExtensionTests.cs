@@ -100,6 +100,30 @@ namespace FluxExtension.Tests
             Remove(grid);
         }
 
+        // So many items that the first frame spends its 10 ms inserting them and leaves the list's size to the frames
+        // that follow while the list renders (as the menu's root list on a loaded machine).
+        private class SlowBridge : GridBridge
+        {
+            public override int GetItemCount(int groupIndex) => 200000;
+        }
+
+        [Fact]
+        public void ListWhoseFirstFrameRunsOutOfTimeStillBindsItsItems()
+        {
+            NListV list = null;
+            OnLoop(() =>
+            {
+                list = new NListV { UnitSizeWidth = 60, UnitSizeHeight = 40 };
+                Window.Instance.GetDefaultLayer().Add(list);
+                list.SetBridge(new SlowBridge());
+                list.UpdateLayout();
+            });
+            OnLoop(() => HostLoop.RunFor(300));
+
+            Assert.Contains("Item0", BoundTexts(list));
+            Remove(list);
+        }
+
         [Fact]
         public void HorizontalGridFillsColumnsAndRightMovesAColumn()
         {
