@@ -49,8 +49,10 @@ namespace Menu.Tests
             Assert.Equal(new[] { "picturemode", "backlight" }, page.SectionDataList.SelectMany(s => s.MenuItemDataList).Select(i => i.strMenuID));
         }
 
-        /// <summary>Runs the menu program as `dotnet run` does, feeds it the key lines, returns what it printed and logged.</summary>
-        private static (string output, string log) RunMenu(params string[] lines)
+        private static (string output, string log) RunMenu(params string[] lines) => RunMenu(new string[0], lines);
+
+        /// <summary>Runs the menu program as `dotnet run -- args` does, feeds it the key lines, returns what it printed and logged.</summary>
+        private static (string output, string log) RunMenu(string[] args, params string[] lines)
         {
             var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
             {
@@ -60,6 +62,10 @@ namespace Menu.Tests
                 WorkingDirectory = RepoRoot,
             };
             start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Tizen.TV.App.Menu.dll"));
+            foreach (string arg in args)
+            {
+                start.ArgumentList.Add(arg);
+            }
             using Process app = Process.Start(start);
             var log = new global::System.Text.StringBuilder();
             app.ErrorDataReceived += (s, e) => { lock (log) log.AppendLine(e.Data); };
@@ -89,9 +95,9 @@ namespace Menu.Tests
 
             Assert.Contains("RootLayout \"SettingRootView\"", output);
             Assert.Contains("Layout \"PageRootView\"", output);
-            // The root list's rows: the first-depth menu items.
-            Assert.Contains("TextLabel \"MainText\" text=\"COM_IDS_TXT_PICTURE\"", output);
-            Assert.Contains("TextLabel \"MainText\" text=\"SID_SOUND_KR_SUB\"", output);
+            // The root list's rows: the first-depth menu items, their string ids shown in English.
+            Assert.Contains("TextLabel \"MainText\" text=\"Picture\"", output);
+            Assert.Contains("TextLabel \"MainText\" text=\"Sound\"", output);
             Assert.Contains("ViewPluginPage Show [mainmenu]", log);
             Assert.Contains("SwitchPage from [mainmenu] to [picture]", log);
             // After the first render the deferred start-up step (data load, SSO, callbacks, suggestions) ran.
@@ -106,6 +112,8 @@ namespace Menu.Tests
                 "Return", "wait 1500", "Down", "Return", "wait 1500");
 
             Assert.Contains("SetSubListValue menuID: picturemode, value: 1", log);
+            // The option list showed the option names.
+            Assert.Contains("TextLabel \"Text\" text=\"Natural\"", output);
             // The tile's value is read back from the settings engine stand-in.
             string lastTree = output.Substring(output.LastIndexOf("Window \"", StringComparison.Ordinal));
             Assert.Contains("text=\"Picture Mode\"", lastTree);
@@ -116,14 +124,19 @@ namespace Menu.Tests
         public void BalanceMovedByKeysIsKeptAndReadBackWhenThePageOpensAgain()
         {
             // Sound (Down x4, Return), Balance (Return); Right twice from the centre (10), Back, open Balance again.
-            var (_, log) = RunMenu("wait 2500", "wait 2500", "Down", "Down", "Down", "Down", "wait 500", "Return", "wait 2500",
+            var (output, log) = RunMenu("wait 2500", "wait 2500", "Down", "Down", "Down", "Down", "wait 500", "Return", "wait 2500",
                 "Return", "wait 2500", "Right", "wait 500", "Right", "wait 500", "Back", "wait 2500", "Return", "wait 2500");
 
             Assert.Contains("SwitchPage from [sound] to [balance]", log);
+            // Back on the Sound page, the Balance row shows the balance.
+            Assert.Matches("text=\"Balance\"\n.*\n.*\n.*text=\"2\"", output);
             Assert.Matches(@"SetSoundBalance\(\d+\) > nValue: 12", log);
             string reopened = log.Substring(log.LastIndexOf("SwitchPage from [sound] to [balance]", StringComparison.Ordinal));
             Assert.Matches(@"GetSoundBalance\(\d+\) > nData: 12", reopened);
         }
+
+        /// <summary>The reset confirmation's first button, Reset.</summary>
+        private const string ResetButton = "\"PopupButton0\".*\n.*\n.*text=\"Reset\"";
 
         /// <summary>General (Down x7, Return), Reset (Down, Return): the Enter PIN screen; the digits go to its PIN line.</summary>
         private static readonly string[] ToResetPin = { "wait 2500", "wait 2500", "wait 2500", "Down", "Down", "Down", "Down", "Down", "Down", "Down",
@@ -136,8 +149,8 @@ namespace Menu.Tests
 
             Assert.Contains("launch: org.tizen.function-osd  type=NUM_PIN", output);
             string lastTree = output.Substring(output.LastIndexOf("Window \"", StringComparison.Ordinal));
-            Assert.Contains("text=\"TV_SID_NAGSAM_PIN_ENTERED_INCORRECT_TRY_AGAIN_KR_PRINCIPLE\"", lastTree);
-            Assert.DoesNotContain("text=\"SID_RESET\"", output);
+            Assert.Contains("text=\"The PIN is incorrect. Try again.\"", lastTree);
+            Assert.DoesNotMatch(ResetButton, output);
             Assert.DoesNotContain("factory reset", log);
         }
 
@@ -147,7 +160,7 @@ namespace Menu.Tests
             // The stored PIN is the one seeded in stubs/native/vconf.ini (0000); Return confirms on the Reset button.
             var (output, log) = RunMenu(ToResetPin.Concat(new[] { "0", "0", "0", "0", "wait 1500", "Return", "wait 1500" }).ToArray());
 
-            Assert.Contains("text=\"SID_RESET\"", output);
+            Assert.Matches(ResetButton, output);
             Assert.Contains("SetResetItemValue result: true", log);
             Assert.Contains("settings-datafw: factory reset (reset)", log);
         }
@@ -163,6 +176,61 @@ namespace Menu.Tests
             Assert.Contains("TextLabel \"Text\" text=\"back\"", lastTree);
             Assert.Contains("ComponentWrapper \"CW_backlight\"", lastTree);
             Assert.Contains("</color>light\"", lastTree);
+        }
+
+        [Fact]
+        public void SearchWithNoMatchShowsItsNoResultTextAndBackLeavesSearch()
+        {
+            // Back (input panel), Back (the page): the search result is cleared and the root comes back.
+            var (output, log) = RunMenu("wait 2500", "wait 2500", "wait 2500", "Return", "wait 2500", "x", "wait 2500", "Back", "wait 1000",
+                "Back", "wait 1500");
+
+            Assert.Contains("text=\"No search results for \"x\".\"", output);
+            Assert.Contains("SwitchPage from [searchpage] to [mainmenu]", log);
+            Assert.Contains("TextLabel \"MainText\" text=\"Picture\"", output.Substring(output.LastIndexOf("Window \"", StringComparison.Ordinal)));
+        }
+
+        [Fact]
+        public void EqualizerUpChangesTheBandFocusedByRight()
+        {
+            // Sound (Down x4, Return), Equalizer (Down, Return); Right to the 200 Hz band, Up; Back, open it again.
+            var (_, log) = RunMenu("wait 2500", "wait 2500", "Down", "Down", "Down", "Down", "wait 500", "Return", "wait 2500",
+                "Down", "Return", "wait 2500", "Right", "wait 300", "Up", "wait 500", "Back", "wait 2500", "Return", "wait 2500");
+
+            string reopened = log.Substring(log.LastIndexOf("GetSoundEqualizerValue +", StringComparison.Ordinal));
+            Assert.Contains("Index 0, value 0", reopened);
+            Assert.Contains("Index 1, value 1", reopened);
+        }
+
+        [Fact]
+        public void SwitchPressSetsItsValueOnce()
+        {
+            var (_, log) = RunMenu("wait 2500", "wait 2500", "appcontrol menuitem=accessibility", "wait 2500", "Return", "wait 1500");
+
+            Assert.Single(log.Split('\n').Where(l => l.Contains("SetSwitchValue menuID: high-contrast,")));
+            Assert.Contains("SetSwitchValue menuID: high-contrast, value: 1", log);
+        }
+
+        [Fact]
+        public void UnknownMenuItemOpensTheRootWhoseConnectionsRowOpensItsPage()
+        {
+            // The root list: search row, recent row, suggestion banner, then Picture, Sound, Connections.
+            var (output, log) = RunMenu(new[] { "menuitem=nosuchpage" }, "wait 2500", "wait 2500", "Down", "Down", "Down", "Down", "Down",
+                "wait 500", "Return", "wait 2500");
+
+            Assert.Contains("SwitchPage from [mainmenu] to [connection]", log);
+            string lastTree = output.Substring(output.LastIndexOf("Window \"", StringComparison.Ordinal));
+            Assert.Contains("text=\"Input Signal Plus\"", lastTree);
+            Assert.Contains("text=\"Multi Control\"", lastTree);
+        }
+
+        [Fact]
+        public void ToolsPanelListsTheToolsMenuItemsWithTheirOptions()
+        {
+            var items = ToolsItemDataManager.Instance.InitToolsItemList();
+
+            Assert.Equal("Usage Mode", items[0].MainText);
+            Assert.Equal(new[] { "Home Mode", "Retail Mode" }, items[0].Options.Select(o => o.OptionValueName));
         }
     }
 }
