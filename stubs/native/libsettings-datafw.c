@@ -6,9 +6,9 @@
  *                          action (reset: setting this item runs the factory reset)
  *   tr.<msgid>=<text>      translations
  * Items are listed under their parent in file order; the balance item's value is the sound library's (libavoc,
- * linked). A value set (CSharpSetItemValue, date, time) is the value later read back; lists are returned in the
- * engine's forms ("a,b,c," and "a;b;"). The factory reset puts every value back to the one read from the file
- * (values set later without one are dropped) and prints
+ * linked); an unknown id's valid id is the root. A value set (CSharpSetItemValue, date, time) is the value later
+ * read back; lists are returned in the engine's forms ("a,b,c," and "a==A//b==B//"). The factory reset puts every
+ * value back to the one read from the file (values set later without one are dropped) and prints
  * "settings-datafw: factory reset (<item>): N values back to their defaults" on standard error. */
 #define _GNU_SOURCE
 #include <stdbool.h>
