@@ -1,9 +1,11 @@
 // Stand-in for the TV's settings-menu service (Tizen.TV.Service.Settings): the menu items' enabled and visible
-// flags and value ranges, kept in memory. Every item is enabled and visible until an app disables it by list;
+// flags, kept in memory, and the value ranges and sub-items, read from the menu tree of the settings engine stand-in
+// (stubs/native/libsettings-datafw.c). Every item is enabled and visible until an app disables it by list;
 // the service is ready at once.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.InteropServices;
 
 namespace Tizen.TV.Service.Settings
 {
@@ -40,20 +42,25 @@ namespace Tizen.TV.Service.Settings
             return true;
         }
 
+        /// <summary>The first child of the item in the tree that is visible there.</summary>
         public static bool GetFirstVisibleSubItemByParentId(string parentId, out string itemId)
         {
-            itemId = null;
-            return false;
+            itemId = Marshal.PtrToStringAnsi(CSharpGetSubItemsListByString(parentId)).Split(',').FirstOrDefault(id => id.Length > 0 && CSharpGetItemVisible(id));
+            return itemId != null;
         }
 
-        /// <summary>The range of a value item: 0 to 100 in steps of 1.</summary>
-        public static bool GetItemMinMaxStepValue(string itemId, out double min, out double max, out double step)
-        {
-            min = 0;
-            max = 100;
-            step = 1;
-            return true;
-        }
+        /// <summary>The range of a value item, as the tree gives it.</summary>
+        public static bool GetItemMinMaxStepValue(string itemId, out double min, out double max, out double step) =>
+            CSharpGetItemMinMaxStepValue(itemId, out min, out max, out step);
+
+        [DllImport("libsettings-datafw.so")]
+        private static extern IntPtr CSharpGetSubItemsListByString(string id);
+
+        [DllImport("libsettings-datafw.so")]
+        private static extern bool CSharpGetItemVisible(string id);
+
+        [DllImport("libsettings-datafw.so")]
+        private static extern bool CSharpGetItemMinMaxStepValue(string id, out double min, out double max, out double step);
 
         public static bool DisableItemsByList(string[] itemIds, int count, string appName)
         {

@@ -4,6 +4,7 @@
  *   <id>.<field>=<text>    fields: parent, name, style, uistyle, value, list (value:Name;value:Name;...),
  *                          help, pin (1), visible (0), enable (0), icon, args (key,value;...),
  *                          action (reset: setting this item runs the factory reset)
+ *                          range (min,max,step: a slider's range)
  *   tr.<msgid>=<text>      translations
  * Items are listed under their parent in file order. A value set (CSharpSetItemValue, date, time) is the value
  * later read back; lists are returned in the engine's forms ("a,b,c," and "a;b;"). The factory reset puts every
@@ -256,6 +257,14 @@ BOOL CSharpGetItemSliderData(const char *id, double *value)
     const char *v = field(id, "value");
     *value = v ? atof(v) : 0;
     return v != NULL;
+}
+
+/* A slider's range, from its "range=min,max,step" (for the settings service stand-in, stubs/Tizen.TV.Service). */
+BOOL CSharpGetItemMinMaxStepValue(const char *id, double *min, double *max, double *step)
+{
+    const char *v = field(id, "range");
+    *min = *max = *step = 0;
+    return v && sscanf(v, "%lf,%lf,%lf", min, max, step) == 3;
 }
 
 /* The factory reset: every ".value" back to the file's value; one set later without a file value is dropped. */

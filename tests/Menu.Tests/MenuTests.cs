@@ -102,6 +102,17 @@ namespace Menu.Tests
             Assert.Matches(@"GetSoundBalance\(\d+\) > nData: 12", reopened);
         }
 
+        [Fact]
+        public void BacklightMovedByKeysStopsAtTheTopOfItsRangeInTheEngine()
+        {
+            // Picture page, Down to Backlight (25); its range in the engine stand-in's tree is 0..50: 30 Rights stop at 50.
+            var (_, log) = RunMenu(new[] { "wait 2500", "wait 2500", "Down", "Down", "Down", "wait 500", "Return", "wait 2500", "Down" }
+                .Concat(Enumerable.Repeat("Right", 30)).Append("wait 500").ToArray());
+
+            Assert.Contains("SetSliderValue menuID: backlight, value: 50,", log);
+            Assert.DoesNotContain("SetSliderValue menuID: backlight, value: 51,", log);
+        }
+
         /// <summary>General (Down x7, Return), Reset (Down, Return): the Enter PIN screen; the digits go to its PIN line.</summary>
         private static readonly string[] ToResetPin = { "wait 2500", "wait 2500", "wait 2500", "Down", "Down", "Down", "Down", "Down", "Down", "Down",
             "wait 500", "Return", "wait 2500", "Down", "Return", "wait 2500" };
