@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -11,7 +12,7 @@ namespace MyContents.Tests
     /// (a folder, a song, a clip and a photo); what it printed (its log, then its screens) is checked.</summary>
     public class MyContentsTests
     {
-        /// <summary>Runs the program on the test folder (plus the extra files, if any) with the input; the folder's
+        /// <summary>Runs the program on the test folder (plus the extra files, if any: "name" or "name|text") with the input; the folder's
         /// file names after the run are given back too.</summary>
         private static string Run(string input, string[] extraFiles = null, string systemInfo = null) => Run(input, out _, extraFiles, systemInfo);
 
@@ -21,7 +22,8 @@ namespace MyContents.Tests
             Directory.CreateDirectory(Path.Combine(media, "Holiday"));
             foreach (string name in new[] { "a_song.mp3", "b_clip.mp4", "c_photo.jpg", "Holiday/beach.jpg" }.Concat(extraFiles ?? new string[0]))
             {
-                File.WriteAllText(Path.Combine(media, name), "x");
+                string[] nameAndText = (name + "|x").Split('|');
+                File.WriteAllText(Path.Combine(media, nameAndText[0]), nameAndText[1]);
             }
             // Dates rise with the names: a sort by date (newest first) reverses the title order.
             File.SetLastWriteTime(Path.Combine(media, "a_song.mp3"), new DateTime(2020, 1, 1));
@@ -134,6 +136,15 @@ namespace MyContents.Tests
             Assert.Contains("text=\"Title: d_rec\"", LastScreen(output));
             // The recorder knows the file as a recording (its retention query answers).
             Assert.Contains("IsThisWholeFileExceededRetentionLimit result: [0]", output);
+        }
+
+        [Fact]
+        public void ARecordingPastItsExpiryTimeIsExpiredAndGetsNoThumbnail()
+        {
+            // The recorder reads a recording's expiry time from it: d_old expired in 2001, e_new expires in 2096.
+            string output = Run("wait 1500\n", new[] { "d_old.srf|expiry=1000000000", "e_new.srf|expiry=4000000000" },
+                "com.quavilor/featureconf/pvr.pvr_support=true");
+            Assert.Matches(new Regex(@"d_old\.srf\].*?bResult \[True\].*?use default thumb image.*?e_new\.srf\].*?bResult \[False\].*?request pvr thumbnail", RegexOptions.Singleline), output);
         }
 
         [Fact]
