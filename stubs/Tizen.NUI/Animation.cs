@@ -1,4 +1,4 @@
-// Stand-in for the toolkit's Animation, AlphaFunction, KeyFrames, Path and Timer (Tizen.NUI).
+// Stand-in for the toolkit's Animation, AlphaFunction, KeyFrames and Timer (Tizen.NUI).
 // An animation ends at once: Play sets every animated property to its final value and raises Finished
 // at the host loop's next turn. A Timer ticks on the host loop.
 using System;
@@ -14,16 +14,12 @@ namespace Tizen.NUI
         public AlphaFunction() { Builtin = BuiltinFunctions.Default; }
         public AlphaFunction(BuiltinFunctions function) { Builtin = function; }
         public AlphaFunction(Vector2 controlPoint0, Vector2 controlPoint1) { ControlPoint0 = controlPoint0; ControlPoint1 = controlPoint1; Mode = Modes.Bezier; }
-        public AlphaFunction(Func<float, float> function) { Function = function; Mode = Modes.CustomFunction; }
 
         public BuiltinFunctions Builtin { get; }
         public Vector2 ControlPoint0 { get; }
         public Vector2 ControlPoint1 { get; }
         public Func<float, float> Function { get; }
         public Modes Mode { get; } = Modes.BuiltinFunction;
-
-        public BuiltinFunctions GetBuiltinFunction() => Builtin;
-        public Modes GetMode() => Mode;
 
         public enum BuiltinFunctions { Default, Linear, Reverse, EaseInSquare, EaseOutSquare, EaseIn, EaseOut, EaseInOut, EaseInSine, EaseOutSine, EaseInOutSine, Bounce, Sin, EaseOutBack, Count }
         public enum Modes { BuiltinFunction, CustomFunction, Bezier }
@@ -49,32 +45,6 @@ namespace Tizen.NUI
         {
             progress = index < frames.Count ? frames[(int)index].Key : 0f;
         }
-
-        public PropertyValue GetKeyFrame(uint index, out float progress)
-        {
-            progress = index < frames.Count ? frames[(int)index].Key : 0f;
-            return index < frames.Count ? PropertyValue.From(frames[(int)index].Value) : new PropertyValue();
-        }
-
-        public PropertyType GetType(int unused) => PropertyType.None;
-
-        internal object Last => frames.Count == 0 ? null : frames[frames.Count - 1].Value;
-    }
-
-    public class Path : BaseHandle
-    {
-        private readonly List<Position> points = new List<Position>();
-        private readonly List<Position> controls = new List<Position>();
-
-        public PropertyArray Points { get; set; }
-        public PropertyArray ControlPoints { get; set; }
-
-        public void AddPoint(Position point) => points.Add(point);
-        public void AddControlPoint(Vector3 point) => controls.Add(point);
-        public void GenerateControlPoints(float curvature) { }
-        public Position GetPoint(uint index) => index < points.Count ? points[(int)index] : null;
-        public uint GetPointCount() => (uint)points.Count;
-        internal Position LastPoint => points.Count == 0 ? null : points[points.Count - 1];
     }
 
     public class Animation : BaseHandle
@@ -92,27 +62,18 @@ namespace Tizen.NUI
         }
 
         public event EventHandler Finished;
-        public event EventHandler ProgressReached;
 
         public int Duration { get; set; }
         public bool Looping { get; set; }
         public int LoopCount { get; set; } = 1;
         public EndActions EndAction { get; set; } = EndActions.Cancel;
-        public EndActions DisconnectAction { get; set; } = EndActions.StopFinal;
         public float SpeedFactor { get; set; } = 1f;
         public float CurrentProgress { get; set; }
         public float ProgressNotification { get; set; }
-        public RelativeVector2 PlayRange { get; set; }
         public AlphaFunction DefaultAlphaFunction { get; set; } = new AlphaFunction();
         public float BlendPoint { get; set; }
         public uint Id { get; }
         public States State => state;
-        public LoopingModes LoopingMode { get; set; }
-        public int CurrentLoop => 0;
-        public string[] Properties { get; set; }
-        public string[] DestValue { get; set; }
-        public int[] StartTime { get; set; }
-        public int[] EndTime { get; set; }
 
         public void AnimateTo(View target, string property, object destinationValue) => AnimateTo(target, property, destinationValue, 0, Duration, null);
         public void AnimateTo(View target, string property, object destinationValue, AlphaFunction alphaFunction) => AnimateTo(target, property, destinationValue, 0, Duration, alphaFunction);
@@ -123,38 +84,6 @@ namespace Tizen.NUI
             Duration = Math.Max(Duration, endTime);
             finals.Add(() => SetProperty(target, property, destinationValue, false));
         }
-
-        public void AnimateTo(Animatable target, string property, object destinationValue, int startTime, int endTime, AlphaFunction alphaFunction = null)
-        {
-            Duration = Math.Max(Duration, endTime);
-            finals.Add(() => SetProperty(target, property, destinationValue, false));
-        }
-
-        public void AnimateBy(View target, string property, object relativeValue) => AnimateBy(target, property, relativeValue, 0, Duration, null);
-        public void AnimateBy(View target, string property, object relativeValue, AlphaFunction alphaFunction) => AnimateBy(target, property, relativeValue, 0, Duration, alphaFunction);
-        public void AnimateBy(View target, string property, object relativeValue, int startTime, int endTime, AlphaFunction alphaFunction = null)
-        {
-            Duration = Math.Max(Duration, endTime);
-            finals.Add(() => SetProperty(target, property, relativeValue, true));
-        }
-
-        public void AnimateBetween(View target, string property, KeyFrames keyFrames, Interpolation interpolation = Interpolation.Linear, AlphaFunction alphaFunction = null)
-            => finals.Add(() => SetProperty(target, property, keyFrames.Last, false));
-
-        public void AnimateBetween(View target, string property, KeyFrames keyFrames, int startTime, int endTime, Interpolation interpolation = Interpolation.Linear, AlphaFunction alphaFunction = null)
-        {
-            Duration = Math.Max(Duration, endTime);
-            finals.Add(() => SetProperty(target, property, keyFrames.Last, false));
-        }
-
-        public void AnimatePath(View view, Path path, Vector3 forward, AlphaFunction alphaFunction = null)
-            => finals.Add(() => { if (path.LastPoint != null) view.Position = path.LastPoint; });
-
-        public void AnimatePath(View view, Path path, Vector3 forward, int startTime, int endTime, AlphaFunction alphaFunction = null)
-            => AnimatePath(view, path, forward, alphaFunction);
-
-        public void Show(View target, int delayMilliseconds) => finals.Add(() => target.Show());
-        public void Hide(View target, int delayMilliseconds) => finals.Add(() => target.Hide());
 
         /// <summary>Sets every final value now; Finished follows at the loop's next turn unless looping.</summary>
         public void Play()
@@ -180,8 +109,6 @@ namespace Tizen.NUI
             }
         }
 
-        public void PlayFrom(float progress) => Play();
-        public void PlayAfter(int delayMilliseconds) => HostLoop.AddTimer(Math.Max(1, delayMilliseconds), () => { Play(); return false; });
         public void Pause() => state = state == States.Playing ? States.Paused : state;
 
         public void Stop() => state = States.Stopped;
@@ -193,8 +120,6 @@ namespace Tizen.NUI
             finals.Clear();
             state = States.Stopped;
         }
-
-        public void PlayAnimateTo(View target) => Play();
 
         /// <summary>Sets a property by name (a view property or a bindable one) to a value converted to its type.</summary>
         internal static void SetProperty(object target, string property, object value, bool relative)
@@ -250,8 +175,6 @@ namespace Tizen.NUI
 
         public enum EndActions { Cancel, Discard, StopFinal }
         public enum States { Stopped, Playing, Paused }
-        public enum Interpolation { Linear, Cubic }
-        public enum LoopingModes { Restart, AutoReverse }
     }
 
     public class Timer : BaseHandle
@@ -278,9 +201,6 @@ namespace Tizen.NUI
                 }
             }
         }
-
-        public uint GetInterval() => interval;
-        public void SetInterval(uint milliSecond) => Interval = milliSecond;
 
         public void Start()
         {

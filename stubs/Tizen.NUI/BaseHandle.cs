@@ -12,7 +12,6 @@ namespace Tizen.NUI
     public class Disposable : IDisposable
     {
         protected bool disposed;
-        protected internal bool Disposed => disposed;
 
         public void Dispose()
         {
@@ -30,7 +29,6 @@ namespace Tizen.NUI
     {
         private static int nextId = 1;
         protected bool disposed;
-        protected bool swigCMemOwn = true;
 
         public BaseHandle()
         {
@@ -46,8 +44,6 @@ namespace Tizen.NUI
         /// <summary>True until the handle is disposed.</summary>
         public bool HasBody() => !disposed;
 
-        public bool IsDisposedOrQueued => disposed;
-
         public void Dispose()
         {
             if (disposed)
@@ -58,16 +54,9 @@ namespace Tizen.NUI
             GC.SuppressFinalize(this);
         }
 
-        public void DisposeQueued() => Dispose();
-
         protected virtual void Dispose(DisposeTypes type)
         {
             disposed = true;
-        }
-
-        protected virtual void Dispose(bool disposing)
-        {
-            Dispose(disposing ? DisposeTypes.Explicit : DisposeTypes.Implicit);
         }
 
         public static bool operator true(BaseHandle handle) => handle is object && handle.HasBody();

@@ -16,17 +16,12 @@ namespace Tizen.NUI
 
         public static FocusManager Instance => instance;
 
-        public static FocusManager Get() => instance;
-
         public event EventHandlerWithReturnType<object, PreFocusChangeEventArgs, View> PreFocusChange;
         public event EventHandler<FocusChangedEventArgs> FocusChanged;
         public event EventHandler<FocusGroupChangedEventArgs> FocusGroupChanged;
         public event EventHandler<FocusedViewActivatedEventArgs> FocusedViewActivated;
         public event EventHandler<FocusedViewActivatedEventArgs> FocusedViewEnterKeyPressed;
 
-        public bool FocusGroupLoop { get; set; }
-        public bool FocusIndicatorEnabled { get; set; }
-        public View FocusIndicator { get; set; }
         public bool EnableDefaultAlgorithm { get; set; } = true;
 
         public bool SetCurrentFocusView(View view)
@@ -116,8 +111,6 @@ namespace Tizen.NUI
 
         public void SetCustomAlgorithm(ICustomFocusAlgorithm arg0) => customAlgorithm = arg0;
 
-        public void SetFocusGroup(View view, bool isFocusGroup) => groups[view] = isFocusGroup;
-
         public bool IsFocusGroup(View view) => view != null && groups.TryGetValue(view, out bool g) && g;
 
         private readonly Dictionary<View, bool> groups = new Dictionary<View, bool>();
@@ -133,10 +126,6 @@ namespace Tizen.NUI
             }
             return null;
         }
-
-        public bool MoveFocusBackward() => MoveFocus(View.FocusDirection.Backward);
-
-        public void MoveFocusForward() => MoveFocus(View.FocusDirection.Forward);
 
         /// <summary>Moves focus one step; true when another view took focus.</summary>
         public bool MoveFocus(View.FocusDirection direction)
@@ -317,8 +306,6 @@ namespace Tizen.NUI
             public View CurrentView { get; set; }
             public View ProposedView { get; set; }
             public View.FocusDirection Direction { get; set; }
-            public View Current { get => CurrentView; set => CurrentView = value; }
-            public View Proposed { get => ProposedView; set => ProposedView = value; }
         }
 
         public class FocusChangedEventArgs : EventArgs

@@ -17,15 +17,12 @@ namespace Tizen.NUI
         internal NUIGadgetInfo(string resourceType) { ResourceType = resourceType; PackageId = resourceType; }
         public string PackageId { get; }
         public string ResourceType { get; }
-        public string ResourceVersion { get; } = "1.0.0";
         public string ResourcePath { get; } = AppContext.BaseDirectory;
-        public IDictionary<string, string> Metadata { get; } = new Dictionary<string, string>();
     }
 
     public class NUIGadget
     {
         public NUIGadget() { }
-        public NUIGadget(NUIGadgetType type) { Type = type; }
 
         public NUIGadgetInfo NUIGadgetInfo { get; internal set; }
         public string ClassName { get; internal set; }
@@ -61,13 +58,7 @@ namespace Tizen.NUI
 
         public static IEnumerable<NUIGadget> GetGadgets() => gadgets.ToList();
 
-        public static IEnumerable<NUIGadgetInfo> GetGadgetInfos() => loaded.Select(r => new NUIGadgetInfo(r)).ToList();
-
         public static void Load(string resourceType) => loaded.Add(resourceType);
-
-        public static void Load(string resourceType, bool useDefaultContext) => Load(resourceType);
-
-        public static void Unload(string resourceType) => loaded.Remove(resourceType);
 
         /// <summary>Creates the gadget class named className (from the program's loaded assemblies, else a plain gadget).</summary>
         public static NUIGadget Add(string resourceType, string className)
@@ -82,8 +73,6 @@ namespace Tizen.NUI
             Changed(gadget);
             return gadget;
         }
-
-        public static NUIGadget Add(string resourceType, string className, bool useDefaultContext) => Add(resourceType, className);
 
         public static void Remove(NUIGadget gadget)
         {

@@ -8,8 +8,6 @@ namespace Tizen.NUI
     {
         public Color() { }
         public Color(float r, float g, float b, float a) { R = r; G = g; B = b; A = a; }
-        public Color(float[] array) : this(array[0], array[1], array[2], array.Length > 3 ? array[3] : 1f) { }
-        public Color(Vector4 v) : this(v.X, v.Y, v.Z, v.W) { }
         public Color(Color other) : this(other.R, other.G, other.B, other.A) { }
         public Color(string text)
         {
@@ -31,25 +29,14 @@ namespace Tizen.NUI
         public static Color Black => new Color(0, 0, 0, 1);
         public static Color White => new Color(1, 1, 1, 1);
         public static Color Red => new Color(1, 0, 0, 1);
-        public static Color Green => new Color(0, 1, 0, 1);
         public static Color Blue => new Color(0, 0, 1, 1);
-        public static Color Yellow => new Color(1, 1, 0, 1);
-        public static Color Magenta => new Color(1, 0, 1, 1);
-        public static Color Cyan => new Color(0, 1, 1, 1);
         public static Color Transparent => new Color(0, 0, 0, 0);
-        public static Color Grey => new Color(0.5f, 0.5f, 0.5f, 1);
-        public static Color Gray => Grey;
 
         public bool Equals(Color other) => other is object && R == other.R && G == other.G && B == other.B && A == other.A;
         public override bool Equals(object obj) => Equals(obj as Color);
         public override int GetHashCode() => HashCode.Combine(R, G, B, A);
-        public bool EqualTo(Color other) => Equals(other);
-        public bool NotEqualTo(Color other) => !Equals(other);
         public static bool operator ==(Color a, Color b) => a is null ? b is null : a.Equals(b);
         public static bool operator !=(Color a, Color b) => !(a == b);
-        public static Color operator *(Color a, float f) => new Color(a.R * f, a.G * f, a.B * f, a.A * f);
-        public static implicit operator Vector4(Color c) => new Vector4(c.R, c.G, c.B, c.A);
-        public static implicit operator Color(Vector4 v) => v == null ? null : new Color(v.X, v.Y, v.Z, v.W);
         public override string ToString() => $"{R},{G},{B},{A}";
     }
 
@@ -57,7 +44,6 @@ namespace Tizen.NUI
     {
         public Vector2() { }
         public Vector2(float x, float y) { X = x; Y = y; }
-        public Vector2(Vector2 other) : this(other.X, other.Y) { }
         public float X { get; set; }
         public float Y { get; set; }
         public float Width { get => X; set => X = value; }
@@ -68,15 +54,9 @@ namespace Tizen.NUI
         public bool Equals(Vector2 other) => other is object && X == other.X && Y == other.Y;
         public override bool Equals(object obj) => Equals(obj as Vector2);
         public override int GetHashCode() => HashCode.Combine(X, Y);
-        public bool EqualTo(Vector2 other) => Equals(other);
         public static bool operator ==(Vector2 a, Vector2 b) => a is null ? b is null : a.Equals(b);
         public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
-        public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.X + b.X, a.Y + b.Y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.X - b.X, a.Y - b.Y);
-        public static Vector2 operator *(Vector2 a, float f) => new Vector2(a.X * f, a.Y * f);
-        public static Vector2 operator /(Vector2 a, float f) => new Vector2(a.X / f, a.Y / f);
-        public static implicit operator Vector2(Size2D s) => s == null ? null : new Vector2(s.Width, s.Height);
-        public static implicit operator Vector2(Position2D p) => p == null ? null : new Vector2(p.X, p.Y);
         public override string ToString() => $"{X},{Y}";
     }
 
@@ -84,8 +64,6 @@ namespace Tizen.NUI
     {
         public Vector3() { }
         public Vector3(float x, float y, float z) { X = x; Y = y; Z = z; }
-        public Vector3(Vector2 v) : this(v.X, v.Y, 0) { }
-        public Vector3(Vector3 other) : this(other.X, other.Y, other.Z) { }
         public float X { get; set; }
         public float Y { get; set; }
         public float Z { get; set; }
@@ -94,21 +72,13 @@ namespace Tizen.NUI
         public float Depth { get => Z; set => Z = value; }
         public static Vector3 Zero => new Vector3(0, 0, 0);
         public static Vector3 One => new Vector3(1, 1, 1);
-        public static Vector3 XAxis => new Vector3(1, 0, 0);
-        public static Vector3 YAxis => new Vector3(0, 1, 0);
         public static Vector3 ZAxis => new Vector3(0, 0, 1);
-        public float Length() => (float)Math.Sqrt(X * X + Y * Y + Z * Z);
         public bool Equals(Vector3 other) => other is object && X == other.X && Y == other.Y && Z == other.Z;
         public override bool Equals(object obj) => Equals(obj as Vector3);
         public override int GetHashCode() => HashCode.Combine(X, Y, Z);
-        public bool EqualTo(Vector3 other) => Equals(other);
         public static bool operator ==(Vector3 a, Vector3 b) => a is null ? b is null : a.Equals(b);
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
-        public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
-        public static Vector3 operator *(Vector3 a, float f) => new Vector3(a.X * f, a.Y * f, a.Z * f);
-        public static Vector3 operator *(Vector3 a, Vector3 b) => new Vector3(a.X * b.X, a.Y * b.Y, a.Z * b.Z);
-        public static Vector3 operator /(Vector3 a, float f) => new Vector3(a.X / f, a.Y / f, a.Z / f);
         public static implicit operator Vector3(Size s) => s == null ? null : new Vector3(s.Width, s.Height, s.Depth);
         public static implicit operator Vector3(Position p) => p == null ? null : new Vector3(p.X, p.Y, p.Z);
         public override string ToString() => $"{X},{Y},{Z}";
@@ -143,12 +113,9 @@ namespace Tizen.NUI
         public Size() { }
         public Size(float width, float height, float depth = 0) { Width = width; Height = height; Depth = depth; }
         public Size(Size2D s) : this(s.Width, s.Height) { }
-        public Size(Vector2 v) : this(v.X, v.Y) { }
-        public Size(Vector3 v) : this(v.X, v.Y, v.Z) { }
         public float Width { get; set; }
         public float Height { get; set; }
         public float Depth { get; set; }
-        public static Size Zero => new Size(0, 0, 0);
         public bool Equals(Size other) => other is object && Width == other.Width && Height == other.Height && Depth == other.Depth;
         public override bool Equals(object obj) => Equals(obj as Size);
         public override int GetHashCode() => HashCode.Combine(Width, Height, Depth);
@@ -157,10 +124,7 @@ namespace Tizen.NUI
         public static bool operator ==(Size a, Size b) => a is null ? b is null : a.Equals(b);
         public static bool operator !=(Size a, Size b) => !(a == b);
         public static Size operator +(Size a, Size b) => new Size(a.Width + b.Width, a.Height + b.Height, a.Depth + b.Depth);
-        public static Size operator -(Size a, Size b) => new Size(a.Width - b.Width, a.Height - b.Height, a.Depth - b.Depth);
         public static Size operator *(Size a, float f) => new Size(a.Width * f, a.Height * f, a.Depth * f);
-        public static Size operator /(Size a, float f) => new Size(a.Width / f, a.Height / f, a.Depth / f);
-        public static implicit operator Size(Vector3 v) => v == null ? null : new Size(v.X, v.Y, v.Z);
         public static implicit operator Size(Size2D s) => s == null ? null : new Size(s.Width, s.Height);
         public static implicit operator Size2D(Size s) => s == null ? null : new Size2D((int)s.Width, (int)s.Height);
         public override string ToString() => $"{Width}x{Height}";
@@ -176,14 +140,8 @@ namespace Tizen.NUI
         public override bool Equals(object obj) => Equals(obj as Size2D);
         public override int GetHashCode() => HashCode.Combine(Width, Height);
         public bool EqualTo(Size2D other) => Equals(other);
-        public bool NotEqualTo(Size2D other) => !Equals(other);
         public static bool operator ==(Size2D a, Size2D b) => a is null ? b is null : a.Equals(b);
         public static bool operator !=(Size2D a, Size2D b) => !(a == b);
-        public static Size2D operator +(Size2D a, Size2D b) => new Size2D(a.Width + b.Width, a.Height + b.Height);
-        public static Size2D operator -(Size2D a, Size2D b) => new Size2D(a.Width - b.Width, a.Height - b.Height);
-        public static Size2D operator *(Size2D a, int f) => new Size2D(a.Width * f, a.Height * f);
-        public static Size2D operator /(Size2D a, int f) => new Size2D(a.Width / f, a.Height / f);
-        public static implicit operator Size2D(Vector2 v) => v == null ? null : new Size2D((int)v.X, (int)v.Y);
         public override string ToString() => $"{Width}x{Height}";
     }
 
@@ -191,16 +149,9 @@ namespace Tizen.NUI
     {
         public Position() { }
         public Position(float x, float y, float z = 0) { X = x; Y = y; Z = z; }
-        public Position(Position2D p) : this(p.X, p.Y) { }
-        public Position(Vector3 v) : this(v.X, v.Y, v.Z) { }
         public float X { get; set; }
         public float Y { get; set; }
         public float Z { get; set; }
-        public static Position Zero => new Position(0, 0, 0);
-        public static Position ParentOriginTopLeft => ParentOrigin.TopLeft;
-        public static Position ParentOriginCenter => ParentOrigin.Center;
-        public static Position PivotPointTopLeft => PivotPoint.TopLeft;
-        public static Position PivotPointCenter => PivotPoint.Center;
 
         // Callers inside views write "ParentOrigin = ParentOrigin.Center", where the left name binds
         // to the view's Position property; these give that Position the constants' values.
@@ -216,18 +167,10 @@ namespace Tizen.NUI
         public bool Equals(Position other) => other is object && X == other.X && Y == other.Y && Z == other.Z;
         public override bool Equals(object obj) => Equals(obj as Position);
         public override int GetHashCode() => HashCode.Combine(X, Y, Z);
-        public bool EqualTo(Position other) => Equals(other);
-        public bool NotEqualTo(Position other) => !Equals(other);
         public static bool operator ==(Position a, Position b) => a is null ? b is null : a.Equals(b);
         public static bool operator !=(Position a, Position b) => !(a == b);
         public static Position operator +(Position a, Position b) => new Position(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
-        public static Position operator -(Position a, Position b) => new Position(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
-        public static Position operator -(Position a) => new Position(-a.X, -a.Y, -a.Z);
-        public static Position operator *(Position a, float f) => new Position(a.X * f, a.Y * f, a.Z * f);
-        public static Position operator /(Position a, float f) => new Position(a.X / f, a.Y / f, a.Z / f);
         public static implicit operator Position(Vector3 v) => v == null ? null : new Position(v.X, v.Y, v.Z);
-        public static implicit operator Position(Position2D p) => p == null ? null : new Position(p.X, p.Y);
-        public static implicit operator Position2D(Position p) => p == null ? null : new Position2D((int)p.X, (int)p.Y);
         public override string ToString() => $"{X},{Y},{Z}";
     }
 
@@ -235,18 +178,13 @@ namespace Tizen.NUI
     {
         public Position2D() { }
         public Position2D(int x, int y) { X = x; Y = y; }
-        public Position2D(Vector2 v) : this((int)v.X, (int)v.Y) { }
         public int X { get; set; }
         public int Y { get; set; }
         public bool Equals(Position2D other) => other is object && X == other.X && Y == other.Y;
         public override bool Equals(object obj) => Equals(obj as Position2D);
         public override int GetHashCode() => HashCode.Combine(X, Y);
-        public bool EqualTo(Position2D other) => Equals(other);
         public static bool operator ==(Position2D a, Position2D b) => a is null ? b is null : a.Equals(b);
         public static bool operator !=(Position2D a, Position2D b) => !(a == b);
-        public static Position2D operator +(Position2D a, Position2D b) => new Position2D(a.X + b.X, a.Y + b.Y);
-        public static Position2D operator -(Position2D a, Position2D b) => new Position2D(a.X - b.X, a.Y - b.Y);
-        public static implicit operator Position2D(Vector2 v) => v == null ? null : new Position2D((int)v.X, (int)v.Y);
         public override string ToString() => $"{X},{Y}";
     }
 
@@ -254,7 +192,6 @@ namespace Tizen.NUI
     {
         public Extents() { }
         public Extents(ushort start, ushort end, ushort top, ushort bottom) { Start = start; End = end; Top = top; Bottom = bottom; }
-        public Extents(Extents other) : this(other.Start, other.End, other.Top, other.Bottom) { }
         public ushort Start { get; set; }
         public ushort End { get; set; }
         public ushort Top { get; set; }
@@ -262,7 +199,6 @@ namespace Tizen.NUI
         public bool Equals(Extents other) => other is object && Start == other.Start && End == other.End && Top == other.Top && Bottom == other.Bottom;
         public override bool Equals(object obj) => Equals(obj as Extents);
         public override int GetHashCode() => HashCode.Combine(Start, End, Top, Bottom);
-        public bool EqualTo(Extents other) => Equals(other);
         public static bool operator ==(Extents a, Extents b) => a is null ? b is null : a.Equals(b);
         public static bool operator !=(Extents a, Extents b) => !(a == b);
         public override string ToString() => $"{Start},{End},{Top},{Bottom}";
@@ -276,19 +212,9 @@ namespace Tizen.NUI
         public int Y { get; set; }
         public int Width { get; set; }
         public int Height { get; set; }
-        public int Left() => X;
-        public int Right() => X + Width;
-        public int Top() => Y;
-        public int Bottom() => Y + Height;
-        public int Area() => Width * Height;
-        public bool IsEmpty() => Width == 0 || Height == 0;
-        public bool Contains(Rectangle other) => other.X >= X && other.Y >= Y && other.Right() <= Right() && other.Bottom() <= Bottom();
-        public bool Intersects(Rectangle other) => other.X < Right() && X < other.Right() && other.Y < Bottom() && Y < other.Bottom();
-        public void Set(int x, int y, int width, int height) { X = x; Y = y; Width = width; Height = height; }
         public bool Equals(Rectangle other) => other is object && X == other.X && Y == other.Y && Width == other.Width && Height == other.Height;
         public override bool Equals(object obj) => Equals(obj as Rectangle);
         public override int GetHashCode() => HashCode.Combine(X, Y, Width, Height);
-        public bool EqualTo(Rectangle other) => Equals(other);
         public static bool operator ==(Rectangle a, Rectangle b) => a is null ? b is null : a.Equals(b);
         public static bool operator !=(Rectangle a, Rectangle b) => !(a == b);
         public override string ToString() => $"{X},{Y} {Width}x{Height}";
@@ -300,17 +226,13 @@ namespace Tizen.NUI
         public Radian(float value) { Value = value; }
         public Radian(Degree degree) { Value = degree.Value * (float)Math.PI / 180f; }
         public float Value { get; set; }
-        public float ConvertToFloat() => Value;
-        public static implicit operator Radian(float value) => new Radian(value);
     }
 
     public class Degree
     {
         public Degree() { }
         public Degree(float value) { Value = value; }
-        public Degree(Radian radian) { Value = radian.Value * 180f / (float)Math.PI; }
         public float Value { get; set; }
-        public static implicit operator Degree(float value) => new Degree(value);
     }
 
     public class Rotation
@@ -320,23 +242,11 @@ namespace Tizen.NUI
         /// <summary>The angle in radians about Axis.</summary>
         public float Angle { get; set; }
         public Vector3 Axis { get; set; }
-        public static Rotation IDENTITY => new Rotation();
-        public bool GetAxisAngle(Vector3 axis, Radian angle)
-        {
-            axis.X = Axis.X; axis.Y = Axis.Y; axis.Z = Axis.Z;
-            angle.Value = Angle;
-            return true;
-        }
         public override string ToString() => $"{Angle}@{Axis}";
     }
 
     public static class ParentOrigin
     {
-        public static float Top => 0f;
-        public static float Bottom => 1f;
-        public static float Left => 0f;
-        public static float Right => 1f;
-        public static float Middle => 0.5f;
         public static Position TopLeft => new Position(0f, 0f, 0.5f);
         public static Position TopCenter => new Position(0.5f, 0f, 0.5f);
         public static Position TopRight => new Position(1f, 0f, 0.5f);
@@ -350,11 +260,6 @@ namespace Tizen.NUI
 
     public static class PivotPoint
     {
-        public static float Top => 0f;
-        public static float Bottom => 1f;
-        public static float Left => 0f;
-        public static float Right => 1f;
-        public static float Middle => 0.5f;
         public static Position TopLeft => new Position(0f, 0f, 0.5f);
         public static Position TopCenter => new Position(0.5f, 0f, 0.5f);
         public static Position TopRight => new Position(1f, 0f, 0.5f);

@@ -21,7 +21,6 @@ namespace Tizen.NUI
         }
 
         public string KeyPressedName { get; set; } = "";
-        public string KeyPressed => KeyString;
         public string KeyString { get; set; } = "";
         public string LogicalKey { get; set; } = "";
         public int KeyCode { get; set; }
@@ -30,20 +29,13 @@ namespace Tizen.NUI
         public StateType State { get; set; } = StateType.Down;
         public string DeviceName { get; set; } = "";
         public DeviceClassType DeviceClass { get; set; } = DeviceClassType.Keyboard;
-        public DeviceSubClassType DeviceSubClass { get; set; } = DeviceSubClassType.None;
-        public bool IsRepeat { get; set; }
-        public uint WindowId { get; set; }
 
-        public bool IsShiftModifier() => (KeyModifier & 1) != 0;
         public bool IsCtrlModifier() => (KeyModifier & 2) != 0;
-        public bool IsAltModifier() => (KeyModifier & 4) != 0;
 
         public enum StateType { Down, Up, Last }
     }
 
     public enum DeviceClassType { None, Seat, Keyboard, Mouse, Touch, Pen, Pointer, Gamepad }
-
-    public enum DeviceSubClassType { None, Finger, FingerNail, Knuckle, Palm, HandSize, HandFlat, PenTip, Trackpad, Trackpoint, Trackball, Remocon, VirtualKeyboard }
 
     public class Touch : BaseHandle
     {
@@ -71,18 +63,11 @@ namespace Tizen.NUI
 
         public uint GetTime() => Time;
         public uint GetPointCount() => (uint)points.Count;
-        public int GetDeviceId(uint point) => 0;
         public PointStateType GetState(uint point) => point < points.Count ? points[(int)point].State : PointStateType.Finished;
         public View GetHitView(uint point) => point < points.Count ? points[(int)point].Hit : null;
         public Vector2 GetLocalPosition(uint point) => point < points.Count ? points[(int)point].Local : new Vector2();
         public Vector2 GetScreenPosition(uint point) => point < points.Count ? points[(int)point].Screen : new Vector2();
-        public float GetRadius(uint point) => 1f;
-        public Vector2 GetEllipseRadius(uint point) => new Vector2(1, 1);
-        public float GetPressure(uint point) => 1f;
-        public Degree GetAngle(uint point) => new Degree(0);
         public MouseButton GetMouseButton(uint point) => MouseButton.Primary;
-        public DeviceClassType GetDeviceClass(uint point) => DeviceClassType.Touch;
-        public DeviceSubClassType GetDeviceSubClass(uint point) => DeviceSubClassType.None;
     }
 
     public class Hover : BaseHandle
@@ -90,24 +75,10 @@ namespace Tizen.NUI
         private readonly PointStateType state;
         private readonly Vector2 screen;
         private readonly Vector2 local;
-        private readonly View hit;
 
         public Hover() { }
 
-        public Hover(PointStateType state, Vector2 screenPosition, View hitView)
-        {
-            this.state = state;
-            screen = screenPosition;
-            hit = hitView;
-            local = hitView == null ? screenPosition : screenPosition - hitView.ScreenPosition;
-        }
-
-        public uint Time { get; set; }
-        public uint GetPointCount() => screen == null ? 0u : 1u;
-        public int GetDeviceId(uint point) => 0;
         public PointStateType GetState(uint point) => state;
-        public View GetHitView(uint point) => hit;
-        public Vector2 GetLocalPosition(uint point) => local ?? new Vector2();
         public Vector2 GetScreenPosition(uint point) => screen ?? new Vector2();
     }
 
@@ -115,22 +86,9 @@ namespace Tizen.NUI
     {
         public Wheel() { }
 
-        public Wheel(WheelType type, int direction, uint modifiers, Vector2 point, int z, uint timeStamp)
-        {
-            Type = type;
-            Direction = direction;
-            Modifiers = modifiers;
-            Point = point;
-            Z = z;
-            TimeStamp = timeStamp;
-        }
-
         public WheelType Type { get; set; }
         public int Direction { get; set; }
-        public uint Modifiers { get; set; }
-        public Vector2 Point { get; set; } = new Vector2();
         public int Z { get; set; }
-        public uint TimeStamp { get; set; }
 
         public enum WheelType { MouseWheel, CustomWheel }
     }
@@ -139,7 +97,6 @@ namespace Tizen.NUI
     {
         public GestureType Type { get; set; }
         public StateType State { get; set; }
-        public uint Time { get; set; }
         public GestureSourceType Source { get; set; }
         public GestureSourceDataType SourceData { get; set; }
 
@@ -160,19 +117,12 @@ namespace Tizen.NUI
         public Vector2 ScreenVelocity { get; set; } = new Vector2();
         public Vector2 ScreenDisplacement { get; set; } = new Vector2();
         public Vector2 ScreenPosition { get; set; } = new Vector2();
-        public uint NumberOfTouches { get; set; } = 1;
-        public float Speed => Velocity.Length();
-        public float Distance => Displacement.Length();
-        public float ScreenSpeed => ScreenVelocity.Length();
-        public float ScreenDistance => ScreenDisplacement.Length();
     }
 
     public class TapGesture : Gesture
     {
         public TapGesture() { Type = GestureType.Tap; }
         public uint NumberOfTaps { get; set; } = 1;
-        public uint NumberOfTouches { get; set; } = 1;
-        public Vector2 ScreenPoint { get; set; } = new Vector2();
         public Vector2 LocalPoint { get; set; } = new Vector2();
         public GestureSourceType SourceType { get; set; } = GestureSourceType.Primary;
     }
@@ -181,16 +131,6 @@ namespace Tizen.NUI
     {
         public LongPressGesture() { Type = GestureType.LongPress; }
         public uint NumberOfTouches { get; set; } = 1;
-        public Vector2 ScreenPoint { get; set; } = new Vector2();
-        public Vector2 LocalPoint { get; set; } = new Vector2();
-    }
-
-    public class PinchGesture : Gesture
-    {
-        public float Scale { get; set; } = 1f;
-        public float Speed { get; set; }
-        public Vector2 ScreenCenterPoint { get; set; } = new Vector2();
-        public Vector2 LocalCenterPoint { get; set; } = new Vector2();
     }
 
     /// <summary>Keeps the views a detector is attached to; Detected is raised when a gesture is fed in.</summary>
@@ -209,10 +149,6 @@ namespace Tizen.NUI
         public void Detach(View view) => attached.Remove(view);
 
         public void DetachAll() => attached.Clear();
-
-        public uint GetAttachedViewCount() => (uint)attached.Count;
-
-        public View GetAttachedView(uint index) => index < attached.Count ? attached[(int)index] : null;
     }
 
     public class PanGestureDetector : GestureDetector
@@ -221,89 +157,45 @@ namespace Tizen.NUI
 
         public PanGestureDetector() { }
 
-        public static Radian DirectionLeft => new Radian(-(float)Math.PI);
-        public static Radian DirectionRight => new Radian(0);
-        public static Radian DirectionUp => new Radian(-(float)Math.PI / 2);
-        public static Radian DirectionDown => new Radian((float)Math.PI / 2);
         public static Radian DirectionHorizontal => new Radian(-(float)Math.PI);
         public static Radian DirectionVertical => new Radian(-(float)Math.PI / 2);
         public static Radian DefaultThreshold => new Radian((float)Math.PI / 4);
-
-        public uint MinimumTouchesRequired { get; set; } = 1;
-        public uint MaximumTouchesRequired { get; set; } = 1;
-        public bool PanGestureDetectorPanning { get; set; }
 
         public event EventHandler<DetectedEventArgs> Detected;
 
         public void AddDirection(Radian angle, Radian threshold) => directions.Add(new KeyValuePair<Radian, Radian>(angle, threshold));
         public void AddDirection(Radian angle) => AddDirection(angle, DefaultThreshold);
-        public void AddAxis(Radian angle, Radian threshold) => AddDirection(angle, threshold);
-        public void AddAxis(Radian angle) => AddDirection(angle);
-        public void RemoveDirection(Radian angle) => directions.RemoveAll(d => d.Key.Value == angle.Value);
-        public void RemoveAxis(Radian angle) => RemoveDirection(angle);
-        public void ClearAngles() => directions.Clear();
-        public uint GetAngleCount() => (uint)directions.Count;
-        public void SetMinimumTouchesRequired(uint minimum) => MinimumTouchesRequired = minimum;
-        public void SetMaximumTouchesRequired(uint maximum) => MaximumTouchesRequired = maximum;
-
-        public void Raise(View view, PanGesture gesture) => Detected?.Invoke(this, new DetectedEventArgs { View = view, PanGesture = gesture });
 
         public class DetectedEventArgs : EventArgs
         {
             public View View { get; set; }
             public PanGesture PanGesture { get; set; }
-            public bool Handled { get; set; }
         }
     }
 
     public class TapGestureDetector : GestureDetector
     {
         public TapGestureDetector() { }
-        public TapGestureDetector(uint tapsRequired) { MinimumTapsRequired = MaximumTapsRequired = tapsRequired; }
-
-        public uint MinimumTapsRequired { get; set; } = 1;
-        public uint MaximumTapsRequired { get; set; } = 1;
 
         public event EventHandler<DetectedEventArgs> Detected;
-
-        public void SetMinimumTapsRequired(uint taps) => MinimumTapsRequired = taps;
-        public void SetMaximumTapsRequired(uint taps) => MaximumTapsRequired = taps;
-
-        public void Raise(View view, TapGesture gesture) => Detected?.Invoke(this, new DetectedEventArgs { View = view, TapGesture = gesture });
 
         public class DetectedEventArgs : EventArgs
         {
             public View View { get; set; }
             public TapGesture TapGesture { get; set; }
-            public bool Handled { get; set; }
         }
     }
 
     public class LongPressGestureDetector : GestureDetector
     {
         public LongPressGestureDetector() { }
-        public LongPressGestureDetector(uint touchesRequired) { }
 
         public event EventHandler<DetectedEventArgs> Detected;
-
-        public void Raise(View view, LongPressGesture gesture) => Detected?.Invoke(this, new DetectedEventArgs { View = view, LongPressGesture = gesture });
 
         public class DetectedEventArgs : EventArgs
         {
             public View View { get; set; }
             public LongPressGesture LongPressGesture { get; set; }
-            public bool Handled { get; set; }
-        }
-    }
-
-    public class PinchGestureDetector : GestureDetector
-    {
-        public event EventHandler<DetectedEventArgs> Detected;
-
-        public class DetectedEventArgs : EventArgs
-        {
-            public View View { get; set; }
-            public PinchGesture PinchGesture { get; set; }
         }
     }
 }

@@ -20,10 +20,7 @@ namespace Tizen.NUI
         private uint keyTime;
 
         public NUIApplication() : this("", WindowMode.Opaque) { }
-        public NUIApplication(string styleSheet) : this(styleSheet, WindowMode.Opaque) { }
         public NUIApplication(WindowMode windowMode) : this("", windowMode) { }
-        public NUIApplication(Size2D windowSize, Position2D windowPosition) : this("", WindowMode.Opaque, windowSize, windowPosition) { }
-        public NUIApplication(string styleSheet, Size2D windowSize, Position2D windowPosition) : this(styleSheet, WindowMode.Opaque, windowSize, windowPosition) { }
 
         public NUIApplication(string styleSheet, WindowMode windowMode, Size2D windowSize = null, Position2D windowPosition = null)
         {
@@ -45,16 +42,6 @@ namespace Tizen.NUI
 
         public WindowMode Mode { get; }
 
-        public Window Window => Window.Instance;
-
-        public Window GetWindow() => Window.Instance;
-
-        public static Window GetDefaultWindow() => Window.Instance;
-
-        public static bool IsUsingXaml { get; set; } = true;
-
-        public static bool SupportPreInitializedCreation { get; set; }
-
         /// <summary>Assemblies whose types XAML may name.</summary>
         public static void RegisterAssembly(Assembly assembly)
         {
@@ -66,16 +53,12 @@ namespace Tizen.NUI
 
         internal static IEnumerable<Assembly> RegisteredAssemblies => assemblies;
 
-        public static void Preload() { }
-
         /// <summary>Runs the function on the loop at its next idle turn.</summary>
         public bool AddIdle(Delegate func)
         {
             HostLoop.Post(() => func.DynamicInvoke());
             return true;
         }
-
-        public static void AddIdleCallback(Delegate func) => HostLoop.Post(() => func.DynamicInvoke());
 
         public override void Run(string[] args)
         {

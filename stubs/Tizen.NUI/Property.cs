@@ -1,6 +1,6 @@
 // Stand-in for the toolkit's property containers and small helpers (Tizen.NUI): PropertyMap,
-// PropertyValue, PropertyArray, visual property keys, Uint16Pair, RelativeVector2, Shadow,
-// InputMethodContext, StyleManager, the frame update callback and the Tizen.NUI.Text FontStyle.
+// PropertyValue, PropertyArray, visual property keys, InputMethodContext, StyleManager, the frame update
+// callback and the (empty) Tizen.NUI.Text FontStyle.
 using System;
 using System.Collections.Generic;
 using Tizen.NUI.BaseComponents;
@@ -12,29 +12,15 @@ namespace Tizen.NUI
     public class PropertyValue : IDisposable
     {
         public PropertyValue() { }
-        public PropertyValue(bool value) { Value = value; }
         public PropertyValue(int value) { Value = value; }
         public PropertyValue(float value) { Value = value; }
         public PropertyValue(string value) { Value = value; }
-        public PropertyValue(Vector2 value) { Value = value; }
         public PropertyValue(Vector3 value) { Value = value; }
-        public PropertyValue(Vector4 value) { Value = value; }
         public PropertyValue(Color value) { Value = value; }
-        public PropertyValue(Size value) { Value = value; }
-        public PropertyValue(Size2D value) { Value = value; }
-        public PropertyValue(Position value) { Value = value; }
-        public PropertyValue(Position2D value) { Value = value; }
-        public PropertyValue(Rectangle value) { Value = value; }
-        public PropertyValue(Rotation value) { Value = value; }
-        public PropertyValue(Extents value) { Value = value; }
-        public PropertyValue(PropertyMap value) { Value = value; }
-        public PropertyValue(PropertyArray value) { Value = value; }
 
         internal object Value { get; set; }
 
         public static PropertyValue From(object value) => value as PropertyValue ?? new PropertyValue { Value = value };
-
-        public static PropertyValue CreateFromObject(object value) => From(value);
 
         public new PropertyType GetType()
         {
@@ -68,45 +54,8 @@ namespace Tizen.NUI
             return false;
         }
 
-        public bool Get(out bool value) => Take(out value);
-        public bool Get(out int value)
-        {
-            if (Value is float f)
-            {
-                value = (int)f;
-                return true;
-            }
-            return Take(out value);
-        }
-        public bool Get(out float value)
-        {
-            if (Value is int i)
-            {
-                value = i;
-                return true;
-            }
-            return Take(out value);
-        }
         public bool Get(out string value) => Take(out value);
-        public bool Get(Vector2 value) => Copy(value);
         public bool Get(Vector3 value) => Copy(value);
-        public bool Get(Vector4 value) => Copy(value);
-        public bool Get(Color value) => Copy(value);
-        public bool Get(Size value) => Copy(value);
-        public bool Get(Size2D value) => Copy(value);
-        public bool Get(Position value) => Copy(value);
-        public bool Get(Position2D value) => Copy(value);
-        public bool Get(Rectangle value) => Copy(value);
-        public bool Get(Extents value) => Copy(value);
-        public bool Get(PropertyMap value)
-        {
-            if (Value is PropertyMap map && value != null)
-            {
-                value.Merge(map);
-                return true;
-            }
-            return false;
-        }
 
         private bool Copy(object target)
         {
@@ -134,14 +83,6 @@ namespace Tizen.NUI
     public class PropertyArray : IDisposable
     {
         private readonly List<PropertyValue> items = new List<PropertyValue>();
-        public uint Count() => (uint)items.Count;
-        public uint Size() => (uint)items.Count;
-        public bool Empty() => items.Count == 0;
-        public void Clear() => items.Clear();
-        public PropertyArray Add(PropertyValue value) { items.Add(value); return this; }
-        public PropertyArray PushBack(PropertyValue value) => Add(value);
-        public PropertyValue GetElementAt(uint index) => items[(int)index];
-        public PropertyValue this[uint index] { get => items[(int)index]; set => items[(int)index] = value; }
         public void Dispose() { }
     }
 
@@ -150,11 +91,6 @@ namespace Tizen.NUI
         private readonly List<KeyValuePair<object, PropertyValue>> items = new List<KeyValuePair<object, PropertyValue>>();
 
         public PropertyMap() { }
-        public PropertyMap(PropertyMap other) { Merge(other); }
-
-        public uint Count() => (uint)items.Count;
-        public bool Empty() => items.Count == 0;
-        public void Clear() => items.Clear();
 
         private PropertyMap Put(object key, PropertyValue value)
         {
@@ -171,48 +107,11 @@ namespace Tizen.NUI
         }
 
         public PropertyMap Add(int key, PropertyValue value) => Put(key, value);
-        public PropertyMap Add(string key, PropertyValue value) => Put(key, value);
-        public PropertyMap Add(KeyValue keyValue) => keyValue.KeyInt.HasValue ? Put(keyValue.KeyInt.Value, keyValue.TrueValue) : Put(keyValue.Key, keyValue.TrueValue);
-        public void Insert(int key, PropertyValue value) => Put(key, value);
-        public void Insert(string key, PropertyValue value) => Put(key, value);
-        public PropertyMap Set(int key, PropertyValue value) => Put(key, value);
-        public PropertyMap Set(string key, PropertyValue value) => Put(key, value);
-        public bool Remove(int key) => items.RemoveAll(p => Equals(p.Key, key)) > 0;
-        public bool Remove(string key) => items.RemoveAll(p => Equals(p.Key, key)) > 0;
-        public bool Contains(int key) => items.Exists(p => Equals(p.Key, key));
-        public bool Contains(string key) => items.Exists(p => Equals(p.Key, key));
 
         public PropertyValue Find(int key) => items.Find(p => Equals(p.Key, key)).Value;
         public PropertyValue Find(string key) => items.Find(p => Equals(p.Key, key)).Value;
         public PropertyValue Find(int indexKey, string stringKey) => Find(indexKey) ?? Find(stringKey);
 
-        public PropertyValue this[int key] { get => Find(key); set => Put(key, value); }
-        public PropertyValue this[string key] { get => Find(key); set => Put(key, value); }
-
-        public PropertyValue GetValue(uint position) => items[(int)position].Value;
-        public string GetKey(uint position) => items[(int)position].Key?.ToString();
-
-        public void Merge(PropertyMap from)
-        {
-            if (from == null)
-            {
-                return;
-            }
-            foreach (var p in from.items)
-            {
-                Put(p.Key, p.Value);
-            }
-        }
-
-        public void Dispose() { }
-    }
-
-    public class KeyValue : IDisposable
-    {
-        public int? KeyInt { get; set; }
-        public string Key { get; set; }
-        public object OriginalValue { get; set; }
-        public PropertyValue TrueValue => PropertyValue.From(OriginalValue);
         public void Dispose() { }
     }
 
@@ -221,14 +120,6 @@ namespace Tizen.NUI
         public struct Property
         {
             public static readonly int Type = 0;
-            public static readonly int Shader = 1;
-            public static readonly int Transform = 2;
-            public static readonly int PremultipliedAlpha = 3;
-            public static readonly int MixColor = 4;
-            public static readonly int Opacity = 5;
-            public static readonly int CornerRadius = 6;
-            public static readonly int BorderlineWidth = 8;
-            public static readonly int BorderlineColor = 9;
         }
 
         public enum Type { Border, Color, Gradient, Image, Mesh, Primitive, Wireframe, Text, NPatch, SVG, AnimatedImage }
@@ -238,104 +129,21 @@ namespace Tizen.NUI
     {
         public static readonly int Color = 1000;
         public static readonly int Size = 1001;
-        public static readonly int AntiAliasing = 1002;
-    }
-
-    public struct ColorVisualProperty
-    {
-        public static readonly int MixColor = 1000;
     }
 
     public struct ImageVisualProperty
     {
         public static readonly int URL = 1000;
-        public static readonly int FittingMode = 1002;
-        public static readonly int SamplingMode = 1003;
-        public static readonly int DesiredWidth = 1004;
-        public static readonly int DesiredHeight = 1005;
-        public static readonly int SynchronousLoading = 1006;
-        public static readonly int BorderOnly = 1007;
-        public static readonly int AlphaMaskURL = 1014;
-        public static readonly int CropToMask = 1017;
-        public static readonly int Border = 1020;
-    }
-
-    public struct TextVisualProperty
-    {
-        public static readonly int Text = 1000;
-        public static readonly int FontFamily = 1001;
-        public static readonly int FontStyle = 1002;
-        public static readonly int PointSize = 1003;
-        public static readonly int TextColor = 1008;
-    }
-
-    public class Uint16Pair
-    {
-        public Uint16Pair() { }
-        public Uint16Pair(uint width, uint height) { Width = width; Height = height; }
-        public uint Width { get; set; }
-        public uint Height { get; set; }
-        public uint X { get => Width; set => Width = value; }
-        public uint Y { get => Height; set => Height = value; }
-    }
-
-    public class RelativeVector2
-    {
-        public RelativeVector2() { }
-        public RelativeVector2(float x, float y) { X = x; Y = y; }
-        public float X { get; set; }
-        public float Y { get; set; }
-    }
-
-    public class RelativeVector3
-    {
-        public RelativeVector3() { }
-        public RelativeVector3(float x, float y, float z) { X = x; Y = y; Z = z; }
-        public float X { get; set; }
-        public float Y { get; set; }
-        public float Z { get; set; }
-    }
-
-    public class Shadow
-    {
-        public Shadow() { }
-        public Shadow(float blurRadius, Color color, Vector2 offset = null, Vector2 extents = null)
-        {
-            BlurRadius = blurRadius;
-            Color = color;
-            Offset = offset;
-            Extents = extents;
-        }
-        public float BlurRadius { get; set; }
-        public Color Color { get; set; }
-        public Vector2 Offset { get; set; }
-        public Vector2 Extents { get; set; }
-    }
-
-    public class RelayoutContainer
-    {
-        public void Add(View view, Size2D size) => view.Size2D = size;
     }
 
     /// <summary>Keyboard state of a text field: shown or hidden, and its settings.</summary>
     public class InputMethodContext : BaseHandle
     {
         public bool IsShown { get; private set; }
-        public string SurroundingText { get; set; }
-        public int CursorPosition { get; set; }
-        public bool TextPrediction { get; set; }
 
-        public void Activate() => IsShown = true;
-        public void Deactivate() => IsShown = false;
         public void ShowInputPanel() => IsShown = true;
         public void HideInputPanel() => IsShown = false;
-        public void Reset() { }
-        public void NotifyCursorPosition() { }
         public void SetInputPanelUserData(string data) { }
-        public void SetReturnKeyState(bool visible) { }
-        public void ApplyOptions(InputMethod options) { }
-        public void SetInputPanelLanguage(InputPanelLanguage language) { }
-        public State GetInputPanelState() => IsShown ? State.Show : State.Hide;
 
         public InputPanelAlign PanelAlign { get; private set; }
         public int PanelX { get; private set; }
@@ -346,35 +154,15 @@ namespace Tizen.NUI
             return true;
         }
 
-        public enum State { Default, Show, Hide, WillShow }
         public enum InputPanelAlign { TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomCenter, BottomRight }
-        public enum InputPanelLanguage { Automatic, Alphabet }
-    }
-
-    public class InputMethod
-    {
-        public PanelLayoutType PanelLayout { get; set; }
-        public ActionButtonTitleType ActionButton { get; set; }
-        public bool AutoCapital { get; set; }
-        public int Variation { get; set; }
-
-        public enum PanelLayoutType { Normal, Number, Email, URL, PhoneNumber, IP, Month, NumberOnly, HEX, Terminal, Password, DateTime, Emoticon, Voice }
-        public enum ActionButtonTitleType { Default, Done, Go, Join, Login, Next, Previous, Search, Send, SignIn, Unspecified, None }
     }
 
     public class StyleManager : BaseHandle
     {
         private static readonly StyleManager instance = new StyleManager();
-        public static StyleManager Instance => instance;
-        public static StyleManager Get() => instance;
         private static readonly Dictionary<BrokenImageType, string> brokenImages = new Dictionary<BrokenImageType, string>();
-        public string BrokenImageUrl { get; private set; }
-        public void SetBrokenImageUrl(string url) => BrokenImageUrl = url;
         public static void SetBrokenImage(BrokenImageType type, string url) => brokenImages[type] = url;
-        public static string GetBrokenImageURL(BrokenImageType type) => brokenImages.TryGetValue(type, out var url) ? url : null;
         public enum BrokenImageType { Small, Normal, Large }
-        public void ApplyTheme(string themeFile) { }
-        public void ApplyDefaultTheme() { }
     }
 
     /// <summary>A per-frame callback: OnUpdate runs on the host loop; Bake/Get act on views by ID.</summary>
@@ -383,7 +171,6 @@ namespace Tizen.NUI
         private static readonly Dictionary<uint, WeakReference<View>> views = new Dictionary<uint, WeakReference<View>>();
 
         public FrameUpdateCallbackInterface() { }
-        public FrameUpdateCallbackInterface(uint version) { }
 
         // Views are made on the lists' worker threads too.
         internal static void Track(View view)
@@ -413,8 +200,6 @@ namespace Tizen.NUI
             return true;
         }
 
-        public bool SetPosition(uint id, Vector3 position) => BakePosition(id, position);
-
         public bool BakePosition(uint id, Vector3 position)
         {
             var v = Find(id);
@@ -439,8 +224,6 @@ namespace Tizen.NUI
             return true;
         }
 
-        public bool SetSize(uint id, Vector3 size) => BakeSize(id, size);
-
         public bool GetPositionAndSize(uint id, Vector3 position, Vector3 size) => GetPosition(id, position) && GetSize(id, size);
 
         public bool GetScale(uint id, Vector3 scale)
@@ -459,16 +242,6 @@ namespace Tizen.NUI
             return true;
         }
 
-        public bool SetScale(uint id, Vector3 scale) => BakeScale(id, scale);
-
-        public bool GetColor(uint id, Vector4 color)
-        {
-            var v = Find(id);
-            if (v == null) return false;
-            color.X = v.Color.R; color.Y = v.Color.G; color.Z = v.Color.B; color.W = v.Color.A;
-            return true;
-        }
-
         public bool BakeColor(uint id, Vector4 color)
         {
             var v = Find(id);
@@ -476,17 +249,13 @@ namespace Tizen.NUI
             v.Color = new Color(color.X, color.Y, color.Z, color.W);
             return true;
         }
-
-        public bool SetColor(uint id, Vector4 color) => BakeColor(id, color);
     }
 }
 
+// The text namespace that 049's NList imports; nothing names its font style, so the type stays empty.
 namespace Tizen.NUI.Text
 {
     public struct FontStyle
     {
-        public FontWidthType Width { get; set; }
-        public FontWeightType Weight { get; set; }
-        public FontSlantType Slant { get; set; }
     }
 }

@@ -10,7 +10,6 @@ namespace Tizen.NUI.Visuals
 
         public VisualTransformPolicyType WidthPolicy { get; set; }
         public VisualTransformPolicyType HeightPolicy { get; set; }
-        public string Name { get; set; }
 
         public View GetOwner() => Owner;
     }

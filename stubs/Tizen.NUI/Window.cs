@@ -24,73 +24,19 @@ namespace Tizen.NUI
         }
 
         public float Opacity { get; set; } = 1f;
-        public LayerBehavior Behavior { get; set; } = LayerBehavior.Layer2D;
-        public bool ClippingEnable { get; set; }
-        public Rectangle ClippingBox { get; set; }
-        public Color Color { get; set; } = Color.White;
         public bool Consumed { get; private set; }
         public bool HoverConsumed { get; private set; }
 
         public uint Depth => window == null ? 0u : (uint)window.layers.IndexOf(this);
 
-        public uint GetDepth() => Depth;
-
         public override Container GetParent() => null;
 
         internal override Window OwnerWindow => window;
 
-        public Window GetWindow() => window;
-
-        public void Show() => visible = true;
-        public void Hide() => visible = false;
-
         public void SetTouchConsumed(bool consume) => Consumed = consume;
         public void SetHoverConsumed(bool consume) => HoverConsumed = consume;
 
-        public void Raise() => window?.MoveLayer(this, (int)Depth + 1);
-        public void Lower() => window?.MoveLayer(this, Math.Max(0, (int)Depth - 1));
         public void RaiseToTop() => window?.MoveLayer(this, int.MaxValue);
-        public void LowerToBottom() => window?.MoveLayer(this, 0);
-        public void RaiseAbove(Layer target) => window?.MoveLayer(this, (int)target.Depth + 1);
-        public void LowerBelow(Layer target) => window?.MoveLayer(this, (int)target.Depth);
-        public void MoveAbove(Layer target) => RaiseAbove(target);
-        public void MoveBelow(Layer target) => LowerBelow(target);
-
-        public View FindChildById(uint id)
-        {
-            foreach (var child in children)
-            {
-                if (child.ID == id)
-                {
-                    return child;
-                }
-                var found = child.FindDescendantByID(id);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
-        }
-
-        public View FindChildByName(string name)
-        {
-            foreach (var child in children)
-            {
-                if (child.Name == name)
-                {
-                    return child;
-                }
-                var found = child.FindChildByName(name);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
-        }
-
-        public enum LayerBehavior { LayerUI, Layer2D = LayerUI, Layer3D }
     }
 
 
@@ -107,8 +53,6 @@ namespace Tizen.NUI
         private Size2D size = new Size2D(1920, 1080);
 
         public Window() : this("", null, false) { }
-
-        public Window(Rectangle windowPosition, bool isTranslucent = false) : this("", windowPosition, isTranslucent) { }
 
         public Window(string name, Rectangle windowPosition = null, bool isTranslucent = false)
         {
@@ -145,7 +89,6 @@ namespace Tizen.NUI
         public event ReturnTypeEventHandler<object, TouchEventArgs, bool> InterceptTouchEvent;
         public event EventHandlerWithReturnType<object, KeyEventArgs, bool> InterceptKeyEvent;
         public event EventHandler<HoverEventArgs> HoverEvent;
-        public event EventHandler<WheelEventArgs> WheelEvent;
         public event EventHandler<ResizedEventArgs> Resized;
         public event EventHandler<FocusChangedEventArgs> FocusChanged;
         public event EventHandler<VisibilityChangedEventArgs> VisibilityChanged;
@@ -153,8 +96,6 @@ namespace Tizen.NUI
 
         // Layers
         public Layer GetDefaultLayer() => layers[0];
-
-        public Layer GetRootLayer() => layers[0];
 
         public void AddLayer(Layer layer)
         {
@@ -174,12 +115,6 @@ namespace Tizen.NUI
                 layer.window = null;
             }
         }
-
-        public uint LayerCount => (uint)layers.Count;
-
-        public uint GetLayerCount() => LayerCount;
-
-        public Layer GetLayer(uint depth) => depth < layers.Count ? layers[(int)depth] : null;
 
         internal void MoveLayer(Layer layer, int index)
         {
@@ -231,8 +166,6 @@ namespace Tizen.NUI
 
         public Size2D GetWindowUnitSize() => WindowSize;
 
-        public Vector2 Dpi => new Vector2(96, 96);
-
         // State
         public string Title { get; set; }
         public Color BackgroundColor { get; set; } = Color.Black;
@@ -243,7 +176,6 @@ namespace Tizen.NUI
         public NotificationLevel NotificationLevel { get; private set; } = NotificationLevel.None;
         public Rectangle InputRegion { get; private set; }
         public bool IsMinimized { get; private set; }
-        public float Rotation => (float)GetCurrentOrientation();
 
         public bool IsVisible() => visible;
 
@@ -302,22 +234,18 @@ namespace Tizen.NUI
         public void Minimize(bool minimize) => IsMinimized = minimize;
         public void RenderOnce() { }
         public void KeepRendering(float durationSeconds) { }
-        public void SetClass(string name, string klass) { Title = name; }
 
         public void SetAcceptFocus(bool accept) => acceptFocus = accept;
         public bool IsFocusAcceptable() => acceptFocus;
 
         public void SetTransparency(bool transparent) => Transparency = transparent;
         public void SetOpaqueState(bool opaque) => IsOpaque = opaque;
-        public bool IsOpaqueState() => IsOpaque;
 
         public bool SetNotificationLevel(NotificationLevel level)
         {
             NotificationLevel = level;
             return true;
         }
-
-        public NotificationLevel GetNotificationLevel() => NotificationLevel;
 
         public void SetInputRegion(Rectangle inputRegion) => InputRegion = inputRegion;
 
@@ -332,16 +260,6 @@ namespace Tizen.NUI
             }
         }
 
-        public void RemoveAvailableOrientation(WindowOrientation orientation) => availableOrientations.Remove(orientation);
-
-        public void SetAvailableOrientations(List<WindowOrientation> orientations)
-        {
-            availableOrientations.Clear();
-            availableOrientations.AddRange(orientations);
-        }
-
-        public void SetPreferredOrientation(WindowOrientation orientation) => PreferredOrientation = orientation;
-        public WindowOrientation GetPreferredOrientation() => PreferredOrientation;
         public WindowOrientation GetCurrentOrientation() => PreferredOrientation;
 
         // Auxiliary hints
@@ -359,8 +277,6 @@ namespace Tizen.NUI
             hints[id] = new KeyValuePair<string, string>(hint, value);
             return id;
         }
-
-        public bool RemoveAuxiliaryHint(uint id) => hints.Remove(id);
 
         public bool SetAuxiliaryHintValue(uint id, string value)
         {
@@ -386,8 +302,6 @@ namespace Tizen.NUI
             return 0;
         }
 
-        public List<string> GetSupportedAuxiliaryHints() => new List<string>();
-
         // Frame callbacks: the interface's OnUpdate runs once per host-loop turn.
         private readonly List<FrameUpdateCallbackInterface> frameCallbacks = new List<FrameUpdateCallbackInterface>();
 
@@ -407,8 +321,6 @@ namespace Tizen.NUI
         public delegate void FrameCallbackType(int frameId);
 
         public void AddFramePresentedCallback(FrameCallbackType callback, int frameId) => Tizen.Applications.HostLoop.Post(() => callback(frameId));
-
-        public void AddFrameRenderedCallback(FrameCallbackType callback, int frameId) => Tizen.Applications.HostLoop.Post(() => callback(frameId));
 
         private int framePending;
         private readonly System.Diagnostics.Stopwatch frameClock = System.Diagnostics.Stopwatch.StartNew();
@@ -613,12 +525,6 @@ namespace Tizen.NUI
 
         public class HoverEventArgs : EventArgs
         {
-            public Hover Hover { get; set; }
-        }
-
-        public class WheelEventArgs : EventArgs
-        {
-            public Wheel Wheel { get; set; }
         }
 
         public class ResizedEventArgs : EventArgs

@@ -39,8 +39,6 @@ namespace Tizen.NUI.BaseComponents
 
         public void SetRelativeWidth(uint columnIndex, float widthPercentage) => relativeWidths[columnIndex] = widthPercentage;
 
-        public float GetRelativeWidth(uint columnIndex) => relativeWidths.TryGetValue(columnIndex, out float w) ? w : 0f;
-
         /// <summary>Adds the child at the cell; false when the cell is outside the table.</summary>
         public bool AddChild(View child, CellPosition position)
         {

@@ -23,15 +23,6 @@ namespace Tizen.NUI.BaseComponents
             AliveCount++;
         }
 
-        public View(ViewStyle viewStyle) : this()
-        {
-        }
-
-        public View(bool shown) : this()
-        {
-            visible = shown;
-        }
-
         public static int AliveCount { get; private set; }
 
         public uint ID { get; }
@@ -41,7 +32,6 @@ namespace Tizen.NUI.BaseComponents
         // Events
         public event EventHandlerWithReturnType<object, KeyEventArgs, bool> KeyEvent;
         public event EventHandlerWithReturnType<object, TouchEventArgs, bool> TouchEvent;
-        public event EventHandlerWithReturnType<object, TouchEventArgs, bool> InterceptTouchEvent;
         public event EventHandlerWithReturnType<object, HoverEventArgs, bool> HoverEvent;
         public event EventHandlerWithReturnType<object, WheelEventArgs, bool> WheelEvent;
         public event EventHandler FocusGained;
@@ -52,7 +42,6 @@ namespace Tizen.NUI.BaseComponents
         public event EventHandler RemovedFromWindow;
         public event EventHandler Relayout;
         public event EventHandler ResourcesLoaded;
-        public event EventHandler<ControlStateChangedEventArgs> ControlStateChangedEvent;
 
         // Tree
         public View Parent => parent as View;
@@ -98,21 +87,6 @@ namespace Tizen.NUI.BaseComponents
 
         public bool IsOnWindow => OwnerWindow != null;
 
-        public Layer Layer
-        {
-            get
-            {
-                Container c = parent;
-                while (c is View v)
-                {
-                    c = v.parent;
-                }
-                return c as Layer;
-            }
-        }
-
-        public Layer GetLayer() => Layer;
-
         public void Unparent() => parent?.Remove(this);
 
         public View FindChildByName(string childName)
@@ -132,31 +106,8 @@ namespace Tizen.NUI.BaseComponents
             return null;
         }
 
-        public View FindDescendantByID(uint id)
-        {
-            foreach (var child in children)
-            {
-                if (child.ID == id)
-                {
-                    return child;
-                }
-                var found = child.FindDescendantByID(id);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
-        }
-
-        public View FindChildById(uint id) => FindDescendantByID(id);
-
         public void RaiseToTop() => Restack(int.MaxValue);
         public void LowerToBottom() => Restack(0);
-        public void Raise() => Restack(parent == null ? 0 : parent.children.IndexOf(this) + 1);
-        public void Lower() => Restack(parent == null ? 0 : Math.Max(0, parent.children.IndexOf(this) - 1));
-        public void RaiseAbove(View target) => Restack(parent == null || target == null ? 0 : parent.children.IndexOf(target) + 1);
-        public void LowerBelow(View target) => Restack(parent == null || target == null ? 0 : Math.Max(0, parent.children.IndexOf(target)));
 
         private void Restack(int index)
         {
@@ -174,16 +125,8 @@ namespace Tizen.NUI.BaseComponents
             list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
         }
 
-        public uint SiblingOrder
-        {
-            get => parent == null ? 0u : (uint)parent.children.IndexOf(this);
-            set => Restack((int)value);
-        }
-
         // Visibility
         public bool Visibility => visible;
-
-        public bool IsVisible => visible;
 
         public void Show() => SetVisible(true);
 
@@ -215,24 +158,6 @@ namespace Tizen.NUI.BaseComponents
             return false;
         }
 
-        /// <summary>Shown, on a window, and every parent shown.</summary>
-        internal bool IsShownOnWindow
-        {
-            get
-            {
-                Container c = this;
-                while (c is View v)
-                {
-                    if (!v.visible)
-                    {
-                        return false;
-                    }
-                    c = v.parent;
-                }
-                return c is Layer layer && layer.Visibility && layer.OwnerWindow != null;
-            }
-        }
-
         public float Opacity { get; set; } = 1f;
 
         // Geometry
@@ -259,20 +184,14 @@ namespace Tizen.NUI.BaseComponents
             }
         }
 
-        public Size CurrentSize => Size;
         public Vector3 NaturalSize => GetNaturalSize();
         public Size2D NaturalSize2D { get { var n = GetNaturalSize(); return new Size2D((int)n.Width, (int)n.Height); } }
 
         public virtual Vector3 GetNaturalSize() => new Vector3(width, height, depth);
 
         public virtual float GetHeightForWidth(float width) => height;
-        public virtual float GetWidthForHeight(float height) => width;
-
-        public int WidthSpecification { get => (int)width; set => width = value; }
-        public int HeightSpecification { get => (int)height; set => height = value; }
 
         public Size2D MinimumSize { get; set; } = new Size2D(0, 0);
-        public Size2D MaximumSize { get; set; } = new Size2D(int.MaxValue, int.MaxValue);
 
         public Position Position
         {
@@ -293,9 +212,7 @@ namespace Tizen.NUI.BaseComponents
 
         public Position ParentOrigin { get; set; } = Tizen.NUI.ParentOrigin.TopLeft;
         public Position PivotPoint { get; set; } = Tizen.NUI.PivotPoint.TopLeft;
-        public Position AnchorPoint { get => PivotPoint; set => PivotPoint = value; }
         public bool PositionUsesPivotPoint { get; set; } = true;
-        public bool PositionUsesAnchorPoint { get => PositionUsesPivotPoint; set => PositionUsesPivotPoint = value; }
 
         /// <summary>Top-left corner on the window: parent's corner + origin in the parent + position - pivot in this view.</summary>
         public Vector2 ScreenPosition
@@ -323,70 +240,42 @@ namespace Tizen.NUI.BaseComponents
             }
         }
 
-        public Position WorldPosition { get { var s = ScreenPosition; return new Position(s.X, s.Y, z); } }
-
         public Vector3 Scale { get; set; } = new Vector3(1, 1, 1);
         public float ScaleX { get => Scale.X; set => Scale = new Vector3(value, Scale.Y, Scale.Z); }
         public float ScaleY { get => Scale.Y; set => Scale = new Vector3(Scale.X, value, Scale.Z); }
         public float ScaleZ { get => Scale.Z; set => Scale = new Vector3(Scale.X, Scale.Y, value); }
-        public Vector3 CurrentScale => Scale;
         public Rotation Orientation { get; set; } = new Rotation();
-        public Rotation CurrentOrientation => Orientation;
         public bool InheritScale { get; set; } = true;
-        public bool InheritOrientation { get; set; } = true;
-        public bool InheritPosition { get; set; } = true;
 
         public ResizePolicyType WidthResizePolicy { get; set; } = ResizePolicyType.Fixed;
         public ResizePolicyType HeightResizePolicy { get; set; } = ResizePolicyType.Fixed;
-        public Vector3 SizeModeFactor { get; set; } = new Vector3(1, 1, 1);
-        public SizeScalePolicyType SizeScalePolicy { get; set; }
-        public bool WidthForHeight { get; set; }
-        public bool HeightForWidth { get; set; }
 
         public Extents Padding { get; set; } = new Extents();
-        public Extents Margin { get; set; } = new Extents();
-        public Extents PaddingEX { get => Padding; set => Padding = value; }
 
         public LayoutItem Layout { get; set; }
-        public float Weight { get; set; }
-        public LayoutDirection LayoutDirection { get; set; }
-        public bool InheritLayoutDirection { get; set; } = true;
         public bool ExcludeLayouting { get; set; }
 
         // Look
         public Color BackgroundColor { get; set; }
         public string BackgroundImage { get => backgroundImage; set => backgroundImage = value; }
-        public PropertyMap Background { get; set; }
         public Color Color { get; set; } = Color.White;
-        public Color CurrentColor => Color;
         public ColorMode ColorMode { get; set; }
         public ClippingModeType ClippingMode { get; set; }
         public DrawModeType DrawMode { get; set; }
         public Vector4 CornerRadius { get; set; }
         public VisualTransformPolicyType CornerRadiusPolicy { get; set; }
-        public Shadow BoxShadow { get; set; }
         public Color BorderlineColor { get; set; }
         public float BorderlineWidth { get; set; }
-        public string StyleName { get; set; }
-        public ControlState ControlState { get; set; } = ControlState.Normal;
-        public bool EnableControlState { get; set; }
 
         // Input
         public bool Sensitive { get; set; } = true;
-        public bool IsEnabled { get; set; } = true;
         public bool LeaveRequired { get; set; }
         public bool DispatchKeyEvents { get; set; } = true;
         public bool DispatchTouchEvents { get; set; } = true;
-        public bool DispatchHoverEvents { get; set; } = true;
-        public bool DispatchWheelEvents { get; set; } = true;
         public bool GrabTouchAfterLeave { get; set; }
-        public bool AllowOnlyOwnTouch { get; set; }
 
         // Focus
         public bool Focusable { get; set; }
-        public bool FocusableInTouch { get; set; }
-        public bool FocusableChildren { get; set; } = true;
-        public bool KeyInputFocus { get; set; }
         public View LeftFocusableView { get; set; }
         public View RightFocusableView { get; set; }
         public View UpFocusableView { get; set; }
@@ -396,45 +285,12 @@ namespace Tizen.NUI.BaseComponents
 
         public bool HasFocus() => FocusManager.Instance.GetCurrentFocusView() == this;
 
-        public void SetKeyInputFocus() => FocusManager.Instance.SetCurrentFocusView(this);
-
-        public void ClearKeyInputFocus()
-        {
-            if (HasFocus())
-            {
-                FocusManager.Instance.ClearFocus();
-            }
-        }
-
-        public bool HasKeyInputFocus() => HasFocus();
-
-        // Accessibility
-        public string AccessibilityName { get; set; }
-        public string AccessibilityDescription { get; set; }
-        public bool AccessibilityHighlightable { get; set; }
-        public bool AccessibilityHidden { get; set; }
-        public Tizen.NUI.BaseComponents.Role AccessibilityRole { get; set; }
-
-        public string TooltipText { get; set; }
-
-        // Properties by index/name
-        private readonly Dictionary<int, PropertyValue> indexed = new Dictionary<int, PropertyValue>();
-
-        public void SetProperty(int index, PropertyValue value) => indexed[index] = value;
-
-        public PropertyValue GetProperty(int index) => indexed.TryGetValue(index, out var v) ? v : new PropertyValue();
-
-        public int GetPropertyIndex(string name) => name.GetHashCode() & 0x7fffffff;
-
         // Overridables raised by the host loop
         public virtual bool OnKey(Key key) => false;
         public virtual void OnFocusGained() { }
         public virtual void OnFocusLost() { }
         public virtual bool OnTouch(Touch touch) => false;
         public virtual bool OnHover(Hover hover) => false;
-        public virtual bool OnWheel(Wheel wheel) => false;
-        public virtual void OnRelayout(Vector2 size, RelayoutContainer container) { }
-        public virtual void OnInitialize() { }
 
         internal bool EmitKey(Key key)
         {
@@ -516,7 +372,6 @@ namespace Tizen.NUI.BaseComponents
 
         public partial class LayoutDirectionChangedEventArgs : EventArgs
         {
-            public View View { get; set; }
             public ViewLayoutDirectionType Type { get; set; }
         }
 
@@ -527,34 +382,4 @@ namespace Tizen.NUI.BaseComponents
     }
 
     public enum ViewLayoutDirectionType { LTR, RTL }
-
-    public enum Role { Unknown, Button, Label, Image, List, ListItem, PushButton, Dialog, Window, Text, Entry }
-
-    public class ViewStyle
-    {
-        public Color BackgroundColor { get; set; }
-        public Size Size { get; set; }
-    }
-
-    public class ControlState : IEquatable<ControlState>
-    {
-        private readonly string name;
-        private ControlState(string name) { this.name = name; }
-        public static readonly ControlState All = new ControlState("All");
-        public static readonly ControlState Normal = new ControlState("Normal");
-        public static readonly ControlState Focused = new ControlState("Focused");
-        public static readonly ControlState Pressed = new ControlState("Pressed");
-        public static readonly ControlState Disabled = new ControlState("Disabled");
-        public static readonly ControlState Selected = new ControlState("Selected");
-        public bool Equals(ControlState other) => other is object && other.name == name;
-        public override bool Equals(object obj) => Equals(obj as ControlState);
-        public override int GetHashCode() => name.GetHashCode();
-        public override string ToString() => name;
-    }
-
-    public class ControlStateChangedEventArgs : EventArgs
-    {
-        public ControlState PreviousState { get; set; }
-        public ControlState CurrentState { get; set; }
-    }
 }

@@ -22,7 +22,6 @@ namespace Tizen.NUI.Binding
         public Type DeclaringType { get; private set; }
         public object DefaultValue { get; private set; }
         public BindingMode DefaultBindingMode { get; private set; }
-        public bool IsReadOnly { get; private set; }
         internal ValidateValueDelegate ValidateValue;
         internal BindingPropertyChangedDelegate PropertyChanged;
         internal BindingPropertyChangingDelegate PropertyChanging;
@@ -52,12 +51,6 @@ namespace Tizen.NUI.Binding
                 DefaultValueCreator = defaultValueCreator,
             };
         }
-
-        public static BindableProperty CreateAttached(string propertyName, Type returnType, Type declaringType, object defaultValue = null,
-            BindingMode defaultBindingMode = BindingMode.OneWay, ValidateValueDelegate validateValue = null,
-            BindingPropertyChangedDelegate propertyChanged = null, BindingPropertyChangingDelegate propertyChanging = null,
-            CoerceValueDelegate coerceValue = null, CreateDefaultValueDelegate defaultValueCreator = null)
-            => Create(propertyName, returnType, declaringType, defaultValue, defaultBindingMode, validateValue, propertyChanged, propertyChanging, coerceValue, defaultValueCreator);
 
         public override string ToString() => PropertyName;
     }
@@ -133,18 +126,6 @@ namespace Tizen.NUI.Binding
             }
         }
 
-        public void ClearValue(BindableProperty property)
-        {
-            if (values.Remove(property, out object old))
-            {
-                object now = GetValue(property);
-                property.PropertyChanged?.Invoke(this, old, now);
-                OnPropertyChanged(property.PropertyName);
-            }
-        }
-
-        public bool IsSet(BindableProperty property) => values.ContainsKey(property);
-
         public void SetBinding(BindableProperty targetProperty, string path)
         {
             var source = BindingContext;
@@ -154,8 +135,6 @@ namespace Tizen.NUI.Binding
                 SetValue(targetProperty, info.GetValue(source));
             }
         }
-
-        public static void SetInheritedBindingContext(BindableObject bindable, object value) => bindable.bindingContext = value;
 
         protected virtual void OnBindingContextChanged() => BindingContextChanged?.Invoke(this, EventArgs.Empty);
 
@@ -174,12 +153,9 @@ namespace Tizen.NUI.Binding
 
         public DataTemplate() { }
         public DataTemplate(Func<object> loadTemplate) { this.loadTemplate = loadTemplate; }
-        public DataTemplate(Type type) { Type = type; loadTemplate = () => Activator.CreateInstance(type); }
 
         public Type Type { get; }
         public Dictionary<BindableProperty, object> Values { get; } = new Dictionary<BindableProperty, object>();
-
-        public void SetValue(BindableProperty property, object value) => Values[property] = value;
 
         public object CreateContent()
         {

@@ -21,12 +21,6 @@ namespace Tizen.NUI.Scene3D
 
         public bool UseFramebuffer { get; set; }
         public uint FramebufferMultiSamplingLevel { get; set; }
-        public bool SkyboxOrientation { get; set; }
-        public float SkyboxIntensity { get; set; } = 1f;
-        public float ImageBasedLightScaleFactor { get; set; } = 1f;
-        public string SkyboxUrl { get; set; }
-
-        public event EventHandler ResourcesLoadedSceneView;
 
         public void AddCamera(Camera camera)
         {
@@ -56,42 +50,21 @@ namespace Tizen.NUI.Scene3D
         public void SelectCamera(uint index) => selected = GetCamera(index) ?? selected;
 
         public void SelectCamera(string name) => selected = GetCamera(name) ?? selected;
-
-        public void SetImageBasedLightSource(string diffuseUrl, string specularUrl, float scaleFactor = 1.0f)
-        {
-            ImageBasedLightScaleFactor = scaleFactor;
-        }
-
-        public void SetSkybox(string skyboxUrl) => SkyboxUrl = skyboxUrl;
     }
 
     public partial class Camera : View
     {
         public Camera() { }
-        public Camera(Vector2 size) { Size = new Size(size.X, size.Y); }
 
         public ProjectionModeType ProjectionMode { get; set; } = ProjectionModeType.Perspective;
         public ProjectionDirectionType ProjectionDirection { get; set; } = ProjectionDirectionType.Vertical;
         public Radian FieldOfView { get; set; } = new Radian((float)Math.PI / 4);
-        public float OrthographicSize { get; set; }
         public float AspectRatio { get; set; } = 16f / 9f;
         public float NearPlaneDistance { get; set; } = 0.1f;
         public float FarPlaneDistance { get; set; } = 1000f;
         public Vector3 TargetPosition { get; set; }
-        public bool InvertYAxis { get; set; }
-        public float LeftPlaneDistance { get; set; }
-        public float RightPlaneDistance { get; set; }
-        public float TopPlaneDistance { get; set; }
-        public float BottomPlaneDistance { get; set; }
 
         public void LookAt(Vector3 target) => TargetPosition = target;
-
-        /// <summary>The horizontal field of view for a vertical one at an aspect ratio (width / height).</summary>
-        public Radian ConvertFovFromVerticalToHorizontal(float aspect, Radian verticalFov)
-            => new Radian(2f * (float)Math.Atan(Math.Tan(verticalFov.Value / 2f) * aspect));
-
-        public Radian ConvertFovFromHorizontalToVertical(float aspect, Radian horizontalFov)
-            => new Radian(2f * (float)Math.Atan(Math.Tan(horizontalFov.Value / 2f) / aspect));
 
         public enum ProjectionModeType { Perspective, Orthographic }
         public enum ProjectionDirectionType { Vertical, Horizontal }
@@ -121,24 +94,7 @@ namespace Tizen.NUI.Scene3D
             return null;
         }
 
-        public uint ChildModelNodeCount
-        {
-            get
-            {
-                uint n = 0;
-                foreach (var child in Children)
-                {
-                    if (child is ModelNode)
-                    {
-                        n++;
-                    }
-                }
-                return n;
-            }
-        }
-
         public void AddChildModelNode(ModelNode node) => Add(node);
-        public void RemoveChildModelNode(ModelNode node) => Remove(node);
     }
 
     /// <summary>A model from a file; its node tree holds a "RootNode" at the top.</summary>
@@ -156,14 +112,12 @@ namespace Tizen.NUI.Scene3D
 
         public string ModelUrl { get; }
         public string ResourceDirectoryUrl { get; }
-        public ModelNode ModelRoot => root;
         public MotionData MotionData { get; private set; }
         public float ImageBasedLightScaleFactor { get; set; } = 1f;
 
         public ModelNode FindChildModelNodeByName(string name) => root.Name == name ? root : root.FindChildModelNodeByName(name);
 
         public void AddModelNode(ModelNode node) => root.Add(node);
-        public void RemoveModelNode(ModelNode node) => root.Remove(node);
 
         public void SetMotionData(MotionData motionData) => MotionData = motionData;
 
@@ -183,7 +137,6 @@ namespace Tizen.NUI.Scene3D
     {
         public BlendShapeIndex() { }
         public BlendShapeIndex(PropertyKey blendShapeId) { BlendShapeId = blendShapeId; }
-        public BlendShapeIndex(PropertyKey modelNodeId, PropertyKey blendShapeId) { ModelNodeId = modelNodeId; BlendShapeId = blendShapeId; }
         public BlendShapeIndex(string blendShapeName) : this(new PropertyKey(blendShapeName)) { }
         public PropertyKey BlendShapeId { get; set; }
     }
@@ -203,9 +156,6 @@ namespace Tizen.NUI.Scene3D
         public MotionValue(KeyFrames keyFrames) { KeyFramesValue = keyFrames; }
         public PropertyValue Value { get; set; }
         public KeyFrames KeyFramesValue { get; set; }
-        public ValueType Type => KeyFramesValue != null ? ValueType.KeyFrames : Value != null ? ValueType.Property : ValueType.Invalid;
-        public PropertyValue GetPropertyValue() => Value;
-        public KeyFrames GetKeyFrames() => KeyFramesValue;
         public void Dispose() { }
         public enum ValueType { Invalid = -1, Property, KeyFrames }
     }
@@ -213,7 +163,6 @@ namespace Tizen.NUI.Scene3D
     public class PropertyKey
     {
         public PropertyKey(string name) { Name = name; Type = KeyType.Name; }
-        public PropertyKey(int index) { Index = index; Type = KeyType.Index; }
         public string Name { get; }
         public int Index { get; }
         public KeyType Type { get; }
@@ -228,7 +177,6 @@ namespace Tizen.NUI.Scene3D
         private readonly List<KeyValuePair<MotionIndex, MotionValue>> motions = new List<KeyValuePair<MotionIndex, MotionValue>>();
 
         public MotionData() { }
-        public MotionData(int durationMilliSeconds) { Duration = durationMilliSeconds; }
 
         public int Duration { get; set; }
         public Guid Id { get; } = Guid.NewGuid();
@@ -240,13 +188,7 @@ namespace Tizen.NUI.Scene3D
 
         public uint GetMotionCount() => (uint)motions.Count;
 
-        public MotionIndex GetIndex(uint index) => index < motions.Count ? motions[(int)index].Key : null;
-
         public MotionValue GetValue(uint index) => index < motions.Count ? motions[(int)index].Value : null;
-
-        public void SetIndex(uint index, MotionIndex motionIndex) => motions[(int)index] = new KeyValuePair<MotionIndex, MotionValue>(motionIndex, motions[(int)index].Value);
-
-        public void SetValue(uint index, MotionValue motionValue) => motions[(int)index] = new KeyValuePair<MotionIndex, MotionValue>(motions[(int)index].Key, motionValue);
 
         public void Clear() => motions.Clear();
 

@@ -20,26 +20,18 @@ namespace Tizen.NUI.Binding
     /// <summary>Turns XAML attribute text into a value.</summary>
     public abstract class TypeConverter
     {
-        public virtual bool CanConvertFrom(Type sourceType) => sourceType == typeof(string);
-        public virtual object ConvertFrom(CultureInfo culture, object value) => ConvertFromInvariantString(value as string);
-        public virtual object ConvertFrom(object value) => ConvertFromInvariantString(value as string);
         public virtual object ConvertFromInvariantString(string value) => throw new NotSupportedException();
-        public virtual string ConvertToString(object value) => value?.ToString();
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Property | AttributeTargets.Enum | AttributeTargets.Interface)]
     public sealed class TypeConverterAttribute : Attribute
     {
-        public TypeConverterAttribute(Type type) { ConverterTypeName = type.AssemblyQualifiedName; ConverterType = type; }
-        public TypeConverterAttribute(string typeName) { ConverterTypeName = typeName; ConverterType = Type.GetType(typeName); }
-        public string ConverterTypeName { get; }
         internal Type ConverterType { get; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ContentPropertyAttribute : Attribute
     {
-        public ContentPropertyAttribute(string name) { Name = name; }
         public string Name { get; }
     }
 
@@ -50,7 +42,6 @@ namespace Tizen.NUI.Binding
 
     public class ResourceDictionary : Dictionary<string, object>
     {
-        public ResourceDictionary MergedWith { get; set; }
     }
 }
 
@@ -58,7 +49,6 @@ namespace Tizen.NUI.BaseComponents
 {
     public partial class View
     {
-        public ResourceDictionary XamlResources { get; set; } = new ResourceDictionary();
     }
 }
 
@@ -220,12 +210,6 @@ namespace Tizen.NUI.Xaml
         {
             string xaml = XamlLoader.FindXaml(callingType) ?? throw new XamlParseException($"No XAML found for {callingType.FullName}");
             XamlLoader.Load(view, xaml, callingType.Assembly);
-            return view;
-        }
-
-        public static TXaml LoadFromXaml<TXaml>(this TXaml view, string xaml)
-        {
-            XamlLoader.Load(view, xaml, view?.GetType().Assembly);
             return view;
         }
     }
