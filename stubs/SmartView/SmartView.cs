@@ -15,7 +15,6 @@ namespace SmartView
 
     public class Client
     {
-        public string Id { get; } = Guid.NewGuid().ToString();
     }
 
     public class Message

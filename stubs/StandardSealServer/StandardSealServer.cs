@@ -28,8 +28,6 @@ namespace StandardSealServer
             _listener = new TcpListener(IPAddress.Loopback, port);
         }
 
-        public int Port => ((IPEndPoint)_listener.LocalEndpoint).Port;
-
         /// <summary>
         /// The handler gets the request object and returns the reply's "rsp" (a string or any
         /// JSON value).

@@ -13,7 +13,6 @@ namespace Tizen.Applications
     public static class AppControlOperations
     {
         public const string Default = "http://tizen.org/appcontrol/operation/default";
-        public const string View = "http://tizen.org/appcontrol/operation/view";
         public const string LaunchOnEvent = "http://tizen.org/appcontrol/operation/launch_on_event";
     }
 
@@ -23,15 +22,6 @@ namespace Tizen.Applications
         Succeeded = 0,
         Failed = -1,
         Canceled = -2,
-    }
-
-    public enum AppControlLaunchResult
-    {
-        None = 0,
-        AppNotFound = -2,
-        LaunchRejected = -3,
-        PermissionDenied = -13,
-        TimedOut = -0x01000000 | 0x8000,
     }
 
     public enum AppControlLaunchMode
@@ -45,8 +35,6 @@ namespace Tizen.Applications
     public partial class AppControl
     {
         public AppControl() { }
-
-        public AppControl(bool enableAppStartedResultEvent) { }
 
         public string Operation { get; set; }
         public string ApplicationId { get; set; }
@@ -108,8 +96,6 @@ namespace Tizen.Applications
 
             public void Add(string key, string value) => data[key] = value;
 
-            public void Add(string key, IEnumerable<string> value) => data[key] = value.ToList();
-
             public object Get(string key)
             {
                 if (!data.TryGetValue(key, out object value))
@@ -125,13 +111,6 @@ namespace Tizen.Applications
             {
                 bool found = data.TryGetValue(key, out object v) && v is string;
                 value = found ? (string)v : null;
-                return found;
-            }
-
-            public bool TryGet(string key, out IEnumerable<string> value)
-            {
-                bool found = data.TryGetValue(key, out object v) && v is IEnumerable<string>;
-                value = found ? (IEnumerable<string>)v : null;
                 return found;
             }
 
@@ -161,11 +140,6 @@ namespace Tizen.Applications
     {
         public SafeAppControlHandle() : base(IntPtr.Zero, true)
         {
-        }
-
-        public SafeAppControlHandle(IntPtr existingHandle, bool ownsHandle) : base(IntPtr.Zero, ownsHandle)
-        {
-            SetHandle(existingHandle);
         }
 
         internal SafeAppControlHandle(AppControl source) : base(IntPtr.Zero, true)
@@ -212,8 +186,6 @@ namespace Tizen.Applications
         }
 
         public string CallerApplicationId { get; set; }
-
-        public bool IsReplyRequest { get; set; }
 
         /// <summary>The app control of a start or an "appcontrol" input line: key=value words as extra data.</summary>
         public static ReceivedAppControl FromArguments(IEnumerable<string> args)

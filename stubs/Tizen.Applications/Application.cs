@@ -28,8 +28,6 @@ namespace Tizen.Applications
         /// <summary>This program's application: its entry in the package list (stubs/Tizen.Applications/packages.txt).</summary>
         public ApplicationInfo ApplicationInfo => ApplicationManager.CurrentApplication;
 
-        public string Name => Assembly.GetEntryAssembly()?.GetName().Name;
-
         public string Version => Assembly.GetEntryAssembly()?.GetName().Version?.ToString();
 
         public event EventHandler Created;
@@ -193,9 +191,7 @@ namespace Tizen.Applications
         protected virtual void OnPause() { }
         protected virtual void OnTerminate() { }
         protected virtual void OnLowMemory(LowMemoryEventArgs e) { }
-        protected virtual void OnLowBattery(LowBatteryEventArgs e) { }
         protected virtual void OnLocaleChanged(LocaleChangedEventArgs e) { }
-        protected virtual void OnRegionFormatChanged(RegionFormatChangedEventArgs e) { }
 
         /// <summary>A standard-input line that is not a host command (a key name, for UI applications).</summary>
         protected virtual void OnHostInput(string line)
@@ -227,24 +223,14 @@ namespace Tizen.Applications
 
         public string Resource => Folder("res");
         public string Data => Folder("data");
-        public string Cache => Folder("cache");
         public string SharedResource => Folder(Path.Combine("shared", "res"));
-        public string SharedData => Folder(Path.Combine("shared", "data"));
         public string SharedTrusted => Folder(Path.Combine("shared", "trusted"));
     }
 
     public partial class LowMemoryEventArgs : EventArgs { }
-    public class LowBatteryEventArgs : EventArgs { }
 
     public class LocaleChangedEventArgs : EventArgs
     {
-        public LocaleChangedEventArgs(string locale) { Locale = locale; }
         public string Locale { get; }
-    }
-
-    public class RegionFormatChangedEventArgs : EventArgs
-    {
-        public RegionFormatChangedEventArgs(string region) { Region = region; }
-        public string Region { get; }
     }
 }

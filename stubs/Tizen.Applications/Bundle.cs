@@ -33,10 +33,6 @@ namespace Tizen.Applications
 
         public void AddItem(string key, string value) => Add(key, value);
 
-        public void AddItem(string key, byte[] value) => Add(key, value);
-
-        public void AddItem(string key, IEnumerable<string> value) => Add(key, value?.ToArray());
-
         private void Add(string key, object value)
         {
             if (key == null || value == null)

@@ -15,8 +15,6 @@ namespace Tizen.Applications
     {
         public LowMemoryEventArgs() { }
 
-        public LowMemoryEventArgs(LowMemoryStatus status) { LowMemoryStatus = status; }
-
         /// <summary>The memory level the event reports.</summary>
         public LowMemoryStatus LowMemoryStatus { get; }
     }

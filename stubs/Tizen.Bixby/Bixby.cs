@@ -1,6 +1,6 @@
 // Stand-in for the platform's voice-assistant client (Tizen.Bixby). An app registers action handlers by action
-// name and a state handler; RequestAction / RequestApplicationState call them the way the assistant would, and
-// the answers an app completes are printed as "bixby: <key> <answer>" and kept as the last answer.
+// name and a state handler (kept; no assistant here sends a request), and the answers an app completes are
+// printed as "bixby: <key> <answer>" and kept as the last answer.
 using System;
 using System.Collections.Generic;
 using Tizen.Bixby.Values;
@@ -9,11 +9,6 @@ namespace Tizen.Bixby
 {
     public class ActionRequestEventArgs : EventArgs
     {
-        public ActionRequestEventArgs(int actionHandlerKey, ActionParameters parameters)
-        {
-            ActionHandlerKey = actionHandlerKey;
-            Parameters = parameters;
-        }
         public int ActionHandlerKey { get; }
         public ActionParameters Parameters { get; }
         public string Response { get; set; }
@@ -21,7 +16,6 @@ namespace Tizen.Bixby
 
     public class StateRequestEventArgs : EventArgs
     {
-        public StateRequestEventArgs(int appStateHandlerKey) { AppStateHandlerKey = appStateHandlerKey; }
         public int AppStateHandlerKey { get; }
         public string ApplicationState { get; set; }
     }
@@ -29,7 +23,6 @@ namespace Tizen.Bixby
     public partial class Bixby
     {
         private static readonly Bixby instance = new Bixby();
-        private int nextKey = 1;
 
         public static Bixby Instance => instance;
 
@@ -46,26 +39,6 @@ namespace Tizen.Bixby
         public void CompleteApplicationStateRequestHandler(int appStateHandlerKey, string applicationState) =>
             Answer(appStateHandlerKey, applicationState);
 
-        /// <summary>Sends an action as the assistant does; false when the app registered no handler for it.</summary>
-        public bool RequestAction(string action, IDictionary<string, string> parameters)
-        {
-            EventHandler<ActionRequestEventArgs> handler;
-            if (!ActionExecutionRequestedEventHandler.TryGetValue(action, out handler) || handler == null)
-            {
-                return false;
-            }
-            handler(this, new ActionRequestEventArgs(nextKey++, new ActionParameters(parameters)));
-            return true;
-        }
-
-        /// <summary>Asks the app for its state as the assistant does.</summary>
-        public StateRequestEventArgs RequestApplicationState()
-        {
-            StateRequestEventArgs args = new StateRequestEventArgs(nextKey++);
-            ApplicationStateRequestedEventHandler?.Invoke(this, args);
-            return args;
-        }
-
         private void Answer(int key, string answer)
         {
             LastAnswer = answer;
@@ -80,11 +53,6 @@ namespace Tizen.Bixby.Values
     public class ActionParameters
     {
         private readonly Dictionary<string, string> items;
-
-        public ActionParameters(IDictionary<string, string> values)
-        {
-            items = values == null ? new Dictionary<string, string>() : new Dictionary<string, string>(values);
-        }
 
         public IEnumerable<string> Keys => items.Keys;
 

@@ -50,7 +50,6 @@ namespace Tizen.Multimedia
     public partial class PlayerDisplaySettings
     {
         public Rotation Rotation { get; set; } = Rotation.Rotate0;
-        public bool IsVisible { get; set; } = true;
     }
 
     public class StreamInfo
@@ -64,14 +63,12 @@ namespace Tizen.Multimedia
 
     public class PlayerErrorOccurredEventArgs : EventArgs
     {
-        public PlayerErrorOccurredEventArgs(PlayerError error) { Error = error; }
         public PlayerError Error { get; }
         public override string ToString() => "Error=" + Error;
     }
 
     public class PlaybackInterruptedEventArgs : EventArgs
     {
-        public PlaybackInterruptedEventArgs(PlaybackInterruptionReason reason) { Reason = reason; }
         public PlaybackInterruptionReason Reason { get; }
     }
 

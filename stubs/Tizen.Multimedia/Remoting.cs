@@ -1,6 +1,6 @@
 // Stand-in for the platform's media-control server (Tizen.Multimedia.Remoting): the playback state and metadata
 // an app publishes, commands sent to a named client app (printed as one line and answered as done), and the
-// playback commands that clients send.
+// events of the playback commands that clients send (no client here sends one).
 using System;
 using System.Threading.Tasks;
 
@@ -28,25 +28,21 @@ namespace Tizen.Multimedia.Remoting
 
     public class PlaybackCommand
     {
-        public PlaybackCommand(MediaControlPlaybackCommand action) { Action = action; }
         public MediaControlPlaybackCommand Action { get; }
     }
 
     public class PlaybackPositionCommand
     {
-        public PlaybackPositionCommand(ulong position) { Position = position; }
         public ulong Position { get; }
     }
 
     public class PlaybackActionCommandReceivedEventArgs : EventArgs
     {
-        public PlaybackActionCommandReceivedEventArgs(PlaybackCommand command) { Command = command; }
         public PlaybackCommand Command { get; }
     }
 
     public class PlaybackPositionCommandReceivedEventArgs : EventArgs
     {
-        public PlaybackPositionCommandReceivedEventArgs(PlaybackPositionCommand command) { Command = command; }
         public PlaybackPositionCommand Command { get; }
     }
 
@@ -83,14 +79,6 @@ namespace Tizen.Multimedia.Remoting
             Console.WriteLine("media-control: " + clientId + " " + command.Action);
             return Task.FromResult<object>(null);
         }
-
-        /// <summary>A client's playback command, as the platform delivers it.</summary>
-        public static void SendPlaybackCommand(MediaControlPlaybackCommand command) =>
-            PlaybackActionCommandReceived?.Invoke(null, new PlaybackActionCommandReceivedEventArgs(new PlaybackCommand(command)));
-
-        /// <summary>A client's seek command, as the platform delivers it.</summary>
-        public static void SendPositionCommand(ulong position) =>
-            PlaybackPositionCommandReceived?.Invoke(null, new PlaybackPositionCommandReceivedEventArgs(new PlaybackPositionCommand(position)));
 
         private static void RequireRunning()
         {

@@ -15,8 +15,6 @@ namespace Tizen.TV.Multimedia
         public StreamControl StreamControl { get; } = new StreamControl();
 
         public void SetApplicationId(string appId) => ApplicationId = appId;
-
-        public void SetDisplayRotation(Tizen.Multimedia.Rotation rotation) => DisplaySettings.Rotation = rotation;
     }
 
     public class StreamControl

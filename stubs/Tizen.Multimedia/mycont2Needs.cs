@@ -1,6 +1,6 @@
 // Stand-in additions for part 029 (My Contents) to the platform's media-control server (Tizen.Multimedia.Remoting):
-// the repeat and shuffle modes and capabilities an app publishes, its content type, and the repeat/shuffle
-// commands that clients send.
+// the repeat and shuffle modes and capabilities an app publishes, its content type, and the events of the
+// repeat/shuffle commands that clients send (no client here sends one).
 using System;
 
 namespace Tizen.Multimedia.Remoting
@@ -21,25 +21,21 @@ namespace Tizen.Multimedia.Remoting
 
     public class RepeatModeCommand
     {
-        public RepeatModeCommand(MediaControlRepeatMode mode) { Mode = mode; }
         public MediaControlRepeatMode Mode { get; }
     }
 
     public class ShuffleModeCommand
     {
-        public ShuffleModeCommand(bool enabled) { Enabled = enabled; }
         public bool Enabled { get; }
     }
 
     public class RepeatModeCommandReceivedEventArgs : EventArgs
     {
-        public RepeatModeCommandReceivedEventArgs(RepeatModeCommand command) { Command = command; }
         public RepeatModeCommand Command { get; }
     }
 
     public class ShuffleModeCommandReceivedEventArgs : EventArgs
     {
-        public ShuffleModeCommandReceivedEventArgs(ShuffleModeCommand command) { Command = command; }
         public ShuffleModeCommand Command { get; }
     }
 
@@ -83,13 +79,5 @@ namespace Tizen.Multimedia.Remoting
             RequireRunning();
             ShuffleModeCapability = support;
         }
-
-        /// <summary>A client's repeat command, as the platform delivers it.</summary>
-        public static void SendRepeatModeCommand(MediaControlRepeatMode mode) =>
-            RepeatModeCommandReceived?.Invoke(null, new RepeatModeCommandReceivedEventArgs(new RepeatModeCommand(mode)));
-
-        /// <summary>A client's shuffle command, as the platform delivers it.</summary>
-        public static void SendShuffleModeCommand(bool enabled) =>
-            ShuffleModeCommandReceived?.Invoke(null, new ShuffleModeCommandReceivedEventArgs(new ShuffleModeCommand(enabled)));
     }
 }

@@ -298,11 +298,6 @@ namespace Tizen.Network.Bluetooth
             }
         }
 
-        public void Connect()
-        {
-            BluetoothAudio.Check(Interop.HidConnect(RemoteAddress));
-        }
-
         public void Disconnect()
         {
             BluetoothAudio.Check(Interop.HidDisconnect(RemoteAddress));
@@ -375,9 +370,6 @@ namespace Tizen.Network.Bluetooth
 
         [DllImport(Lib, EntryPoint = "bt_hid_host_deinitialize")]
         internal static extern int HidHostDeinitialize();
-
-        [DllImport(Lib, EntryPoint = "bt_hid_host_connect")]
-        internal static extern int HidConnect(string address);
 
         [DllImport(Lib, EntryPoint = "bt_hid_host_disconnect")]
         internal static extern int HidDisconnect(string address);

@@ -13,10 +13,5 @@ namespace Tizen.TV.Application
     public static class AppWindowExtension
     {
         public static event EventHandler<AppWindowEventArgs> WindowAppeared;
-
-        internal static void OnWindowAppeared(string appId)
-        {
-            WindowAppeared?.Invoke(null, new AppWindowEventArgs { ApplicationId = appId });
-        }
     }
 }

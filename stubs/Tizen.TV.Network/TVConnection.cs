@@ -1,6 +1,6 @@
 // Stand-in for the TV's connection manager (Tizen.TV.Network.TVConnection): the current connection (from this
 // machine's network interfaces), the online check and the default-gateway check. The online check answers each new
-// subscriber at once; nothing here watches the network, so the change events are not raised.
+// subscriber at once; nothing here watches the network.
 using System;
 using System.Linq;
 using System.Net.NetworkInformation;
@@ -24,11 +24,6 @@ namespace Tizen.TV.Network.TVConnection
 
     public static class ConnectionManager
     {
-        public static event EventHandler ConnectionTypeChanged;
-        public static event EventHandler EthernetCableStateChanged;
-        public static event EventHandler IPAddressChanged;
-        public static event EventHandler ProxyAddressChanged;
-
         /// <summary>The first interface that is up and not loopback.</summary>
         public static ConnectionItem CurrentConnection
         {

@@ -1,6 +1,6 @@
 // Stand-in for the TV's multi-view service (Tizen.TV.ScreenOnScreen: the multi-view launcher, the screen allocator
 // and the preview focus flags). A launch is printed as one line ("launch: multiview <by> <data>" or
-// "launch: tvviewer <screen> <source info>") and answered as launched; allocations and focus flags are kept in memory.
+// "launch: tvviewer <screen> <source info>") and answered as launched; allocations are kept in memory, and no preview focus flag is set here (each reads false).
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -41,8 +41,6 @@ namespace Tizen.TV.ScreenOnScreen
         public MVScreenPosition GetFocusedScreenPosition() => FocusedScreen;
 
         public void AllocRequest(MVScreenPosition position, string appId) => apps[position] = appId;
-
-        public string GetAllocatedApp(MVScreenPosition position) => apps.TryGetValue(position, out string appId) ? appId : null;
     }
 }
 
@@ -74,7 +72,5 @@ namespace Tizen.TV.ScreenOnScreen.MVPreviewData
         private static readonly Dictionary<PreviewLayerType, bool> values = new Dictionary<PreviewLayerType, bool>();
 
         public static bool GetValue(PreviewLayerType layer) => values.TryGetValue(layer, out bool value) && value;
-
-        public static void SetValue(PreviewLayerType layer, bool value) => values[layer] = value;
     }
 }

@@ -26,8 +26,6 @@ namespace Tizen.Uix.Tts
 
     public class ErrorOccurredEventArgs : EventArgs
     {
-        internal ErrorOccurredEventArgs(Error error, string message) { ErrorValue = error; ErrorMessage = message; }
-        public Error ErrorValue { get; }
         public string ErrorMessage { get; }
     }
 
@@ -78,14 +76,6 @@ namespace Tizen.Uix.Tts
                 UtteranceStarted?.Invoke(this, new UtteranceEventArgs(utterance.Key));
                 Console.WriteLine("tts: " + utterance.Value);
                 UtteranceCompleted?.Invoke(this, new UtteranceEventArgs(utterance.Key));
-            }
-        }
-
-        public void Pause()
-        {
-            if (CurrentState == State.Playing)
-            {
-                SetState(State.Paused);
             }
         }
 

@@ -61,8 +61,6 @@ namespace yoyopackage
             p.SetConnect(DsealPort, appName);
         }
 
-        public static bool IsConnected => proxy != null && proxy.IsConnected();
-
         private static void Call(string name, JsonData value)
         {
             if (!callbacks.TryGetValue(name, out var cb))
