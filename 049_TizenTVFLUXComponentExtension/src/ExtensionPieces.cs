@@ -162,8 +162,6 @@ namespace Tizen.TV.FLUX.Component.Extension
             }
             return consumed;
         }
-
-        internal void RaiseLongPress(Component component) => LongPressDetected?.Invoke(component, EventArgs.Empty);
     }
 
     /// <summary>The floating header of a list (preset "C_Header_01" and the like).</summary>

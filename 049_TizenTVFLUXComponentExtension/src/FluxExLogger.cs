@@ -54,9 +54,6 @@ namespace Tizen.TV.FLUX.Component.Extension
         public static void FatalP(string format, long d1 = NULL, long d2 = NULL, long d3 = NULL, long d4 = NULL, long d5 = NULL, string s1 = null, string s2 = null, string s3 = null, string s4 = null, string s5 = null, double f1 = NULL, double f2 = NULL, double f3 = NULL, double f4 = NULL, double f5 = NULL, string tag = null, string file = null, string func = null, int line = 0)
             => Tizen.Log.Fatal(tag ?? Tag, Format(format, d1, d2, d3, d4, d5, s1, s2, s3, s4, s5, f1, f2, f3, f4, f5));
 
-        public static void InfoCP(string tag, string format, long d1 = NULL, long d2 = NULL, long d3 = NULL, long d4 = NULL, long d5 = NULL, string s1 = null, string s2 = null, string s3 = null, string s4 = null, string s5 = null, double f1 = NULL, double f2 = NULL, double f3 = NULL, double f4 = NULL, double f5 = NULL, string file = null, string func = null, int line = 0)
-            => Tizen.Log.Info(tag ?? Tag, Format(format, d1, d2, d3, d4, d5, s1, s2, s3, s4, s5, f1, f2, f3, f4, f5));
-
         /// <summary>Five numbers and one float (the float fills %f1).</summary>
         public static void InfoP(string format, long d1, long d2, long d3, long d4, long d5, double formatarg5)
             => InfoP(format, d1, d2, d3, d4, d5, f1: formatarg5);

@@ -6,8 +6,5 @@ namespace Tizen.TV.FLUX.Component.Extension
     {
         /// <summary>Monotonic nanoseconds.</summary>
         public static ulong GetNanoseconds() => Interop.DaliExtensionTV.GetNanoseconds();
-
-        /// <summary>Monotonic milliseconds.</summary>
-        public static uint GetMilliseconds() => Interop.DaliExtensionTV.GetMilliseconds();
     }
 }

@@ -344,44 +344,6 @@ namespace Tizen.TV.NUI
             InitLoad();
         }
 
-        public LinearBridge GetBridge() => itemBridge;
-
-        /// <summary>Moves focus to the item at once (no page animation), scrolling so that it is seen.</summary>
-        public void SetFocus(int groupIndex, int itemIndex)
-        {
-            if (!IsItemIndexValid(groupIndex, itemIndex))
-            {
-                return;
-            }
-            float x = itemGroupRect.X;
-            if (IsNeedScroll(false, groupIndex, itemIndex, out Position pos, true))
-            {
-                x = pos.X;
-            }
-            MoveFocusTo(groupIndex, itemIndex, false, x);
-        }
-
-        /// <summary>Starts move mode on the focused item: the moving indicator follows the focus until CancelMoveMode.</summary>
-        public void StartMoveMode()
-        {
-            if (CurrentState != States.Focused || curFocusItem == null)
-            {
-                return;
-            }
-            isMoveEnabled = true;
-            originalGroupIndex = curFocusGroupIndex;
-            originalItemIndex = curFocusItemIndex;
-            if (movingIndicator == null)
-            {
-                movingIndicator = new View() { Name = "LinearViewMovingIndicator" };
-                itemGroup.Add(movingIndicator);
-            }
-            movingIndicator.Size = new Size(curFocusItem.rect.W, curFocusItem.rect.H);
-            movingIndicator.Show();
-            CurrentState = States.Moving;
-            UpdateMovingIndicator();
-        }
-
         /// <summary>Ends move mode; MoveModeCanceled follows when the cancel animation ends.</summary>
         public void CancelMoveMode()
         {
@@ -395,16 +357,6 @@ namespace Tizen.TV.NUI
             CurrentState = HasFocus() ? States.Focused : States.Normal;
             cancelMovingAni.Clear();
             cancelMovingAni.Play();
-        }
-
-        /// <summary>Shows the list with its appear animation; AppearFinished follows.</summary>
-        public void PlayAppearAnimation()
-        {
-            isAppearAnimationPlayed = true;
-            appearAnimation.Clear();
-            Opacity = 0.0f;
-            appearAnimation.AnimateTo(this, "Opacity", 1.0f);
-            appearAnimation.Play();
         }
 
         public override bool OnKey(Key key)
@@ -1415,8 +1367,8 @@ namespace Tizen.TV.NUI
     }
 
     /// <summary>
-    /// The data side of a LinearView (groups of items): the app derives from it, gives the counts, sizes and
-    /// item views, and announces data changes through NotifyDataChange (four int parameters, see OnDataChange).
+    /// The data side of a LinearView (groups of items): the app derives from it and gives the counts, sizes and
+    /// item views.
     /// </summary>
     public abstract class LinearBridge
     {
@@ -1489,15 +1441,5 @@ namespace Tizen.TV.NUI
         public virtual void ItemVisibleChange(int groupIndex, int itemIndex, View view, ItemVisibleChangeType type) { }
 
         public virtual void FocusChange(int groupIndex, int itemIndex, View view, bool focused) { }
-
-        public void NotifyDataChange(DataChangeEventType type, int param0 = 0, int param1 = 0, int param2 = 0, int param3 = 0)
-        {
-            DataChangeEventArgs args = new DataChangeEventArgs { ChangeType = type };
-            args.param[0] = param0;
-            args.param[1] = param1;
-            args.param[2] = param2;
-            args.param[3] = param3;
-            DataChangeEvent?.Invoke(this, args);
-        }
     }
 }

@@ -51,7 +51,6 @@ namespace Tizen.TV.FLUX
         }
 
         public static void InfoP(string format, params object[] args) => Tizen.Log.Info(Tag, Format(format, args));
-        public static void DebugP(string format, params object[] args) => Tizen.Log.Debug(Tag, Format(format, args));
         public static void WarnP(string format, params object[] args) => Tizen.Log.Warn(Tag, Format(format, args));
         public static void ErrorP(string format, params object[] args) => Tizen.Log.Error(Tag, Format(format, args));
         public static void FatalP(string format, params object[] args) => Tizen.Log.Fatal(Tag, Format(format, args));
@@ -79,7 +78,6 @@ namespace Tizen.TV.FLUX
         public static void Debug(string format, params object[] args) => Tizen.Log.Debug(Tag, Format(format, args));
         public static void Warn(string format, params object[] args) => Tizen.Log.Warn(Tag, Format(format, args));
         public static void Error(string format, params object[] args) => Tizen.Log.Error(Tag, Format(format, args));
-        public static void Fatal(string format, params object[] args) => Tizen.Log.Fatal(Tag, Format(format, args));
         public static string EnumToString<T>(T value) => Convert.ToString(value);
     }
 
@@ -134,16 +132,12 @@ namespace Tizen.TV.FLUX
 
         public float FloatPPU => PixelsPerUnit * ScaleFactor;
 
-        public int PPU => (int)FloatPPU;
-
         /// <summary>The user's UI scale (1 = none); applies to scalable views only.</summary>
         public float UIScaleFactor { get; set; } = 1f;
 
         public int UnitToPixel(float unit) => UnitToPixel(unit, true);
 
         public int UnitToPixel(float unit, bool isScalable) => (int)Math.Round(unit * FloatPPU * (isScalable ? UIScaleFactor : 1f));
-
-        public float UnitToPixelF(float unit) => unit * FloatPPU;
 
         public int PixelToUnit(float pixel) => PixelToUnit(pixel, true);
 

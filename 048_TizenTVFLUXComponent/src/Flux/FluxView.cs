@@ -30,13 +30,7 @@ namespace Tizen.TV.FLUX
     {
         public FluxApplication() : base() { }
 
-        public FluxApplication(string styleSheet) : base(styleSheet) { }
-
         public FluxApplication(WindowMode windowMode) : base(windowMode) { }
-
-        public FluxApplication(Size2D windowSize, Position2D windowPosition) : base(windowSize, windowPosition) { }
-
-        public FluxApplication(string styleSheet, WindowMode windowMode) : base(styleSheet, windowMode) { }
 
         /// <summary>Whether the app builds views from XAML; bindable properties are set up only then.</summary>
         public static new bool IsUsingXaml { get; set; } = true;
@@ -71,8 +65,6 @@ namespace Tizen.TV.FLUX
         private UIDirection uiDirection = UIDirection.LTR;
 
         public FluxView() : base() { }
-
-        public FluxView(bool shown) : base(shown) { }
 
         public event EventHandler<DirectionChangedEventArgs> DirectionChanged;
 

@@ -130,8 +130,6 @@ namespace Tizen.TV.FLUX
 
         public bool IsInitialized { get; private set; }
 
-        public float ScaleFactor => DisplayMetrics.Instance.ScaleFactor;
-
         public void Initialize() => IsInitialized = true;
 
         public void CleanUp() => IsInitialized = false;
@@ -154,14 +152,6 @@ namespace Tizen.TV.FLUX
         public static TtsService Instance { get; } = new TtsService();
 
         public bool IsTerminated { get; private set; }
-
-        public void Speak(string text)
-        {
-            if (!IsTerminated)
-            {
-                FluxLogger.InfoP("tts: %s1", text);
-            }
-        }
 
         public void Terminate() => IsTerminated = true;
     }
@@ -201,8 +191,6 @@ namespace Tizen.TV.FLUX
         public static AccessibilityManager Instance { get; } = new AccessibilityManager();
 
         public event EventHandler PreHighContrastChanged;
-
-        internal void RaiseHighContrastChanged() => PreHighContrastChanged?.Invoke(this, EventArgs.Empty);
     }
 
     /// <summary>System properties the toolkit follows.</summary>
@@ -219,36 +207,6 @@ namespace Tizen.TV.FLUX
         public static bool Initialized { get; private set; }
 
         public static void Initialize() => Initialized = true;
-    }
-
-    /// <summary>The virtual-screen resize callbacks (width, height, follow ratio).</summary>
-    public class VirtualScreenLinker
-    {
-        private static readonly VirtualScreenLinker instance = new VirtualScreenLinker();
-        private readonly List<Action<int, int, bool>> callbacks = new List<Action<int, int, bool>>();
-
-        public static VirtualScreenLinker Instance() => instance;
-
-        public void SetVirtualScreenFluxResizeCallback(Action<int, int, bool> callback)
-        {
-            if (callback != null && !callbacks.Contains(callback))
-            {
-                callbacks.Add(callback);
-            }
-        }
-
-        public void RemoveVirtualScreenFluxResizeCallback(Action<int, int, bool> callback) => callbacks.Remove(callback);
-
-        public bool HasCallback => callbacks.Count > 0;
-
-        /// <summary>The virtual screen changed: every callback is told.</summary>
-        public void NotifyResize(int width, int height, bool followRatio)
-        {
-            foreach (var callback in callbacks.ToArray())
-            {
-                callback(width, height, followRatio);
-            }
-        }
     }
 
     /// <summary>Window geometry for the virtual screen.</summary>
@@ -311,7 +269,8 @@ namespace Tizen.TV.FLUX
         TopMost = Topmost,
     }
 
-    /// <summary>Key grabs of a window: a grabbed key reaches the window even when a view consumes it.</summary>
+    /// <summary>Key grabs of a window. Every key reaches the program's one window here anyway, so a grab is only kept until
+    /// its release, which answers whether the key was grabbed.</summary>
     public static partial class TVWindow
     {
         private static readonly global::System.Collections.Generic.Dictionary<string, TVKeyGrabModes> grabbed = new global::System.Collections.Generic.Dictionary<string, TVKeyGrabModes>();
@@ -327,8 +286,6 @@ namespace Tizen.TV.FLUX
         }
 
         public static bool UnGrabKey(Window window, string keyName, TVKeyGrabModes mode = TVKeyGrabModes.Topmost) => keyName != null && grabbed.Remove(keyName);
-
-        public static bool IsGrabbed(string keyName) => keyName != null && grabbed.ContainsKey(keyName);
 
         /// <summary>The display resource ID of a window: the program's one window is resource 1; no window gives 0.</summary>
         public static int GetResourceID(Window window) => window == null ? 0 : 1;

@@ -31,8 +31,6 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>The last data sent to the input panel.</summary>
         public string InputPanelData { get; private set; }
 
-        public bool IsInputPanelShown => inputMethodContext.IsShown;
-
         public void SendSpecificDataToInputPanel(string data)
         {
             InputPanelData = data;
@@ -48,12 +46,6 @@ namespace Tizen.TV.FLUX.Component
         public void HideInputPanel()
         {
             inputMethodContext.HideInputPanel();
-        }
-
-        /// <summary>A key pressed on the input panel (the panel's own keys, e.g. "Done" or "Cancel").</summary>
-        public void OnInputPanelKey(string keyName)
-        {
-            InputPanelKey?.Invoke(this, keyName);
         }
 
         public override void OnFocusGained()

@@ -93,9 +93,6 @@ namespace Tizen.TV.FLUX.Component
             set => text.SetProperty(value);
         }
 
-        /// <summary>The first shown line after scrolling.</summary>
-        public int ScrollLine => scrollLine;
-
         /// <summary>Scrolls the text one line "Up" or "Down"; false when it cannot move further.</summary>
         public bool ScrollText(string direction)
         {
@@ -610,7 +607,6 @@ namespace Tizen.TV.FLUX.Component
     {
         private readonly TextBox text;
         private List<string> textStringList = new List<string>();
-        private int currentIndex;
 
         public SpinControlH(string presetName) : base(presetName)
         {
@@ -626,12 +622,9 @@ namespace Tizen.TV.FLUX.Component
             set
             {
                 textStringList = value ?? new List<string>();
-                currentIndex = 0;
                 text.Text = textStringList.Count > 0 ? textStringList[0] : string.Empty;
             }
         }
-
-        public int CurrentIndex => currentIndex;
     }
 
     /// <summary>A two-row PIN field: the PIN is entered in the first row and confirmed in the second.</summary>

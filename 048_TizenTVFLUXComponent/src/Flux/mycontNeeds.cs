@@ -409,7 +409,6 @@ namespace Tizen.TV.FLUX.Component
     public partial class PopupBase
     {
         private readonly Layout customArea = new Layout(LayoutTypes.Frame) { Name = "CustomArea" };
-        private readonly HashSet<int> disabledButtons = new HashSet<int>();
 
         public float CustomHeight { get; set; }
         public string ThemeCustomAreaColorChip { get; set; }

@@ -116,10 +116,8 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>The names ScaleType takes.</summary>
         public static partial class ScaleTypes
         {
-            public const string FitXY = "FitXY";
             public const string FitCenter = "FitCenter";
             public const string CenterCrop = "CenterCrop";
-            public const string CenterInside = "CenterInside";
         }
 
         public class ResourceReadyEventArgs : EventArgs { }

@@ -57,8 +57,6 @@ namespace Tizen.TV.FLUX.Component
     public class LayoutItemParam : FluxLayoutParam
     {
         public LayoutItemParam() { }
-
-        public LayoutItemParam(LayoutTypes type) : base(type) { }
     }
 
     /// <summary>A property value a component takes in a state (e.g. Scale when Focused).</summary>

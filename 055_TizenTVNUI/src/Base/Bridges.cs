@@ -44,16 +44,11 @@ namespace Tizen.TV.NUI
         public virtual void UnloadItem(int groupIndex, int itemIndex, View view) { }
 
         public virtual void FocusChange(int groupIndex, int itemIndex, View view, bool focused) { }
-
-        public void NotifyDataChange(DataChangeEventType type, params int[] param)
-        {
-            DataChangeEvent?.Invoke(this, new DataChangeEventArgs { ChangeType = type, param = param });
-        }
     }
 
     /// <summary>
-    /// The data side of a BannerView (one row of items): the app derives from it, gives the count,
-    /// the item views and sizes, and announces data changes through NotifyDataChange.
+    /// The data side of a BannerView (one row of items): the app derives from it and gives the count,
+    /// the item views and sizes.
     /// </summary>
     public abstract class BannerBridge
     {
@@ -86,10 +81,5 @@ namespace Tizen.TV.NUI
         public virtual void UnloadItem(int index, View view) { }
 
         public virtual void FocusChange(int index, View view, bool focused) { }
-
-        public void NotifyDataChange(DataChangeEventType type, object data, params int[] param)
-        {
-            DataChangeEvent?.Invoke(this, new DataChangeEventArgs { ChangeType = type, data = data, param = param });
-        }
     }
 }

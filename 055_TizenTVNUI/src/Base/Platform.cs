@@ -77,9 +77,6 @@ namespace Tizen.TV.NUI
             return grabbedKeys.Remove(keyName);
         }
 
-        /// <summary>Whether the key is grabbed now.</summary>
-        public static bool IsKeyGrabbed(string keyName) => grabbedKeys.ContainsKey(keyName);
-
         public static int GetResourceID(Window window) => window == null ? 0 : 1;
 
         public static IntPtr GetWindowHandle(Window window) => window == null ? IntPtr.Zero : new IntPtr(1);

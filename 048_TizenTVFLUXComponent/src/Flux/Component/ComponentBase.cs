@@ -133,12 +133,6 @@ namespace Tizen.TV.FLUX.Component
             VisibilityChanged += RelayoutParent;
         }
 
-        public ComponentBase(bool shown) : base(shown)
-        {
-            ThemeColor = new ThemeColorCollection(this);
-            VisibilityChanged += RelayoutParent;
-        }
-
         /// <summary>A component shown or hidden takes or leaves its place: its layout places its children again.</summary>
         private void RelayoutParent(object sender, VisibilityChangedEventArgs e) => (Parent as Layout)?.UpdateLayout();
 
@@ -177,12 +171,6 @@ namespace Tizen.TV.FLUX.Component
         public bool EnablePropagateState { get; set; } = true;
 
         public Vector4 PixelCornerRadius => UnitCornerRadius == null ? null : new Vector4(UnitToPixel(UnitCornerRadius.X), UnitToPixel(UnitCornerRadius.Y), UnitToPixel(UnitCornerRadius.Z), UnitToPixel(UnitCornerRadius.W));
-
-        public string ThemeBackgroundColorPreset
-        {
-            get => ThemeColor["BackgroundColor"].ColorPreset;
-            set => ThemeColor["BackgroundColor"].ColorPreset = value;
-        }
 
         public UnitPosition UnitPosition
         {
@@ -457,8 +445,6 @@ namespace Tizen.TV.FLUX.Component
                 }
             }
         }
-
-        public string PresetName => presetName;
 
         public string ComponentType { get; }
 

@@ -96,8 +96,6 @@ namespace Tizen.TV.FLUX.Component
                 && screenPosition.Y >= origin.Y && screenPosition.Y < origin.Y + SizeHeight;
         }
 
-        internal void RaiseLongPressExecute(LongPressExecuteEventArgs args) => LongPressExecute?.Invoke(this, args);
-
         /// <summary>True when the stroke is to be turned on and is not on yet.</summary>
         internal bool CheckStrokeEnabled(bool isStrokeEnabled) => isStrokeEnabled && commonStrokeView == null;
 

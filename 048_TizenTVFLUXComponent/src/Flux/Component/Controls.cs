@@ -351,8 +351,6 @@ namespace Tizen.TV.FLUX.Component
 
         public UIPlate() : base() { }
 
-        public UIPlate(string presetName) : base(presetName, null) { }
-
         public UIPlate(string presetName, bool shadowEnable) : base(presetName, null)
         {
             ShadowEnable = shadowEnable;
@@ -410,26 +408,6 @@ namespace Tizen.TV.FLUX.Component
         public double StrokeWidth { get; set; }
 
         public float BorderlineOffset { get; set; }
-
-        /// <summary>Draws the shape of the plate type, then its plane and stroke.</summary>
-        public void Draw()
-        {
-            switch (PlateType)
-            {
-                case "Round":
-                    DrawRound();
-                    break;
-                case "RoundRect":
-                    DrawRoundRect();
-                    break;
-                default:
-                    DrawRect();
-                    break;
-            }
-            DrawBackground();
-            DrawStrokeColor();
-            UpdateStrokeWidth();
-        }
 
         internal virtual void DrawRound() { }
         internal virtual void DrawRoundRect() { }
@@ -508,8 +486,6 @@ namespace Tizen.TV.FLUX.Component
 
     public class CheckBox : Selection
     {
-        public CheckBox(string presetName = "C_CheckBox_01") : base(presetName, "CheckBox") { }
-
         public CheckBox(string presetName, bool focusable) : base(presetName, "CheckBox")
         {
             Focusable = focusable;

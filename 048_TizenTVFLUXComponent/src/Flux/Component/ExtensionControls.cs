@@ -11,7 +11,6 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>A long press executed a component.</summary>
     public class LongPressExecuteEventArgs : EventArgs
     {
-        public EventTypes EventType { get; set; }
     }
 
     /// <summary>A scroll bar: the thumb shows which part of the content is in view.</summary>

@@ -324,12 +324,6 @@ namespace Tizen.TV.FLUX.Component
     {
         public Margin() { }
 
-        public Margin(int leftMargin, int rightMargin)
-        {
-            LeftMargin = leftMargin;
-            RightMargin = rightMargin;
-        }
-
         public int LeftMargin { get; set; }
         public int RightMargin { get; set; }
     }
@@ -571,8 +565,6 @@ namespace Tizen.TV.FLUX.Component
         public RootLayout() : base(new RootLayoutParam(LayoutTypes.Frame)) { }
 
         public RootLayout(LayoutTypes type) : base(new RootLayoutParam(type)) { }
-
-        public RootLayout(RootLayoutParam layoutParam) : base(layoutParam) { }
 
         internal override bool IsRootLayout => true;
     }

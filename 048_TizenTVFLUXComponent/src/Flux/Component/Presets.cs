@@ -76,27 +76,6 @@ namespace Tizen.TV.FLUX.Component
                 }
             }
         }
-
-        public static bool IsRegistered(string name)
-        {
-            lock (templates)
-            {
-                return name != null && templates.ContainsKey(name);
-            }
-        }
-
-        public static PresetBase GetPreset(string name)
-        {
-            Type type;
-            lock (templates)
-            {
-                if (name == null || !templates.TryGetValue(name, out type))
-                {
-                    return null;
-                }
-            }
-            return Activator.CreateInstance(type) as PresetBase;
-        }
     }
 
     /// <summary>The element tree of a component: elements by name, and the tree index of each name.</summary>

@@ -105,8 +105,6 @@ namespace Tizen.TV.FLUX.Component
             }
         }
 
-        public int ItemCount => sourceViews.Count;
-
         /// <summary>Rebuilds the item views from the data source.</summary>
         public void UpdateLayout()
         {
@@ -216,15 +214,8 @@ namespace Tizen.TV.FLUX.Component
         {
             public ItemData() { }
 
-            public ItemData(string text)
-            {
-                Text = text;
-            }
-
             public string Text { get; set; }
             public string MainText { get => Text; set => Text = value; }
-            public string SubText { get; set; }
-            public bool IsSelected { get; set; }
             public bool Disabled { get; set; }
         }
 
@@ -525,11 +516,8 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>Short messages shown for a while at the bottom of the screen: a FLUX toast on the window, removed after its time.</summary>
     public static class ToastUtil
     {
-        public static string LastToast { get; private set; }
-
         public static void BakeToast(string message, int durationMs)
         {
-            LastToast = message;
             var toast = new PopupToast("P_PopupToast_01") { Name = "Toast", MessageText = message, Focusable = false, PositionUsesPivotPoint = true, ParentOrigin = ParentOrigin.BottomCenter, PivotPoint = PivotPoint.BottomCenter };
             Window.Instance.Add(toast);
             var timer = new Timer((uint)durationMs);
@@ -554,7 +542,6 @@ namespace Tizen.TV.FLUX.Component
         public const string NoLimited = "NoLimited";
         public const string Default = "Default";
         public const string Include = "Include";
-        public const string Exclude = "Exclude";
     }
 
     public partial class FluxLayoutParam
@@ -637,7 +624,6 @@ namespace Tizen.TV.FLUX.Component
         public bool ScrollShadowEnabled { get; set; }
         public bool ItemDividerEnabled { get; set; }
         public int EditModeFocusedItemGap { get; set; }
-        public int ScrollbarGap { get; set; }
         public bool BounceBackWithFocusMovementEnabled { get; set; }
         public Dictionary<string, object> UpEditArrowPropertyMap { get; set; }
         public Dictionary<string, object> DownEditArrowPropertyMap { get; set; }

@@ -37,9 +37,6 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>The OverflowOption value names the home app's toasts use.</summary>
         public static class OverflowOptionType
         {
-            public const int None = 0;
-            public const int Ellipsis = 1;
-            public const int Marquee = 2;
             public const int Shrink = 3;
         }
     }
@@ -103,12 +100,6 @@ namespace Tizen.TV.FLUX.Component
             ShowInputPanel(0, 0, InputMethodContext.InputPanelAlign.BottomCenter);
             InputPanelAreaInfoChanged?.Invoke(this, new Rectangle(0, 0, 0, 0));
             InputPanelVisibilityChanged?.Invoke(this, true);
-        }
-
-        /// <summary>A command from the input panel.</summary>
-        public void OnInputPanelCommand(string command)
-        {
-            InputPanelSpecificCommandReceived?.Invoke(this, command);
         }
 
         private void CheckTextLength(object sender, string text)
