@@ -37,17 +37,6 @@ namespace Tizen.TV.ContextAware
         CacheLoaded = 1,
     }
 
-    /// <summary>Key groups an app grabs while a context-aware screen takes input.</summary>
-    public enum GrabKeyTypes
-    {
-        Normal = 0,
-        Number = 1,
-        Info = 2,
-        All = 3,
-        Accessibility = 4,
-        BrightnessKey = 5,
-    }
-
     /// <summary>Called with a subscribed subject's data each time it changes.</summary>
     public delegate void SubscribeCallbackObject(string Subject, string EventData, IntPtr UserData);
 

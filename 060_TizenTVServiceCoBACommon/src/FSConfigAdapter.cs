@@ -653,8 +653,6 @@ namespace Tizen.TV.Service.CoBA.Common
         public bool SetConfigInt(string key, int value) => common.SetConfigInt(key, value);
         public bool GetConfigStr(string key, out string value) => common.GetConfigStr(key, out value);
         public bool SetConfigStr(string key, string value) => common.SetConfigStr(key, value);
-        public bool RegisterConfigBoolChanged(string key, IAdditionalConfigBoolListener handler) => common.RegisterConfigBoolChanged(key, handler);
-        public bool UnregisterConfigBoolChanged(string key, IAdditionalConfigBoolListener handler) => common.UnregisterConfigBoolChanged(key, handler);
         public bool RegisterConfigIntChanged(string key, IAdditionalConfigIntListener handler) => common.RegisterConfigIntChanged(key, handler);
         public bool UnregisterConfigIntChanged(string key, IAdditionalConfigIntListener handler) => common.UnregisterConfigIntChanged(key, handler);
         public bool RegisterConfigStrChanged(string key, IAdditionalConfigStrListener handler) => common.RegisterConfigStrChanged(key, handler);

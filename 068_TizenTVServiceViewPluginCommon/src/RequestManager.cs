@@ -20,7 +20,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
 
     /// <summary>
     /// The child lists (nodes) of the CoBA 2 page model, and its requests to Core: each request names one child
-    /// (type, child id, parent entity, sync) and goes to the request handler Core gives (BPIBase2.SetRequestHandler).
+    /// (type, child id, parent entity, sync) for Core's request handler, which only a CoBA 2 presentation would hand over (none is in the repo).
     /// </summary>
     public partial class RequestManager
     {
@@ -33,12 +33,6 @@ namespace Tizen.TV.Service.ViewPlugin.Common
         public static RequestManager GetInstance()
         {
             return instance;
-        }
-
-        /// <summary>Core's handler of the model's requests.</summary>
-        public void SetRequestHandler(RequestHandler handler)
-        {
-            requestHandler = handler;
         }
 
         /// <summary>The child nodes of entity, null when none were announced.</summary>

@@ -13,13 +13,11 @@ namespace Tizen.TV.App.ChannelList.ChannelList
     /// </summary>
     public class ChannelViewModel
     {
-        private readonly CLViewType viewType;
         private readonly ChannelItemBridge bridge;
         private ListBase channelListView;
 
         public ChannelViewModel(CLViewType viewType)
         {
-            this.viewType = viewType;
             bridge = new ChannelItemBridge();
         }
 

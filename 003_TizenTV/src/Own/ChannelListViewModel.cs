@@ -55,7 +55,6 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
     /// </summary>
     public class ChannelListViewModel
     {
-        private readonly CLViewType viewType;
         private ListBase channelListView;
         private readonly ChannelItemBridge bridge;
         private bool eventsMuted;
@@ -64,15 +63,10 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         private int moveFirst, moveLast;
         private bool channelItemVisible = true;
         private bool lastFocusedSelectAll;
-        private ParentOnOffStringHandler floatingChannelNumber;
-        private ParentOnOffHandler selectedIconOnOff;
-        private ParentOnOffMainIconShadow mainIconShadow;
-        private List<ChannelItemData> filter;
         private TextBox selectedCount;
 
         public ChannelListViewModel(CLViewType viewType)
         {
-            this.viewType = viewType;
             bridge = new ChannelItemBridge(this);
         }
 
@@ -94,9 +88,6 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
         public void SetCallbacks(ParentOnOffStringHandler floatingChannelNumber, ParentOnOffHandler selectedIconOnOff, ParentOnOffMainIconShadow mainIconShadow)
         {
-            this.floatingChannelNumber = floatingChannelNumber;
-            this.selectedIconOnOff = selectedIconOnOff;
-            this.mainIconShadow = mainIconShadow;
         }
 
         /// <summary>Shows the channels in the main layout's list, and their checked count in its "Selected" text.</summary>
@@ -173,7 +164,6 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         /// <summary>Loads the channels of the previewed category; returns their count.</summary>
         public int LoadChannels(bool notifyCollectionChanged = false)
         {
-            filter = null;
             if (PreviewCategory == null)
             {
                 PreviewCategory = CategoryCache.CurrentCategory;
@@ -234,7 +224,6 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         public ChannelItemData FilterChannelList(List<ChannelItemData> channels)
         {
             Fill(channels ?? new List<ChannelItemData>());
-            filter = channels;
             SendSelectionChanged();
             return ChannelItems.FirstOrDefault();
         }
@@ -484,12 +473,10 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         /// <summary>One tile per channel: the number and name, a check mark when checked, a mark on the current channel.</summary>
         private class ChannelItemBridge : Bridge
         {
-            private readonly ChannelListViewModel model;
             private readonly List<(Component view, ChannelItemData item)> views = new List<(Component, ChannelItemData)>();
 
             public ChannelItemBridge(ChannelListViewModel model)
             {
-                this.model = model;
             }
 
             public override Component OnCreateItemView(string viewType) => new TextTileSingleLine("C_TextTileSingleLine_01");

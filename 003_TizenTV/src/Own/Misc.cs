@@ -103,8 +103,6 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
         public void Start() => timer.Start();
 
-        public void Stop() => timer.Stop();
-
         public void Dispose() => timer.Dispose();
     }
 

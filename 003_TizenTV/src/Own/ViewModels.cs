@@ -83,11 +83,8 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
     /// </summary>
     public class SearchPopupViewModel
     {
-        private readonly LayoutManager layoutManager;
-
         public SearchPopupViewModel(LayoutManager layoutManager)
         {
-            this.layoutManager = layoutManager;
         }
 
         public bool IsShown { get; private set; }

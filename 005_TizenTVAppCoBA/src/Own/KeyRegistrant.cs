@@ -20,14 +20,6 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
         internal static KeyRegistrant GetInstance() => instance;
 
-        internal bool IsRegistered(string keyName)
-        {
-            lock (registeredKeys)
-            {
-                return registeredKeys.Contains(keyName);
-            }
-        }
-
         /// <summary>Starts following the window's keys.</summary>
         internal void Start(Window window)
         {

@@ -38,9 +38,6 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         private Tile focusTile;
         private bool partial;
 
-        /// <summary>The category the page shows (its parent tile's ID).</summary>
-        internal string category => parentTile?.ID;
-
         /// <summary>Makes the page's layout under parent for the tile; false without a parent or tile.</summary>
         public bool CreateView(View parent, Tile tile)
         {
@@ -153,7 +150,6 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         public void OnMoveModeChanged(bool start) { }
         public void OnDimStateChanged(bool isDim) { }
         public void OnHighContrastChanged() { }
-        public void OnAngleChanged() { }
 
         /// <summary>The screen turned: the page takes the new window size.</summary>
         public void OnAngleChanged(Tizen.TV.FLUX.UnitSize size)

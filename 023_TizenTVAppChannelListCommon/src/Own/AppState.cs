@@ -141,7 +141,6 @@ namespace Tizen.TV.App.ChannelList.Common
     public class SatelliteSearchInfo
     {
         public int SatelliteId { get; set; } = -1;
-        public int ProviderId { get; set; } = -1;
         public int TransponderId { get; set; } = -1;
         public string Name { get; set; }
     }

@@ -30,10 +30,6 @@ namespace Tizen.TV.App.ChannelList.Common
 
         /// <summary>Favourite flags of the TV service: lists FAV_1 up to (not including) FAV_6.</summary>
         public const int FAV_1 = 1;
-        public const int FAV_2 = 2;
-        public const int FAV_3 = 3;
-        public const int FAV_4 = 4;
-        public const int FAV_5 = 5;
         public const int FAV_6 = 6;
 
         public static readonly Category CategoryAll =
@@ -55,14 +51,6 @@ namespace Tizen.TV.App.ChannelList.Common
             categoryName = name;
             categoryIcon = icon;
             id = ToId(info.getCategory());
-        }
-
-        public Category(ID id, ulong subID, string name)
-        {
-            this.id = id;
-            this.subID = subID;
-            categoryName = name;
-            eCategory = (int)(id == ID.Favorite ? CCCategory.FAVORITE_LIST : id == ID.TVPlus ? CCCategory.CATEGORY_HYBRIDCAST : CCCategory.ALL_CHANNELS);
         }
 
         private static ID ToId(CCCategory c)

@@ -80,8 +80,6 @@ namespace Tizen.TV.App.ChannelList.Common.TVS2025NameSpace
 
         public bool IsAtscSpec() => SpecInfo.Instance.BroadcastTVStandard == BroadcastTVStandard.ATSC;
 
-        public bool IsATSC() => IsAtscSpec();
-
         public bool IsJapanSpec() => GetRegion() == FacRegionKind.FAC_REGION_KIND_JAPAN;
 
         public bool IsATSC3Support() => IsAtscSpec() && Feature(FeatureAtsc3);

@@ -19,7 +19,6 @@ namespace Com.Quavilor.TV.NotificationApp
     {
         public const int Destroyed = AppStatus.StatusValue.None;
         public const int Destroying = AppStatus.StatusValue.None;
-        public const int Banner = AppStatus.StatusValue.Banner;
         public const int NotificationCenter = AppStatus.StatusValue.Center;
         public const int Setting = AppStatus.StatusValue.Setting;
     }

@@ -200,8 +200,6 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             RootLayout.Add(image);
         }
 
-        public bool IsVideoPlaying => videoPlayer != null;
-
         internal void StartVideo()
         {
             if (!notification.IsVideoNotification || videoPlayer != null)

@@ -80,11 +80,6 @@ namespace Tizen.TV.Broadcast.TVService.Types
             Add(Clause.WhereNot, field, 0, new[] { value });
         }
 
-        public void WhereNot(CriteriaField field, object value)
-        {
-            WhereNot((int)field, value);
-        }
-
         /// <summary>The field must equal one of the values.</summary>
         public void WhereIn<T>(int field, IEnumerable<T> values)
         {

@@ -52,7 +52,7 @@ namespace Tizen.TV.Service.CoBA2.BPI
         void RunApplication(string[] args);
     }
 
-    /// <summary>Holds the active CoBA 2 presentation.</summary>
+    /// <summary>Holds the active CoBA 2 presentation (none is in the repo, so none is set).</summary>
     public static class BPIFactory2
     {
         private static BPIBase2 instance = null;
@@ -60,11 +60,6 @@ namespace Tizen.TV.Service.CoBA2.BPI
         public static BPIBase2 GetInstance()
         {
             return instance;
-        }
-
-        public static void SetInstance(BPIBase2 bpi)
-        {
-            instance = bpi;
         }
     }
 }

@@ -94,11 +94,6 @@ namespace Tizen.TV.Service.CoBA.BPI
             this.type = type;
         }
 
-        public void SetDetail(string detail)
-        {
-            this.detail = detail;
-        }
-
         public void SetImage(string image)
         {
             Image = image;
@@ -155,7 +150,6 @@ namespace Tizen.TV.Service.CoBA.BPI
         public const int DefaultTimeout = 3000;
 
         private readonly string message;
-        private readonly Type type;
         private readonly Position position;
         private readonly int timeout;
         private string imageUrl;
@@ -164,14 +158,11 @@ namespace Tizen.TV.Service.CoBA.BPI
         public ToastPopup(string message, Type type = Type.NORMAL, Position position = Position.Bottom, int timeout = DefaultTimeout)
         {
             this.message = message;
-            this.type = type;
             this.position = position;
             this.timeout = timeout;
         }
 
         public string Message() => message;
-
-        public Type ToastType() => type;
 
         public Position ToastPosition() => position;
 

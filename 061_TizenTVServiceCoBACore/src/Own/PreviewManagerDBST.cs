@@ -14,7 +14,6 @@ namespace Tizen.TV.Service.CoBA.Core
         public static bool ContentDBSync = false;
 
         private readonly Dictionary<string, List<IContentStatusListener>> listeners = new Dictionary<string, List<IContentStatusListener>>();
-        private bool listening = false;
 
         public void Create()
         {
@@ -42,15 +41,11 @@ namespace Tizen.TV.Service.CoBA.Core
 
         public void StartListen()
         {
-            listening = true;
         }
 
         public void StopListen()
         {
-            listening = false;
         }
-
-        public bool IsListening => listening;
 
         public new void Set(string id, string values, bool save)
         {

@@ -187,11 +187,6 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             }
         }
 
-        public void RemoveObserver(IViewModelObserver observer)
-        {
-            observers.Remove(observer);
-        }
-
         protected void Notify(PageViewModelEventArgs args)
         {
             foreach (var observer in observers.ToArray())

@@ -46,12 +46,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     /// </summary>
     public partial class Tile
     {
-        private readonly Action<Tile> onImageExistError;
-
-        /// <param name="onImageExistError">called when an image the tile shows is missing on disk</param>
+        /// <param name="onImageExistError">the model's handler of a missing image; nothing here finds an image missing, so it is not kept</param>
         public Tile(Action<Tile> onImageExistError)
         {
-            this.onImageExistError = onImageExistError;
         }
 
         public string ID { get; set; }
@@ -87,12 +84,6 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         public bool IsVisible()
         {
             return Visible && (ViewPluginEntity?.Visible ?? true);
-        }
-
-        /// <summary>Reports that an image of this tile is missing, so the model can fill it again.</summary>
-        public void ImageExistError()
-        {
-            onImageExistError?.Invoke(this);
         }
 
         /// <summary>Drops the tile's content and subscribers.</summary>

@@ -24,8 +24,6 @@ namespace PanelKeyApp.TizenTV.ContentPages
         {
         }
 
-        public int FocusedIndex => _focusedIndex;
-
         protected override void OnCreate()
         {
             _items.AddRange(new[] { MenuItemId.PowerOff, MenuItemId.Source, MenuItemId.Home, MenuItemId.Settings });

@@ -18,27 +18,22 @@ namespace Tizen.TV.Security.Privilege
 
         public static class CynaraReturn
         {
-            public const int CYNARA_API_ACCESS_DENIED = 0;
             public const int CYNARA_API_SUCCESS = 0;
-            public const int CYNARA_API_ACCESS_NOT_RESOLVED = 1;
             public const int CYNARA_API_ACCESS_ALLOWED = 2;
         }
 
         public static class CynaraPredefinedResult
         {
-            public const int Deny = 0;
             public const int Allow = 2;
         }
 
         public static class PermissionResult
         {
-            public const int Deny = 0;
             public const int Allow = 2;
         }
 
         public static class CynaraCheckResult
         {
-            public const int CynaraCheckDenied = 0;
             public const int CynaraCheckPermitted = 2;
         }
 
