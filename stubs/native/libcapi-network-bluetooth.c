@@ -152,7 +152,6 @@ static int hid_set(const char *addr, bool on)
     if (hid_cb) hid_cb(BT_ERROR_NONE, on, d->addr, hid_cb_user);
     return BT_ERROR_NONE;
 }
-int bt_hid_host_connect(const char *addr) { return hid_set(addr, true); }
 int bt_hid_host_disconnect(const char *addr) { return hid_set(addr, false); }
 
 /* ---- product: device details ---- */
