@@ -24,6 +24,9 @@ namespace Tizen.TV.Service.CoBA.Common
         /// <summary>Value of an unused numeric placeholder argument.</summary>
         public const long UNUSED = 9999999;
         public const double UNUSED_F = 9999999.0;
+        /// <summary>"All longs unused": the setting components pass it where a call gives no long arguments
+        /// (FSLogger.DebugC("... %s1", AL, text)); it is the unused value, so no %d placeholder takes it.</summary>
+        public const long AL = UNUSED;
         /// <summary>Folder of the system's temporary dump files that the exception report lists.</summary>
         public static string SSM_PATH = "/var/tmp";
         public static string TAG = "CoBA";
@@ -393,5 +396,26 @@ namespace Tizen.TV.Service.CoBA.Common
                 o.Print(level, ev.tag, ev.s, ev.func, ev.file, ev.line, ev.threadId, ev.time);
             }
         }
+
+        public static void InfoC(string fmt, object a1, object a2, object a3, object a4, object a5, object a6, object a7, ArgEnd _ = default, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0) => Write(LogLevel.INF, PlaceArgs(fmt, a1, a2, a3, a4, a5, a6, a7), memberName, sourceFilePath, sourceLineNumber);
+
+        /// <summary>Info with five %d/%s placeholder arguments.</summary>
+        public static void Info(string fmt, object a1, object a2, object a3, object a4, object a5, ArgEnd _ = default, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0) => Write(LogLevel.INF, PlaceArgs(fmt, a1, a2, a3, a4, a5), memberName, sourceFilePath, sourceLineNumber);
+
+        public static void Info() => Write(LogLevel.INF, "", "", "", 0);
+
+        public static void Error() => Write(LogLevel.ERR, "", "", "", 0);
+
+        public static void Trace(object o, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0) => Write(LogLevel.DBG, o?.ToString(), memberName, sourceFilePath, sourceLineNumber);
+
+        /// <summary>Writes the line and tells the caller it was handed to the log back ends (009 reads `_ = FSLogger.ErrorC(...)`).</summary>
+        private static bool Logged(LogLevel level, string s, string func, string file, int line)
+        {
+            Write(level, s, func, file, line);
+            return true;
+        }
+
+        /// <summary>Logs the calling member's name at debug level.</summary>
+        public static void Debug(ArgEnd _ = default, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0) => Write(LogLevel.DBG, "", memberName, sourceFilePath, sourceLineNumber);
     }
 }

@@ -20,5 +20,21 @@ namespace Tizen.TV.Service.CoBA.Common
             }
             return CultureInfo.CurrentUICulture.Name.Replace('-', '_');
         }
+
+        /// <summary>Makes the menu language the UI culture of the process.</summary>
+        public void UpdateMenuLanguage()
+        {
+            string lang = MenuLanguage();
+            try
+            {
+                var culture = new CultureInfo(lang.Replace('_', '-'));
+                CultureInfo.CurrentUICulture = culture;
+                CultureInfo.DefaultThreadCurrentUICulture = culture;
+            }
+            catch (CultureNotFoundException e)
+            {
+                FSLogger.ErrorC("Unknown menu language %s1: %s2", s1: lang, s2: e.Message);
+            }
+        }
     }
 }

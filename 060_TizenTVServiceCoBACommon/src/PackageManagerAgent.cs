@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Tizen.TV.Service.CoBA.Common
 {
@@ -57,6 +59,23 @@ namespace Tizen.TV.Service.CoBA.Common
             {
                 paths.Clear();
             }
+        }
+
+        private const string PlatformPrivilege = "http://tizen.org/privilege/internal/default/platform";
+
+        /// <summary>The package's root folder; isPlatform tells whether the package is signed at platform level (holds the platform privilege).</summary>
+        public string Path(string packageId, ref bool isPlatform)
+        {
+            string root = Path(packageId);
+            try
+            {
+                isPlatform = Tizen.Applications.PackageManager.GetPackage(packageId).Privileges.Contains(PlatformPrivilege);
+            }
+            catch (ArgumentException)
+            {
+                isPlatform = false;
+            }
+            return root;
         }
     }
 }

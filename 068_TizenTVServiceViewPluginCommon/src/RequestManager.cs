@@ -223,5 +223,11 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                 node.Id = newId;
             }
         }
+
+        /// <summary>Asks Core to create the entity id (a root such as "s/firstscreen", no parent).</summary>
+        public void RequestCreate(string id)
+        {
+            requestHandler?.Invoke(RequestType.Add, id, null, false);
+        }
     }
 }

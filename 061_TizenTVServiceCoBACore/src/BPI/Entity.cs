@@ -56,5 +56,15 @@ namespace Tizen.TV.Service.CoBA.BPI
         public virtual void OnSelected(Element element)
         {
         }
+
+        /// <summary>The presentation moved the child at index from to index to (a layer's move mode).</summary>
+        public virtual void OnMove(int from, int to)
+        {
+        }
+
+        /// <summary>The presentation removed the child entity (a layer's remove menu).</summary>
+        public virtual void OnRemove(Entity entity)
+        {
+        }
     }
 }

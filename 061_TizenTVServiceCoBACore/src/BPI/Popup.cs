@@ -26,6 +26,12 @@ namespace Tizen.TV.Service.CoBA.BPI
                 this.handler = handler;
             }
 
+            /// <summary>The button as 012 names its arguments: Button(text: ..., selectHandler: ...).</summary>
+            public Button(ButtonSelectHandler selectHandler, string text)
+                : this(text, selectHandler)
+            {
+            }
+
             public ButtonSelectHandler Handler() => handler;
 
             public string Text()
@@ -64,6 +70,11 @@ namespace Tizen.TV.Service.CoBA.BPI
         /// <summary>A box with the dimming given by name type (the home app, 005).</summary>
         public MessageBox(string title, string contents, List<Button> buttons, DimType type)
             : this(title, contents, buttons, 0, type)
+        {
+        }
+
+        public MessageBox(string textOfTitle, string textOfContents, List<Button> listOfButtons)
+            : this(textOfTitle, textOfContents, listOfButtons, 0, DimType.NONE)
         {
         }
 
@@ -160,6 +171,12 @@ namespace Tizen.TV.Service.CoBA.BPI
             this.message = message;
             this.position = position;
             this.timeout = timeout;
+        }
+
+        /// <summary>The timeout in milliseconds as an unsigned value (012's ToastTimeOut).</summary>
+        public ToastPopup(string message, Type type, Position position, uint timeout)
+            : this(message, type, position, (int)timeout)
+        {
         }
 
         public string Message() => message;

@@ -158,6 +158,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     public static partial class CurrentStateManager
     {
         public static Tile SelectedPageTile { get; set; }
+
+        /// <summary>The tile that has the focus on the home screen.</summary>
+        public static Tile FocusedPageTile { get; set; }
     }
 
     /// <summary>A listener of view events (ViewEventHandler); true consumes the event.</summary>

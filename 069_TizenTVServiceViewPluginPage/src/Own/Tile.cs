@@ -53,6 +53,16 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         public string ID { get; set; }
 
+        /// <summary>The class ID of the tile's entity: its ID before "@".</summary>
+        public string ClassID
+        {
+            get
+            {
+                int at = ID?.IndexOf('@') ?? -1;
+                return at < 0 ? ID : ID.Substring(0, at);
+            }
+        }
+
         public TileElement CurrentElement { get; set; }
 
         /// <summary>The entity the tile was filled from.</summary>
@@ -198,6 +208,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         public int Version { get; }
 
         public TileElement CurrentElement => Tile?.CurrentElement;
+
+        /// <summary>The type of the tile's current element (a view-plugin class ID or a view type).</summary>
+        public string Type => CurrentElement?.Type;
+
+        /// <summary>The view plug-in made for this tile, when its view is one.</summary>
+        public ViewPluginBase ViewPlugObj { get; set; }
 
         public bool SameTile(TileViewModel that)
         {

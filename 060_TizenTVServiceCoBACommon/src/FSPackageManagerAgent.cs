@@ -15,11 +15,4 @@ namespace Tizen.TV.Service.CoBA.Common
             return PackageManagerAgent.GetInstance().Path(packageId);
         }
     }
-
-    public static partial class FSLogger
-    {
-        /// <summary>"All longs unused": the setting components pass it where a call gives no long arguments
-        /// (FSLogger.DebugC("... %s1", AL, text)); it is the unused value, so no %d placeholder takes it.</summary>
-        public const long AL = UNUSED;
-    }
 }

@@ -4,18 +4,6 @@ using Tizen.TV.Service.CoBA.Core;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
-    public partial class CompOnNowSetupPreview
-    {
-        /// <summary>The provider setting ("on"/"off", or a provider name): false only for "off" or none. True when the flag changed.</summary>
-        private bool UpdateServiceProvider(string serviceProvider)
-        {
-            bool prev = isServiceProviderOn;
-            isServiceProviderOn = !string.IsNullOrEmpty(serviceProvider) && serviceProvider != "off";
-            FSLogger.InfoC("serviceProvider: %s1", serviceProvider);
-            return prev != isServiceProviderOn;
-        }
-    }
-
     public partial class RecommendedData
     {
         /// <summary>
@@ -40,22 +28,6 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             long.TryParse(uiData?.extension?.display_until ?? "0", NumberStyles.Any, CultureInfo.InvariantCulture, out recommended.utcUntil);
             recommended.CheckExpireTimeIsNow(curUTCTime);
             return recommended;
-        }
-    }
-
-    public partial class CompPIGLayer
-    {
-        /// <summary>
-        /// The layer's title: a Recommended layer shows its section's title from the preview store; Recent and
-        /// Default layers have none.
-        /// </summary>
-        public string GetTitle()
-        {
-            if (Type != PIGType.Recommended || string.IsNullOrEmpty(sectionID))
-            {
-                return null;
-            }
-            return LiveTVUtil.GetJsonValue(new PreviewManager().Data(sectionID), "title");
         }
     }
 }

@@ -1,35 +1,9 @@
-using System.Runtime.CompilerServices;
-
-// Friend assemblies of the home component DLLs (branch comps9): they use 061's internal Cache and
-// LauncherManagerBase (009's LauncherCache and MediaLauncherManager derive from them).
-[assembly: InternalsVisibleTo("CompHome")]
-[assembly: InternalsVisibleTo("CompLiveTV")]
-[assembly: InternalsVisibleTo("CompSource")]
-[assembly: InternalsVisibleTo("CompDHCategory")]
-[assembly: InternalsVisibleTo("HomeComponents.Tests")]
-
-namespace Tizen.TV.Service.CoBA.BPI
-{
-    public abstract partial class Entity
-    {
-        /// <summary>The presentation moved the child at index from to index to (a layer's move mode).</summary>
-        public virtual void OnMove(int from, int to)
-        {
-        }
-
-        /// <summary>The presentation removed the child entity (a layer's remove menu).</summary>
-        public virtual void OnRemove(Entity entity)
-        {
-        }
-    }
-}
+using System;
+using System.Collections.Generic;
+using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.TV.Service.CoBA.Core
 {
-    using global::System;
-    using global::System.Collections.Generic;
-    using Tizen.TV.Service.CoBA.Common;
-
     /// <summary>
     /// The parental rating lock as content tiles need it (025's preview tiles and layers, 010's recommended
     /// previews): whether a content rating is locked by the rating-lock settings, and a notice when those
@@ -162,44 +136,6 @@ namespace Tizen.TV.Service.CoBA.Core
             {
                 handler();
             }
-        }
-    }
-}
-
-namespace Tizen.TV.Service.CoBA.Core.Manager
-{
-    /// <summary>Whether a source tile shows the current input (013's source elements); UNKNOWN until checked.</summary>
-    public enum CurrentSourceState
-    {
-        UNKNOWN,
-        CURRENT,
-        NOT_CURRENT,
-    }
-}
-
-namespace Tizen.TV.System.Mbr
-{
-    /// <summary>
-    /// The remote's activity slots under the name the source components (013) use, as Core's source list
-    /// keeps them (SourceInfo.MbrActivityIndex): the main application's slot is live TV's.
-    /// </summary>
-    public static class ActivityIndex
-    {
-        public const Tizen.TV.Service.CoBA.Core.Manager.SourceMbrActivityIndex MainApplication = Tizen.TV.Service.CoBA.Core.Manager.SourceMbrActivityIndex.LIVE_TV;
-    }
-}
-
-namespace Tizen.TV.Service.CoBA.Core
-{
-    public sealed partial class PreviewManager
-    {
-        /// <summary>
-        /// Sets one field; a broadcast value is saved at once, so every holder of the id reads it (009's web app
-        /// element shares a store app's title and icons this way).
-        /// </summary>
-        public void Set(string id, string key, string value, bool save = false, bool isBroadcasting = false)
-        {
-            Set(id, key, value, save || isBroadcasting);
         }
     }
 }

@@ -1,5 +1,4 @@
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.UIFW.UIConfig;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
