@@ -40,5 +40,18 @@ namespace Tizen.TV.FLUX
     public partial class VideoCanvasView : FluxView
     {
         public VideoCanvasView() : base() { }
+
+        /// <summary>The player whose video this view shows.</summary>
+        public object Player { get; private set; }
+
+        public void SetPlayer(object player) => Player = player;
+
+        private bool geometryUpdating;
+
+        /// <summary>The video plane starts following this view's geometry.</summary>
+        public void StartGeometryUpdate() => geometryUpdating = true;
+
+        /// <summary>The video plane stops following this view's geometry.</summary>
+        public void StopGeometryUpdate() => geometryUpdating = false;
     }
 }

@@ -3,6 +3,7 @@
 using System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
+using Tizen.Applications;
 
 namespace Tizen.TV.FLUX
 {
@@ -57,6 +58,48 @@ namespace Tizen.TV.FLUX
             base.OnPause();
             Paused?.Invoke(this, EventArgs.Empty);
         }
+
+        /// <summary>Runs the action later on the UI (main loop) thread.</summary>
+        public void ToUIThreadPost(Action action) => CoreApplication.Post(action);
+
+        /// <summary>Asks for full render speed for a while (milliseconds; 0 = the default time). Nothing to speed up here.</summary>
+        public void RenderThreadBoostUp(uint timeout = 0)
+        {
+            FluxLogger.Debug($"RenderThreadBoostUp {timeout}");
+        }
+
+        /// <summary>Loads the fonts before the first view is made; FLUX draws nothing here, so there is nothing to load.</summary>
+        protected void FontPreInitialize()
+        {
+        }
+
+        /// <summary>The kinds of resource loading a completion callback waits for.</summary>
+        public enum ResourceTaskType
+        {
+            AllTask,
+        }
+
+        /// <summary>
+        /// Calls callback once the resource tasks of the type are done, at the latest after timeout ms. Resources
+        /// load synchronously here, so the callback is posted to the main loop at once.
+        /// </summary>
+        public static void AddResourceTaskCompletedCallback(Action<object> callback, int timeout, ResourceTaskType type)
+        {
+            if (callback == null)
+            {
+                return;
+            }
+            var timer = new Tizen.NUI.Timer(1);
+            timer.Tick += (s, e) =>
+            {
+                callback(type);
+                return false;
+            };
+            timer.Start();
+        }
+
+        /// <summary>Set before the application is made: every component scales with the screen.</summary>
+        public static bool IsAllScalable { get; set; }
     }
 
     /// <summary>The base view of FLUX: a NUI view with a size in layout units and a writing direction.</summary>
@@ -173,6 +216,46 @@ namespace Tizen.TV.FLUX
         {
             public UIDirection PreviousDirection { get; set; }
             public UIDirection CurrentDirection { get; set; }
+        }
+
+        private bool isScalable = true;
+
+        /// <summary>Whether the view follows the UI scale factor (a component keeps its own flag, ComponentBase.IsScalable).</summary>
+        public bool IsScalable
+        {
+            get => this is Component.ComponentBase component ? component.IsScalable : isScalable;
+            set
+            {
+                if (this is Component.ComponentBase component)
+                {
+                    component.IsScalable = value;
+                }
+                else
+                {
+                    isScalable = value;
+                }
+            }
+        }
+
+        /// <summary>Whether the view takes IsScalable from its parent.</summary>
+        public bool InheritIsScalable { get; set; }
+
+        public UnitSize MinimumUnitSize { get; set; }
+
+        private UnitSize maximumUnitSize;
+
+        /// <summary>The largest size the view may take; by default the window's size.</summary>
+        public UnitSize MaximumUnitSize
+        {
+            get => maximumUnitSize ??= TVWindow.GetWindowUnitSize(Window.Instance);
+            set => maximumUnitSize = value;
+        }
+
+        /// <summary>Another name of DirectionChanged.</summary>
+        public event EventHandler<DirectionChangedEventArgs> UIDirectionChangedEvent
+        {
+            add => DirectionChanged += value;
+            remove => DirectionChanged -= value;
         }
     }
 }

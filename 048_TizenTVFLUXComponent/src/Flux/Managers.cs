@@ -46,6 +46,30 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>Picker width in units by spinner count (1, 2, 3 spinners).</summary>
         public static readonly int[] PickerWidth = { 20, 44, 68 };
         public const int PickerHeight = 30;
+
+        // The elastic motion curve the home app (005) uses.
+        public static readonly Vector2 CURVE_ELASTIC_V1 = new Vector2(0.35f, 1.6f);
+        public static readonly Vector2 CURVE_ELASTIC_V2 = new Vector2(0.5f, 1f);
+
+        /// <summary>The values of TextBox.OverflowOption.</summary>
+        public static partial class TextOverflowType
+        {
+            /// <summary>Ellipsis at rest, scrolling (marquee) while focused.</summary>
+            public const int Auto = 5;
+
+            public const int None = 0;
+            public const int Ellipsis = 1;
+            public const int Marquee = 2;
+        }
+
+        public const int T16 = 16;
+        public const int T18 = 18;
+        public const int T22 = 22;
+        /// <summary>Text size 32 (points).</summary>
+        public const int T32 = 32;
+        public const int T40 = 40;
+        public const int T44 = 44;
+        public const int T56 = 56;
     }
 }
 
@@ -199,6 +223,9 @@ namespace Tizen.TV.FLUX
         public static SystemProperty Instance { get; } = new SystemProperty();
 
         public bool HighContrast { get; set; }
+
+        /// <summary>The writing direction of the UI (RTL for Arabic, Hebrew ...).</summary>
+        public UIDirection UIDirection { get; set; } = UIDirection.LTR;
     }
 
     /// <summary>The toolkit's diagnostics hook: started once by ComponentEntry.</summary>
@@ -295,6 +322,65 @@ namespace Tizen.TV.FLUX
         {
             var size = window?.WindowSize;
             return new UnitSize(size == null ? 0 : DisplayMetrics.Instance.PixelToUnit(size.Width), size == null ? 0 : DisplayMetrics.Instance.PixelToUnit(size.Height));
+        }
+
+        /// <summary>Grabs every key of the list; true when all were grabbed.</summary>
+        public static bool GrabKeyList(Window window, List<KeyValuePair<string, TVKeyGrabModes>> keys)
+        {
+            bool all = true;
+            foreach (var key in keys)
+            {
+                all &= GrabKey(window, key.Key, key.Value);
+            }
+            return all;
+        }
+
+        /// <summary>Releases every key of the list; true when each was grabbed.</summary>
+        public static bool UnGrabKeyList(Window window, List<KeyValuePair<string, TVKeyGrabModes>> keys)
+        {
+            bool all = true;
+            foreach (var key in keys)
+            {
+                all &= UnGrabKey(window, key.Key, key.Value);
+            }
+            return all;
+        }
+
+        private static bool ConsumeKey(object source, Window.KeyEventArgs e) => true;
+
+        /// <summary>The window takes key events but hands none on (until ReceiveKeyEvent).</summary>
+        public static void IgnoreKeyEvent(Window window)
+        {
+            if (window != null)
+            {
+                window.InterceptKeyEvent -= ConsumeKey;
+                window.InterceptKeyEvent += ConsumeKey;
+            }
+        }
+
+        /// <summary>The window hands key events on again.</summary>
+        public static void ReceiveKeyEvent(Window window)
+        {
+            if (window != null)
+            {
+                window.InterceptKeyEvent -= ConsumeKey;
+            }
+        }
+
+        /// <summary>The native handle of a window (the program's one window is handle 1; no window gives 0).</summary>
+        public static global::System.IntPtr GetWindowHandle(Tizen.NUI.Window window) => window == null ? global::System.IntPtr.Zero : new global::System.IntPtr(1);
+
+        private static readonly Dictionary<Window, Cursor> cursors = new Dictionary<Window, Cursor>();
+
+        /// <summary>The cursor of the window (one per window).</summary>
+        public static Cursor GetCursor(Window window)
+        {
+            if (!cursors.TryGetValue(window, out Cursor cursor))
+            {
+                cursor = new Cursor();
+                cursors[window] = cursor;
+            }
+            return cursor;
         }
     }
 }

@@ -4,6 +4,8 @@
 using System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
+using System.Collections.Generic;
+using Tizen.NUI.Binding;
 
 namespace Tizen.TV.FLUX.Component
 {
@@ -127,12 +129,52 @@ namespace Tizen.TV.FLUX.Component
                 commonStrokeView.Hide();
             }
         }
+
+        private readonly Dictionary<string, Dictionary<string, object>> stateProperties = new Dictionary<string, Dictionary<string, object>>();
+
+        /// <summary>Sets the value a property takes in a state (e.g. the scale when focused).</summary>
+        public void UpdateStateProperty(string state, string property, object value)
+        {
+            if (!stateProperties.TryGetValue(state, out var properties))
+            {
+                stateProperties[state] = properties = new Dictionary<string, object>();
+            }
+            properties[property] = value;
+        }
     }
 
     public partial class Component
     {
         /// <summary>The log channel of the FLUX component library.</summary>
         public const string FLUX_COMPONENT_LIB = "FLUX_COMPONENT";
+
+        public static readonly BindableProperty ThemeColorProperty =
+            BindableProperty.Create("ThemeColorList", typeof(ThemeColor), typeof(Component), null,
+                defaultValueCreator: b => new ThemeColor { Owner = (Component)b });
+
+        /// <summary>The stroke's distance from the edge (negative: inside).</summary>
+        public float BorderlineOffset { get; set; }
+
+        /// <summary>Whether hover events reach the parent too.</summary>
+        public bool DispatchParentHoverEvents { get; set; } = true;
+
+        /// <summary>Whether gesture events reach the parent too.</summary>
+        public bool DispatchGestureEvents { get; set; } = true;
+
+        /// <summary>Whether the component turns see-through by the menu transparency setting.</summary>
+        public bool AutoTransparencyEnabled { get; set; }
+
+        /// <summary>Registers an element under its name (found by GetElement) and adds it to the parent (the component itself by default).</summary>
+        internal T AddElement<T>(string name, T element, View parent = null) where T : ComponentBase
+        {
+            element.Name = name;
+            elements[name] = element;
+            (parent ?? this).Add(element);
+            return element;
+        }
+
+        /// <summary>Called when the high-contrast setting changes; components re-read their contrast-dependent looks.</summary>
+        protected virtual void OnHighContrastChanged(object sender, EventArgs e) { }
     }
 
     /// <summary>A pagination that shows the time of the current step as progress.</summary>

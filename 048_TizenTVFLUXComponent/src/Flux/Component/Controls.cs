@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
+using Tizen.NUI.Binding;
 
 namespace Tizen.TV.FLUX.Component
 {
@@ -142,6 +143,75 @@ namespace Tizen.TV.FLUX.Component
             }
             return base.SetColorByPropertyInternal(property, color);
         }
+
+        /// <summary>The names ScaleType takes.</summary>
+        public static partial class ScaleTypes
+        {
+            // Names the channel manager's generated layouts (003) use.
+            public const string Best = "Best";
+            public const string FitInside = "FitInside";
+            public const string FitOutside = "FitOutside";
+
+            public const string FitCenter = "FitCenter";
+            public const string CenterCrop = "CenterCrop";
+
+            public const string AspectFitToFrame = "AspectFitToFrame";
+            public const string ScaleToSpecificSize = "ScaleToSpecificSize";
+        }
+
+        public static readonly BindableProperty ResourceUrlProperty =
+            BindableProperty.Create(nameof(ResourceUrl), typeof(string), typeof(ImageBox), null,
+                propertyChanged: (b, o, n) => ((ImageBox)b).ResourceUrl = (string)n);
+
+        public bool UseOverlayColor { get; set; }
+        public string ThemeOverlayColorChip { get; set; }
+        /// <summary>The mask image (its alpha cuts the picture).</summary>
+        public string AlphaMaskUrl { get; set; }
+
+        public void ClearBackground() => BackgroundColor = Color.Transparent;
+
+        public enum LoadingStatusTypes { Preparing, Loading, Ready, Failed, Loaded = Ready, LoadingSucceeded = Ready }
+
+        public class ResourceReadyEventArgs : EventArgs { }
+
+        private EventHandler<ResourceReadyEventArgs> resourceReady;
+        private bool resourceReadyHooked;
+
+        /// <summary>Raised when the image of the url set last is loaded (or failed to load).</summary>
+        public event EventHandler<ResourceReadyEventArgs> ResourceReady
+        {
+            add
+            {
+                resourceReady += value;
+                if (!resourceReadyHooked)
+                {
+                    resourceReadyHooked = true;
+                    image.ResourceReady += (s, e) => resourceReady?.Invoke(this, new ResourceReadyEventArgs());
+                }
+            }
+            remove { resourceReady -= value; }
+        }
+
+        /// <summary>Ready when the url names a remote image or a file that exists, else Failed.</summary>
+        public LoadingStatusTypes LoadingStatus
+        {
+            get
+            {
+                string url = ResourceUrl;
+                if (string.IsNullOrEmpty(url))
+                {
+                    return LoadingStatusTypes.Preparing;
+                }
+                return url.StartsWith("http") || global::System.IO.File.Exists(url) ? LoadingStatusTypes.Ready : LoadingStatusTypes.Failed;
+            }
+        }
+
+        public bool AutoTransparencyEnabled { get; set; }
+        public int UnitPadding { get; set; }
+        public string ScaleType { get; set; }
+        public bool CropToMask { get; set; }
+
+        public bool RoundCornerStrokeEnabled { get; set; }
     }
 
     /// <summary>A frame animation image (a folder of frames); playing ends at once on the last frame.</summary>
@@ -194,6 +264,17 @@ namespace Tizen.TV.FLUX.Component
         public void PlayPressFeedbackAnimation() { }
 
         public class FinishedEventArgs : EventArgs { }
+
+        public bool IsPaused { get; private set; }
+
+        /// <summary>Holds the animation at its current frame.</summary>
+        public void Pause()
+        {
+            IsPaused = true;
+        }
+
+        /// <summary>The animation file (frames described in JSON).</summary>
+        public string JsonFilePath { get; set; }
     }
 
     /// <summary>A text element: the text is shown by a text label child.</summary>
@@ -317,6 +398,75 @@ namespace Tizen.TV.FLUX.Component
             }
             return base.SetColorByPropertyInternal(property, color);
         }
+
+        /// <summary>The OverflowOption value names the home app's toasts use.</summary>
+        public static class OverflowOptionType
+        {
+            public const int Shrink = 3;
+        }
+
+        /// <summary>The colour theme of the text (a colour chip name), as the text colour chip.</summary>
+        public string ColorTheme
+        {
+            get => ThemeTextColorChip;
+            set => ThemeTextColorChip = value;
+        }
+
+        /// <summary>Whether the large-text setting may enlarge this text.</summary>
+        public bool TextEnlargeEnabled { get; set; } = true;
+
+        public bool MatchSystemLanguageDirection
+        {
+            get => label.MatchSystemLanguageDirection;
+            set => label.MatchSystemLanguageDirection = value;
+        }
+
+        public float LineGap { get; set; }
+
+        public Vector2 ShadowOffset { get; set; }
+
+        public Vector2 OutStrokeOffset { get; set; }
+
+        public float OutStrokeWidth { get; set; }
+
+        /// <summary>Whether the text is cut out of its background.</summary>
+        public bool Cutout { get; set; }
+
+        /// <summary>Lays the text out again after its properties changed.</summary>
+        public void Update() => label.Text = Text;
+
+        /// <summary>OverflowOption values by the names callers use.</summary>
+        public static class Overflow
+        {
+            public const int CLIP_TO_BOX = Constant.TextOverflowType.None;
+        }
+
+        public static class OverflowOptions
+        {
+            public const int ELLIPSIS_END = Constant.TextOverflowType.Ellipsis;
+            public const int WRAP = TextBoxOverflowOption.MultiLine;
+        }
+
+        public static class OverflowType
+        {
+            public const int MarqueeSet1Second = Constant.TextOverflowType.Marquee;
+            public const int ShrinkToFit = TextBoxOverflowOption.ShrinkToFit;
+        }
+
+        public bool EnableMarkup { get; set; }
+
+        /// <summary>
+        /// A wrapping (multi-line) text box given no height takes the height of its text: one line per line break,
+        /// each the point size in pixels (72 points, 96 pixels an inch) plus the line gap. Nothing is measured or drawn.
+        /// </summary>
+        private void FitHeightToText()
+        {
+            if (OverflowOption != TextBoxOverflowOption.MultiLine || UnitSizeHeight != 0)
+            {
+                return;
+            }
+            SizeHeight = LineCount * (PointSize * 96f / 72f + LineGap);
+        }
     }
 
     internal static class ComponentProperties
@@ -385,6 +535,14 @@ namespace Tizen.TV.FLUX.Component
                 BackgroundColor = color;
             }
         }
+
+        /// <summary>The plate's shape ("Rect", "RoundRect", "Round").</summary>
+        public string PlateType { get; set; }
+
+        public string PlaneImageResourceURL { get; set; }
+
+        /// <summary>Whether the plate draws its stroke colour.</summary>
+        public bool BackgroundStrokeColorVisible { get; set; } = true;
     }
 
     /// <summary>The shape of a plate (rect, round rect, round) and its plane and stroke.</summary>
@@ -431,6 +589,26 @@ namespace Tizen.TV.FLUX.Component
         public void ShowWithAppearAnimation() => Show();
 
         public void HideWithDisappearAnimation() => Hide();
+
+        public float PointSize { get; set; }
+
+        /// <summary>The side of the tooltip its arrow points from.</summary>
+        public enum ArrowImagePosition { Top, Bottom, Left, Right, Up = Top, BOTTOM_CENTER = Bottom, BOTTOM_LEFT = Bottom, BOTTOM_RIGHT = Bottom, BottomRight = Bottom, TopLeft = Top, TopRight = Top }
+
+        public Tooltip(string presetName, string text) : this(presetName)
+        {
+            Label = text;
+        }
+
+        public string Label
+        {
+            get => Text;
+            set => Text = value;
+        }
+
+        public ArrowImagePosition ArrowPosition { get; set; }
+
+        public int MultiLineMaxWidth { get; set; }
     }
 
     /// <summary>A tray of small info icons on a tile.</summary>
@@ -503,11 +681,91 @@ namespace Tizen.TV.FLUX.Component
         public bool CheckBoxVisibility { get; set; } = true;
 
         internal bool enableCommonStrokeView = true;
+
+        public enum SelectionTypes
+        {
+            None,
+            CheckBox,
+            RadioButton,
+        }
+
+        private TextLabel mainTextLabel;
+
+        public SelectionTypes SelectionType { get; set; }
+        public bool SelectionVisibility { get; set; }
+        public int MainTextWeight { get; set; }
+        public int MainTextUnitSizeHeight { get; set; }
+        public bool ImageBoxVisibility { get; set; } = true;
+        public Padding InfoAreaPadding { get; set; }
+        public int InfoAreaItemGap { get; set; }
+        public Aligns InfoAreaAlignment { get; set; }
+        public Dictionary<string, object> MainTextPropertyMap { get; set; }
+
+        /// <summary>The tile's main text (a "MainText" label made when first set).</summary>
+        public string MainText
+        {
+            get => mainTextLabel?.Text;
+            set
+            {
+                if (mainTextLabel == null)
+                {
+                    mainTextLabel = new TextLabel { Name = "MainText" };
+                    Add(mainTextLabel);
+                }
+                mainTextLabel.Text = value;
+            }
+        }
+
+        public string MainImageResourceURL { get; set; }
+        public string SubText1 { get; set; }
+        public UnitSize ComponentAreaUnitSize { get; set; }
     }
 
     public partial class TextTileSingleLine : TextTileBase
     {
         public TextTileSingleLine(string presetName = "C_TextTileSingleLine_01", bool focusable = true) : base(presetName, focusable) { }
+
+        public TextTileSingleLine(bool focusable, string presetName, SelectionTypes selectionType, bool selectionVisibility) : base(presetName, focusable)
+        {
+            SelectionType = selectionType;
+            SelectionVisibility = selectionVisibility;
+        }
+
+        public HorizontalAlignment MainTextHorizontalAlignment { get; set; }
+
+        /// <summary>A tile whose text may be shortened (ellipsis) when it does not fit.</summary>
+        public TextTileSingleLine(string presetName, bool isShortenText, bool focusable = true) : this(presetName, focusable)
+        {
+            IsShortenText = isShortenText;
+        }
+
+        /// <summary>Whether the text is shortened (ellipsis) when it does not fit.</summary>
+        public bool IsShortenText { get; }
+
+        private readonly TextLabel mainLabel = new TextLabel { Name = "MainText" };
+        private bool mainLabelAdded;
+
+        /// <summary>The text of the tile.</summary>
+        public string MainText
+        {
+            get => mainLabel.Text;
+            set
+            {
+                if (!mainLabelAdded)
+                {
+                    mainLabelAdded = true;
+                    Add(mainLabel);
+                }
+                mainLabel.Text = value;
+            }
+        }
+
+        /// <summary>The check box state (shown as the Selected state).</summary>
+        public bool Checked
+        {
+            get => Selected;
+            set => Selected = value;
+        }
     }
 
     public partial class TextTileDoubleLine : TextTileBase
@@ -517,6 +775,10 @@ namespace Tizen.TV.FLUX.Component
             // The free area beside the texts (e.g. the menu's account picture).
             AddElement("ComponentArea", new Component());
         }
+
+        public Dictionary<string, object> SubText1PropertyMap { get; set; }
+
+        public float SubTextUnitSizeHeight { get; set; }
     }
 
     public class TextTileTripleLine : TextTileBase
@@ -614,6 +876,15 @@ namespace Tizen.TV.FLUX.Component
             typed = candidate.Length >= MaxValue.ToString().Length ? "" : candidate;
             CurrentValue = value;
         }
+
+        /// <summary>Texts shown instead of the numbers (index = value - MinValue).</summary>
+        public List<string> TextStringList { get; set; }
+
+        /// <summary>Whether stepping past an end wraps to the other end.</summary>
+        public bool LoopingEnabled { get; set; }
+
+        /// <summary>The number format of the shown values (e.g. "D2").</summary>
+        public string TextFormat { get; set; }
     }
 
     /// <summary>A step indicator or pagination: TotalStep dots, the one at CurrentStep marked.</summary>

@@ -42,6 +42,9 @@ namespace Tizen.TV.FLUX.Component
 
         /// <summary>Shows the bar; it would fade out after the duration (ms), which is not drawn here.</summary>
         public void Show(int duration) => Show();
+
+        /// <summary>The scroll position (0: at the start).</summary>
+        public float CurrentValue { get; set; }
     }
 
     /// <summary>A divider line between items or groups (type "DividerV" / "DividerH" ...).</summary>
@@ -68,6 +71,8 @@ namespace Tizen.TV.FLUX.Component
 
         /// <summary>Insets of the line in layout units.</summary>
         public Extents UnitPadding { get; set; } = new Extents();
+
+        public HorizontalAlignmentType CellHorizontalAlignment { get; set; }
     }
 
     /// <summary>The shadow at the start or end of a scrolled list that shows more content lies beyond.</summary>
@@ -119,5 +124,46 @@ namespace Tizen.TV.FLUX.Component
         }
 
         public UnitSize MaximumUnitSize { get; set; }
+
+        public ButtonBasicText(string templateStyle, string dataText) : this(templateStyle)
+        {
+            Name = dataText;
+        }
+
+        public Dictionary<string, object> LabelPropertyMap { get; set; }
+        public Dictionary<string, object> BackgroundPropertyMap { get; set; }
+        public int InfoAreaItemGap { get; set; }
+        public Aligns InfoAreaAlignment { get; set; }
+
+        /// <summary>A button of a template style with a capsule shape and a data text (the label when given).</summary>
+        public ButtonBasicText(string templateStyle, string dataText, ButtonBase.CapsuleTypes capsuleType) : this(templateStyle)
+        {
+            CapsuleType = capsuleType;
+            if (dataText != null)
+            {
+                Text = dataText;
+            }
+        }
+
+        public ButtonBase.CapsuleTypes CapsuleType { get; set; }
+
+        public UnitSize MinimumUnitSize { get; set; }
+
+        private ImageView icon;
+
+        /// <summary>An icon beside the text (added on first use).</summary>
+        public string IconResourceURL
+        {
+            get => icon?.ResourceUrl;
+            set
+            {
+                if (icon == null)
+                {
+                    icon = new ImageView { Name = "Icon" };
+                    Add(icon);
+                }
+                icon.ResourceUrl = value;
+            }
+        }
     }
 }

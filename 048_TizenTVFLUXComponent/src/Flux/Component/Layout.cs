@@ -326,6 +326,10 @@ namespace Tizen.TV.FLUX.Component
 
         public int LeftMargin { get; set; }
         public int RightMargin { get; set; }
+
+        // Top and bottom margins besides the side ones, in layout units.
+        public int TopMargin { get; set; }
+        public int BottomMargin { get; set; }
     }
 
     /// <summary>How a view is laid out in its parent Layout and how it lays out its own children.</summary>
@@ -359,6 +363,14 @@ namespace Tizen.TV.FLUX.Component
         public TableLayoutInfo TableLayoutInfo { get; set; }
         public TableLayoutItemInfo TableLayoutItemInfo { get; set; }
         public Func<int, int> MeasureHeightDelegate { get; set; }
+
+        public string MarginAreaPolicy { get; set; }
+
+        /// <summary>The layout type (the name 031 reads).</summary>
+        public LayoutTypes type { get => LayoutType; set => LayoutType = value; }
+
+        /// <summary>The outer margins of any layout (a root layout's parameters keep their own).</summary>
+        public Margin Margin { get; set; } = new Margin();
     }
 
     /// <summary>One node of the layout computation, in layout units.</summary>
@@ -557,6 +569,34 @@ namespace Tizen.TV.FLUX.Component
                 Apply(child, false);
             }
         }
+
+        /// <summary>The layout's background turns transparent where no child is drawn (kept; no drawing here).</summary>
+        public bool AutoTransparencyEnabled { get; set; }
+
+        /// <summary>False: touch and hover gestures are not handed on to the children.</summary>
+        public bool DispatchGestureEvents { get; set; } = true;
+
+        /// <summary>Drops the background colour (the layout shows what is behind it).</summary>
+        public void ClearBackground()
+        {
+            BackgroundColor = Color.Transparent;
+        }
+
+        /// <summary>Lays the children out again.</summary>
+        public void Update() => UpdateLayout();
+
+        /// <summary>Adds a child at a place among the children (0 is first).</summary>
+        public void Insert(int index, View child)
+        {
+            Add(child);
+            if (index <= 0)
+            {
+                child.LowerToBottom();
+            }
+        }
+
+        /// <summary>Whether the layout draws its theme stroke around its background.</summary>
+        public bool StrokeEnabled { get; set; }
     }
 
     /// <summary>The outermost layout of a screen: its side margins apply to its children (Frame, Linear).</summary>
@@ -567,5 +607,116 @@ namespace Tizen.TV.FLUX.Component
         public RootLayout(LayoutTypes type) : base(new RootLayoutParam(type)) { }
 
         internal override bool IsRootLayout => true;
+
+        /// <summary>False: touch and hover gestures are not handed on to the children.</summary>
+        public bool DispatchGestureEvents { get; set; } = true;
+
+        public enum UpdateLayoutFinishedTypes
+        {
+            RootLayoutSizeChange,
+            ChildLayoutChange,
+        }
+
+        public class UpdateLayoutFinishedEventArgs : EventArgs
+        {
+            public UpdateLayoutFinishedTypes Types { get; set; }
+        }
+
+        /// <summary>Raised after the root layout laid out its children.</summary>
+        public event EventHandler<UpdateLayoutFinishedEventArgs> UpdateLayoutFinished;
+
+        public override void UpdateLayout()
+        {
+            base.UpdateLayout();
+            UpdateLayoutFinished?.Invoke(this, new UpdateLayoutFinishedEventArgs { Types = UpdateLayoutFinishedTypes.RootLayoutSizeChange });
+        }
+
+        public class AngleChangeEventArgs : EventArgs
+        {
+            public UnitSize RotatedUnitSize { get; set; }
+            /// <summary>The screen's new rotation in degrees.</summary>
+            public int Angle { get; set; }
+        }
+
+        public event EventHandler<AngleChangeEventArgs> AngleChangeEventHandler;
+
+        /// <summary>A root layout shown on a window layer (it is added to the layer and takes the window's size).</summary>
+        public RootLayout(Layer parent, LayoutTypes type, bool enableDefaultBackground) : this(type)
+        {
+            UnitSize = TVWindow.GetWindowUnitSize(Window.Instance);
+            parent?.Add(this);
+        }
+
+        public RootLayout(Layer parent, LayoutTypes type) : this(parent, type, false)
+        {
+        }
+
+        public RootLayout(Layer parent) : this(parent, LayoutTypes.Frame, false)
+        {
+        }
+
+        private EventHandler<Window.ResizedEventArgs> landscapeHandler;
+        private EventHandler<Window.ResizedEventArgs> portraitHandler;
+        private bool watchingWindow;
+
+        /// <summary>The window was resized to landscape (width not less than height).</summary>
+        public event EventHandler<Window.ResizedEventArgs> LandscapeHandler
+        {
+            add { WatchWindow(); landscapeHandler += value; }
+            remove => landscapeHandler -= value;
+        }
+
+        /// <summary>The window was resized to portrait.</summary>
+        public event EventHandler<Window.ResizedEventArgs> PortraitHandler
+        {
+            add { WatchWindow(); portraitHandler += value; }
+            remove => portraitHandler -= value;
+        }
+
+        /// <summary>Puts a page's layout (handed over as an object) in this root layout.</summary>
+        public void Add(object child)
+        {
+            if (child is View view)
+            {
+                base.Add(view);
+            }
+        }
+
+        public void Remove(object child)
+        {
+            if (child is View view && view.GetParent() == this)
+            {
+                base.Remove(view);
+            }
+        }
+
+        private void WatchWindow()
+        {
+            if (!watchingWindow)
+            {
+                watchingWindow = true;
+                Window.Instance.Resized += OnWindowResized;
+            }
+        }
+
+        private void OnWindowResized(object sender, Window.ResizedEventArgs e)
+        {
+            Size2D size = e.WindowSize;
+            if (size == null)
+            {
+                return;
+            }
+            (size.Width >= size.Height ? landscapeHandler : portraitHandler)?.Invoke(this, e);
+        }
+
+        // The screen background of a root layout.
+        /// <summary>Whether the screen background (its theme colour chip) is shown behind the layout.</summary>
+        public bool BackgroundEnabled { get; set; } = true;
+
+        /// <summary>The theme colour chip of the background.</summary>
+        public string ThemeBackgroundColorChip { get; set; }
+
+        /// <summary>A view drawn as the background instead of the colour.</summary>
+        public Tizen.NUI.BaseComponents.View CustomBackgroundView { get; set; }
     }
 }

@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.UIFW.UIConfig;
+using System.IO;
+using System.Text.Json;
 
 namespace Tizen.TV.FLUX.Component
 {
@@ -194,6 +196,30 @@ namespace Tizen.TV.FLUX.Component
         {
             public Color Value { get; set; }
         }
+
+        /// <summary>
+        /// Adds the presets of a JSON file: every property names a preset and holds its chips by
+        /// state ({"CP_X": {"Normal": "CC_A", "Focused": "CC_B"}}).
+        /// </summary>
+        public static void UpdateColorPresetTable(string jsonFilePath)
+        {
+            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(jsonFilePath)))
+            {
+                foreach (JsonProperty presetEntry in doc.RootElement.EnumerateObject())
+                {
+                    if (presetEntry.Value.ValueKind != JsonValueKind.Object)
+                    {
+                        continue;
+                    }
+                    var preset = new ColorPresetBase();
+                    foreach (JsonProperty state in presetEntry.Value.EnumerateObject())
+                    {
+                        preset.ColorPresetSet[state.Name] = state.Value.GetString();
+                    }
+                    RegisterColorPreset(presetEntry.Name, preset);
+                }
+            }
+        }
     }
 
     /// <summary>State names and the opacities used in states.</summary>
@@ -239,6 +265,14 @@ namespace Tizen.TV.FLUX.Component
                 component.PressedOpacity = opacity;
             }
         }
+
+        // The state names the home app (005) uses: "Basic" is the state every other falls back to.
+        public const string Basic = Normal;
+        public const string SelectedFocused = "SelectedFocused";
+        public const string DisabledFocused = "DisabledFocused";
+        public const string NormalFocusedChecked = "NormalFocusedChecked";
+        public const string SelectedFocusedChecked = "SelectedFocusedChecked";
+        public const string DisabledFocusedChecked = "DisabledFocusedChecked";
     }
 
     /// <summary>Corner radius helpers.</summary>
@@ -254,6 +288,12 @@ namespace Tizen.TV.FLUX.Component
                 component.UnitCornerRadius = unitRadius;
                 component.CornerRadius = component.PixelCornerRadius;
             }
+        }
+
+        /// <summary>The colour of a 0xRRGGBB value with the given alpha.</summary>
+        public static Color Hex2Color(uint hex, float alpha)
+        {
+            return new Color(((hex >> 16) & 0xFF) / 255f, ((hex >> 8) & 0xFF) / 255f, (hex & 0xFF) / 255f, alpha);
         }
     }
 

@@ -1,0 +1,6 @@
+namespace Tizen.TV.FLUX.Component
+{
+    public class RearrangeRulesTypeConverter : FluxEnumTypeConverter<RearrangeRules>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Tizen.TV.FLUX.Component
+{
+    public enum ThemeColorType
+    {
+        Chip,
+        Preset,
+    }
+}

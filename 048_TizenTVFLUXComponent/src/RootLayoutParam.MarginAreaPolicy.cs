@@ -1,0 +1,7 @@
+namespace Tizen.TV.FLUX.Component
+{
+    public partial class RootLayoutParam
+    {
+        public string MarginAreaPolicy { get; set; }
+    }
+}
