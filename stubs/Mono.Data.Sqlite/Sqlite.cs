@@ -1,7 +1,8 @@
 // Stand-in for Mono.Data.Sqlite (not served by NuGet): a thin layer handing on to Microsoft.Data.Sqlite.
 // It keeps Mono's ways that callers rely on: "URI=file:<path>" connection strings, SqliteConnection.CreateFile,
-// commands that join the connection's open transaction by themselves, and SqliteException.ErrorCode as a
-// SQLiteErrorCode.
+// commands that join the connection's open transaction by themselves, SqliteException.ErrorCode as a
+// SQLiteErrorCode, and command parameters: a parameter whose value is null binds as SQL NULL (Microsoft.Data.Sqlite
+// wants DBNull.Value), and a name added again binds its last value.
 using System;
 using System.Data;
 using System.Data.Common;
@@ -141,7 +142,7 @@ namespace Mono.Data.Sqlite
         }
     }
 
-    public partial class SqliteCommand : Ms.SqliteCommand
+    public class SqliteCommand : Ms.SqliteCommand
     {
         public SqliteCommand(string commandText, SqliteConnection connection) : base(commandText, connection)
         {
@@ -172,6 +173,29 @@ namespace Mono.Data.Sqlite
         {
             JoinTransaction();
             return new SqliteDataReader(SqliteException.Translate(() => base.ExecuteReader()));
+        }
+
+        public new SqliteParameterCollection Parameters => new SqliteParameterCollection(base.Parameters);
+    }
+
+    /// <summary>The command's parameters, as Mono's collection takes them.</summary>
+    public sealed class SqliteParameterCollection
+    {
+        private readonly Ms.SqliteParameterCollection inner;
+
+        internal SqliteParameterCollection(Ms.SqliteParameterCollection inner)
+        {
+            this.inner = inner;
+        }
+
+        public Ms.SqliteParameter AddWithValue(string parameterName, object value)
+        {
+            if (inner.Contains(parameterName))
+            {
+                inner[parameterName].Value = value ?? DBNull.Value;
+                return inner[parameterName];
+            }
+            return inner.AddWithValue(parameterName, value ?? DBNull.Value);
         }
     }
 

@@ -32,7 +32,7 @@ namespace Tizen.Applications
 
     public delegate void AppControlReplyCallback(AppControl launchRequest, AppControl replyRequest, AppControlReplyResult result);
 
-    public partial class AppControl
+    public class AppControl
     {
         public AppControl() { }
 
@@ -88,7 +88,7 @@ namespace Tizen.Applications
             Console.WriteLine("auto-restart: " + appControl?.ApplicationId);
         }
 
-        public partial class ExtraDataCollection
+        public class ExtraDataCollection
         {
             private readonly Dictionary<string, object> data = new Dictionary<string, object>();
 
@@ -111,6 +111,13 @@ namespace Tizen.Applications
             {
                 bool found = data.TryGetValue(key, out object v) && v is string;
                 value = found ? (string)v : null;
+                return found;
+            }
+
+            public bool TryGet<T>(string key, out T value)
+            {
+                bool found = data.TryGetValue(key, out object v) && v is T;
+                value = found ? (T)v : default(T);
                 return found;
             }
 

@@ -227,7 +227,22 @@ namespace Tizen.Applications
         public string SharedTrusted => Folder(Path.Combine("shared", "trusted"));
     }
 
-    public partial class LowMemoryEventArgs : EventArgs { }
+    /// <summary>How low the system's memory is.</summary>
+    public enum LowMemoryStatus
+    {
+        None = 0x00,
+        Normal = 0x01,
+        SoftWarning = 0x02,
+        HardWarning = 0x04,
+    }
+
+    public class LowMemoryEventArgs : EventArgs
+    {
+        public LowMemoryEventArgs() { }
+
+        /// <summary>The memory level the event reports.</summary>
+        public LowMemoryStatus LowMemoryStatus { get; }
+    }
 
     public class LocaleChangedEventArgs : EventArgs
     {

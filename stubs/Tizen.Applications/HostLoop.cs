@@ -1,5 +1,7 @@
 // Stand-in for the platform's main loop: the one thread on which a program's lifecycle, input lines,
-// posted work and timers run here. Standard input is read on a reader thread and handed to this loop.
+// posted work and timers run here. Standard input is read on a reader thread and handed to this loop. RunFor runs
+// it for a bounded time, as the loop runs between input lines, for work whose timers and posts keep it busy
+// (RunPending would not return).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -7,7 +9,7 @@ using System.Threading;
 
 namespace Tizen.Applications
 {
-    public static partial class HostLoop
+    public static class HostLoop
     {
         private class Entry
         {
@@ -92,6 +94,17 @@ namespace Tizen.Applications
         public static void RunPending()
         {
             while (RunOne(0)) { }
+        }
+
+        /// <summary>Runs posted work and timers as they fall due for the given milliseconds, then returns.</summary>
+        public static void RunFor(int milliseconds)
+        {
+            long until = clock.ElapsedMilliseconds + milliseconds;
+            long left;
+            while ((left = until - clock.ElapsedMilliseconds) > 0)
+            {
+                RunOne((int)left);
+            }
         }
 
         private static bool RunOne(int wait)

@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace Tizen.Applications.Messages
 {
-    public partial class MessagePort : IDisposable
+    public class MessagePort : IDisposable
     {
         private static readonly List<MessagePort> listening = new List<MessagePort>();
 
@@ -21,6 +21,17 @@ namespace Tizen.Applications.Messages
             PortName = portName;
             this.trusted = trusted;
         }
+
+        private string ownerAppId;
+
+        /// <summary>A port of the given application (a stand-in of that application running in this process).</summary>
+        public MessagePort(string portName, bool trusted, string appId) : this(portName, trusted)
+        {
+            ownerAppId = appId;
+        }
+
+        /// <summary>The application that owns this port: this program's unless given.</summary>
+        public string AppId => ownerAppId ?? ApplicationManager.CurrentApplication.ApplicationId;
 
         private readonly bool trusted;
 

@@ -28,6 +28,15 @@ namespace Tizen.Applications
         Failed,
     }
 
+    public enum PackageEventType
+    {
+        Install = 0,
+        Uninstall,
+        Update,
+        Move,
+        ClearData,
+    }
+
     public enum InstallationMode
     {
         Normal = 0,
@@ -108,7 +117,7 @@ namespace Tizen.Applications
         }
     }
 
-    public static partial class PackageManager
+    public static class PackageManager
     {
         public static event EventHandler<PackageManagerEventArgs> InstallProgressChanged;
         public static event EventHandler<PackageManagerEventArgs> UninstallProgressChanged;
@@ -146,6 +155,26 @@ namespace Tizen.Applications
             }
             PackageList.Remove(package);
             RaiseProgress(UninstallProgressChanged, packageId, package.PackageType);
+            return true;
+        }
+
+        /// <summary>Progress of one install or uninstall request.</summary>
+        public delegate void RequestEventCallback(string type, string packageId, PackageEventType eventType, PackageEventState eventState, int progress);
+
+        /// <summary>Uninstall (see Uninstall(string)); the callback hears Started then Completed, or nothing when the package is not installed.</summary>
+        public static bool Uninstall(string packageId, RequestEventCallback eventCallback)
+        {
+            Package package = PackageList.Find(packageId);
+            string type = package?.PackageType.ToString().ToLowerInvariant();
+            if (!Uninstall(packageId))
+            {
+                return false;
+            }
+            HostLoop.Deliver(() =>
+            {
+                eventCallback?.Invoke(type, packageId, PackageEventType.Uninstall, PackageEventState.Started, 0);
+                eventCallback?.Invoke(type, packageId, PackageEventType.Uninstall, PackageEventState.Completed, 100);
+            });
             return true;
         }
 

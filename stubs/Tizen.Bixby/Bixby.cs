@@ -1,6 +1,7 @@
 // Stand-in for the platform's voice-assistant client (Tizen.Bixby). An app registers action handlers by action
 // name and a state handler (kept; no assistant here sends a request), and the answers an app completes are
-// printed as "bixby: <key> <answer>" and kept as the last answer.
+// printed as "bixby: <key> <answer>" and kept as the last answer. Releasing the client (Dispose) forgets every
+// handler the app registered.
 using System;
 using System.Collections.Generic;
 using Tizen.Bixby.Values;
@@ -20,7 +21,7 @@ namespace Tizen.Bixby
         public string ApplicationState { get; set; }
     }
 
-    public partial class Bixby
+    public class Bixby : IDisposable
     {
         private static readonly Bixby instance = new Bixby();
 
@@ -43,6 +44,12 @@ namespace Tizen.Bixby
         {
             LastAnswer = answer;
             Console.WriteLine("bixby: " + key + " " + answer);
+        }
+
+        public void Dispose()
+        {
+            ActionExecutionRequestedEventHandler.Clear();
+            ApplicationStateRequestedEventHandler = null;
         }
     }
 }

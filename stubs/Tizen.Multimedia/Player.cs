@@ -3,12 +3,15 @@
 // local file exists (the platform's "no such file" error otherwise), the play position is the time spent
 // playing, and Start/Pause/Stop move the states as the platform does. The length is read from an MP4/MOV header
 // (moov/mvhd), else taken from the setting TV_PLAYER_LENGTH_MS (milliseconds); a played item whose position reaches
-// its length raises PlaybackCompleted (on a worker thread, as the platform does); with no length it plays on.
+// its length raises PlaybackCompleted (on a worker thread, as the platform does); with no length it plays on. The
+// display settings hand out the control of the window the video is shown in
+// (Tizen.TV.NUI.VideoWindowControl.IVideoWindowControl, part 055). Nothing is drawn.
 using System;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
+using Tizen.TV.NUI.VideoWindowControl;
 
 namespace Tizen.Multimedia
 {
@@ -47,9 +50,18 @@ namespace Tizen.Multimedia
         public object Window { get; }
     }
 
-    public partial class PlayerDisplaySettings
+    public class PlayerDisplaySettings
     {
         public Rotation Rotation { get; set; } = Rotation.Rotate0;
+
+        private IVideoWindowControl videoWindowControl;
+
+        /// <summary>The control of this player's video window (one per player).</summary>
+        public IVideoWindowControl GetVideoWindowControl() => videoWindowControl ??= new VideoWindow();
+
+        private sealed class VideoWindow : IVideoWindowControl
+        {
+        }
     }
 
     public class StreamInfo

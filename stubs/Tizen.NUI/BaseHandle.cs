@@ -1,5 +1,6 @@
 // Stand-in for the toolkit's handle classes (Tizen.NUI): BaseHandle with its dispose pattern,
-// Animatable, Container (the child list shared by views and layers), and the event delegate type.
+// Animatable, Container (the child list shared by views and layers), and the event delegate types (ReturnTypeEventHandler:
+// the handler of an event that answers, such as Window.InterceptTouchEvent).
 using System;
 using System.Collections.Generic;
 using Tizen.NUI.BaseComponents;
@@ -8,6 +9,8 @@ using Tizen.NUI.Binding;
 namespace Tizen.NUI
 {
     public delegate R EventHandlerWithReturnType<T, U, R>(T source, U e);
+
+    public delegate TResult ReturnTypeEventHandler<in TSource, in TEvent, out TResult>(TSource source, TEvent e);
 
     public class Disposable : IDisposable
     {

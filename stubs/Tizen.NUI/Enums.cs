@@ -16,4 +16,13 @@ namespace Tizen.NUI
     public enum ColorMode { UseOwnColor, UseParentColor, UseOwnMultiplyParentColor, UseOwnMultiplyParentAlpha }
     public enum VisualTransformPolicyType { Relative = 0, Absolute = 1 }
     public enum WindowType { Normal, Notification, Utility, Dialog, IME, Desktop }
+
+    /// <summary>Whether a visibility change came from the view itself or from a parent.</summary>
+    public enum VisibilityChangeType
+    {
+        SELF,
+        PARENT,
+        Self = SELF,
+        Parent = PARENT,
+    }
 }

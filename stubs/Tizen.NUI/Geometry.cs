@@ -60,10 +60,12 @@ namespace Tizen.NUI
         public override string ToString() => $"{X},{Y}";
     }
 
-    public partial class Vector3 : IEquatable<Vector3>
+    public class Vector3 : IEquatable<Vector3>
     {
         public Vector3() { }
         public Vector3(float x, float y, float z) { X = x; Y = y; Z = z; }
+        /// <summary>All three components set to one value.</summary>
+        public Vector3(float value) : this(value, value, value) { }
         public float X { get; set; }
         public float Y { get; set; }
         public float Z { get; set; }
@@ -81,6 +83,21 @@ namespace Tizen.NUI
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
         public static implicit operator Vector3(Size s) => s == null ? null : new Vector3(s.Width, s.Height, s.Depth);
         public static implicit operator Vector3(Position p) => p == null ? null : new Vector3(p.X, p.Y, p.Z);
+        /// <summary>The unit vector of an axis (X, Y or Z; the Move names give the same axes).</summary>
+        public static implicit operator Vector3(PositionAxis axis)
+        {
+            switch (axis)
+            {
+                case PositionAxis.X:
+                case PositionAxis.MoveX:
+                    return new Vector3(1, 0, 0);
+                case PositionAxis.Y:
+                case PositionAxis.MoveY:
+                    return new Vector3(0, 1, 0);
+                default:
+                    return new Vector3(0, 0, 1);
+            }
+        }
         public override string ToString() => $"{X},{Y},{Z}";
     }
 

@@ -108,7 +108,7 @@ namespace Tizen.NUI
     public enum GestureSourceType { Invalid = -1, Primary = 1, Secondary = 3, Tertiary = 2, Mouse = 10, Touch = 11 }
     public enum GestureSourceDataType { Invalid = -1, MousePrimary = 1, MouseSecondary = 3, MouseTertiary = 2 }
 
-    public partial class PanGesture : Gesture
+    public class PanGesture : Gesture
     {
         public PanGesture() { Type = GestureType.Pan; }
         public Vector2 Velocity { get; set; } = new Vector2();
@@ -117,6 +117,13 @@ namespace Tizen.NUI
         public Vector2 ScreenVelocity { get; set; } = new Vector2();
         public Vector2 ScreenDisplacement { get; set; } = new Vector2();
         public Vector2 ScreenPosition { get; set; } = new Vector2();
+
+        /// <summary>The input source of the pan (mouse, touch ...), typed as callers compare it.</summary>
+        public new Gesture.SourceType Source
+        {
+            get => (Gesture.SourceType)base.Source;
+            set => base.Source = (GestureSourceType)value;
+        }
     }
 
     public class TapGesture : Gesture

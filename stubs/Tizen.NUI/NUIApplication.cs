@@ -13,7 +13,7 @@ using Tizen.NUI.BaseComponents;
 
 namespace Tizen.NUI
 {
-    public partial class NUIApplication : CoreUIApplication
+    public class NUIApplication : CoreUIApplication
     {
         private static readonly List<Assembly> assemblies = new List<Assembly>();
         private readonly Stopwatch frameClock = Stopwatch.StartNew();
@@ -90,6 +90,8 @@ namespace Tizen.NUI
                 PauseByHost();
             }
         }
+
+        protected override void OnHostResumed() => Tizen.Applications.HostLoop.Post(() => Window.Instance.SetFocus(true));
 
         protected override object LaunchMark() => Window.Instance.HideCount;
 

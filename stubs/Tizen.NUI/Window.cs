@@ -1,9 +1,13 @@
 // Stand-in for the toolkit's Window and Layer (Tizen.NUI): one default window holding ordered layers
 // of views, its key/touch/focus/resize events, auxiliary hints and other window settings kept as
-// values. The host prints the visible view tree of this window (PrintTree).
+// values. The host prints the visible view tree of this window (PrintTree). The window gains the focus once the app
+// has resumed (the toolkit gives it then), so FocusChanged reports FocusGained on the loop's next turn after OnResume,
+// and loses it when it is hidden or lowered (before the app's pause). Each window gets its own non-zero native window
+// handle (GetNativeWindowHandler), which key grabbing takes.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using Tizen.NUI.BaseComponents;
 
 namespace Tizen.NUI
@@ -41,7 +45,7 @@ namespace Tizen.NUI
 
 
 
-    public partial class Window : BaseHandle
+    public class Window : BaseHandle
     {
         private static Window instance;
         internal readonly List<Layer> layers = new List<Layer>();
@@ -231,12 +235,38 @@ namespace Tizen.NUI
                 ShownChanged?.Invoke();
             }
         }
+
+        private bool hasFocus;
+
+        /// <summary>The window gains (or loses) the input focus: FocusChanged is raised when that changes it.</summary>
+        internal void SetFocus(bool gained)
+        {
+            if (hasFocus != gained)
+            {
+                hasFocus = gained;
+                FocusChanged?.Invoke(this, new FocusChangedEventArgs { FocusGained = gained });
+            }
+        }
+
         public void Minimize(bool minimize) => IsMinimized = minimize;
         public void RenderOnce() { }
         public void KeepRendering(float durationSeconds) { }
 
         public void SetAcceptFocus(bool accept) => acceptFocus = accept;
         public bool IsFocusAcceptable() => acceptFocus;
+
+        private static int lastNativeWindow;
+        private IntPtr nativeWindowHandler;
+
+        /// <summary>The handle of this window's native window.</summary>
+        public IntPtr GetNativeWindowHandler()
+        {
+            if (nativeWindowHandler == IntPtr.Zero)
+            {
+                nativeWindowHandler = new IntPtr(Interlocked.Increment(ref lastNativeWindow));
+            }
+            return nativeWindowHandler;
+        }
 
         public void SetTransparency(bool transparent) => Transparency = transparent;
         public void SetOpaqueState(bool opaque) => IsOpaque = opaque;

@@ -2,6 +2,8 @@
 // the event subscriber, the TV Plus (internet channels) API, the live-channel API, the service finder and the
 // thumbnail downloader. No internet channel service exists here: channel lists are empty, TV Plus is not launched
 // (recovering deleted TV Plus channels restores those of the TV service, part 043), and an event raised with Raise() reaches the handler set with SetEventHandler when it was subscribed.
+// The TV Plus on/off switch is kept in memory; the live-channel attributes (with the provider (MSO) channel fields)
+// are plain values, filled by whoever makes them.
 using System;
 using System.Collections.Generic;
 using Tizen.TV.Broadcast.Hybridcast.Live;
@@ -167,13 +169,31 @@ namespace Tizen.TV.Broadcast.Hybridcast
 
 namespace Tizen.TV.Broadcast.Hybridcast.TVPlus
 {
-    public partial interface ITVPlus
+    public enum ChannelLogoSize { S = 0, M = 1, L = 2 }
+
+    public interface ITVPlus
     {
         bool GetGenreId(ulong genreId, out string genreName);
         bool IsTVPlusLaunched();
         bool CheckTVPlusRatingLock();
         int LaunchTVPlusHomeScreenWithError();
         bool RecoverDeletedTvplusServices();
+
+        private static bool tvPlusOn = true;
+
+        /// <summary>Turns the TV Plus channels on or off.</summary>
+        bool SetTVPlusOnOff(bool on)
+        {
+            tvPlusOn = on;
+            return true;
+        }
+
+        /// <summary>The logo file of a TV Plus channel; no TV Plus service here, so none.</summary>
+        bool GetChannelLogo(ulong serviceId, ChannelLogoSize size, out string path)
+        {
+            path = null;
+            return false;
+        }
     }
 }
 
@@ -187,9 +207,16 @@ namespace Tizen.TV.Broadcast.Hybridcast.Live
         bool GetLiveContentConfig(LiveContentActivity activity, out LiveMSOConfigAttribute config);
     }
 
-    public partial interface IServiceFinder
+    public interface IServiceFinder
     {
         bool GetServiceIDByLiveChannel(LiveContentActivity activity, LiveChannelAttribute channel, out ulong serviceId);
+
+        /// <summary>The live (internet) channel of a broadcast service; none is known here.</summary>
+        bool GetLiveChannelByServiceID(Tizen.TV.Broadcast.Hybridcast.Types.LiveContentActivity activity, ulong serviceId, out Tizen.TV.Broadcast.Hybridcast.Types.LiveChannelAttribute channel)
+        {
+            channel = null;
+            return false;
+        }
     }
 }
 
@@ -216,7 +243,7 @@ namespace Tizen.TV.Broadcast.Hybridcast.Types
 
     public enum LiveSourceType { AIR = 0, CABLE = 1, SATELLITE = 2 }
 
-    public partial class LiveChannelAttribute
+    public class LiveChannelAttribute
     {
         public int Major { get; set; }
         public int Minor { get; set; }
@@ -224,6 +251,22 @@ namespace Tizen.TV.Broadcast.Hybridcast.Types
         public string ProgramSourceID { get; set; }
         public string CurrentState { get; set; }
         public List<string> ImageList { get; set; } = new List<string>();
+        /// <summary>Logo URL template ("%02d" stands for UrlIndex) and its index.</summary>
+        public string IconUrl { get; set; }
+        public string UrlIndex { get; set; }
+        public string ChannelNumber { get; set; }
+        public string Alias { get; set; }
+        public string DigitalFlag { get; set; }
+        public string DtvSystem { get; set; }
+        public int Embed { get; set; }
+        public string Frequency { get; set; }
+        public string GenreId { get; set; }
+        public string GenreName { get; set; }
+        public string Onid { get; set; }
+        public string Ptc { get; set; }
+        public string QamFlag { get; set; }
+        public string Sid { get; set; }
+        public string Tsid { get; set; }
     }
 
     public class LiveProgramAttribute

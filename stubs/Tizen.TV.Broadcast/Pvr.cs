@@ -1,9 +1,14 @@
 // Stand-in for the TV's recorder service (Tizen.TV.Broadcast.Pvr, Tizen.TV.Broadcast.Pvr.Types): callbacks for
-// recording events and the recorded-file queries. No recorder exists here: callbacks are kept and raised only by
-// Notify(); a file is a recording only when it ends in ".srf", the type My Contents lists (then it is unlocked,
-// unrated, recorded here).
+// recording events, the recorded-file queries and the recorder's control API. No recorder exists here: callbacks are
+// kept and raised only by Notify(); a file is a recording only when it ends in ".srf", the type My Contents lists
+// (then it is unlocked, unrated, recorded here). A recording keeps its expiry time in its first line,
+// "expiry=<unix seconds>": from then on it is past its retention limit (one without it never expires); the queries
+// whether a file is expired or being recorded succeed (0) for a recording, else return -1. Nothing is recording, so a
+// channel change is always available.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using Tizen.TV.Broadcast.Pvr.Types;
 
 namespace Tizen.TV.Broadcast.Pvr
@@ -49,7 +54,7 @@ namespace Tizen.TV.Broadcast.Pvr
         }
     }
 
-    public partial class UtilAPI
+    public class UtilAPI
     {
         private static readonly UtilAPI instance = new UtilAPI();
 
@@ -77,6 +82,39 @@ namespace Tizen.TV.Broadcast.Pvr
         public int IsFileRecordedLocal(string path, ref bool recordedLocal)
         {
             recordedLocal = IsRecording(path);
+            return 0;
+        }
+
+        public int IsThisWholeFileExceededRetentionLimit(string path, ref bool expired)
+        {
+            string first = IsRecording(path) && File.Exists(path) ? File.ReadLines(path).FirstOrDefault() ?? "" : "";
+            expired = first.StartsWith("expiry=") && long.TryParse(first.Substring(7), out long at) && at <= DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            return IsRecording(path) ? 0 : -1;
+        }
+
+        public int IsRecordingFile(string path, ref bool isRecording)
+        {
+            isRecording = false;
+            return IsRecording(path) ? 0 : -1;
+        }
+    }
+
+    public class ControlAPI
+    {
+        private static readonly ControlAPI instance = new ControlAPI();
+
+        public static ControlAPI GetInstance() => instance;
+
+        public int IsChChangeAvailableOnRecording(ulong serviceId, ref bool available)
+        {
+            available = true;
+            return 0;
+        }
+
+        /// <summary>The services being recorded: none.</summary>
+        public int GetRecordingServiceidList(ulong[] serviceIds, ref int count)
+        {
+            count = 0;
             return 0;
         }
     }

@@ -1,6 +1,7 @@
 // Stand-in for the TV's connection manager (Tizen.TV.Network.TVConnection): the current connection (from this
-// machine's network interfaces), the online check and the default-gateway check. The online check answers each new
-// subscriber at once; nothing here watches the network.
+// machine's network interfaces), the online check, the default-gateway check and the Wi-Fi switch. The online check
+// answers each new subscriber at once; nothing here watches the network. The Wi-Fi switch is kept in memory, on at
+// start; a state set is the state later read.
 using System;
 using System.Linq;
 using System.Net.NetworkInformation;
@@ -66,6 +67,24 @@ namespace Tizen.TV.Network.TVConnection
             hasDefaultGateway = NetworkInterface.GetAllNetworkInterfaces()
                 .Where(n => n.OperationalStatus == OperationalStatus.Up)
                 .Any(n => n.GetIPProperties().GatewayAddresses.Count > 0);
+            return 0;
+        }
+    }
+
+    public static class WifiAPIs
+    {
+        private static int wifiState = 1;
+
+        /// <summary>1 when Wi-Fi is on, 0 when off.</summary>
+        public static int GetWifiState(ref int state)
+        {
+            state = wifiState;
+            return 0;
+        }
+
+        public static int SetWifiState(bool on)
+        {
+            wifiState = on ? 1 : 0;
             return 0;
         }
     }

@@ -1,7 +1,7 @@
 // Stand-in for the TV's settings-menu service (Tizen.TV.Service.Settings): the menu items' enabled and visible
 // flags, kept in memory, and the value ranges and sub-items, read from the menu tree of the settings engine stand-in
-// (stubs/native/libsettings-datafw.c). Every item is enabled and visible until an app disables it by list;
-// the service is ready at once.
+// (stubs/native/libsettings-datafw.c). Every item is enabled and visible until an app disables it by list (enabled
+// again when the app enables it by list); the service is ready at once.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,7 +9,7 @@ using System.Runtime.InteropServices;
 
 namespace Tizen.TV.Service.Settings
 {
-    public static partial class Settings
+    public static class Settings
     {
         private static readonly Dictionary<string, HashSet<string>> disabledByApp = new Dictionary<string, HashSet<string>>();
 
@@ -71,6 +71,18 @@ namespace Tizen.TV.Service.Settings
             foreach (string id in itemIds.Take(count))
             {
                 set.Add(id);
+            }
+            return true;
+        }
+
+        public static bool EnableItemsByList(string[] itemIds, int count, string appName)
+        {
+            if (disabledByApp.TryGetValue(appName ?? "", out var set))
+            {
+                foreach (string id in itemIds.Take(count))
+                {
+                    set.Remove(id);
+                }
             }
             return true;
         }

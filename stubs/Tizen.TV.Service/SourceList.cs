@@ -15,7 +15,7 @@ namespace Tizen.TV.Service.SourceList
 
     public delegate void SourceListChanged(SourceChangedEventType eventType, IntPtr userData);
 
-    public partial class SourceItem
+    public class SourceItem
     {
         public int sourceType;
         public string uniqueKey;
@@ -31,6 +31,22 @@ namespace Tizen.TV.Service.SourceList
         public int mbrActivityIndex;
         internal int deviceType;
         internal USBData usb;
+
+        public SourceItem()
+        {
+        }
+
+        public SourceItem(int sourceType, string detectedName, string editName, string iconPath, string uniqueKey, bool connectionState, int mbrActivityIndex, int editState)
+        {
+            this.sourceType = sourceType;
+            this.detectedName = detectedName;
+            this.editName = editName;
+            this.iconPath = iconPath;
+            this.uniqueKey = uniqueKey;
+            this.connectionState = connectionState;
+            this.mbrActivityIndex = mbrActivityIndex;
+            this.editState = editState;
+        }
     }
 
     public class USBData

@@ -1,6 +1,9 @@
 // Stand-in for the toolkit's View (Tizen.NUI.BaseComponents): the basic UI element. Properties hold
 // the values set on them; children are kept in order; key, touch, hover, wheel and focus events are
-// raised when the host loop delivers input (see NUIApplication and FocusManager). Nothing is drawn.
+// raised when the host loop delivers input (see NUIApplication and FocusManager). Nothing is drawn. As in the
+// toolkit, a view is relaid out (Relayout raised) only when its size changes, so a Relayout handler that sets the
+// same size again does not relayout it once more. A view keeps one axis-angle orientation, so turns (RotateBy) about
+// the same axis add up.
 using System;
 using System.Collections.Generic;
 using Tizen.NUI.Binding;
@@ -184,6 +187,19 @@ namespace Tizen.NUI.BaseComponents
             }
         }
 
+        private float relayoutWidth = float.NaN, relayoutHeight = float.NaN;
+
+        private bool SizeChangedSinceRelayout()
+        {
+            if (relayoutWidth == width && relayoutHeight == height)
+            {
+                return false;
+            }
+            relayoutWidth = width;
+            relayoutHeight = height;
+            return true;
+        }
+
         public Vector3 NaturalSize => GetNaturalSize();
         public Size2D NaturalSize2D { get { var n = GetNaturalSize(); return new Size2D((int)n.Width, (int)n.Height); } }
 
@@ -247,6 +263,27 @@ namespace Tizen.NUI.BaseComponents
         public Rotation Orientation { get; set; } = new Rotation();
         public bool InheritScale { get; set; } = true;
 
+        /// <summary>The scale of the view in the window: its own scale times its parents'.</summary>
+        public Vector3 WorldScale
+        {
+            get
+            {
+                float x = Scale.X, y = Scale.Y, z = Scale.Z;
+                for (View p = GetParent() as View; p != null; p = p.GetParent() as View)
+                {
+                    x *= p.Scale.X;
+                    y *= p.Scale.Y;
+                    z *= p.Scale.Z;
+                }
+                return new Vector3(x, y, z);
+            }
+        }
+
+        public void RotateBy(Degree angle, Vector3 axis)
+        {
+            Orientation = new Rotation(new Radian(Orientation.Angle + new Radian(angle).Value), axis);
+        }
+
         public ResizePolicyType WidthResizePolicy { get; set; } = ResizePolicyType.Fixed;
         public ResizePolicyType HeightResizePolicy { get; set; } = ResizePolicyType.Fixed;
 
@@ -254,6 +291,9 @@ namespace Tizen.NUI.BaseComponents
 
         public LayoutItem Layout { get; set; }
         public bool ExcludeLayouting { get; set; }
+
+        /// <summary>How the view is aligned vertically inside its table cell.</summary>
+        public VerticalAlignmentType CellVerticalAlignment { get; set; } = VerticalAlignmentType.Top;
 
         // Look
         public Color BackgroundColor { get; set; }
@@ -370,9 +410,10 @@ namespace Tizen.NUI.BaseComponents
             public VisibilityChangeType Type { get; set; }
         }
 
-        public partial class LayoutDirectionChangedEventArgs : EventArgs
+        public class LayoutDirectionChangedEventArgs : EventArgs
         {
             public ViewLayoutDirectionType Type { get; set; }
+            public ViewLayoutDirectionType LayoutDirection => Type;
         }
 
         public enum FocusDirection { Left, Right, Up, Down, PageUp, PageDown, Forward, Backward, Clockwise, CounterClockwise }

@@ -1,5 +1,6 @@
 // Stand-in for the toolkit's bindable objects (Tizen.NUI.Binding): BindableProperty.Create with its
-// callbacks, BindableObject.SetValue/GetValue, name scopes, DataTemplate.
+// callbacks, BindableObject.SetValue/GetValue, name scopes, DataTemplate, a view seen as a XAML element (Element, for
+// StyleId) and a binding to a property path of the binding context (Binding, SetBinding).
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -210,6 +211,43 @@ namespace Tizen.NUI.Binding
             }
             return default(T);
         }
+    }
+
+    /// <summary>A view seen as a XAML element: its style id is the view's.</summary>
+    public class Element
+    {
+        private readonly BaseHandle handle;
+
+        private Element(BaseHandle handle)
+        {
+            this.handle = handle;
+        }
+
+        public string StyleId
+        {
+            get => handle.StyleId;
+            set => handle.StyleId = value;
+        }
+
+        public static explicit operator Element(BaseHandle handle) => new Element(handle);
+    }
+
+    /// <summary>A binding to a property (by path) of the binding context.</summary>
+    public class Binding
+    {
+        public Binding(string path)
+        {
+            Path = path;
+        }
+
+        public string Path { get; }
+    }
+
+    public static class BindingExtensions
+    {
+        /// <summary>Sets the property from the binding context's property named by the binding's path.</summary>
+        public static void SetBinding(this BindableObject bindable, BindableProperty targetProperty, Binding binding) =>
+            bindable.SetBinding(targetProperty, binding.Path);
     }
 }
 

@@ -1,7 +1,8 @@
 // Stand-in for the toolkit's XAML runtime (Tizen.NUI.Xaml, Tizen.NUI.EXaml and the XAML parts of
 // Tizen.NUI.Binding): the attributes and service-provider types that compiled XAML code uses, and the
 // plainest loader (LoadFromXaml) that builds the views a .xaml names, sets their attributes and
-// property elements, passes x:Arguments to constructors, runs markup extensions and fills x:Name fields.
+// property elements, passes x:Arguments to constructors, runs markup extensions and fills x:Name fields. A namespace
+// resolver can be filled by a collection initializer.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -144,7 +145,7 @@ namespace Tizen.NUI.Xaml
         }
     }
 
-    public partial class XmlNamespaceResolver : IXmlNamespaceResolver
+    public class XmlNamespaceResolver : IXmlNamespaceResolver, IEnumerable
     {
         private readonly Dictionary<string, string> namespaces = new Dictionary<string, string>();
 
@@ -155,6 +156,8 @@ namespace Tizen.NUI.Xaml
         public string LookupNamespace(string prefix) => namespaces.TryGetValue(prefix ?? "", out string ns) ? ns : null;
 
         public string LookupPrefix(string namespaceName) => namespaces.FirstOrDefault(p => p.Value == namespaceName).Key;
+
+        IEnumerator IEnumerable.GetEnumerator() => GetNamespacesInScope(System.Xml.XmlNamespaceScope.All).GetEnumerator();
     }
 
     public class XamlTypeResolver : IXamlTypeResolver

@@ -1,6 +1,5 @@
-// Stand-in for the toolkit's off-screen capture and GL surface renderer base (Tizen.NUI): Capture of a
-// view into a PixelBuffer (no drawing here: the buffer holds the given clear colour over the view's
-// size), and GLSurfaceViewBaseRenderer, whose Initialize/Draw/Terminate the GL surface view calls.
+// Stand-in for the toolkit's off-screen capture (Tizen.NUI.Capture, PixelBuffer): Capture of a view into a PixelBuffer
+// (no drawing here: the buffer holds the given clear colour over the view's size).
 using System;
 using System.Runtime.InteropServices;
 using Tizen.Applications;
@@ -103,25 +102,5 @@ namespace Tizen.NUI
             captured = null;
             base.Dispose(type);
         }
-    }
-
-    /// <summary>The renderer of a GL surface view: the surface calls Initialize once, Draw per frame, Terminate at the end.</summary>
-    public abstract class GLSurfaceViewBaseRenderer
-    {
-        public abstract void Initialize(uint width, uint height);
-        public abstract void Draw();
-        public abstract void Terminate();
-
-        /// <summary>Releases a frame held back for a window rotation; nothing is held back here (no drawing).</summary>
-        protected void EndSynchronizedUpdate() { }
-    }
-}
-
-namespace Tizen.NUI
-{
-    public partial class Vector3
-    {
-        /// <summary>All three components set to one value.</summary>
-        public Vector3(float value) : this(value, value, value) { }
     }
 }

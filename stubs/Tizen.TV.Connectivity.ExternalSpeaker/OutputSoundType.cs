@@ -1,5 +1,5 @@
-// Stand-in for the TV platform's sound output types (Tizen.TV.Connectivity.ExternalSpeaker.OutputSoundType) as the
-// settings menu (033) compares them with the integer speaker type the native speaker list reports.
+// Stand-in for the TV platform's sound output types (Tizen.TV.Connectivity.ExternalSpeaker.OutputSoundType): the
+// values of the integer speaker type the native speaker list reports.
 namespace Tizen.TV.Connectivity.ExternalSpeaker
 {
     public static class OutputSoundType

@@ -1,5 +1,5 @@
-// Stand-in for the toolkit's font client (Tizen.NUI.FontClient) used by the settings menu (033): the custom font
-// directories added (no fonts are rendered here).
+// Stand-in for the toolkit's font client (Tizen.NUI.FontClient): the custom font directories added (no fonts are
+// rendered here).
 using System.Collections.Generic;
 
 namespace Tizen.NUI

@@ -1,28 +1,9 @@
-// Stand-in additions for the setup wizard (026/070), which talks with a native application over a message
-// port: the platform's message ports of other applications (Tizen.Applications.Messages.MessagePort owned
-// by an application other than this program's), and in-process stand-ins of native applications that a
-// program launches (the platform's launch of another application process).
+// Stand-in for the platform's launch of another application process: in-process stand-ins of native applications
+// that a program launches.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-
-namespace Tizen.Applications.Messages
-{
-    public partial class MessagePort
-    {
-        private string ownerAppId;
-
-        /// <summary>A port of the given application (a stand-in of that application running in this process).</summary>
-        public MessagePort(string portName, bool trusted, string appId) : this(portName, trusted)
-        {
-            ownerAppId = appId;
-        }
-
-        /// <summary>The application that owns this port: this program's unless given.</summary>
-        public string AppId => ownerAppId ?? ApplicationManager.CurrentApplication.ApplicationId;
-    }
-}
 
 namespace Tizen.Applications
 {

@@ -1,5 +1,5 @@
-// Stand-in for the platform's system-info service definitions (Tizen.TV.Application.SystemInfo), as the quick settings (007) use them:
-// the kind of device on the earjack.
+// Stand-in for the platform's system-info service definitions (Tizen.TV.Application.SystemInfo): the kind of device
+// on the earjack.
 namespace Tizen.TV.Application.SystemInfo
 {
     public static class SystemInfoServiceDefine

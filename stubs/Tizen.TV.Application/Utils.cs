@@ -1,5 +1,4 @@
-// Stand-in for the TV's app utility helpers (Tizen.TV.App.Utility) used by the channel-list apps (023, 003):
-// the shown start and end time of a programme.
+// Stand-in for the TV's app utility helpers (Tizen.TV.App.Utility): the shown start and end time of a programme.
 using System;
 
 namespace Tizen.TV.App.Utility

@@ -1,17 +1,9 @@
-// Stand-in for Tizen.NUI's TableView (Tizen.NUI.BaseComponents.TableView) and View.CellVerticalAlignment:
-// a grid of rows and columns; a child added at a cell is placed at that cell (column widths relative to
-// the table's width, rows of equal height).
-using System;
+// Stand-in for Tizen.NUI's TableView (Tizen.NUI.BaseComponents.TableView): a grid of rows and columns; a child added
+// at a cell is placed at that cell (column widths relative to the table's width, rows of equal height).
 using System.Collections.Generic;
 
 namespace Tizen.NUI.BaseComponents
 {
-    public partial class View
-    {
-        /// <summary>How the view is aligned vertically inside its table cell.</summary>
-        public VerticalAlignmentType CellVerticalAlignment { get; set; } = VerticalAlignmentType.Top;
-    }
-
     public class TableView : View
     {
         public class CellPosition

@@ -1,9 +1,0 @@
-// Stand-in for the TV multimedia type definitions (Tizen.TV.Multimedia.Types), as the quick settings (007) use them:
-// the device-error result of the AV output calls.
-namespace Tizen.TV.Multimedia.Types
-{
-    public enum AvocErrorType
-    {
-        AvocDeviceErrorTypeNone = 0,
-    }
-}
