@@ -165,6 +165,10 @@ namespace Tizen.TV.Broadcast.TVService
             return serviceNavigation;
         }
 
+        public IServiceNavigation CreateServiceNavigation(Profile profileId) => CreateServiceNavigation(profileId, 0);
+
+        public IServiceNavigation CreateServiceNavigation() => CreateServiceNavigation(Profile.ST_MAIN, 0);
+
         /// <summary>
         /// Creates an object for retrieving the service guide.
         /// </summary>
@@ -191,6 +195,10 @@ namespace Tizen.TV.Broadcast.TVService
 
             return sourceControl;
         }
+
+        public ISourceControl CreateSourceControl() => CreateSourceControl(Profile.ST_MAIN, 0);
+
+        public ISourceControl CreateSourceControl(Profile profileId) => CreateSourceControl(profileId, 0);
 
         /// <summary>
         /// Creates the service.
@@ -275,6 +283,8 @@ namespace Tizen.TV.Broadcast.TVService
             return videoControl;
         }
 
+        public IVideoControl CreateVideoControl(Profile profileId) => CreateVideoControl(profileId, 0);
+
         /// <summary>
         /// Creates zoom control.
         /// </summary>
@@ -319,6 +329,8 @@ namespace Tizen.TV.Broadcast.TVService
 
             return avControl;
         }
+
+        public IAVControl CreateAVControl(Profile profileId) => CreateAVControl(profileId, 0);
 
         /// <summary>
         /// Creates the data control.
@@ -386,6 +398,9 @@ namespace Tizen.TV.Broadcast.TVService
 
             return serviceDataAux;
         }
+
+        /// <summary>The service-data access of the profile's main screen.</summary>
+        public IServiceDataAux CreateServiceDataAux(Profile profileId) => CreateServiceDataAux(profileId, 0);
 
         /// <summary>
         /// Creates the service data utility.

@@ -64,6 +64,12 @@ namespace Tizen.TV.Broadcast.TVService.Types
             Fetch((int)field);
         }
 
+        /// <summary>Fetch a result format field (the count, ...).</summary>
+        public void Fetch(SearchRetFormatField field)
+        {
+            Fetch((int)field);
+        }
+
         /// <summary>The field must equal the value (a number, bool, enum or text).</summary>
         public void Where(int field, object value)
         {

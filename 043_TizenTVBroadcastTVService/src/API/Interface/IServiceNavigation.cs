@@ -27,5 +27,12 @@ namespace Tizen.TV.Broadcast.TVService.API.Interface
         int SetService(ulong serviceId, ServiceChangeDirection changeDirection = ServiceChangeDirection.None, bool cacheOnly = false, string appID = "NoAppId");
         int SetServiceWithoutChangingServiceInfo(ulong serviceId, bool retainUnlocked);
         int GetStartService(ref ulong serviceId, ref Source source);
+
+        // The service list and count for a TV mode in the displayable list.
+        int GetServiceList(CriteriaHelper criteria, List<ServiceData> services, TvMode tvMode) =>
+            GetServiceList(criteria, services, tvMode, ServiceListType.Displayable, false);
+
+        int GetServiceCount(CriteriaHelper criteria, ref Int32 count, TvMode tvMode) =>
+            GetServiceCount(criteria, ref count, tvMode, ServiceListType.Displayable);
     }
 }

@@ -33,5 +33,30 @@ namespace Tizen.TV.Broadcast.TVService.API.Interface
         int SetMultiScreenOrder(string order);
         int GetMultiScreenOrder(ref string order);
         int GetWeakSignalHistory(ref List<string> signalHistory);
+
+        // The current source read into a caller's own source enum (matched by name, underscores and case ignored;
+        // Undefined when none matches).
+        int GetCurrentSourceInfo<T>(ref T source) where T : struct, Enum
+        {
+            Source current = Source.Undefined;
+            int result = GetCurrentSourceInfo(ref current);
+            source = Enum.TryParse("Undefined", out T undefined) ? undefined : default(T);
+            foreach (string name in Enum.GetNames(typeof(Source)))
+            {
+                if ((Source)Enum.Parse(typeof(Source), name) != current)
+                {
+                    continue;
+                }
+                foreach (string own in Enum.GetNames(typeof(T)))
+                {
+                    if (string.Equals(own.Replace("_", ""), name.Replace("_", ""), StringComparison.OrdinalIgnoreCase))
+                    {
+                        source = (T)Enum.Parse(typeof(T), own);
+                        return result;
+                    }
+                }
+            }
+            return result;
+        }
     }
 }

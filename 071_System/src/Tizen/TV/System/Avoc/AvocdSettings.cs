@@ -24,6 +24,12 @@ namespace Tizen.TV.System.Avoc
             return Interop.Avocd.avoc_set_game_mode(MainDesktop, Origin(saveType), (LibavocOriginEnum.avoc_game_mode_e)(int)mode);
         }
 
+        /// <summary>The game mode in the caller's own enum; its number is the library's value.</summary>
+        public static int AvocSetGameMode(LibavocEnum.AvocSaveTypee saveType, Enum mode)
+        {
+            return AvocSetGameMode(saveType, (LibavocEnum.AvocGameModee)Convert.ToInt32(mode));
+        }
+
         public static LibavocEnum.AvocErrore AvocGetGameBoost(out LibavocEnum.AvocSettingOnOffe onOff)
         {
             return Err(Interop.Avocd.avoc_get_game_boost(out onOff));
@@ -101,6 +107,42 @@ namespace Tizen.TV.System.Avoc
         public static SCC_ERR_T AvocSetAutoMotionPlus(Enum motion, AvocSaveType saveType)
         {
             return (SCC_ERR_T)Interop.Avocd.avoc_set_auto_motion_plus(MainDesktop, (LibavocEnum.AvocAutoMotionPluse)Convert.ToInt32(motion), (LibavocOriginEnum.avoc_save_type_e)(int)saveType);
+        }
+
+        // The readings of the current colour tone, colour space, contrast enhancer, picture clarity and AI sound, each
+        // as the library's number.
+        public static LibavocEnum.AvocErrore AvocGetColorToneMode(out int mode, LibavocEnum.AvocSaveTypee saveType)
+        {
+            LibavocEnum.AvocErrore ret = Err(Interop.Avocd.avoc_get_color_tone_mode(MainDesktop, out LibavocEnum.AvocColorToneModee value, Origin(saveType)));
+            mode = (int)value;
+            return ret;
+        }
+
+        public static LibavocEnum.AvocErrore AvocGetColorSpace(out int space, LibavocEnum.AvocSaveTypee saveType)
+        {
+            LibavocEnum.AvocErrore ret = Err(Interop.Avocd.avoc_get_color_space(MainDesktop, out LibavocEnum.AvocColorSpaceTypee value, saveType));
+            space = (int)value;
+            return ret;
+        }
+
+        public static LibavocEnum.AvocErrore AvocGetDynamicContrast(out int contrast, LibavocEnum.AvocSaveTypee saveType)
+        {
+            LibavocEnum.AvocErrore ret = Err(Interop.Avocd.avoc_get_dynamic_contrast(MainDesktop, out LibavocEnum.AvocDynamicContrastTypee value, saveType));
+            contrast = (int)value;
+            return ret;
+        }
+
+        public static LibavocEnum.AvocErrore AvocGetAutoMotionPlus(out int motion, LibavocEnum.AvocSaveTypee saveType)
+        {
+            LibavocEnum.AvocErrore ret = Err(Interop.Avocd.avoc_get_auto_motion_plus(MainDesktop, out LibavocEnum.AvocAutoMotionPluse value, Origin(saveType)));
+            motion = (int)value;
+            return ret;
+        }
+
+        /// <summary>1 when the AI sound (scene-based audio) is on.</summary>
+        public static LibavocEnum.AvocErrore AvocGetAiAudioSceneBased(out int onOff)
+        {
+            return Err(Interop.Avocd.avoc_get_ai_audio_scene_based(out onOff));
         }
 
         public static LibavocEnum.AvocErrore AvocSetEnergySaving(Enum value, LibavocEnum.AvocSaveTypee saveType)

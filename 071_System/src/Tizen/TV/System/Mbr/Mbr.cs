@@ -94,6 +94,10 @@ namespace Tizen.TV.System.Mbr
 
         public static int SetActivityIndex(MbrActivityIndex index) => Interop.Mbr.SetActivityIndex((int)index);
 
+        // The activity index as the source list keeps it (CoBA Core's SourceMbrActivityIndex), which numbers the
+        // remote's activity slots the same way.
+        public static int SetActivityIndex(global::System.Enum index) => SetActivityIndex((MbrActivityIndex)global::System.Convert.ToInt32(index));
+
         /// <summary>Turns on the devices of the source's activity together with the TV.</summary>
         public static int Powersync(int sourceType) => Interop.Mbr.Powersync(sourceType);
 

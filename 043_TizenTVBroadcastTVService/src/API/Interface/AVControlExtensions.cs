@@ -1,4 +1,3 @@
-// comps10: members the live TV components (010) call.
 namespace Tizen.TV.Broadcast.TVService.API.Interface
 {
     public static class AVControlExtensions
@@ -9,14 +8,5 @@ namespace Tizen.TV.Broadcast.TVService.API.Interface
             lockState = false;
             return control.GetRatingLockState(ref lockState);
         }
-    }
-}
-
-namespace Tizen.TV.Broadcast.TVService.Types
-{
-    /// <summary>The TV service calls' return code: 1 is success.</summary>
-    public enum ResultType
-    {
-        Success = 1,
     }
 }

@@ -1,7 +1,6 @@
-// Added for the channel-list apps (023) and the menu (033): the country codes of the system settings
-// (SystemSettingsKey country value), under the names the callers use.
 namespace Tizen.TV.System.Information
 {
+    // The country codes of the system settings (SystemSettingsKey country value), under the names the callers use.
     public enum SystemSettingsCountry
     {
         Unknown = 0,
