@@ -165,10 +165,6 @@ namespace Tizen.TV.Broadcast.TVService
             return serviceNavigation;
         }
 
-        public IServiceNavigation CreateServiceNavigation(Profile profileId) => CreateServiceNavigation(profileId, 0);
-
-        public IServiceNavigation CreateServiceNavigation() => CreateServiceNavigation(Profile.ST_MAIN, 0);
-
         /// <summary>
         /// Creates an object for retrieving the service guide.
         /// </summary>
@@ -195,10 +191,6 @@ namespace Tizen.TV.Broadcast.TVService
 
             return sourceControl;
         }
-
-        public ISourceControl CreateSourceControl() => CreateSourceControl(Profile.ST_MAIN, 0);
-
-        public ISourceControl CreateSourceControl(Profile profileId) => CreateSourceControl(profileId, 0);
 
         /// <summary>
         /// Creates the service.
@@ -283,8 +275,6 @@ namespace Tizen.TV.Broadcast.TVService
             return videoControl;
         }
 
-        public IVideoControl CreateVideoControl(Profile profileId) => CreateVideoControl(profileId, 0);
-
         /// <summary>
         /// Creates zoom control.
         /// </summary>
@@ -329,8 +319,6 @@ namespace Tizen.TV.Broadcast.TVService
 
             return avControl;
         }
-
-        public IAVControl CreateAVControl(Profile profileId) => CreateAVControl(profileId, 0);
 
         /// <summary>
         /// Creates the data control.
@@ -398,9 +386,6 @@ namespace Tizen.TV.Broadcast.TVService
 
             return serviceDataAux;
         }
-
-        /// <summary>The service-data access of the profile's main screen.</summary>
-        public IServiceDataAux CreateServiceDataAux(Profile profileId) => CreateServiceDataAux(profileId, 0);
 
         /// <summary>
         /// Creates the service data utility.
