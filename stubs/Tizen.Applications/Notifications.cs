@@ -334,7 +334,15 @@ namespace Tizen.Applications.Notifications
 
         internal static void SetChecked(int uniqueNumber, bool checkedValue)
         {
-            Change(saved => saved.Entries.Where(e => e.UniqueNumber == uniqueNumber).Select(e => e.Checked = checkedValue).Any());
+            Change(saved =>
+            {
+                Entry entry = saved.Entries.FirstOrDefault(e => e.UniqueNumber == uniqueNumber);
+                if (entry != null)
+                {
+                    entry.Checked = checkedValue;
+                }
+                return entry != null;
+            });
         }
 
         internal static Entry FindByTag(string tag) => tag == null ? null : All.FirstOrDefault(e => e.Notification.Tag == tag);
