@@ -19,8 +19,9 @@ namespace Home.Tests
         /// <summary>Runs the program with the keys on its standard input; its printed windows.</summary>
         internal static string Run(params string[] keys)
         {
-            // The device's flags: the window manager and the source service are ready.
+            // The device's flags: the window manager, the app manager and the source service are ready.
             File.WriteAllText("/run/.wm_ready", "");
+            File.WriteAllText("/run/.amd_ready", "");
             Directory.CreateDirectory("/run/user/5001");
             File.WriteAllText("/run/user/5001/source_service_ready", "");
             var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")

@@ -163,6 +163,8 @@ namespace PanelKey.Tests
         public void Navigation_HoldOnMobileRemoteOpensTheQrPageWhichKeepsItsImageAndTheRelease()
         {
             var sys = new FakeSystem { RemoteLess = true };
+            // The program, as its start creates it: the QR page writes under its application's folders.
+            Activator.CreateInstance(typeof(TizenTVNavigation).Assembly.GetType("PanelKeyApp.TizenTV.Program"), true);
             var navigation = new TizenTVNavigation(sys, sys);
             string folder = Environment.CurrentDirectory;
             Environment.CurrentDirectory = "/"; // the working folder the device gives the app
