@@ -176,8 +176,11 @@ namespace Menu.Tests
             var (output, log) = RunMenu(ToResetPin.Concat(new[] { "0", "0", "0", "0", "wait 1500", "Return", "wait 1500" }).ToArray());
 
             Assert.Matches(ResetButton, output);
+            Assert.Contains("TextLabel \"Text\" text=\"Reset all settings to their defaults?\"", output);
             Assert.Contains("SetResetItemValue result: true", log);
             Assert.Contains("settings-datafw: factory reset (reset)", log);
+            string lastTree = output.Substring(output.LastIndexOf("Window \"", StringComparison.Ordinal));
+            Assert.Contains("TextLabel \"MessageText\" text=\"All settings have been reset.\"", lastTree);
         }
 
         [Fact]
