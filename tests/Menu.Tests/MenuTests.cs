@@ -55,8 +55,11 @@ namespace Menu.Tests
 
         private static (string output, string log) RunMenu(params string[] lines) => RunMenu(new string[0], lines);
 
-        /// <summary>Runs the menu program as `dotnet run -- args` does, feeds it the key lines, returns what it printed and logged.</summary>
-        private static (string output, string log) RunMenu(string[] args, params string[] lines)
+        private static (string output, string log) RunMenu(string[] args, params string[] lines) => RunMenu(args, null, lines);
+
+        /// <summary>Runs the menu program as `dotnet run -- args` does (vconf: the TV_VCONF seeds), feeds it the key lines,
+        /// returns what it printed and logged.</summary>
+        private static (string output, string log) RunMenu(string[] args, string vconf, params string[] lines)
         {
             var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
             {
@@ -65,6 +68,10 @@ namespace Menu.Tests
                 RedirectStandardError = true,
                 WorkingDirectory = RepoRoot,
             };
+            if (vconf != null)
+            {
+                start.Environment["TV_VCONF"] = vconf;
+            }
             start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Tizen.TV.App.Menu.dll"));
             foreach (string arg in args)
             {
@@ -246,6 +253,20 @@ namespace Menu.Tests
 
             Assert.Equal("Usage Mode", items[0].MainText);
             Assert.Equal(new[] { "Home Mode", "Retail Mode" }, items[0].Options.Select(o => o.OptionValueName));
+        }
+
+        [Fact]
+        public void ToolsOptionListPicksRetailModeAndGivesTheFocusBack()
+        {
+            // The tools panel (shown in retail mode): Return on Usage Mode opens its options, Down + Return picks Retail Mode.
+            var (output, log) = RunMenu(new[] { "type=tools" }, "db/menu/support/use_mode=int:1", "wait 2500", "wait 2500", "Return",
+                "wait 500", "Down", "Return", "wait 500");
+
+            Assert.Matches("ListOption \"SubMenu\"\n.*\n.*\\[focused]\n.*\n.*text=\"Home Mode\"\n.*\n.*\n.*text=\"Retail Mode\"", output);
+            Assert.Matches("pSettingsId: tools-usemode\n.*value: 1\n", log);
+            string lastTree = output.Substring(output.LastIndexOf("Window \"", StringComparison.Ordinal));
+            Assert.DoesNotContain("SubMenu", lastTree);
+            Assert.Contains("TextTileSingleLine \"Item0-0\" [focused]", lastTree);
         }
     }
 }

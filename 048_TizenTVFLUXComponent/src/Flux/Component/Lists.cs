@@ -87,6 +87,17 @@ namespace Tizen.TV.FLUX.Component
                 {
                     return MoveFocus(false);
                 }
+                if ((key.KeyPressedName == "Return" || key.KeyPressedName == "KP_Enter") && ItemClickEvent != null)
+                {
+                    // OK on an item made from the bridge (the items of ItemsSource raise their own click).
+                    View focused = FocusManager.Instance.GetCurrentFocusView();
+                    Item item = bridgeItems.Find(i => i.ItemView == focused && !sourceItems.Contains(i));
+                    if (item != null)
+                    {
+                        RaiseItemClick(item.ItemView, item.GroupIndex, item.ItemIndex, new ExecuteEventArgs { EventType = EventTypes.Key });
+                        return true;
+                    }
+                }
             }
             return base.OnKey(key);
         }
@@ -273,6 +284,13 @@ namespace Tizen.TV.FLUX.Component
             lastGroup = group;
             lastItem = item;
             listEvent?.Invoke(this, args);
+            // Then the item that lost the focus (when it is another one) and the item that took it.
+            object[] views = (object[])args.data;
+            if (views[0] != null && views[0] != views[1])
+            {
+                listEvent?.Invoke(this, new ListEventArgs { EventType = ListEventType.ItemUnSelected, param = args.param, data = views });
+            }
+            listEvent?.Invoke(this, new ListEventArgs { EventType = ListEventType.ItemSelected, param = args.param, data = views });
         }
 
         public override void OnFocusLost()
