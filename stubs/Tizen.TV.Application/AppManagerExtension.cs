@@ -1,9 +1,11 @@
 // Stand-in for the platform's TV application-manager extension (Tizen.TV.Application.AppManagerExtension):
 // app-state change events and pausing an app, over the running-application table of the
 // Tizen.Applications stand-in (an app coming to the foreground is Resumed, one leaving it is Paused); whether an
-// app is installed (the stand-in's package list) and the window stacking order (kept as set; no drawing here).
+// app is installed (the stand-in's package list) and the window stacking order (kept as set; no drawing here);
+// the focused app, which is not this program while its window declines the focus.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Tizen.Applications;
 
 namespace Tizen.TV.Application
@@ -66,10 +68,20 @@ namespace Tizen.TV.Application
             RunningApplications.SetState(appId, ApplicationRunningContext.AppState.Background);
         }
 
-        /// <summary>The app whose window has the focus: the one in the foreground ("" when none).</summary>
+        /// <summary>
+        /// The app whose window has the focus: the one in the foreground ("" when none); when that is this program
+        /// and its window declines the focus (an overlay), the app beneath it: the latest one launched from here that
+        /// still runs in the background, else none (null).
+        /// </summary>
         public static string GetFocusedAppId()
         {
-            return RunningApplications.Foreground ?? "";
+            string foreground = RunningApplications.Foreground;
+            if (foreground != ApplicationManager.GetAppId(Environment.ProcessId) || global::Tizen.NUI.Window.Instance.IsFocusAcceptable())
+            {
+                return foreground ?? "";
+            }
+            return ApplicationManager.GetRecentApplications().Select(a => a.ApplicationId).FirstOrDefault(id =>
+                ApplicationManager.IsRunning(id) && new ApplicationRunningContext(id).State == ApplicationRunningContext.AppState.Background);
         }
     
         public static bool IsApplicationInstalled(this string appId)

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -108,30 +109,37 @@ namespace PanelKey.Tests
         }
 
         [Fact]
-        public void FiveWayMenu_RightThenEnterRunsSecondItem()
+        public void FiveWayStart_ChannelGuideThenEnterOpensTheMenuWherePlusMovesAndEnterRunsTheItem()
         {
-            var sys = new FakeSystem { FiveWay = true };
-            var page = new ContentPageFactory(sys, sys, sys, sys).CreateContentPage("FiveWayMenuContentPage");
-            page.Show();
-            page.ProcessKeyPressed(PanelKeyId.Right);
-            page.ProcessKeyReleased(PanelKeyId.Right);
-            page.ProcessKeyPressed(PanelKeyId.Enter);
-            page.ProcessKeyReleased(PanelKeyId.Enter);
-            Assert.Equal(new[] { "source app", "quit" }, sys.Calls.TakeLast(2));
+            // As the README's five-way start: the program in a process of its own, the panel keys on standard input.
+            var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                WorkingDirectory = "/",
+            };
+            start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "PanelKeyApp.dll"));
+            start.ArgumentList.Add("cmd=start");
+            start.Environment["TV_SYSTEM_INFO"] = "com.quavilor/featureconf/iwb_support=false;com.quavilor/featureconf/panel_key_type=5";
+            using Process app = Process.Start(start);
+            app.ErrorDataReceived += (s, e) => { };
+            app.BeginErrorReadLine();
+            app.StandardInput.Write("XF86PanelEnter\nXF86PanelPlus\nXF86PanelEnter\n");
+            app.StandardInput.Close();
+            string output = app.StandardOutput.ReadToEnd();
+            app.WaitForExit();
+            Assert.Contains("GuidanceForPanelButtonsSourceEx \"GuidanceForPanelButtonsSource\"", output);
+            Assert.Contains("TextLabel \"MainText\" text=\"Eye Saver\"", output);
+            Assert.Contains("key: XF86Source", output);
         }
 
         [Fact]
-        public void FiveWayStartGuide_ShowsTheGuideOfWhatTheKeysDoNowAndEnterOpensTheMenu()
+        public void FiveWayStartGuide_ShowsTheGuideOfWhatTheKeysDoNow()
         {
             object Guide(FakeSystem sys) => new ContentPageFactory(sys, sys, sys, sys).CreateContentPage("FiveWayGuidanceContentPage").GetLayout();
             Assert.IsType<GuidanceForPanelButtonsUIEx>(Guide(new FakeSystem { FiveWay = true, Osd = true }));
             Assert.IsType<GuidanceForPanelButtonsSourcePCEx>(Guide(new FakeSystem { FiveWay = true, Channel = false }));
-            var tv = new FakeSystem { FiveWay = true };
-            var page = new ContentPageFactory(tv, tv, tv, tv).CreateContentPage("FiveWayGuidanceContentPage");
-            Assert.IsType<GuidanceForPanelButtonsSourceEx>(page.GetLayout());
-            page.ProcessKeyPressed(PanelKeyId.Enter);
-            page.ProcessKeyReleased(PanelKeyId.Enter);
-            Assert.Equal("page FiveWayMenuContentPage", tv.Calls.Last());
         }
 
         [Fact]
