@@ -241,13 +241,13 @@ namespace AppInfoViewer
         }
 
         /// <summary>
-        /// Each line of countryjson.txt is a separate JSON document. The name-to-code map is
-        /// rebuilt for each line, while the dropdown keeps every name added. A name repeated within
-        /// one line makes Add throw.
+        /// Each line of countryjson.txt is a separate JSON document. The name-to-code map keeps
+        /// the names of every line, as the dropdown does. A repeated name keeps its last code.
         /// </summary>
         public void ReadCountryFile2(Dropdown CountryButton)
         {
             StreamReader sr = new StreamReader(Tizen.Applications.Application.Current.DirectoryInfo.Resource + "/countryjson.txt");
+            CountryListDictionary.Clear();
             while (!sr.EndOfStream)
             {
                 var value = sr.ReadLine();
@@ -257,10 +257,9 @@ namespace AppInfoViewer
                     // A line that deserializes to null aborts the read with an exception.
                     throw new Exception("Failed to deserialize server response");
                 }
-                CountryListDictionary.Clear();
                 foreach (var item in response.Response.CountryList)
                 {
-                    CountryListDictionary.Add(item.countryname, item.countrycode);
+                    CountryListDictionary[item.countryname] = item.countrycode;
                     CountryButton.AddListData(item.countryname);
                 }
             }
@@ -2643,7 +2642,8 @@ namespace AppInfoViewer
             // item is absent, and ~ turns that back into an index. For example, with three items
             // where the new one sorts between the first and second, BinarySearch returns -2 and
             // ~(-2) is 1.
-            return ~appList.BinarySearch(appInfo, comparer);
+            int found = appList.BinarySearch(appInfo, comparer);
+            return found < 0 ? ~found : found;
         }
 
         void RemoveAllWASCandidatePackge()
@@ -3240,8 +3240,13 @@ namespace AppInfoViewer
             // '@' is stripped before parsing, so "2.1.0@" compares as 2.1.0. With server "2.1.0"
             // and installed "2.0.5" the comparison is positive and the app is listed. With equal
             // versions it is not.
-            Version serverVersion = new Version(info.ServerVersion.Replace("@", ""));
-            return serverVersion.CompareTo(new Version(info.AppVersion)) > 0;
+            if (!Version.TryParse(info.ServerVersion.Replace("@", ""), out Version serverVersion)
+                || !Version.TryParse(info.AppVersion.Replace("@", ""), out Version appVersion))
+            {
+                Tizen.Log.Info(LogTag, "not supported version, so we list it on page " + info.ServerVersion + " " + info.AppVersion);
+                return true;
+            }
+            return serverVersion.CompareTo(appVersion) > 0;
         }
         #endregion Check Package Type
 
