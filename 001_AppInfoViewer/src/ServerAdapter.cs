@@ -156,8 +156,8 @@ namespace AppInfoViewer
                         {
                             break;
                         }
-                        // Thread.Sleep blocks the calling thread, not only this task.
-                        Thread.Sleep(10000);
+                        // Task.Delay waits without blocking the calling thread.
+                        await Task.Delay(10000);
                     }
                     catch (Exception e) when (e is JsonException)
                     {
