@@ -38,6 +38,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
         /// none of the frame's children.
         /// </summary>
         private AntennaLayoutVariant currentAntennaLayoutVariant = AntennaLayoutVariant.AntennaAndSort;
+        private int antennaFrameSiblingOrder = -1;
         /// <summary>
         /// Each of these maps a view type, or a view type plus the circle flag, to the Name of the
         /// overlay last created for it. A later Create for the same key overwrites the entry.
@@ -291,6 +292,16 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             var antennaLayout = _componentL_Frame_58821ABF as Layout;
             antennaLayout.AutoTransparencyEnabled = true;
 
+            // put the antenna frame back if an earlier call removed it
+            if ((variant == AntennaLayoutVariant.AntennaAndSort || variant == AntennaLayoutVariant.AntennaOnly) && antennaLayout.GetParent() == null)
+            {
+                _componentL_FlexV_FC7E8C6D.Add(antennaLayout);
+                if (antennaFrameSiblingOrder >= 0)
+                {
+                    antennaLayout.SiblingOrder = antennaFrameSiblingOrder;
+                }
+            }
+
             // hide currently shown widgets
             if(currentAntennaLayoutVariant != variant)
             {
@@ -326,12 +337,16 @@ namespace Tizen.TV.App.ChannelList.ChannelList
                     break;
 
                 // The default case shares the None branch, so an unknown variant removes the whole
-                // antenna frame. Once it is removed, this method never puts the frame back.
+                // antenna frame. An antenna variant in a later call puts the frame back.
                 default:
                 case AntennaLayoutVariant.None:
                     AntennaButton = null;
                     SortButton = null;
                     AntennaLayout = null;
+                    if (antennaLayout.GetParent() != null)
+                    {
+                        antennaFrameSiblingOrder = antennaLayout.SiblingOrder;
+                    }
                     _componentL_FlexV_FC7E8C6D.Remove(_componentL_Frame_58821ABF);
                     break;
             }

@@ -109,6 +109,19 @@ namespace Tizen.NUI.BaseComponents
             return null;
         }
 
+        public int SiblingOrder
+        {
+            get => parent?.children.IndexOf(this) ?? 0;
+            set
+            {
+                if (parent != null)
+                {
+                    parent.children.Remove(this);
+                    parent.children.Insert(Math.Max(0, Math.Min(value, parent.children.Count)), this);
+                }
+            }
+        }
+
         public void RaiseToTop() => Restack(int.MaxValue);
         public void LowerToBottom() => Restack(0);
 
