@@ -42,6 +42,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
     private VideoCanvasView videoCanvasView = null;
 
     private AntennaLayoutVariant currentAntennaLayoutVariant = AntennaLayoutVariant.AntennaAndSort;
+    private int antennaFrameSiblingOrder = -1;
 
     private IPIGInfoLayout pigLayout = null;
     private LockVariant currentVariant = LockVariant.NoLock;
@@ -208,7 +209,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
     {
       Logger.Debug("-- start");
 
-      RootLayout.Children.Remove(ChannelList);
+      ChannelList.Unparent();
 
       CreateNoChannelView();
       _mainList2L_Frame_D2CB315D.Add(noChannelView);
@@ -227,7 +228,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
       if (noChannelView != null)
       {
         Logger.Debug("removing");
-        RootLayout.Children.Remove(noChannelView);
+        _mainList2L_Frame_D2CB315D.Remove(noChannelView);
 
         _mainList2L_Frame_D2CB315D.Add(ChannelList);
 
@@ -308,9 +309,23 @@ namespace Tizen.TV.App.ChannelList.ChannelList
       var antennaLayout = _componentL_Frame_CD78111B;
       antennaLayout.AutoTransparencyEnabled = true;
 
+      // put the antenna frame back if an earlier call removed it
+      if ((variant == AntennaLayoutVariant.AntennaAndSort || variant == AntennaLayoutVariant.AntennaOnly) && antennaLayout.GetParent() == null)
+      {
+        _componentL_FlexV_E73FA9B7.Add(antennaLayout);
+        if (antennaFrameSiblingOrder >= 0)
+        {
+          antennaLayout.SiblingOrder = antennaFrameSiblingOrder;
+        }
+      }
+
       if (currentAntennaLayoutVariant != variant)
       {
         Logger.Debug($"Changing from {currentAntennaLayoutVariant} to {variant}");
+        if (AntennaLayout != null && AntennaLayout.GetParent() == antennaLayout)
+        {
+          antennaLayout.Remove(AntennaLayout);
+        }
         currentAntennaLayoutVariant = variant;
       }
 
@@ -343,6 +358,10 @@ namespace Tizen.TV.App.ChannelList.ChannelList
           AntennaButton = null;
           SortButton = null;
           AntennaLayout = null;
+          if (antennaLayout.GetParent() != null)
+          {
+            antennaFrameSiblingOrder = antennaLayout.SiblingOrder;
+          }
           _componentL_FlexV_E73FA9B7.Remove(_componentL_Frame_CD78111B);
           break;
       }
@@ -445,6 +464,16 @@ namespace Tizen.TV.App.ChannelList.ChannelList
         Logger.Info($"chNum:{data.ChannelNumber}, chName:{data.ChannelName}, progName:{data.Title}");
 
         SetPIGVariant(variant, data.Title);
+
+        if (channelData != data)
+        {
+          if (channelData != null)
+          {
+            channelData.PropertyChanged -= ChannelItemPropertyChanged;
+          }
+          channelData = data;
+          channelData.PropertyChanged += ChannelItemPropertyChanged;
+        }
 
         var mediaComponent = pigLayout.MediaComponent;
         // The video view is attached only when the slot is empty, so repeated calls for the same
