@@ -91,7 +91,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             // The app is notified after the Culture has been set, so reloaded texts use the new
             // culture. channelListApp is assigned only in OnCreate, and OnCreate returns before
             // that point when the support check fails.
-            channelListApp.OnLocaleChanged();
+            channelListApp?.OnLocaleChanged();
 
             Logger.Debug("end");
         }
@@ -336,7 +336,14 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             // Blocks the calling UI thread until the support probe finishes. Exit() is requested
             // on a faulted probe or a false result. A null task passes as supported, because every
             // ?. check then yields null and not false.
-            IsChannelListSupportedTask?.Wait();
+            try
+            {
+                IsChannelListSupportedTask?.Wait();
+            }
+            catch (AggregateException)
+            {
+                // A faulted probe is reported below through the task's Exception property.
+            }
             if (IsChannelListSupportedTask?.Exception != null)
             {
                 Logger.Fatal("Exception while checking support status");
