@@ -109,9 +109,9 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
             inputField.TextChanged += OnInputFieldTextChanged;
 
-            // The counter format is written into the entry text here; OnInputFieldTextChanged
+            // The counter box starts at zero here; OnInputFieldTextChanged
             // keeps the separate counter box in the same " n/max" form.
-            inputField.Text = $" {0}/{maxInputTextLength}";
+            counterTextBox.Text = $" {0}/{maxInputTextLength}";
             inputField.MaximumInputtedTextLength = maxInputTextLength;
             // The same limit is sent to the input panel and set on the field above, so both
             // enforce maxInputTextLength.
