@@ -93,7 +93,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 // whatever was last assigned.
                 if (UpdatePigInfoVariant() != LayoutManager.PIGInfoVariant.Normal)
                 {
-                    CLResourceUtility.Resources lockImage = channelItemData.IsLocked ? CLResourceUtility.Resources.COM_TV_ICON_NOT_ALLOW : CLResourceUtility.Resources.COM_TV_ICON_LOCK;
+                    CLResourceUtility.Resources lockImage = channelItemData.IsLocked ? CLResourceUtility.Resources.COM_TV_ICON_LOCK : CLResourceUtility.Resources.COM_TV_ICON_NOT_ALLOW;
                     Logger.Debug($"lockImage={lockImage}");
                     PIGInfoLayout.LockIcon.ResourceUrl = CLResourceUtility.GetCommonIcons(lockImage);
                 }                                
