@@ -517,7 +517,8 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
                 case PopupBase.EventTypes.Selected:
 
                     // check changed value
-                    isSourceNameEdited = (curDeviceName != nameInputfield.Text);
+                    isSourceNameEdited = (curDeviceName != nameInputfield.Text)
+                        && !(!string.IsNullOrEmpty(editSourceUserData.editSourceInfo.ReplacedSourceName) && nameInputfield.Text == editSourceUserData.editSourceInfo.ReplacedSourceName && curDeviceName == editSourceUserData.editSourceInfo.sourceData.name);
                     if (isSourceNameEdited)
                     {
                         // The stored name reverses the display substitution. If the field still
