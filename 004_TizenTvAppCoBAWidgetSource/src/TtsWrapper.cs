@@ -74,8 +74,8 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
         }
 
         /// <summary>
-        /// Async void, so callers cannot await it, and the exception thrown when the session bus is
-        /// not ready is not delivered to the caller.
+        /// Async void, so callers cannot await it; when the session bus is not ready, the speech
+        /// is skipped and logged.
         /// </summary>
         public async void Play(string contents)
         {
@@ -100,7 +100,10 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
                 {
                     var ret = SysEvent.WaitDbusReady(SysEvent.BusType.Session, 10000);
                     if (ret == 0)
-                        throw new Exception("SESSION_BUS is not ready");
+                    {
+                        FSLogger.ErrorC("SESSION_BUS is not ready");
+                        return;
+                    }
                 }
 
                 // If construction or Prepare throws, client may stay null or half-prepared; Run
