@@ -184,7 +184,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
             // With the pivot and parent origin at the center, the image is centered in its parent
             // and its position is an offset from that center.
             PositionUsesPivotPoint = true;
-            ParentOrigin = ParentOrigin.Center;
+            ParentOrigin = Tizen.NUI.ParentOrigin.Center;
             PivotPoint = Tizen.NUI.PivotPoint.Center;
         }
     }
