@@ -304,11 +304,15 @@ namespace Com.Quavilor.TV.CSFS.Common
             try
             {
                 JArray resultsArr = JArray.Parse(jobjResult["rsp"]["categories"].ToString());
-                // Ids are ordered by their "order" text using the default string comparer, so
-                // "1","2","10" give the order "1","10","2". A duplicate order makes Add throw, and
+                // Ids are ordered by their "order" value, numerically when both values are
+                // integers and otherwise as text, so "1","2","10" give the order "1","2","10". A
+                // duplicate order makes Add throw, and
                 // the catch then empties the list, so the whole response is dropped. A missing
                 // order counts as "0".
-                var sortedList = new SortedDictionary<string, string>();
+                var sortedList = new SortedDictionary<string, string>(Comparer<string>.Create((a, b) =>
+                    long.TryParse(a, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out var na)
+                    && long.TryParse(b, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out var nb)
+                        && na != nb ? na.CompareTo(nb) : string.Compare(a, b)));
                 foreach (JObject affiliate in resultsArr)
                 {
                     // An entry with no "id" makes ToString throw on null, which also empties the
