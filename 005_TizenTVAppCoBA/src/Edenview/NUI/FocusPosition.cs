@@ -355,7 +355,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             {
                 if (string.IsNullOrEmpty(CategoryIdByPriority))
                 {
-                    var strEntryPoint = arg?.control.GetOrDefault("entry_point", null);
+                    var strEntryPoint = arg?.control?.GetOrDefault("entry_point", null);
                     // A launch from the setup wizard with no entry point, or a power-key launch,
                     // always opens the sidebar's default category, whatever page was selected
                     // before.
