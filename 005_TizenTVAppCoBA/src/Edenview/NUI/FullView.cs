@@ -569,7 +569,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
         /// <summary>
         /// Mutes AV and puts the video window in the PIP animation hint immediately, then repeats
-        /// both on a worker thread while the spread home stays shown with the sidebar focused.
+        /// both on the UI thread after short delays while the spread home stays shown with the sidebar focused.
         /// </summary>
         private void RetryMuteAV(int retry)
         {
@@ -577,15 +577,15 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             uint videoHandle = (uint)Singleton<VDB>.GetInstance().DataCustomKey("wm.video.animation.mode.id");
             Window.Instance.SetAuxiliaryHintValue(videoHandle, "0 0 0 0 0"); //EVAS_VIDEO_ANIMATION_MODE_PIP
 
-            // Runs off the UI thread; the loop reads CurrentState each pass and returns as soon as
+            // Resumes on the UI thread after each delay; the loop reads CurrentState each pass and returns as soon as
             // the view is hidden or the mode leaves SPREADED_HOME, so a later mode change ends the
             // retries early.
-            Task.Run(() =>
+            Func<Task> retryOnUiThread = async () =>
                 {
-                    Thread.Sleep(100);
+                    await Task.Delay(100);
                     while (retry > 0)
                     {
-                        Thread.Sleep(100);
+                        await Task.Delay(100);
                         FSLogger.InfoC($"retry[{retry}] curMode={FSLogger.GetEnumName(CurrentState.CurrentMode)}, curFocusType={FSLogger.GetEnumName(CurrentState.FocusedViewType())}");
                         // retry only counts down while still in spread home; when the sidebar is
                         // not focused the pass is spent without muting.
@@ -605,7 +605,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             return;
                         }
                     }
-                });
+                };
+            _ = retryOnUiThread();
         }
 
         public void LowMemory(bool lowMemory)
