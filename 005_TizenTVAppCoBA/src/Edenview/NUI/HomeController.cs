@@ -1360,6 +1360,14 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             EraseUtil.DisposeAndErase(ref sidebarBGFrame);
 
+            if (sideBarLayout != null)
+            {
+                sideBarLayout.TouchEvent -= TouchDummyLayoutTouchEvent;
+            }
+            EraseUtil.DisposeAndErase(ref sideBarLayout);
+
+            categoryController?.OnDestroy();
+
             EraseUtil.DisposeAndEraseAni(ref hideAnimation);
 
             if (tapGestureDetector != null)
