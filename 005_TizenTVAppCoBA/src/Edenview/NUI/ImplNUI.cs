@@ -325,7 +325,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             CheckMainThread();
             FSLogger.DebugC("ImplNUI.InsertItem entity= %s1 to parent= %s2", entity?.ID, (parent as Entity)?.ID ?? "null");
             var tile = pageModel.InsertItem(parent as Tile, previous as Tile, entity, false);
-            return null;
+            return tile;
         }
 
         public bool UpdateItem(object curr, Entity entity)
@@ -340,9 +340,10 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             CheckMainThread();
             FSLogger.DebugC("ImplNUI.RemoveItem Tile ID= %s1, Entity ID : %s2", (curr as Tile)?.ID, (curr as Entity)?.ID);
-            // The page model receives the object only as an Entity, so a Tile passed here reaches
-            // it as null.
-            pageModel.RemoveItem(null, curr as Entity, true);
+            // The page model receives the object only as an Entity, so a Tile passed here is
+            // mapped to its entity first.
+            var entity = (curr as Entity) ?? (curr is Tile tile ? pageModel.GetEntity(tile) : null);
+            pageModel.RemoveItem(null, entity, true);
             return false;
         }
 
@@ -360,7 +361,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             FSLogger.DebugC("ImplNUI.RequestMove obj=%s1 Timeout:%s2", (obj as Tile)?.ID, timeout.ToString());
             // The move request is forwarded as an Entity; if no ViewController is resolved, the
             // request is dropped.
-            var entity = obj as Entity;
+            var entity = (obj as Entity) ?? (obj is Tile tile ? pageModel.GetEntity(tile) : null);
             var access = Singleton.Resolve<ViewController>();
             access?.RequestMove(entity, timeout);
             return false;
