@@ -1474,7 +1474,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 // The splash animation counts as finished once this package is the fullscreen app.
                 // Until then a change listener waits for it.
                 string curAppId = Vconf.GetString(VconfCurFullscreenAppId);
-                if (curAppId.Equals(Globals.PACKAGE_ID))
+                if (string.Equals(curAppId, Globals.PACKAGE_ID))
                 {
                     FSLogger.InfoC("Success ===> Splash Ani finished");
                     IsFinishSplashAni = true;
