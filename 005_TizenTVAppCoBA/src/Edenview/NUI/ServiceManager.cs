@@ -244,10 +244,10 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             //set DALI thread
             FSLogger.ErrorC("Set DALI Thread. Total : 12, hybrid : 4");
-            // The variable names include a trailing space, so the exact key string is what gets
-            // set. These calls happen after ComponentEntry initialization.
-            EnvironmentVariable.SetEnvironmentVariable("DALI_ASYNC_MANAGER_THREAD_POOL_SIZE ", "12");
-            EnvironmentVariable.SetEnvironmentVariable("DALI_ASYNC_MANAGER_LOW_PRIORITY_THREAD_POOL_SIZE ", "4");
+            // The exact key strings below are what gets set.
+            // These calls happen after ComponentEntry initialization.
+            EnvironmentVariable.SetEnvironmentVariable("DALI_ASYNC_MANAGER_THREAD_POOL_SIZE", "12");
+            EnvironmentVariable.SetEnvironmentVariable("DALI_ASYNC_MANAGER_LOW_PRIORITY_THREAD_POOL_SIZE", "4");
 
             BPIFactory.SetInstance(new ImplNUI());
 
