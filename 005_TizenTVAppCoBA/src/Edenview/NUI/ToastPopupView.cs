@@ -329,6 +329,10 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             // Text toasts are torn down here. DestroyPopup also stops the timer, so it does not
             // fire again.
+            if (currentPosition == ToastPopup.Position.PositionTextImageBottom)
+            {
+                HideImageToastPopup();
+            }
             DestroyPopup();
 
             return true;
