@@ -73,8 +73,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             CurrentElement = Elements[0];
             m_control = new ComponentControl(this, new CompSettingList(instanceId));
 
-            // The maintenance-mode listener is registered here and removed only in the finalizer,
-            // not in OnExit. A change reloads the children.
+            // The maintenance-mode listener is registered here and removed in OnExit and in the
+            // finalizer. A change reloads the children.
             Vconf.NotifyKeyChanged(maintenanceModeVconf, MaintenanceModeChangedCallback, new IntPtr(0));
         }
 
@@ -104,6 +104,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Singleton<CompSettingEnableChecker>.GetInstance().SettingsServiceReadyDoneEvent -= OnSettingsServiceReadyDoneEvent;
             FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.COUNTRY_CODE, this);
             Vconf.IgnoreKeyChanged(QuickSettingForceUpdateRequest, OnForceUpdateVconfCallback);
+            Vconf.IgnoreKeyChanged(maintenanceModeVconf, MaintenanceModeChangedCallback);
             Singleton<Vdb>.GetInstance().UnregisterListener(CompSettingMobileManager.VDB_MOBILEONSELECTED, this);
             Singleton<Vdb>.GetInstance().UnregisterListener(VDB_CompSettingOnShow, this);
             Singleton<CompSettingContextAwareManager>.GetInstance().FinalizeService();
