@@ -91,7 +91,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private int GetCurrentAudioFormatIndex()
         {
             var currentAudioFormatMode = CurrentAudioFormat();
-            var findData = audioFormatData.Where(p => p.Value == currentAudioFormatMode)?.FirstOrDefault();
+            var findData = audioFormatData.Where(p => p.Value == currentAudioFormatMode).Select(p => (KeyValuePair<int, AudioFormatMode>?)p).FirstOrDefault();
             if (findData == null)
             {
                 FSLogger.DebugC("findData == null");

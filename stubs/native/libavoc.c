@@ -1,7 +1,7 @@
 /* Stand-in for the AV output control library (libavoc), the picture and sound settings of the set:
  * each setting keeps the value last set (per display) and answers it back; a setting never set answers
- * 0, but the picture mode starts as Standard (65537), the sound mode as Standard (1), the balance at the
- * centre (10 of 0..20) and each equalizer band flat (50 of 0..100). Setting the
+ * 0, but the picture mode starts as Standard (65537), the sound mode as Standard (1), the audio format as
+ * Auto (8), the balance at the centre (10 of 0..20) and each equalizer band flat (50 of 0..100). Setting the
  * picture mode, sound mode, game mode, AI illumination, AI audio scene or screen scale raises the
  * library's signal ("picture-mode-changed", "sound-mode-changed", "game-item-changed",
  * "ai-illumination-changed", "ai-audio-scene-based-changed", "screen-scale-changed") to the callbacks
@@ -20,6 +20,7 @@ static int values[DESKTOPS][SETTINGS];
 
 #define PICTURE_MODE_STANDARD 65537
 #define SOUND_MODE_STANDARD 1
+#define AUDIO_FORMAT_AUTO 8
 #define BALANCE_CENTRE 10
 #define EQ_BAND_FLAT 50
 
@@ -27,6 +28,7 @@ __attribute__((constructor)) static void defaults(void)
 {
     for (int d = 0; d < DESKTOPS; d++) values[d][PICTURE_MODE] = PICTURE_MODE_STANDARD;
     values[0][SOUND_MODE] = SOUND_MODE_STANDARD;
+    values[0][AUDIO_FORMAT] = AUDIO_FORMAT_AUTO;
     values[0][BALANCE] = BALANCE_CENTRE;
     for (int b = 0; b < 7; b++) values[0][EQ7 + b] = EQ_BAND_FLAT;
 }
