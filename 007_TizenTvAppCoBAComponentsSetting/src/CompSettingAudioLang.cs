@@ -618,9 +618,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 case Tizen.TV.Service.ServiceElementData.AudioEncodingType.AC3:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.DD);
                 case Tizen.TV.Service.ServiceElementData.AudioEncodingType.DTS:
-                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.MPEG);
+                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.DTS);
                 case Tizen.TV.Service.ServiceElementData.AudioEncodingType.DOLBY_DIGITAL_PLUS:
-                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.DD_ATSC);
+                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.DD_PLUS);
                 case Tizen.TV.Service.ServiceElementData.AudioEncodingType.AAC:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.AAC);
                 // Unlisted encoding types are logged and fall back to the DD text.
