@@ -199,6 +199,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.TTSState, this);
             Singleton<TVSSignalSubscriber>.GetInstance().Unsubscribe(SignalType.SubtitleChanged, this);
             Singleton<CompSettingEnableChecker>.GetInstance().UnregisterEnableChanged(CompSettingEnableChecker.CAPTION_MENU_ID, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.CaptionOnOff, this);
         }
 
         public void OnChange(FSConfigAdapter.IntKey key, int changedValue)
