@@ -118,7 +118,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private int GetCurrentColorSpaceIndex()
         {
             ColorSpaceMode currentColorSpaceMode = CurrentColorSpace();
-            var colorSpacePair = colorSpaceData.Where(p => p.Value == currentColorSpaceMode).FirstOrDefault();
+            var colorSpacePair = colorSpaceData.Where(p => p.Value == currentColorSpaceMode).DefaultIfEmpty(new KeyValuePair<int, ColorSpaceMode>(INVALID_INDEX, ColorSpaceMode.INVALID)).First();
             if (colorSpacePair.Value == ColorSpaceMode.INVALID)
             {
                 FSLogger.DebugC("Fail to find data");
@@ -298,6 +298,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             }
 
             FSLogger.DebugC("timerInProgress:%s1", timerInProgress ? "T" : "F");
+            // Without a timer there is no debounce window, so refresh at once.
+            if (updateTimer == null)
+            {
+                UpdateAsync();
+                return;
+            }
             // Events that arrive inside the window restart the timer and mark one pending refresh,
             // so a burst ends in a single refresh in OnTimer.
             if (timerInProgress)
