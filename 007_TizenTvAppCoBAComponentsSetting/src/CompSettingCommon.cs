@@ -922,6 +922,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         // The semaphore starts at zero, so the save thread waits until the first change. A limit
         // of 10 bounds how many releases can pile up.
         sem = new Semaphore(0, 10);
+        escape = false;
         saveTask = new Thread((unused) => SaveLater());
         saveTask.Start();
       }
