@@ -59,8 +59,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         }
 
         /// <summary>
-        /// If the timer cannot be created, updateTimer stays null. UpdateAllElements would then
-        /// throw on its first use of it.
+        /// If the timer cannot be created, updateTimer stays null. UpdateAllElements then
+        /// refreshes at once, without the window.
         /// </summary>
         public override void Run(int syncCount = 0)
         {
@@ -220,7 +220,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // Tvs
             Singleton<TVSSignalSubscriber>.GetInstance().Unsubscribe(SignalType.PqHdr, this);
 
-            Singleton<CompSettingEnableChecker>.GetInstance().RegisterEnableChanged(CompSettingEnableChecker.PICTURE_MODE_MENU_ID, this);
+            Singleton<CompSettingEnableChecker>.GetInstance().UnregisterEnableChanged(CompSettingEnableChecker.PICTURE_MODE_MENU_ID, this);
         }
 
         /// <summary>
@@ -331,6 +331,15 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 return;
             }
             FSLogger.DebugC("timerInProgress:%s1", timerInProgress?"T":"F");
+            // Without a timer there is no debounce window, so refresh at once.
+            if (updateTimer == null)
+            {
+                lock (autoLock)
+                {
+                    UpdateAllElementsAsync();
+                }
+                return;
+            }
             // While the 800 ms timer is running, later requests are not rebuilt at once. They
             // restart the timer and set a flag, so a burst of events collapses into one more
             // rebuild when the timer fires.
