@@ -76,6 +76,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting {
             if (!useCache) {
                 UnregisterUpdateHandler();
             }
+
+            UnregisterUpdateHandler(true);
         }
 
         public static Component Alloc(Component parent, string instanceId) {
