@@ -32,7 +32,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             int subtitleCaption = -1;
             FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.IntKeySubtitleCaption, out subtitleCaption);
 
-            if (SubtitleCaption.All != (SubtitleCaption)subtitleCaption)
+            if (SubtitleCaption.All == (SubtitleCaption)subtitleCaption)
             {
                 return SubtitleCaption.All;
             }
