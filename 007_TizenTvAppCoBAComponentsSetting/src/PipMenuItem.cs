@@ -14,9 +14,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             this.parent = parent;
             ID = "PipSetting";
-            // Always enabled regardless of the enable argument, so the settings page can always be
-            // opened from this item.
-            Enable = true;
+            // Enabled according to the enable argument.
+            Enable = enable;
         }
 
         public override void Update()
@@ -37,8 +36,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             KPIManager.SendMenuSelect(this, parent);
             #endregion END OF KPI
 
-            // Unlike picture size, this item does not check the enable state before launching, and
-            // it relocates below.
+            // A disabled item explains why instead of opening settings, and it relocates below.
+            if (!Enable)
+            {
+                PipCommon.ShowDisableInfomation();
+                return;
+            }
             CompSettingCommon.LaunchSettingApp("pip-shortcuts",
                 CompSettingCommon.RelocateType.Below, false, false);
         }
