@@ -31,6 +31,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // A connected headphone is the only entry offered, so every other output is skipped.
             if (GenerateHeadPhoneData())
             {
+                lock (autoLock)
+                {
+                    currSoundOutputDataDict = new Dictionary<string, SoundOutputElementData>(soundOutputDataDict);
+                }
                 return;
             }
             GenerateTvSpeakerData();
