@@ -23,7 +23,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         /// <summary>
         /// The instance id is the dictionary key, so two entries with the same id make Add throw
         /// ArgumentException. When no id is set it becomes name plus mode, for example a name
-        /// "English" with a mode named X gives "English_X".
+        /// "English" with a mode named X gives "English_X", with "_" and the index appended when
+        /// that id is already taken.
         /// </summary>
         public static void AddData (SubtitleData data)
         {
@@ -34,6 +35,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
             if (data.instanceId == null) {
                 data.instanceId = data.subtitleName + "_" + subtitleModeString;
+                if (SubtitleDataDict.ContainsKey (data.instanceId)) {
+                    data.instanceId += "_" + data.index;
+                }
             }
 
             SubtitleDataDict.Add (data.instanceId, data);
