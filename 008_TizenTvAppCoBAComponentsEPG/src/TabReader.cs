@@ -20,7 +20,7 @@ namespace Tizen.Tv.App.CoBA.Components.EPG
             }
         }
 
-        private string[] TabArray { get; set; }
+        private string[] TabArray { get; set; } = new string[0];
         public string CurrentTab { get; set; }
         public string PreviousTab { get; set; }
 
