@@ -159,7 +159,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 return;
             }
 
-            bool isVisible = (alm.Components().Count == 0 ? false : true);
+            bool isVisible = (alm.Components() == null || alm.Components().Count == 0 ? false : true);
             
             if(this.Visible != isVisible)
             {
