@@ -137,11 +137,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         public override void MoveComponent(int from, int to)
         {
+            // Reads the ID at index "from" before both moves run, so it is the moved tile's ID. A
+            // "from" past the tiles still passes the move on.
+            string movedId = from < m_control.listComponent.Count ? m_control.listComponent[from].ID : null;
             base.MoveComponent(from, to);
             mlm.Move(from, to);
-            // Reads index "from" after both moves have run, so the ID is whatever tile now sits
-            // there, not necessarily the moved one.
-            CheckAddToHomeSource(m_control.listComponent[from].ID, to-1);
+            CheckAddToHomeSource(movedId, to-1);
         }
 
         public override int LauncherTileCount()
