@@ -167,6 +167,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 				Singleton<WebAppCommon>.GetInstance().GetPackageName2(InstanceID, ref packageName);
 				FSLogger.Debug($"packageName: {packageName}");
 				Singleton<WebAppCommon>.GetInstance().UnregisterListenerByStoreId(InstanceID, this);
+				Singleton<AppSyncManager>.GetInstance().UnregisterAppSyncListener(InstanceID, this);
 				PreviewManager.GetInstance().UnregisterContentStatusListener(this, InstanceID);
 			}
 		}
