@@ -124,10 +124,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 			// before new ones are added for the new id.
 			if (!string.IsNullOrEmpty(InstanceID) && InstanceID != instanceID)
 			{
+				string oldId = InstanceID;
 				FSEventManager.Send(o =>
 				{
-					Singleton<WebAppCommon>.GetInstance().UnregisterListenerByStoreId(InstanceID, this);
-					Singleton<AppSyncManager>.GetInstance().UnregisterAppSyncListener(InstanceID, this);
+					Singleton<WebAppCommon>.GetInstance().UnregisterListenerByStoreId(oldId, this);
+					Singleton<AppSyncManager>.GetInstance().UnregisterAppSyncListener(oldId, this);
 				});
 			}
 
