@@ -22,6 +22,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         /// queued write picks up the latest one.
         /// </summary>
         private bool dirty = false;
+        /// <summary>
+        /// Set once the cache is removed; the save events still queued then write nothing.
+        /// </summary>
+        private bool removed = false;
 
         /// <summary>
         /// constructor of NHLauncherCache. create cachefile object with filepath
@@ -55,6 +59,14 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 SaveLater();
             }
+        }
+
+        /// <summary>
+        /// Drops the queued changes of a removed cache, so its file is not written again.
+        /// </summary>
+        internal void Remove()
+        {
+            removed = true;
         }
 
         /// <summary>
@@ -138,6 +150,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         private static void OnSaveOnMainThread(FSEventManager.Object obj)
         {
             LauncherCache launcherCache = (LauncherCache)obj.userdata;
+            if (launcherCache.removed)
+            {
+                return;
+            }
             launcherCache.SaveLater();
         }
 

@@ -107,6 +107,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             try
             {
                 _ = FSLogger.ErrorC("Delete %s1", cachePath);
+                if (launcherCahceFiles.TryGetValue(cachePath, out LauncherCache removedCache))
+                {
+                    removedCache?.Remove();
+                }
                 _ = launcherCahceFiles.Remove(cachePath);
 
                 // A path ending in ".1" or ".2" deletes only that file; otherwise both numbered
@@ -216,6 +220,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 if (from < launcherList.Count)
                 {
+                    if (to < 0 || to >= launcherList.Count)
+                    {
+                        _ = FSLogger.ErrorC("Invalid move target index");
+                        return null;
+                    }
                     id = launcherList[from];
                     FSLogger.DebugC("MoveComponent from:%d1, to:%d2, id:%s1", from, to, id);
                     launcherList.RemoveAt(from);
