@@ -324,6 +324,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                 // Snapshots are taken under the lock so that the slow AppDB lookups below run
                 // without blocking the handlers.
+                if (applist == null)
+                {
+                    return;
+                }
                 tempApplist = new List<string>(applist);
 
                 if (runtilesCache == null)
