@@ -67,6 +67,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.RecommendedLayerState, this);
             Singleton<TVServiceManager>.GetInstance().RegisterServiceListChangedHandler(this);
             delegateSourceListChangedEvent = new SourceManager.SourceListChangedEvent(OnSourceListChangedEvent);
+            SourceManager.GetInstance().RegisterEventHandler(delegateSourceListChangedEvent);
             Singleton<HybridcastEventSubscriber>.GetInstance().Subscribe(HybridcastEvent.ServiceListChanged, this);
             Singleton<HybridcastEventSubscriber>.GetInstance().Subscribe(HybridcastEvent.NationCountryCodeChanged, this);
 
