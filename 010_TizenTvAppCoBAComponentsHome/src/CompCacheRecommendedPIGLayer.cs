@@ -164,6 +164,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 		{			
 			Singleton<PvrManager>.GetInstance().SetRecordingExceptionCase();
 			Singleton<TVServiceManager>.GetInstance().RegisterServiceListChangedHandler(this);
+			Singleton<TVSSignalSubscriber>.GetInstance().Subscribe(SignalType.SignalSystemTimeUpdated, this);
 		}
 
 		/// <summary>
