@@ -53,9 +53,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             if (FSConfigAdapter.IntKey.SOURCE_LIVE_TV_SUPPORT == key)
             {
                 // Skips recomputation when the new value already agrees with the current state:
-                // support turned off while hidden-to-be, or turned on while already hidden. Any
+                // support turned off while already hidden, or turned on while already visible. Any
                 // other pairing may change visibility.
-                if ((0 == changedValue && true == Visible) || 0 < changedValue && false == Visible)
+                if ((0 == changedValue && false == Visible) || (0 < changedValue && true == Visible))
                 {
                     FSLogger.DebugC("No need to update. changedValue: %d1, Visible: %s1", changedValue, Visible ? "T" : "F");
                     return;
