@@ -317,6 +317,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         protected void SetTimeFocus(string focusTime, ref KPIManager.PIGInfo info)
         {
+            if (focusTime == null)
+            {
+                return;
+            }
+
             // NumberStyles.Any with the invariant culture reads "1500" as 1500 whatever the device
             // locale is.
             info.TimeFocus = int.Parse(focusTime, NumberStyles.Any, CultureInfo.InvariantCulture);
