@@ -138,7 +138,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             base.RegisterEvent();
 
-            // The service list handler registered here is not unregistered in UnregisterEvent.
+            // The service list handler registered here is unregistered in UnregisterEvent.
             Singleton<TVServiceManager>.GetInstance().RegisterServiceListChangedHandler(this);
 
             // Delegates are stored in fields so that unregistering passes the same instance that
@@ -160,6 +160,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         protected override void UnregisterEvent()
         {
             base.UnregisterEvent();
+
+            Singleton<TVServiceManager>.GetInstance().UnregisterServiceListChangedHandler(this);
 
             SourceManager.GetInstance().UnregisterEventHandler(delegateSourceListChangedEvent);
             delegateSourceListChangedEvent = null;
