@@ -187,7 +187,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 Task.Run(() =>
                 {
                     List<SourceType> sourcelist = new List<SourceType>();
-                    foreach (var cache in Caches)
+                    List<KeyValuePair<SourceType, ContextAwareChCache>> caches;
+                    lock (AutoLock)
+                    {
+                        caches = new List<KeyValuePair<SourceType, ContextAwareChCache>>(Caches);
+                    }
+                    foreach (var cache in caches)
                     {
                         // Every cache is synced even after one reports a change, so a single
                         // notification covers all changed sources.
