@@ -53,8 +53,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 }
                 else
                 {
-                    // ChMinor keeps whatever value it already had, 0 on a fresh object.
+                    // A bare major has no minor part, so ChMinor is reset to 0.
                     ChMajor = int.Parse(ActionData, NumberStyles.Any, CultureInfo.InvariantCulture);
+                    ChMinor = 0;
                 }
                 ChannelNumber = ChannelInfo.GetInstance().ChannelNumberString(Tizen.TV.Broadcast.TVService.Types.ServiceMode.All,
                                 Tizen.TV.Broadcast.TVService.Types.ChannelType.All, ChMajor, ChMinor);
