@@ -47,7 +47,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             param.MbrIndex = ParseMbrActivityIndex(value, param);
             // The key id is everything after the first six characters, so for "TVKEY_abc" it is
             // "abc".
-            param.TVKeyID = param.Source == ParamSource.TVKey ? value.Substring(6) : null;
+            param.TVKeyID = param.Source == ParamSource.TVKey && value.Length >= 6 ? value.Substring(6) : null;
         }
         /// <summary>
         /// Prefix matches are case-insensitive and checked in this order, before the exact names. A
