@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using Tizen.TV.Service.CoBA.Common;
 
@@ -48,6 +49,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         /// </summary>
         private List<WeakReference<ChannelLockUpdate>> manualLockUpdateCallbacks = new List<WeakReference<ChannelLockUpdate>>();
         private object listenerLock = new object();
+        // Keeps each registered delegate alive for as long as its target object lives.
+        private ConditionalWeakTable<object, List<ChannelLockUpdate>> handlerOwners = new ConditionalWeakTable<object, List<ChannelLockUpdate>>();
+        private List<ChannelLockUpdate> staticHandlers = new List<ChannelLockUpdate>();
         private int digitalCountryCode = -1;
 
         private LockUpdater()
@@ -70,6 +74,14 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             lock (listenerLock)
             {
                 manualLockUpdateCallbacks.Add(new WeakReference<ChannelLockUpdate>(handler));
+                if (handler.Target != null)
+                {
+                    handlerOwners.GetOrCreateValue(handler.Target).Add(handler);
+                }
+                else
+                {
+                    staticHandlers.Add(handler);
+                }
             }
         }
         public void UnregisterLockUpdateCallback(ChannelLockUpdate handler)
@@ -81,6 +93,18 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     ChannelLockUpdate cb;
                     return item.TryGetTarget(out cb) && cb == handler;
                 });
+                List<ChannelLockUpdate> owned;
+                if (handler != null && handler.Target != null)
+                {
+                    if (handlerOwners.TryGetValue(handler.Target, out owned))
+                    {
+                        owned.RemoveAll((d) => d == handler);
+                    }
+                }
+                else
+                {
+                    staticHandlers.RemoveAll((d) => d == handler);
+                }
             }
         }
 
