@@ -16,6 +16,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
     public class OnNow : IContentStatusListener, ITimer, IConfigIntListener, IServiceListChangedListener , IDisclaimerChangedListener , IHybridcastEventListener
     {
         private List<string> onNowSections = new List<string>();
+        private volatile List<string> publishedSections = new List<string>();
 
         int numOfTvPlus = 0;
         private static readonly uint rebuildTimerDelay = 500;
@@ -78,7 +79,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             }
             else
             {
-                answer.AddRange(onNowSections);
+                answer.AddRange(publishedSections);
             }
             foreach (string item in answer)
             {
@@ -231,6 +232,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // this build even though the field is already back to None.
             var tempUpdateReason = updateReason;
             updateReason = OnNowUpdateReason.None;
+
+            // The finished list is published as a copy, so readers never see a partial build.
+            publishedSections = new List<string>(onNowSections);
 
             if (notify)
             {
