@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 
@@ -15,6 +16,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
     {
         private object handlerLock = new object();
         private Dictionary<string, WeakReference<OnNowKPIEventReceived>> kpiHandlers = new Dictionary<string, WeakReference<OnNowKPIEventReceived>>();
+        // Keeps each registered delegate alive for as long as the object it is bound to.
+        private ConditionalWeakTable<object, List<OnNowKPIEventReceived>> handlerOwners = new ConditionalWeakTable<object, List<OnNowKPIEventReceived>>();
 
         private OnNowKPI()
         {
@@ -32,14 +35,15 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             lock (handlerLock)
             {
                 // One handler per id: a second registration is ignored and the first stays until
-                // it is unregistered.
-                if (kpiHandlers.ContainsKey(id))
+                // it is unregistered or its owner is collected.
+                if (kpiHandlers.TryGetValue(id, out var existing) && existing.TryGetTarget(out _))
                 {
                     FSLogger.ErrorC($"Already Registered: {id}");
                     return;
                 }
 
-                kpiHandlers.Add(id, new WeakReference<OnNowKPIEventReceived>(handler));
+                kpiHandlers[id] = new WeakReference<OnNowKPIEventReceived>(handler);
+                handlerOwners.GetOrCreateValue(handler.Target ?? handlerLock).Add(handler);
                 FSLogger.DebugC($"Register: {id}");
             }
         }
@@ -47,8 +51,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             lock (handlerLock)
             {
-                if (kpiHandlers.ContainsKey(id))
+                if (kpiHandlers.TryGetValue(id, out var wr))
                 {
+                    if (wr.TryGetTarget(out var old) && handlerOwners.TryGetValue(old.Target ?? handlerLock, out var owned))
+                    {
+                        owned.Remove(old);
+                    }
                     kpiHandlers.Remove(id);
                 }
                 FSLogger.DebugC($"Unregister: {id}");
