@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using Tizen.TV.Broadcast.Pvr;
 using Tizen.TV.Broadcast.Pvr.Types;
 using Tizen.TV.Service.CoBA.Common;
@@ -57,6 +58,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     }
                 }
                 registeredCallbacks.Add(new WeakReference<PvrRecordingEvent>(callback));
+                if (callback != null)
+                {
+                    callbackHolders.GetOrCreateValue(callback.Target ?? this).Add(callback);
+                }
                 FSLogger.DebugC("registeredCallbacks %s1 Total : %d1", callback?.ToString(), registeredCallbacks.Count);
             }
         }
@@ -71,6 +76,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     item.TryGetTarget(out PvrRecordingEvent cb);
                     return cb == null || cb == callback;
                 });
+                if (callback != null && callbackHolders.TryGetValue(callback.Target ?? this, out List<PvrRecordingEvent> held))
+                {
+                    held.RemoveAll((d) => d == callback);
+                }
                 FSLogger.DebugC("UnregisterEventHandler %s1 Total : %d1", callback?.ToString(), registeredCallbacks.Count);
             }
         }
@@ -143,6 +152,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         bool registered = false;
 
         List<WeakReference<PvrRecordingEvent>> registeredCallbacks = new List<WeakReference<PvrRecordingEvent>>();
+        // Keeps each registered delegate alive for as long as its target lives.
+        ConditionalWeakTable<object, List<PvrRecordingEvent>> callbackHolders = new ConditionalWeakTable<object, List<PvrRecordingEvent>>();
         int recordingExceptionCase = 0;
     }
 }
