@@ -90,8 +90,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 						this.ShowToastPopup(popupText);
 
 						Log.Info(Globals.LOG_TAG, "Changing state to " + this.state);
-						// The connecting name set in StartUpdation is not cleared on this path, so
-						// the tile can still show loading.
+						// The connecting name set in StartUpdation is cleared before the refresh, so
+						// the tile does not show loading.
+						BTUtil.ReSetConnectingDeviceName();
 						this.ResetState();
 						return;
 					}
