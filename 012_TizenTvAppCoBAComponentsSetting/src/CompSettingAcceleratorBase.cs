@@ -80,8 +80,16 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             }
 
             // Every value must be a JSON string. Malformed JSON or non-string values throw from
-            // Deserialize, and that exception is not caught here. A literal "null" yields null.
-            Dictionary<string, string> dicAppControlData = JsonSerializer.Deserialize<Dictionary<string, string>>(appControlData);
+            // Deserialize, and that exception is caught here and yields null. A literal "null" yields null.
+            Dictionary<string, string> dicAppControlData = null;
+            try
+            {
+                dicAppControlData = JsonSerializer.Deserialize<Dictionary<string, string>>(appControlData);
+            }
+            catch (JsonException e)
+            {
+                FSLogger.Exception(e);
+            }
             if (dicAppControlData == null)
             {
                 FSLogger.InfoC("DeserializeObject: failed %s1", appControlData);
