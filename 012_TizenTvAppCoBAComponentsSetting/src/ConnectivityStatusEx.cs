@@ -304,6 +304,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
       catch (Exception exception)
       {
         FSLogger.Error("[CobaNS] Exception occured" + exception?.ToString());
+        FoundResult = false;
         ShowConnectionFailedPopup();
       }
     }
