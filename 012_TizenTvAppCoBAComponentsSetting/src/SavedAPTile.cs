@@ -41,9 +41,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             SavedAPFrequency = NSNetworkUtil.GetSavedWifiProfileFrequency();
 
             // Name and frequency lists are matched by position, so they must be in the same order.
-            // If the name is missing, index is -1 and ElementAt throws.
+            // If the name is missing, index is -1 and Frequency keeps its default.
             int index = SavedAPProfile.FindIndex(item => item == APName);
-            Frequency = SavedAPFrequency.ElementAt(index);
+            if (index >= 0)
+            {
+                Frequency = SavedAPFrequency.ElementAt(index);
+            }
 
             Elements = new Element[] {
                  new SavedAPElement(this, instanceId, Frequency)
