@@ -49,9 +49,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 UIJson = ResourceNetwork.Data(uiType, flagDim, NSNetworkUtil.GetConnectedAPName(), true);
                 FSLogger.Error("[CobaNS]UIJson = " + UIJson + " ");
-                // The menu is rebuilt only when the saved list changed, so it keeps its old items
-                // while the set stays the same.
-                if (!IsNewandOldSame())
+                // The menu is rebuilt when the saved list changed or the Wi-Fi list item is missing,
+                // so it keeps its old items while the set stays the same.
+                if (!IsNewandOldSame() || Menu == null || !Menu.OfType<WifiListMenuItem>().Any())
                 {
                     // The frequency list is indexed in step with SavedWifiName. It has to hold at
                     // least as many entries, or ElementAt throws.
