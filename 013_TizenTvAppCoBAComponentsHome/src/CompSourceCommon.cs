@@ -716,14 +716,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         bool isB2bTarget = false;
                         FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.PRODUCT_INFRA_B2B_TARGET, out isB2bTarget);
 
-                        // On B2B targets the cached value is the camera module flag, but this path
-                        // returns its inverse. Later reads return the cached, non-inverted value,
-                        // so the first and later reads can disagree.
+                        // On B2B targets the cached value is the inverse of the camera module flag,
+                        // so the first and later reads agree.
                         if (isB2bTarget)
                         {
-                            isUSBCamSupported = Tizen.TV.System.Config.system_info.GetCustomBoolean(FMS_B2B_CAM_SUPPORT);
-                            FSLogger.Debug($"[{FMS_B2B_CAM_SUPPORT}|{(isUSBCamSupported == true ? "T" : "F")}]");
-                            return (!(bool)isUSBCamSupported ? true : false);
+                            isUSBCamSupported = !Tizen.TV.System.Config.system_info.GetCustomBoolean(FMS_B2B_CAM_SUPPORT);
+                            FSLogger.Debug($"[{FMS_B2B_CAM_SUPPORT}|{(isUSBCamSupported == true ? "F" : "T")}]");
+                            return (bool)isUSBCamSupported;
                         }
 
                         if (FSSystemProperty.IsSignage)
