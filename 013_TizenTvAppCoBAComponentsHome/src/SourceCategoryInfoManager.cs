@@ -17,10 +17,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public static List<string> LauncherVconfKey = new List<string>();
 
         /// <summary>
-        /// Weak references, so subscribing does not keep a subscriber's delegate alive; dead
-        /// entries are pruned on unregister.
+        /// Weak references; the registered delegates are held by callbackRoots until they are
+        /// unregistered, and dead entries are pruned on unregister.
         /// </summary>
         private static List<WeakReference<SourceCategoryInfoChangedCallback>> callbackList = new List<WeakReference<SourceCategoryInfoChangedCallback>>();
+
+        private static List<SourceCategoryInfoChangedCallback> callbackRoots = new List<SourceCategoryInfoChangedCallback>();
 
         readonly object cacheLock = new object();
 
@@ -78,6 +80,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 }
 
                 callbackList.Add(new WeakReference<SourceCategoryInfoChangedCallback>(callback));
+                callbackRoots.Add(callback);
                 FSLogger.DebugC("RegisterChangedCallback %s1 Total : %d1", callbackList.Count, 9999999L, 9999999L, 9999999L, 9999999L, callback.ToString());
             }
         }
@@ -86,6 +89,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             lock (callbackList)
             {
+                callbackRoots.Remove(callback);
                 callbackList.RemoveAll((item) =>
                 {
                     item.TryGetTarget(out SourceCategoryInfoChangedCallback target);
