@@ -597,6 +597,7 @@ namespace Tizen.TV.Security.CA
                 catch(ObjectDisposedException e)
                 {
                     Log.Info("Tizen.TV.Security.CA", "Failed to initialize Cynara API : Failed to perform privilege check, exception:" + e);
+                    throw new MethodAccessException("http://tizen.org/privilege/internal/default/platform");
                 }
             }
         };
