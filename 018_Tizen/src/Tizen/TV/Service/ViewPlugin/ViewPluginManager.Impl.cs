@@ -98,6 +98,8 @@ namespace Tizen.TV.Service.ViewPlugin
 
                 try
                 {
+                    var loadTasks = new List<Task>();
+
                     using (var checkTime = new CheckTime("Loading External ViewPlugin DLLs"))
                     {
                         try
@@ -114,12 +116,20 @@ namespace Tizen.TV.Service.ViewPlugin
                                 foreach (var app in appList)
                                 {
                                     // Each package loads in its own fiber. The cache check below
-                                    // may run before these fibers have added their plug-ins to
-                                    // vvm.
+                                    // runs once these fibers have added their plug-ins to vvm.
+                                    var loaded = new TaskCompletionSource<bool>();
+                                    loadTasks.Add(loaded.Task);
                                     Fiber fiber = FiberFactory.Create(async (f) =>
                                     {
-                                        FSLogger.InfoC("AppID = %s1", app.PackageId);
-                                        LoadExtViewPluginDlls(app.PackageId);
+                                        try
+                                        {
+                                            FSLogger.InfoC("AppID = %s1", app.PackageId);
+                                            LoadExtViewPluginDlls(app.PackageId);
+                                        }
+                                        finally
+                                        {
+                                            loaded.TrySetResult(true);
+                                        }
                                     });
 
                                     fiber.Run();
@@ -134,20 +144,33 @@ namespace Tizen.TV.Service.ViewPlugin
 
                     // An empty cache is filled from vvm. A version mismatch overwrites the cache,
                     // and the new versions only take effect after a restart.
-                    if (vpCache.IsEmpty())
+                    Task.WhenAll(loadTasks).ContinueWith(_ =>
                     {
-                        // Default file -> Cache
-                        vpCache.Set(vvm);
-                    }
-                    else
-                    {
-                        if (vpCache.CheckVersion(vvm) == false)
+                        lock (this)
                         {
-                            // Update Cache File
-                            vpCache.Set(vvm);
-                            FSLogger.DebugC("Extension version mismatch !!! Please restart C#FS");
+                            try
+                            {
+                                if (vpCache.IsEmpty())
+                                {
+                                    // Default file -> Cache
+                                    vpCache.Set(vvm);
+                                }
+                                else
+                                {
+                                    if (vpCache.CheckVersion(vvm) == false)
+                                    {
+                                        // Update Cache File
+                                        vpCache.Set(vvm);
+                                        FSLogger.DebugC("Extension version mismatch !!! Please restart C#FS");
+                                    }
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                                FSLogger.Exception(ex);
+                            }
                         }
-                    }
+                    });
 
                     FSLogger.DebugC("------- END");
                 }
