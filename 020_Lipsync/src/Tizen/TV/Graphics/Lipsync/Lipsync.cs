@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 using Tizen.TV.Security.Privilege;
@@ -105,6 +106,11 @@ namespace Tizen.TV.Graphics.Lipsync
         /// instance lives.
         /// </summary>
         private Interop.Lipsync.LipsyncPhonemeReadyCb phonemeReadyCallback;
+
+        /// <summary>
+        /// Audio arrays pinned for asynchronous extraction; released once extraction is stopped.
+        /// </summary>
+        private List<GCHandle> pinnedAudioHandles = new List<GCHandle>();
 
         /// <summary>
         /// Initializes a new instance of the <see cref="Lipsync"/> class.
@@ -278,6 +284,8 @@ namespace Tizen.TV.Graphics.Lipsync
             Log.Info(LogTag, "Infer phoneme async");
             // The address is only stable while the array is pinned; the native call receives the
             // byte length, so the whole array is passed.
+            GCHandle pinnedAudio = GCHandle.Alloc(audioData, GCHandleType.Pinned);
+            pinnedAudioHandles.Add(pinnedAudio);
             IntPtr buf = Marshal.UnsafeAddrOfPinnedArrayElement(audioData, 0);
             return (LipsyncError)Interop.Lipsync.LipsyncExtractPhonemesAsync(handler, (uint)audioData.Length, buf, clear);
         }
@@ -291,7 +299,11 @@ namespace Tizen.TV.Graphics.Lipsync
         private LipsyncError StopExtractPhonemesAsync()
         {
             Log.Info(LogTag, "Stop async");
-            return (LipsyncError)Interop.Lipsync.LipsyncStopExtractPhonemesAsync(handler);
+            LipsyncError result = (LipsyncError)Interop.Lipsync.LipsyncStopExtractPhonemesAsync(handler);
+            foreach (GCHandle pinnedAudio in pinnedAudioHandles)
+                pinnedAudio.Free();
+            pinnedAudioHandles.Clear();
+            return result;
         }
 
         /// <summary>
