@@ -283,6 +283,10 @@ namespace Tizen.TV.System.Hdmicec
         public static int CecToggleReceiver()
         {
             Log.Info("cs_cec", "CecToggleReceiver Called!!!");
+            if (!HdmicecPrivilegeCheckUtil.IsAllowedStatic())
+            {
+                throw new UnauthorizedAccessException("Required permission was not declared");
+            }
 
             return Interop.Hdmicec.cec_toggle_receiver();
         }
@@ -323,6 +327,10 @@ namespace Tizen.TV.System.Hdmicec
         public static int CecStopDeviceSearching()
         {
             Log.Info("cs_cec", "CecStopDeviceSearching Called!!!");
+            if (!HdmicecPrivilegeCheckUtil.IsAllowedStatic())
+            {
+                throw new UnauthorizedAccessException("Required permission was not declared");
+            }
 
             return Interop.Hdmicec.cec_stop_device_searching();
         }
