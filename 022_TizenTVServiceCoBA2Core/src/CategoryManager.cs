@@ -303,7 +303,7 @@ namespace Tizen.TV.Service.CoBA2.Core
         private static void AddSetupComponent(string id)
         {
             var tokens = id.Split('|');
-            var components = AppListManager.GetInstance().Components();
+            var components = AppListManager.GetInstance().Components() ?? new List<string>();
             var isChanged = false;
 
             foreach (var token in tokens)
@@ -386,7 +386,7 @@ namespace Tizen.TV.Service.CoBA2.Core
         {
             var appList = new AppListManager(null);
 
-            List<string> components = appList.Components();
+            List<string> components = appList.Components() ?? new List<string>();
 
             // Skips forward past entries whose preview contentId is "QUAVILOR_SERVICE1", so a new
             // entry never lands in front of those pinned service entries. Example: position 0 with
@@ -412,7 +412,7 @@ namespace Tizen.TV.Service.CoBA2.Core
 
             // A null previous is passed when the final position is 0 or below, or when position is
             // negative.
-            int previousPositionFromModified = i - 1;
+            int previousPositionFromModified = Math.Min(i, components.Count) - 1;
             string previous = null;
 
             if (previousPositionFromModified >= 0)
