@@ -59,15 +59,15 @@ namespace Tizen.TV.Service.CoBA2.Core
         }
 
         /// <summary>
-        /// Exits children before the parent, pausing on the same window as creation. Being async
-        /// void, Destroy returns before any paused part ends, and errors raised after a pause do
-        /// not reach the caller.
+        /// Exits children before the parent, pausing on the same window as creation. Destroy does
+        /// not await it, so Destroy returns before any paused part ends, and errors raised after a
+        /// pause do not reach the caller.
         /// </summary>
-        static async void DestroyChild(Component comp)
+        static async Task DestroyChild(Component comp)
         {
             if (comp.m_control != null)
             {
-                foreach (Component child in comp.m_control.listComponent)
+                foreach (Component child in comp.m_control.listComponent.ToArray())
                 {
                     long currentTime = FSLogger.CurrentTime();
                     if (currentTime - startTime >= allocPeriod)
@@ -76,9 +76,8 @@ namespace Tizen.TV.Service.CoBA2.Core
                         startTime = FSLogger.CurrentTime();
                     }
 
-                    // Not awaited, so a child that pauses lets this loop go on, and the parent's
-                    // OnExit can run before that child's subtree has exited.
-                    DestroyChild(child);
+                    // Awaited, so the parent's OnExit runs only after that child's subtree has exited.
+                    await DestroyChild(child);
                 }
             }
 
@@ -100,8 +99,8 @@ namespace Tizen.TV.Service.CoBA2.Core
 
         /// <summary>
         /// Creates the cached children of comp depth first, reusing any already in listComponent
-        /// and running new ones as virtual. Nested calls are not awaited, so a parent's await
-        /// covers only its own loop.
+        /// and running new ones as virtual. Nested calls are awaited, so a parent's await
+        /// covers its whole subtree.
         /// </summary>
         static async Task CreateChild(Component comp)
         {
@@ -138,9 +137,9 @@ namespace Tizen.TV.Service.CoBA2.Core
                             child.IsVirtual = true;
                             child.Run();
                             comp.m_control.listComponent.Add(child);
-                            // Not awaited; the child's subtree keeps going after its own first
-                            // pause while this loop moves on to the next sibling.
-                            CreateChild(child);
+                            // Awaited; the child's subtree is built before this loop moves on
+                            // to the next sibling.
+                            await CreateChild(child);
                         }
                     }
                 }
