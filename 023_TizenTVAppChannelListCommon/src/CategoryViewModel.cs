@@ -699,7 +699,10 @@ namespace Tizen.TV.App.ChannelList.Common
                         {
                             subCatIndex = categoryItems[arg.ItemIndex].CurrentSubcategoryIndex;
                         }
-                        Logger.Debug("Selected category is " + subCategories[subCatIndex].categoryName);
+                        if (subCatIndex >= 0)
+                        {
+                            Logger.Debug("Selected category is " + subCategories[subCatIndex].categoryName);
+                        }
 
                         foreach (Category cat in subCategories)
                         {
