@@ -198,7 +198,7 @@ namespace Tizen.TV.App.ChannelList.Common
                     }
                 }
 
-                if (number.Length > 0)
+                if (number.Length > 0 && numberInputLayout != null)
                 {
                     Logger.Debug("number='" + number);
                     numberInputLayout.ShowLayout();
