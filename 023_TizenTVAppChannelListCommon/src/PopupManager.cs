@@ -154,6 +154,8 @@ namespace Tizen.TV.App.ChannelList.Common
                 customPopupCreator.DisposePopup();
                 customPopupCreator = null;
             }
+
+            timeoutEvent = default(Event);
         }
 
         /**
@@ -348,8 +350,7 @@ namespace Tizen.TV.App.ChannelList.Common
             timer.Stop();
             BeginInvokeOnMainThread(() =>
             {
-                // timeoutEvent is set only by GenericPopup and is never reset, so a later popup of
-                // another kind can still send the last generic popup's timeout event. A value of 0
+                // timeoutEvent is set only by GenericPopup and is reset in DisposePopup. A value of 0
                 // means no event is sent.
                 if ((int)timeoutEvent != 0)
                 {
