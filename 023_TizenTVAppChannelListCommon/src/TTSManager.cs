@@ -308,9 +308,15 @@ namespace Tizen.TV.App.ChannelList.Common
                 )
             {
                 Logger.Debug("TTS default callback found");
-                // ButtonDropDown also gets the ButtonBasicText helper, which returns an empty
-                // string for it, so Speak logs an empty text and says nothing.
-                ttsFunc = DefaultButtonBasicTextText;
+                // ButtonDropDown uses its own helper; other buttons use the ButtonBasicText helper.
+                if (ttsComponent is ButtonDropDown)
+                {
+                    ttsFunc = DefaultButtonDropDownText;
+                }
+                else
+                {
+                    ttsFunc = DefaultButtonBasicTextText;
+                }
             }
             else
             {
