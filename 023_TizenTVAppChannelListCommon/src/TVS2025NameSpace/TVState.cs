@@ -760,6 +760,12 @@ namespace Tizen.TV.App.ChannelList.Common.TVS2025NameSpace
                 
                 foreach (CCNavigationModeInfo category in tvNetworkCategories)
                 {
+                    if (allCategoryNumMap.Exists(t => t.Item1.getCategory() == category.getCategory()
+                                                      && t.Item1.GetGenreId() == category.GetGenreId()))
+                    {
+                        continue;
+                    }
+
                     count = ChannelUtil.CountChannelByCategory(new Category(category, "", ""), curTvMode, serviceNavigation);
                     Logger.Debug($"Category[{category.getCategory()},{category.GetGenreId()}] count = {count}");
                     if (count > 0)
