@@ -257,6 +257,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                 string contentRating = component.tileData?.content_detail?.parental_rating_values ?? component.tileData?.content_detail?.parental_rating;
 
+                if (node["extension"] == null)
+                {
+                    node["extension"] = new global::System.Text.Json.Nodes.JsonObject();
+                }
+
                 // Unlike OnSelected, extension.is_lock alone shows the lock layout even when
                 // is_need_check_lock is not set.
                 if (component.tileData?.extension?.is_lock == true || 
@@ -264,8 +269,6 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 {
                     node["focused_icon"] = component.tileData?.additionalDataForLock?.lock_focused_icon;
                     node["type"] = "ImageTitlePreview";
-                    // These writes need an "extension" object in the incoming JSON; without one
-                    // the indexer throws and the catch leaves UIJson as it was.
                     node["extension"]["svg_width"] = component.tileData?.additionalDataForLock?.lock_svg_width;
                     node["extension"]["svg_height"] = component.tileData?.additionalDataForLock?.lock_svg_height;
                     node["extension"]["title_display_mode"] = "UnfocusedOnly";
