@@ -11,6 +11,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home;
 
 public partial class SourceSoundbarManager : Singleton<SourceSoundbarManager> {
     private static List<SoundbarStateChangedCallback> callbackList;
+    private static readonly object callbackLock = new();
     private object cacheLock = new();
     /// <summary>
     /// Replaced as a whole under cacheLock, never edited in place, so readers always see a complete
@@ -65,10 +66,12 @@ public partial class SourceSoundbarManager : Singleton<SourceSoundbarManager> {
             FSLogger.ErrorC("callback is null!");
             return;
         }
-        if (callbackList == null) {
-            callbackList = new();
+        lock (callbackLock) {
+            if (callbackList == null) {
+                callbackList = new();
+            }
+            callbackList.Add(callback);
         }
-        callbackList.Add(callback);
     }
 
     public void UnregisterCallback(SoundbarStateChangedCallback callback) {
@@ -77,7 +80,9 @@ public partial class SourceSoundbarManager : Singleton<SourceSoundbarManager> {
             FSLogger.ErrorC("callback or callbackList is null!");
             return;
         }
-        callbackList.Remove(callback);
+        lock (callbackLock) {
+            callbackList.Remove(callback);
+        }
     }
 
     public bool GetSoundbarState(SourceType sourceType, out SoundbarState state) {
@@ -186,10 +191,14 @@ public partial class SourceSoundbarManager {
     /// </summary>
     private void Notify(Dictionary<SourceType, SoundbarStateChanged> changedList) {
         FSParallelThread.Task(delegate (object o) {
-            if (callbackList == null) {
-                return (null);
+            List<SoundbarStateChangedCallback> snapshot;
+            lock (callbackLock) {
+                if (callbackList == null) {
+                    return (null);
+                }
+                snapshot = new(callbackList);
             }
-            foreach (var callback in callbackList) {
+            foreach (var callback in snapshot) {
                 FSEventManager.Send(delegate (FSEventManager.Object obj) {
                     callback(changedList);
                 }, new FSEventManager.Object(null));
