@@ -173,9 +173,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         private bool GetVirtualServiceCount(bool remembered, ref int serviceCount)
         {
-            // Set to 0 before querying, so on every failure path the caller receives 0 and not its
-            // own initial value.
-            serviceCount = 0;
+            // Set to -1 (unknown) before querying, so on every failure path the caller receives -1
+            // and not its own initial value.
+            serviceCount = -1;
 
             try
             {
