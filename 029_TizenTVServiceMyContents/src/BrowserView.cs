@@ -43,8 +43,7 @@ namespace Tizen.TV.Service.MyContents
 
         public BrowserView()
         {
-            // Only "HideMain" is removed in DestroyView; the "ShowMain" handler stays registered
-            // after destroy.
+            // Both handlers are removed again in DestroyView.
             EventMediator.On("HideMain",onHideMainView);
             EventMediator.On("ShowMain",onShowMainView);
         }
@@ -140,6 +139,7 @@ namespace Tizen.TV.Service.MyContents
             MCLogger.E("destroy browser view!");
             {
                 EventMediator.Remove("HideMain", onHideMainView);
+                EventMediator.Remove("ShowMain", onShowMainView);
 
                 if (headView != null)
                 {
@@ -349,6 +349,7 @@ namespace Tizen.TV.Service.MyContents
                     // The spinner is disposed after each hide, and showLoading creates a new one
                     // the next time because loading is null.
                     MCUtility.GetInstance().ComponentDispose(loading);
+                    loading = null;
                     loadingIsShown = false;
                 }
             }
