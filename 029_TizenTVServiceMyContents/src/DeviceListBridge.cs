@@ -63,9 +63,9 @@ using Tizen.NUI.BaseComponents;
                     MCLogger.E("itemView is null, return", MCDefines.MC_LOG_PARAM);
                     return;
                 }
-                // Only group 0 is read, whatever groupIndex is passed, since both constructors
-                // that take a flat list build exactly one group.
-                object obj = this.mDatas[0][itemIndex];
+                // The row is read from the group that groupIndex names; constructors that take a
+                // flat list build exactly one group.
+                object obj = this.mDatas[groupIndex][itemIndex];
                 MCDeviceModel device = obj as MCDeviceModel;
                 if (device == null)
                 {
