@@ -92,7 +92,9 @@ namespace Tizen.TV.Service.MyContents
                         // The count drops only when the entry was really in the list, so a
                         // repeated "removed" or "unmounted" event for the same device does not
                         // count it twice.
-                        --(usbCount);
+                        if (device.Type != DeviceType.DEVICE_TYPE_PTP) {
+                            --(usbCount);
+                        }
                         dataList.Remove(device);
 
                         MCLogger.E("trigger disconnect event");
@@ -450,7 +452,9 @@ namespace Tizen.TV.Service.MyContents
 
                 device = searchDevice(deviceId);
                 if (device != null) {
-                    --(usbCount);
+                    if (device.Type != DeviceType.DEVICE_TYPE_PTP) {
+                        --(usbCount);
+                    }
                     dataList.Remove(device);
 
                     MCLogger.E("trigger disconnect event");
