@@ -27,6 +27,7 @@ namespace Tizen.TV.Service.MyContents
                 MCLogger.E("last updating is not completed, can not refresh again");
                 return;
             }
+            fileUpdating = true;
             // The empty task only exists so the continuation below runs on the UI task scheduler;
             // all grid and view-model work must happen on the UI thread.
             Task task1 = Task.Factory.StartNew(() =>
