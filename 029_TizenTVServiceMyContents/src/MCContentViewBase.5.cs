@@ -77,7 +77,7 @@ namespace Tizen.TV.Service.MyContents
                     if (!string.IsNullOrEmpty(appInfor))
                     {
                         MCLogger.E($"app infor is not null");
-                        changeToMainUIThread(curPkgName);
+                        changeToMainUIThread(curPkgName, itemBase);
                     }
                     else
                     {
@@ -97,7 +97,7 @@ namespace Tizen.TV.Service.MyContents
         /// <summary>
         /// 回到主线程处理应用信息
         /// </summary>
-        private void changeToMainUIThread(string pkgName)
+        private void changeToMainUIThread(string pkgName, MCContentBaseModel itemBase)
         {
             // The first task does nothing but log. Its continuation is there to move the rest of
             // the work onto the UI task scheduler.
@@ -110,11 +110,11 @@ namespace Tizen.TV.Service.MyContents
                 MCLogger.E($"appInfor : [{appInfor}]");
                 // This reads the appInfor field, not a captured copy, so it sees whatever value
                 // the field holds when the continuation runs.
-                if (!string.IsNullOrEmpty(appInfor))
+                if (!string.IsNullOrEmpty(appInfor) && delayForAwait != null)
                 {
                     MCLogger.E($"infor exist, destroy timer to check it");
                     destroyAwaitTimer();
-                    checkAppInfor(appInfor, pkgName);
+                    checkAppInfor(appInfor, pkgName, itemBase);
                 }
 
                 MCLogger.E($"check app infor end");
@@ -181,22 +181,10 @@ namespace Tizen.TV.Service.MyContents
         /// <summary>
         /// <para> 手机端白名单机制：CO主张网络连接失败，仍旧可以进入安装，暂时取消串p2s中check apk function</para>
         /// </summary>
-        private void checkAppInfor(string appInfor, string pkgName)
+        private void checkAppInfor(string appInfor, string pkgName, MCContentBaseModel itemBase)
         {
             MCLogger.E("");
-            int group = 0;
-            int item = 0;
-            // The item is taken again from the current focus, not from the item that started the
-            // check. If the list or bridge is null, group and item stay 0 and the first item is
-            // used.
-            gridListView?.GetList()?.GetFocusedItemIndex(out group, out item);
-            MCLogger.E($"get current focused item groupIdex: {group}, itemIdex: {item}");
-            if (group < 0 || item < 0)
-            {
-                MCLogger.E($"invalid index, return");
-                return;
-            }
-            var itemBase = gridListView?.GetBridge()?.GetData(item, group);
+            // The item is the one that started the check, not the one focused now.
             if(itemBase == null)
             {
                 MCLogger.E("null itemBase, exception return");
