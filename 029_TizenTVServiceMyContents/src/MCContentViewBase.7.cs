@@ -600,8 +600,8 @@ namespace Tizen.TV.Service.MyContents
 
 				groupBorder = new int[groupCount];
 
-				// Indexes element 0 directly, so an empty non-null group list throws here.
-				MCContentGroupModel tmpItem = tempGroupList[0] as MCContentGroupModel;
+				// An empty non-null group list leaves the borders array empty.
+				MCContentGroupModel tmpItem = groupCount > 0 ? tempGroupList[0] as MCContentGroupModel : null;
 				if (tmpItem != null)
 				{
 					groupBorder[0] = tmpItem.Size;
