@@ -108,12 +108,12 @@ namespace Tizen.TV.Service.MyContents
 			{
 				MCLogger.E($"- to get hrs meta data: {num}");
 				getHrsItemInfor(num);
-				string thumbId = mCContentBaseModel.ItemData.ThumbId;
+				string thumbId = mCContentBaseModel.ItemData?.ThumbId;
 				MCLogger.E("mediaId:" + thumbId);
 				// The thumb id becomes part of the thumbnail save path. Ids containing a slash,
 				// backslash or dot are refused, so the id cannot add directories or an extension
 				// to that path.
-				if (thumbId.Contains("/") || thumbId.Contains("\\") || thumbId.Contains("."))
+				if (thumbId == null || thumbId.Contains("/") || thumbId.Contains("\\") || thumbId.Contains("."))
 				{
 					MCLogger.E("mediaId has illegal character " + thumbId);
 					return;
