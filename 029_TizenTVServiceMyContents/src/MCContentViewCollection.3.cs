@@ -220,9 +220,10 @@ internal partial class MCContentViewCollection
                 MCLogger.E($"eItemUHDVideo type: [{item}]", Tizen.Log.Debug.SourceInfo());
                 data.Format = (string)item["FORMAT"];
                 data.Size = MCUtility.GetInstance().longTryParse(item["SIZE"]?.ToString());
-                // The UHD branch computes playability but does not store it, so Available keeps
-                // its default for these items.
+                // The UHD branch computes playability and stores it in Available for these
+                // items.
                 bool isPlayAvailable = MCUtility.GetInstance().intTryParse(item["PLAYED_COUNT"]?.ToString()) >= 0;
+                data.Available = isPlayAvailable;
                 MCLogger.E($"eItemUHDVideo data.IsPlayAvailable = [{isPlayAvailable}]", Tizen.Log.Debug.SourceInfo());
             }
             else if (type == MCCommonDefine.ContentItemType.eItemMusic)
