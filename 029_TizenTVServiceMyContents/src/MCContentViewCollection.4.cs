@@ -94,7 +94,7 @@ namespace Tizen.TV.Service.MyContents
             RequestThumbParam request_param = new RequestThumbParam();
 
             // This check runs before dataList is indexed, so a null list also ends the call here.
-            if (dataList == null || indexOfList >= dataList.Capacity) {
+            if (dataList == null || indexOfList < 0 || indexOfList >= dataList.Count) {
                 MCLogger.E("invalid index >= dataList.Capacity");
                 return false;
             }
@@ -208,7 +208,7 @@ namespace Tizen.TV.Service.MyContents
 
             RequestThumbParam request_param = new RequestThumbParam();
 
-            if (dataList == null || indexOfList >= dataList.Capacity) {
+            if (dataList == null || indexOfList >= dataList.Count) {
                 MCLogger.E("invalid index >= dataList.Capacity, error");
                 return false;
             }
@@ -315,7 +315,7 @@ namespace Tizen.TV.Service.MyContents
             contenttype = contentType;
 
             RequestFolderThumbParam param = new RequestFolderThumbParam();
-            if (index >= dataList.Capacity) {
+            if (dataList == null || index >= dataList.Count) {
                 MCLogger.E("index >= dataList.Capacity");
                 return;
             }
