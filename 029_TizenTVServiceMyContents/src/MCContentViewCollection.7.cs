@@ -545,11 +545,15 @@ namespace Tizen.TV.Service.MyContents
                             else
                             {
                                 MCLogger.E("normal case");
-                                // When there are no groups, groupList is not replaced and keeps
-                                // its previous list.
+                                // When there are no groups, groupList is replaced by an empty
+                                // list.
                                 if (groupTotalCount > 0)
                                 {
                                     groupList = new List<object>(groupTotalCount);
+                                }
+                                else
+                                {
+                                    groupList = new List<object>();
                                 }
                                 for (int index = 0; index < groupTotalCount; ++index)
                                 {
