@@ -67,13 +67,15 @@ namespace Tizen.TV.Service.MyContents
             MCLogger.E($"DiskCache AvailableMemory: [{AvailableMemory}] KB");
 
             // The maps are loaded off the constructor thread, so the object is usable before they
-            // exist. restoreData runs outside memLock and can race with Add or Get on the same
-            // fields.
+            // exist. restoreData runs under memLock, so Add and Get wait until it has finished.
             Task.Run(() =>
             {
                 try
                 {
-                    restoreData();
+                    lock (memLock)
+                    {
+                        restoreData();
+                    }
                 }
                 catch (Exception e)
                 {
@@ -524,8 +526,8 @@ namespace Tizen.TV.Service.MyContents
         }
 
         /// <summary>
-        /// Nothing in this method takes memLock. When called from Get, Add or HandleIfFull the
-        /// caller already holds memLock, but the restore path and RemoveOldItems call it without
+        /// Nothing in this method takes memLock. When called from Get, Add, HandleIfFull or the
+        /// restore path the caller already holds memLock, but RemoveOldItems calls it without
         /// that lock.
         /// </summary>
         private bool storeCache()
