@@ -310,6 +310,7 @@ namespace Tizen.TV.Service.MyContents
             // Clearing the deactivated view keeps SAF from restoring focus to it once the popup
             // goes back.
             SAFFocusMgr.GetInstance().DeactiveFocusedView = null;
+            detachVisibilityHandler();
             MCRouter.GetInstance().Back();
         }
 
@@ -319,7 +320,17 @@ namespace Tizen.TV.Service.MyContents
         public void RotateChanged(object o)
         {
             Log.E("Rotate destroy list!");
+            detachVisibilityHandler();
             MCRouter.GetInstance().Back();
+        }
+
+        private void detachVisibilityHandler()
+        {
+            ListOption filterList = MCGlobal.GetInstance().MainViewInstance.GetFootView()?.GetFilterButton()?.GetListOption();
+            if (filterList != null)
+            {
+                filterList.VisibilityChanged -= OptList_VisibilityChanged;
+            }
         }
 
     }
