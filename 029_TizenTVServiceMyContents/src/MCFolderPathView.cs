@@ -406,13 +406,17 @@ namespace Tizen.TV.Service.MyContents
                     }
                 }
 
-                // When nothing is hidden, the ellipsis disappears. Its width is not subtracted
-                // from the cursor here.
+                // When nothing is hidden, the ellipsis disappears. Its width is subtracted
+                // from the cursor here when it was shown.
                 if (g_hideWidgetCount == 0)
                 {
                     MCLogger.E("deletePath g_ellipsizeWidget hide");
                     if (g_ellipsizeWidget != null)
+                    {
+                        if (g_ellipsizeWidget.Visibility)
+                            g_nextWidgetPos -= ellipsizeTxtW;
                         g_ellipsizeWidget.Hide();
+                    }
                 }
 
                 MCLogger.E($"deletePath after g_allWidgetList.Count: [{g_allWidgetList.Count}]");
