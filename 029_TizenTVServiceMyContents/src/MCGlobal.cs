@@ -744,7 +744,7 @@ namespace Tizen.TV.Service.MyContents
             }
 
 
-            CurrentPath = CurrentPath.Substring(0, index - 1);
+            CurrentPath = CurrentPath.Substring(0, Math.Max(0, index - 1));
 
             MCLogger.E("RemovePath CurrentPath: [" + CurrentPath + "]");
 
