@@ -267,7 +267,7 @@ namespace Tizen.TV.Service.MyContents
                         // The title must be exactly eight digits, e.g. "20240315" parses to 15
                         // March 2024; any other form throws and is caught below.
                         tmepDate = DateTime.ParseExact(tempstring, "yyyyMMdd",
-                                                               CultureInfo.CurrentCulture);
+                                                               CultureInfo.InvariantCulture);
                         groupTitle = MCUtility.GetInstance().GetDateText(tmepDate);
                         MCLogger.E("[GridListView] Text = " + groupTitle);
                     }
