@@ -390,9 +390,9 @@ namespace Tizen.TV.Service.MyContents
             // and empty for everything else.
             if (itemType == MCCommonDefine.ContentItemType.eItemFolder)
             {
-                footModel.inforText1 = inforText2;
                 type = "DIM_F";
                 inforText2 = getStringDate(itemType, date);
+                footModel.inforText1 = inforText2;
             }
             else if (itemType == MCCommonDefine.ContentItemType.eItemUpFolder)
             {
@@ -596,18 +596,18 @@ namespace Tizen.TV.Service.MyContents
                 dt = new DateTime(1970, 1, 1);
                 MCLogger.E("FocusChange, datatime = " + dt.ToString());
 
+                MCLogger.E($"FocusChange, Second = [{Second}]");
+                dt = dt.AddSeconds(Second);
+                MCLogger.E($"FocusChange, datatime.AddSeconds(Second) = [{dt}]");
+
                 // PVR times are added to the plain epoch without the local shift. For example,
                 // 86400 seconds gives 1970-01-02 00:00 for a recording, but for other items the
-                // result is moved by the local offset.
+                // result is moved by the local offset of that date.
                 if (itemType != MCCommonDefine.ContentItemType.eItemPvr)
                 {
                     dt = dt.ToLocalTime();
                     MCLogger.E($"FocusChange, datatime.ToLocalTime() = [{dt}]");
                 }
-
-                MCLogger.E($"FocusChange, Second = [{Second}]");
-                dt = dt.AddSeconds(Second);
-                MCLogger.E($"FocusChange, datatime.AddSeconds(Second) = [{dt}]");
 
                 strDate = MCUtility.GetInstance().GetDateText(dt);
             }
@@ -693,7 +693,7 @@ namespace Tizen.TV.Service.MyContents
         private void hanldeOkKey(GridH view, Key.StateType keyStatus)
         {
             MCLogger.E($"keyStatus : {keyStatus}");
-            if (keyStatus == Key.StateType.Down)
+            if (keyStatus == Key.StateType.Down && longPressTimer == null)
             {
                 bLongPressEvent = false;
                 DownStatus = true;
