@@ -459,9 +459,10 @@ namespace Tizen.TV.Service.MyContents
             MCLogger.E("HidePartialLoading");
             if (contentLoading != null)
             {
-                // The spinner is disposed, not hidden, but the field keeps its reference, so a
-                // later showPartialLoading skips creating it and shows the disposed object.
+                // The spinner is disposed, not hidden, and the field is cleared, so a later
+                // showPartialLoading creates a new one.
                 MCUtility.GetInstance().ComponentDispose(contentLoading);
+                contentLoading = null;
             }
         }
     } ;
