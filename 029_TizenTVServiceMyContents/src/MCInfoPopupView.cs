@@ -181,7 +181,10 @@ namespace Tizen.TV.Service.MyContents
 
             // Detaches the handler added in RenderView. This assumes baseBgLayout is still the
             // same instance.
-            baseBgLayout.KeyEvent -= OnKeyEvent;
+            if (baseBgLayout != null)
+            {
+                baseBgLayout.KeyEvent -= OnKeyEvent;
+            }
 
             // destroy own components
             MCUtility.GetInstance().ComponentDispose(SynopsisText);
@@ -275,6 +278,11 @@ namespace Tizen.TV.Service.MyContents
 
             // For DMR the Param is a JsonObject. For all other types it is an MCContentBaseModel
             // whose ItemData carries the fields.
+            if (popupParam == null)
+            {
+                MCLogger.E("null popupParam, return");
+                return;
+            }
             if(popupParam.Type != MCCommonDefine.PopupType.DmrInforPopup)
             {
                 itemBase = popupParam.Param as MCContentBaseModel;
@@ -289,13 +297,12 @@ namespace Tizen.TV.Service.MyContents
                     MCLogger.E("null content model, return");
                     return;
                 }
-                // item.Date is seconds since the Unix epoch. The epoch is moved to local time
-                // first and then the seconds are added. For example, 86400 gives the local epoch
-                // plus one day.
+                // item.Date is seconds since the Unix epoch. The seconds are added first and the
+                // result is moved to local time, with the offset of that date.
                 double ddate = (double)item.Date;
                 DateTime dateTime = new DateTime(1970, 1, 1);
-                dateTime = dateTime.ToLocalTime();
                 dateTime = dateTime.AddSeconds(ddate);
+                dateTime = dateTime.ToLocalTime();
                 strData = MCUtility.GetInstance().GetDateText(dateTime);
                 // Judge must run before any Create* method, because they only read the fields it
                 // fills.
@@ -851,7 +858,7 @@ namespace Tizen.TV.Service.MyContents
             string dispLocation = getLocation();
             // ModifiedMonth must be eight digits in yyyyMMdd form, or ParseExact throws
             // FormatException before any row is added.
-            DateTime dtDateTime = DateTime.ParseExact(item.ModifiedMonth, "yyyyMMdd", CultureInfo.CurrentCulture);
+            DateTime dtDateTime = DateTime.ParseExact(item.ModifiedMonth, "yyyyMMdd", CultureInfo.InvariantCulture);
             SetPvrItemInfor(TextResources.TextResources.Resources.COM_SID_TITLE + ": " + item.ProgramTitle);
 
 
