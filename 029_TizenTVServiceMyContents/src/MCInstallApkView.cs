@@ -312,7 +312,10 @@ namespace Tizen.TV.Service.MyContents
                 EventMediator.Trigger("Refresh", null);
             }
             // The handler is detached before disposal, so keys no longer reach a destroyed view.
-            baseBgLayout.KeyEvent -= onKeyPressedEvent;
+            if(baseBgLayout != null)
+            {
+                baseBgLayout.KeyEvent -= onKeyPressedEvent;
+            }
             //destory loading
             MCUtility.GetInstance().ComponentDispose(installLoading);
             MCUtility.GetInstance().ComponentDispose(installMesg);
