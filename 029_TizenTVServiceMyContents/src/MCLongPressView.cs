@@ -108,7 +108,7 @@ namespace Tizen.TV.Service.MyContents
         public void ShowView(ViewInfo viewInfo = null)
         {
             MCLogger.E("[LongPressView ShowView!]");
-            this.listBgBox.Show();
+            this.listBgBox?.Show();
         }
         /// <summary>
         /// Restarts the idle countdown. Any running timer is stopped first, so there is never more
@@ -163,7 +163,7 @@ namespace Tizen.TV.Service.MyContents
         {
             MCLogger.E("HideView!");
             StopTimer();
-            this.listBgBox.Hide();
+            this.listBgBox?.Hide();
         }
 
         public void DestroyView(ViewInfo viewInfo = null)
@@ -171,7 +171,7 @@ namespace Tizen.TV.Service.MyContents
             MCLogger.E("DestroyView!");
             // StateSelectEnabled was turned on in createList. Turning it off here returns the grid
             // tile to its normal look.
-            if(mainView.GetContentView() != null && mainView.GetContentView().GetGridList() !=null)
+            if(mainView != null && mainView.GetContentView() != null && mainView.GetContentView().GetGridList() !=null)
             {
                GridH gridView = mainView.GetContentView().GetGridList()?.GetList();
                if (null != gridView)
