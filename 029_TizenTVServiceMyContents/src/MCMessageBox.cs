@@ -85,7 +85,7 @@ namespace Tizen.TV.Service.MyContents
         /// </summary>
         private void RenderMessageBox()
         {
-            MCLogger.Log("this.contentText = [" + para.contentText + "]");
+            MCLogger.Log("this.contentText = [" + para?.contentText + "]");
             // The background must exist first because the popup is added into it.
             RenderBgView();
             RenderMsgBoxView();
