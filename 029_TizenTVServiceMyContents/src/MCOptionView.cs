@@ -696,6 +696,11 @@ namespace Tizen.TV.Service.MyContents
         {
             MCLogger.E(" clear the SAF DeactiveFocusedView, not set focus through SAF");
             SAFFocusMgr.GetInstance().DeactiveFocusedView = null;
+            ListOption opList = MCGlobal.GetInstance().MainViewInstance.GetFootView()?.GetOptionButton()?.GetListOption();
+            if (opList != null)
+            {
+                opList.VisibilityChanged -= OptList_VisibilityChanged;
+            }
             MCRouter.GetInstance().Back();
         }
         /// <summary>
@@ -704,6 +709,11 @@ namespace Tizen.TV.Service.MyContents
         public void RotateChanged(object o)
         {
             MCLogger.E("Rotate destroy list!");
+            ListOption opList = MCGlobal.GetInstance().MainViewInstance.GetFootView()?.GetOptionButton()?.GetListOption();
+            if (opList != null)
+            {
+                opList.VisibilityChanged -= OptList_VisibilityChanged;
+            }
             MCRouter.GetInstance().Back();
 		}
     }
