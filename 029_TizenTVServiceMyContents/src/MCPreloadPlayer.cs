@@ -41,8 +41,7 @@ namespace Tizen.TV.Service.MyContents
 
 		/// <summary>
 		/// Saves the arguments in fields because the timer callbacks read them later. A null item
-		/// or null ItemData returns before the old timer is stopped, so a timer for the previous
-		/// item can still fire.
+		/// or null ItemData stops the old timer and returns without starting a new one.
 		/// </summary>
 		public void Preload(MCContentBaseModel focusedItem, bool isInEdit, string contentType, string sortType, string storageId)
 		{
@@ -58,6 +57,7 @@ namespace Tizen.TV.Service.MyContents
 			if (item == null)
 			{
 				MCLogger.E("Invalid item, return");
+				stopPredecodeTimer();
 				return;
 			}
 
