@@ -34,7 +34,7 @@ namespace Tizen.TV.Service.MyContents
         private ContentAgent getAgent()
         {
             // If any of the three music-player flags is set, the music agent is used. Page style,
-            // item count, selection count, page index and GetItem then read the music player's
+            // item count, page index and GetItem then read the music player's
             // list instead of the browser's.
             if (MCAppStatus.GetInstance().IsContentMusicPlayerExist ||
                 MCAppStatus.GetInstance().IsMusicPlayerAppExist ||
@@ -527,7 +527,7 @@ namespace Tizen.TV.Service.MyContents
             int n360VCount = 0;
             int n360ICount = 0;
 
-            int nTotalCount = GetItemCount();
+            int nTotalCount = Math.Min(conAgent.ItemCount, 8000);
 
             // The || chain stops at the first failing type query and returns null. Callers must
             // handle null, and the counts that were already read are thrown away.
@@ -573,8 +573,8 @@ namespace Tizen.TV.Service.MyContents
             nTotalCount = getAgent().ItemCount;
             MCLogger.E($"GetItemCount  count = [{nTotalCount}]");
             // The reported total is capped at 8000. For example, 12000 items report as 8000.
-            // GetEachCount uses this capped value for item_count_all, while the per-type counts
-            // are not capped.
+            // GetEachCount applies the same cap to the browser agent's count for item_count_all,
+            // while the per-type counts are not capped.
             if (nTotalCount > 8000)
                 nTotalCount = 8000;
             return nTotalCount;
@@ -871,7 +871,7 @@ namespace Tizen.TV.Service.MyContents
         public int GetSelectCount()
         {
             int count = 0;
-            var errcode = getAgent().GetSelectionCount(ref count);
+            var errcode = conAgent.GetSelectionCount(ref count);
             if (errcode != ErrorCode.None)
             {
                 MCLogger.E("errorCode error: " + errcode.ToString());
