@@ -117,7 +117,7 @@ namespace Tizen.TV.Service.MyContents
             }
             if (list != null)
             {
-                if (firstEnter)
+                if (firstEnter || deviceListView == null)
                 {
                     createdeviceList(list);
                 }
@@ -284,13 +284,11 @@ namespace Tizen.TV.Service.MyContents
                 updateListTimer = null;
             }
             
-            // If the popup opened with no drives, the list view was never created. A refresh is
-            // then skipped even when a drive is plugged in, because ResetData in checkList needs
-            // an existing adapter.
+            // If the popup opened with no drives, the list view was never created. checkList then
+            // creates it on the first refresh that finds a drive.
             if(deviceListView == null)
             {
                 MCLogger.E("devicelist is null!");
-                return false;
             }
             updateList();
             return true;
@@ -448,7 +446,10 @@ namespace Tizen.TV.Service.MyContents
             MCUtility.GetInstance().ComponentDispose(descripText);
             MCUtility.GetInstance().ComponentDispose(deviceListView);
             MCUtility.GetInstance().ComponentDispose(noDeviceView);
-            baseBgLayout.KeyEvent -= KeyEventHandler;
+            if (baseBgLayout != null)
+            {
+                baseBgLayout.KeyEvent -= KeyEventHandler;
+            }
             if (updateListTimer != null)
             {
                 updateListTimer.Stop();
