@@ -36,6 +36,10 @@ namespace Tizen.TV.Service.MyContents
                 {
                     diskCache.Clear();
                 }
+                if (musicDiskCache != null)
+                {
+                    musicDiskCache.Clear();
+                }
                 MCLogger.E("RemoveThumbnailDir");
                 try
                 {
@@ -187,6 +191,10 @@ namespace Tizen.TV.Service.MyContents
             {
                 if (!Directory.Exists(THUMB_BASE_PATH + storageId))
                 {
+                    int resetValue = 0;
+                    Vconf.GetInt(SMART_HUB_RESET, out resetValue);
+                    if (resetValue != 0)
+                        RemoveThumbnailDir();
                     Directory.CreateDirectory(THUMB_BASE_PATH + storageId);
 
                     Vconf.SetInt(MCCommonDefine.DB_MYCONTENT_RESET, 0);
@@ -225,6 +233,10 @@ namespace Tizen.TV.Service.MyContents
                 if (!Directory.Exists(THUMB_BASE_PATH + foldId))
                 {
                     MCLogger.E(" CreateThumbNoneCacheFolder  foldId is not existe ");
+                    int resetValue = 0;
+                    Vconf.GetInt(SMART_HUB_RESET, out resetValue);
+                    if (resetValue != 0)
+                        RemoveThumbnailDir();
                     Directory.CreateDirectory(THUMB_BASE_PATH + foldId);
                     Vconf.SetInt(MCCommonDefine.DB_MYCONTENT_RESET, 0);
                     if (diskCache == null)
