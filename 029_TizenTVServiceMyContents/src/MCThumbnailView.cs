@@ -329,8 +329,7 @@ namespace Tizen.TV.Service.MyContents
         
         /// <summary>
         /// Refreshes only the main image once thumbnail generation finishes; text, folder layers
-        /// and check box are left alone. ItemData is read without a null check, so a null ItemData
-        /// throws before the try block.
+        /// and check box are left alone. A null ItemData ends the call with nothing changed.
         /// </summary>
         public virtual void UpdateItemThumbnailInfor(MCContentBaseModel itemBase, 
             int groupIndex, int itemIndex, MCCommonDefine.EditType editModeType, bool editMode = false)
@@ -352,6 +351,11 @@ namespace Tizen.TV.Service.MyContents
             }
             
             MCContentModel itemData = itemBase.ItemData;
+            if (itemData == null)
+            {
+                MCLogger.E($"null  itemData  for item : [{itemIndex}]");
+                return;
+            }
             itemDataBase = itemData;
             MCCommonDefine.ContentItemType type = itemData.MediaItemType;
             
