@@ -66,9 +66,9 @@ namespace Tizen.TV.Service.MyContents
             {
                 StopTimer();
                 RemovePopupFromLayer(toastPopup);
-                // toastPopup is not set to null afterwards, so ShowView will not build a new toast
-                // after this.
+                // toastPopup is set to null afterwards, so ShowView can build a new toast after this.
                 MCUtility.GetInstance().ComponentDispose(toastPopup);
+                toastPopup = null;
             }
         }
 
@@ -153,6 +153,7 @@ namespace Tizen.TV.Service.MyContents
             MCLogger.E("", MCDefines.MC_LOG_PARAM);
             RemovePopupFromLayer(toastPopup);
             MCUtility.GetInstance().ComponentDispose(toastPopup);
+            toastPopup = null;
             // Returning false makes this a one-shot tick; the timer is not stopped or disposed
             // here, and the field still points to it until StopTimer runs.
             return false;
