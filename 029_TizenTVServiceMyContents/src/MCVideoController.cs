@@ -202,7 +202,7 @@ namespace Tizen.TV.Service.MyContents
                         // With two or more ids the second one is used, otherwise the first. The
                         // result is added under "folder_id" after the generic folder id above, so
                         // the smart view value is the last one written for that key.
-                        string FolderId = folderIdList.Count > 1 ? folderIdList[1] : folderIdList[0];
+                        string FolderId = (folderIdList == null || folderIdList.Count == 0) ? null : (folderIdList.Count > 1 ? folderIdList[1] : folderIdList[0]);
                         MCLogger.E("Play smart view item folderId: [folderid]");
                         if (!String.IsNullOrEmpty(FolderId))
                         {
