@@ -65,14 +65,14 @@ namespace Tizen.TV.Service.MyContents
             }
             else if (MCCommonFunction.IsDLNADevice(MCLaunchParamters.GetInstance().DeviceType))
             {
-                // DLNA thumbnails go to the non-cache path plus "Music/", so they are not kept per
+                // DLNA thumbnails go to the non-cache path plus "Document/", so they are not kept per
                 // storage.
-                thumbnailSaveBasePath = MCThumbStorageUtil.GetThumbnailNoneCachePath() + "Music/";
-                requestDLNAData(scanPath, "CONTENT-MUSIC", thumbnailSaveBasePath);
+                thumbnailSaveBasePath = MCThumbStorageUtil.GetThumbnailNoneCachePath() + "Document/";
+                requestDLNAData(scanPath, "CONTENT-DOC", thumbnailSaveBasePath);
             }
             else if (MCCommonFunction.IsSmartViewDevice(MCLaunchParamters.GetInstance().DeviceType))
             {
-                requestSmartViewData(scanPath, "CONTENT-MUSIC", thumbnailSaveBasePath);
+                requestSmartViewData(scanPath, "CONTENT-DOC", thumbnailSaveBasePath);
             }
         }
     }
