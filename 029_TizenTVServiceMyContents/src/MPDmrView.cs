@@ -218,7 +218,7 @@ namespace Tizen.TV.Service.MyContents
                     titleText.Text = TextResourcesModel.Resources.COM_SID_UNKNOWN;
                 }
 
-                string aArtist = param["artist"].ToString();
+                string aArtist = param["artist"]?.ToString();
                 if (!String.IsNullOrEmpty(aArtist))
                 {
                     artistText.Text = aArtist;
@@ -1883,6 +1883,7 @@ namespace Tizen.TV.Service.MyContents
             catch (Exception em)
             {
                 MCLogger.E(" set url exception error : [" + em.Message + "]");
+                dmrErrorCB(null);
             }
         }
 
@@ -1908,6 +1909,11 @@ namespace Tizen.TV.Service.MyContents
             // The position timer is stopped before pausing, so no tick can move the slider after
             // the pause.
             StopUpdateTimer();
+            if (player == null)
+            {
+                MCLogger.E("... null player, return");
+                return;
+            }
             if (player.State == PlayerState.Playing)
             {
                 player.Pause();
