@@ -108,7 +108,10 @@ namespace Tizen.TV.Service.MyContents
             
             // Same handler that RenderView attached. RenderView returns before attaching it when
             // baseBgLayout is null.
-            baseBgLayout.KeyEvent -= onKeyPressedEvent; 
+            if (baseBgLayout != null)
+            {
+                baseBgLayout.KeyEvent -= onKeyPressedEvent;
+            }
             base.DestroyView();
         }
         void ShowPopup(object o)
@@ -140,7 +143,7 @@ namespace Tizen.TV.Service.MyContents
                 {
                     // When skip is allowed, back leaves the popup and advances with false, the
                     // same value TimerTick passes. Button 0 passes true instead.
-                    if (skipflag)
+                    if (skipflag && !MCAppStatus.GetInstance().IsDMRMusicPlayerExist)
                     {
                         MCLogger.E("skip flag is true, to exit popupview");
                         MCRouter.GetInstance().Back();
@@ -377,6 +380,11 @@ namespace Tizen.TV.Service.MyContents
         {
             MCLogger.E(" DestroyView current status = " + MPMusicplayerStatusMachine.MusicPlayerGetCurrentStatus().ToString());
             EventMediator.Remove("ShowPopup", ShowPopup);
+            EventMediator.Remove("HidePopup", HidePopup);
+            if (baseBgLayout != null)
+            {
+                baseBgLayout.KeyEvent -= onKeyPressedEvent;
+            }
             // Clears the utility's popup-shown flag so later errors can show a popup again.
             if (MPMusicPlayerUtility.Instance.GetPopupShow())
             {
