@@ -84,9 +84,10 @@ namespace Tizen.TV.Service.MyContents
             if(equalizerAnimation != null)
             {
                 equalizerAnimation.Stop();
-                // The equalizerAnimation field keeps its reference after dispose, so
-                // OnBindItemView sees it as non-null and does not recreate it.
+                // The equalizerAnimation field is cleared after dispose, so
+                // OnBindItemView sees it as null and recreates it.
                 MPMusicPlayerUtility.Instance.ComponentDispose(equalizerAnimation);
+                equalizerAnimation = null;
                 EventMediator.Remove("UpdateEqualizer", UpdateEqualizer);
             }
         }
