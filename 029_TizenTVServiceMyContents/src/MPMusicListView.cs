@@ -455,7 +455,10 @@ namespace Tizen.TV.Service.MyContents
             MCContentModel item = itemBase.ItemData;
             // Clearing Isplaying before UpdateItem lets the bridge redraw the old row without the
             // playing mark; the order matters because UpdateItem reads the model.
-            item.Isplaying = false;
+            if (item != null)
+            {
+                item.Isplaying = false;
+            }
             //update item
             adapter.UpdateItem(groupIndex, playingIndex, t_playingView);
 
@@ -539,14 +542,13 @@ namespace Tizen.TV.Service.MyContents
             MCAppControl.LastMusicPlayPos = MPMmplayerApi.GetInstance().CurValue;
             MCAppControl.LastUrl = MPMmplayerApi.GetInstance().CurUrl;
             MCLogger.E($"current playing url = [{MCAppControl.LastUrl}], pos = [{MCAppControl.LastMusicPlayPos}]");
-            if (Collection != null)
+            if (Collection != null && IsIndexValid(lastPlayingIndex))
             {
                 MCLogger.E("Collection != null");
                 //check if the last url not change
                 List<List<object>> Datas = new List<List<object>>() { Collection };
                 // Datas only wraps Collection, so this reads Collection[lastPlayingIndex]
-                // directly; the cast assumes every entry is an MCContentBaseModel and an index
-                // past Count throws.
+                // directly; the cast assumes every entry is an MCContentBaseModel.
                 MCContentBaseModel lastMusicItemBase = (MCContentBaseModel)Datas[0][lastPlayingIndex];
                 // DataFlag false means the item's data is not loaded yet; the request is only
                 // triggered here, and ItemData is read right after, so it can still be null on
