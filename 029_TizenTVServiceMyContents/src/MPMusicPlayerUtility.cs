@@ -170,11 +170,11 @@ namespace Tizen.TV.Service.MyContents
             // Zero seconds gives an empty string, so an unset time shows nothing.
             if (second != 0)
             {
-                // The epoch is moved to local time before the offset is added, so the result shows
+                // The offset is added to the epoch before moving to local time, so the result shows
                 // in local time.
-                DateTime dateTime = new DateTime(1970, 1, 1);
-                dateTime = dateTime.ToLocalTime();
+                DateTime dateTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
                 dateTime = dateTime.AddSeconds(second);
+                dateTime = dateTime.ToLocalTime();
 
                 dateText = MCUtility.GetInstance().GetDateText(dateTime);
             }
