@@ -1212,9 +1212,8 @@ namespace Tizen.TV.Service.MyContents
             {
                 // Integer arithmetic multiplies before dividing so fractions are not lost: value
                 // 500 of 2000 on a 240000 ms track gives 500 * 240000 / 2000 = 60000 ms. The
-                // product must fit in an int, so the track length times MaxValue bounds the usable
-                // duration.
-                curTime = slider.CurrentValue * totalTime / slider.MaxValue;
+                // product is taken in long arithmetic, so long tracks stay in range.
+                curTime = (int)((long)slider.CurrentValue * totalTime / slider.MaxValue);
             }
             MCLogger.E($"......curTime : {curTime}");
             seekTime = curTime;
@@ -2016,7 +2015,7 @@ namespace Tizen.TV.Service.MyContents
                 // Same mapping as the mouse seek: value * totalTime / MaxValue. With totalTime
                 // still 0 this yields 0 rather than failing, since only the divisor MaxValue must
                 // be non-zero.
-                curTime = e.CurrentValue * totalTime / slider.MaxValue;
+                curTime = (int)((long)e.CurrentValue * totalTime / slider.MaxValue);
                 string curTimeTxt = MPMusicPlayerUtility.Instance.GetTimeString(curTime);
                 MCLogger.E($"... draging to curTime: [{curTime}], CurTimeTxt: [{curTimeTxt}]");
                 slider.CurrentTime = curTimeTxt + noBreakSpace; //SCSZ-124 added no breaking space to set odd product time text alignment position perfectly
@@ -2028,7 +2027,7 @@ namespace Tizen.TV.Service.MyContents
                 dragFlag = true;
                 try
                 {
-                    curTime = slider.CurrentValue * totalTime / slider.MaxValue;
+                    curTime = (int)((long)slider.CurrentValue * totalTime / slider.MaxValue);
                     string curTimeTxt = MPMusicPlayerUtility.Instance.GetTimeString(curTime);
                     MCLogger.E($"...... draging stopped curTime: [{curTime}], CurTimeTxt: [{curTimeTxt}]");
                     slider.CurrentTime = curTimeTxt + noBreakSpace; //SCSZ-124 added no breaking space to set odd product time text alignment position perfectly
