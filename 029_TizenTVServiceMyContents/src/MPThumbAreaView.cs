@@ -116,8 +116,8 @@ namespace Tizen.TV.Service.MyContents
 
             thumb = new ImageBox() { Name = "musicplayerThumb" };
             thumb.UnitSize = new UnitSize(MCOSDDefines.THUMB_WIDTH, MCOSDDefines.THUMB_HEIGHT);
-            // Caps the thumbnail at one unit in each direction so it cannot grow past its cell.
-            thumb.MaximumUnitSize = new UnitSize(1, 1);
+            // Caps the thumbnail at its configured unit size so it cannot grow past its cell.
+            thumb.MaximumUnitSize = new UnitSize(MCOSDDefines.THUMB_WIDTH, MCOSDDefines.THUMB_HEIGHT);
 
             thumb.ResourceUrl = MCResourceController.GetMusicPlayerImagePath() + "default_thumb/p_music_profile_default.png";
             thumb.Focusable = false;
