@@ -283,8 +283,8 @@ namespace Network.Settings.CSApi
             var thisNetworkPtr = ConfigWiredIPv6Introps.Interop_GetNetworkConfigInfoWiredIPV6(NetworkPtr, out ClassPtr);
             List<string> valueList = Common.MarshalListToManaged(thisNetworkPtr);
 
-            // Index 0 is never read, so strIP stays as the native call left it. The other fields
-            // keep the same index order as the IPv4 list.
+            // The fields keep the same index order as the IPv4 list.
+            ClassPtr.strIP = valueList[0];
             ClassPtr.strGateway = valueList[1];
             ClassPtr.strSubnetMask = valueList[2];
             ClassPtr.strDNS = valueList[3];
