@@ -154,9 +154,26 @@ namespace Com.Quavilor.TV.NotificationApp
                     // The version is written inside the exclusive transaction before Migration, so
                     // both commit together at COMMIT.
                     LockDB();
-                    SetUserVersion();
-                    Migration();
-                    UnLockDB();
+                    try
+                    {
+                        SetUserVersion();
+                        Migration();
+                        UnLockDB();
+                    }
+                    catch
+                    {
+                        try
+                        {
+                            using (SqliteCommand cmmd = new SqliteCommand("ROLLBACK", DbConnection))
+                            {
+                                cmmd.ExecuteNonQuery();
+                            }
+                        }
+                        catch (SqliteException)
+                        {
+                        }
+                        throw;
+                    }
                 }
             }
             catch (SqliteException e)
