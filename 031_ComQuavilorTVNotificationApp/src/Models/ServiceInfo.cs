@@ -54,9 +54,9 @@ namespace Com.Quavilor.TV.NotificationApp.Models
 
             if (service_id.Equals(BudsEasySwitch))
             {
-                // The vconf key is written with onoff_option exactly as it stands, with no
-                // inversion.
-                Vconf.SetBool("db/btapp/easy_switch_do_not_show", onoff_option);
+                // The vconf key is a do-not-show flag, so it is written with the inverse of
+                // onoff_option.
+                Vconf.SetBool("db/btapp/easy_switch_do_not_show", !onoff_option);
                 NotiLogger.Info($"{BudsEasySwitch} update onoff_option to {onoff_option}");
             }
         }
