@@ -139,8 +139,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
         }
 
         /// <summary>
-        /// Disposes the button and both of its layouts but clears only the button field, so the
-        /// layout fields keep referring to disposed layouts.
+        /// Disposes the button and both of its layouts and clears all three fields.
         /// </summary>
         private void RemoveViewAll()
         {
@@ -151,6 +150,8 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                 viewAllButtonLyt?.UnparentAndDispose();
                 viewAllAreaLayout?.UnparentAndDispose();
                 viewAllButton = null;
+                viewAllButtonLyt = null;
+                viewAllAreaLayout = null;
             }
         }
 
@@ -230,8 +231,8 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                         viewAllButtonLyt.Add(viewAllButton);
                     }
 
-                    // The button layout is added to the area here so a layout kept after
-                    // RemoveViewAll is attached again.
+                    // The button layout is added to the area here so a layout kept after an
+                    // interrupted appear is attached again.
                     viewAllAreaLayout.Add(viewAllButtonLyt);
                     UpdateLayout();
                 }
@@ -420,7 +421,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             NotiLogger.Info($"DEBUG!! reCreate -> {contentLayout.UnitSizeHeight}");
         }
         /// <summary>
-        /// Unlike ReCreateGUI this does not hook the button and focus events on the new GUI.
+        /// Like ReCreateGUI this hooks the button and focus events on the new GUI.
         /// </summary>
         public void RecreatePair()
         {
@@ -428,6 +429,8 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             notificationBannerGUI?.UnparentAndDispose();
             notificationBannerGUI = null;
             notificationBannerGUI = new BannerGUI(notification);
+            notificationBannerGUI.btnContent.ButtonClick += OnBannerButtonClicked;
+            notificationBannerGUI.btnContent.ComponentFocused += OnBannerComponentFocused;
             NotiLogger.Info($"{notificationBannerGUI.UnitSizeWidth} {notificationBannerGUI.UnitSizeHeight}");
             contentLayout.Add(notificationBannerGUI);
             UpdateLayout();
@@ -580,10 +583,14 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                     // info.
                     InstantRemoveBanner = true;
                 }
+                else
+                {
+                    disappearAni.Clear();
+                }
             }
 
             // A plain hide removes the icon and fades and shrinks the whole banner; these targets
-            // add to any already on a reused disappear animation.
+            // add to any already on a disappear animation that is still playing.
             if (IsNewBannerRequestedAfterHidden == false)
             {
                 NotiLogger.Info("hide disappear anim!");
