@@ -229,8 +229,8 @@ namespace Com.Quavilor.TV.NotificationApp.UI
         /// <param name="info">New Notification</param>
         public void AddItem(NotificationInfo info)
         {
-            // The first item after the empty state needs a list. CreateListArea builds one only
-            // when notiList is null.
+            // The first item after the empty state needs a list. CreateListArea builds one,
+            // replacing any list that exists.
             if (notiList == null || Bridge == null)
             {
                 CreateListArea(new List<NotificationInfo>());
@@ -577,8 +577,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
         }
 
         /// <summary>
-        /// If a list already exists, this call only disposes it. A new list is built on the next
-        /// call, which finds notiList null.
+        /// If a list already exists, this call disposes it first and then builds a new list.
         /// </summary>
         private void CreateListArea(List<NotificationInfo> notifications)
         {
@@ -590,8 +589,9 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                 }
                 notiList?.UnparentAndDispose();
                 notiList = null;
+                listAreaLayout?.UnparentAndDispose();
+                listAreaLayout = null;
             }
-            else
             {
                 notiList = new ListV("P_ListV_01")
                 {
@@ -1186,6 +1186,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                     banner.UnparentAndDispose();
                     banner = null;
                     DeInitializeFakeInteraction();
+                    focusedComponentIndex = NotAvailable;
                 }
 
                 private void CreateBanner(NotificationInfo noti)
