@@ -110,8 +110,8 @@ namespace Com.Quavilor.TV.NotificationApp.Video
             try
             {
                 // Prepare and Play both turn cancellation into OperationCanceledException, and it
-                // is swallowed below, so a cancelled or failed prepare ends Start quietly. Other
-                // exceptions still reach the caller.
+                // is swallowed below, so a cancelled or failed prepare ends Start without throwing
+                // (a failed prepare raises ErrorOccured first). Other exceptions still reach the caller.
                 await Prepare(ct);
 
                 await Play(ct);
@@ -189,8 +189,9 @@ namespace Com.Quavilor.TV.NotificationApp.Video
             {
                 var message = $"Prepare Failed. ";
                 NotiLogger.Error(message + e?.ToString());
-                // Every prepare failure is rethrown as a cancellation, so Start logs it as
-                // "canceled" and ErrorOccured is not raised for it.
+                // Every prepare failure is reported through ErrorOccured and then rethrown as a
+                // cancellation, so Start logs it as "canceled" and skips playing.
+                ErrorOccured?.Invoke(message + e?.Message);
                 throw new OperationCanceledException(message, e);
             }
         }
