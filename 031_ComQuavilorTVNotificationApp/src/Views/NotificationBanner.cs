@@ -434,7 +434,10 @@ namespace Com.Quavilor.TV.NotificationApp.Views
                 defaultBtn = 0;
             }
             NotiLogger.Info($"Set focus to button {defaultBtn}");
-            FocusManager.Instance.SetCurrentFocusView(bannerView.btnContents?.Buttons[defaultBtn]);
+            if (bannerView.btnContents?.Buttons == null || bannerView.btnContents.Buttons.Length > 0)
+            {
+                FocusManager.Instance.SetCurrentFocusView(bannerView.btnContents?.Buttons[defaultBtn]);
+            }
 
             NotiLogger.Info("SetUsbSwitch(0)");
             // The USB switch is set to 0 while the banner has focus. OnDestroy sets it back to 1.
