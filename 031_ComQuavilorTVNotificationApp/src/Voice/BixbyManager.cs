@@ -214,7 +214,7 @@ namespace Com.Quavilor.TV.NotificationApp.Voice
                 var jsonResult = new LitJson.JsonData();
                 jsonResult["result_code"] = response.ToString();
 
-                bixby.CompleteExecutionRequestHandler(actionHandlerKey, jsonResult.ToString());
+                bixby.CompleteExecutionRequestHandler(actionHandlerKey, jsonResult.ToJson());
                 NotiLogger.Info(jsonResult.ToJson());
             }
             catch (Exception)
