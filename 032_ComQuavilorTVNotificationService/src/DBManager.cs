@@ -252,6 +252,18 @@ namespace Com.Quavilor.TV.NotificationServiceApp
                         }
                     }
 
+                    // A rebuild that could not create the database leaves no connection, so the
+                    // retry timer takes over.
+                    if (DbConnection == null)
+                    {
+                        retryDBTimer?.Dispose();
+                        retryDBCount = 0;
+                        retryDBTimer = new Timer(new TimerCallback(RetryDBTimerCb));
+                        retryDBTimer.Change(1000, 1000);
+                        ComUtil.LOGI("failed to connect DB, retry...");
+                        return;
+                    }
+
                     //Check Migration version
                     int prev_version = GetUserVersion();
                     ComUtil.LOGI($"old version:{prev_version}, current version:{Version}");
@@ -263,8 +275,16 @@ namespace Com.Quavilor.TV.NotificationServiceApp
                         // The version is written inside the same exclusive transaction as the
                         // migration, so both commit together at UnLockDB.
                         LockDB();
-                        SetUserVersion();
-                        Migration();
+                        try
+                        {
+                            SetUserVersion();
+                            Migration();
+                        }
+                        catch (SqliteException)
+                        {
+                            TryExecuteCmd("ROLLBACK");
+                            throw;
+                        }
                         UnLockDB();
                     }
                 }
