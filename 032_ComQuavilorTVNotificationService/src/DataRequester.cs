@@ -118,6 +118,18 @@ namespace Com.Quavilor.TV.NotificationServiceApp
                 catch (IOException e)
                 {
                     ComUtil.LOGE(e.Message);
+                    try
+                    {
+                        File.Delete(filePath);
+                    }
+                    catch (IOException ex)
+                    {
+                        ComUtil.LOGE(ex.Message);
+                    }
+                    catch (UnauthorizedAccessException ex)
+                    {
+                        ComUtil.LOGE(ex.Message);
+                    }
                 }
                 catch (UnauthorizedAccessException e)
                 {
