@@ -21,10 +21,10 @@ namespace Com.Quavilor.TV.NotificationServiceApp
         public string ThumbnailPath { get; internal set; }
         public string Tag { get; set; }
         /// <summary>
-        /// Throws NullReferenceException while no button has been set, because btnList is null
+        /// Returns zero while no button has been set, because btnList is null
         /// until SetButtonInfo adds one.
         /// </summary>
-        public int ButtonCount { get { return btnList.Count; } }
+        public int ButtonCount { get { return btnList?.Count ?? 0; } }
         public bool AutoRemove { get; internal set; } = true;
         /// <summary>
         /// Hide and delete timeouts both start at 10 and are passed to SetRemoveTime unchanged.
