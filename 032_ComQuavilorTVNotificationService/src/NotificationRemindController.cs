@@ -132,6 +132,11 @@ namespace Com.Quavilor.TV.NotificationServiceApp
                 try
                 {
                     var alarm = AlarmManager.CreateAlarm(delay, notification);
+                    if (prevScheduledAlarmInfo != null)
+                    {
+                        // The earlier alarm is cancelled only once the new one is scheduled.
+                        Cancel(notification.Tag);
+                    }
                     // WriteAlarmInfo is skipped when CreateAlarm throws, so no history exists for
                     // an alarm that was never scheduled.
                     WriteAlarmInfo(alarm, notification);
