@@ -187,8 +187,16 @@ namespace Com.Quavilor.TV.NotificationServiceApp
                 ComUtil.LOGE("service info is null");
                 return null;
             }
-            // Parse errors from ToObject are not caught in this method.
-            JsonData jsData = JsonMapper.ToObject(serviceInfoData);
+            // Parse errors from ToObject are logged and give null.
+            JsonData jsData;
+            try {
+                jsData = JsonMapper.ToObject(serviceInfoData);
+            }
+            catch (JsonException e)
+            {
+                ComUtil.LOGE(e.Message);
+                return null;
+            }
             if (jsData == null)
             {
                 ComUtil.LOGE("jsData is null");
