@@ -175,7 +175,7 @@ namespace Com.Quavilor.TV.NotificationServiceApp
                 IoTWhiteList = ParseWhiteList(serverConfig, "allowed_code_list");
                 IoTRemindableCodes = ParseWhiteList(serverConfig, "remindable_code_list");
             }
-            return true;
+            return IoTWhiteList != null;
         }
 
         /// <summary>
