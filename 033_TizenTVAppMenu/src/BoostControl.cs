@@ -79,6 +79,10 @@ namespace Tizen.TV.App.Menu
                     FSLogger.Error(e.ToString());
                 }
             }
+            else if (forData)
+            {
+                boostInfo.isBoostingForData = true;
+            }
         }
 
         public void StopForData()
