@@ -393,6 +393,7 @@ namespace Tizen.TV.App.Menu
             EraseUtil.DisposeAndEraseLayout(ref MiddleArea);
             EraseUtil.DisposeAndEraseLayout(ref BottomArea);
             EraseUtil.DisposeAndEraseLayout(ref MatLayout);
+            bCalibrationViewShowing = false;
         }
 
         /// <summary>
