@@ -429,7 +429,7 @@ namespace Tizen.TV.App.Menu
         {
             get
             {
-                if (TVModelType == SYSTEM_INFO_TV_MODEL_TYPE_WOC && !WOCFeatureSupport)
+                if (TVModelType == SYSTEM_INFO_TV_MODEL_TYPE_WOC && WOCFeatureSupport)
                 {
                     return true;
                 }
