@@ -113,9 +113,6 @@ namespace Tizen.TV.App.Menu
         {
             try
             {
-                // Removes an existing destination first; File.Delete does not throw when the file
-                // is missing.
-                File.Delete(dest);
                 // Any exception is logged and reported as false rather than passed on.
                 File.Copy(src, dest, true);
 
@@ -233,8 +230,9 @@ namespace Tizen.TV.App.Menu
                 return m_nTimeOutSec * scale;
             }
 
-            // The provider gives seconds and returns the 60000 default if nothing is set, which
-            // the factor of 1000 below would make 60000 seconds.
+            // The provider gives seconds and keeps the passed value if nothing is set, so the
+            // default is first converted to seconds.
+            m_nTimeOutSec = m_nTimeOutSec / 1000;
             Singleton<DataProvider>.GetInstance().GetItemTimeOutSeconds(strMenuID, ref m_nTimeOutSec);
             FSLogger.InfoC("Timeout = %d1", m_nTimeOutSec);
 
