@@ -59,6 +59,7 @@ namespace Tizen.TV.App.Menu
         {
             this.strUIStyle = data.strUIStyle;
             this.strSelectStyle = data.strSelectStyle;
+            this.strDisplayIcon = data.strDisplayIcon;
             this.strDisplayName = data.strDisplayName;
             this.nGroupId = data.nGroupId;
             this.fMinValue = data.fMinValue;
