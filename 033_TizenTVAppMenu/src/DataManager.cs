@@ -656,8 +656,11 @@ namespace Tizen.TV.App.Menu
                 parentTile.HelpData.strDescriptionImage = oriTile?.HelpData?.strDescriptionImage;
             }
 
-            TileList.Remove(oriTile);
-            TileList.Add(parentTile);
+            if (parentTile != null)
+            {
+                TileList.Remove(oriTile);
+                TileList.Add(parentTile);
+            }
 
             List<MenuDataNode> mdList = Singleton.Resolve<DataDBCache>().GetMenuListDataViaParentID(menuID);
             if (mdList == null)
