@@ -55,6 +55,13 @@ namespace Tizen.TV.App.Menu
                     return default(T);
                 }
 
+                // A list has no members that a copier can bind (its indexer cannot be), so it is
+                // copied through its collection constructor into a new list with the same items.
+                if (obj is global::System.Collections.IList && type.IsGenericType)
+                {
+                    return (T)Activator.CreateInstance(type, obj);
+                }
+
                 // 使用反射调用 GenericsDeepCopy<T> 方法
                 methodInfo = typeof(DeepCopyUtil).GetMethod(nameof(GenericsDeepCopy))
                     ?.MakeGenericMethod(type);
@@ -110,12 +117,13 @@ namespace Tizen.TV.App.Menu
                 MemberExpression propertyExpression = Expression.Property(param, propertyInfo);
                 Expression value = propertyExpression;
 
-                // Members of a class type other than string go through GenericsDeepCopy, called on
-                // the member expression node itself.
+                // Members of a class type other than string go through DeepCopy, called at copy time
+                // on the member value.
                 if (propertyInfo.PropertyType.IsClass && propertyInfo.PropertyType != typeof(string))
                 {
                     // 递归深拷贝属性值
-                    value = GenericsDeepCopy<Expression>(propertyExpression);
+                    value = Expression.Call(typeof(DeepCopyUtil).GetMethod(nameof(DeepCopy)).MakeGenericMethod(propertyInfo.PropertyType),
+                        Expression.Convert(propertyExpression, typeof(object)));
                 }
                 // Binding needs a public setter, which is why the property filter keeps only
                 // properties with CanRead and CanWrite.
@@ -133,7 +141,8 @@ namespace Tizen.TV.App.Menu
 
                 if (fieldInfo.FieldType.IsClass && fieldInfo.FieldType != typeof(string))
                 {
-                    value = GenericsDeepCopy<MemberExpression>(fieldExpression);
+                    value = Expression.Call(typeof(DeepCopyUtil).GetMethod(nameof(DeepCopy)).MakeGenericMethod(fieldInfo.FieldType),
+                        Expression.Convert(fieldExpression, typeof(object)));
                 }
 
                 MemberBinding fieldBinding = Expression.Bind(fieldInfo, value);
