@@ -235,6 +235,7 @@ namespace Tizen.TV.App.Menu
                     {
                         moreButton.Hide();
                     }
+                    menuItemList.UpFocusableView = null;
                     TopFocusableView = menuItemList;
                 }
                 menuItemList.UpdateLayout();
