@@ -75,6 +75,7 @@ namespace Tizen.TV.App.Menu
             popup.KeyEvent -= Popup_KeyEvent;
             popup.ButtonEvent -= Popup_ButtonEvent;
             pinLine.PinInputEvent -= PinLine_PinInputEvent;
+            StopDelayTimer();
             retryFlag = false;
             EraseUtil.DisposeAndEraseComponent(ref pinLine);
             EraseUtil.DisposeAndEraseLayout(ref customLayout);
