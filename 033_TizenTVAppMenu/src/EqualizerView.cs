@@ -467,8 +467,8 @@ namespace Tizen.TV.App.Menu
 
         /// <summary>
         /// Speech gate with two one-shot flags, checked in this order. After a confirmed reset,
-        /// isResetView swallows exactly one request and is then cleared. The first request after
-        /// that (or at startup) is replaced by a full screen summary, and isFirstView is cleared.
+        /// isResetView swallows exactly one request and is then cleared. The first slider request
+        /// after that (or at startup) is replaced by a full screen summary, and isFirstView is cleared.
         /// Every later call speaks the given text as is.
         /// </summary>
         private void playTTS(string tts)
@@ -480,8 +480,8 @@ namespace Tizen.TV.App.Menu
             }
             // The opening summary reads sliderValue at onFocusIndex, so it expects sliderValue to
             // hold at least onFocusIndex + 1 entries. If the first speech comes from the reset
-            // button, onFocusIndex is 8, which is past the seven bands.
-            if (isFirstView == true)
+            // button, onFocusIndex is 8, which is past the seven bands, so the summary waits.
+            if (isFirstView == true && onFocusIndex < sliderCount)
             {
                 TTSWrapper tts2 = TTSWrapper.Instance;
                 tts2.Play(
