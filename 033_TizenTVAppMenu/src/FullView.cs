@@ -713,6 +713,14 @@ namespace Tizen.TV.App.Menu
             }
             else if (GUIConfig.SupportAnimation && (animation == false))
             {
+                if (switchFromMenuPage)
+                {
+                    Singleton<SettingViewPluginPageManager>.GetInstance().Hide(SwitchAniOldPage);
+                }
+                if (destroyOld && SwitchAniOldPage != null)
+                {
+                    Singleton<SettingViewPluginPageManager>.GetInstance().Destroy(SwitchAniOldPage);
+                }
                 MenuViewBase view0 = SwitchAniNewPage.MainView as MenuViewBase;
                 if (view0 != null)
                 {
