@@ -313,11 +313,12 @@ namespace Tizen.TV.App.Menu
 
         /// <summary>
         /// Hides the base Dispose so that child components and layouts are released through
-        /// EraseUtil. The flashing timer is not stopped here.
+        /// EraseUtil. The flashing timer is stopped first.
         /// </summary>
         public new void Dispose()
         {
             FSLogger.Info("Dispose");
+            StopPlayTimer();
 
             // RIS Layout
             EraseUtil.DisposeAndEraseComponent(ref innerLine);
@@ -418,6 +419,7 @@ namespace Tizen.TV.App.Menu
 
             CaptionLayout.Hide();
             isCaptionHide = true;
+            captionText.Cutout = false;
 
             // Stops any flashing from the previous item. The timer is started again by
             // UpdateRISPreview or ShowMovingPositioner.
@@ -626,12 +628,9 @@ namespace Tizen.TV.App.Menu
                 else if (menuId == "font-opacity")
                 {
                     captionText.ThemeColor["TextColor"].ColorChip = CommonData.captionFontColor[captionMenuData.FontColor, intIndex];
-                    // The raw itemIndex is compared here, before the opacity mapping. Cutout is
-                    // only set in this method and never cleared.
-                    if (itemIndex == "1")
-                    {
-                        captionText.Cutout = true;
-                    }
+                    // The raw itemIndex is compared here, before the opacity mapping. Cutout
+                    // follows the focused option and is cleared again in BindData.
+                    captionText.Cutout = itemIndex == "1";
                     // A flashing choice starts blinking on the next timer tick. Choosing any other
                     // value stops the blink only for that part.
                     textFlashing = intIndex == 1;
