@@ -67,6 +67,7 @@ namespace Tizen.TV.App.Menu
             // token source is created for this one.
             StopPreviousLanguageTask();
             languageTaskCTS = new CancellationTokenSource();
+            var cancelToken = languageTaskCTS.Token;
             // Re-arms StopPreviousLanguageTask so the next call cancels this task's token rather
             // than treating it as already stopped.
             languageStop = false;
@@ -84,7 +85,7 @@ namespace Tizen.TV.App.Menu
 
                     // Ready is set and the loading screen hidden only when this pass runs to the
                     // end; a cancelled pass returns false and leaves both untouched.
-                    var ret = UpdateLanguageInDBCache(languageTaskCTS.Token, updatedList);
+                    var ret = UpdateLanguageInDBCache(cancelToken, updatedList);
                     if (ret == true)
                     {
                         StateMachine.LanguageStatus.Ready = true;
