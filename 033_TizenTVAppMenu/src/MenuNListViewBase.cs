@@ -495,9 +495,9 @@ internal class MenuNListViewBase : MenuViewBase, IMenuServiceHandler
 
     private void NotifyBridgeInsertGroup(int groupIndex)
     {
-        // When a group is inserted at the focused group's index, the focused row moves down one
-        // group. Focus is reapplied there afterwards so it stays on the same item.
-        int focusedGroupIndex = (groupIndex == currentFocusGroupIndex) ? (currentFocusGroupIndex + 1) : -1;
+        // When a group is inserted at or before the focused group's index, the focused row moves
+        // down one group. Focus is reapplied there afterwards so it stays on the same item.
+        int focusedGroupIndex = (groupIndex <= currentFocusGroupIndex) ? (currentFocusGroupIndex + 1) : -1;
         int focusedItemIndex = currentFocusItemIndex;
 
         menuItemBridge.InsertGroup(groupIndex, viewModel.GetDataList()[groupIndex].ToList());
