@@ -38,8 +38,8 @@ namespace Tizen.TV.App.Menu
         /// </summary>
         public override bool Equals(object obj)
         {
-            // Requires PreviousIconUIJson on this object to be non-null and equal; if it is null
-            // the pages never compare equal, not even to themselves. supportTopArea is not
+            // Requires PreviousIconUIJson to be equal on both objects; two null values count as
+            // equal. supportTopArea is not
             // compared.
             if (obj is MenuPageUIJsonBase param)
             {
@@ -49,7 +49,7 @@ namespace Tizen.TV.App.Menu
                     {
                         if (this?.PreviousIconEnable == param?.PreviousIconEnable)
                         {
-                            if (this.PreviousIconUIJson?.Equals(param?.PreviousIconUIJson) == true)
+                            if (object.Equals(this.PreviousIconUIJson, param?.PreviousIconUIJson))
                             {
                                 return true;
                             }
@@ -133,9 +133,9 @@ namespace Tizen.TV.App.Menu
         {
             if (obj is SearchPageUIJson param)
             {
-                // Calls Equals on SearchInputFieldUIJson directly, so a null value on this object
-                // throws instead of returning false.
-                if (base.Equals(obj) && this.SearchInputFieldUIJson.Equals(param.SearchInputFieldUIJson))
+                // Compares SearchInputFieldUIJson so that a null value on either side does not
+                // throw; two null values count as equal.
+                if (base.Equals(obj) && object.Equals(this.SearchInputFieldUIJson, param.SearchInputFieldUIJson))
                 {
                     return true;
                 }
