@@ -72,9 +72,8 @@ namespace Tizen.TV.App.Menu
             }
 
             // Handlers are notified in registration order. A handler that registers or unregisters
-            // for the same command during OnCommand changes the list while it is being enumerated,
-            // which throws.
-            foreach (IMenuServiceHandler handler in handlerMaps[command])
+            // for the same command during OnCommand changes the list, so a copy of it is enumerated.
+            foreach (IMenuServiceHandler handler in new List<IMenuServiceHandler>(handlerMaps[command]))
             {
                 FSLogger.Info($"Notify [{handler.GetType().Name}] {command.ToString()}");
                 handler.OnCommand(command, values);
