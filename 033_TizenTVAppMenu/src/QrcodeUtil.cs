@@ -116,6 +116,7 @@ namespace Tizen.TV.App.Menu
             {
                 imagePath = $"/tmp/qrcode.png";
                 FSLogger.Info("QRcode path: " + imagePath + "  ==========");
+                File.Delete(imagePath);
                 int version = 5;
                 // this must be less than 21 because this is limit.
                 while (!File.Exists(imagePath) && version <= 20)
@@ -123,6 +124,7 @@ namespace Tizen.TV.App.Menu
                     var gQRConfig = new QrConfiguration(QrMode.Byte, ErrorCorrectionLevel.Low, version);
                     var gImageConfig = new BarcodeImageConfiguration(408, 408, imagePath, ImageType.Png);
                     BarcodeGenerator.GenerateImage(url, gQRConfig, gImageConfig);
+                    version++;
 
                 }
 
