@@ -447,6 +447,7 @@ namespace Tizen.TV.Service.MyContents
                 {
                     MCLogger.E($"eItemUHDVideo type item: [{jsonItem}]");
                     bool playAvailable = MCUtility.GetInstance().intTryParse(jsonItem["PLAYED_COUNT"].ToString()) >= 0;
+                    data.Available = playAvailable;
                     MCLogger.E($"eItemUHDVideo data.IsPlayAvailable = [{playAvailable}]");
                 }
             }
