@@ -330,6 +330,7 @@ namespace Tizen.TV.Service.MyContents
             // Clearing the deactivated view stops SAF from moving focus back to it when this view
             // routes back.
             SAFFocusMgr.GetInstance().DeactiveFocusedView = (Tizen.TV.FLUX.FluxView)null;
+            detachVisibilityHandler();
             MCRouter.GetInstance().Back();
         }
 
@@ -338,7 +339,17 @@ namespace Tizen.TV.Service.MyContents
         public void RotateChanged(object o)
         {
             MCLogger.E("Rotate destroy list!");
+            detachVisibilityHandler();
             MCRouter.GetInstance().Back();
+        }
+
+        private void detachVisibilityHandler()
+        {
+            ListOption listOption = MCGlobal.GetInstance().MainViewInstance.GetFootView()?.GetSortButton()?.GetListOption();
+            if (listOption != null)
+            {
+                listOption.VisibilityChanged -= OptList_VisibilityChanged;
+            }
         }
     }
 }
