@@ -752,7 +752,10 @@ namespace Tizen.TV.Service.MyContents
                 MCLogger.E("Dit not terminate progress, update device list");
                 MCDeviceProvider.GetInstance().GetAllDevice();
             }
-            baseBgLayout.KeyEvent -= onKeyPressedEvent;
+            if (baseBgLayout != null)
+            {
+                baseBgLayout.KeyEvent -= onKeyPressedEvent;
+            }
             base.DestroyView();
             MCLogger.E("end");
         }
