@@ -677,7 +677,10 @@ namespace Tizen.TV.Service.MyContents
                 EventMediator.Trigger("Refresh", null);
             }
             stopfiveSecondsTimer();
-            baseBgLayout.KeyEvent -= onKeyPressedEvent;
+            if (baseBgLayout != null)
+            {
+                baseBgLayout.KeyEvent -= onKeyPressedEvent;
+            }
 
             MCUtility.GetInstance().ComponentDispose(firstProgressBar);
             MCUtility.GetInstance().ComponentDispose(secondprogressBar);
