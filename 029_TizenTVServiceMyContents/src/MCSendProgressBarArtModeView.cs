@@ -689,7 +689,10 @@ namespace Tizen.TV.Service.MyContents
             // The timer is stopped before the bars are disposed, because the tick handler reads
             // fstPrgBar.
             stopfiveScdsTimer();
-            baseBgLayout.KeyEvent -= onKeyPressedEvent;
+            if (baseBgLayout != null)
+            {
+                baseBgLayout.KeyEvent -= onKeyPressedEvent;
+            }
             MCUtility.GetInstance().ComponentDispose(fstPrgBar);
             MCUtility.GetInstance().ComponentDispose(scdPrgBar);
             // This mirrors the subscriptions made in the constructor, so handlers do not outlive
