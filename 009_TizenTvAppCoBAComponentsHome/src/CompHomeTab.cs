@@ -26,7 +26,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // the SDK emulator.
             if (valueStr == "false" || FSSystemProperty.IsSdkEmulator)
             {
-                var componentList = AppListManager.GetInstance().Components();
+                var componentList = AppListManager.GetInstance().Components() ?? new List<string>();
                 foreach (var componentId in componentList)
                 {
                     Component.SeperateComponentID(componentId, out var compType, out var id);
