@@ -120,5 +120,32 @@ namespace HomeComponents.Tests
             Assert.NotNull(sent);
             Assert.Equal("1", sent.ExtraData.Get<string>("contentbrowser"));
         }
+
+        [Fact]
+        public void LauncherListMove_ToAnIndexPastTheEnd_KeepsEveryTile()
+        {
+            var list = new LauncherList(Path.Combine(Path.GetTempPath(), "launcher-move-" + Environment.ProcessId));
+            list.SetLauncher(new[] { "A", "B", "C" });
+
+            list.Move(0, 2);
+            Assert.Equal(new[] { "B", "C", "A" }, list.Components());
+
+            list.Move(0, 3);
+            Assert.Equal(new[] { "B", "C", "A" }, list.Components());
+        }
+
+        [Fact]
+        public void LauncherListRemoveCache_RightAfterAChange_LeavesTheCacheFileDeleted()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "launcher-remove-" + Environment.ProcessId);
+            var list = new LauncherList(path);
+            // The change queues the cache's save on the main loop (smarthub_reset_state is 1, not resetting).
+            list.SetLauncher(new[] { "A", "B" });
+
+            list.RemoveCache(path);
+            HostLoop.RunPending();
+
+            Assert.False(File.Exists(path + ".1") || File.Exists(path + ".2"));
+        }
     }
 }
