@@ -73,5 +73,19 @@ namespace HomeComponents.Tests
             Assert.Equal(Tizen.TV.ContextAware.ContextAwareSrcType.SRC_EXT_INPUT, srcType);
             Assert.Equal(Tizen.TV.ContextAware.ContextAwareSrcExtType.SRC_EXT_INPUT_HDMI3, extType);
         }
+
+        [Fact]
+        public void SourceValueTvKeyWithNothingAfterIt_IsATvKeySourceWithoutAKeyId()
+        {
+            var param = new LiveTVParameter();
+            LiveTVParameter.ResolveSourceValue("TVKEY_abc", ref param);
+            Assert.Equal("abc", param.TVKeyID);
+
+            param = new LiveTVParameter();
+            LiveTVParameter.ResolveSourceValue("TVKEY", ref param);
+
+            Assert.Equal(ParamSource.TVKey, param.Source);
+            Assert.Null(param.TVKeyID);
+        }
     }
 }
