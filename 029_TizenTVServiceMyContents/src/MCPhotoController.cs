@@ -250,9 +250,9 @@ namespace Tizen.TV.Service.MyContents
                     if (MCCommonFunction.IsSmartViewDevice(MCLaunchParamters.GetInstance().DeviceType))
                     {
                         // Takes the second entry when there are two or more. A null or empty list
-                        // throws and is caught, which cancels the launch.
+                        // leaves the folder id set above.
                         List<string> meidaidPathQueue = contentViewModel?.getSmartView2ndFolderId();
-                        string folderKey = (meidaidPathQueue.Count > 1) ? meidaidPathQueue[1] : meidaidPathQueue[0];
+                        string folderKey = (meidaidPathQueue == null || meidaidPathQueue.Count == 0) ? null : ((meidaidPathQueue.Count > 1) ? meidaidPathQueue[1] : meidaidPathQueue[0]);
                         MCLogger.E("Play smart view item folderId: [folderid]");
                         if (!string.IsNullOrEmpty(folderKey))
                         {
