@@ -323,11 +323,10 @@ namespace Tizen.TV.Service.MyContents
             else if(MCCommonFunction.IsSmartViewDevice(MCLaunchParamters.GetInstance().DeviceType))
             {
                 List<String> folderids = contentViewModel.getSmartView2ndFolderId();
-                // The second folder id is used when there is one. The list must not be empty, or
-                // the read of element 0 throws.
+                // The second folder id is used when there is one. An empty list sets no folder id.
                 if(folderids.Count > 1){
                     showImgParam["folder_id"] = folderids[1];
-                }else{
+                }else if(folderids.Count > 0){
                     showImgParam["folder_id"] = folderids[0];
                 }
                 MCLogger.E("Play smart view music folderId:" + showImgParam["folder_id"]);
