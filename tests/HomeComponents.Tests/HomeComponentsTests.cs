@@ -105,6 +105,21 @@ namespace HomeComponents.Tests
         }
 
         [Fact]
+        public void CategoryTile_WithoutExtension_TakesNewPreviewData()
+        {
+            PreviewManager pm = PreviewManager.GetInstance();
+            pm.Set("noext", "{\"title\":\"Old\"}", false);
+            var tile = (CompDHCategoryTile)CompDHCategoryTile.Alloc(null, "noext");
+            tile.Run();
+            pm.Set("noext", "{\"title\":\"New\"}", false);
+
+            tile.CurrentElement.Update();
+
+            Assert.Contains("\"New\"", tile.CurrentElement.UIJson);
+            Assert.Contains("\"is_lock\":false", tile.CurrentElement.UIJson);
+        }
+
+        [Fact]
         public void TerraBottomUp_LaunchesTheHomeAtTheContentBrowser()
         {
             var item = (CompTerraBottomItem)CompTerraBottomItem.Alloc(null, "UP");

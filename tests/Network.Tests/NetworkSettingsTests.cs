@@ -70,6 +70,15 @@ namespace Network.Tests
         }
 
         [Fact]
+        public void WiredIPv6ConfigCarriesItsAddress()
+        {
+            INetworkConfig wired6 = CsNetLibSettings.GetNetworkConfigPtr(NetworkType.NETWORK_TYPE_WIREDIPV6);
+            wired6.GetNetworkConfigInfo(out NetworkConfigInfo v6);
+            Assert.Equal("2001:db8::10", v6.strIP);
+            Assert.Equal("fe80::1", v6.strGateway);
+        }
+
+        [Fact]
         public void CellularStatusFollowsTheLink()
         {
             CsCellularNetSettings.ConnectCellular();
