@@ -97,9 +97,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 		private int GetCurrentColorToneIndex()
 		{
 			ColorToneMode currentColorToneMode = CurrentColorTone();
-			// FirstOrDefault on KeyValuePair pairs yields a default pair, not null, so a missing
-			// mode comes back as key 0 rather than INVALID_INDEX.
-			KeyValuePair<int, ColorToneMode>? findData = colorToneData.Where(p => p.Value == currentColorToneMode)?.FirstOrDefault();
+			KeyValuePair<int, ColorToneMode>? findData = colorToneData.Where(p => p.Value == currentColorToneMode).Select(p => (KeyValuePair<int, ColorToneMode>?)p).FirstOrDefault();
 
 			if (findData == null)
 			{
