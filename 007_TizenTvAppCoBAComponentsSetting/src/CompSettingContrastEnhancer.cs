@@ -117,10 +117,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private int GetCurrentContrastEnhancerIndex()
         {
             var mode = CurrentContrastEnhancer();
-            // FirstOrDefault on a dictionary returns a pair with key 0 and mode Off when nothing
-            // matches, not INVALID. A missing mode therefore yields index 0 instead of
-            // INVALID_INDEX.
-            var enhancerData = contrastEnhancerData.Where(p => p.Value == mode).FirstOrDefault();
+            var enhancerData = contrastEnhancerData.Where(p => p.Value == mode).DefaultIfEmpty(new KeyValuePair<int, ContrastEnhancerMode>(INVALID_INDEX, ContrastEnhancerMode.INVALID)).First();
             if (enhancerData.Value == ContrastEnhancerMode.INVALID)
             {
                 FSLogger.DebugC("Fail to find data");
