@@ -102,11 +102,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting {
 
         private int GetCurrentAutoMotionIndex() {
             AutoMotionMode currentAutoMotionMode = CurrentAutoMotion();
-            var pairFound = autoMotionData.Where(p => p.Value == currentAutoMotionMode).FirstOrDefault();
+            var pairFound = autoMotionData.Where(p => p.Value == currentAutoMotionMode).DefaultIfEmpty(new KeyValuePair<int, AutoMotionMode>(INVALID_INDEX, AutoMotionMode.INVALID)).First();
 
-            // FirstOrDefault on a KeyValuePair yields the default pair (Key 0, Value Off) when
-            // nothing matches, so this lookup reports Off at index 0 for any mode absent from
-            // autoMotionData.
             if (pairFound.Value == AutoMotionMode.INVALID) {
                 FSLogger.DebugC("Fail to find", (long)9999999, (long)9999999, (long)9999999, (long)9999999, (long)9999999, (string)null, (string)null, (string)null, (string)null, (string)null, (double)9999999, (double)9999999, (double)9999999, (double)9999999, (double)9999999, "GetCurrentAutoMotionIndex", "/home/abuild/rpmbuild/BUILD/com.quavilor.tv.coba.setting-1.0.3/CompSetting/CompSetting/AutoMotion/CompSettingAutoMotion.cs", 98);
                 return INVALID_INDEX;
