@@ -297,6 +297,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting {
             FSLogger.DebugC("timerInProgress:%s1",
                     (long)9999999, (long)9999999, (long)9999999, (long)9999999, (long)9999999, (timerInProgress ? "T" : "F"), (string)null, (string)null, (string)null, (string)null, (double)9999999, (double)9999999, (double)9999999, (double)9999999, (double)9999999, "UpdateCurrentElement", "/home/abuild/rpmbuild/BUILD/com.quavilor.tv.coba.setting-1.0.3/CompSetting/CompSetting/AutoMotion/CompSettingAutoMotion.cs", 273);
 
+            // Without a timer there is no debounce window, so refresh at once.
+            if (updateTimer == null) {
+                UpdateAsync();
+                return;
+            }
+
             // Throttle: an event that comes while the window is open only flags a pending update
             // and restarts the timer, so a burst collapses into one trailing refresh. Example with
             // a delay of 800 and events at 0, 300 and 600: refresh at once at 0, timer restarted
@@ -308,8 +314,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting {
                 return;
             }
 
-            // The first event in a quiet period refreshes at once and opens the window. This
-            // relies on updateTimer having been created in Run.
+            // The first event in a quiet period refreshes at once and opens the window.
             updateTimer.Start("UpdateCurrentElement", "/home/abuild/rpmbuild/BUILD/com.quavilor.tv.coba.setting-1.0.3/CompSetting/CompSetting/AutoMotion/CompSettingAutoMotion.cs", 282);
             timerInProgress = true;
 
