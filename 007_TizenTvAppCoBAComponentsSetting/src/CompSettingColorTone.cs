@@ -47,8 +47,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 			// create timer
 			try
 			{
-				// If creation fails, updateTimer stays null and UpdateCurrentElement will throw on
-				// its first use.
+				// If creation fails, updateTimer stays null and UpdateCurrentElement refreshes at
+				// once, without the window.
 				updateTimer = BPIFactory.GetInstance().GetLibrary().GetTimer(TIMER_UPDATE_DELAY);
 				updateTimer.SetHandler(this);
 			}
@@ -318,6 +318,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 				return;
 			FSLogger.DebugC("timerInProgress:%s1", s1: (timerInProgress) ? "T" : "F");
 
+			// Without a timer there is no debounce window, so refresh at once.
+			if (updateTimer == null)
+			{
+				UpdateAsync();
+				return;
+			}
 			// While the timer runs, a new trigger only marks a pending refresh and restarts the
 			// 800 ms window, so a burst of signals causes one rebuild when the timer fires.
 			if (timerInProgress)
