@@ -72,7 +72,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             try
             {
                 // If the timer cannot be created, updateTimer stays null and UpdateCurrentElement
-                // would throw on its first call.
+                // refreshes at once, without the window.
                 updateTimer = BPIFactory.GetInstance().GetLibrary().GetTimer(TIMER_UPDATE_DELAY);
                 updateTimer.SetHandler(this);
             }
@@ -286,6 +286,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 return;
             }
             FSLogger.DebugC("timerInProgress:%s1", timerInProgress == true ? "T" : "F");
+            // Without a timer there is no debounce window, so refresh at once.
+            if (updateTimer == null)
+            {
+                UpdateAsync();
+                return;
+            }
             // The first change rebuilds at once and starts the window. Later changes inside the
             // window restart it and set updateRequested, so one rebuild runs in OnTimer.
             if (timerInProgress == true)
