@@ -294,14 +294,18 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             }
 
             FSLogger.DebugC($"timerInProgress:{(timerInProgress ? "T" : "F")}");
+            // Without a timer there is no debounce window, so refresh at once.
+            if (updateTimer == null)
+            {
+                UpdateAsync();
+                return;
+            }
             // Coalescing: the first request updates at once and starts the timer. Later requests
             // inside the window only set updateRequested and restart the timer, so a burst of
             // events yields one immediate update plus one trailing update when the timer fires.
             if (timerInProgress)
             {
                 updateRequested = true;
-                // updateTimer is null if creating it in Run threw, so this and the Start calls
-                // below depend on Run having succeeded.
                 updateTimer.Stop(true);
                 updateTimer.Start();  // once update request is received, timer is reset.
             }
