@@ -23,8 +23,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             FSLogger.DebugC("CompSettingPictureSetup");
 
-            // If the timer cannot be created, updateTimer stays null and every later refresh
-            // through UpdateAllElements fails on it, so the menu still builds but never refreshes.
+            // If the timer cannot be created, updateTimer stays null and UpdateAllElements
+            // refreshes at once, without the window.
             try
             {
                 updateTimer = BPIFactory.GetInstance().GetLibrary().GetTimer(TIMER_UPDATE_DELAY);
@@ -139,6 +139,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
             FSLogger.DebugC("timerInProgress:%s1", timerInProgress ? "T" : "F");
 
+            // Without a timer there is no debounce window, so refresh at once.
+            if (updateTimer == null)
+            {
+                UpdateAllElementsAsync();
+                return;
+            }
             // While a refresh window is open, a new request only marks a pending refresh and
             // restarts the timer, so a burst of changes within 800 ms ends in one trailing refresh
             // after the last change instead of one per change.
