@@ -220,14 +220,18 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 return;
             }
             FSLogger.DebugC("timerInProgress:%s1", timerInProgress ? "T" : "F");
+            // Without a timer there is no debounce window, so refresh at once.
+            if (updateTimer == null)
+            {
+                UpdateAsync();
+                return;
+            }
             // Debounce: while the timer runs, further change events only restart the delay and
             // mark a pending rebuild, so a burst of events causes one rebuild now and one when the
             // timer fires.
             if (timerInProgress)
             {
                 updateRequested = true;
-                // updateTimer is null if Run failed to create it, and these calls would then
-                // throw.
                 updateTimer.Stop(true);
                 updateTimer.Start();
             }
