@@ -75,8 +75,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
             try
             {
-                // If creation fails updateTimer stays null and UpdateCurrentElement would
-                // dereference it; the failure is only logged.
+                // If creation fails updateTimer stays null and UpdateCurrentElement refreshes at
+                // once; the failure is only logged.
                 updateTimer = BPIFactory.GetInstance().GetLibrary().GetTimer(TIMER_UPDATE_DELAY);
                 updateTimer.SetHandler(this);
             }
@@ -217,6 +217,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             }
 
             FSLogger.DebugC("timerInProgress:%s1", timerInProgress ? "T" : "F");
+            // Without a timer there is no debounce window, so refresh at once.
+            if (updateTimer == null)
+            {
+                UpdateAsync();
+                return;
+            }
             // The first event updates at once and starts the window; events inside it only mark a
             // pending update and restart the timer, so one trailing update runs after the last
             // event goes quiet for 800 ms.
