@@ -453,6 +453,15 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 return;
             }
             FSLogger.DebugC($"timerInProgress:{(timerInProgress ? "T" : "F")}");
+            // Without a timer there is no debounce window, so refresh at once.
+            if (updateTimer == null)
+            {
+                lock (autoLock)
+                {
+                    UpdateAllElementsAsync();
+                }
+                return;
+            }
             // While a rebuild window is open, the timer is restarted and the request is flagged. A
             // burst of events therefore produces one extra rebuild in OnTimer, run after the last
             // event.
