@@ -15,6 +15,8 @@ using Xunit;
 using CompSettingAcceleratorBase = qs::Tizen.Tv.App.CoBA.Components.Setting.CompSettingAcceleratorBase;
 using CompSettingSoundOutputLayerCache = qs::Tizen.Tv.App.CoBA.Components.Setting.CompSettingSoundOutputLayerCache;
 using ResourceSleepTimer = eden::Tizen.Tv.App.CoBA.Components.Setting.ResourceSleepTimer;
+using SubtitleData = qs::Tizen.Tv.App.CoBA.Components.Setting.SubtitleData;
+using SubtitleUpdater = qs::Tizen.Tv.App.CoBA.Components.Setting.SubtitleUpdater;
 
 namespace Settings.Tests
 {
@@ -228,6 +230,19 @@ namespace Settings.Tests
             Avocd.AvocGetSoundMode(out LibavocEnum.AvocAudioSoundModee mode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_DB_VALUE);
             Assert.Equal(5, (int)mode);
             Assert.Equal("Amplify", (string)Shown(tile)["subtitle"]);
+        }
+
+        [Fact]
+        public void TwoSubtitleTracksOfOneLanguageAndModeAreBothListed()
+        {
+            SubtitleUpdater.ClearData();
+            SubtitleUpdater.AddData(new SubtitleData { index = 0, subtitleName = "English", subtitleMode = 1 });
+            SubtitleUpdater.AddData(new SubtitleData { index = 1, subtitleName = "English", subtitleMode = 1 });
+
+            var tracks = SubtitleUpdater.GetSubtitleDataList();
+            Assert.Equal(new[] { 0, 1 }, tracks.Select(t => t.index).OrderBy(i => i));
+            Assert.Equal(2, tracks.Select(t => t.instanceId).Distinct().Count());
+            SubtitleUpdater.ClearData();
         }
 
         [Fact]
