@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -270,6 +271,68 @@ namespace Menu.Tests
             string lastTree = output.Substring(output.LastIndexOf("Window \"", StringComparison.Ordinal));
             Assert.DoesNotContain("SubMenu", lastTree);
             Assert.Contains("TextTileSingleLine \"Item0-0\" [focused]", lastTree);
+        }
+
+        [Fact]
+        public void CopiedCheckBoxTileKeepsItsItemsInAListOfItsOwn()
+        {
+            // The tile view model's copy (a search result or shortcut list entry) deep-copies its UI data.
+            var items = new List<(string, string, string, bool, bool)> { ("mon", "Monday", "1", true, true), ("tue", "Tuesday", "0", true, true) };
+            var model = new NSTileViewModel { MenuID = "offtimer-week", UIJson = new CheckBoxTileUIJson { Title = "Repeat", itemList = items } };
+
+            var copy = new NSTileViewModel(model);
+
+            var copied = Assert.IsType<CheckBoxTileUIJson>(copy.UIJson);
+            Assert.Equal("Repeat", copied.Title);
+            Assert.Equal(items, copied.itemList);
+            Assert.NotSame(items, copied.itemList);
+        }
+
+        [Fact]
+        public void FailedFileCopyLeavesTheExistingDestinationAsItWas()
+        {
+            string dir = Directory.CreateTempSubdirectory("menu-copy").FullName;
+            string dest = Path.Combine(dir, "dest.json");
+            File.WriteAllText(dest, "kept");
+
+            Assert.False(FileUtil.CopyFile(Path.Combine(dir, "missing.json"), dest));
+            Assert.Equal("kept", File.ReadAllText(dest));
+        }
+
+        [Fact]
+        public void SecondQrCodeImageCarriesTheNewUrl()
+        {
+            // Each QR request makes a new PIN, so the image written on the second request must carry the second URL.
+            string first = Guid.NewGuid().ToString("N"), second = Guid.NewGuid().ToString("N");
+            QrcodeUtil.CreateQRCodeImage("https://qr.example/?pn=" + first);
+            string path = QrcodeUtil.CreateQRCodeImage("https://qr.example/?pn=" + second);
+
+            Assert.Contains("pn=" + second, File.ReadAllText(path));
+        }
+
+        private sealed class OneShotHandler : IMenuServiceHandler
+        {
+            public int Calls;
+
+            public void OnCommand(MenuServiceCommand command, Dictionary<string, object> values)
+            {
+                Calls++;
+                Singleton<MenuServiceUtil>.GetInstance().UnRegisterService(command, this);
+            }
+        }
+
+        [Fact]
+        public void HandlerLeavingDuringItsCommandDoesNotStopTheOthersBeingNotified()
+        {
+            var first = new OneShotHandler();
+            var second = new OneShotHandler();
+            Singleton<MenuServiceUtil>.GetInstance().RegisterService(MenuServiceCommand.MenuGuideOn, first);
+            Singleton<MenuServiceUtil>.GetInstance().RegisterService(MenuServiceCommand.MenuGuideOn, second);
+
+            Singleton<MenuServiceUtil>.GetInstance().InvokeService(MenuServiceCommand.MenuGuideOn);
+
+            Assert.Equal(1, first.Calls);
+            Assert.Equal(1, second.Calls);
         }
     }
 }
