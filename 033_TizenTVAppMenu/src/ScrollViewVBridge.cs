@@ -230,6 +230,7 @@ namespace Tizen.TV.App.Menu
                 if(groupIndex == mDatas.Count)
                 {
                     mDatas.Add(new List<NSTileViewModel>());
+                    NotifyGroupInserted(groupIndex, 1);
                 }
                 else
                 {
