@@ -135,7 +135,7 @@ namespace Tizen.TV.Service.CoBA2.Core
 
                 PreviewManager pm = new PreviewManager();
                 List<string> removeList = new List<string>();
-                List<string> AppListManagerComponents = AppListManager.GetInstance().Components();
+                List<string> AppListManagerComponents = AppListManager.GetInstance().Components() ?? new List<string>();
 
                 foreach (string id in AppListManagerComponents)
                 {
@@ -215,7 +215,7 @@ namespace Tizen.TV.Service.CoBA2.Core
 
                     // The component list is read again on every pass because earlier moves and
                     // inserts change the indices.
-                    List<string> Components = AppListManager.GetInstance().Components();
+                    List<string> Components = AppListManager.GetInstance().Components() ?? new List<string>();
                     bool exist = Components.Contains(id);
                     if (exist)
                     {
