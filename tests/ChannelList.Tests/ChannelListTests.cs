@@ -83,6 +83,19 @@ namespace ChannelList.Tests
         }
 
         [Fact]
+        public void TheAntennaRowComesBackAfterALayoutWithoutIt()
+        {
+            // A source without antenna removes the row; a later source with antenna and sort shows it again.
+            var (app, _) = Start();
+            var layout = ChannelListApp.LayoutManager.MainLayout;
+            layout.SetAntennaLayout(AntennaLayoutVariant.None);
+            Assert.Null(layout.AntennaButton);
+            layout.SetAntennaLayout(AntennaLayoutVariant.AntennaAndSort);
+            Assert.True(layout.AntennaButton.IsOnWindow);
+            app.Dispose();
+        }
+
+        [Fact]
         public void TheGenreOptionListIsAnnouncedByItsTitle()
         {
             // The text the option list speaks before its first item when a genre list opens (the categories ask the
