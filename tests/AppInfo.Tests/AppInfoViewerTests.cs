@@ -67,6 +67,19 @@ namespace AppInfo.Tests
         }
 
         [Fact]
+        public void AServerVersionOfOneNumberIsListedAsAnUpdate()
+        {
+            // "2" passes the version pattern but is no Version to parse; the installed csfs is 1.0.0.
+            string file = Path.Combine(Path.GetTempPath(), "appinfo-store-" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(file, "[{\"id\":\"11\",\"packageId\":\"com.quavilor.tv.csfs\",\"version\":\"2\"}]");
+            using var server = new StoreServer(Port, file);
+            string screen = LastScreen(RunViewer("wait 3000\nGreen\n"));
+
+            Assert.Contains("1.0.0 (server 2)", screen);
+            Assert.Contains("[ total: 1 Packages", screen);
+        }
+
+        [Fact]
         public void ShowsTheErrorWhenTheServerRefuses()
         {
             using var server = new StoreServer(Port, AppsFile()) { Refuse = true };
