@@ -1,6 +1,10 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Threading.Tasks;
 using Com.Quavilor.TV.NotificationServiceApp;
 using Tizen.Applications;
 using Tizen.Applications.DataControl;
@@ -132,6 +136,34 @@ namespace Services.Tests
 
             RunService("test={\"x.com.quavilor.code\":\"ST-UNKNOWN\",\"x.org.iotivity.ns.contenttext\":\"x\"}");
             Assert.Throws<ArgumentException>(() => NotificationManager.Load("com.quavilor.notification.iotST-UNKNOWN"));
+        }
+
+        [Fact]
+        public void ADownloadCutOffMidwayLeavesNoImage()
+        {
+            // The server promises 100000 bytes, sends 10 and closes: the read fails with an I/O error.
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            Task serve = Task.Run(() =>
+            {
+                using TcpClient client = listener.AcceptTcpClient();
+                NetworkStream stream = client.GetStream();
+                var request = new StreamReader(stream, Encoding.ASCII);
+                while (!string.IsNullOrEmpty(request.ReadLine())) { }
+                byte[] reply = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: image/png\r\nContent-Length: 100000\r\n\r\n0123456789");
+                stream.Write(reply, 0, reply.Length);
+            });
+            try
+            {
+                string saved = DataRequester.DownloadImage($"http://127.0.0.1:{port}/cut.png", "cut-" + Guid.NewGuid().ToString("N") + ".png");
+                Assert.Equal("", saved);
+            }
+            finally
+            {
+                listener.Stop();
+                serve.Wait(10000);
+            }
         }
 
         [Fact]
