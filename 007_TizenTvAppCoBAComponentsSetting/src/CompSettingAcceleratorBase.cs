@@ -178,8 +178,16 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             }
 
             // Launch data must be a flat JSON object of string values; other JSON makes the
-            // deserializer throw, and that is not caught here.
-            Dictionary<string, string> resultObj = JsonSerializer.Deserialize<Dictionary<string, string>>(appControlData);
+            // deserializer throw, and that is caught here and yields null.
+            Dictionary<string, string> resultObj = null;
+            try
+            {
+                resultObj = JsonSerializer.Deserialize<Dictionary<string, string>>(appControlData);
+            }
+            catch (JsonException e)
+            {
+                FSLogger.Exception(e);
+            }
             if (resultObj == null)
             {
                 FSLogger.InfoC("DeserializeObject: failed %s1", appControlData);
