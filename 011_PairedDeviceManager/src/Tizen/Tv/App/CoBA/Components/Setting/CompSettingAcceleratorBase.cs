@@ -95,7 +95,15 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 return false;
             }
 
-            Dictionary<string, string> dataDict = JsonSerializer.Deserialize<Dictionary<string, string>>(appControlData);
+            Dictionary<string, string> dataDict = null;
+            try
+            {
+                dataDict = JsonSerializer.Deserialize<Dictionary<string, string>>(appControlData);
+            }
+            catch (JsonException e)
+            {
+                FSLogger.Exception(e);
+            }
             if (dataDict == null)
             {
                 FSLogger.InfoC("DeserializeObject: failed %s1" , AL, appControlData);
