@@ -250,9 +250,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         bIsAPFound = true;
                         FSLogger.Info($"[CobaNS] Connect to " + item.NetworkInformation.Essid.ToString());
                         foundItem = item;
-                        // Set when the network is seen, before ConnectAsync; it stops
-                        // ConnectAPInternal from falling back even if the connect call then
-                        // throws.
+                        // Set when the network is seen, before ConnectAsync; if the connect call
+                        // then throws, the catch clears it so ConnectAPInternal falls back.
                         FoundResult = true;
                         FSLogger.Info($"[CobaNS] TUnit.NetworkTC", "Connected");
                         break;
@@ -268,9 +267,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             }
             catch (Exception e)
             {
-                // On an exception the toast is shown here and FoundResult decides whether the
-                // named scan still runs, so a failed connect after a match does not retry.
+                // On an exception the toast is shown here and FoundResult is cleared, so the
+                // named scan still runs and clears the pending connection if it fails too.
                 FSLogger.Error("[CobaNS] Exception occured" + e?.ToString());
+                FoundResult = false;
                 ShowConnectionFailedPopup();
                 CompSettingNetwork.GetInstance().UpdateAll();
             }
