@@ -216,6 +216,28 @@ namespace Settings.Tests
         }
 
         [Fact]
+        public void PictureModeTileLaunchedFromTheMenuWithDataOtherThanStringsDoesNotKeepTheLastFocus()
+        {
+            Host.OnLoop();
+            Component tile = Tile("s/setting.layer.picturemode");
+            Vdb vdb = Singleton<Vdb>.GetInstance();
+            vdb.Set(Vdb.StringKey.SETTING_LAUNCH_CALLER_APPID, "org.tizen.menu");
+            try
+            {
+                vdb.Set(Vdb.StringKey.SETTING_LAUNCH_APPCONTROL_DATA, "{\"type\":\"eden-picture-setup\",\"index\":2}");
+                Assert.False(tile.WantToMaintainLastFocus());
+
+                vdb.Set(Vdb.StringKey.SETTING_LAUNCH_APPCONTROL_DATA, "{\"type\":\"eden-picture-setup\"}");
+                Assert.True(tile.WantToMaintainLastFocus());
+            }
+            finally
+            {
+                vdb.Set(Vdb.StringKey.SETTING_LAUNCH_CALLER_APPID, "");
+                vdb.Set(Vdb.StringKey.SETTING_LAUNCH_APPCONTROL_DATA, "");
+            }
+        }
+
+        [Fact]
         public void SoundModeTileSetsTheChosenModeAndShowsIt()
         {
             Host.OnLoop();
