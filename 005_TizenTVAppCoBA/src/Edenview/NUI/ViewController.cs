@@ -620,7 +620,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             if (checkEntryPoint)
             {
-                string focusToSystemByKey = arg.control.GetOrDefault("FocusToSystemByKey", null);
+                string focusToSystemByKey = arg.control?.GetOrDefault("FocusToSystemByKey", null);
                 FSLogger.DebugC("FocusToSystemByKey = %s1", focusToSystemByKey);
 
                 // Only the "settings" value goes on as a key event.
