@@ -148,6 +148,15 @@ namespace Settings.Tests
         }
 
         [Fact]
+        public void SavedNetworkTileOfAProfileNoLongerSavedIsStillShown()
+        {
+            // The saved-network layer listed "Office"; the profile is gone by the time its tile is created.
+            Component tile = Host.Create("s/setting.layer.SavedAP", "Office");
+
+            Assert.Equal("Office", (string)Host.Shown(tile)["title"]);
+        }
+
+        [Fact]
         public void SelectingTheNetworkTileOfflineShowsTheNoNetworkBoxWhoseConnectOpensNetworkSettings()
         {
             ConnectionManager.SetConnection(ConnectionType.Disconnected);
