@@ -133,6 +133,19 @@ namespace Com.Quavilor.TV.NotificationServiceApp
             CreateDB();
         }
 
+        private void StartRetryDBTimer()
+        {
+            if (retryDBTimer != null)
+            {
+                retryDBTimer.Dispose();
+            }
+            retryDBCount = 0;
+            retryDBTimer = new Timer(new TimerCallback(RetryDBTimerCb));
+            // The first attempt comes after 1000 ms, then one every 1000 ms.
+            retryDBTimer.Change(1000, 1000);
+            ComUtil.LOGI("failed to connect DB, retry...");
+        }
+
         private void RetryDBTimerCb(object state)
         {
             // Timer callbacks run on pool threads. The work is posted to currentContext so the
@@ -204,15 +217,7 @@ namespace Com.Quavilor.TV.NotificationServiceApp
             // from an earlier call is replaced and the count restarts.
             if (DbConnection == null)
             {
-                if (retryDBTimer != null)
-                {
-                    retryDBTimer.Dispose();
-                }
-                retryDBCount = 0;
-                retryDBTimer = new Timer(new TimerCallback(RetryDBTimerCb));
-                // The first attempt comes after 1000 ms, then one every 1000 ms.
-                retryDBTimer.Change(1000, 1000);
-                ComUtil.LOGI("failed to connect DB, retry...");
+                StartRetryDBTimer();
             }
             else
             {
@@ -256,11 +261,7 @@ namespace Com.Quavilor.TV.NotificationServiceApp
                     // retry timer takes over.
                     if (DbConnection == null)
                     {
-                        retryDBTimer?.Dispose();
-                        retryDBCount = 0;
-                        retryDBTimer = new Timer(new TimerCallback(RetryDBTimerCb));
-                        retryDBTimer.Change(1000, 1000);
-                        ComUtil.LOGI("failed to connect DB, retry...");
+                        StartRetryDBTimer();
                         return;
                     }
 
