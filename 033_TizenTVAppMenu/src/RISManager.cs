@@ -273,9 +273,12 @@ namespace Tizen.TV.App.Menu
                     null, null, null, null, null,
                     9999999, 9999999, 9999999, 9999999, 9999999,
                     "SwitchRIS", "/home/abuild/rpmbuild/BUILD/org.tizen.menu-0.0.1/AppMain/src/PageNavigator/RIS/RISManager.cs", 160);
-                // The preview panel is dereferenced here without a null check.
-                priviewShowRIS.RISHide();
-                priviewShowRIS.Opacity = 1.0f;
+                // The preview panel is only touched when one has been bound.
+                if (priviewShowRIS != null)
+                {
+                    priviewShowRIS.RISHide();
+                    priviewShowRIS.Opacity = 1.0f;
+                }
                 return;
             }
             if (!currentShowRIS.IsVisible())
