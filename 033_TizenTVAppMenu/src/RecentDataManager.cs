@@ -70,9 +70,13 @@ namespace Tizen.TV.App.Menu
 
             for (int i = 0; i < RecentDataIdList.Count; i++)
             {
-                // The return value is ignored, so on failure strDisplayName keeps the previous
-                // item's name (or empty for the first) and that value is stored.
-                Singleton<DataProvider>.GetInstance().GetItemDisplayName(RecentDataIdList[i], ref strDisplayName);
+                // On a failed lookup or an empty name the stored name is kept.
+                strDisplayName = string.Empty;
+                if (!Singleton<DataProvider>.GetInstance().GetItemDisplayName(RecentDataIdList[i], ref strDisplayName)
+                    || string.IsNullOrEmpty(strDisplayName))
+                {
+                    continue;
+                }
                 FSLogger.InfoC("ID:%s1 Name:%s2 updated to %s3", RecentDataIdList[i],
                               RecentDataNameList[i], strDisplayName);
                 RecentDataNameList[i] = strDisplayName;
