@@ -512,6 +512,7 @@ namespace Tizen.TV.App.Menu
             catch (Exception ex)
             {
                 FSLogger.InfoC("%s1", ex.Message);
+                m_SetFinished();
             }
         }
         /// <summary>
