@@ -163,7 +163,14 @@ namespace Tizen.TV.App.Menu
                 FSLogger.Info("no match");
                 // The keyword is recorded even with no hits so the no-result page can show what
                 // was searched.
-                UpdateSearchResultKeyword(keyword);
+                lock(searchResultSync)
+                {
+                    if (IsSearchViewChanged(curSearchIndex)) {
+                        FSLogger.Error("search result view already changed");
+                        return SearchResult.Error;
+                    }
+                    UpdateSearchResultKeyword(keyword);
+                }
                 return SearchResult.NoResult;
             }
 
