@@ -775,7 +775,7 @@ namespace Tizen.TV.App.Menu
             if (CurrentState.CurrentMode != AppStatus.ContextManager_Pause) {
                 switch (CurrentState.CurrentView) {
                     case AppView.None:
-                        MenuHidden = false;
+                        MenuHidden = true;
                         break;
                     case AppView.View_Menu:
                         // A non-root target hides the current page first, so the new page does not
