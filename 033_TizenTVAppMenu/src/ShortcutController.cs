@@ -141,6 +141,10 @@ namespace Tizen.TV.App.Menu
                 {
                     SwitchToAccessibilityPopup(false);
                 }
+                else
+                {
+                    myShortcutView.OnShow();
+                }
                 myShortcutView.SetFocus(menuId, defaultFocus, false);
             }
             else
