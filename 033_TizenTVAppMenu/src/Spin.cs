@@ -415,9 +415,9 @@ namespace Tizen.TV.App.Menu
                         newValue = valueToken[0];
                         spinUnit = valueToken[1];
                     }
-                    // A '-' marks a value that is not set, so the spinner starts at the range
-                    // minimum. This also applies to negative numbers in the default range.
-                    if (newValue.Contains('-'))
+                    // A '-' that is not part of a valid number marks a value that is not set, so
+                    // the spinner starts at the range minimum.
+                    if (newValue.Contains('-') && !int.TryParse(newValue, NumberStyles.Integer, CultureInfo.InvariantCulture, out _))
                     {
                         newValue = MinMaxValue.minValue.ToString();
                     }
@@ -430,9 +430,9 @@ namespace Tizen.TV.App.Menu
                     catch (Exception)
                     {
                         FSLogger.InfoC("set value to default min value");
-                        // An unparseable value falls back to the minimum. A fractional minimum
-                        // such as 0.5 gives "0.5" here, and parsing that throws out of this catch.
-                        newValue = MinMaxValue.minValue.ToString();
+                        // An unparseable value falls back to the minimum, truncated to an integer
+                        // as for spincontrol.MinValue.
+                        newValue = ((int)MinMaxValue.minValue).ToString(CultureInfo.InvariantCulture);
                         spincontrol.CurrentValue = int.Parse(newValue, CultureInfo.InvariantCulture);
                     }
                 }
