@@ -101,6 +101,7 @@ namespace Tizen.TV.App.Menu
         {
             if (inited)
             {
+                inited = false;
                 try
                 {
                     Interop.RdmApi.rdm_deinit();
