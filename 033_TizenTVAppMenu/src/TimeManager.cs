@@ -13,36 +13,45 @@ namespace Tizen.TV.App.Menu
 
         // time changed view list
         private List<MenuViewBase> timeChangedListenerList = new List<MenuViewBase>();
+
+        // guards the view list and the timer between the UI thread and the timer thread
+        private readonly object timeLock = new object();
         
         // register minute change event
         public void RegisterMinuteChangedCallBack(MenuViewBase listener)
         {
             // Registering the same view twice is ignored, so one view gets at most one page update
             // per minute.
-            if (!timeChangedListenerList.Contains(listener))
+            lock (timeLock)
             {
-                // The timer runs only while at least one view is registered; the first
-                // registration starts it.
-                if (timeChangedListenerList.Count == 0)
+                if (!timeChangedListenerList.Contains(listener))
                 {
-                    StartLocalMinuteChangeTimer();
-                }
+                    // The timer runs only while at least one view is registered; the first
+                    // registration starts it.
+                    if (timeChangedListenerList.Count == 0)
+                    {
+                        StartLocalMinuteChangeTimer();
+                    }
 
-                timeChangedListenerList.Add(listener);
+                    timeChangedListenerList.Add(listener);
+                }
             }
         }
 
         // unregister minute change event
         public void UnRegisterMinuteChangedCallBack(MenuViewBase listener)
         {
-            if (timeChangedListenerList.Contains(listener))
+            lock (timeLock)
             {
-                timeChangedListenerList.Remove(listener);
-                if (timeChangedListenerList.Count == 0)
+                if (timeChangedListenerList.Contains(listener))
                 {
-                    // Disposing the timer when the last view leaves means the next registration
-                    // builds a fresh one.
-                    StopLocalMinuteChangeTimer(true);
+                    timeChangedListenerList.Remove(listener);
+                    if (timeChangedListenerList.Count == 0)
+                    {
+                        // Disposing the timer when the last view leaves means the next registration
+                        // builds a fresh one.
+                        StopLocalMinuteChangeTimer(true);
+                    }
                 }
             }
         }
@@ -162,21 +171,24 @@ namespace Tizen.TV.App.Menu
         // local minute change timer event
         private void OnLocalMinuteChangeTimerElapsed(object sender, ElapsedEventArgs e)
         {
-            // The timer stops without being disposed so the same instance can be restarted below
-            // with a new interval.
-            StopLocalMinuteChangeTimer(false);
-
-            if (timeChangedListenerList.Count > 0)
+            lock (timeLock)
             {
-                // The next tick is scheduled before the views are refreshed, so a slow loop does
-                // not delay it.
-                StartLocalMinuteChangeTimer();
+                // The timer stops without being disposed so the same instance can be restarted below
+                // with a new interval.
+                StopLocalMinuteChangeTimer(false);
 
-                foreach (MenuViewBase view in timeChangedListenerList)
+                if (timeChangedListenerList.Count > 0)
                 {
-                    // Each registered view queues a refresh of its root page, not of the item that
-                    // shows the time.
-                    LazyDataCommandTask.InsertDataUpdateCommand(new DataCommandArgs(DataCommand.UpdatePageData, view.GetPageViewModel().GetRoot().MenuID));
+                    // The next tick is scheduled before the views are refreshed, so a slow loop does
+                    // not delay it.
+                    StartLocalMinuteChangeTimer();
+
+                    foreach (MenuViewBase view in timeChangedListenerList)
+                    {
+                        // Each registered view queues a refresh of its root page, not of the item that
+                        // shows the time.
+                        LazyDataCommandTask.InsertDataUpdateCommand(new DataCommandArgs(DataCommand.UpdatePageData, view.GetPageViewModel().GetRoot().MenuID));
+                    }
                 }
             }
         }
