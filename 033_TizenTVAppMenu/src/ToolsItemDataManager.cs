@@ -37,8 +37,7 @@ namespace Tizen.TV.App.Menu
         public List<Option> Options { get; set; } = null;
 
         /// <summary>
-        /// Counts (value, name) pairs in the raw list, hidden ones included, so it can differ from
-        /// the item's position in Options.
+        /// The selected item's position in Options, counting visible options only.
         /// </summary>
         public int OptionSelectIndex { get; set; } = 0;
     }
@@ -179,7 +178,7 @@ namespace Tizen.TV.App.Menu
                         {
                             // If no visible option matches the current value, OptionSelectIndex
                             // keeps its earlier value, 0 on a new item.
-                            toolsItemData.OptionSelectIndex = i / 2;
+                            toolsItemData.OptionSelectIndex = oplist.Count;
                             FSLogger.InfoC($"OptionSelectIndex:{toolsItemData.OptionSelectIndex}");
                         }
 
