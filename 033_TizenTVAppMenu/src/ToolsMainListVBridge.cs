@@ -82,6 +82,7 @@ namespace Tizen.TV.App.Menu
                 // within Options, or this line throws.
                 if (data.Style == "title.value")
                 {
+                    tile.GetElement("SubText1")?.Show();
                     tile.SubText1 = data.Options[data.OptionSelectIndex].OptionValueName;
                 }
                 else
