@@ -20,7 +20,7 @@ namespace Tizen.TV.App.Menu
         #region private member variable
         /// <summary>
         /// Created only when the tile complex exposes a "ComponentArea" element, so it can stay
-        /// null and UpdateView and DestroyView then operate on a null switch.
+        /// null; UpdateView then skips it and DestroyView operates on a null switch.
         /// </summary>
         Switch stateSwitch = null;
         #endregion
@@ -110,9 +110,12 @@ namespace Tizen.TV.App.Menu
             }
 
             // Any value other than "1", including null, shows the switch as off.
-            FluxExternal.UpdateChecked(stateSwitch, TileViewModel.UIJson.Value == "1");
+            if (stateSwitch != null)
+            {
+                FluxExternal.UpdateChecked(stateSwitch, TileViewModel.UIJson.Value == "1");
 
-            stateSwitch.UpdateLayout();
+                stateSwitch.UpdateLayout();
+            }
         }
 
         /// <summary>
