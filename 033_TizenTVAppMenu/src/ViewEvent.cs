@@ -23,15 +23,21 @@ namespace Tizen.TV.App.Menu
         {
             FSLogger.DebugC("register - %s1", 9999999, 9999999, 9999999, 9999999, 9999999, listener?.ToString());
             // No duplicate check here, so a listener added twice gets each view event twice.
-            listListener.Add(listener);
+            lock (listListener)
+            {
+                listListener.Add(listener);
+            }
         }
 
         public void UnregisterEvent(IViewListener listener)
         {
-            if (listListener.Contains(listener))
+            lock (listListener)
             {
-                FSLogger.DebugC("unregister - %s1", 9999999, 9999999, 9999999, 9999999, 9999999, listener.ToString());
-                listListener.Remove(listener);
+                if (listListener.Contains(listener))
+                {
+                    FSLogger.DebugC("unregister - %s1", 9999999, 9999999, 9999999, 9999999, 9999999, listener.ToString());
+                    listListener.Remove(listener);
+                }
             }
         }
 
@@ -45,11 +51,11 @@ namespace Tizen.TV.App.Menu
             using (var ck = new CheckTime($"SendViewEvent: {e}"))
             {
                 bool retVal = false;
-                // Register and Unregister do not take this lock, so a change during dispatch can
-                // still break the foreach.
+                // Dispatch walks a copy of the list, so a listener may register or unregister
+                // from within its handler.
                 lock (listListener)
                 {
-                    foreach (IViewListener listener in listListener)
+                    foreach (IViewListener listener in listListener.ToArray())
                     {
                         // Listeners are called in the order they registered; the first one that
                         // returns true handles the event and the rest are skipped.
