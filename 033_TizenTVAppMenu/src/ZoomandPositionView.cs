@@ -689,14 +689,14 @@ namespace Tizen.TV.App.Menu
             // Announcement rules: when focus comes from reset or from the other group, the target
             // group's summary is read with a label inserted. Within the same group, only the label
             // and the word for button are read. Coming from reset (8), the label slot is filled
-            // with buttonNameList[8].
+            // with the label of the newly focused tile.
             if (lastFocusIndex == 8 && newFocusIndex >= 0 && newFocusIndex <= 3)
             {
-                Singleton<ViewEventHandler>.GetInstance().SendViewEvent(ViewEvent.ReadVoiceGuide, new object[] { string.Format(moveToZoomVoiceStr, buttonNameList[8]) });
+                Singleton<ViewEventHandler>.GetInstance().SendViewEvent(ViewEvent.ReadVoiceGuide, new object[] { string.Format(moveToZoomVoiceStr, buttonNameList[newFocusIndex]) });
             }
             else if (lastFocusIndex == 8 && newFocusIndex >= 4 && newFocusIndex <= 7)
             {
-                Singleton<ViewEventHandler>.GetInstance().SendViewEvent(ViewEvent.ReadVoiceGuide, new object[] { string.Format(moveToPositionVoiceStr, buttonNameList[8]) });
+                Singleton<ViewEventHandler>.GetInstance().SendViewEvent(ViewEvent.ReadVoiceGuide, new object[] { string.Format(moveToPositionVoiceStr, buttonNameList[newFocusIndex]) });
             }
             else if (lastFocusIndex >= 0 && lastFocusIndex <= 3 && newFocusIndex >= 4 && newFocusIndex <= 7)
             {
