@@ -59,8 +59,8 @@ namespace PanelKeyApp.TizenTV.ContentPages
                 // view, so both must resolve it from the same working directory.
                 var tempQrPath = "tmp/mr_qr.png";
 
-                // Byte mode with low error correction; the third argument is passed as given.
-                var qrConfig = new QrConfiguration(QrMode.Byte, ErrorCorrectionLevel.Low, 10);
+                // Byte mode with high error correction; the third argument is passed as given.
+                var qrConfig = new QrConfiguration(QrMode.Byte, ErrorCorrectionLevel.High, 10);
                 qrConfig.DataShape = QrShape.Circle;
                 qrConfig.FinderShape = QrShape.Circle;
                 // BarcodeGenerator.GenerateImage needs the full path of the embedded image.
