@@ -148,7 +148,6 @@ namespace Tizen.TV.AIInterpreter
         private AIInterpreterImpl()
         {
             isSupported = GetServiceEnabled();
-            isSupported = true;
         }
 
         ~AIInterpreterImpl()
