@@ -104,9 +104,10 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                 MarshalHelperProxy helper = new MarshalHelperProxy();
                 helper.PushOut(new ValueWrapper(&ret, ret.GetType()));
                 _AddInterfaceProfiling(helper);
-                // quality is pushed by value rather than through a pointer wrapper, so the
-                // caller's ref byte is not written by this call.
-                helper.PushOut(quality);
+                // quality is pushed through a pointer wrapper on a local copy, which is
+                // written back to the caller's ref byte after a successful Run.
+                byte qualityValue = quality;
+                helper.PushOut(new ValueWrapper(&qualityValue, qualityValue.GetType()));
                 if (false == helper.Run(tvsConnection, interfaceName,
                                         FunctionCode.GetSignalQuality.ToString(), (uint)FunctionCode.GetSignalQuality, false))
                 {
@@ -115,6 +116,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                 }
                 else
                 {
+                    quality = qualityValue;
                     Logger.Info("Run(): quality=" + quality + " returned: rtn=" + ret);
                 }
 
