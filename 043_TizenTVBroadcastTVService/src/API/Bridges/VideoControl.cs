@@ -1413,7 +1413,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
 
             _AddInterfaceProfiling(helper);
 
-            if (!helper.Run(tvsConnection, this.interfaceName, "GetZoomSize", (uint)FunctionCode.GetZoomSize, false))
+            if (!helper.Run(tvsConnection, this.interfaceName, "GetZoomPosition", (uint)FunctionCode.GetZoomPosition, false))
             {
                 Logger.Error($"Fail: Run() rtn={hr}");
                 hr = -1;
