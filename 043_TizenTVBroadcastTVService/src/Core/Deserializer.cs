@@ -13,6 +13,7 @@ namespace Tizen.TV.Broadcast.TVService.Core
     {
         private Stream stream;
         private bool disposed = false;
+        private bool ownsStream = true;
 
         internal Deserializer(Stream stream)
         {
@@ -23,6 +24,7 @@ namespace Tizen.TV.Broadcast.TVService.Core
         {
             if(that != null) {
                 this.stream = that.stream;
+                this.ownsStream = false;
             }
         }
 
@@ -34,7 +36,7 @@ namespace Tizen.TV.Broadcast.TVService.Core
                 return;
             }
 
-            if (this.stream != null) {
+            if (this.stream != null && this.ownsStream) {
                 this.stream.Dispose();
                 this.stream = null;
             }
