@@ -68,7 +68,7 @@ namespace Tizen.TV.Broadcast.TVService.Core
         {        
             if (disposed) return;
 
-            if (stream != null)
+            if (disposing && stream != null)
             {
                 stream.Dispose();
                 stream = null;
