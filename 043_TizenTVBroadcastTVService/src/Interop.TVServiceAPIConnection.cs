@@ -14,11 +14,11 @@ namespace Tizen.TV.Broadcast.TVService
     {
         private static readonly object locker = new object();
         /// <summary>
-        /// Static, so it is shared by all connections: registering a type on one connection
-        /// replaces that type's delegate for every connection. The dictionary keeps each delegate
+        /// Held per connection: registering a type on one connection does not replace that
+        /// type's delegate on another connection. The dictionary keeps each delegate
         /// reachable while native code holds a pointer to it.
         /// </summary>
-        private static Dictionary<EIPCMessageType, IPCCallbackFunction> registeredCallbacks = new Dictionary<EIPCMessageType, IPCCallbackFunction>();
+        private Dictionary<EIPCMessageType, IPCCallbackFunction> registeredCallbacks = new Dictionary<EIPCMessageType, IPCCallbackFunction>();
         private IntPtr handle;
         private string interfaceName;
         private string objectName;
