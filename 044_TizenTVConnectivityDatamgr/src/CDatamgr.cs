@@ -73,7 +73,7 @@ namespace Tizen.TV.Connectivity.Datamgr
                 {
                     datamgrCb[in_key] = (ref DataNode node, IntPtr user_data) =>
                     {
-                        Log.Info(LogTag, "SUCCESS\n" + "Key: " + DataNodeHelper.KeynodeGetName(node) + "\n" + "Type : " + DataNodeHelper.KeynodeGetType(node) + "\n" + "Value : " + DataNodeHelper.KeynodeGetBool(node));
+                        Log.Info(LogTag, "SUCCESS\n" + "Key: " + DataNodeHelper.KeynodeGetName(node) + "\n" + "Type : " + DataNodeHelper.KeynodeGetType(node) + "\n" + "Value : " + ((DataNodeHelper.KeynodeGetType(node) == DataType.Bool) ? DataNodeHelper.KeynodeGetBool(node).ToString() : ""));
 
                         // The type is checked before reading, because DataNodeHelper getters throw
                         // when the node type does not match.
@@ -133,7 +133,7 @@ namespace Tizen.TV.Connectivity.Datamgr
                 {
                     datamgrCb[in_key] = (ref DataNode node, IntPtr user_data) =>
                     {
-                        Log.Info(LogTag, "SUCCESS\n" + "Key: " + DataNodeHelper.KeynodeGetName(node) + "\n" + "Type : " + DataNodeHelper.KeynodeGetType(node) + "\n" + "Value : " + DataNodeHelper.KeynodeGetInt(node));
+                        Log.Info(LogTag, "SUCCESS\n" + "Key: " + DataNodeHelper.KeynodeGetName(node) + "\n" + "Type : " + DataNodeHelper.KeynodeGetType(node) + "\n" + "Value : " + ((DataNodeHelper.KeynodeGetType(node) == DataType.Int) ? DataNodeHelper.KeynodeGetInt(node).ToString() : ""));
 
                         if (DataNodeHelper.KeynodeGetType(node) == DataType.Int)
                         {
@@ -191,7 +191,7 @@ namespace Tizen.TV.Connectivity.Datamgr
                 {
                     datamgrCb[in_key] = (ref DataNode node, IntPtr user_data) =>
                     {
-                        Log.Info(LogTag, "SUCCESS\n" + "Key: " + DataNodeHelper.KeynodeGetName(node) + "\n" + "Type : " + DataNodeHelper.KeynodeGetType(node) + "\n" + "Value : " + DataNodeHelper.KeynodeGetStr(node));
+                        Log.Info(LogTag, "SUCCESS\n" + "Key: " + DataNodeHelper.KeynodeGetName(node) + "\n" + "Type : " + DataNodeHelper.KeynodeGetType(node) + "\n" + "Value : " + ((DataNodeHelper.KeynodeGetType(node) == DataType.String) ? DataNodeHelper.KeynodeGetStr(node) : ""));
 
                         if (DataNodeHelper.KeynodeGetType(node) == DataType.String)
                         {
