@@ -20,9 +20,11 @@ namespace Tizen.TV.ContextAware
         private global::Interop.BridgeAPI.ChannelChangedCallback _channelChangedCallback;
 
         /// <summary>
-        /// Both lists are static and unsynchronized, so native callbacks arriving on other threads
-        /// can race with Subscribe, Unsubscribe and Request.
+        /// Both lists are static and shared with native callbacks arriving on other threads, so
+        /// every access to them takes m_ListLock.
         /// </summary>
+        private static readonly object m_ListLock = new object();
+
         private static List<ContextAwareCallbackArgs> m_CallbackList
         = new List<ContextAwareCallbackArgs>();
 
@@ -77,13 +79,16 @@ namespace Tizen.TV.ContextAware
             {
                 throw new NotImplementedException();
             }
-            if (m_CallbackList.Count > 0)
+            lock (m_ListLock)
             {
-                m_CallbackList.Clear();
-            }
-            if (m_RequestCallbackList.Count > 0)
-            {
-                m_RequestCallbackList.Clear();
+                if (m_CallbackList.Count > 0)
+                {
+                    m_CallbackList.Clear();
+                }
+                if (m_RequestCallbackList.Count > 0)
+                {
+                    m_RequestCallbackList.Clear();
+                }
             }
             return global::Interop.BridgeAPI.CS_InitService();
         }
@@ -97,13 +102,16 @@ namespace Tizen.TV.ContextAware
             {
                 throw new NotImplementedException();
             }
-            if (m_CallbackList.Count > 0)
+            lock (m_ListLock)
             {
-                m_CallbackList.Clear();
-            }
-            if (m_RequestCallbackList.Count > 0)
-            {
-                m_RequestCallbackList.Clear();
+                if (m_CallbackList.Count > 0)
+                {
+                    m_CallbackList.Clear();
+                }
+                if (m_RequestCallbackList.Count > 0)
+                {
+                    m_RequestCallbackList.Clear();
+                }
             }
             return global::Interop.BridgeAPI.CS_FiniService();
         }
@@ -365,7 +373,10 @@ namespace Tizen.TV.ContextAware
                 // The entry is added only after native registration succeeds. If the reply is
                 // delivered synchronously inside CS_ContextAware_Request, it finds no entry and
                 // the caller's callback is not invoked.
-                m_RequestCallbackList.Add(new ContextAwareRequestCallbackArgs(objCallback, _cb, subjectId, pData, uniqueId));
+                lock (m_ListLock)
+                {
+                    m_RequestCallbackList.Add(new ContextAwareRequestCallbackArgs(objCallback, _cb, subjectId, pData, uniqueId));
+                }
             }
             else
             {
@@ -393,7 +404,10 @@ namespace Tizen.TV.ContextAware
             bool ret = global::Interop.BridgeAPI.CS_ContextAware_Request(subjectId, inputJson, _cb, uniqueId);
             if (ret)
             {
-                m_RequestCallbackList.Add(new ContextAwareRequestCallbackArgs(objCallback, _cb, subjectId, pData, uniqueId));
+                lock (m_ListLock)
+                {
+                    m_RequestCallbackList.Add(new ContextAwareRequestCallbackArgs(objCallback, _cb, subjectId, pData, uniqueId));
+                }
             }
             else
             {
@@ -409,23 +423,27 @@ namespace Tizen.TV.ContextAware
                 throw new NotImplementedException();
             }
 
-            // A subscription counts as a duplicate only when callback, subject and pData all
-            // match. The same callback may subscribe to one subject with different pData.
-            for (int i = 0; i < m_CallbackList.Count; i++)
+            global::Interop.BridgeAPI.SubscribeCallback _cb = null;
+            _cb = (s, e, u) => OnSubscribeCallback(_cb, s, e, u);
+            lock (m_ListLock)
             {
-                if (m_CallbackList[i].APICallback == objCallback
-                && m_CallbackList[i].Subject == subjectId
-                && m_CallbackList[i].UserData == pData
-                )
+                // A subscription counts as a duplicate only when callback, subject and pData all
+                // match. The same callback may subscribe to one subject with different pData.
+                for (int i = 0; i < m_CallbackList.Count; i++)
                 {
-                    Log.Error(LOG_TAG, "[Subscribe] Duplicated Subject and Callback" + subjectId);
-                    return false;
+                    if (m_CallbackList[i].APICallback == objCallback
+                    && m_CallbackList[i].Subject == subjectId
+                    && m_CallbackList[i].UserData == pData
+                    )
+                    {
+                        Log.Error(LOG_TAG, "[Subscribe] Duplicated Subject and Callback" + subjectId);
+                        return false;
+                    }
                 }
+                // The entry is added before the native subscribe call and stays in the list even if
+                // that call returns false. Unsubscribe can still remove it.
+                m_CallbackList.Add(new ContextAwareCallbackArgs(objCallback, _cb, subjectId, pData));
             }
-            global::Interop.BridgeAPI.SubscribeCallback _cb = new global::Interop.BridgeAPI.SubscribeCallback(OnSubscribeCallback);
-            // The entry is added before the native subscribe call and stays in the list even if
-            // that call returns false. Unsubscribe can still remove it.
-            m_CallbackList.Add(new ContextAwareCallbackArgs(objCallback, _cb, subjectId, pData));
             Log.Info(LOG_TAG, "Success to subscribe" + subjectId);
             return global::Interop.BridgeAPI.CS_ContextAware_Subscribe(subjectId, _cb, pData);
         }
@@ -437,22 +455,30 @@ namespace Tizen.TV.ContextAware
                 throw new NotImplementedException();
             }
 
-            for (int i = 0; i < m_CallbackList.Count; i++)
+            ContextAwareCallbackArgs found = null;
+            lock (m_ListLock)
             {
-                if (m_CallbackList[i].APICallback == objCallback
-                && m_CallbackList[i].Subject == subjectId
-                && m_CallbackList[i].UserData == pData
-                )
+                for (int i = 0; i < m_CallbackList.Count; i++)
                 {
-                    // The delegate stored at subscribe time is passed back, because native code
-                    // identifies the subscription by that pointer.
-                    bool bRet = global::Interop.BridgeAPI.CS_ContextAware_Unsubscribe(subjectId, m_CallbackList[i].ServiceCallback, pData);
-                    // Removal happens even when the native unsubscribe returns false. Returning
-                    // right away keeps index i valid.
-                    m_CallbackList.RemoveAt(i);
-                    Log.Info(LOG_TAG, "Success to unsubscribe Subject and Callback" + subjectId);
-                    return bRet;
+                    if (m_CallbackList[i].APICallback == objCallback
+                    && m_CallbackList[i].Subject == subjectId
+                    && m_CallbackList[i].UserData == pData
+                    )
+                    {
+                        // Removal happens even when the native unsubscribe returns false.
+                        found = m_CallbackList[i];
+                        m_CallbackList.RemoveAt(i);
+                        break;
+                    }
                 }
+            }
+            if (found != null)
+            {
+                // The delegate stored at subscribe time is passed back, because native code
+                // identifies the subscription by that pointer.
+                bool bRet = global::Interop.BridgeAPI.CS_ContextAware_Unsubscribe(subjectId, found.ServiceCallback, pData);
+                Log.Info(LOG_TAG, "Success to unsubscribe Subject and Callback" + subjectId);
+                return bRet;
             }
             Log.Error(LOG_TAG, "Unsubscribe fail, because cannot fine subject and callback");
             return false;
@@ -789,40 +815,56 @@ namespace Tizen.TV.ContextAware
             return _outputJson;
         }
         /// <summary>
-        /// Every registered entry whose subject matches is called, whatever callback was registered
-        /// natively. If two callers subscribe to the same subject, each native notification fans
-        /// out to all of them. When native code invokes both registered delegates, each caller
-        /// therefore receives the event once per matching entry.
+        /// Only the entry whose own native delegate was invoked is called, so each subscriber
+        /// receives each notification once, with its own user data.
         /// </summary>
-        public static void OnSubscribeCallback(string Subject, String EventData, IntPtr UserData)
+        public static void OnSubscribeCallback(global::Interop.BridgeAPI.SubscribeCallback Invoked, string Subject, String EventData, IntPtr UserData)
         {
-            for (int i = 0; i < m_CallbackList.Count; i++)
+            List<ContextAwareCallbackArgs> matched = new List<ContextAwareCallbackArgs>();
+            lock (m_ListLock)
             {
-                if (m_CallbackList[i].Subject == Subject)
+                for (int i = 0; i < m_CallbackList.Count; i++)
                 {
-                    m_CallbackList[i].APICallback(Subject, EventData, UserData);
+                    if (m_CallbackList[i].ServiceCallback == Invoked)
+                    {
+                        matched.Add(m_CallbackList[i]);
+                    }
                 }
+            }
+            for (int i = 0; i < matched.Count; i++)
+            {
+                matched[i].APICallback(Subject, EventData, UserData);
             }
         }
         /// <summary>
         /// At most one pending request is completed per reply: the first entry whose UniqueId
-        /// matches. It is removed after the caller's callback returns, so a throwing callback
-        /// leaves the entry in the list. A reply with no matching entry only logs.
+        /// matches. It is removed before the caller's callback runs. A reply with no matching
+        /// entry only logs.
         /// </summary>
         public static void OnRequestCallback(string Subject, String EventData, IntPtr UserData)
         {
-            for (int i = 0; i < m_RequestCallbackList.Count; i++)
+            ContextAwareRequestCallbackArgs found = null;
+            int remain;
+            lock (m_ListLock)
             {
-                if (m_RequestCallbackList[i].UniqueId == UserData  )
+                for (int i = 0; i < m_RequestCallbackList.Count; i++)
                 {
-                    // The caller receives its own pData, not the sequence-number pointer that
-                    // native code echoed back.
-                    m_RequestCallbackList[i].APICallback(Subject, EventData, m_RequestCallbackList[i].UserData);
-                    m_RequestCallbackList.RemoveAt(i);
-                    break;
+                    if (m_RequestCallbackList[i].UniqueId == UserData  )
+                    {
+                        found = m_RequestCallbackList[i];
+                        m_RequestCallbackList.RemoveAt(i);
+                        break;
+                    }
                 }
+                remain = m_RequestCallbackList.Count;
             }
-            Log.Info(LOG_TAG, "Finish RequestCallback, Remain Request List Size : " + m_RequestCallbackList.Count);
+            if (found != null)
+            {
+                // The caller receives its own pData, not the sequence-number pointer that
+                // native code echoed back.
+                found.APICallback(Subject, EventData, found.UserData);
+            }
+            Log.Info(LOG_TAG, "Finish RequestCallback, Remain Request List Size : " + remain);
         }
     }
 
