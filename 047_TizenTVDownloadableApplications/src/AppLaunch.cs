@@ -120,9 +120,9 @@ namespace Tizen.TV.DownloadableApplications
             // The privilege is checked once here and cached; every public method throws when it
             // was not granted, so a grant made after construction is not seen by this instance.
             AllowUse = PrivilegeUtil.IsAllowedStatic("http://developer.quavilor.com/privilege/was.platform");
-            // Subscribes to a static event on the shared bridge, so each new instance adds another
-            // handler and one native status change is raised that many times on
-            // LaunchStatusChanged.
+            // Subscribes to a static event on the shared bridge; any earlier subscription is removed
+            // first, so one native status change is raised once on LaunchStatusChanged.
+            Bridge.LaunchStatusChanged -= LaunchEventNotify;
             Bridge.LaunchStatusChanged += LaunchEventNotify;
         }
         /// <summary>
