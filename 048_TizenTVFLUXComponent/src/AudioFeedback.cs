@@ -100,9 +100,17 @@ namespace Tizen.TV.FLUX.Component
             {
                 if (semaphore.WaitOne())
                 {
-                    if (queue.Count > 0)
+                    Pattern? next = null;
+                    lock (lockObj)
                     {
-                        Feedback.FeedbackPlay(queue.Dequeue());
+                        if (queue.Count > 0)
+                        {
+                            next = queue.Dequeue();
+                        }
+                    }
+                    if (next.HasValue)
+                    {
+                        Feedback.FeedbackPlay(next.Value);
                     }
                 }
 
