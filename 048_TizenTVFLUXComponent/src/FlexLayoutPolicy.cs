@@ -458,6 +458,7 @@ namespace Tizen.TV.FLUX.Component
 
                             rowInfoList.Add(row.ToList());
                             row.Clear();
+                            candidateChildren.Sort();
                             row.AddRange(candidateChildren);
                             currentRowWidth = candidateChildrenWidth;
                         }
@@ -763,7 +764,7 @@ namespace Tizen.TV.FLUX.Component
             int popUpHeight = 0;
             if (spec.HeightResizePolicy == ResizePolicyTypes.Wrap)
             {
-                popUpHeight = startPositionY - itemGap + spec.Padding.Top;
+                popUpHeight = startPositionY - itemGap + spec.Padding.Bottom;
             }
             else
             {
