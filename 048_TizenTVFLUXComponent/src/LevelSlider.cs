@@ -176,6 +176,10 @@ namespace Tizen.TV.FLUX.Component
                 else
                 {
                     RemoveDots(count - value);
+                    if (currentDotIndex >= value)
+                    {
+                        currentDotIndex = value - 1;
+                    }
                 }
 
                 // Newly added dots would otherwise draw over the handle.
@@ -396,8 +400,9 @@ namespace Tizen.TV.FLUX.Component
             HideTooltip();
 
             // For key input, leaving the control discards the unconfirmed move and returns the
-            // handle to the selected level. A negative SelectedDotIndex is ignored by the setter.
-            if (CursorMgrUtilExtension.Instance.CursorManagerGetLastInputDevice() == CursorMgrUtilExtension.DevClass.Key)
+            // handle to the selected level. A negative SelectedDotIndex (nothing selected yet) is
+            // skipped.
+            if (CursorMgrUtilExtension.Instance.CursorManagerGetLastInputDevice() == CursorMgrUtilExtension.DevClass.Key && SelectedDotIndex >= 0)
             {
                 CurrentDotIndex = SelectedDotIndex;
             }
