@@ -136,8 +136,8 @@ namespace Tizen.TV.FLUX.Component
 		}
 
 		/// <summary>
-		/// This is created lazily on first access and never reset here, so Dispose does not clear
-		/// the static instance.
+		/// This is created lazily on first access, and an explicit Dispose clears the static
+		/// instance so the next access creates a new one.
 		/// </summary>
 		internal static MouseArrow Instance
 		{
@@ -556,6 +556,11 @@ namespace Tizen.TV.FLUX.Component
 			if (type == DisposeTypes.Explicit)
 			{
 				CleanInfo();
+
+				if (ReferenceEquals(instance, this))
+				{
+					instance = null;
+				}
 
 				initialTappedContext.Clear();
 				// After an explicit dispose the context is null, so any later touch or execute
