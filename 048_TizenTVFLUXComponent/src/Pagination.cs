@@ -195,11 +195,14 @@ namespace Tizen.TV.FLUX.Component
 
         void UpdatePageOverlayColor()
         {
-            // The foreach casts each step to FrameImageBox, so a step of any other type throws
-            // InvalidCastException.
-            foreach (FrameImageBox image in paginationPreset.Steps)
+            // Only FrameImageBox steps receive the overlay colour; steps of any other type are
+            // skipped.
+            foreach (var step in paginationPreset.Steps)
             {
-                image.OverlayColor = pageOverlayColor;
+                if (step is FrameImageBox image)
+                {
+                    image.OverlayColor = pageOverlayColor;
+                }
             }
         }
 
