@@ -807,7 +807,7 @@ namespace Tizen.TV.FLUX.Component
                     }
                     else
                     {
-                        pickerPreset.SpinArray[currentSpinIndex].Focused = false;
+                        pickerPreset.SpinArray[i].Focused = false;
                     }
                 }
 
