@@ -10,7 +10,7 @@ namespace Tizen.TV.FLUX.Component
     /// </summary>
     internal class TextTileFocusImage : ImageVisual
     {
-        float pixelRadius = .0f;
+        float pixelRadius = float.NaN;
 
         public TextTileFocusImage()
         {
