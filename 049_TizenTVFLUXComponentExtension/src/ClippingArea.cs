@@ -104,11 +104,10 @@ namespace Tizen.TV.FLUX.Component.Extension
 
             // In RTL the End margin becomes the left-hand offset.
             ushort xPixelArea = root.UIDirection == UIDirection.RTL ? clippingPixelArea.End : clippingPixelArea.Start;
-            // The ?? applies to the whole subtraction, so when viewRoot is null the result is 0
-            // and the margin is dropped too. Example: margin 20 and viewRoot x 10 give -30; a null
-            // viewRoot gives 0.
-            float convertedPositionX = -xPixelArea - viewRoot?.PositionX ?? 0;
-            float convertedPositionY = -clippingPixelArea.Top - viewRoot?.PositionY ?? 0;
+            // When viewRoot is null only the margin is applied. Example: margin 20 and viewRoot
+            // x 10 give -30; a null viewRoot gives -20.
+            float convertedPositionX = -xPixelArea - (viewRoot?.PositionX ?? 0);
+            float convertedPositionY = -clippingPixelArea.Top - (viewRoot?.PositionY ?? 0);
             // Width grows by both horizontal margins: root 1000, Start 20, End 30 gives 1050.
             float DstWidth = root.SizeWidth + clippingPixelArea.Start + clippingPixelArea.End;
             float DstHeight = root.SizeHeight + clippingPixelArea.Top + clippingPixelArea.Bottom;
@@ -122,7 +121,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             GetAbsolutePosition(viewRoot != null ? viewRoot : root, out int originX, out int originY);
 
             float convertedPositionX = -originX;
-            float convertedPositionY = -clippingPixelArea.Top - viewRoot?.PositionY ?? 0;
+            float convertedPositionY = -clippingPixelArea.Top - (viewRoot?.PositionY ?? 0);
             float DstWidth = UnitToPixel(PolicyManager.Instance.UIAreaUnitSize.Width);
             float DstHeight = root.SizeHeight + clippingPixelArea.Top + clippingPixelArea.Bottom;
 
@@ -137,7 +136,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             // Example: UI width 1920 with margins 60 and 60 gives a clip 1800 wide starting at
             // screen x 60.
             float convertedPositionX = -originX + PolicyManager.Instance.Margin.X;
-            float convertedPositionY = -clippingPixelArea.Top - viewRoot?.PositionY ?? 0;
+            float convertedPositionY = -clippingPixelArea.Top - (viewRoot?.PositionY ?? 0);
             float DstWidth = UnitToPixel(PolicyManager.Instance.UIAreaUnitSize.Width) - (PolicyManager.Instance.Margin.X + PolicyManager.Instance.Margin.Y);
             float DstHeight = root.SizeHeight + clippingPixelArea.Top + clippingPixelArea.Bottom;
 
@@ -152,7 +151,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             GetAbsolutePosition(root, out int originX, out int originY);
 
             float convertedPositionX = viewRoot != null ? -viewRoot.PositionX : 0;
-            float convertedPositionY = -clippingPixelArea.Top - viewRoot?.PositionY ?? 0;
+            float convertedPositionY = -clippingPixelArea.Top - (viewRoot?.PositionY ?? 0);
             float DstWidth = UnitToPixel(PolicyManager.Instance.UIAreaUnitSize.Width) - originX;
             float DstHeight = root.SizeHeight + clippingPixelArea.Top + clippingPixelArea.Bottom;
 
