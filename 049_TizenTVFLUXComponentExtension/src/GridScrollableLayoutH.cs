@@ -68,7 +68,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 			{
 				// In RTL the resting position is the container width, and scrolling goes positive
 				// from there.
-				if (newScrollPosition < this.containerPixelWidth || (this.containerPixelWidth > totalEndPos))
+				if (newScrollPosition < this.containerPixelWidth || (this.containerPixelWidth > -group.Offset + group.Size))
 				{
 					newScrollPosition = this.containerPixelWidth;
 				}
