@@ -431,12 +431,11 @@ namespace Tizen.TV.FLUX.Component.Extension
                 shrink = lastItem.ItemRect.Height * (FocusScaleFactor - 1) / 2;
             }
 
-            // Under Rtol the item sits one height plus RowGap above the current first item.
-            lastItem.ItemRect.Y = (UIDirection == UIDirection.Rtol) ? firstItem.ItemRect.Y - RowGap - lastItem.ItemRect.Height : firstItem.ItemRect.Y + lastItem.ItemRect.Height
-                + RowGap;
+            // The item sits one height plus RowGap above the current first item.
+            lastItem.ItemRect.Y = firstItem.ItemRect.Y - lastItem.ItemRect.Height - RowGap;
 
             float y =
-            lastItem.ItemRect.dest.Y = (UIDirection == UIDirection.Rtol) ? firstItem.ItemRect.dest.Y - lastItem.ItemRect.Height - RowGap - shrink : firstItem.ItemRect.dest.Y + firstItem.ItemRect.Height + RowGap + shrink;
+            lastItem.ItemRect.dest.Y = firstItem.ItemRect.dest.Y - lastItem.ItemRect.Height - RowGap - shrink;
             lastItem.ItemRect.curr.Y =
             lastItem.ItemRect.sour.Y = y;
 
