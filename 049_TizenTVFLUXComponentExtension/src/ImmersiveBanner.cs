@@ -1189,6 +1189,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                     {
                         item.MainImage.Opacity = 1f;
                     }
+                    item.VideoArea.Opacity = 1f;
                     switchResourceAnimation.AnimateTo(item.MainImage, "Opacity", Constant.OPACITY_HIDE, 0, moveDuration, CurveValues.BasicCurve);
                 }
                 else
