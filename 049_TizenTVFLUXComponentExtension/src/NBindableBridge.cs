@@ -374,8 +374,24 @@ namespace Tizen.TV.FLUX.Component.Extension
                     }
                     break;
                 case NotifyCollectionChangedAction.Replace:
-                // Replace is handled as a full reset. Move is not handled here, so group moves
-                // produce no notification and the replaced groups' subscriptions are not updated.
+                    // Replace is handled as a full reset after the replaced groups' subscriptions
+                    // are updated. Move is not handled here, so group moves produce no notification.
+                    if (e.OldItems != null)
+                    {
+                        for (int i = 0; i < e.OldItems.Count; i++)
+                        {
+                            RemoveCollectionChangeEvent(e.OldItems[i], OnItemCollectionChanged);
+                        }
+                    }
+                    if (e.NewItems != null)
+                    {
+                        for (int i = 0; i < e.NewItems.Count; i++)
+                        {
+                            AddCollectionChangeEvent(e.NewItems[i], OnItemCollectionChanged);
+                        }
+                    }
+                    NotifyDataReset();
+                    break;
                 case NotifyCollectionChangedAction.Reset:
                     NotifyDataReset();
                     break;
