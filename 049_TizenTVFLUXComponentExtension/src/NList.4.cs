@@ -363,7 +363,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 UnbindGroupDivider(i.Key);
             }
             MAIN.GroupItems.Clear();
-            foreach (var i in MAIN.NItems)
+            foreach (var i in new List<NListItem>(MAIN.NItems))
             {
                 if (i?.comp != null)
                 {
