@@ -287,6 +287,13 @@ namespace Tizen.TV.FLUX.Component.Extension
                 }
 
                 existItem.completeBind = true;
+                if (scrollableView.FlagFocus == true && existItem.needFocus)
+                {
+                    FluxExLogger.DebugP("[SETFOCUS] SetFocus is called Comp ID [%d1]", comp.ID);
+                    comp.SetFocus();
+                    comp.RaiseToTop();
+                    existItem.needFocus = false;
+                }
                 scrollableView.NeedUpdate = true;
                 FluxExLogger.DebugP("isDirty = true");
                 scrollableView.isDirty = true;
