@@ -72,13 +72,13 @@ namespace Tizen.TV.FLUX.Component.Extension
 
             // While scrolling is paused, a first-time bind is queued in pendingBindRequest keyed
             // by uid; an item that already has a component or a completed bind proceeds. A second
-            // queued request for the same uid makes Dictionary-style Add throw.
+            // queued request for the same uid replaces the one already queued.
             if (scrollableView.Pause)
             {
                 if (item.completeBind == false && item.comp == null)
                 {
                     FluxExLogger.InfoP("%s1 [BindComponent] paused. added to pending list!! Name %s2, UID:%d1, groupIndex:%d2, itemIndex:%d3", uid, groupIndex, itemIndex, Name);
-                    pendingBindRequest.Add(ev.uid, ev);
+                    pendingBindRequest[ev.uid] = ev;
                     return;
                 }
             }
