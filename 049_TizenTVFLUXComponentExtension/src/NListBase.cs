@@ -250,14 +250,14 @@ namespace Tizen.TV.FLUX.Component.Extension
 
 				// Events left over from the budget cut still get their unbinds applied now, so an
 				// unbind is never postponed. Binds and other leftovers wait for the next call. The
-				// clone flag is forced to false here, unlike in the main loop.
+				// clone flag is passed through here, as in the main loop.
 				for( int i = listM2M.Count - 1; i >= 0; i-- )
 				{
 					ev = listM2M[i];
 					if( ev.type == MainEvent.EType.UNBIND_COMPONENT )
 					{
 						FluxExLogger.DebugP( "[NLIST-PROCESS] >>>>>>>>>>>>> UnbindComponentUID is called!" );
-						UnbindComponentUID( ev.uid, ev.isRemove, false );
+						UnbindComponentUID( ev.uid, ev.isRemove, ev.isCloneItem );
 						if( ev.isRemove )
 						{
 							scrollableView.FocusChanged = true;
