@@ -632,10 +632,10 @@ namespace Tizen.TV.FLUX.Component.Extension
         {
             ItemEventArgs eventArgs = ItemEventArgs.GetReusableInstance();
             eventArgs.EventType = ItemEventTypes.InsertGroup;
-            // Uses the group count that includes the new groups and points at the last group. With
-            // no groups it falls back to index 0.
-            int groupIndex = GetGroupCount();
-            eventArgs.param[0] = groupIndex > 0 ? groupIndex - 1 : 0;
+            // Uses the group count that includes the new groups and points at the first added group.
+            // With no groups it falls back to index 0.
+            int groupIndex = GetGroupCount() - count;
+            eventArgs.param[0] = groupIndex > 0 ? groupIndex : 0;
             eventArgs.param[1] = count;
             OnItemEvent(this, eventArgs);
         }
