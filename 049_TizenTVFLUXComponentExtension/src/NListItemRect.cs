@@ -332,7 +332,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
         public int ScaledRight
         {
-            get { return (int)(dest.X - (ScaledDestWidth - ScaledWidth) / 2 + ScaledDestWidth); }
+            get { return (int)(dest.X - (ScaledDestWidth - dest.Width) / 2 + ScaledDestWidth); }
         }
     }
     ;
