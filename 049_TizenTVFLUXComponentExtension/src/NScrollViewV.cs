@@ -351,7 +351,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                                 {
                                     // Adds the selected tab so the target is the tab group
                                     // currently shown, not the first tab group.
-                                    currGroupIndex = i + scrollableView.TabIndex;
+                                    currGroupIndex = i + scrollableView.TabIndex + (ownBridge.GetTabGroupIndex(i) < 0 ? 1 : 0);
                                     break;
                                 }
                             }
