@@ -229,7 +229,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         {
             // Title space is reserved only with more than one group. The constructor builds a
             // single group, so this is normally 0.
-            return (mDatas.Count > 1) ? 6 : 0;
+            return (GetGroupCount() > 1) ? 6 : 0;
         }
 
         public override int GetExpectedWidth(int groupIndex, int itemIndex)
