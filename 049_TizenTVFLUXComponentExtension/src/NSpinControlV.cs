@@ -470,6 +470,8 @@ namespace Tizen.TV.FLUX.Component.Extension
             // Dispose.
             if (nSpinPreset.PrevArrow != null && nSpinPreset.NextArrow != null)
             {
+                nSpinPreset.PrevArrow.Execute -= ArrowPrevExecute;
+                nSpinPreset.NextArrow.Execute -= ArrowNextExecute;
                 nSpinPreset.PrevArrow.Execute += ArrowPrevExecute;
                 nSpinPreset.NextArrow.Execute += ArrowNextExecute;
             }
