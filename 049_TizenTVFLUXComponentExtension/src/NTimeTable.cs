@@ -274,7 +274,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 ID, groupIndex, itemIndex);
             NList.ListEventArgs e = NList.ListEventArgs.GetReusableInstance();
             e.EventType = NList.ListEventType.FocusMoveOut;
-            e.SetParam(tableScrollableView.FocusedGroupIndex, tableScrollableView.FocusedItemIndex, -1, -1);
+            e.SetParam(groupIndex, itemIndex, -1, -1);
             listEventHandlers?.Invoke(this, e);
         }
 
@@ -951,8 +951,8 @@ namespace Tizen.TV.FLUX.Component.Extension
             }
             else if (IsProgramListFocused)
             {
-                // After a reset, program focus goes to item 1 of group 0.
-                UpdateProgramListFocus(0, 1);
+                // After a reset, program focus goes to the first item of group 0.
+                UpdateProgramListFocus(0, 0);
             }
         }
 
