@@ -56,6 +56,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             }
 
             queueList.Clear();
+            cacheSize = 0;
         }
 
         /// <summary>
@@ -129,6 +130,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             }
 
             queueList.Clear();
+            cacheSize = 0;
         }
 
         private readonly Dictionary<string, Queue<ComponentBase>> queueList = null;
