@@ -518,6 +518,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 }
             }
 
+            var removedItemCount = 0;
             for (int group = 0; group < newGroupCount; group++)
             {
                 var itemCount = ownBridge.GetItemCount(group);
@@ -543,9 +544,9 @@ namespace Tizen.TV.FLUX.Component.Extension
                     {
                         if (ConvertOldLinearIndex(group, itemIndex, out var index))
                         {
-                            var uid = UIDFromIndex(index);
+                            var uid = UIDFromIndex(index - removedItemCount);
                             UnbindComponent(uid, true);
-                            itemList.RemoveAt(index);
+                            itemList.RemoveAt(index - removedItemCount);
                         }
                     }
 
@@ -566,6 +567,8 @@ namespace Tizen.TV.FLUX.Component.Extension
                         addCount, 9999999L, 9999999L, 9999999L, Name);
                     InsertDatas(group, oldItemCount, addCount);
                 }
+                // Old linear indexes of later groups shift by this group's net change.
+                removedItemCount += oldItemCount - itemCount;
 
                 // Every remaining item is refreshed, because a reset may have changed its data
                 // even when the count did not change.
