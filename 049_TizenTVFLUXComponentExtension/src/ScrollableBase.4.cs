@@ -23,8 +23,11 @@ namespace Tizen.TV.FLUX.Component.Extension
             }
             else if (e.LongPressGesture.NumberOfTouches == 1 && e.LongPressGesture.State == Gesture.StateType.Finished)
             {
-                // Unlike the Started branch, component is not null-checked here.
-                component.TouchLongPressed = false;
+                // As in the Started branch, component may be null here.
+                if (component != null)
+                {
+                    component.TouchLongPressed = false;
+                }
             }
         }
 
@@ -318,7 +321,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             // then shifts later entries, and toLinearIndex is applied to the shortened list.
             var newAddItem = itemList[fromLinearIndex];
             if (newAddItem != null) newAddItem.ItemView?.RaiseToTop();
-            itemList.Remove(newAddItem);
+            itemList.RemoveAt(fromLinearIndex);
             itemList.Insert(toLinearIndex, newAddItem);
             // The bridge is told only after the local list has been reordered, so both agree on
             // the order when the render event runs.
