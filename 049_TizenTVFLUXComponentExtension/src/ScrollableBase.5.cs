@@ -75,16 +75,16 @@ namespace Tizen.TV.FLUX.Component.Extension
                     listEventHandlers(this, arg);
                 }
                 // Focus is fixed up only when the removal is in the focused group. If the removed
-                // range starts before the focused item, the focused index shifts back by count. If
-                // it starts at the focused item, focus moves to whatever now occupies that linear
-                // slot.
+                // range ends before the focused item, the focused index shifts back by count. If
+                // it covers the focused item, focus moves to whatever now occupies the linear
+                // slot where the range started.
                 if (groupIndex == this.scrollableView.FocusedGroupIndex)
                 {
-                    if (itemIndex < this.scrollableView.FocusedItemIndex)
+                    if (itemIndex + count <= this.scrollableView.FocusedItemIndex)
                     {
                         this.scrollableView.FocusedItemIndex -= count;
                     }
-                    else if (itemIndex == this.scrollableView.FocusedItemIndex)
+                    else if (itemIndex <= this.scrollableView.FocusedItemIndex)
                     {
                         // When the removed items were at the end of the list, focus is clamped to
                         // the new last item. If the list is now empty the index becomes -1, and
@@ -744,6 +744,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             string wheelCovertPressedKeyName = this.wheelCovertPressedKeyName;
             if (wheelCovertPressedKeyName == null)
             {
+                this.wheelEventCount = 0;
                 return false;
             }
             // If the application is not a FluxApplication, the key name is still stored and true
