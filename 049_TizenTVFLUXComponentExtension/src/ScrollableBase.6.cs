@@ -329,17 +329,18 @@ namespace Tizen.TV.FLUX.Component.Extension
                     scrollableView.tabLayoutID = tabLayer.ID;
                     itemLayer.Add(tabLayer);
                 }
-                // Tab layers are created as their indexes are first met. A layer is added to the
-                // end of the list, so its position matches the tab index only if tabs are met in
-                // increasing order with no gaps. Layers for tabs other than the current one start
+                // Tab layers are created as their indexes are first met. Missing layers up to the
+                // tab index are added to the end of the list in order, so each layer's position
+                // matches its tab index. Layers for tabs other than the current one start
                 // hidden.
-                if (tabItemLayers.ElementAtOrDefault(item.TabIndex) == null)
+                while (tabItemLayers.ElementAtOrDefault(item.TabIndex) == null)
                 {
+                    int newLayerIndex = tabItemLayers.Count();
                     ComponentBase newLayer = new ComponentBase();
                     tabLayer.Add(newLayer);
                     tabItemLayers.Add(newLayer);
                     scrollableView.tabItemsLayoutID.Add(newLayer.ID);
-                    if (item.TabIndex != scrollableView.TabIndex)
+                    if (newLayerIndex != scrollableView.TabIndex)
                     {
                         newLayer.Opacity = Constant.OPACITY_HIDE;
                     }
