@@ -515,7 +515,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                             {
                                 GroupIndex = mainEvent.groupIndex,
                                 ItemIndex = mainEvent.itemIndex,
-                                PixelSizeHeight = screenPositionY,
+                                PixelSizeHeight = mainEvent.height,
                                 UnitSizeHeight = PixelToUnit(mainEvent.height),
                                 PixelScreenPositionY = screenPositionY,
                                 UnitScreenPositionY = PixelToUnit(screenPositionY),
