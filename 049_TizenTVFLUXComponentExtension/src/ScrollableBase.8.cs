@@ -127,7 +127,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 savedItems[index_from] = savedItems[index_to];
                 savedItems[index_to] = item_index;
 
-                ownBridge.OnItemSwapped(ev.groupIndex, index_from, index_to);
+                ownBridge.OnItemSwapped(ev.groupIndex, ev.move.from, ev.move.to);
             }
             else
             {
@@ -137,8 +137,8 @@ namespace Tizen.TV.FLUX.Component.Extension
                 ListItem list_item = itemList[index_from];
                 itemList.Remove(list_item);
                 itemList.Insert(index_to, list_item);
-                // The bridge is given the group-relative indices from the event, while the swap
-                // branch passes linear indices.
+                // The bridge is given the group-relative indices from the event, as in the swap
+                // branch.
                 ownBridge.OnItemMoved(ev.groupIndex, ev.move.from, ev.move.to);
             }
 
