@@ -991,6 +991,8 @@ namespace Tizen.TV.FLUX.Component.Extension
                     AddFlagChangedItemIfHasFlag(ref changedItemFlags, addedFlags, NListBridge.ItemFlags.Unbindable, i, true);
                     AddFlagChangedItemIfHasFlag(ref changedItemFlags, addedFlags, NListBridge.ItemFlags.Collapsed, i, true);
                     AddFlagChangedItemIfHasFlag(ref changedItemFlags, addedFlags, NListBridge.ItemFlags.SuppressRaiseViewOnFocus, i, true);
+                    AddFlagChangedItemIfHasFlag(ref changedItemFlags, addedFlags, NListBridge.ItemFlags.ConsiderVisibleWhenFullyVisible, i, true);
+                    AddFlagChangedItemIfHasFlag(ref changedItemFlags, addedFlags, NListBridge.ItemFlags.ConsiderVisibilityBasedOnAnimationCompletion, i, true);
                 }
 
                 if (removedFlags != 0)
@@ -998,6 +1000,8 @@ namespace Tizen.TV.FLUX.Component.Extension
                     AddFlagChangedItemIfHasFlag(ref changedItemFlags, removedFlags, NListBridge.ItemFlags.Collapsed, i, false);
                     AddFlagChangedItemIfHasFlag(ref changedItemFlags, removedFlags, NListBridge.ItemFlags.Unbindable, i, false);
                     AddFlagChangedItemIfHasFlag(ref changedItemFlags, removedFlags, NListBridge.ItemFlags.SuppressRaiseViewOnFocus, i, false);
+                    AddFlagChangedItemIfHasFlag(ref changedItemFlags, removedFlags, NListBridge.ItemFlags.ConsiderVisibleWhenFullyVisible, i, false);
+                    AddFlagChangedItemIfHasFlag(ref changedItemFlags, removedFlags, NListBridge.ItemFlags.ConsiderVisibilityBasedOnAnimationCompletion, i, false);
                 }
             }
 
