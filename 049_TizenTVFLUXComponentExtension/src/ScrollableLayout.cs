@@ -1614,13 +1614,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
             groupList.RemoveRange(groupStart, count);
 
-            foreach (Item item in curLoadedItems)
-            {
-                if (item.GroupIndex >= groupStart && item.GroupIndex < (groupStart + count))
-                {
-                    curLoadedItems.Remove(item);
-                }
-            }
+            curLoadedItems.RemoveWhere(item => item.GroupIndex >= groupStart && item.GroupIndex < (groupStart + count));
             OffsetGroups(groupStart, height, enableMotion);
             isDirty = true;
             needUpdate = true;
