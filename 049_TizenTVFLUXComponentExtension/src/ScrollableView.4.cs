@@ -48,6 +48,12 @@ namespace Tizen.TV.FLUX.Component.Extension
                 {
                     firstInGroup.TitleRect.ApplyChanges(last.ItemRect.X + last.ItemRect.Width - firstInGroup.TitleRect.Width, null, null, null, enableMotion);
                 }
+
+                if (last.LinearIndex == firstInGroup.LastItemLinearIndex)
+                {
+                    float dividerPositionX = GetDividerPositionX(last, false);
+                    firstInGroup.DividerRect.ApplyChanges(dividerPositionX, null, null, null, false);
+                }
             }
             else
             {
