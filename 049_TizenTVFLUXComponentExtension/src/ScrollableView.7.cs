@@ -29,15 +29,14 @@ namespace Tizen.TV.FLUX.Component.Extension
             {
                 group.LastItemLinearIndex -= 1;
             }
-            // Focus is re-resolved before RemoveAt while CurrentFocusIndex still matches the old
-            // list layout. When the removed item held focus, this can pick up the item being
-            // removed.
+            //remove target item
+            RENDER.Items.RemoveAt(iLinearIndex);
+            // Focus is re-resolved after RemoveAt, so when the removed item held focus it moves
+            // to the item that now occupies CurrentFocusIndex.
             if (CurrentFocusedItem == null || CurrentFocusedItem.LinearIndex == iLinearIndex)
             {
                 CurrentFocusedItem = this.RENDER.Items.ElementAtOrDefault<ScrollableItem>(CurrentFocusIndex);
             }
-            //remove target item
-            RENDER.Items.RemoveAt(iLinearIndex);
             isDirty = true;
 
             // After RemoveAt, the item that followed now sits at the same linear index. It takes
