@@ -543,7 +543,8 @@ namespace Tizen.TV.FLUX.Component.Extension
             }
 
             channelItems.RemoveRange(groupStart, count);
-            foreach (ScrollableLayout.Item _item in currLoadedChannels)
+            groupLayerInfos.RemoveRange(groupStart, count);
+            foreach (ScrollableLayout.Item _item in currLoadedChannels.ToList())
             {
                 if (_item.GroupIndex >= groupStart && _item.GroupIndex < groupStart + count)
                 {
@@ -810,7 +811,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
                 for (int i = 0; i < req.insert.count; i++)
                 {
-                    ScrollableLayout.Item timeItem = new ScrollableLayout.Item() { ItemIndex = i, UID = req.insert.uid[i] };
+                    ScrollableLayout.Item timeItem = new ScrollableLayout.Item() { ItemIndex = req.indexItem + i, UID = req.insert.uid[i] };
                     newTimeItems.Add(timeItem);
                 }
 
