@@ -1,6 +1,7 @@
 using System;
 using System.Text.Json.Serialization;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Tizen.TV.FLUX.Extension
 {
@@ -78,9 +79,9 @@ namespace Tizen.TV.FLUX.Extension
             set
             {
                 zoomScale = value;
-                // The float is formatted with the current culture, so a comma decimal separator
-                // would reach the script unchanged.
-                RunScript($"SetZoomScale(this, {value})");
+                // The float is formatted with the invariant culture, so the script always gets
+                // a dot decimal separator.
+                RunScript($"SetZoomScale(this, {value.ToString(CultureInfo.InvariantCulture)})");
             }
         }
 
@@ -93,7 +94,7 @@ namespace Tizen.TV.FLUX.Extension
             set
             {
                 ovalMaskScale = value;
-                RunScript($"SetOvalMaskScale(this, {value})");
+                RunScript($"SetOvalMaskScale(this, {value.ToString(CultureInfo.InvariantCulture)})");
             }
         }
 
@@ -104,7 +105,7 @@ namespace Tizen.TV.FLUX.Extension
             set
             {
                 noiseAmount = value;
-                RunScript($"SetNoiseAmount(this, {value})");
+                RunScript($"SetNoiseAmount(this, {value.ToString(CultureInfo.InvariantCulture)})");
             }
         }
 
@@ -115,7 +116,7 @@ namespace Tizen.TV.FLUX.Extension
             set
             {
                 noiseMovement = value;
-                RunScript($"SetNoiseMovement(this, {value})");
+                RunScript($"SetNoiseMovement(this, {value.ToString(CultureInfo.InvariantCulture)})");
             }
         }
 
@@ -126,7 +127,7 @@ namespace Tizen.TV.FLUX.Extension
             set
             {
                 bgColorPow = value;
-                RunScript($"SetBGColorPow(this, {value})");
+                RunScript($"SetBGColorPow(this, {value.ToString(CultureInfo.InvariantCulture)})");
             }
         }
 
@@ -137,7 +138,7 @@ namespace Tizen.TV.FLUX.Extension
             set
             {
                 bgColorScale = value;
-                RunScript($"SetBGColorScale(this, {value})");
+                RunScript($"SetBGColorScale(this, {value.ToString(CultureInfo.InvariantCulture)})");
             }
         }
 
@@ -148,7 +149,7 @@ namespace Tizen.TV.FLUX.Extension
             set
             {
                 filterScale = value;
-                RunScript($"SetFilterTargetScale(this, {value})");
+                RunScript($"SetFilterTargetScale(this, {value.ToString(CultureInfo.InvariantCulture)})");
             }
         }
 
@@ -159,7 +160,7 @@ namespace Tizen.TV.FLUX.Extension
             set
             {
                 canvasScale = value;
-                RunScript($"SetCanvasTargetScale(this, {value})");
+                RunScript($"SetCanvasTargetScale(this, {value.ToString(CultureInfo.InvariantCulture)})");
             }
         }
 
