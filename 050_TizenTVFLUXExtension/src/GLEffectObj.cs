@@ -103,7 +103,7 @@ namespace Tizen.TV.FLUX.Extension
                     return;
 
                 position = value;
-                RunScript($"Move3D(this, {value.X}, {value.Y}, {value.Z})");
+                RunScript(global::System.FormattableString.Invariant($"Move3D(this, {value.X}, {value.Y}, {value.Z})"));
             }
         }
 
