@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using Tizen.NUI;
@@ -509,13 +510,13 @@ namespace Tizen.TV.FLUX.Extension.SPhysics
             {
                 // The value is parsed as double and then narrowed, so values outside the float
                 // range become infinity.
-                fValue[0] = (float)(Convert.ToDouble(valueData.ToString()));
+                fValue[0] = (float)(Convert.ToDouble(valueData.ToString(), CultureInfo.InvariantCulture));
             }
             else
             {
                 for (int i = 0; i < valueCount; i++)
                 {
-                    fValue[i] = (float)(Convert.ToDouble(valueData[i].ToString()));
+                    fValue[i] = (float)(Convert.ToDouble(valueData[i].ToString(), CultureInfo.InvariantCulture));
                 }
             }
         }
@@ -526,13 +527,13 @@ namespace Tizen.TV.FLUX.Extension.SPhysics
             dValue = new double[4];
             if (valueCount < 2)
             {
-                dValue[0] = Convert.ToDouble(valueData.ToString());
+                dValue[0] = Convert.ToDouble(valueData.ToString(), CultureInfo.InvariantCulture);
             }
             else
             {
                 for (int i = 0; i < valueCount; i++)
                 {
-                    dValue[i] = Convert.ToDouble(valueData[i].ToString());
+                    dValue[i] = Convert.ToDouble(valueData[i].ToString(), CultureInfo.InvariantCulture);
                 }
             }
         }
