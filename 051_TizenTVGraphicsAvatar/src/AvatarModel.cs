@@ -893,13 +893,13 @@ namespace Tizen.TV.Graphics.Avatar
 
             NUIScene3D.ModelNode currentNode = model.FindChildModelNodeByName(childJointName);
             float exactHeight = 0.0f;
-            // Sums the local Y offsets from the joint up through each parent until GetParent
-            // returns null, giving the joint's height in model space.
+            // Sums the local Y offsets from the joint up through each parent until the parent is
+            // not a model node, giving the joint's height in model space.
             while (currentNode != null)
             {
                 Log.I($"Avatar [{ID}] - position: {currentNode.PositionX} {currentNode.PositionY} {currentNode.PositionZ}");
                 exactHeight += currentNode.PositionY;
-                currentNode = (NUIScene3D.ModelNode)currentNode.GetParent();
+                currentNode = currentNode.GetParent() as NUIScene3D.ModelNode;
             }
             Log.I($"Avatar [{ID}] - calculated height: {exactHeight}, model.SizeHeight: {model.SizeHeight}");
 
