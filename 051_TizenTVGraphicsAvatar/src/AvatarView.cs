@@ -213,6 +213,13 @@ namespace Tizen.TV.Graphics.Avatar
 
                 if (scene != null)
                 {
+                    if (addedModel != null)
+                    {
+                        addedModel.ModelSizeChanged -= OnModelSizeChanged;
+                        addedModel.ModelZoomModeChanged -= OnModelZoomModeChanged;
+                        addedModel = null;
+                    }
+
                     scene.Unparent();
                     // Unhooking before disposal stops a late relayout from calling updateCamera on
                     // a released scene.
@@ -268,15 +275,15 @@ namespace Tizen.TV.Graphics.Avatar
 
             scene.Add(container);
 
+            // addedModel must be set before the handlers run, since updateCamera ignores calls
+            // while it is null.
+            addedModel = model;
+
             if (model.IsModelLoaded)
             {
                 // Until the model has loaded, framing waits for its size or zoom events.
                 updateCamera(scene.Size2D, model?.Size2D);
             }
-
-            // addedModel must be set before the handlers run, since updateCamera ignores calls
-            // while it is null.
-            addedModel = model;
 
             model.ModelSizeChanged += OnModelSizeChanged;
             model.ModelZoomModeChanged += OnModelZoomModeChanged;
