@@ -15,6 +15,7 @@ namespace Tizen.TV.Graphics.SGL
         /// registered delegate is referenced from here, across all instances.
         /// </summary>
         private static FilterFrameReadyCallback filterFrameReadyCallback;
+        private static Interop.AIMask.FilterFrameReadyCallback nativeFrameReadyCallback;
         private IntPtr handle = IntPtr.Zero;
         /// <summary>
         /// Mirrors Interop.AIMask.FilterFrameReadyCallback, with the error translated to this
@@ -151,9 +152,10 @@ namespace Tizen.TV.Graphics.SGL
             // The delegate is stored in a static field so it stays referenced while native code
             // may call back into it.
             filterFrameReadyCallback = cb;
-            // The lambda passed to native code is a separate delegate that is not stored anywhere,
-            // so only cb, not this wrapper, is kept alive by the field above.
-            return (SGLFilterError)Interop.AIMask.RegisterFrameReadyCallback(handle, (IntPtr outSurface, Interop.AIMask.SGLFilterError error, IntPtr userData) => cb(outSurface, (SGLFilterError)error, userData), user_data);
+            // The lambda passed to native code is a separate delegate, stored in its own static
+            // field so it also stays referenced.
+            nativeFrameReadyCallback = (IntPtr outSurface, Interop.AIMask.SGLFilterError error, IntPtr userData) => cb(outSurface, (SGLFilterError)error, userData);
+            return (SGLFilterError)Interop.AIMask.RegisterFrameReadyCallback(handle, nativeFrameReadyCallback, user_data);
         }
 
         /// <summary>
