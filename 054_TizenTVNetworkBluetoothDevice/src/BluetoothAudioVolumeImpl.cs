@@ -12,8 +12,8 @@ namespace Tizen.TV.Network.BluetoothDevice
         private const string LogTag = "Tizen.TV.Network.BluetoothDevice";
 
         /// <summary>
-        /// Holds at most one handler per address; null until the first registration and reset to
-        /// null when the last one is removed.
+        /// Holds the combined handlers of each address; null until the first registration and reset
+        /// to null when the last one is removed.
         /// </summary>
         static Dictionary<string, EventHandler<VolumeChangedEvnetArgs>> volumeChangeEventHandlerMap = null;
         /// <summary>
@@ -59,9 +59,10 @@ namespace Tizen.TV.Network.BluetoothDevice
             {
                 volumeChangeEventHandlerMap = new Dictionary<string, EventHandler<VolumeChangedEvnetArgs>>();
             }
-            // Dictionary.Add throws ArgumentException if the address already has a handler, so the
-            // same address cannot be registered twice without unregistering first.
-            volumeChangeEventHandlerMap.Add(address, eventHandler);
+            // A handler for an address that already has one is combined with the existing handler.
+            EventHandler<VolumeChangedEvnetArgs> existingHandler;
+            volumeChangeEventHandlerMap.TryGetValue(address, out existingHandler);
+            volumeChangeEventHandlerMap[address] = existingHandler + eventHandler;
         }
 
         /// <exception cref="Exception">when fail to Initialize</exception>
@@ -70,9 +71,18 @@ namespace Tizen.TV.Network.BluetoothDevice
             //check valid address
             CheckAddressValidation(address);
 
-            // Removal is by address only; the handler argument is not compared, so any handler for
-            // that address is removed.
-            volumeChangeEventHandlerMap.Remove(address);
+            // Only the given handler is removed; the address goes once it has no handler left.
+            EventHandler<VolumeChangedEvnetArgs> remainingHandler;
+            volumeChangeEventHandlerMap.TryGetValue(address, out remainingHandler);
+            remainingHandler -= eventHandler;
+            if (remainingHandler == null)
+            {
+                volumeChangeEventHandlerMap.Remove(address);
+            }
+            else
+            {
+                volumeChangeEventHandlerMap[address] = remainingHandler;
+            }
             // Native unregistration happens only when the last address is removed; both statics
             // are then cleared so the next register starts fresh.
             if (volumeChangeEventHandlerMap.Count == 0)
