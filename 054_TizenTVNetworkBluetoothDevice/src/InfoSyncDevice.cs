@@ -65,8 +65,8 @@ namespace Tizen.TV.Network.BluetoothDevice
                 deviceList.Add(device);
             }
 
-            // The free runs only when the pointer is null; a non-null list is not freed here.
-            if (ret_infosync == IntPtr.Zero)
+            // The free runs only when the pointer is non-null; a null list has nothing to free.
+            if (ret_infosync != IntPtr.Zero)
             {
                 //(in C-API) If list has no element.. test is done. therefore need to free..
                 Interop.LibBluetootDevice.FreeInfosyncDevices(out ret_infosync);
