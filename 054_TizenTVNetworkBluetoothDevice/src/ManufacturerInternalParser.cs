@@ -77,11 +77,11 @@ namespace Tizen.TV.Network.BluetoothDevice
                         throw new ArgumentException(string.Format("not quavilor manufacturer company id : {0}", quavilorComapnyId));
                     }
 
-                    // Copies from index 2 to the end of tmpData, not just nLen - 1 bytes, so any
-                    // records after this one are included. Example: 05 FF 75 00 AA BB returns 75
+                    // Copies the nLen - 1 payload bytes from index 2, so records after this one
+                    // are left out. Example: 05 FF 75 00 AA BB returns 75
                     // 00 AA BB.
-                    byte[] resultData = new byte[tmpData.Length - 2];
-                    Buffer.BlockCopy(tmpData, 2, resultData, 0, tmpData.Length - 2);
+                    byte[] resultData = new byte[nLen - 1];
+                    Buffer.BlockCopy(tmpData, 2, resultData, 0, nLen - 1);
                     return resultData;
                 }
             }
