@@ -73,8 +73,8 @@ namespace Tizen.TV.Network.BluetoothDevice
                 deviceList.Add(device);
             }
 
-            // As in the synced device list, the free runs only when the list pointer is null.
-            if (dontUseDevicesList == IntPtr.Zero)
+            // The free runs only when the list pointer is not null.
+            if (dontUseDevicesList != IntPtr.Zero)
             {
                 //(in C-API) If list has no element.. test is done. therefore need to free..
                 Interop.LibBluetootDevice.FreeDeviceList(dontUseDevicesList);
