@@ -2608,6 +2608,13 @@ namespace Tizen.TV.NUI
             }
             TNLog.D($"focusGroupIndex: {focusGroupIndex}, focusItemIndex: {focusItemIndex}");
 
+            if(layoutItemList.Count == 0)
+            {
+                InitializeLayout();
+                Load();
+                Appear(flagAppearAni);
+                return;
+            }
             LoadLayoutItems(focusGroupIndex, focusItemIndex);
             ChangeFocus(focusGroupIndex, focusItemIndex, layoutItemList[0].currentView);
             foreach(LayoutItem item in layoutItemList)
@@ -2653,7 +2660,7 @@ namespace Tizen.TV.NUI
                     // Items left in the group are renumbered contiguously from fromItemIndex.
                     item.itemIndex = fromItemIndex + i - indexInList;
                 }
-                else if(flag == false)
+                else if(flag == false && fromItemIndex == 0)
                 {
                     item.groupIndex = item.groupIndex - 1;
                 }
