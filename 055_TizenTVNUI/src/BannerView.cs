@@ -808,6 +808,17 @@ namespace Tizen.TV.NUI
                 return;
             }
 
+            if (this.bridge != null)
+            {
+                this.bridge.DataChangeEvent -= OnDataChange;
+                foreach (BannerItem oldItem in this.itemList)
+                {
+                    UnloadItem(oldItem);
+                    oldItem.Dispose();
+                }
+            }
+
+            this.itemList.Clear();
             this.bridge = bridge;
             int count = bridge.GetCount();
             BannerItem item = null;
