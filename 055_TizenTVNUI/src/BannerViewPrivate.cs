@@ -353,8 +353,8 @@ namespace Tizen.TV.NUI
             {
                 for (int i = focusIndex - 1; i >= 0; i--)
                 {
-                    xPrev -= spacing + itemPrev.rect.Width;
                     itemPrev = this.itemList[i];
+                    xPrev -= spacing + itemPrev.rect.Width;
                     itemPrev.rect.X = xPrev;
                     TNLog.D($"item {i} x position : {itemPrev.rect.X}");
                     SetPosX(itemPrev.itemView, itemPrev.rect.X);
@@ -576,6 +576,7 @@ namespace Tizen.TV.NUI
             }
 
             this.itemList.RemoveRange(fromItemIndex, deleteItemNum);
+            ReindexItems(fromItemIndex);
             // Focus after the deleted range shifts back by the count; focus inside it keeps its
             // index unless that is now past the end. Example: focus 5, delete 2 from index 1 gives
             // focus 3. An emptied list leaves focus at 0.
@@ -607,6 +608,11 @@ namespace Tizen.TV.NUI
 
             BannerItem item = new BannerItem() { index = index };
             this.itemList.Insert(index, item);
+            ReindexItems(index + 1);
+            if (index <= this.focusedItemIndex && this.itemList.Count > 1)
+            {
+                this.focusedItemIndex++;
+            }
 
             Attributes tmpAttrs = this.attrs as Attributes;
             if (tmpAttrs != null)
@@ -619,6 +625,23 @@ namespace Tizen.TV.NUI
                 LoadItem(item);
 
                 this.ResetItemsPosX(this.focusedItemIndex);
+            }
+        }
+
+        /// <summary>
+        /// Sets each entry's index, and its voice X-axis index, to its position in the list.
+        /// </summary>
+        private void ReindexItems(int fromIndex)
+        {
+            for (int i = fromIndex; i < this.itemList.Count; i++)
+            {
+                BannerItem entry = this.itemList[i];
+                entry.index = i;
+                Control ctrl = entry.itemView as Control;
+                if (ctrl != null)
+                {
+                    ctrl.VoiceIndex.IndexOfXAxis = i;
+                }
             }
         }
 
