@@ -456,7 +456,7 @@ namespace Tizen.TV.NUI
                 toolTip.Text = value;
                 // Natural Width
                 toolTip.IsNaturalWidth = true;
-                TNLog.I(String.Format("[" + Name + "] " + "enter into button TooltipText toolTip.Text : " + toolTip.Text , Array.Empty<object>()));
+                TNLog.I("[" + Name + "] " + "enter into button TooltipText toolTip.Text : " + toolTip.Text);
                 SetTooltipPosition(tooltipPosition);
             }
         }
@@ -857,13 +857,13 @@ namespace Tizen.TV.NUI
                     // We cache the Text on button at first, and overlay the new text after ApplyAttributes.
                     if (btnText.Text != null && btnText.Text != "")
                     {
-                        TNLog.I(String.Format("[" + Name + "] " + "UpdateState TextAttr btnText.Text : " + btnText.Text, Array.Empty<object>()));
+                        TNLog.I("[" + Name + "] " + "UpdateState TextAttr btnText.Text : " + btnText.Text);
                         Attrs.Text = btnText.Text;
                     }
 
                     ApplyAttributes(btnText, Attrs);
                     btnText.PositionX = GetViewPositionX(btnText, btnText.PositionX);
-                    TNLog.I(String.Format($"[{Name}] " + $"UpdateState TextAttr btnText.Text : {btnText.Text}, btnText.PointSize : {btnText.PointSize}", Array.Empty<object>()));
+                    TNLog.I($"[{Name}] " + $"UpdateState TextAttr btnText.Text : {btnText.Text}, btnText.PointSize : {btnText.PointSize}");
 
                     if ((currentState == States.Focused || currentState == States.Disabled_focused) && Attrs.EnableAutoScroll.HasValue)
                     {
