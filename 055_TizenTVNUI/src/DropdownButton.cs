@@ -194,6 +194,7 @@ namespace Tizen.TV.NUI
                     // Compare if there is any difference
                     if (oldAttrs != newAttrs)
                     {
+                        this.attrs = attrs;
                         SetAttribute(newAttrs);
                     }
                 }
