@@ -778,7 +778,7 @@ namespace Tizen.TV.NUI
                     group.RemoveItem(item);
                     // Keeps originalItemIndex pointing at the same item once the items before it
                     // shift left.
-                    if (groupIndex == originalGroupIndex && delItemIndex <= originalItemIndex)
+                    if (groupIndex == originalGroupIndex && deleteItemIndex <= originalItemIndex)
                     {
                         originalItemIndex--;
                     }
