@@ -474,6 +474,9 @@ namespace Tizen.TV.NUI
         {
             TNLog.I("on focus lost");
 
+            //We need to set the pin area as normal state
+            UpdateFocusedPinBetweenNormalAndFocused(false);
+
             if (timer != null)
             {
                 // Stops a pending automatic open of the number pad, so the pad does not appear
