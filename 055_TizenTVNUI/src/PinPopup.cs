@@ -1650,8 +1650,10 @@ namespace Tizen.TV.NUI
                 if (pinCount == 4)
                 {
                     var savedPins = GetSavedPins();
+                    var lastSavedPins = new int[4];
+                    Array.Copy(savedPins, savedPins.Length - 4, lastSavedPins, 0, 4);
 
-                    if (IsSequenceEqual(inputtedPins, savedPins))
+                    if (IsSequenceEqual(inputtedPins, lastSavedPins))
                     {
                         pinInputCompletedEventArgs.AreInputtedPinsCorrect = true;
                     }
