@@ -154,13 +154,12 @@ namespace Tizen.TV.NUI
         {
             get
             {
-                // This cast throws InvalidOperationException when neither the property nor the
-                // attributes have a max value, which is the case for a freshly constructed
-                // instance.
+                // When neither the property nor the attributes have a max value, which is the
+                // case for a freshly constructed instance, the default of 0 is returned.
                 if (maxValue != null)
                     return (uint)maxValue;
                 else
-                    return (uint)progressCircleAttrs.MaxValue;
+                    return progressCircleAttrs.MaxValue ?? 0;
             }
             set
             {
@@ -188,11 +187,11 @@ namespace Tizen.TV.NUI
         {
             get
             {
-                // This also throws while neither source holds a current value.
+                // The default of 0 is returned while neither source holds a current value.
                 if (currentValue != null)
                     return (uint)currentValue;
                 else
-                    return (uint)progressCircleAttrs.CurrentValue;
+                    return progressCircleAttrs.CurrentValue ?? 0;
             }
             set
             {
