@@ -334,13 +334,13 @@ namespace Tizen.TV.NUI
             {
                 // Only X positions change here, and Y is kept. In RTL with width 400, Start 20,
                 // image 40, spacing 16 and label 304, the label lands at 20 and the image at 340.
-                selectionText.PositionX = padding[(int)Direction.Start] + selectionImg.SizeWidth + spacing;
+                if (selectionText != null) selectionText.PositionX = padding[(int)Direction.Start] + selectionImg.SizeWidth + spacing;
                 selectionImg.PositionX = padding[(int)Direction.Start];
                 frameImg.PositionX = selectionImg.PositionX;
             }
             else
             {
-                selectionText.PositionX = Size.Width - padding[(int)Direction.Start] - selectionImg.SizeWidth - spacing - selectionText.SizeWidth;
+                if (selectionText != null) selectionText.PositionX = Size.Width - padding[(int)Direction.Start] - selectionImg.SizeWidth - spacing - selectionText.SizeWidth;
                 selectionImg.PositionX = Size.Width - padding[(int)Direction.Start] - selectionImg.SizeWidth;
                 frameImg.PositionX = selectionImg.PositionX;
             }
