@@ -184,7 +184,7 @@ namespace Tizen.TV.NUI
                 }
                 if (attrs.IndicatorSize != null)
                 {
-                    IndicatorSize = attrs.IndicatorSize;
+                    IndicatorSize = new Size(attrs.IndicatorSize.Width, attrs.IndicatorSize.Height, attrs.IndicatorSize.Depth);
                 }
                 if (attrs.IndicatorType != null)
                 {
@@ -192,7 +192,7 @@ namespace Tizen.TV.NUI
                 }
                 if (attrs.ThumbSize != null)
                 {
-                    ThumbSize = attrs.ThumbSize;
+                    ThumbSize = new Size(attrs.ThumbSize.Width, attrs.ThumbSize.Height, attrs.ThumbSize.Depth);
                 }
                 if (attrs.TooltipPos != null)
                 {
@@ -208,8 +208,8 @@ namespace Tizen.TV.NUI
                 }
             }
             /// <summary>
-            /// The arrays and the text attributes are cloned so later edits on the source do not
-            /// reach this copy; strings and colors are assigned as they are.
+            /// The arrays, the text attributes and the colors are cloned so later edits on the source
+            /// do not reach this copy; strings are assigned as they are.
             /// </summary>
             private void SetAttributesForURLAndColor(Attributes attrs)
             {
@@ -238,15 +238,15 @@ namespace Tizen.TV.NUI
 
                 if (attrs.BgTrackColor != null)
                 {
-                    BgTrackColor = attrs.BgTrackColor;
+                    BgTrackColor = new Color(attrs.BgTrackColor.R, attrs.BgTrackColor.G, attrs.BgTrackColor.B, attrs.BgTrackColor.A);
                 }
                 if (attrs.SlidedTrackColor != null)
                 {
-                    SlidedTrackColor = attrs.SlidedTrackColor;
+                    SlidedTrackColor = new Color(attrs.SlidedTrackColor.R, attrs.SlidedTrackColor.G, attrs.SlidedTrackColor.B, attrs.SlidedTrackColor.A);
                 }
                 if (attrs.LoadingTrackColor != null)
                 {
-                    LoadingTrackColor = attrs.LoadingTrackColor;
+                    LoadingTrackColor = new Color(attrs.LoadingTrackColor.R, attrs.LoadingTrackColor.G, attrs.LoadingTrackColor.B, attrs.LoadingTrackColor.A);
                 }
                 if (attrs.FocusInImagePathList != null)
                 {
