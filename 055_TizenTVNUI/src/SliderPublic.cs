@@ -128,13 +128,16 @@ namespace Tizen.TV.NUI
                 TNLog.D("value = " + value.ToString());
 
                 stateTooltipTextCustomizedEnabled = value;
-                if (stateTooltipTextCustomizedEnabled)
+                if (tooltip != null)
                 {
-                    tooltip.IsNaturalWidth = true;
-                }
-                else
-                {
-                    tooltip.IsNaturalWidth = false;
+                    if (stateTooltipTextCustomizedEnabled)
+                    {
+                        tooltip.IsNaturalWidth = true;
+                    }
+                    else
+                    {
+                        tooltip.IsNaturalWidth = false;
+                    }
                 }
                 UpdateValue();
             }
