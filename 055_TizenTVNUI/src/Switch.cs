@@ -131,10 +131,9 @@ namespace Tizen.TV.NUI
                         // setting the current value again raises nothing.
                         if (UpdateOnOff())
                         {
-                            // The event arguments are created with OnOffState left at its default
-                            // of OffState, so handlers should read CurrentState on the sender
-                            // instead.
-                            StateChangeHandler?.Invoke(this, new SwitchEvent());
+                            // The event arguments carry the new state, which also matches
+                            // CurrentState on the sender.
+                            StateChangeHandler?.Invoke(this, new SwitchEvent { OnOffState = currentState });
                         }
                     }
                 }
