@@ -275,7 +275,7 @@ namespace Tizen.TV.NUI
                 }
 
                 if (isNaturalWidth) NaturalWidth();
-                else UpdateTextAlignment();
+                else if (toastPopupAttrs?.Size != null) UpdateTextAlignment();
             }
         }
 
