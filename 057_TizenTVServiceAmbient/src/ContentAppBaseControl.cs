@@ -335,15 +335,16 @@ namespace Tizen.TV.Service.Ambient
                 return;
             }
 
+            var localCts = new CancellationTokenSource();
             try
             {
                 // CancelToken can cancel this source to end polling early; a cancellation
                 // exception skips the prepared-launch message.
-                cts = new CancellationTokenSource();
+                cts = localCts;
                 int cnt = 0;
                 while (cnt < 15)
                 {
-                    cts.Token.ThrowIfCancellationRequested();
+                    localCts.Token.ThrowIfCancellationRequested();
                     try
                     {
                         // Creating the context can throw if the app isn't running yet; that
@@ -362,7 +363,7 @@ namespace Tizen.TV.Service.Ambient
                         SerialLog.E(err.ToString(), "template-app");
                     }
                     cnt++;
-                    await Task.Delay(100, cts.Token).ConfigureAwait(false);
+                    await Task.Delay(100, localCts.Token).ConfigureAwait(false);
                 }
                 // Sent even when the app never reached the foreground within the 15 attempts, but
                 // not when polling was cancelled.
@@ -374,8 +375,8 @@ namespace Tizen.TV.Service.Ambient
             }
             finally
             {
-                cts?.Dispose();
-                cts = null;
+                Interlocked.CompareExchange(ref cts, null, localCts);
+                localCts.Dispose();
                 SerialLog.E("-", "template-app");
             }
         }
