@@ -18,14 +18,18 @@ namespace Tizen.TV.Service.CoBA.Common
         private static object autolock = new object();
 
         /// <summary>
-        /// The check time is refreshed after every call, so a steady stream of calls closer than
-        /// 100 ms apart keeps reusing the cached recent-app list and foreground answer.
+        /// The check time is refreshed only when the recent-app list is reloaded, so the cached
+        /// recent-app list and foreground answer are reused for at most 100 ms.
         /// </summary>
         public static bool IsForeground(string appId)
         {
             FSPrivilegeUtil.PrivilegeChecker();
+            bool refreshed = FSLogger.CurrentTime() - checkTime > 100 * 1000;
             bool result = _IsForeground(appId);
-            checkTime = FSLogger.CurrentTime();
+            if (refreshed)
+            {
+                checkTime = FSLogger.CurrentTime();
+            }
             return result;
         }
         /// <summary>
