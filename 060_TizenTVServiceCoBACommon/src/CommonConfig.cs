@@ -422,10 +422,11 @@ namespace Tizen.TV.Service.CoBA.Common
 
                 FSLogger.DebugC("keyNode name: %s1", s1: changedKey);
                 // The maps are checked bool, then int, then string. A store key present in more
-                // than one map is dispatched only as the first type. For example,
+                // than one map is dispatched to every type that maps it. For example,
                 // "memory/org.tizen.ug-mheg/running-valsalin-vod" is in both the bool and int maps,
-                // so only bool listeners are notified. Likewise "db/system/analog_country" reaches
-                // int listeners, never string ones.
+                // so both bool and int listeners are notified. "db/system/analog_country" is in the
+                // int and string maps; the node's type (40 is string) picks which one it reaches,
+                // since an int value read as a string pointer would crash.
                 if (commonBoolKey.ContainsValue(changedKey))
                 {
                     // First is safe to use here because ContainsValue has just confirmed a match
@@ -435,14 +436,14 @@ namespace Tizen.TV.Service.CoBA.Common
                     FSLogger.DebugC("commonBoolKey.matchKey: %s1", s1: FSLogger.GetEnumName(matchKey));
                     NotifyKeyChanged(matchKey, node_struct.boolValue);
                 }
-                else if (commonIntKey.ContainsValue(changedKey))
+                if (commonIntKey.ContainsValue(changedKey) && node_struct.type != 40)
                 {
                     FSConfigAdapter.IntKey matchKey = commonIntKey.First(pair => pair.Value == changedKey).Key;
 
                     FSLogger.DebugC("commonIntKey.matchKey: %s1", s1: FSLogger.GetEnumName(matchKey));
                     NotifyKeyChanged(matchKey, node_struct.intValue);
                 }
-                else if (commonStrKey.ContainsValue(changedKey))
+                if (commonStrKey.ContainsValue(changedKey) && node_struct.type == 40)
                 {
                     FSConfigAdapter.StrKey matchKey = commonStrKey.First(pair => pair.Value == changedKey).Key;
 

@@ -61,7 +61,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 {
                     // Each enum member may appear only once.
                     // "memory/org.tizen.ug-mheg/running-valsalin-vod" is also in the bool map, so
-                    // changes to it are never dispatched as int.
+                    // changes to it reach both bool and int listeners.
                     commonIntKey = new Dictionary<FSConfigAdapter.IntKey, string>();
                     commonIntKey.Add(FSConfigAdapter.IntKey.FirstScreenState, "memory/volt/firstscreen_state");
                     commonIntKey.Add(FSConfigAdapter.IntKey.OcmState, "memory/sysman/ocm");
@@ -188,8 +188,8 @@ namespace Tizen.TV.Service.CoBA.Common
                     commonStrKey.Add(FSConfigAdapter.StrKey.SourceType, "memory/tvs/sourcetype");
                     commonStrKey.Add(FSConfigAdapter.StrKey.AtokenState, "db/volt/rest/atoken_state");
                     commonStrKey.Add(FSConfigAdapter.StrKey.MakeYourSmartHub, "db/volt/make_your_smarthub");
-                    // "db/system/analog_country" is also in the int map, which the callback checks
-                    // first, so string listeners for AnalogCountry are never notified.
+                    // "db/system/analog_country" is also in the int map; the callback dispatches a
+                    // change by the stored value's type.
                     commonStrKey.Add(FSConfigAdapter.StrKey.AnalogCountry, "db/system/analog_country");
                     commonStrKey.Add(FSConfigAdapter.StrKey.Hdmi4DetectState, "db/source-service/detection_state_HDMI4");
                     commonStrKey.Add(FSConfigAdapter.StrKey.Hdmi3DetectState, "db/source-service/detection_state_HDMI3");
