@@ -103,12 +103,9 @@ namespace Tizen.TV.Service.CoBA.Common
         {
             ControlDB<T>.Initialize();
 
-            // The nonPublic flag lets Activator reach a non-public parameterless constructor. Here
-            // it resolves to the public constructor, whose defaults are no cache and no forced
-            // creation.
-            return Activator.CreateInstance(
-                typeof(ControlDB<T>),
-                true) as ControlDB<T>;
+            // This calls the public constructor with its defaults, which are no cache and no
+            // forced creation.
+            return new ControlDB<T>();
         }
 
         public bool HasCache() { return this.dbCache != null; }
@@ -645,9 +642,9 @@ namespace Tizen.TV.Service.CoBA.Common
                     return new List<T>();
                 }
 
-                // The lookup is by entityUID, not UID, against the cache, so this overload needs
-                // the cache to be enabled.
-                var tList = dbCache.GetCacheListByList("entityUID", idList);
+                // The lookup is by entityUID, not UID, against the cache, so without the cache
+                // this overload returns an empty list.
+                var tList = dbCache?.GetCacheListByList("entityUID", idList);
                 if (tList == null || tList.Count == 0)
                 {
                     FSLogger.ErrorC($"[SQLiteDB ({typeof(T).Name})][Split ListCount({idList.Length})]");
