@@ -25,7 +25,7 @@ namespace Tizen.TV.Service.CoBA.Common
         {
             time = FSLogger.CurrentTime();
             // Defaults to Error so that a caller that never reports success gets a rollback. The
-            // timeout constructor skips this line, but Error is the enum's default value anyway.
+            // timeout constructor sets the same default.
             transactionStatus = Result.Error;
 
             ConnectDB(defaultTimeout);
@@ -35,6 +35,7 @@ namespace Tizen.TV.Service.CoBA.Common
         {
             FSLogger.Info("[START] %s1, timeout(%f1)", CCDB.PATH, timeout);
             time = FSLogger.CurrentTime();
+            transactionStatus = Result.Error;
             ConnectDB(timeout);
         }
 
