@@ -38,6 +38,7 @@ namespace Tizen.TV.Service.CoBA.Common.CustomIPC.Proxy
         /// Keyed by ListenerId. RegisterListener rejects a second entry with the same ID.
         /// </summary>
         private Dictionary<string, CallbackBase> listenerList = new Dictionary<string, CallbackBase>();
+        private readonly Object listenerLock = new Object();
         public event EventHandler Connected;
         public event EventHandler Disconnected;
         public event EventHandler Rejected;
@@ -78,10 +79,13 @@ namespace Tizen.TV.Service.CoBA.Common.CustomIPC.Proxy
             if (disposing)
             {
                 // Free managed resources.
-                if (listenerList != null)
+                lock (listenerLock)
                 {
-                    listenerList.Clear();
-                    listenerList = null;
+                    if (listenerList != null)
+                    {
+                        listenerList.Clear();
+                        listenerList = null;
+                    }
                 }
 
                 Connected = null;
@@ -109,11 +113,14 @@ namespace Tizen.TV.Service.CoBA.Common.CustomIPC.Proxy
 
         private void DisposeCallback(string id)
         {
-            if (listenerList != null)
+            lock (listenerLock)
             {
-                if (listenerList.ContainsKey(id))
+                if (listenerList != null)
                 {
-                    listenerList.Remove(id);
+                    if (listenerList.ContainsKey(id))
+                    {
+                        listenerList.Remove(id);
+                    }
                 }
             }
         }
@@ -135,15 +142,18 @@ namespace Tizen.TV.Service.CoBA.Common.CustomIPC.Proxy
 
                 FSLogger.Debug($"id = {listener.ListenerId}");
 
-                if (listenerList != null)
+                lock (listenerLock)
                 {
-                    if (!listenerList.ContainsKey(listener.ListenerId))
+                    if (listenerList != null)
                     {
-                        listenerList.Add(listener.ListenerId, listener);
-                    }
-                    else
-                    {
-                        throw new ArgumentException("Same listener already exist");
+                        if (!listenerList.ContainsKey(listener.ListenerId))
+                        {
+                            listenerList.Add(listener.ListenerId, listener);
+                        }
+                        else
+                        {
+                            throw new ArgumentException("Same listener already exist");
+                        }
                     }
                 }
 
@@ -306,29 +316,37 @@ namespace Tizen.TV.Service.CoBA.Common.CustomIPC.Proxy
             Bundle eventResult = parcel.ReadBundle();
 
             string removeKey = null;
+            CallbackBase target = null;
 
             FSLogger.Debug($"ListenerId: {id}");
 
-            foreach (KeyValuePair<string, CallbackBase> iter in listenerList)
+            lock (listenerLock)
             {
-                if (iter.Value.delegateId == delegateId)
+                foreach (KeyValuePair<string, CallbackBase> iter in listenerList ?? new Dictionary<string, CallbackBase>())
                 {
-                    if (iter.Value.ListenerId == id)
+                    if (iter.Value.delegateId == delegateId)
                     {
-                        iter.Value.OnReceivedEvent(eventResult);
-                        if (iter.Value.once)
-                            removeKey = iter.Key;
-                        break;
+                        if (iter.Value.ListenerId == id)
+                        {
+                            target = iter.Value;
+                            if (iter.Value.once)
+                                removeKey = iter.Key;
+                            break;
+                        }
                     }
+                }
+
+                // Removed after the loop because changing a Dictionary inside foreach throws
+                // InvalidOperationException.
+                if (removeKey != null)
+                {
+                    listenerList.Remove(removeKey);
                 }
             }
 
-            // Removed after the loop because changing a Dictionary inside foreach throws
-            // InvalidOperationException.
-            if (removeKey != null)
-            {
-                listenerList.Remove(removeKey);
-            }
+            // Called outside the lock, so a listener that registers or unregisters from another
+            // thread while it runs cannot deadlock with it.
+            target?.OnReceivedEvent(eventResult);
 
             parcel.Dispose();
             eventResult.Dispose();
