@@ -85,8 +85,8 @@ namespace Tizen.TV.Service.CoBA.Common
             else
             {
                 // With zero or one copy present, the new copy goes to the missing slot, e.g. only
-                // ".1" exists so ".2" is written, and it takes the existing copy's version
-                // unchanged, or 0 when there is none.
+                // ".1" exists so ".2" is written, and it takes one past the existing copy's
+                // version, or 0 when there is none.
                 BinaryReader br = null;
                 string name = "";
                 if (fi1.Exists)
@@ -110,7 +110,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     {
                         using (br = new BinaryReader(stream))
                         {
-                            version = br.ReadInt32();
+                            version = br.ReadInt32() + 1;
                         }
                     }
                     catch (Exception e)
