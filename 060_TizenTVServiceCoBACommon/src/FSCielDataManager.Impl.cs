@@ -2,6 +2,7 @@ using System.Web;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Runtime.CompilerServices;
 using System;
 
 using Tizen.Applications;
@@ -81,10 +82,11 @@ namespace Tizen.TV.Service.CoBA.Common
                 public Dictionary<string, string> cielDataKey;
             }
             /// <summary>
-            /// Listeners are held only weakly, and nothing else refers to the NotifyKey, so an
-            /// entry can be collected at any time.
+            /// Listeners are held only weakly; each NotifyKey is kept alive as long as its listener,
+            /// so an entry can be collected once the listener is gone.
             /// </summary>
             private List<WeakReference<NotifyKey>> cielDataChangedNotifyList = new List<WeakReference<NotifyKey>>();
+            private ConditionalWeakTable<ICielDataChangedListener, NotifyKey> notifyKeyHolder = new ConditionalWeakTable<ICielDataChangedListener, NotifyKey>();
             
             /// <summary>
             /// Dictionary keys compare by reference, so lookups here serialize each key to JSON
@@ -123,6 +125,10 @@ namespace Tizen.TV.Service.CoBA.Common
                     cielDataKey.Add("parameter", JsonMap.Serialize(requestData.Parameter));
                 }
                 key.cielDataKey = cielDataKey;
+                if (listener != null)
+                {
+                    notifyKeyHolder.AddOrUpdate(listener, key);
+                }
                 cielDataChangedNotifyList.Add(new WeakReference<NotifyKey>(key));
             }
 
@@ -261,12 +267,17 @@ namespace Tizen.TV.Service.CoBA.Common
                     }
 
                     AddProgress(requestObj);
-                    FSHttpRequest httpRequest = new FSHttpRequest();
-                    result = await httpRequest.GetHttpWebRequestData("/ciel/ambient/v2/store/placement", requestData);
-                    // If the request throws, RemoveProgress is skipped and the key stays in
-                    // progress; later callers then wait the full timeout each time.
-                    SaveCielDataCache(requestObj, result);
-                    RemoveProgress(requestObj);
+                    try
+                    {
+                        FSHttpRequest httpRequest = new FSHttpRequest();
+                        result = await httpRequest.GetHttpWebRequestData("/ciel/ambient/v2/store/placement", requestData);
+                        // The key is removed from progress even if the request throws.
+                        SaveCielDataCache(requestObj, result);
+                    }
+                    finally
+                    {
+                        RemoveProgress(requestObj);
+                    }
                 }
                 catch (Exception e)
                 {
