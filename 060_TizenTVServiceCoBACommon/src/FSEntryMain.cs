@@ -13,11 +13,11 @@ namespace Tizen.TV.Service.CoBA.Common
 		public void Start()
 		{
 			FSPrivilegeUtil.PrivilegeChecker();
-			count++;
+			int current = ++count;
 			// The callback is sent at Low priority, so it runs after earlier Mid and Low events.
 			FSEventManager.Send<FSEventManager.Object>(o =>
 			{
-				maincount = count;
+				maincount = current;
 			}, null);
 		}
 		/// <summary>
