@@ -209,9 +209,9 @@ namespace Tizen.TV.Service.CoBA.Common
 
                                     if(url.callback != null)
                                     {
-                                        // This reads ContentLength.Value, so a registered callback
-                                        // throws when the server sends no length.
-                                        url.callback(response.Content.Headers.ContentLength.Value, url.filesize);
+                                        // The total is serverFileSize, which stays 0 when the
+                                        // server sends no length.
+                                        url.callback(serverFileSize, url.filesize);
                                     }
 
                                     if (nRecvd > 0)
