@@ -141,10 +141,11 @@ namespace Tizen.TV.Service.CoBA.Common
             {
                 try
                 {
-                    // Throws for strings, nulls and out-of-range numbers, and all of those map to
-                    // 0. Quoted numbers like "5" therefore read as 0 unless the options allow
-                    // reading numbers from strings.
-                    var v = reader.GetInt32();
+                    // Throws for non-numeric strings, nulls and out-of-range numbers, and all of
+                    // those map to 0. Quoted numbers like "5" are parsed as numbers.
+                    var v = reader.TokenType == JsonTokenType.String
+                        ? int.Parse(reader.GetString(), global::System.Globalization.NumberStyles.Integer, global::System.Globalization.CultureInfo.InvariantCulture)
+                        : reader.GetInt32();
                     return v;
                 }
                 catch
