@@ -133,14 +133,20 @@ namespace Tizen.TV.Service.CoBA.Common
             public void AddListener(IListener listener)
             {
                 FSLogger.DebugC("AddListener");
-                // The listener list is not locked. Duplicates are allowed, and a listener added
+                // The listener list is locked on itself. Duplicates are allowed, and a listener added
                 // twice is notified twice.
-                listListener.Add(listener);
+                lock (listListener)
+                {
+                    listListener.Add(listener);
+                }
             }
             public void RemoveListener(IListener listener)
             {
                 FSLogger.DebugC("RemoveListener");
-                listListener.Remove(listener);
+                lock (listListener)
+                {
+                    listListener.Remove(listener);
+                }
             }
 
             public bool IsInstalled(string storeId)
@@ -231,10 +237,15 @@ namespace Tizen.TV.Service.CoBA.Common
                         return;
                 }
 
-                // Listeners run on the thread that delivers the callback. Adding or removing a
-                // listener from inside OnInstallEvent changes the list during enumeration, and
-                // List<T> then throws.
-                foreach (IListener i in listListener)
+                // Listeners run on the thread that delivers the callback. A copy of the list is
+                // enumerated, so adding or removing a listener from inside OnInstallEvent takes
+                // effect for later events.
+                List<IListener> listeners;
+                lock (listListener)
+                {
+                    listeners = new List<IListener>(listListener);
+                }
+                foreach (IListener i in listeners)
                 {
                     FSLogger.ErrorC("listener:BEGIN:%s1", i.GetType().Name);
                     i.OnInstallEvent(eventType, progress, storeId);
