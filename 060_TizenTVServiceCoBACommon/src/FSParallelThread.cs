@@ -237,8 +237,14 @@ namespace Tizen.TV.Service.CoBA.Common
                 FSLogger.Error(e);
             }
 
-            if (semWait != null)
-                semWait.WaitOne(waitMs);
+            if (semWait != null && !semWait.WaitOne(waitMs))
+            {
+                lock (listWorker)
+                {
+                    listWorker.Remove(parallelObj);
+                }
+                throw new TimeoutException("Parallel job did not complete within " + waitMs + " ms");
+            }
 
             // If an exception occurred in the worker,
             // we need to throw it again so that the async flow
