@@ -130,7 +130,10 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
             FSLogger.InfoC("[%s1] Get response body success!", cacheKey);
             lock (cacheLock)
             {
-                cacheList[cacheKey].useCount++;
+                if (cacheList.TryGetValue(cacheKey, out var cacheInfo))
+                {
+                    cacheInfo.useCount++;
+                }
             }
             return true;
         }
