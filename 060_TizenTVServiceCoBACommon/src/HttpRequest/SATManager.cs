@@ -177,14 +177,13 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
                 }
             }
 
-            // Cancelling sets the event so the wait below returns early, and the
+            // Cancelling signals the token's wait handle so the wait below returns early, and the
             // ThrowIfCancellationRequested after it then throws OperationCanceledException.
-            ct.Register(() => { working[clientID].Set(); });
 
             // When a refresh for this clientID is already running, Update returns without starting
             // one, and this call waits for that refresh to finish.
             Update(clientID, ct);
-            if (this.working[clientID].WaitOne(TIMEOUT))
+            if (WaitHandle.WaitAny(new WaitHandle[] { this.working[clientID], ct.WaitHandle }, TIMEOUT) != WaitHandle.WaitTimeout)
             {
                 ct.ThrowIfCancellationRequested();
 
@@ -523,6 +522,20 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
             return await httpRequest.RequestData(inputData, RequestMethodType.POST).ConfigureAwait(false);
         }
 
+        private static string GetPackageVersion()
+        {
+            try
+            {
+                string packageId = Tizen.Applications.Application.Current?.ApplicationInfo.PackageId;
+                return packageId == null ? null : Tizen.Applications.PackageManager.GetPackage(packageId)?.Version;
+            }
+            catch (Exception e)
+            {
+                FSLogger.Error(e);
+                return null;
+            }
+        }
+
         private void SetHeader(ref RequestDataPackage inputData)
         {
             string modelId = "";
@@ -532,7 +545,7 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
             inputData.Header = new SortedDictionary<string, string>
             {
                 ["Package-Name"] = Tizen.Applications.Application.Current?.ApplicationInfo.ApplicationId,
-                ["Package-Version"] = Tizen.Applications.PackageManager.GetPackage(Tizen.Applications.Application.Current?.ApplicationInfo.ApplicationId)?.Version,
+                ["Package-Version"] = GetPackageVersion(),
                 ["Client-OS-Version"] = Tizen.TV.System.Config.system_info.GetString(Tizen.TV.System.Config.SystemInfoKeye.TizenVersion),
                 ["Client-Model"] = modelId,
                 ["Content-Type"] = "application/x-www-form-urlencoded",
