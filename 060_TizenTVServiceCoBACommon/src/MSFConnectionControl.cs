@@ -146,11 +146,14 @@ namespace Tizen.TV.Service.CoBA.Common
                         {
                             FSLogger.ErrorC(" T.V local Service Invoked");
                             connectedService = services;
-                            Connect();
-                            FSLogger.ErrorC("T.V local Service Invoked DONE");
-                            // Set only after Connect has run. Until then, AddListener queues names
-                            // in delayedRegisterEventList instead of touching msfChannel.
-                            isInitialized = true;
+                            lock (dicRegisteredEvent)
+                            {
+                                Connect();
+                                FSLogger.ErrorC("T.V local Service Invoked DONE");
+                                // Set only after Connect has run. Until then, AddListener queues names
+                                // in delayedRegisterEventList instead of touching msfChannel.
+                                isInitialized = true;
+                            }
                         }
                         else
                         {
@@ -359,7 +362,20 @@ namespace Tizen.TV.Service.CoBA.Common
                     if (msfChannel.IsConnected() == false)
                     {
                         FSLogger.ErrorC("Channel is not connected");
-                        Connect();
+                        lock (dicRegisteredEvent)
+                        {
+                            lock (delayedRegisterEventList)
+                            {
+                                foreach (var registeredEventName in dicRegisteredEvent.Keys)
+                                {
+                                    if (delayedRegisterEventList.Contains(registeredEventName) == false)
+                                    {
+                                        delayedRegisterEventList.Add(registeredEventName);
+                                    }
+                                }
+                            }
+                            Connect();
+                        }
                     }
                     if (eventName == null)
                     {
