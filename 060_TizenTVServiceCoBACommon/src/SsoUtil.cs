@@ -88,20 +88,22 @@ namespace Tizen.TV.Service.CoBA.Common
                 ct.ThrowIfCancellationRequested();
                 // Cancellation only wakes the wait. The ThrowIfCancellationRequested after the
                 // wait is what turns it into an OperationCanceledException.
-                ct.Register(() => { timeout.Set(); });
-                Tizen.TV.Service.Sso.Sso.RequestAuthcode(clientID, "", cb, IntPtr.Zero);
-                if (!timeout.WaitOne(TIMEOUT))
+                using (ct.Register(() => { timeout.Set(); }))
                 {
-                    throw new TimeoutException("auth code timeout");
+                    Tizen.TV.Service.Sso.Sso.RequestAuthcode(clientID, "", cb, IntPtr.Zero);
+                    if (!timeout.WaitOne(TIMEOUT))
+                    {
+                        throw new TimeoutException("auth code timeout");
+                    }
+                    ct.ThrowIfCancellationRequested();
+                    // A zero result alone is not enough; an empty response string is also treated as
+                    // failure.
+                    if (res != 0 || authCode == "")
+                    {
+                        throw new Exception("failed to get auth code");
+                    }
+                    return authCode;
                 }
-                ct.ThrowIfCancellationRequested();
-                // A zero result alone is not enough; an empty response string is also treated as
-                // failure.
-                if (res != 0 || authCode == "")
-                {
-                    throw new Exception("failed to get auth code");
-                }
-                return authCode;
             }
         }
 
