@@ -729,7 +729,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 return false;
             }
             var layer = sltList?.Child("s/setting.layer")?.ChildAll();
-            if (layer == null)
+            if (layer == null || layer.Count == 0)
             {
                 return false;
             }
