@@ -245,7 +245,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
         /// <summary>
         /// State is marked DaInstallStart before Install, so a second request for the same id is
-        /// refused until a callback reports a final state. The check and the mark are not under one
+        /// refused until a callback reports a final state. The check and the mark are taken under one
         /// lock.
         /// </summary>
         internal void AppInstallByStoredId(string storedId)
@@ -255,9 +255,17 @@ namespace Tizen.TV.Service.CoBA.Core
                 FSLogger.DebugC("AppInstall");
                 Task.Run(() =>
                 {
-                    if(IsAvailableToInstallByStoredId(storedId))
+                    bool available;
+                    lock(appInstallState)
                     {
-                        SetAppInstallState(storedId, AppManager.CallBackEventType.DaInstallStart);
+                        available = IsAvailableToInstallByStoredId(storedId);
+                        if(available)
+                        {
+                            SetAppInstallState(storedId, AppManager.CallBackEventType.DaInstallStart);
+                        }
+                    }
+                    if(available)
+                    {
                         FSLogger.DebugC("AppInstall! storedId:%s", storedId);
                         AppManager.InstallEventHandler eventHandler = new AppManager.InstallEventHandler(InstallNotify);
                         InstallControl installControl = new InstallControl(storedId);
