@@ -701,8 +701,9 @@ namespace Tizen.TV.Service.CoBA.Core
 				}
 
 				// Extra sections are expanded after de-duplication, so IDs taken from a section's
-				// cache list can still repeat one another or a plain ID.
+				// cache list are de-duplicated again once expanded.
 				ReplaceSection(ref ids);
+				ids = ids.Distinct().ToArray();
 
 				if (listComponent.Count == 0)
 				{
