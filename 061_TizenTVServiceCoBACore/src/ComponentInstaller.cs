@@ -7,10 +7,11 @@ namespace Tizen.TV.Service.CoBA.Core
     internal class ComponentInstaller
     {
         /// <summary>
-        /// Caches one lookup result with no package id stored, so a later query for a different id
-        /// returns the cached answer until an install or uninstall clears it.
+        /// Caches one lookup result together with its package id, so a later query for a different id
+        /// queries the package manager again; an install or uninstall clears the cache.
         /// </summary>
         internal static bool existsCache = false;
+        private static string existsCacheId = null;
         internal static bool existsPackage = false;
 
         /// <summary>
@@ -28,7 +29,7 @@ namespace Tizen.TV.Service.CoBA.Core
             try
             {
                 FSLogger.DebugC("existsCache:%s", existsCache?"T":"F");
-                if (existsCache)
+                if (existsCache && existsCacheId == packageId)
                 {
                     return existsPackage;
                 }
@@ -42,6 +43,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 FSLogger.DebugC(e.Message);
                 existsPackage = false;
             }
+            existsCacheId = packageId;
             existsCache = true;
             return existsPackage;
         }
@@ -131,6 +133,7 @@ namespace Tizen.TV.Service.CoBA.Core
             if (eventState == PackageEventState.Completed)
             {
                 FSLogger.DebugC("%s Delete Completed!!!!!!!!!!!!!!!!!!!!!", packageId);
+                existsCache = false;
             }
         }
     }
