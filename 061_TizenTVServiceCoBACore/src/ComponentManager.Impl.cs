@@ -181,13 +181,10 @@ namespace Tizen.TV.Service.CoBA.Core
                         PackageManagerAgent.GetInstance();
                         foreach (var applicationInfo in listApp)
                         {
-                            if (cacheExist == false)
+                            if (listBlocklist != null && listBlocklist.Contains(applicationInfo.PackageId))
                             {
-                                if (listBlocklist != null && listBlocklist.Contains(applicationInfo.PackageId))
-                                {
-                                    FSLogger.Debug("DenyList:%s1", applicationInfo.PackageId);
-                                    continue;
-                                }
+                                FSLogger.Debug("DenyList:%s1", applicationInfo.PackageId);
+                                continue;
                             }
 
                             lock (listPackage) listPackage.Add(applicationInfo.PackageId);

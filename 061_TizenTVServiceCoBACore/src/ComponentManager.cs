@@ -48,8 +48,7 @@ namespace Tizen.TV.Service.CoBA.Core
         private CSTimer recheckTimer = null;
 
         /// <summary>
-        /// Set when compCache.Load succeeds. While it is true, the first load skips the blocklist
-        /// check.
+        /// Set when compCache.Load succeeds.
         /// </summary>
         private bool cacheExist = false;
         /// <summary>
