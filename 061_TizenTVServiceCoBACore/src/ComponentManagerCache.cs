@@ -15,8 +15,8 @@ namespace Tizen.TV.Service.CoBA.Core
         private readonly string CACHE_VERSION = "3";
 
 		/// <summary>
-		/// Every access except IsEmpty locks on this field, yet Load and Set replace the dictionary
-		/// itself, so a thread already waiting holds the lock of the old instance.
+		/// Every access except IsEmpty locks on this field; Load and Set refill the dictionary in
+		/// place, so the lock always guards the same instance.
 		/// </summary>
 		public Dictionary<string, List<Object>> dic = new Dictionary<string, List<Object>>();
 		/// <summary>
@@ -109,9 +109,13 @@ namespace Tizen.TV.Service.CoBA.Core
 
                         lock (dic)
                         {
-                            // The new dictionary is swapped in only after the whole file has
+                            // The cache is refilled only after the whole file has
                             // parsed, so a failure partway through never exposes half a cache.
-                            dic = new Dictionary<string, List<Object>>(list);
+                            dic.Clear();
+                            foreach (var item in list)
+                            {
+                                dic.Add(item.Key, item.Value);
+                            }
                             cacheCount = dic.Count;
                         }
                     }
@@ -195,7 +199,10 @@ namespace Tizen.TV.Service.CoBA.Core
                 lock (dic)
                 {
                     dic.Clear();
-                    dic = new Dictionary<string, List<Object>>(tmp);
+                    foreach (var item in tmp)
+                    {
+                        dic.Add(item.Key, item.Value);
+                    }
                 }
                 checktime.Check();
                 Save();
@@ -325,7 +332,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 bool packageExists = packages.TryGetValue(packageId, out version);
                 FSLogger.DebugC("[%d1] PackageID:%s1 Version:%s2", packageExists ? 1 : 0, packageId, version);
             }
-            return version;
+            return version ?? "";
         }
 
         /// <summary>
