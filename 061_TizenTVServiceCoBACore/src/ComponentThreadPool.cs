@@ -198,7 +198,13 @@ namespace Tizen.TV.Service.CoBA.Core
 					ParallelComponent pc = new ParallelComponent(comp, ids);
 					hash.Add(comp, pc);
 					listBgLoading.Add(comp);
-					semWakeupBGLoading.Release();
+					try
+					{
+						semWakeupBGLoading.Release();
+					} catch (SemaphoreFullException)
+					{
+						//wakeup is already pending; the worker drains the whole list.
+					}
 				} else
 				{
 					FSLogger.Debug("Comp:%s is already existed in ThreadPool", comp.ID);
