@@ -144,7 +144,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
                     FSLogger.DebugC("%s1, %s2", focused, normal);
 
-                    UpdateIcon(storeId, normal, focused);
+                    UpdateIcon(storeId, focused, normal);
                 }
                 catch (Exception e)
                 {
