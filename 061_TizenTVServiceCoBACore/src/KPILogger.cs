@@ -375,11 +375,10 @@ namespace Tizen.TV.Service.CoBA.Core
                 {
                     string tabTitle = Singleton<TabKPIManager>.GetInstance().GetTabName(tabName);
                     Dictionary<string, ContentKPIManager.SendData> cntDict = Singleton<ContentKPIManager>.GetInstance().GetImpressionData(tabName);
-                    // The method returns here, not continues. An empty or null tab stops
-                    // impressions for all remaining tabs.
+                    // An empty or null tab is skipped, and the remaining tabs are still sent.
                     if (cntDict == null || cntDict.Count == 0)
                     {
-                        return;
+                        continue;
                     }
 
                     foreach (KeyValuePair<string, ContentKPIManager.SendData> item in cntDict)
