@@ -110,14 +110,14 @@ namespace Tizen.TV.Service.CoBA.Core
             Notify(type, id, move, null);
         }
         /// <summary>
-        /// Only the change type is forwarded: the event always carries empty id and newID strings
-        /// and move set to false, whatever the caller passes in.
+        /// The event carries the change type, id, move flag and newID; a null id or newID
+        /// is sent as an empty string.
         /// </summary>
         protected internal void Notify(ChangeType type, string id, bool move, string newID)
         {
             FSLogger.DebugC("%s1", FSLogger.GetEnumName(type));
 
-            AppListManager.GetInstance().NotifyComponent(new LauncherChangedEventArgs(type, "", false, ""));
+            AppListManager.GetInstance().NotifyComponent(new LauncherChangedEventArgs(type, id ?? "", move, newID ?? ""));
         }
 
         /// <summary>
