@@ -227,15 +227,14 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             Dictionary<string,object> vconfdata = new Dictionary<string, object>();
 
+            string vconfstr;
             lock(autolock)
             {
-                // Only the reference to the dictionary is taken under the lock. Serialization runs
-                // after the lock is released, so it can run at the same time as an update to
-                // categoryInfos.
+                // The dictionary is serialized under the lock, so it cannot run at the same time
+                // as an update to categoryInfos.
                 vconfdata.Add("category_infos", categoryInfos);
+                vconfstr = JsonSerializer.Serialize(vconfdata);
             }
-
-            string vconfstr = JsonSerializer.Serialize(vconfdata);
             FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.Settings, vconfstr);
         }
 
@@ -264,12 +263,11 @@ namespace Tizen.TV.Service.CoBA.Core
         }
 
         /// <summary>
-        /// The early return fires for any non-empty list, so the loop below only ever runs over an
-        /// empty list.
+        /// The early return fires only for an empty list.
         /// </summary>
         public void CategoryServiceEnd(List<string> categories)
         {
-            if(categories.Count > 0)
+            if(categories.Count == 0)
             {
                 return;
             }
