@@ -229,15 +229,15 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             Dictionary<string,object> vconfdata = new Dictionary<string, object>();
 
+            string vconfstr;
             lock(autolock)
             {
-                // Only the reference to the dictionary is taken under the lock. Serialization runs
-                // after the lock is released, so it can run at the same time as an update to
-                // categoryInfos.
+                // The dictionary is serialized while the lock is held, so no update to
+                // categoryInfos can run at the same time.
                 vconfdata.Add("category_infos", categoryInfos);
+                vconfstr = JsonSerializer.Serialize(vconfdata);
             }
 
-            string vconfstr = JsonSerializer.Serialize(vconfdata);
             FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.Settings, vconfstr);
         }
 
@@ -266,12 +266,11 @@ namespace Tizen.TV.Service.CoBA.Core
         }
 
         /// <summary>
-        /// The early return fires for any non-empty list, so the loop below only ever runs over an
-        /// empty list.
+        /// An empty list returns at once, without removing or saving anything.
         /// </summary>
         public void CategoryServiceEnd(List<string> categories)
         {
-            if(categories.Count > 0)
+            if(categories.Count == 0)
             {
                 return;
             }
