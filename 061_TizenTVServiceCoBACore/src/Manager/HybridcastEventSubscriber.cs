@@ -77,6 +77,13 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             {
                 FSLogger.DebugC("IEventSubscriber Subscribe [%s1]" , eventType.GetEnumName());
                 SubscribeEvent(eventType);
+                if (eventSubscriberAPI == null)
+                {
+                    lock(hybridcastEventListenerList)
+                    {
+                        hybridcastEventListenerList.Remove(eventType);
+                    }
+                }
             }
         }
 
@@ -137,9 +144,9 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             {
                 SetEventHandler();
             }
-            // If the factory returned null again, this throws, and it does so outside the
-            // subscriber lock.
-            eventSubscriberAPI.SubscribeEvent(signalType);
+            // If the factory returned null again, nothing is subscribed, and the caller drops the
+            // key outside the subscriber lock.
+            eventSubscriberAPI?.SubscribeEvent(signalType);
         }
 
         private void UnsubscribeEvent(HybridcastEvent signalType)
