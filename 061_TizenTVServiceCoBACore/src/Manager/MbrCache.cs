@@ -107,8 +107,13 @@ class MbrCache
 
                 ActivityInfo activity_info = GetMbrActivityInfo();
 
-                // When the activity info is null or the call timed out, the cache is still
-                // replaced with an empty map and saved, so earlier entries are dropped.
+                // When the activity info is null or the call timed out, the cache and the file
+                // are left as they are.
+                if (activity_info == null)
+                {
+                    FSLogger.ErrorC("No MBR activity info. Keep current cache.");
+                    return;
+                }
                 if (activity_info != null)
                 {
                     foreach (var unit in activity_info.activityInfoUnit)
