@@ -617,13 +617,13 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 }
 
                 // Falls back to TVService when the config value is empty, is not JSON, or lacks
-                // uuid or source_type. In that branch a successful query (result 1) is taken to
-                // mean the requested source is current. The source it returns is not compared.
+                // uuid or source_type. In that branch the source returned by a successful query
+                // (result 1) is matched by name against the requested source.
                 if (String.IsNullOrEmpty(strSourceType) ||
                     String.IsNullOrEmpty(strUuid))
                 {
                     // Check source through TVSService API
-                    var tvsSource = Broadcast.TVService.Types.Source.Undefined;
+                    var tvsSource = SourceType.Undefined;
                     int retValue = 0;
 
                     Common.FSTimeoutCall.Run((object obj)=>
@@ -640,7 +640,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     }
                     else
                     {
-                        currentSource = source;
+                        currentSource = tvsSource;
                     }
                 }
                 else if (strSourceType == "TV-SERVICE")
