@@ -49,13 +49,12 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     UpdateTvMode();
                 }
 
-                // tvModeCache can still be null here if UpdateTvMode timed out or threw, so the
-                // copy is made from whatever the refresh left behind.
-                tvMode = new TvMode(tvModeCache);
+                // tvModeCache can still be null here if UpdateTvMode timed out or threw, so no
+                // copy is made in that case.
+                tvMode = tvModeCache != null ? new TvMode(tvModeCache) : null;
             }
 
-            // The copy is assigned just above and is never null here, so this reports true even
-            // when the refresh failed.
+            // The copy is null when the refresh failed, so this reports false in that case.
             return tvMode != null;
         }
 
@@ -73,7 +72,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 if (livetvTvModeCache != null)
                     tvMode = new TvMode(livetvTvModeCache);
                 else 
-                    tvMode = new TvMode(tvModeCache);
+                    tvMode = tvModeCache != null ? new TvMode(tvModeCache) : null;
 
             }
 
