@@ -284,7 +284,8 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             Singleton<WebAppCommon>.GetInstance().GetAppId(storedId, ref appId);
             FSLogger.DebugC($"storedId: {storedId} /appId: {appId}");
             var apinfo = ApplicationManager.GetInstalledApplication(appId);
-            string medatData = apinfo?.Metadata[LAUNCH_SOCIAL];
+            string medatData = null;
+            apinfo?.Metadata.TryGetValue(LAUNCH_SOCIAL, out medatData);
             FSLogger.DebugC($"medatData: {medatData}");
             medatData= medatData?.Replace("%% CONTENT_ID %%", contentId);
             FSLogger.DebugC($"compareStr: {medatData}");
