@@ -561,7 +561,12 @@ namespace Tizen.TV.Service.CoBA.Core
 
                 if (tempInfoStore.ContainsKey(storeId))
                 {
-                    foreach (var _handler in tempInfoStore[storeId].listHandler)
+                    List<WeakReference<IChangedWebAppListener>> handlers;
+                    lock (autolock)
+                    {
+                        handlers = new List<WeakReference<IChangedWebAppListener>>(tempInfoStore[storeId].listHandler);
+                    }
+                    foreach (var _handler in handlers)
                     {
                         IChangedWebAppListener _realListener = null;
 
