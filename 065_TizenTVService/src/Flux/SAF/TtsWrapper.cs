@@ -122,9 +122,9 @@ namespace Tizen.TV.Service.Flux.SAF
             }
 
             int strSize = Encoding.Default.GetByteCount(srcStr);
-            // Uses the rounded-up average bytes per character, so mixed text may produce pieces
-            // larger than the limit.
-            int unitSize = Convert.ToInt32(Math.Ceiling(strSize * 1.0 / (srcStr.Length)));
+            // Uses the largest byte count of any single character, so mixed text stays within the
+            // limit.
+            int unitSize = srcStr.Max(c => Encoding.Default.GetByteCount(new[] { c }));
             int sectionLength = (int)(maxTextSize * 1.0 / unitSize);
             SAFLogger.Log("strSize = " + strSize + ",unitSize = " + unitSize + ",sectionLength = " + sectionLength);
 
