@@ -440,11 +440,14 @@ namespace Tizen.TV.Service.SignLanguage
             // only after the abort reports back. The abort result is ignored.
             void doThen(SignlanguageResult result){
                 Tizen.Log.Info(LogTag, $"Start say animation with text = {text} and delay = {delayMS} ms");
-                var (internalAsyncCallback, userDataPtr) = ConstructAsyncCallbackParams(callback);
             
                 // A null text yields a zero pointer. Characters outside the ANSI code page may not
                 // survive the conversion.
                 IntPtr textPointer = Marshal.StringToHGlobalAnsi(text);    
+                var (internalAsyncCallback, userDataPtr) = ConstructAsyncCallbackParams(sayResult => {
+                    Marshal.FreeHGlobal(textPointer);
+                    callback?.Invoke(sayResult);
+                });
                 Interop.SignlanguageAsyncSay(textPointer, delayMS, internalAsyncCallback, userDataPtr);
                 Tizen.Log.Info(LogTag, $"Finish say animation with text = {text}");
             }
