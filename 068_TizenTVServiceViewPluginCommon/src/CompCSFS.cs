@@ -67,7 +67,11 @@ namespace Tizen.TV.Service.ViewPlugin.Common
         {
             // Elements[0] and CurrentElement may be different objects after
             // Update(PresentationDataBase) has run, so both are set to keep them in step.
-            Elements[0].UIJson = tileUIJson;
+            if (Elements.Length > 0)
+            {
+                Elements[0].UIJson = tileUIJson;
+            }
+
             CurrentElement.UIJson = tileUIJson;
         }
 
