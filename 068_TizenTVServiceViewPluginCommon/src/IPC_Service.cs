@@ -10,11 +10,6 @@ namespace Tizen.TV.Service.ViewPlugin.Common
 {
 	public class IPC_Service : ServiceBase
 	{
-		/// <summary>
-		/// Set to the sender of each InvokeService call and overwritten by the next one.
-		/// ServiceCallback always replies to this id, so a result goes to the most recent caller.
-		/// </summary>
-		private string widgetStubId = null;
 		public IPC_Service() : base()
 		{
 			FSLogger.DebugC();
@@ -173,7 +168,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
 			return null;
 		}
 
-		private void ServiceCallback(Object result)
+		private void ServiceCallback(Object result, string stubId)
 		{
 			FSLogger.DebugC();
 			try
@@ -183,7 +178,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
 				Dictionary<string, string> bundle = (Dictionary<string, string>)result;
 				FSLogger.ErrorC("callbackId : %s1", bundle["callbackId"]);
 
-				Singleton<IPCManager>.GetInstance().InvokeReplyCB(bundle, widgetStubId);
+				Singleton<IPCManager>.GetInstance().InvokeReplyCB(bundle, stubId);
 			}
 			catch (Exception e)
 			{
@@ -195,7 +190,8 @@ namespace Tizen.TV.Service.ViewPlugin.Common
 		{
 			try
 			{
-				widgetStubId = Sender;
+				// A result is replied to the sender of its own call.
+				string stubId = Sender;
 
 				string command;
 				bundle.TryGetItem("SERVICE_COMMAND", out command);
@@ -232,7 +228,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
 					}
 					else
 					{
-						ServiceManager.GetInstance().InvokeService(command, parameter, ServiceCallback);
+						ServiceManager.GetInstance().InvokeService(command, parameter, (result) => ServiceCallback(result, stubId));
 					}
 				}
 			}
