@@ -24,6 +24,9 @@ namespace Tizen.TV.Service.ViewPlugin.Common
             public int width { get; set; }
             public int height { get; set; }
             public Shape shape { get; set; } = Shape.None;
+            public Info()
+            {
+            }
             public Info(int g, int w, int h, Shape shape = Shape.None)
             {
                 this.group = g;
