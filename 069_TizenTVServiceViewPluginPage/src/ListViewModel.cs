@@ -231,7 +231,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// </summary>
         public Position GetMaxBoundPosition(int groupIndex, int itemIndex)
         {
-            int maxGroupIndex = Math.Min(groupIndex, items.FindLastIndex((it) => it.Count > 0));
+            int maxGroupIndex = Math.Min(groupIndex, items.Take(groupIndex + 1).ToList().FindLastIndex((it) => it.Count > 0));
             if (maxGroupIndex == -1)
             {
                 return null;
@@ -530,9 +530,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     if (afterItems[headLength].Tile == beforeItems[afterCount - tailLength - 1].Tile)
                     {
                         bool hadlePreParent = true;
-                        // With a two-slot middle there is no run to check between the moved tile's
-                        // ends.
-                        if (!beforeSingleDiff)
+                        // Every other tile of the old middle must have slid down by one, including
+                        // with a two-slot middle.
                         {
                             for (int i = headLength; i < afterCount - tailLength - 1; i++)
                             {
