@@ -286,6 +286,11 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     return null;
                 }
                 parent = root;
+                if (parent == null)
+                {
+                    FSLogger.ErrorC("root is null!");
+                    return null;
+                }
             }
 
             var entityTile = new Tile(this.OnTileImageExistError);
@@ -663,8 +668,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             if (!string.IsNullOrEmpty(defaultFocus))
             {
-                // Assumes the parent has a children list; a parent with none would throw here.
-                defaultFocusTile = tileChildrenMap[parent].Find(e => e.ID == defaultFocus);
+                // A parent with no children list gives null.
+                defaultFocusTile = tileChildrenMap.GetOrDefault(parent, null)?.Find(e => e.ID == defaultFocus);
             }
 
             jMap.Dispose();
