@@ -728,7 +728,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 FSLogger.ErrorC($"Error: entityTileMap is not contains [{parent?.ID}] / child : [{entity?.ID}]");
             }
-            FSLogger.DebugC($"return, type = {retvalue.CurrentElement?.Type}");
+            FSLogger.DebugC($"return, type = {retvalue?.CurrentElement?.Type}");
             return retvalue;
         }
 
