@@ -34,15 +34,21 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             FSLogger.DebugC("register - %s1", listener?.ToString());
             // Duplicates and null are not rejected; a listener added twice is called twice.
-            listListener.Add(listener);
+            lock (listListener)
+            {
+                listListener.Add(listener);
+            }
         }
 
         public void UnregisterEvent(IViewListener listener)
         {
-            if (listListener.Contains(listener))
+            lock (listListener)
             {
-                FSLogger.DebugC("unregister - %s1", listener.ToString());
-                listListener.Remove(listener);
+                if (listListener.Contains(listener))
+                {
+                    FSLogger.DebugC("unregister - %s1", listener.ToString());
+                    listListener.Remove(listener);
+                }
             }
         }
 
@@ -61,10 +67,10 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             using (new CheckTime("SendViewEvent: " + FSLogger.GetEnumName(e)))
             {
-            // Locks the list during dispatch, but Register and Unregister do not take this lock.
+            // Locks the list during dispatch and calls listeners from a snapshot of it.
             lock (listListener)
             {
-                foreach (IViewListener listener in listListener)
+                foreach (IViewListener listener in listListener.ToArray())
                 {
                     retVal = listener.OnViewEvent(e, args);
                     // The first listener returning true consumes the event and the later listeners
