@@ -91,7 +91,8 @@ namespace Tizen.TV.Service.Wizard.Core.Utils
         {
             // A missing key and a value that is not a string both give null here, and either case
             // is logged as a failure.
-            string value = service?.ExtraData?.Get(key) as string;
+            string value = null;
+            service?.ExtraData?.TryGet(key, out value);
             if (value == null)
             {
                 FSLogger.Error("get data failed. key:" + key);
