@@ -73,9 +73,8 @@ namespace Tizen.TV.Service.Wizard.Core.Utils
             if (isFileExist == false)
             {
                 FSLogger.Error("start to wait " + path + " flag");
-                // Polls 100 times at 100 ms, so gives up after about 10 seconds; the timeout
-                // argument does not change this.
-                for (int i = 0; i < 100; i++)
+                // Polls every 100 ms and gives up once about timeout milliseconds have passed.
+                for (long waited = 0; waited < timeout; waited += 100)
                 {
 
                     if (IsFileExist(path))
