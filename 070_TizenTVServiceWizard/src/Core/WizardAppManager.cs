@@ -492,11 +492,12 @@ namespace Tizen.TV.Service.Wizard.Core
             Singleton<WizardLoadingManager>.GetInstance().FinishLoading();
             if (hasNative)
             {
-                // hasRearrangeListFromNative is true even when the stored value is empty, which
-                // then filters out every page because pageListS is empty.
+                // An empty stored value is treated as no list from native, so no page is filtered
+                // out by it.
                 hasRearrangeListFromNative = Singleton<WizardContext>.GetInstance().MemoryRegistered.TryGetValue("finishLoading", out pageListR);
                 if (string.IsNullOrEmpty(pageListR))
                 {
+                    hasRearrangeListFromNative = false;
                     FSLogger.Error("can't get list from native app.");
                 }
                 else
@@ -560,8 +561,8 @@ namespace Tizen.TV.Service.Wizard.Core
             // Blocks navigation until the first fade-in callback or a native FinishMotion turns it
             // back on.
             Singleton<WizardContext>.GetInstance().EnableToMove = false;
-            // GetLastIdx indexes ValidPageList directly, so an empty list throws there in OOBE or
-            // SmartHub.
+            // GetLastIdx returns 0 for an empty list, so the loop below is skipped and the app
+            // exits.
             currentPageindex = GetLastIdx();
             for (; currentPageindex < ValidPageList.Count; currentPageindex++)
             {
@@ -659,10 +660,13 @@ namespace Tizen.TV.Service.Wizard.Core
                         Singleton<WizardContext>.GetInstance().OOBERestarted = true;
                     if (idx > 0)
                         idx--;
+                    if (idx >= ValidPageList.Count)
+                        idx = 0;
                     FSLogger.Info($"changedIdx:{idx}");
+                    if (ValidPageList.Count == 0)
+                        return idx;
                     string currentVconfPageName = WizardConfigUtil.GetCurrentPageNameVconf();
-                    // Throws ArgumentOutOfRangeException if the saved index is beyond the current
-                    // valid list.
+                    // A saved index beyond the current valid list falls back to the first page.
                     FSLogger.Info("changedIdxPageName :"+ ValidPageList[idx] +", currentPageNameVconf : "+ currentVconfPageName);
                     if (ValidPageList[idx] != currentVconfPageName)
                     {
