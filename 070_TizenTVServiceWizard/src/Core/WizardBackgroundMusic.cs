@@ -85,6 +85,11 @@ namespace Tizen.TV.Service.Wizard.Core
                 FSLogger.Error($"exception: {e}");
                 return false;
             }
+            if (ret != 0)
+            {
+                FSLogger.Error($"player_set_uri failed: {ret}");
+                return false;
+            }
             FSLogger.Info($"player_set_uri OK");
             return true;
         }
@@ -106,6 +111,11 @@ namespace Tizen.TV.Service.Wizard.Core
             catch (Exception e)
             {
                 FSLogger.Error($"exception: {e}");
+                return false;
+            }
+            if (ret != 0)
+            {
+                FSLogger.Error($"player_prepare failed: {ret}");
                 return false;
             }
             FSLogger.Info($"player_prepare OK");
@@ -173,6 +183,11 @@ namespace Tizen.TV.Service.Wizard.Core
             catch (Exception e)
             {
                 FSLogger.Error($"exception: {e}");
+                return false;
+            }
+            if (ret != 0)
+            {
+                FSLogger.Error($"player_start failed: {ret}");
                 return false;
             }
             FSLogger.Info($"player_start OK");
