@@ -352,13 +352,12 @@ namespace Tizen.TV.Service.Wizard.Core
                     value = ETC_SETUP;
                     WizardType = SetupTypes.None;
                 }
-                // WizardType and the stored string are assigned before the URI lookup. If the
-                // lookup throws, they keep the new type while JsonUri keeps its old value and the
-                // vconf write is skipped.
+                // WizardType and the stored string are assigned before the URI lookup.
                 this.wizardTypeStr = value;
-                // The dictionary indexer throws KeyNotFoundException when the resolved string has
-                // no entry in SetupURIList.
-                JsonUri = SetupURIList[this.wizardTypeStr];
+                // JsonUri becomes null when the resolved string has no entry in SetupURIList.
+                string uri;
+                SetupURIList.TryGetValue(this.wizardTypeStr, out uri);
+                JsonUri = uri;
                 FSLogger.Info("JsonUri:" + JsonUri);
                 WizardConfigUtil.SetWizardTypeVconf(value, "");
             }
