@@ -138,8 +138,12 @@ namespace Tizen.TV.Service.Wizard.Core
             { 
                 FSLogger.Info("OnMessageReceived");
                 Bundle bundle = e.Message;
+                if (e.Remote?.AppId != remoteAppId)
+                {
+                    FSLogger.Error("Message from unexpected sender ignored");
+                    return;
+                }
                 bundle.TryGetItem("cmd", out cmd);
-                remoteAppId = e.Remote?.AppId;
                 remotePortName = e.Remote?.PortName;
                 FSLogger.Info("[cmd] " + cmd.ToString());
                 switch (cmd.ToString())
