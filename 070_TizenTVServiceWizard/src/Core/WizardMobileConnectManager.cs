@@ -457,11 +457,11 @@ namespace Tizen.TV.Service.Wizard.Core
             {
                 FSLogger.Error("Exception:" + e.Message);
             }
-            if (MessageDelaying)
+            if (MessageDelaying != null)
             {
-                TimeoutDelaying.Stop();
-                TimeoutDelaying.Dispose();
-                TimeoutDelaying = null;
+                MessageDelaying.Stop();
+                MessageDelaying.Dispose();
+                MessageDelaying = null;
             }
         }
 
