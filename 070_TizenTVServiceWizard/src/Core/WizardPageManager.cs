@@ -54,11 +54,11 @@ namespace Tizen.TV.Service.Wizard.Core
 
             foreach (KeyValuePair<string, IWizardProdPage> item in pages)
             {
-                // A duplicate key is only logged here; the following Add then throws
-                // ArgumentException, leaving earlier entries from the same batch registered.
+                // A duplicate key is logged and skipped; the page already registered is kept.
                 if (pagelist.ContainsKey(item.Key))
                 {
                     FSLogger.Info("already contained :" + item.Key);
+                    continue;
                 }
 
                 // item.Value must not be null, as its PageName is read here.
