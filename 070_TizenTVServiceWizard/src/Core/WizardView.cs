@@ -779,6 +779,7 @@ namespace Tizen.TV.Service.Wizard.Core
         private void DisposeDeveloperInfoLayout()
         {
             FSLogger.Info("");
+            if (devInfoLayout == null) return;
             devInfoLayout.Remove(devInfoLabel);
             // The layout was added to the effect layer root, not to the default layer.
             Window.Instance.GetDefaultLayer().Remove(devInfoLayout);
@@ -841,8 +842,9 @@ namespace Tizen.TV.Service.Wizard.Core
         {
             FSLogger.Info("");
 
-            // These calls assume CreateBackground built the line objects, which happens only on
-            // projector models.
+            // CreateBackground builds the line objects only on projector models, so nothing is
+            // disposed elsewhere.
+            if (bgLineLayout == null) return;
             bgLineLayout.Remove(bgLine);
             Fulllayout.Remove(bgLineLayout);
 
