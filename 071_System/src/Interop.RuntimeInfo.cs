@@ -43,13 +43,13 @@ internal static partial class Interop
         /// The out info buffer is native memory that the caller must free.
         /// </summary>
         [DllImport(Libraries.RuntimeInfo, EntryPoint = "runtime_info_get_process_memory_info", CallingConvention = CallingConvention.Cdecl)]
-        internal static extern int runtime_info_get_process_memory_info_0(out int pid, int size, out IntPtr info);
+        internal static extern int runtime_info_get_process_memory_info_0(int[] pid, int size, out IntPtr info);
 
         [DllImport(Libraries.RuntimeInfo, EntryPoint = "runtime_info_get_cpu_usage", CallingConvention = CallingConvention.Cdecl)]
         internal static extern int runtime_info_get_cpu_usage_0(IntPtr usage);
 
         [DllImport(Libraries.RuntimeInfo, EntryPoint = "runtime_info_get_process_cpu_usage", CallingConvention = CallingConvention.Cdecl)]
-        internal static extern int runtime_info_get_process_cpu_usage_0(out int pid, int size, out IntPtr usage);
+        internal static extern int runtime_info_get_process_cpu_usage_0(int[] pid, int size, out IntPtr usage);
 
         [DllImport(Libraries.RuntimeInfo, EntryPoint = "runtime_info_get_processor_count", CallingConvention = CallingConvention.Cdecl)]
         internal static extern int runtime_info_get_processor_count_0(out int num_core);
