@@ -674,26 +674,33 @@ namespace Tizen.TV.System.RscMgr
         /// </export_api>
         public static event EventHandler<RscManConflictEventArgs> ConflictCb
         {
-            // Add and remove are not locked, so concurrent subscription can register the native
-            // listener twice or miss the stop.
+            // Add and remove run under the lock, so the native listener is started and stopped
+            // exactly once per transition.
             add
             {
-                // The native listener is registered only when the first handler arrives, so native
-                // code sees at most one subscription however many managed handlers there are.
-                if (ConflictEventHandlers == null)
+                lock (_locker)
                 {
-                    StartConflictEventRegister();
+                    // The native listener is registered only when the first handler arrives, so
+                    // native code sees at most one subscription however many managed handlers there
+                    // are.
+                    if (ConflictEventHandlers == null)
+                    {
+                        StartConflictEventRegister();
+                    }
+                    ConflictEventHandlers += value;
                 }
-                ConflictEventHandlers += value;
             }
             remove
             {
-                ConflictEventHandlers -= value;
-                // When the last handler goes, the native subscription is dropped. Removing a
-                // handler that was never added while none are registered still calls Stop.
-                if (ConflictEventHandlers == null)
+                lock (_locker)
                 {
-                    StopConflictEventRegister();
+                    ConflictEventHandlers -= value;
+                    // When the last handler goes, the native subscription is dropped. Removing a
+                    // handler that was never added while none are registered still calls Stop.
+                    if (ConflictEventHandlers == null)
+                    {
+                        StopConflictEventRegister();
+                    }
                 }
             }
         }
