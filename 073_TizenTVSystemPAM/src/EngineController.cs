@@ -89,6 +89,7 @@ namespace Tizen.TV.System.PAM
             } else {
                 Log.Info(Define.LogTag,"use user priority");
                 priorityList = attribute.UserPriorityList;
+                customPolicy = new CustomPolicy();
 
                 /* remove duplication */
                 priorityList = priorityList.Distinct().ToList<PAMResource>();
