@@ -232,6 +232,7 @@ namespace Tizen.TV.System.PAM
                 Show(imageUrl);
                 return;
             }
+            url = null;
             videoClipEngine.Prepare(clipUrl);
             transitionEngine.SetImage(imageUrl);
             transitionEngine.FadeIn(0);
@@ -315,6 +316,10 @@ namespace Tizen.TV.System.PAM
                 imageDisplay.Hide();
             }
             transitionEngine?.Hide();
+            if (transitionEngine != null)
+            {
+                transitionEngine.FadeInFinished -= ClipPlay;
+            }
 
             engineController.SetCurrentImageEngine(null);
 
