@@ -81,9 +81,9 @@ namespace Tizen.TV.System.PAM
             {
                 StateDic[devId] = false;
             }
-            // devId must already be in StateDic, or the indexer throws. OnAvailable fires only on
+            // A devId with no entry in StateDic is ignored. OnAvailable fires only on
             // a false-to-true change, so repeated releases raise it once.
-            if (StateDic[devId] == false)
+            if (StateDic.ContainsKey(devId) && StateDic[devId] == false)
             {
                 if (state == RmResourceState.RmResourceStateReleased)
                 {
