@@ -146,7 +146,10 @@ namespace Tizen.TV.System.PAM
         /// </summary>
         public void Destroy()
         {
-            player?.Stop();
+            if (player != null && (player.State == PlayerState.Playing || player.State == PlayerState.Paused))
+            {
+                player.Stop();
+            }
             player?.Unprepare();
             player?.Dispose();
             player = null;
@@ -176,7 +179,7 @@ namespace Tizen.TV.System.PAM
         /// </summary>
         public void Pause()
         {
-            player.Pause();
+            player?.Pause();
         }
 
         /// <summary>
