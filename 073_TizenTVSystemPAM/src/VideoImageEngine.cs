@@ -93,7 +93,10 @@ namespace Tizen.TV.System.PAM
             {
                 unipictureTask?.Wait(1000);
             }
-            unipictureTask?.Dispose();
+            if (unipictureTask?.IsCompleted == true)
+            {
+                unipictureTask.Dispose();
+            }
             Log.Info(Define.LogTag, "Previous task wait done");
             // The finally block of runUnipicture normally clears tokenSource, so a value here
             // means the previous run never reached it.
@@ -212,6 +215,8 @@ namespace Tizen.TV.System.PAM
             {
                 Log.Error(Define.LogTag, e.Message);
                 Log.Info(Define.LogTag, "not supported scaler type" + scalerType.ToString());
+                isHandleAlive = false;
+                OnShowFinished?.Invoke(this, new ShowEventArgs(true));
             }
             catch (Exception e)
             {
