@@ -46,7 +46,7 @@ namespace Tizen.TV.Service.ViewPlugin
             };
             partialContainer.LayoutParam.Align = Aligns.MIDDLE_LEFT;
             partialContainer.LayoutParam.Padding.Right = 2;
-            AddToElementTree("1-2-2", partialContainer);
+            AddToElementTree("1-2-1-2", partialContainer);
 
             //Main text
             var mainText = new TextBox(GetTextBoxType())
@@ -59,7 +59,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 VerticalAlign = VerticalAlignment.Center
             };
             mainText.ThemeColor["TextColor"].ColorChip = "CC_Basic1100";
-            AddToElementTree("1-2-2-1", mainText, Const.ELEMENT_MAIN_TEXT);
+            AddToElementTree("1-2-1-2-1", mainText, Const.ELEMENT_MAIN_TEXT);
 
         }
         //set textbox type
