@@ -107,6 +107,7 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
             if (_visibleViewKind == VisibleViewKind.Secure)
             {
                 _view.HideSecurePadView();
+                _svcMgr.VConfSaver.SetVirtualRemoteState(CategoryKind.Tool, LayoutKind.NumericPad, false);
             }
             else
             {
