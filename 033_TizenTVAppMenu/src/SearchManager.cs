@@ -225,7 +225,14 @@ namespace Tizen.TV.App.Menu
             if(searchResult.Count <= 0)
             {
                 FSLogger.Info("no match");
-                UpdateSearchResultKeyword(keyword);
+                lock(searchResultSync)
+                {
+                    if (IsSearchViewChanged(curSearchIndex)) {
+                        FSLogger.Error("search result view already changed");
+                        return SearchResult.Error;
+                    }
+                    UpdateSearchResultKeyword(keyword);
+                }
                 return SearchResult.NoResult;
             }
 
