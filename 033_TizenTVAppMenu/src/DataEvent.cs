@@ -25,17 +25,23 @@ namespace Tizen.TV.App.Menu
             FSLogger.DebugC("register - %s1", 9999999, 9999999, 9999999, 9999999, 9999999, listener?.ToString());
             // No duplicate check here, unlike UnregisterEvent, so a listener added twice gets each
             // event twice.
-            listListener.Add(listener);
+            lock (listListener)
+            {
+                listListener.Add(listener);
+            }
         }
 
         public void UnregisterEvent(IDataListener listener)
         {
-            if (listListener.Contains(listener))
+            lock (listListener)
             {
-                FSLogger.DebugC("unregister - %s1", 9999999, 9999999, 9999999, 9999999, 9999999, listener.ToString());
-                // Remove takes out only the first match, so a listener added twice stays
-                // registered once.
-                listListener.Remove(listener);
+                if (listListener.Contains(listener))
+                {
+                    FSLogger.DebugC("unregister - %s1", 9999999, 9999999, 9999999, 9999999, 9999999, listener.ToString());
+                    // Remove takes out only the first match, so a listener added twice stays
+                    // registered once.
+                    listListener.Remove(listener);
+                }
             }
         }
 
@@ -49,11 +55,11 @@ namespace Tizen.TV.App.Menu
             using (var ck = new CheckTime($"SendDataEvent: {e}"))
             {
                 bool retVal = false;
-                // Register and Unregister do not take this lock, so a change during dispatch can
-                // still break the foreach.
+                // Dispatch walks a copy of the list, so a listener may register or unregister
+                // from within its handler.
                 lock (listListener)
                 {
-                    foreach (IDataListener listener in listListener)
+                    foreach (IDataListener listener in listListener.ToArray())
                     {
                         // Listeners are called in the order they registered; the first one that
                         // returns true handles the event and the rest are skipped.
