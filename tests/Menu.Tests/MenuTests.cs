@@ -334,5 +334,32 @@ namespace Menu.Tests
             Assert.Equal(1, first.Calls);
             Assert.Equal(1, second.Calls);
         }
+
+        private sealed class OneShotViewListener : IViewListener
+        {
+            public int Calls;
+
+            public bool OnViewEvent(ViewEvent e, ViewEventArgs param)
+            {
+                Calls++;
+                Singleton<ViewEventHandler>.GetInstance().UnregisterEvent(this);
+                return false;
+            }
+        }
+
+        [Fact]
+        public void ViewListenerLeavingDuringItsEventDoesNotStopTheOthersBeingNotified()
+        {
+            var first = new OneShotViewListener();
+            var second = new OneShotViewListener();
+            Singleton<ViewEventHandler>.GetInstance().RegisterEvent(first);
+            Singleton<ViewEventHandler>.GetInstance().RegisterEvent(second);
+
+            Singleton<ViewEventHandler>.GetInstance().SendViewEvent(ViewEvent.ShowDebugInfo);
+
+            Assert.Equal(1, first.Calls);
+            Assert.Equal(1, second.Calls);
+        }
+
     }
 }
