@@ -361,5 +361,11 @@ namespace Menu.Tests
             Assert.Equal(1, second.Calls);
         }
 
+        [Fact]
+        public void PanelSwitchBeforeAnyPanelIsBuiltIsSkipped()
+        {
+            // Focus can move in a list before its first info panel is bound; the switch then has nothing to do.
+            new RISManager().SwitchRIS(RISAnimationDirection.UpToDown);
+        }
     }
 }
