@@ -45,6 +45,26 @@ namespace WebApps.Tests
         }
 
         [Fact]
+        public void EachStatusChangeIsRaisedOnceHoweverManyInstancesExist()
+        {
+            var states = new List<(string, AppLaunch.LanchedState)>();
+            AppLaunch.LaunchStatusChangedEventHandler handler = e => states.Add((e.StoreId, e.State));
+            var launch = new AppLaunch();
+            new AppLaunch();
+            AppLaunch.LaunchStatusChanged += handler;
+            try
+            {
+                launch.SendLaunchRequest(new AppControl { ApplicationId = VideoHub });
+                Assert.Single(states, (VideoHub, AppLaunch.LanchedState.Showed));
+                launch.TerminateApp(VideoHub);
+            }
+            finally
+            {
+                AppLaunch.LaunchStatusChanged -= handler;
+            }
+        }
+
+        [Fact]
         public void AnInstalledAppIsFoundByStoreIdAppIdOrPackage()
         {
             var db = new AppDB();
