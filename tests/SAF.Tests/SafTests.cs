@@ -160,6 +160,28 @@ namespace SAF.Tests
         }
 
         [Fact]
+        public void TtsPiecesOfMixedTextStayWithinTheClientLimit()
+        {
+            var output = new StringWriter();
+            var previous = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                Tizen.TV.System.Vconf.SetBool("db/setting/accessibility/tts", true);
+                TtsWrapper.GetInstance().Init();
+                TtsWrapper.GetInstance().Play(new string('a', 1000) + new string('\uAC00', 1000));
+            }
+            finally
+            {
+                Console.SetOut(previous);
+            }
+
+            var pieces = output.ToString().Split('\n').Where(l => l.StartsWith("tts: ")).Select(l => l.Substring(5).TrimEnd('\r')).ToList();
+            Assert.Equal(new string('a', 1000) + new string('\uAC00', 1000), string.Concat(pieces));
+            Assert.All(pieces, p => Assert.True(System.Text.Encoding.UTF8.GetByteCount(p) <= 2000));
+        }
+
+        [Fact]
         public void EventMediatorCallsEachHandlerOnceUntilRemoved()
         {
             var got = new List<object>();
