@@ -117,7 +117,7 @@ namespace Tizen.TV.FLUX.Extension
 
                 // Z is reset to 0, so any depth set earlier through Position is lost.
                 position = new Position((float)value.X, (float)value.Y, 0.0f);
-                RunScript($"Move3D(this, {position.X}, {position.Y}, {position.Z})");
+                RunScript(global::System.FormattableString.Invariant($"Move3D(this, {position.X}, {position.Y}, {position.Z})"));
             }
         }
 
@@ -130,7 +130,7 @@ namespace Tizen.TV.FLUX.Extension
                     return;
 
                 size = value;
-                RunScript($"Resize3D(this, {value.Width}, {value.Height}, {value.Depth})");
+                RunScript(global::System.FormattableString.Invariant($"Resize3D(this, {value.Width}, {value.Height}, {value.Depth})"));
             }
         }
         /// <summary>Size2D : 오브젝트 사이즈 (Size에 -value 비율로 덮어씀)  </summary>
@@ -143,7 +143,7 @@ namespace Tizen.TV.FLUX.Extension
 
                 // Depth is forced to 1, unlike the default size, whose depth is 0.
                 size = new Size((float)value.Width, (float)value.Height, 1.0f);
-                RunScript($"Resize3D(this, {size.Width}, {size.Height}, {size.Depth})");
+                RunScript(global::System.FormattableString.Invariant($"Resize3D(this, {size.Width}, {size.Height}, {size.Depth})"));
             }
         }
 
@@ -156,7 +156,7 @@ namespace Tizen.TV.FLUX.Extension
                     return;
 
                 scale = value;
-                RunScript($"SetScale3D(this, {value.X}, {value.Y}, {value.Z})");
+                RunScript(global::System.FormattableString.Invariant($"SetScale3D(this, {value.X}, {value.Y}, {value.Z})"));
             }
         }
 
@@ -171,7 +171,7 @@ namespace Tizen.TV.FLUX.Extension
                 // Rotation is not part of MakeProperty; it is only sent after creation, through
                 // OnAfterCreateObj.
                 rotate = value;
-                RunScript($"Rotate3D(this, {value.X}, {value.Y}, {value.Z})");
+                RunScript(global::System.FormattableString.Invariant($"Rotate3D(this, {value.X}, {value.Y}, {value.Z})"));
             }
         }
 
@@ -249,13 +249,13 @@ namespace Tizen.TV.FLUX.Extension
                 properties["name"] = name;
 
             if (position != null)
-                properties["pos"] = $"{position.X}, {position.Y}, {position.Z}";
+                properties["pos"] = global::System.FormattableString.Invariant($"{position.X}, {position.Y}, {position.Z}");
 
             if (size != null)
-                properties["size"] = $"{size.Width}, {size.Height}, {size.Depth}";
+                properties["size"] = global::System.FormattableString.Invariant($"{size.Width}, {size.Height}, {size.Depth}");
 
             if (scale != null)
-                properties["scale"] = $"{scale.X}, {scale.Y}, {scale.Z}";
+                properties["scale"] = global::System.FormattableString.Invariant($"{scale.X}, {scale.Y}, {scale.Z}");
 
             properties["show"] = show ? 1 : 0;
         }
