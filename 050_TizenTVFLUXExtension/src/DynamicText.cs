@@ -285,7 +285,7 @@ namespace Tizen.TV.FLUX.Extension
             set
             {
                 showAnimationTime = value;
-                RunScript($"SetAnimationTime(this, {showAnimationTime}, {hideAnimationTime})");
+                RunScript(FormattableString.Invariant($"SetAnimationTime(this, {showAnimationTime}, {hideAnimationTime})"));
             }
         }
 
@@ -297,7 +297,7 @@ namespace Tizen.TV.FLUX.Extension
             set
             {
                 hideAnimationTime = value;
-                RunScript($"SetAnimationTime(this, {showAnimationTime}, {hideAnimationTime})");
+                RunScript(FormattableString.Invariant($"SetAnimationTime(this, {showAnimationTime}, {hideAnimationTime})"));
             }
         }
 
