@@ -68,7 +68,7 @@ namespace Tizen.TV.FLUX.Extension
                 // An empty scene is loaded so Draw has something to render before SetLayoutFile
                 // supplies a real layout.
                 string scriptString = $@"<AmbientDesignTool appName=""LCCView"" author=""Quavilor"" company=""Quavilor"" Version=""1.0.0"" enableBlueLine=""false"" enableMobileConnection=""false"" enablePhoto4K=""false"" appId="""" serviceId="""" LCCVersion =""2.0.30"" " +
-                    $"bgColor=\"{bgColor.R * 255.0}, {bgColor.G * 255.0}, {bgColor.B * 255.0}, {bgColor.A * 255.0}\">" + @"
+                    FormattableString.Invariant($"bgColor=\"{bgColor.R * 255.0}, {bgColor.G * 255.0}, {bgColor.B * 255.0}, {bgColor.A * 255.0}\">") + @"
 			<Scene name=""Scene1"">
 			  <Events/>
 			  <Objs>
