@@ -689,8 +689,7 @@ namespace Tizen.TV.FLUX.Extension.SPhysics
         {
             try
             {
-                // Parsing depends on the current culture, for example "1.5" versus "1,5".
-                return (float)Convert.ToDouble(value);
+                return (float)Convert.ToDouble(value, CultureInfo.InvariantCulture);
             }
             catch
             {
@@ -707,7 +706,7 @@ namespace Tizen.TV.FLUX.Extension.SPhysics
         {
             try
             {
-                return Convert.ToDouble(value);
+                return Convert.ToDouble(value, CultureInfo.InvariantCulture);
             }
             catch
             {
@@ -738,9 +737,9 @@ namespace Tizen.TV.FLUX.Extension.SPhysics
                 float py = 0.0f;
                 string[] splits = value.Split(",");
                 if (splits.Length > 0)
-                    px = (float)Convert.ToDouble(splits[0]);
+                    px = (float)Convert.ToDouble(splits[0], CultureInfo.InvariantCulture);
                 if (splits.Length > 1)
-                    py = (float)Convert.ToDouble(splits[1]);
+                    py = (float)Convert.ToDouble(splits[1], CultureInfo.InvariantCulture);
                 // A single bad component makes the whole vector zero, not only that component.
                 return new Vector2(px, py);
             }
@@ -764,11 +763,11 @@ namespace Tizen.TV.FLUX.Extension.SPhysics
                 float pz = 0.0f;
                 string[] splits = value.Split(",");
                 if (splits.Length > 0)
-                    px = (float)Convert.ToDouble(splits[0]);
+                    px = (float)Convert.ToDouble(splits[0], CultureInfo.InvariantCulture);
                 if (splits.Length > 1)
-                    py = (float)Convert.ToDouble(splits[1]);
+                    py = (float)Convert.ToDouble(splits[1], CultureInfo.InvariantCulture);
                 if (splits.Length > 2)
-                    pz = (float)Convert.ToDouble(splits[2]);
+                    pz = (float)Convert.ToDouble(splits[2], CultureInfo.InvariantCulture);
                 return new Vector3(px, py, pz);
             }
             catch
@@ -792,13 +791,13 @@ namespace Tizen.TV.FLUX.Extension.SPhysics
                 float pw = 0.0f;
                 string[] splits = value.Split(",");
                 if (splits.Length > 0)
-                    px = (float)Convert.ToDouble(splits[0]);
+                    px = (float)Convert.ToDouble(splits[0], CultureInfo.InvariantCulture);
                 if (splits.Length > 1)
-                    py = (float)Convert.ToDouble(splits[1]);
+                    py = (float)Convert.ToDouble(splits[1], CultureInfo.InvariantCulture);
                 if (splits.Length > 2)
-                    pz = (float)Convert.ToDouble(splits[2]);
+                    pz = (float)Convert.ToDouble(splits[2], CultureInfo.InvariantCulture);
                 if (splits.Length > 3)
-                    pw = (float)Convert.ToDouble(splits[3]);
+                    pw = (float)Convert.ToDouble(splits[3], CultureInfo.InvariantCulture);
                 return new Vector4(px, py, pz, pw);
             }
             catch
