@@ -101,5 +101,21 @@ namespace Flux.Tests
             Assert.Equal(2, selected);
             slider.Dispose();
         }
+
+        [Fact]
+        public void LevelSliderWithFewerDotsKeepsHandleOnLastDot()
+        {
+            var slider = new LevelSlider { DotCount = 5, UnitSizeWidth = 100, UnitSizeHeight = 10 };
+            for (int i = 0; i < 4; i++)
+            {
+                slider.IncreaseCurrentDot();
+            }
+
+            slider.DotCount = 3;
+            slider.UpdateLayout();
+
+            Assert.Equal(2, slider.CurrentDotIndex);
+            slider.Dispose();
+        }
     }
 }
