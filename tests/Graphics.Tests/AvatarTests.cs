@@ -94,6 +94,18 @@ namespace Graphics.Tests
         }
 
         [Fact]
+        public void OthersModelLoads()
+        {
+            var view = new AvatarView();
+            Window.Instance.Add(view);
+            var model = new AvatarModel(Loop.Data("avatar.gltf"), ModelTypes.Others);
+            view.SetAvatar(model);
+
+            Assert.True(Loop.Until(() => model.IsModelLoaded));
+            view.Dispose();
+        }
+
+        [Fact]
         public void HiddenModelStaysHidden()
         {
             var model = Loaded(out var view);
