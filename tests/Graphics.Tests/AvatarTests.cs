@@ -106,6 +106,17 @@ namespace Graphics.Tests
         }
 
         [Fact]
+        public void ModelOutlivesItsDisposedView()
+        {
+            var model = Loaded(out var view);
+            view.Dispose();
+
+            model.FocusArea = FocusAreas.UpperBody;
+
+            Assert.Equal(600f, model.GetContainer().SizeHeight, 1);
+        }
+
+        [Fact]
         public void HiddenModelStaysHidden()
         {
             var model = Loaded(out var view);
