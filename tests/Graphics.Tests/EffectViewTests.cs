@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using Tizen.Applications;
@@ -109,6 +110,28 @@ namespace Graphics.Tests
             reader.SetJsonData(JsonNode.Parse("{\"meta\":{\"type\":\"Value\"},\"value\":{\"meta\":{\"type\":\"Float\",\"dimension\":3},\"value\":[1,2.5,3]}}"));
 
             Assert.Equal(new Vector3(1, 2.5f, 3), reader.ToVector3());
+        }
+
+        [Fact]
+        public void ValueReaderReadsDecimalsUnderACommaCulture()
+        {
+            var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            comma.NumberFormat.NumberGroupSeparator = ".";
+            var previous = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = comma;
+            try
+            {
+                var reader = new SPCValueReader();
+
+                reader.SetJsonData(JsonNode.Parse("{\"meta\":{\"type\":\"Float\",\"dimension\":3},\"value\":[1,2.5,3]}"));
+
+                Assert.Equal(new Vector3(1, 2.5f, 3), reader.ToVector3());
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = previous;
+            }
         }
     }
 }
