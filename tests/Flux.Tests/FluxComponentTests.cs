@@ -48,6 +48,22 @@ namespace Flux.Tests
         }
 
         [Fact]
+        public void WrappingFlexRowsTakeBothPaddings()
+        {
+            var flex = new Layout(LayoutTypes.FlexH) { UnitSizeWidth = 30, UnitSizeHeight = 10 };
+            flex.LayoutParam.Rearrange = RearrangeRules.On;
+            flex.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
+            flex.LayoutParam.Padding = new Padding(0, 0, 2, 6);
+            flex.Add(new ComponentBase { UnitSizeWidth = 20, UnitSizeHeight = 4 });
+            flex.Add(new ComponentBase { UnitSizeWidth = 20, UnitSizeHeight = 4 });
+
+            flex.UpdateLayout();
+
+            // Two rows of 4 units between a top padding of 2 and a bottom padding of 6.
+            Assert.Equal(16, flex.UnitSizeHeight);
+        }
+
+        [Fact]
         public void PinDigitsFillBoxesAndCompletionIsRaised()
         {
             var pin = new Pin1Line(4);
