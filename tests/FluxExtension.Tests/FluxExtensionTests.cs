@@ -145,6 +145,45 @@ namespace FluxExtension.Tests
             Remove(list);
         }
 
+        // Ten items whose texts are kept in a list, so items can be removed.
+        private class ListBridge : TextBridge
+        {
+            public readonly List<string> Texts = Enumerable.Range(0, 10).Select(i => "Item" + i).ToList();
+            public override void OnBindItemView(Component itemView, int groupIndex, int itemIndex) => ((ButtonBasicText)itemView).Text = Texts[itemIndex];
+            public override int GetItemCount(int groupIndex) => Texts.Count;
+        }
+
+        [Fact]
+        public void RemovingARangeOverTheFocusedItemFocusesTheItemNowAtItsStart()
+        {
+            NListV list = null;
+            var bridge = new ListBridge();
+            var clicked = new List<string>();
+            OnLoop(() =>
+            {
+                list = new NListV { UnitSizeWidth = 60, UnitSizeHeight = 40 };
+                Window.Instance.GetDefaultLayer().Add(list);
+                list.SetBridge(bridge);
+                list.UpdateLayout();
+                list.ItemClickEvent += (s, e) => { if (e.Type == "Click") clicked.Add(bridge.Texts[e.ItemIndex]); };
+                FocusManager.Instance.SetCurrentFocusView(list);
+            });
+            Press("Down");
+            Press("Down");
+            Press("Down");
+
+            // Items 2, 3 (focused) and 4 go: Item5 now sits where the range started.
+            OnLoop(() =>
+            {
+                bridge.Texts.RemoveRange(2, 3);
+                bridge.NotifyDataRemoved(0, 2, 3, false);
+            });
+            Press("Return");
+
+            Assert.Equal(new[] { "Item5" }, clicked);
+            Remove(list);
+        }
+
         [Fact]
         public void BannerRightShowsNextItemAndReturnGivesItsButton()
         {
