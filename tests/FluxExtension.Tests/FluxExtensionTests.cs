@@ -184,6 +184,40 @@ namespace FluxExtension.Tests
             Remove(list);
         }
 
+        // Groups of texts that can grow, for group inserts.
+        private class GroupsBridge : TextBridge
+        {
+            public readonly List<List<string>> Groups = new List<List<string>> { new List<string> { "G0-0", "G0-1" } };
+            public override void OnBindItemView(Component itemView, int groupIndex, int itemIndex) => ((ButtonBasicText)itemView).Text = Groups[groupIndex][itemIndex];
+            public override int GetGroupCount() => Groups.Count;
+            public override int GetItemCount(int groupIndex) => Groups[groupIndex].Count;
+        }
+
+        [Fact]
+        public void GroupsAddedAtTheEndAreBoundFromTheFirstAddedGroup()
+        {
+            NListV list = null;
+            var bridge = new GroupsBridge();
+            OnLoop(() =>
+            {
+                list = new NListV { UnitSizeWidth = 60, UnitSizeHeight = 40 };
+                Window.Instance.GetDefaultLayer().Add(list);
+                list.SetBridge(bridge);
+                list.UpdateLayout();
+            });
+
+            OnLoop(() =>
+            {
+                bridge.Groups.Add(new List<string> { "G1-0" });
+                bridge.Groups.Add(new List<string> { "G2-0" });
+                bridge.NotifyGroupAdded(2);
+            });
+            OnLoop(() => HostLoop.RunFor(300));
+
+            Assert.Equal(new[] { "G0-0", "G0-1", "G1-0", "G2-0" }, BoundTexts(list).OrderBy(t => t).ToArray());
+            Remove(list);
+        }
+
         [Fact]
         public void BannerRightShowsNextItemAndReturnGivesItsButton()
         {
