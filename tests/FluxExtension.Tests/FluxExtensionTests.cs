@@ -219,6 +219,32 @@ namespace FluxExtension.Tests
         }
 
         [Fact]
+        public void ResetKeepingViewsDropsTheLastItemOfEachShrunkGroup()
+        {
+            NListV list = null;
+            var bridge = new GroupsBridge();
+            bridge.Groups.Add(new List<string> { "G1-0", "G1-1" });
+            OnLoop(() =>
+            {
+                list = new NListV { UnitSizeWidth = 60, UnitSizeHeight = 40 };
+                Window.Instance.GetDefaultLayer().Add(list);
+                list.SetBridge(bridge);
+                list.UpdateLayout();
+            });
+
+            // Both groups lose their last item; the reset keeps the bound views (recycle on).
+            OnLoop(() =>
+            {
+                bridge.Groups.ForEach(g => g.RemoveAt(1));
+                bridge.NotifyDataReset(true);
+            });
+            OnLoop(() => HostLoop.RunFor(300));
+
+            Assert.Equal(new[] { "G0-0", "G1-0" }, BoundTexts(list).OrderBy(t => t).ToArray());
+            Remove(list);
+        }
+
+        [Fact]
         public void BannerRightShowsNextItemAndReturnGivesItsButton()
         {
             ImmersiveBanner banner = null;
