@@ -35,6 +35,7 @@ namespace Tizen.TV.NUI
                 Attributes newAttrs = attrs as Attributes;
                 if ((newAttrs != null) && (oldAttrs != newAttrs))
                 {
+                    this.attrs = attrs;
                     SetAttributes(newAttrs);
                 }
             }
