@@ -376,9 +376,9 @@ namespace Tizen.TV.NUI
                 // with focus 0 give 4, 3 on the left and 1, 2 on the right.
                 for (int i = 1; i <= (itemCount - 1) / 2; i++)
                 {
-                    xPrev -= spacing + itemPrev.rect.Width;
                     int prevIndex = (focusIndex - i + itemCount) % itemCount;
                     itemPrev = this.itemList[prevIndex];
+                    xPrev -= spacing + itemPrev.rect.Width;
                     itemPrev.rect.X = xPrev;
                     TNLog.D($"item {prevIndex} x position : {itemPrev.rect.X}");
                     SetPosX(itemPrev.itemView, itemPrev.rect.X);
@@ -423,7 +423,7 @@ namespace Tizen.TV.NUI
                     }
                     else
                     {
-                        xPrev -= spacing + itemPrev.rect.Width;
+                        xPrev -= spacing + item.rect.Width;
                         item.rect.X = xPrev;
                     }
 
