@@ -37,6 +37,18 @@ namespace TVNUI.Tests
         }
 
         [Fact]
+        public void ButtonTooltipShowsTextWithBraces()
+        {
+            var button = new Button("C_ButtonBasic_WhiteText") { Text = "Rename", Focusable = true };
+            Window.Instance.Add(button);
+
+            button.TooltipsText = "Rename {file}";
+
+            Assert.Equal("Rename {file}", button.TooltipsText);
+            button.Unparent();
+        }
+
+        [Fact]
         public void RadioButtonGroupKeepsOneChecked()
         {
             var group = new RadioButtonGroup();
