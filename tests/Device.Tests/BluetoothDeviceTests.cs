@@ -49,6 +49,30 @@ namespace Device.Tests
         }
 
         [Fact]
+        public void TwoListenersOfOneSpeakerHearVolumeChangesUntilEachLeaves()
+        {
+            var audio = new BluetoothAudio();
+            SpeakerInfo speaker = audio.GetLastConnectedSpeakerInfo().First().Info;
+            audio.SetConnectedBtSpeakerInfo("vs-listeners", speaker);
+            BluetoothSpeaker connected = audio.GetConnectedSpeakerInfo().Single(s => s.VsId == "vs-listeners");
+            var first = new BluetoothAudioVolume(connected);
+            var second = new BluetoothAudioVolume(connected);
+            int firstHeard = -1, secondHeard = -1;
+            EventHandler<VolumeChangedEvnetArgs> onFirst = (s, e) => firstHeard = e.Volume;
+            EventHandler<VolumeChangedEvnetArgs> onSecond = (s, e) => secondHeard = e.Volume;
+
+            first.VolumeChangedEventHandler += onFirst;
+            second.VolumeChangedEventHandler += onSecond;
+            first.SetVolume(40);
+            first.VolumeChangedEventHandler -= onFirst;
+            second.SetVolume(20);
+            second.VolumeChangedEventHandler -= onSecond;
+
+            Assert.Equal(40, firstHeard);
+            Assert.Equal(20, secondHeard);
+        }
+
+        [Fact]
         public void PairingBlockedDeviceIsRemovedFromItsList()
         {
             var devices = new BluetoothSettingsInternalDevice();
