@@ -123,6 +123,19 @@ namespace Device.Tests
         }
 
         [Fact]
+        public void ManufacturerRecordIsCutFromTheAdvertisementWithoutTheRecordsAfterIt()
+        {
+            byte[] adv = { 0x02, 0x01, 0x06, 0x05, 0xFF, 0x75, 0x00, 0xAA, 0xBB, 0x03, 0x03, 0x0F, 0x18 };
+            IntPtr p = Marshal.AllocHGlobal(adv.Length);
+            Marshal.Copy(adv, 0, p, adv.Length);
+
+            ManufacturerData data = new QuavilorManufacturerData().GetManufacturerDataFromAdverData(p, adv.Length);
+            Marshal.FreeHGlobal(p);
+
+            Assert.Equal(new byte[] { 0x75, 0x00, 0xAA, 0xBB }, data.Data);
+        }
+
+        [Fact]
         public void SoundbarMarkedDontUseIsListedUntilRemoved()
         {
             var soundbar = new QuavilorSoundbar();
