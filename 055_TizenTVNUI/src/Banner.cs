@@ -2547,6 +2547,13 @@ namespace Tizen.TV.NUI
             // Focus is reset to -1 so SetFocus(0, 0) is not dropped as already focused.
             focusGroupIndex = -1;
             focusItemIndex = -1;
+            if(layoutItemList.Count == 0)
+            {
+                InitializeLayout();
+                Load();
+                Appear(flagAppearAni);
+                return;
+            }
             SetFocus(0, 0, false);
         }
 
@@ -2693,6 +2700,8 @@ namespace Tizen.TV.NUI
                 focusGroupIndex = -1;
                 focusItemIndex = -1;
             }
+            if(layoutItemList.Count == 0)
+                return;
             // A negative group means the list is empty, so every slot is cleared instead of
             // reloaded.
             if(focusGroupIndex < 0)
