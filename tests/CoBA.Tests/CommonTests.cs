@@ -77,6 +77,30 @@ namespace CoBA.Tests
             public void OnChange(FSConfigAdapter.IntKey key, int changedValue) => Last = (key, changedValue);
         }
 
+        private class StrListener : IConfigStrListener
+        {
+            public string Last;
+            public void OnChange(FSConfigAdapter.StrKey key, string changedValue) => Last = changedValue;
+        }
+
+        [Fact]
+        public void Config_KeyInIntAndStringMapsTellsTheListenersOfItsType()
+        {
+            var adapter = FSConfigAdapter.GetInstance();
+            var intListener = new IntListener();
+            var strListener = new StrListener();
+            Assert.True(adapter.RegisterConfigIntChanged(FSConfigAdapter.IntKey.AnalogCountry, intListener));
+            Assert.True(adapter.RegisterConfigStrChanged(FSConfigAdapter.StrKey.AnalogCountry, strListener));
+            Assert.True(adapter.SetConfigStr(FSConfigAdapter.StrKey.AnalogCountry, "DE"));
+            Assert.Equal("DE", strListener.Last);
+            Assert.Equal(default, intListener.Last);
+            Assert.True(adapter.SetConfigInt(FSConfigAdapter.IntKey.AnalogCountry, 5));
+            Assert.Equal((FSConfigAdapter.IntKey.AnalogCountry, 5), intListener.Last);
+            Assert.Equal("DE", strListener.Last);
+            adapter.UnregisterConfigIntChanged(FSConfigAdapter.IntKey.AnalogCountry, intListener);
+            adapter.UnregisterConfigStrChanged(FSConfigAdapter.StrKey.AnalogCountry, strListener);
+        }
+
         [Fact]
         public void EventManager_RunsCallbackOnTheUiLoop()
         {
