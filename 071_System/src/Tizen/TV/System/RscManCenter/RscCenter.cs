@@ -510,6 +510,7 @@ namespace Tizen.TV.System.RscManCenter
         /// </summary>
         private static RscAudioFocusChangedCb RscAudioFocusEventListener;
         private static event EventHandler<RscAudioFocusEventArgs> RscAudioFocusHandlers;
+        private static readonly object _eventLock = new object();
 
         /// <summary>
         /// service sets audio focus to one of zone entering or exiting full screen zone.
@@ -518,21 +519,26 @@ namespace Tizen.TV.System.RscManCenter
         {
             add
             {
-
                 // The native callback is registered only when the first handler is added and
-                // unregistered when the last one is removed. This is not thread-safe.
-                if (RscAudioFocusHandlers == null)
+                // unregistered when the last one is removed, under a lock.
+                lock (_eventLock)
                 {
-                    StartAudioFocusRegister();
+                    if (RscAudioFocusHandlers == null)
+                    {
+                        StartAudioFocusRegister();
+                    }
+                    RscAudioFocusHandlers += value;
                 }
-                RscAudioFocusHandlers += value;
             }
             remove
             {
-                RscAudioFocusHandlers -= value;
-                if (RscAudioFocusHandlers == null)
+                lock (_eventLock)
                 {
-                    StopAudioFocusRegister();
+                    RscAudioFocusHandlers -= value;
+                    if (RscAudioFocusHandlers == null)
+                    {
+                        StopAudioFocusRegister();
+                    }
                 }
             }
         }
@@ -583,19 +589,24 @@ namespace Tizen.TV.System.RscManCenter
         {
             add
             {
-
-                if (RscBestQualityZoneHandlers == null)
+                lock (_eventLock)
                 {
-                    StartBestQualityZoneRegister();
+                    if (RscBestQualityZoneHandlers == null)
+                    {
+                        StartBestQualityZoneRegister();
+                    }
+                    RscBestQualityZoneHandlers += value;
                 }
-                RscBestQualityZoneHandlers += value;
             }
             remove
             {
-                RscBestQualityZoneHandlers -= value;
-                if (RscBestQualityZoneHandlers == null)
+                lock (_eventLock)
                 {
-                    StopBestQualityZoneRegister();
+                    RscBestQualityZoneHandlers -= value;
+                    if (RscBestQualityZoneHandlers == null)
+                    {
+                        StopBestQualityZoneRegister();
+                    }
                 }
             }
         }
@@ -679,20 +690,26 @@ namespace Tizen.TV.System.RscManCenter
                     return;
                 }
 
-                if (RscMaxResolutionChangedHandlers == null)
+                lock (_eventLock)
                 {
-                    StartMaxResolutionChangedRegister();
+                    if (RscMaxResolutionChangedHandlers == null)
+                    {
+                        StartMaxResolutionChangedRegister();
+                    }
+                    RscMaxResolutionChangedHandlers += value;
                 }
-                RscMaxResolutionChangedHandlers += value;
             }
             remove
             {
                 // Removing a handler that was dropped on add still triggers unregister once the
                 // list is empty.
-                RscMaxResolutionChangedHandlers -= value;
-                if (RscMaxResolutionChangedHandlers == null)
+                lock (_eventLock)
                 {
-                    StopMaxResolutionChangedRegister();
+                    RscMaxResolutionChangedHandlers -= value;
+                    if (RscMaxResolutionChangedHandlers == null)
+                    {
+                        StopMaxResolutionChangedRegister();
+                    }
                 }
             }
 
