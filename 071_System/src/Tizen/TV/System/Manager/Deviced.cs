@@ -58,6 +58,7 @@ namespace Tizen.TV.System.Manager
             return Interop.Deviced.device_power_get_ambient_type();
         }
 
+        private static readonly object eventLock = new object();
         private static EventHandler<PowerStateChangedEventArgs> stateChanged;
         private static Interop.Deviced.PowerStateChangedCb stateChangedCb;
 
@@ -68,31 +69,37 @@ namespace Tizen.TV.System.Manager
         {
             add
             {
-                if (stateChanged == null)
+                lock (eventLock)
                 {
-                    stateChangedCb = (info, data) =>
+                    if (stateChanged == null)
                     {
-                        PowerStateChangeInfo change = Marshal.PtrToStructure<PowerStateChangeInfo>(info);
-                        stateChanged?.Invoke(null, new PowerStateChangedEventArgs
+                        stateChangedCb = (info, data) =>
                         {
-                            PrevState = change.prev_state,
-                            CurState = change.cur_state,
-                            PrevMode = change.prev_mode,
-                            CurMode = change.cur_mode,
-                        });
-                        return 0;
-                    };
-                    Interop.Deviced.device_power_subscribe_state_changed_event(stateChangedCb, IntPtr.Zero);
+                            PowerStateChangeInfo change = Marshal.PtrToStructure<PowerStateChangeInfo>(info);
+                            stateChanged?.Invoke(null, new PowerStateChangedEventArgs
+                            {
+                                PrevState = change.prev_state,
+                                CurState = change.cur_state,
+                                PrevMode = change.prev_mode,
+                                CurMode = change.cur_mode,
+                            });
+                            return 0;
+                        };
+                        Interop.Deviced.device_power_subscribe_state_changed_event(stateChangedCb, IntPtr.Zero);
+                    }
+                    stateChanged += value;
                 }
-                stateChanged += value;
             }
             remove
             {
-                stateChanged -= value;
-                if (stateChanged == null && stateChangedCb != null)
+                lock (eventLock)
                 {
-                    Interop.Deviced.device_power_unsubscribe_state_changed_event(stateChangedCb);
-                    stateChangedCb = null;
+                    stateChanged -= value;
+                    if (stateChanged == null && stateChangedCb != null)
+                    {
+                        Interop.Deviced.device_power_unsubscribe_state_changed_event(stateChangedCb);
+                        stateChangedCb = null;
+                    }
                 }
             }
         }
@@ -107,30 +114,36 @@ namespace Tizen.TV.System.Manager
         {
             add
             {
-                if (enteredStandby == null)
+                lock (eventLock)
                 {
-                    standbyCb = (info, data) =>
+                    if (enteredStandby == null)
                     {
-                        PowerOffInfo off = Marshal.PtrToStructure<PowerOffInfo>(info);
-                        enteredStandby?.Invoke(null, new PowerOffEventArgs
+                        standbyCb = (info, data) =>
                         {
-                            Reason = off.reason,
-                            OffType = off.type,
-                            InActiveMode = off.in_active_mode != 0,
-                        });
-                        return 0;
-                    };
-                    Interop.Deviced.device_power_subscribe_standby_event(standbyCb, IntPtr.Zero);
+                            PowerOffInfo off = Marshal.PtrToStructure<PowerOffInfo>(info);
+                            enteredStandby?.Invoke(null, new PowerOffEventArgs
+                            {
+                                Reason = off.reason,
+                                OffType = off.type,
+                                InActiveMode = off.in_active_mode != 0,
+                            });
+                            return 0;
+                        };
+                        Interop.Deviced.device_power_subscribe_standby_event(standbyCb, IntPtr.Zero);
+                    }
+                    enteredStandby += value;
                 }
-                enteredStandby += value;
             }
             remove
             {
-                enteredStandby -= value;
-                if (enteredStandby == null && standbyCb != null)
+                lock (eventLock)
                 {
-                    Interop.Deviced.device_power_unsubscribe_standby_event(standbyCb);
-                    standbyCb = null;
+                    enteredStandby -= value;
+                    if (enteredStandby == null && standbyCb != null)
+                    {
+                        Interop.Deviced.device_power_unsubscribe_standby_event(standbyCb);
+                        standbyCb = null;
+                    }
                 }
             }
         }
