@@ -157,6 +157,22 @@ namespace CoBA.Tests
         }
 
         [Fact]
+        public void ControlDB_TransactionWithTimeoutRollsBackWithoutSuccess()
+        {
+            CCDB.PATH = Temp("rollback.db");
+            ControlDB<Row>.Initialize(true);
+            var db = new ControlDB<Row>();
+            using (var handler = new ControlDBHandler(5.0))
+            {
+                db.Alloc(handler, new Row { Name = "unsaved", Order = 1 });
+            }
+            using (var handler = new ControlDBHandler())
+            {
+                Assert.Empty(db.ExecuteQuery(handler, db.GetQueryString("Name", "unsaved")));
+            }
+        }
+
+        [Fact]
         public void JsonMap_FindsValuesByPath()
         {
             using var jm = new JsonMap();
