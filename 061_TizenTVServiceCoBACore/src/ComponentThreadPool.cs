@@ -153,7 +153,13 @@ namespace Tizen.TV.Service.CoBA.Core
 			{
 				listBgLoading = list;
 				FSLogger.Debug(" ThreadPool : %d", listBgLoading.Count);
-				semWakeupBGLoading.Release();
+				try
+				{
+					semWakeupBGLoading.Release();
+				} catch (SemaphoreFullException)
+				{
+					//wakeup is already pending; the worker drains the whole list.
+				}
 			}
 		}
 		public void RemoveAll()
