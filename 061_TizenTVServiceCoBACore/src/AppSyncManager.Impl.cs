@@ -162,7 +162,7 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             string storedId = storeId;
             string appType = "Install";
-            SetAppInstallState(storedId, type);
+            lock(appInstallState) SetAppInstallState(storedId, type);
             switch(type)
             {
                 case AppManager.CallBackEventType.DaInstallStart:
