@@ -110,6 +110,26 @@ namespace CoBACore.Tests
         }
 
         [Fact]
+        public void ThreadPool_TakesMoreThan500ComponentsQueuedBeforeItsThreadStarts()
+        {
+            var pool = new ComponentThreadPool();
+            var queued = new List<Component>();
+            for (int i = 0; i < 501; i++)
+            {
+                var comp = new Root(null, "queued" + i);
+                queued.Add(comp);
+                Assert.True(pool.AddComponents(comp, new string[0]));
+            }
+
+            pool.Set(queued);
+
+            var pending = new List<Component>();
+            pool.GetComponents(pending);
+            Assert.Equal(501, pending.Count);
+            GC.SuppressFinalize(pool);
+        }
+
+        [Fact]
         public void ServiceManager_InvokesRegisteredCommandAndRepliesUntilUnregistered()
         {
             ServiceManager services = Singleton<ServiceManager>.GetInstance();
