@@ -67,6 +67,16 @@ namespace HomeComponents.Tests
         }
 
         [Fact]
+        public void MbrCurrentSourceCheck_ComparesTheTvServiceSourceWithTheAskedOne()
+        {
+            using (ISourceControl source = TVServiceAPI.Instance().CreateSourceControl())
+                source.SetSource(Source.HDMI2);
+
+            Assert.True(MbrManager.GetInstance().CheckCurrentSource(SourceType.HDMI2));
+            Assert.False(MbrManager.GetInstance().CheckCurrentSource(SourceType.HDMI1));
+        }
+
+        [Fact]
         public void ContextAwareCacheMapsHdmi3ToItsOwnInput()
         {
             ContextAwareChCache.GetContextAwareSourceType(SourceType.HDMI3, out var srcType, out var extType);
