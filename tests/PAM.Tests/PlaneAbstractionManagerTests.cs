@@ -102,6 +102,23 @@ namespace PAM.Tests
         }
 
         [Fact]
+        public void ThePictureShownBeforeAClipIsShownAgainAfterIt()
+        {
+            string clip = Path.GetTempFileName();
+            using var pam = new PlaneAbstractionManager(Window.Instance);
+            pam.Show(picture);
+            Assert.True(Until(() => pam.GetCurrentState() == DisplayState.DisplayVideo));
+            pam.Show(picture, clip);
+            HostLoop.RunPending();
+            File.Delete(clip);
+            Assert.Equal(DisplayState.DisplayNone, pam.GetCurrentState());
+
+            pam.Show(picture);
+
+            Assert.True(Until(() => pam.GetCurrentState() == DisplayState.DisplayVideo));
+        }
+
+        [Fact]
         public void AmbientAppIsLaunchedAndTerminated()
         {
             var launcher = new AmbientLauncher();
