@@ -119,6 +119,19 @@ namespace PAM.Tests
         }
 
         [Fact]
+        public void DisposeAfterAHiddenClipReleasesThePlayer()
+        {
+            string clip = Path.GetTempFileName();
+            var pam = new PlaneAbstractionManager(Window.Instance);
+            pam.Show(picture, clip);
+            HostLoop.RunPending();
+            File.Delete(clip);
+            pam.Hide();
+
+            pam.Dispose();
+        }
+
+        [Fact]
         public void AmbientAppIsLaunchedAndTerminated()
         {
             var launcher = new AmbientLauncher();
