@@ -104,5 +104,14 @@ namespace Wizard.Tests
             InOrder(log, "wizard-terms-setting.json", "all pages are skipped.", "Command : terminate_wizard");
             Assert.DoesNotContain("org.tizen.wizard: received", output);
         }
+
+        [Fact]
+        public void UnknownTypeEndsTheWizardWithoutPages()
+        {
+            var (_, log) = Run("UNKNOWN_SETUP", "wait 300\n");
+
+            InOrder(log, "all pages are skipped.", "Command : terminate_wizard", "Bye, Wizard");
+            Assert.DoesNotContain("Unhandled exception", log);
+        }
     }
 }
