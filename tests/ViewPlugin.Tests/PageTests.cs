@@ -64,6 +64,16 @@ namespace ViewPlugin.Tests
         }
 
         [Fact]
+        public void FindFocusPriorityChild_RootWithDefaultFocusAndNoChildrenYetGivesNull()
+        {
+            var model = NewPageModel.GetInstance();
+            var root = new PageEntity("s/firstscreen", "{\"type\":\"Root\",\"extension\":{\"default_focus\":\"t.apps\"}}");
+            model.AddItem(null, root);
+
+            Assert.Null(model.FindFocusPriorityChild(null, true));
+        }
+
+        [Fact]
         public void ListViewModel_ReportsAnItemAddedToAShownGroup()
         {
             var (model, root) = Root();
