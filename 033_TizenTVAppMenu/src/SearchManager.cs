@@ -163,15 +163,7 @@ namespace Tizen.TV.App.Menu
                 FSLogger.Info("no match");
                 // The keyword is recorded even with no hits so the no-result page can show what
                 // was searched.
-                lock(searchResultSync)
-                {
-                    if (IsSearchViewChanged(curSearchIndex)) {
-                        FSLogger.Error("search result view already changed");
-                        return SearchResult.Error;
-                    }
-                    UpdateSearchResultKeyword(keyword);
-                }
-                return SearchResult.NoResult;
+                return UpdateSearchResultKeyword(keyword, curSearchIndex);
             }
 
             FSLogger.Info($"get {resultList.Count}");
@@ -225,15 +217,7 @@ namespace Tizen.TV.App.Menu
             if(searchResult.Count <= 0)
             {
                 FSLogger.Info("no match");
-                lock(searchResultSync)
-                {
-                    if (IsSearchViewChanged(curSearchIndex)) {
-                        FSLogger.Error("search result view already changed");
-                        return SearchResult.Error;
-                    }
-                    UpdateSearchResultKeyword(keyword);
-                }
-                return SearchResult.NoResult;
+                return UpdateSearchResultKeyword(keyword, curSearchIndex);
             }
 
             // cache first page order map
@@ -346,12 +330,20 @@ namespace Tizen.TV.App.Menu
             return false;
         }
 
-        void UpdateSearchResultKeyword(string keyword)
+        /// <summary>
+        /// Records the keyword of a search with no hits, unless a newer search has started.
+        /// </summary>
+        SearchResult UpdateSearchResultKeyword(string keyword, int curSearchIndex)
         {
             lock (searchResultSync)
             {
+                if (IsSearchViewChanged(curSearchIndex)) {
+                    FSLogger.Error("search result view already changed");
+                    return SearchResult.Error;
+                }
                 StateMachine.SearchStatus.SearchResultKeyword = keyword;
             }
+            return SearchResult.NoResult;
         }
 
         bool UpdateEnableValueForSearchResult()
