@@ -153,13 +153,17 @@ namespace Tizen.TV.Service.CoBA.Core
 			{
 				listBgLoading = list;
 				FSLogger.Debug(" ThreadPool : %d", listBgLoading.Count);
-				try
-				{
-					semWakeupBGLoading.Release();
-				} catch (SemaphoreFullException)
-				{
-					//wakeup is already pending; the worker drains the whole list.
-				}
+				WakeUpBGLoading();
+			}
+		}
+		private void WakeUpBGLoading()
+		{
+			try
+			{
+				semWakeupBGLoading.Release();
+			} catch (SemaphoreFullException)
+			{
+				//wakeup is already pending; the worker drains the whole list.
 			}
 		}
 		public void RemoveAll()
@@ -204,13 +208,7 @@ namespace Tizen.TV.Service.CoBA.Core
 					ParallelComponent pc = new ParallelComponent(comp, ids);
 					hash.Add(comp, pc);
 					listBgLoading.Add(comp);
-					try
-					{
-						semWakeupBGLoading.Release();
-					} catch (SemaphoreFullException)
-					{
-						//wakeup is already pending; the worker drains the whole list.
-					}
+					WakeUpBGLoading();
 				} else
 				{
 					FSLogger.Debug("Comp:%s is already existed in ThreadPool", comp.ID);
