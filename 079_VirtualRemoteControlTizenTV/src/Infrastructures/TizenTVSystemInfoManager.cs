@@ -414,7 +414,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
             ret = (tvAccessStatus == 1);
 
             _logger.Info($"{ret}");
-            return true;
+            return ret;
         }
 
         /// <summary>
