@@ -33,9 +33,12 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
 		public void SetVirtualRemoteState(CategoryKind category, LayoutKind layout, bool visible)
 		{
 			// Serialization and the write run on a new thread each call, so the caller is never
-			// blocked; when two calls come close together, the order of their writes is not fixed.
+			// blocked; each thread waits for the one before it, so writes land in call order.
+			Thread previousThread = vconfSetThread;
 			vconfSetThread = new Thread(() =>
 			{
+				previousThread?.Join();
+				previousThread = null;
 				// Gives JSON such as {"name":"NUM_PIN","state":"show","type":"number"}, with the
 				// properties written in declared order.
 				string jsonString = JsonSerializer.Serialize(new VirtualRemoteState
@@ -45,7 +48,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
 					state = visible ? "show" : "hide"
 				});
 				_logger.Info($"{jsonString}");
-				Vconf.SetStringAsync(VConfKeyVirtualRemoteStates, jsonString);
+				Vconf.SetString(VConfKeyVirtualRemoteStates, jsonString);
 			});
 			vconfSetThread?.Start();
 		}
