@@ -497,8 +497,12 @@ namespace VirtualRemoteControl.TizenTV.Views
                 {
                     switch (key)
                     {
-                        // Release of Up always moves focus to the Done button and announces it.
+                        // Release of Up moves focus to the Done button and announces it, only while
+                        // the button is visible.
                         case "Up":
+                            if (_doneBtn!.Visibility == false)
+                                break;
+
                             FocusManager.Instance.SetCurrentFocusView(_doneBtn);
                             ret = true;
                             mText = string.Format(Resources.COM_SID_CONTROLUI_MIX_CCOCT_BUTTON,Resources.COM_SID_DONE);
