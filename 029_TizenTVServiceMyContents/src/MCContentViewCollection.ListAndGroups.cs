@@ -473,7 +473,6 @@ namespace Tizen.TV.Service.MyContents
                 }
 
                 MCLogger.E("itemStr:" + itemStr);
-                // HSY131V-6729
                 // case of empty path
                 if (string.IsNullOrEmpty(itemStr))
                 {

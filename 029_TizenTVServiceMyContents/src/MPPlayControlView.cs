@@ -1333,7 +1333,7 @@ namespace Tizen.TV.Service.MyContents
             {
                 string curTimeTxt = MPMusicPlayerUtility.Instance.GetTimeString(curTime);
                 MCLogger.E("CurTimeTxt: [" + curTimeTxt + "]");
-                slider.CurrentTime = curTimeTxt + noBreakSpace; //SCSZ-124 added no breaking space to set odd product time text alignment position perfectly
+                slider.CurrentTime = curTimeTxt + noBreakSpace; //added no breaking space to set odd product time text alignment position perfectly
 
                 if (totalTime != 0)
                 {
@@ -1374,7 +1374,7 @@ namespace Tizen.TV.Service.MyContents
             {
                 string updatedTimeText = MPMusicPlayerUtility.Instance.GetTimeString(updateTime);
                 MCLogger.E("updateTime = " + updateTime.ToString() + ", CurTimeTxt: " + updatedTimeText);
-                slider.CurrentTime = updatedTimeText + noBreakSpace; //SCSZ-124 added no breaking space to set odd product time text alignment position perfectly
+                slider.CurrentTime = updatedTimeText + noBreakSpace; //added no breaking space to set odd product time text alignment position perfectly
 
                 if (totalTime != 0)
                 {
@@ -1407,7 +1407,7 @@ namespace Tizen.TV.Service.MyContents
             slider.CurrentTime = "00:00";
             slider.TotalTime = totalTimeText;
 
-            //[SQURELTWO-14187] Check and Update slider textbox width if totaltime is long
+            //Check and Update slider textbox width if totaltime is long
             if (totalTime > 407070000) //if music's totaltime is long
             {
                 MCLogger.E("long total time case");
@@ -1872,7 +1872,7 @@ namespace Tizen.TV.Service.MyContents
             slider.StateIconURL = MCResourceController.GetCommonResourcePath("i_icon_info_play");
             slider.Focusable = true;
 
-            //SCSZ-66 Left right automatic seek must disable at musicPlayer seek bar
+            //Left right automatic seek must disable at musicPlayer seek bar
             if (slider.GetElement("IndicatorLeft") != null)
             {
                 MCLogger.E("hide left slider");
@@ -1893,21 +1893,21 @@ namespace Tizen.TV.Service.MyContents
                 }
             }
 
-            //SCSZ-1229 if support mouse function, process value changed event
+            //if support mouse function, process value changed event
             if (MCGlobal.GetInstance().IsTouchSupport() || 
                 MCGlobal.GetInstance().IsMousePointingSupport())
             {
                 slider.ValueChangedEvent += Slider_ValueChangedEvent;
             }
 
-            //SCSZ-150 Remo for handling key events
+            //Remo for handling key events
             slider.KeyEvent += SliderOnKeyPressed;
             //Updating textbox events
             slider.FocusGained += SliderFocusGained;
             currentTimeObj = slider.GetElement("CurrentTime") as TextBox;
             totalTimeObj = slider.GetElement("TotalTime") as TextBox;
 
-            //SCSZ-118 [Deactivated state] Increase the size of 2x2 StateIcon on the Music plugin.
+            //[Deactivated state] Increase the size of 2x2 StateIcon on the Music plugin.
             ImageBox slidericon = slider.GetElement("StateIcon") as ImageBox;
             if (slidericon != null)
             {
@@ -1928,7 +1928,7 @@ namespace Tizen.TV.Service.MyContents
             }
         }
 
-        //SCSZ-66 Left right automatic seek must disable at musicPlayer seek bar
+        //Left right automatic seek must disable at musicPlayer seek bar
         private void leftIndicatorExecute(object sender, Component.ExecuteEventArgs e)
         {
             MCLogger.E($"current value : {slider.CurrentValue}");
@@ -2018,7 +2018,7 @@ namespace Tizen.TV.Service.MyContents
                 curTime = (int)((long)e.CurrentValue * totalTime / slider.MaxValue);
                 string curTimeTxt = MPMusicPlayerUtility.Instance.GetTimeString(curTime);
                 MCLogger.E($"... draging to curTime: [{curTime}], CurTimeTxt: [{curTimeTxt}]");
-                slider.CurrentTime = curTimeTxt + noBreakSpace; //SCSZ-124 added no breaking space to set odd product time text alignment position perfectly
+                slider.CurrentTime = curTimeTxt + noBreakSpace; //added no breaking space to set odd product time text alignment position perfectly
             }
             else if (lastState == PanGestureState.DragAndDropMode.Dragging &&
                 currentState == PanGestureState.DragAndDropMode.Dropped)
@@ -2030,7 +2030,7 @@ namespace Tizen.TV.Service.MyContents
                     curTime = (int)((long)slider.CurrentValue * totalTime / slider.MaxValue);
                     string curTimeTxt = MPMusicPlayerUtility.Instance.GetTimeString(curTime);
                     MCLogger.E($"...... draging stopped curTime: [{curTime}], CurTimeTxt: [{curTimeTxt}]");
-                    slider.CurrentTime = curTimeTxt + noBreakSpace; //SCSZ-124 added no breaking space to set odd product time text alignment position perfectly
+                    slider.CurrentTime = curTimeTxt + noBreakSpace; //added no breaking space to set odd product time text alignment position perfectly
 
                     if (checkCanPlayPreviousByCurTime() == false && updatebuttonflag == true)
                     {
@@ -2084,7 +2084,7 @@ namespace Tizen.TV.Service.MyContents
                 //root layout also add this event handler
                 MCLogger.E(" register touch event ");
 
-                //SCSZ-1263 to process text view in btn, need to set pointing behavior view as given snippets
+                //to process text view in btn, need to set pointing behavior view as given snippets
                 component.PointingBehavior = PointingBehaviorMode.PointingOnlyView;
                 component.TouchEvent += btnTouchEvent;
             }
@@ -2228,7 +2228,7 @@ namespace Tizen.TV.Service.MyContents
             {
                 if (slider != null)
                 {
-                    //SCSZ-1660 if support mouse function, disconnect value changed event
+                    //if support mouse function, disconnect value changed event
                     if (MCGlobal.GetInstance().IsTouchSupport() ||
                         MCGlobal.GetInstance().IsMousePointingSupport())
                     {
