@@ -302,7 +302,7 @@ namespace Tizen.TV.Service.MyContents
         {
             MCLogger.E("");
 
-            bool flag = false;
+            bool usbExists = false;
 
             List<UsbDeviceData> deviceData = UsbDevice.GetDeviceList(UsbClassE.Storage);
             if (deviceData != null) {
@@ -310,11 +310,11 @@ namespace Tizen.TV.Service.MyContents
                 MCLogger.E($"usb list count : {count}");
 
                 if (count > 0) {
-                    flag = true;
+                    usbExists = true;
                 }
             }
 
-            return flag;
+            return usbExists;
         }
 
         /// <summary>

@@ -41,16 +41,16 @@ namespace Tizen.TV.Service.MyContents
                 MCCommonDefine.ContentItemType itemType = MCCommonDefine.ContentItemType.eItemNone;
                 int groupIndex = 0;
                 int indexInGroup = 0;
-                MCContentBaseModel mCContentBaseModel = lstData[index] as MCContentBaseModel;
+                MCContentBaseModel item = lstData[index] as MCContentBaseModel;
                 // A non-model entry ends the whole pass, so items after it are not dimmed.
-                if (mCContentBaseModel == null)
+                if (item == null)
                 {
                     MCLogger.E("null item return ");
                     return;
                 }
-                if (mCContentBaseModel != null)
+                if (item != null)
                 {
-                    itemType = mCContentBaseModel.MediaItemType;
+                    itemType = item.MediaItemType;
                 }
                 // The grid is addressed by group and position, so the flat list index is converted
                 // first.
@@ -92,7 +92,7 @@ namespace Tizen.TV.Service.MyContents
                                 }
                             }
                             else if (editType == MCCommonDefine.EditType.EDIT_TYPE_DELETE
-                                && mCContentBaseModel.IsRecording)
+                                && item.IsRecording)
                             {
                                 if (gridListView.GetList() != null)
                                 {
@@ -113,7 +113,7 @@ namespace Tizen.TV.Service.MyContents
                             MCLogger.E("editType = " + editType);
                             if (editType == MCCommonDefine.EditType.EDIT_TYPE_COPY_TO_TV)
                             {
-                                MCContentModel contentModel = mCContentBaseModel.ItemData;
+                                MCContentModel contentModel = item.ItemData;
 
                                 if (contentModel == null)
                                 {
@@ -141,7 +141,7 @@ namespace Tizen.TV.Service.MyContents
                                     if (string.IsNullOrEmpty(contentModel.PhotoDisbaleString))
                                     {
                                         bool value = true;
-                                        var obj = MCUtility.GetInstance().GetItemCopyToTVDisabelStr(mCContentBaseModel);
+                                        var obj = MCUtility.GetInstance().GetItemCopyToTVDisabelStr(item);
 
                                         if (obj == null)
                                         {

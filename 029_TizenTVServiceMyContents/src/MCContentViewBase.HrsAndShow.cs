@@ -41,20 +41,20 @@ namespace Tizen.TV.Service.MyContents
 				MCLogger.E("not hrs, return");
 				return;
 			}
-			int num = (int)obj;
-			MCLogger.E($"indexOfList : {num}");
-			MCContentBaseModel mCContentBaseModel = contentViewModel.GetItem(num);
-			if (mCContentBaseModel == null)
+			int indexOfList = (int)obj;
+			MCLogger.E($"indexOfList : {indexOfList}");
+			MCContentBaseModel item = contentViewModel.GetItem(indexOfList);
+			if (item == null)
 			{
 				MCLogger.E("null item, error, return");
 			}
 			else if (!MCGlobal.GetInstance().HrsDataReady)
 			{
 				MCLogger.E("csf scan pass2 not ready");
-				if (mCContentBaseModel.ItemData != null)
+				if (item.ItemData != null)
 				{
-					MCLogger.E($"to get {num} : {mCContentBaseModel.ItemData.ContentId} from hrs");
-					GetHrsMetaData(num, mCContentBaseModel.ItemData.FilePath, mCContentBaseModel.ItemData.ContentId);
+					MCLogger.E($"to get {indexOfList} : {item.ItemData.ContentId} from hrs");
+					GetHrsMetaData(indexOfList, item.ItemData.FilePath, item.ItemData.ContentId);
 				}
 			}
 			else
@@ -63,15 +63,15 @@ namespace Tizen.TV.Service.MyContents
 				// Once the scan is ready, the item is fetched again with set: true if it has no
 				// scan data yet, or has scan data but no recording-server data. Items with both
 				// flags set are left alone.
-				if (!mCContentBaseModel.DataFlag)
+				if (!item.DataFlag)
 				{
-					MCLogger.E($"get from csf : {num}");
-					mCContentBaseModel = contentViewModel.GetItem(num, set: true);
+					MCLogger.E($"get from csf : {indexOfList}");
+					item = contentViewModel.GetItem(indexOfList, set: true);
 				}
-				else if (!mCContentBaseModel.HrsDataFlag)
+				else if (!item.HrsDataFlag)
 				{
 					MCLogger.E("to get item infor again");
-					mCContentBaseModel = contentViewModel.GetItem(num, set: true);
+					item = contentViewModel.GetItem(indexOfList, set: true);
 				}
 			}
 		}
@@ -100,15 +100,15 @@ namespace Tizen.TV.Service.MyContents
 		private void onRequestThumbnail(object o)
 		{
 			StreamLineLog.Start(65u, Interop.Streamline.AnnotateColor.Red, "onRequestThumbnail");
-			int num = (int)o;
-			MCLogger.E("indexOfList:" + num);
+			int indexOfList = (int)o;
+			MCLogger.E("indexOfList:" + indexOfList);
 			MCCommonDefine.CSFSourceType currentSourceInt = MCUtility.GetInstance().GetCurrentSourceInt(MCLaunchParamters.GetInstance().DeviceType);
-			MCContentBaseModel mCContentBaseModel = contentViewModel.GetItem(num);
-			if (mCContentBaseModel != null)
+			MCContentBaseModel item = contentViewModel.GetItem(indexOfList);
+			if (item != null)
 			{
-				MCLogger.E($"- to get hrs meta data: {num}");
-				getHrsItemInfor(num);
-				string thumbId = mCContentBaseModel.ItemData?.ThumbId;
+				MCLogger.E($"- to get hrs meta data: {indexOfList}");
+				getHrsItemInfor(indexOfList);
+				string thumbId = item.ItemData?.ThumbId;
 				MCLogger.E("mediaId:" + thumbId);
 				// The thumb id becomes part of the thumbnail save path. Ids containing a slash,
 				// backslash or dot are refused, so the id cannot add directories or an extension
@@ -120,7 +120,7 @@ namespace Tizen.TV.Service.MyContents
 				}
 				string thumbnailSavePath = getThumbnailSavePath(currentSourceInt, thumbId);
 				MCLogger.E("thumbnailPath:" + thumbnailSavePath);
-				contentViewModel.requestThumbnail(num, thumbnailSavePath, currentSourceInt);
+				contentViewModel.requestThumbnail(indexOfList, thumbnailSavePath, currentSourceInt);
 			}
 			StreamLineLog.End(65u);
 		}
@@ -160,22 +160,22 @@ namespace Tizen.TV.Service.MyContents
 			if (mainView.GetContentView() != null && mainView.GetContentView().GetGridList() != null)
 			{
 				MCLogger.E("contentView.GetGridList!= null");
-				string text = Vconf.GetString(MCCommonDefine.DB_PLAYER_SHAREINFO);
-				MCLogger.E("db/player/shareinfo: [" + text + "]");
-				string text2;
-				bool flag;
+				string shareInfo = Vconf.GetString(MCCommonDefine.DB_PLAYER_SHAREINFO);
+				MCLogger.E("db/player/shareinfo: [" + shareInfo + "]");
+				string mediaId;
+				bool needUpdate;
 				// With no shareinfo there is nothing to refocus on. The list is shown and focus
 				// restored, except while the send or delete progress view is current. Focus goes
 				// to the grid, or to the last remembered view when launched for AV control. The
 				// key is not cleared on this path.
-				if (string.IsNullOrEmpty(text))
+				if (string.IsNullOrEmpty(shareInfo))
 				{
 					IBaseView currentView = RouterController.GetInstance().GetCurrentView();
 					if (currentView != null)
 					{
-						string text3 = currentView.ToString();
-						MCLogger.E("vconf value for db/player/shareinfo is null, CurrentViewName is :" + text3);
-						if (!text3.Equals("MyContents.Browser.SendProgressBarView") && !text3.Equals("MyContents.Browser.DeleteProgressBarView"))
+						string currentViewName = currentView.ToString();
+						MCLogger.E("vconf value for db/player/shareinfo is null, CurrentViewName is :" + currentViewName);
+						if (!currentViewName.Equals("MyContents.Browser.SendProgressBarView") && !currentViewName.Equals("MyContents.Browser.DeleteProgressBarView"))
 						{
 							mainView.GetContentView().GetGridList().ShowList();
 							if (MCAppStatus.GetInstance().IsAVControlAppExist)
@@ -207,11 +207,11 @@ namespace Tizen.TV.Service.MyContents
 					MCLogger.E("return");
 					return;
 				}
-				text2 = "";
-				flag = false;
-				if (text != null && text != "")
+				mediaId = "";
+				needUpdate = false;
+				if (shareInfo != null && shareInfo != "")
 				{
-					global::System.Text.Json.Nodes.JsonObject jsonObject = global::System.Text.Json.JsonSerializer.Deserialize<global::System.Text.Json.Nodes.JsonObject>(text);
+					global::System.Text.Json.Nodes.JsonObject jsonObject = global::System.Text.Json.JsonSerializer.Deserialize<global::System.Text.Json.Nodes.JsonObject>(shareInfo);
 					if (appName != null && jsonObject != null)
 					{
 						// A music-player resume only counts if the shared info came from the music
@@ -219,10 +219,10 @@ namespace Tizen.TV.Service.MyContents
 						// touching the list.
 						if (appName.Equals("MUSICPLAYER"))
 						{
-							string text4 = (string)jsonObject["app_name"];
-							if (!text4.Equals("musicplayer"))
+							string playerAppName = (string)jsonObject["app_name"];
+							if (!playerAppName.Equals("musicplayer"))
 							{
-								MCLogger.E(" MUSICPLAYER ,appName is not music player: " + text4);
+								MCLogger.E(" MUSICPLAYER ,appName is not music player: " + playerAppName);
 								Vconf.SetString(MCCommonDefine.DB_PLAYER_SHAREINFO, "");
 								if (MCAppStatus.GetInstance().IsAVControlAppExist)
 								{
@@ -247,39 +247,39 @@ namespace Tizen.TV.Service.MyContents
 					}
 					if (jsonObject != null)
 					{
-						text2 = (string)jsonObject["media_id"];
+						mediaId = (string)jsonObject["media_id"];
 					}
-					MCLogger.E("mediaid : [" + text2 + "]");
-					// num stays -1 when no item's IndexOfCsf matches the page index derived from
+					MCLogger.E("mediaid : [" + mediaId + "]");
+					// focusItemIndex stays -1 when no item's IndexOfCsf matches the page index derived from
 					// media_id. That sends the code to the fallback focus path below.
-					int num = -1;
+					int focusItemIndex = -1;
 					int index = 0;
-					int num2 = 0;
+					int focusGroupIndex = 0;
 					StreamLineLog.Start(186u, Interop.Streamline.AnnotateColor.Red, "calc focus index");
 					List<object> dataList = contentViewModel.GetDataList();
-					int pageIndex = contentViewModel.GetPageIndex(text2);
+					int pageIndex = contentViewModel.GetPageIndex(mediaId);
 					MCLogger.E("get IndexOfCsf = " + pageIndex);
 					for (int i = 0; i < dataList.Count; i++)
 					{
-						if (dataList[i] is MCContentBaseModel mCContentBaseModel && mCContentBaseModel.IndexOfCsf == pageIndex)
+						if (dataList[i] is MCContentBaseModel item && item.IndexOfCsf == pageIndex)
 						{
 							MCLogger.E("get related mediaid i = " + i);
-							lastFolderId = text2;
-							num = i;
+							lastFolderId = mediaId;
+							focusItemIndex = i;
 							break;
 						}
 					}
 					StreamLineLog.End(186u);
 					if (jsonObject != null && jsonObject.ContainsKey("need_update"))
 					{
-						flag = (bool)jsonObject["need_update"];
-						MCLogger.E("need_update :" + flag);
+						needUpdate = (bool)jsonObject["need_update"];
+						MCLogger.E("need_update :" + needUpdate);
 					}
-					MCLogger.E($"... update = [{flag}]");
+					MCLogger.E($"... update = [{needUpdate}]");
 					// Outstanding thumbnail requests are cancelled before the grid is destroyed,
 					// so no result is delivered to the discarded list. The list is then rebuilt
 					// from the current path.
-					if (flag)
+					if (needUpdate)
 					{
 						MCLogger.E("Update");
 						if (contentViewBaseUtility != null)
@@ -296,20 +296,20 @@ namespace Tizen.TV.Service.MyContents
 					}
 					else
 					{
-						MCLogger.E("no need to update data, index : " + num);
+						MCLogger.E("no need to update data, index : " + focusItemIndex);
 						lastFolderId = "";
 						// A matching item gets focus by its group and in-group index. Otherwise
 						// focus falls back to (0, 0) when FocusFlag is set, or is handed to the
 						// focus manager's deactive view.
-						if (num > -1)
+						if (focusItemIndex > -1)
 						{
-							getGroupAndIndex(out num2, out index, num);
-							MCLogger.E("ShowView focusIndex: " + index + ", focusGroupIndex:" + num2);
+							getGroupAndIndex(out focusGroupIndex, out index, focusItemIndex);
+							MCLogger.E("ShowView focusIndex: " + index + ", focusGroupIndex:" + focusGroupIndex);
 							MCLogger.E("ShowView gridListView = null :" + (gridListView == null));
 							if (gridListView != null && gridListView.GetList() != null)
 							{
-								MCLogger.E("to set focus to focusGroupIndex = " + num2 + ", focusIndex = " + index);
-								gridListView.GetList().SetFocusTo(num2, index);
+								MCLogger.E("to set focus to focusGroupIndex = " + focusGroupIndex + ", focusIndex = " + index);
+								gridListView.GetList().SetFocusTo(focusGroupIndex, index);
 								gridListView.ShowList();
 							}
 						}

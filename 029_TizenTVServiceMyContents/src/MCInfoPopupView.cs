@@ -1105,30 +1105,30 @@ namespace Tizen.TV.Service.MyContents
             itemBg.LayoutParam.ItemGap = 0;
             customerLayout.Add(itemBg);
 
-            TextBox text1 = new TextBox("C_TextBoxSingleLine_01");
-            text1.Text = Info;
-            text1.TextWeight = "QuavilorOneUI_500";
-            text1.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
-            text1.LayoutParam.WidthResizePolicy = ResizePolicyTypes.UseNaturalSize;
-            text1.LayoutParam.Weight = MCOSDDefines.POPUP_TITLE_WIDTH;
-            itemBg.Add(text1);
+            TextBox titleText = new TextBox("C_TextBoxSingleLine_01");
+            titleText.Text = Info;
+            titleText.TextWeight = "QuavilorOneUI_500";
+            titleText.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            titleText.LayoutParam.WidthResizePolicy = ResizePolicyTypes.UseNaturalSize;
+            titleText.LayoutParam.Weight = MCOSDDefines.POPUP_TITLE_WIDTH;
+            itemBg.Add(titleText);
 
-            TextBox text2 = new TextBox("C_TextBoxSingleLine_01");
-            text2.Text = TextResources.TextResources.Resources.COM_SID_COLON;
-            text2.TextWeight = "QuavilorOneUI_500";
-            text2.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
-            text2.LayoutParam.WidthResizePolicy = ResizePolicyTypes.UseNaturalSize;
-            text2.LayoutParam.Weight = MCOSDDefines.POPUP_COLON_WIDTH;
-            itemBg.Add(text2);
+            TextBox colonText = new TextBox("C_TextBoxSingleLine_01");
+            colonText.Text = TextResources.TextResources.Resources.COM_SID_COLON;
+            colonText.TextWeight = "QuavilorOneUI_500";
+            colonText.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            colonText.LayoutParam.WidthResizePolicy = ResizePolicyTypes.UseNaturalSize;
+            colonText.LayoutParam.Weight = MCOSDDefines.POPUP_COLON_WIDTH;
+            itemBg.Add(colonText);
 
-            TextBox text3 = new TextBox("C_TextBoxSingleLine_01");
-            text3.Text = dispInfo;
-            text3.TextWeight = "QuavilorOneUI_500";
-            text3.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
-            text3.LayoutParam.WidthResizePolicy = ResizePolicyTypes.UseNaturalSize;
-            text3.LayoutParam.Weight = MCOSDDefines.POPUP_CONTENT_WIDTH;
-            text3.HorizontalAlign = HorizontalAlignment.Begin;
-            itemBg.Add(text3);
+            TextBox valueText = new TextBox("C_TextBoxSingleLine_01");
+            valueText.Text = dispInfo;
+            valueText.TextWeight = "QuavilorOneUI_500";
+            valueText.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            valueText.LayoutParam.WidthResizePolicy = ResizePolicyTypes.UseNaturalSize;
+            valueText.LayoutParam.Weight = MCOSDDefines.POPUP_CONTENT_WIDTH;
+            valueText.HorizontalAlign = HorizontalAlignment.Begin;
+            itemBg.Add(valueText);
         }
     }
 }

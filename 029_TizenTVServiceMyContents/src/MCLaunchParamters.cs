@@ -344,11 +344,11 @@ namespace Tizen.TV.Service.MyContents
                 else if (str_Value == "DLNA")
                 {
                     MCGlobal.GetInstance().CurrentPath = DLNAId;
-                    String str = "";
+                    String dlnaName = "";
                     // For DLNA the reported name may carry a screen-mirroring marker. The marker
                     // decides the real type, and the name is stripped of its suffix.
-                    this.DeviceType = getDLNADeviceTypeAndName(this.DeviceName, out str);
-                    this.DeviceName = str;
+                    this.DeviceType = getDLNADeviceTypeAndName(this.DeviceName, out dlnaName);
+                    this.DeviceName = dlnaName;
                     this.PtpBus = 0;
                     this.PtpAddress = 0;
 
@@ -372,17 +372,17 @@ namespace Tizen.TV.Service.MyContents
                 else if (str_Value == "PTP")
                 {
                     this.DeviceType = MCCommonDefine.DeviceType.DEVICE_TYPE_PTP;
-                    String str2 = "";
-                    dataCollection.TryGet("device_busnumber", out str2);
-                    MCLogger.E("get ptp bus : " + str2);
+                    String ptpNumberText = "";
+                    dataCollection.TryGet("device_busnumber", out ptpNumberText);
+                    MCLogger.E("get ptp bus : " + ptpNumberText);
                     // Bus and address arrive as strings and are parsed through the shared helper;
                     // a missing key leaves the string empty.
-                    this.PtpBus = MCUtility.GetInstance().intTryParse(str2);
-                    MCLogger.E("PtpBus: " + str2);
-                    dataCollection.TryGet("device_addressnumber", out str2);
-                    MCLogger.E("get ptp address : " + str2);
-                    this.PtpAddress = MCUtility.GetInstance().intTryParse(str2);
-                    MCLogger.E("PtpAddress: " + str2);
+                    this.PtpBus = MCUtility.GetInstance().intTryParse(ptpNumberText);
+                    MCLogger.E("PtpBus: " + ptpNumberText);
+                    dataCollection.TryGet("device_addressnumber", out ptpNumberText);
+                    MCLogger.E("get ptp address : " + ptpNumberText);
+                    this.PtpAddress = MCUtility.GetInstance().intTryParse(ptpNumberText);
+                    MCLogger.E("PtpAddress: " + ptpNumberText);
                 }
                 else if (str_Value == "SMARTVIEW" || str_Value == "PC_SMARTVIEW")
                 {
@@ -481,10 +481,10 @@ namespace Tizen.TV.Service.MyContents
                 }
                 else if (str_Value == "DLNA")
                 {
-                    String str = "";
-                    this.DeviceType = getDLNADeviceTypeAndName(this.DeviceName, out str);
-                    MCLogger.E(" DLNA name = [" + str + "]");
-                    this.DeviceName = str;
+                    String dlnaName = "";
+                    this.DeviceType = getDLNADeviceTypeAndName(this.DeviceName, out dlnaName);
+                    MCLogger.E(" DLNA name = [" + dlnaName + "]");
+                    this.DeviceName = dlnaName;
                 }
             }
             

@@ -739,15 +739,15 @@ namespace Tizen.TV.Service.MyContents
             {
                 try
                 {
-                    int ret, ret2;
-                    ret = Tizen.TV.System.Vconf.GetInt(key, out ret2);
+                    int ret, value;
+                    ret = Tizen.TV.System.Vconf.GetInt(key, out value);
                     MCLogger.E("...key : [" + key + "],  ret : " + ret);
                     if (ret != 0)
                     {
                         MCLogger.E($"Vconf key = [{key}] get error!! error type is ret =  [{ret}]");
                     }
-                    MCLogger.E("... key : [" + key + "],  value : " + ret2);
-                    return ret2;
+                    MCLogger.E("... key : [" + key + "],  value : " + value);
+                    return value;
                 }
                 catch (Exception e)
                 {

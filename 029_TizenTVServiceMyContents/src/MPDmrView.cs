@@ -185,7 +185,7 @@ namespace Tizen.TV.Service.MyContents
 
                 if (!String.IsNullOrEmpty(url))
                 {
-                    DateTime time1 = DateTime.Now.ToLocalTime();
+                    DateTime now = DateTime.Now.ToLocalTime();
                     MCLogger.E("onPlayNewSong to set url");
                     // The controller gets the current player, which may have been created again
                     // above.
@@ -563,7 +563,7 @@ namespace Tizen.TV.Service.MyContents
                 buttonenableflag = true;
                 buttondisableflag = true;
                 dmrStartPos = 0;
-                DateTime time1 = DateTime.Now.ToLocalTime();
+                DateTime now = DateTime.Now.ToLocalTime();
                 MCLogger.E(" exePreBtnCmd to set url");
                 SetUrl(MCUtility.GetInstance().HttpChangeToDlna(url));
             }
@@ -1793,7 +1793,7 @@ namespace Tizen.TV.Service.MyContents
                 if (!String.IsNullOrEmpty(url))
                 {
                     MCLogger.E("DMRView url: " + url);
-                    DateTime time1 = DateTime.Now.ToLocalTime();
+                    DateTime now = DateTime.Now.ToLocalTime();
                     MCLogger.E("to set url");
                     SetUrl(MCUtility.GetInstance().HttpChangeToDlna(url));
                     MCLogger.E("set url end");
@@ -2145,7 +2145,7 @@ namespace Tizen.TV.Service.MyContents
                         buttonenableflag = true;
                         buttondisableflag = true;
                         dmrStartPos = 0;
-                        DateTime time1 = DateTime.Now.ToLocalTime();
+                        DateTime now = DateTime.Now.ToLocalTime();
                         MCLogger.E("DMRView exePreBtnCmd to set url");
                         SetUrl(MCUtility.GetInstance().HttpChangeToDlna(url));
                     }
@@ -2584,8 +2584,8 @@ namespace Tizen.TV.Service.MyContents
             {
                 // Restart plays the current URL again from the start.
                 case "Restart":
-                    DateTime time1 = DateTime.Now.ToLocalTime();
-                    MCLogger.E("DMRView onBixbyUpdateMode currentTime :  " + time1);
+                    DateTime currentTime = DateTime.Now.ToLocalTime();
+                    MCLogger.E("DMRView onBixbyUpdateMode currentTime :  " + currentTime);
 
                     // Restarts from position 0, because SetUrl reloads the source.
                     SetUrl(MCUtility.GetInstance().HttpChangeToDlna(url));

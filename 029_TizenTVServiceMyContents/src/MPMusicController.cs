@@ -18,7 +18,7 @@ namespace Tizen.TV.Service.MyContents
         public static void enterMusicPlayer(AppControl.ExtraDataCollection dataCollection)
         {
             MCLogger.E("IsSearchMusicPlayerExist : " + MCAppStatus.GetInstance().IsSearchMusicPlayerExist);
-            String tmp1 = "";
+            String devicePath = "";
             String url = "";
             JsonObject Args = null;
             MCStatusMachine.ChangeStatus(StatusMachine_Action.USB_LAUNCHER_PLAY_MUSIC);
@@ -60,12 +60,12 @@ namespace Tizen.TV.Service.MyContents
                 return;
             }
             url = (String)Args["url"];
-            tmp1 = "";
+            devicePath = "";
             // A launcher that passes device_path directly sets MountPath, and the url is then not
             // parsed. Only the parsing branch sets MountPathForMusic.
-            if (dataCollection.TryGet("device_path", out tmp1))
+            if (dataCollection.TryGet("device_path", out devicePath))
             {
-                MCLaunchParamters.GetInstance().MountPath = tmp1;
+                MCLaunchParamters.GetInstance().MountPath = devicePath;
                 MCLogger.E(" mount path = [" + MCLaunchParamters.GetInstance().MountPath + "]");
             }
             else

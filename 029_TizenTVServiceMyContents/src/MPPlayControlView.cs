@@ -1285,13 +1285,13 @@ namespace Tizen.TV.Service.MyContents
             {
                 // In normal contrast both areas get alpha 0, which makes them transparent; high
                 // contrast uses opaque dark grays.
-                string color1 = MCCommonFunction.IsHighContrast() ? "#363636" : "#000000";
-                string color2 = MCCommonFunction.IsHighContrast() ? "#262626" : "#000000";
+                string progressAreaColor = MCCommonFunction.IsHighContrast() ? "#363636" : "#000000";
+                string buttonAreaColor = MCCommonFunction.IsHighContrast() ? "#262626" : "#000000";
                 int alpha = MCCommonFunction.IsHighContrast() ? 255 : 0;
-                colorValues = MPMusicPlayerUtility.Instance.GetHighContrast(color1, alpha);
+                colorValues = MPMusicPlayerUtility.Instance.GetHighContrast(progressAreaColor, alpha);
                 progress_area.BackgroundColor = new Color(colorValues[0], colorValues[1], colorValues[2], colorValues[3]);
 
-                colorValues = MPMusicPlayerUtility.Instance.GetHighContrast(color2, alpha);
+                colorValues = MPMusicPlayerUtility.Instance.GetHighContrast(buttonAreaColor, alpha);
                 button_area.BackgroundColor = new Color(colorValues[0], colorValues[1], colorValues[2], colorValues[3]);
             }
         }
