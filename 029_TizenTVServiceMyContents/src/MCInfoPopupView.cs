@@ -475,8 +475,7 @@ namespace Tizen.TV.Service.MyContents
                 // Both dimensions must be positive. For example, 1920 and 1080 give "1920X1080".
                 if (item.Height > 0 && item.Width > 0)
                 {
-                    string temp2 = (item.Width.ToString() + "X" + item.Height.ToString()).ToString();
-                    resolution = temp2;
+                    resolution = item.Width.ToString() + "X" + item.Height.ToString();
                 }
                 else
                 {

@@ -133,7 +133,7 @@ namespace Tizen.TV.Service.MyContents
             basePopup.SetButtonText(0, TextResources.TextResources.Resources.COM_SID_CANCEL);
 
             MCLogger.E("to set focus on popup button");
-            basePopup.FocusedButtonIndex = (int)0;
+            basePopup.FocusedButtonIndex = 0;
         }
 
         protected override void OnPopupButtonClicked(object sender, PopupBase.ButtonEventArgs e)

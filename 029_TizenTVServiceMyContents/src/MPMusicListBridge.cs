@@ -472,8 +472,7 @@ namespace Tizen.TV.Service.MyContents
                 return null;
             }
 
-            var datas = mDatas[groupIndex][itemIndex];
-            return datas;
+            return mDatas[groupIndex][itemIndex];
         }
 
         /// <summary>
