@@ -123,19 +123,19 @@ namespace Tizen.TV.Service.MyContents
                 }
                 else if (size / MB < 1)
                 {
-                    size_int = (double)size / 1024;
+                    size_int = (double)size / KB;
                     MCLogger.E($"KB size: [{size_int}]");
                     size_format = size_int.ToString("F2", CultureInfo.InvariantCulture) + "KB";
                 }
                 else if (size / GB < 1)
                 {
-                    size_int = (double)size / 1048576.0; 
+                    size_int = (double)size / MB; 
                     MCLogger.E($"MB size: [{size_int}]");
                     size_format = size_int.ToString("F2", CultureInfo.InvariantCulture) + "MB";
                 }
                 else
                 {
-                    size_int = (double)size / 1073741824.0;
+                    size_int = (double)size / GB;
                     MCLogger.E($"GB size: [{size_int}]");
                     size_format = size_int.ToString("F2", CultureInfo.InvariantCulture) + "GB";
                 }
@@ -155,20 +155,20 @@ namespace Tizen.TV.Service.MyContents
                 if ((fileSize != null) && (fileSize.Length > 0))
                 {
                     double dInterSize = double.Parse(fileSize, CultureInfo.InvariantCulture);
-                    if (dInterSize >= 1073741824L)
+                    if (dInterSize >= GB)
                     {
                         MCLogger.E("... G byte");
-                        readStr.Clear().Append((dInterSize / 1073741824).ToString("F2", new CultureInfo("en-US"))).Append(" ").Append(TextResources.TextResources.Resources.TV_SID_APPS_CANOV_GIGABYTE);
+                        readStr.Clear().Append((dInterSize / GB).ToString("F2", new CultureInfo("en-US"))).Append(" ").Append(TextResources.TextResources.Resources.TV_SID_APPS_CANOV_GIGABYTE);
                     }
-                    else if (dInterSize >= 1048576L)
+                    else if (dInterSize >= MB)
                     {
                         MCLogger.E("... M byte");
-                        readStr.Clear().Append((dInterSize / 1048576).ToString("F2", new CultureInfo("en-US"))).Append(" ").Append(TextResources.TextResources.Resources.TV_SID_APPS_MEGABYTE);
+                        readStr.Clear().Append((dInterSize / MB).ToString("F2", new CultureInfo("en-US"))).Append(" ").Append(TextResources.TextResources.Resources.TV_SID_APPS_MEGABYTE);
                     }
-                    else if (dInterSize >= 1024L)
+                    else if (dInterSize >= KB)
                     {
                         MCLogger.E("... byte");
-                        readStr.Clear().Append((dInterSize / 1024).ToString("F2", new CultureInfo("en-US"))).Append(" ").Append(TextResources.TextResources.Resources.TV_SID_APPS_KILOBYTE);
+                        readStr.Clear().Append((dInterSize / KB).ToString("F2", new CultureInfo("en-US"))).Append(" ").Append(TextResources.TextResources.Resources.TV_SID_APPS_KILOBYTE);
                     }
                     else
                     {

@@ -423,7 +423,7 @@ namespace Tizen.TV.Service.MyContents
         {
             // Previous moves to another track only in the first 3000 ms of playback; at or after
             // 3000 ms the previous-track commands restart the current track instead.
-            return (curTime < 3000);
+            return (curTime < MCCommonDefine.TIME_LIMIT_PLAY_PREVIOUS_SONG);
         }
 
         /// <summary>
