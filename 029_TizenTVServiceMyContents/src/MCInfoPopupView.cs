@@ -703,16 +703,16 @@ namespace Tizen.TV.Service.MyContents
             }
             return location;
         }
-        private string replaceAll(string s, string s1, string s2)
+        private string replaceAll(string text, string pattern, string replacement)
         {
-            if (s == null)
+            if (text == null)
             {
                 return " ";
             }
             // The third argument is the only one used. The trimmed text has every run of one or
             // more "/" replaced, including any slash inside a folder name, while the surrounding
             // spaces are kept.
-            return Regex.Replace(s.Trim(), "\\/+", s2);
+            return Regex.Replace(text.Trim(), "\\/+", replacement);
         }
         public void CreatePhotoInfor()
         {
