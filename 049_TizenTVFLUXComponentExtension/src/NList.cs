@@ -16,7 +16,7 @@ namespace Tizen.TV.FLUX.Component.Extension
     public partial class NList : Component, IGraphicZoomGeometryUpdater
     {
         // The bindable property fields (ItemsSourceProperty ... GroupTitleNormalScaleValueProperty) and debugIndex
-        // are built from NList.2.cs (registered in its static constructor with Set/Get handlers over the private fields).
+        // are built from NList.BindableProperties.cs (registered in its static constructor with Set/Get handlers over the private fields).
 
         /// <summary>
         /// A multicast delegate, which stays null until the first handler is added.

@@ -11,8 +11,8 @@ using Tizen.TV.FLUX.Component;
 
 namespace Tizen.TV.FLUX.Component.Extension
 {
-    // The members that NList.5.cs alone declares, copied verbatim from it (lines 38-711, without IsScalable). NList.5.cs stays out of
-    // the build: its field block repeats (older, trimmed values of) fields built from NList.3.cs, NList.11.cs and NList.cs.
+    // The members that NList.PointerInputWithOldFields.cs alone declares, copied verbatim from it (lines 38-711, without IsScalable). NList.PointerInputWithOldFields.cs stays out of
+    // the build: its field block repeats (older, trimmed values of) fields built from NList.StateAndApi.cs, NList.Properties.cs and NList.cs.
     public partial class NList
     {
         internal override void OnScaleFactorChanged(float scaleFactor)
@@ -27,7 +27,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                  userOldSizeWidth, userOldSizeHeight, this.SizeWidth, this.SizeHeight);
         }
 
-        // NList.5.cs line 67 (IsScalable) repeats NList.11.cs: built from there.
+        // NList.PointerInputWithOldFields.cs line 50 (IsScalable) repeats NList.Properties.cs: built from there.
 
         private bool OnHovered(object source, View.HoverEventArgs e)
         {
