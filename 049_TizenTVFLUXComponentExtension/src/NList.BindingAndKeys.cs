@@ -332,19 +332,19 @@ namespace Tizen.TV.FLUX.Component.Extension
                 UnitSizeHeight = unitSizeHeight
             };
 
-            if (resProperty.TryGetValue("MainColorChip", out object value2))
+            if (resProperty.TryGetValue("MainColorChip", out object mainColorChip))
             {
-                divider.MainColorChip = value2 as string;
+                divider.MainColorChip = mainColorChip as string;
             }
 
-            if (resProperty.TryGetValue("SubColorChip", out object value3))
+            if (resProperty.TryGetValue("SubColorChip", out object subColorChip))
             {
-                divider.SubColorChip = value3 as string;
+                divider.SubColorChip = subColorChip as string;
             }
 
-            if (resProperty.TryGetValue("UnitPadding", out object value4))
+            if (resProperty.TryGetValue("UnitPadding", out object padding))
             {
-                Extents ext = value4 as Extents;
+                Extents ext = padding as Extents;
                 if (ext != null)
                 {
                     // Horizontal padding is zeroed so only the vertical padding from the bridge
@@ -489,11 +489,11 @@ namespace Tizen.TV.FLUX.Component.Extension
                 this.EditModeArrowController.UpdateVisiblity(newFocusIndex);
 
                 int groupIndex, itemIndex;
-                int groupIndex2, itemIndex2;
+                int currentGroupIndex, currentItemIndex;
                 ConvertMultigroupIndex(newFocusIndex, out groupIndex, out itemIndex);
-                ConvertMultigroupIndex(scrollableView.CurrentFocusIndex, out groupIndex2, out itemIndex2);
+                ConvertMultigroupIndex(scrollableView.CurrentFocusIndex, out currentGroupIndex, out currentItemIndex);
                 // Passes the target's group index with the source and target item indices.
-                ownBridge.TC_API("MOVE", groupIndex, itemIndex2, itemIndex);
+                ownBridge.TC_API("MOVE", groupIndex, currentItemIndex, itemIndex);
                 return false;
             }
             else

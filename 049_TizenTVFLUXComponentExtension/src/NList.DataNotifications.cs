@@ -193,8 +193,8 @@ namespace Tizen.TV.FLUX.Component.Extension
 
             // Only groups with no entry in GroupItemCount are new; they are inserted whole here,
             // so the per-group diff below sees an equal old and new count for them.
-            var newGroup1 = Enumerable.Range(0, newGroupCount).OptimizedExcept(this.GroupItemCount).ToList();
-            foreach (int groupIndex in newGroup1)
+            var newGroupIndexes = Enumerable.Range(0, newGroupCount).OptimizedExcept(this.GroupItemCount).ToList();
+            foreach (int groupIndex in newGroupIndexes)
             {
                 int itemCount = ownBridge.GetItemCount(groupIndex);
                 FluxExLogger.InfoP($"[%s1][%d1] [RESET] New GROUP(%d2) ItemCount:%d3"

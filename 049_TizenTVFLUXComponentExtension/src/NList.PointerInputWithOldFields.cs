@@ -392,11 +392,11 @@ namespace Tizen.TV.FLUX.Component.Extension
 
         private void GetFirstAndLastVisibleItemLinearIndex(out int firstVisibleItemLinearIndex, out int lastVisibleItemLinearIndex)
         {
-            GetLastCompleteVisibleItemIndex(out int g1, out int r1);
-            GetFirstCompleteVisibleItemIndex(out int g0, out int r0);
+            GetLastCompleteVisibleItemIndex(out int lastGroupIndex, out int lastItemIndex);
+            GetFirstCompleteVisibleItemIndex(out int firstGroupIndex, out int firstItemIndex);
 
-            ConvertLinearIndex(out firstVisibleItemLinearIndex, g0, r0);
-            ConvertLinearIndex(out lastVisibleItemLinearIndex, g1, r1);
+            ConvertLinearIndex(out firstVisibleItemLinearIndex, firstGroupIndex, firstItemIndex);
+            ConvertLinearIndex(out lastVisibleItemLinearIndex, lastGroupIndex, lastItemIndex);
         }
 
         private void OnPanGestureDetected(object source, PanGestureDetector.DetectedEventArgs e)

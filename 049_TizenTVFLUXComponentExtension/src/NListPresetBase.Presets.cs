@@ -26,8 +26,8 @@ namespace Tizen.TV.FLUX.Component.Extension
             this.AddToElementTree("1", this.RootLayout, "RootLayout");
             {
                 // ContentArea
-                var view1 = new ImageBox();
-                this.AddToElementTree("1-1", view1, "ContentArea");
+                var contentArea = new ImageBox();
+                this.AddToElementTree("1-1", contentArea, "ContentArea");
             }
 
             {
@@ -43,7 +43,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                this.AddToElementTree("1-2-1-1", this.ListArea, "ListArea");
                // Arrow Layout
                {
-                   var view1 = new Layout(LayoutTypes.LinearX)
+                   var arrowLayout = new Layout(LayoutTypes.LinearX)
                    {
                        LayoutParam =
                          {
@@ -55,7 +55,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                    };
                    // Keyed "1-3", so this arrow row is a sibling of MainRoot under RootLayout and
                    // not a child of it.
-                   this.AddToElementTree("1-3", view1, "layout");
+                   this.AddToElementTree("1-3", arrowLayout, "layout");
 
                    this.ArrowPrev = new FrameImageBox
                    {

@@ -680,8 +680,8 @@ namespace Tizen.TV.FLUX.Component.Extension
             // focused item's view reports clicks.
             if (InputDeviceManager.Instance.FocusEffectEnabled)
             {
-                Component itemView1 = item.ItemView as Component;
-                itemView_Focused = itemView1 != null && itemView1.Focused;
+                Component itemComponent = item.ItemView as Component;
+                itemView_Focused = itemComponent != null && itemComponent.Focused;
             }
             else
             {

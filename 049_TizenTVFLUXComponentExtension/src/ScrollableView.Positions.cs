@@ -592,12 +592,12 @@ namespace Tizen.TV.FLUX.Component.Extension
             else
             {
                 var x = groupName.TitleRect.X + renderCore.scrollPosition.curr;
-                var x2 = x + groupName.TitleRect.Width;
-                var x3 = containerRight - (float)ListPadding.Left;
+                var titleRight = x + groupName.TitleRect.Width;
+                var rightLimit = containerRight - (float)ListPadding.Left;
 
                 // In right-to-left layouts it freezes once its right edge passes containerRight
                 // minus the left padding.
-                if (x3 < x2)
+                if (rightLimit < titleRight)
                 {
                     groupNameFixed = true;
                 }
