@@ -490,7 +490,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             get
             {
                 SPosition tmp = new SPosition();
-                tmp.Set((int)0, (int)0);
+                tmp.Set(0, 0);
                 tmp.curr = 0;
                 tmp.ratio.SetDuration(0, CurveType.Normal);
                 return tmp;

@@ -140,7 +140,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
             // With no groups there is nothing to diff, so the full reset with unbinding is used
             // instead.
-            int newGroupCount = (int)ownBridge.GetGroupCount();
+            int newGroupCount = ownBridge.GetGroupCount();
 
             if (newGroupCount == 0)
             {

@@ -259,7 +259,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 return;
             }
 
-            Component comp = MAIN.NItems.ElementAtOrDefault(linearIndex)?.comp as Component;
+            Component comp = MAIN.NItems.ElementAtOrDefault(linearIndex)?.comp;
             if (comp == null)
                 return;
 

@@ -39,7 +39,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             {
                 return;
             }
-            listTitleComponent = create as Component;
+            listTitleComponent = create;
 
             // A default name is given only when the bridge left it blank, so names the bridge sets
             // are kept.

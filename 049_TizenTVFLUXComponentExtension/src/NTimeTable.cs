@@ -408,7 +408,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                     // Scroll distance in pixels from the old current index to the new minimum. For
                     // example, with a width of 120, current 3 and minimum 5, dt is 120 * (3 - 5) =
                     // -240. The sign is flipped for right-to-left layouts.
-                    int dt = (int)tableScrollableView.TimeItemSizeWidth * (tableScrollableView.TimeListCurrentIndex - tableScrollableView.TimeListVisibleMinimumIndex);
+                    int dt = tableScrollableView.TimeItemSizeWidth * (tableScrollableView.TimeListCurrentIndex - tableScrollableView.TimeListVisibleMinimumIndex);
                     int dx = UIDirection == UIDirection.Rtl ? -dt : dt;
 
                     // The current index is set directly, not through the property, so no change

@@ -5,8 +5,8 @@ namespace Tizen.TV.FLUX.Component.Extension
     {
         public const float EPSILON = 1e-6f;
         public const float TOLERANCE = .001f;
-        public static readonly int PERF_ITEM_HEIGHT = (int)36;
-        public static readonly int NORMAL_ITEM_HEIGHT = (int)26;
+        public static readonly int PERF_ITEM_HEIGHT = 36;
+        public static readonly int NORMAL_ITEM_HEIGHT = 26;
     }
     /// <summary>
     /// Motion timing window in SteadyClock nanoseconds. Durations are passed in milliseconds.

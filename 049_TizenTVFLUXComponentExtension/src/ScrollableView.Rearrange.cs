@@ -21,7 +21,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 {
                     FluxLogger.InfoP("CHECK UnbindGroupTitle comp:%d1 groupIndex:%d2 clone:true", groupItem.CloneGroupTitleItem.GroupNameComponentID, groupItem.GroupIndex);
                     MainEvent e = new MainEvent(RENDER.renderUID, MainEvent.EType.UNBIND_GROUPNAME, (int)groupItem.CloneGroupTitleItem.GroupNameComponentID);
-                    e.groupIndex = (int)groupItem.GroupIndex;
+                    e.groupIndex = groupItem.GroupIndex;
                     // flagBool marks this unbind as belonging to the clone title.
                     e.flagBool = true;
                     SendEvent(e);
@@ -44,7 +44,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                     // GroupNameComponentID was zeroed two lines above, so this event always
                     // carries 0 as its component ID; the real ID appears only in the log line.
                     MainEvent e = new MainEvent(RENDER.renderUID, MainEvent.EType.UNBIND_GROUPNAME, (int)groupItem.GroupNameComponentID);
-                    e.groupIndex = (int)groupItem.GroupIndex;
+                    e.groupIndex = groupItem.GroupIndex;
                     SendEvent(e);
                 }
             }

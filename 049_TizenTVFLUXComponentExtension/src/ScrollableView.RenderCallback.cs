@@ -112,7 +112,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 			
 			bool taken = false;
 			// The group title opacity duration is used as the lock timeout in milliseconds.
-			TryTakeRenderCallbackOwnershipOnMainThread(ref taken, (int)GroupTitleOpacityMotionDuration);
+			TryTakeRenderCallbackOwnershipOnMainThread(ref taken, GroupTitleOpacityMotionDuration);
 			if (taken == false)
 			{
 				FluxExLogger.ErrorP("[%d1][%s1][Render] Failed to acquire a lock", ID, s1: Name);
