@@ -101,7 +101,7 @@ namespace Tizen.TV.FLUX.Extension
                 TextBGColor = textBGColor,
                 TextColor = textColor,
 
-                TextFontSize = (float)pointSize,
+                TextFontSize = pointSize,
                 HorizontalAlignment = horizontalAlignment,
                 VerticalAlignment = verticalAlignment,
 

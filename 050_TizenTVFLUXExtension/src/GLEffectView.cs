@@ -198,7 +198,7 @@ namespace Tizen.TV.FLUX.Extension
                                         SystemResourcePath = this.config.SystemResourcePath,
                                         BGColor = this.config.BGColor,
                                         WindowResourceID = (int)windowID,
-                                        WindowOrientationAngle = (int)windowOrientation
+                                        WindowOrientationAngle = windowOrientation
                                     };
                 this.SetRenderer(renderer);
 
