@@ -116,7 +116,7 @@ namespace Tizen.TV.FLUX.Component
             else if((align == Aligns.TopCenter) || (align == Aligns.Center) ||
                     (align == Aligns.BottomCenter))
             {
-                childX = (int) ((spec.W - sumOfChildWidth) / 2);
+                childX = (spec.W - sumOfChildWidth) / 2;
             }
             else if((align == Aligns.TopRight) || (align == Aligns.CenterRight) ||
                     (align == Aligns.BottomRight))

@@ -28,11 +28,11 @@ namespace Tizen.TV.FLUX.Component
                 // Reloads only when the radius changes. The radius is truncated into the file
                 // name, so 12.6 selects the 12px image. Without a UIPlate owner or radius, the URL
                 // stays as it is.
-                if (pixelRadius == (float)uiPlate.PixelCornerRadius.X)
+                if (pixelRadius == uiPlate.PixelCornerRadius.X)
                     return;
 
                 StringBuilder sb = new StringBuilder();
-                pixelRadius = (float)uiPlate.PixelCornerRadius.X;
+                pixelRadius = uiPlate.PixelCornerRadius.X;
                 sb.AppendFormat("i_focus_strokeglow/i_focus_strokeglow_tile_bg_{0}px.9.webp", (int)pixelRadius);
                 ResourceUrl = ResourceUtility.GetCommonResourcePath(sb.ToString());
             }
