@@ -243,7 +243,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                     if (InputDeviceManager.Instance.FocusEffectEnabled)
                     {
                         item.ItemRect.dest.Scale = item.ItemRect.ItemFocusScale;
-                        item.FocusMotion.SetDuration(500u, CurveType.FocusIn);
+                        item.FocusMotion.SetDuration(FocusDuration, CurveType.FocusIn);
                         item.FocusMotion.motionName = "up";
                     }
                     FluxExLogger.DebugP("MOTION UP sour[%f1] , dest[%f2]", 9999999L, 9999999L, 9999999L, 9999999L, 9999999L, null, null, null, null, null, item.ItemRect.sour.Scale, item.ItemRect.dest.Scale);
@@ -266,7 +266,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                     {
                         upItem.ItemRect.sour.Scale = upItem.ItemRect.curr.Scale;
                         upItem.ItemRect.dest.Scale = 1f;
-                        upItem.FocusMotion.SetDuration(500u, CurveType.FocusOut);
+                        upItem.FocusMotion.SetDuration(FocusDuration, CurveType.FocusOut);
                         upItem.FocusMotion.motionName = "down";
                         FluxExLogger.DebugP("MOTION DOWN sour[%f1] , dest[%f2]", 9999999L, 9999999L, 9999999L, 9999999L, 9999999L, null, null, null, null, null, item.ItemRect.sour.Scale, item.ItemRect.dest.Scale);
                     }
@@ -284,7 +284,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                     // An item that is deselected in select mode settles at EditModeSelectedScale,
                     // not at 1. Its distinct motion name lets a later "down" request run again.
                     item.ItemRect.dest.Scale = bSelect ? EditModeSelectedScale : 1f;
-                    item.FocusMotion.SetDuration(500u, CurveType.FocusOut);
+                    item.FocusMotion.SetDuration(FocusDuration, CurveType.FocusOut);
                     item.FocusMotion.motionName = bSelect ? "selected_down" : "down";
                     FluxExLogger.DebugP("MOTION DOWN sour[%f1] , dest[%f2]", 9999999L, 9999999L, 9999999L, 9999999L, 9999999L, null, null, null, null, null, item.ItemRect.sour.Scale, item.ItemRect.dest.Scale);
                 }
@@ -356,11 +356,11 @@ namespace Tizen.TV.FLUX.Component.Extension
                 {
                     // With delay, the fade waits before it starts, so the title can appear after
                     // other motion has begun.
-                    groupItem.GroupTitleOpacityMotion.SetDelayedDuration(200u, 166u, CurveType.Line);
+                    groupItem.GroupTitleOpacityMotion.SetDelayedDuration(GroupTitleOpacityMotionDuration, GroupTitleMotionDelay, CurveType.Line);
                 }
                 else
                 {
-                    groupItem.GroupTitleOpacityMotion.SetDuration(200u, CurveType.Line);
+                    groupItem.GroupTitleOpacityMotion.SetDuration(GroupTitleOpacityMotionDuration, CurveType.Line);
                 }
                 groupItem.GroupTitleOpacityMotion.motionName = "fadein";
             }
@@ -373,7 +373,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 // Fade-out starts from the current opacity, so a fade-in cut short does not flash.
                 groupItem.TitleRect.sour.Opacity = groupItem.TitleRect.curr.Opacity;
                 groupItem.TitleRect.dest.Opacity = 0.0f;
-                groupItem.GroupTitleOpacityMotion.SetDuration(200u, CurveType.Basic);
+                groupItem.GroupTitleOpacityMotion.SetDuration(GroupTitleOpacityMotionDuration, CurveType.Basic);
                 groupItem.GroupTitleOpacityMotion.motionName = "fadeout";
             }
         }

@@ -359,11 +359,11 @@ namespace Tizen.TV.FLUX.Component.Extension
                     if (delay)
                     {
                         // With a delay, a 166 ms wait comes before the 300 ms rise.
-                        groupItem.GroupNameScaleMotion.SetDelayedDuration(300, 166, CurveType.Basic); // delay
+                        groupItem.GroupNameScaleMotion.SetDelayedDuration(GroupTitleScaleMotionDuration, GroupTitleMotionDelay, CurveType.Basic); // delay
                     }
                     else
                     {
-                        groupItem.GroupNameScaleMotion.SetDuration(300, CurveType.Basic); // duration
+                        groupItem.GroupNameScaleMotion.SetDuration(GroupTitleScaleMotionDuration, CurveType.Basic); // duration
                     }
                     groupItem.GroupNameScaleMotion.motionName = "up";
                 }
@@ -376,7 +376,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                     case "up":
                         groupItem.TitleRect.sour.Scale = groupItem.TitleRect.curr.Scale;
                         groupItem.TitleRect.dest.Scale = GroupTitleNormalScaleValue;
-                        groupItem.GroupNameScaleMotion.SetDuration(300, CurveType.Basic); // duration
+                        groupItem.GroupNameScaleMotion.SetDuration(GroupTitleScaleMotionDuration, CurveType.Basic); // duration
                         groupItem.GroupNameScaleMotion.motionName = "down";
                         break;
                     // No motion yet

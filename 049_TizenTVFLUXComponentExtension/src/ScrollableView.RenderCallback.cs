@@ -470,7 +470,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 	
 			{
 				FluxExLogger.InfoP("[%d1] Scroll:%f1, PageRect:%d2, ListGap:%d3 BufferSize:%d4 base:%d5 / CHECK %f2",
-				ID, (long)pageRect.Width, columnGapPixel, 700, (long)renderCore.GetPositionBaseline(), f1: currentPos, f2: currentPos + pageRect.Width + columnGapPixel);
+				ID, (long)pageRect.Width, columnGapPixel, BufferSize, (long)renderCore.GetPositionBaseline(), f1: currentPos, f2: currentPos + pageRect.Width + columnGapPixel);
 	
 				// One loop page is the page width plus one column gap, for example 1800 + 40 =
 				// 1840. Shifting by a whole page keeps the item pattern on screen the same.
@@ -648,7 +648,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 				// Otherwise a 1000 ms normal curve is used.
 				if (flagLongPressCalcScroll)
 				{
-					renderCore.UpdateDestination(currentPos, targetDstPos, 220, CurveType.Line);
+					renderCore.UpdateDestination(currentPos, targetDstPos, LongPressScrollDuration, CurveType.Line);
 				}
 				else
 				{
