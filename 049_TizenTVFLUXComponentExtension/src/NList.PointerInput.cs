@@ -11,30 +11,10 @@ using Tizen.TV.FLUX.Component;
 
 namespace Tizen.TV.FLUX.Component.Extension
 {
-    public class NList : Tizen.TV.FLUX.Component.Component, IGraphicZoomGeometryUpdater
+    // The members that NList.PointerInputWithOldFields.cs alone declares, copied verbatim from it (lines 38-711, without IsScalable). NList.PointerInputWithOldFields.cs stays out of
+    // the build: its field block repeats (older, trimmed values of) fields built from NList.StateAndApi.cs, NList.Properties.cs and NList.cs.
+    public partial class NList
     {
-        internal ComponentBase clipRoot, viewArea;
-
-        private DataTemplate itemTemplate;
-        private int totalItemCount = 0;
-        private NListBridge ownBridge;
-
-        private ScrollableView scrollableView;
-
-        private bool editModeEnabled = false, needToMoveInFocus = false;
-
-        private readonly MainThreadItems MAIN = new MainThreadItems();
-        private Gesture.StateType lastGestureStateType = Gesture.StateType.Clear;
-        private bool hoverLeaved = false;
-        private int lastTappedIndex = 0; // record to support drag and drop
-
-        public bool EditModeEnabled { get { return editModeEnabled; } }
-        public bool EnableMouseArrow { get; set; } = false;
-        private int mouseArrowVerticalOffset = 0;
-        private int mouseArrowHorizontalOffset = 0;
-        private float previousUIScaleFactor = 1;
-        public ClippingArea ExpandingClippingArea { get; set; }
-
         internal override void OnScaleFactorChanged(float scaleFactor)
         {
             float userOldSizeWidth = this.SizeWidth;
@@ -47,7 +27,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                  userOldSizeWidth, userOldSizeHeight, this.SizeWidth, this.SizeHeight);
         }
 
-        public override bool IsScalable { get; set; } = true;
+        // NList.PointerInputWithOldFields.cs line 50 (IsScalable) repeats NList.Properties.cs: built from there.
 
         private bool OnHovered(object source, View.HoverEventArgs e)
         {
@@ -242,7 +222,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             offsetX = UnitToPixel(mouseArrowHorizontalOffset);
         }
 
-        private void OnMouseCursorHiddenEvent(System.Object sender, EventArgs e)
+        private void OnMouseCursorHiddenEvent(global::System.Object sender, EventArgs e)
         {
 
         }
@@ -392,11 +372,11 @@ namespace Tizen.TV.FLUX.Component.Extension
 
         private void GetFirstAndLastVisibleItemLinearIndex(out int firstVisibleItemLinearIndex, out int lastVisibleItemLinearIndex)
         {
-            GetLastCompleteVisibleItemIndex(out int g1, out int r1);
-            GetFirstCompleteVisibleItemIndex(out int g0, out int r0);
+            GetLastCompleteVisibleItemIndex(out int lastGroupIndex, out int lastItemIndex);
+            GetFirstCompleteVisibleItemIndex(out int firstGroupIndex, out int firstItemIndex);
 
-            ConvertLinearIndex(out firstVisibleItemLinearIndex, g0, r0);
-            ConvertLinearIndex(out lastVisibleItemLinearIndex, g1, r1);
+            ConvertLinearIndex(out firstVisibleItemLinearIndex, firstGroupIndex, firstItemIndex);
+            ConvertLinearIndex(out lastVisibleItemLinearIndex, lastGroupIndex, lastItemIndex);
         }
 
         private void OnPanGestureDetected(object source, PanGestureDetector.DetectedEventArgs e)
