@@ -19,7 +19,7 @@ namespace Tizen.TV.NUI
         /// 
         /// //Get current state of PointingFocus.
         /// 
-        /// bool b1 = InputDeviceManager.Instance.IsFocusLostByFirstTouch();
+        /// bool focusLostByFirstTouch = InputDeviceManager.Instance.IsFocusLostByFirstTouch();
         /// </code>
         /// <returns>True if it has lost the current focus; otherwise, false.</returns>
         /// <since_tizen> 6 </since_tizen>
@@ -37,7 +37,7 @@ namespace Tizen.TV.NUI
         /// 
         /// //Get current state of PointingFocus.
         /// 
-        /// bool b1 = InputDeviceManager.Instance.IsFocusGainedByFirstKey();
+        /// bool focusGainedByFirstKey = InputDeviceManager.Instance.IsFocusGainedByFirstKey();
         /// </code>
         /// <returns>True if the current focus is first gained by key; otherwise, false.</returns>
         /// <since_tizen> 6 </since_tizen>

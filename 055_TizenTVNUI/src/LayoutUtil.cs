@@ -322,7 +322,7 @@ namespace Tizen.TV.NUI
         /// using (View view = new View() as View)
         /// {
         ///    // Get the normal value of view's width.
-        ///    int b1 = LayoutUtil.GetLayoutHeightSpecificationFixed(view);
+        ///    int heightFixed = LayoutUtil.GetLayoutHeightSpecificationFixed(view);
         /// }
         /// </code>
         /// <since_tizen> 6 </since_tizen>
@@ -408,7 +408,7 @@ namespace Tizen.TV.NUI
         /// using (View view = new View() as View)
         /// {
         ///    // Set the width or height of the View according to the contents.
-        ///    int b1 = LayoutUtil.GetLayoutWidthSpecificationFixed(view);
+        ///    int widthFixed = LayoutUtil.GetLayoutWidthSpecificationFixed(view);
         /// }
         /// </code>
         /// <since_tizen> 6 </since_tizen>

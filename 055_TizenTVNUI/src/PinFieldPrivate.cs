@@ -1002,13 +1002,13 @@ namespace Tizen.TV.NUI
         }
 
         /// <summary>
-        /// Only array1.Length entries are compared, so array2 must be at least as long as array1.
+        /// Only pins.Length entries are compared, so otherPins must be at least as long as pins.
         /// </summary>
-        private bool IsSequenceEqual(int[] array1, int[] array2)
+        private bool IsSequenceEqual(int[] pins, int[] otherPins)
         {
-            for (int i = 0; i < array1.Length; i++)
+            for (int i = 0; i < pins.Length; i++)
             {
-                if (array1[i] != array2[i])
+                if (pins[i] != otherPins[i])
                 {
                     return false;
                 }

@@ -1977,13 +1977,13 @@ namespace Tizen.TV.NUI
         }
 
         /// <summary>
-        /// Compares only the first array1.Length items; array2 must be at least that long.
+        /// Compares only the first pins.Length items; otherPins must be at least that long.
         /// </summary>
-        private bool IsSequenceEqual(int[] array1, int[] array2)
+        private bool IsSequenceEqual(int[] pins, int[] otherPins)
         {
-            for (int i = 0; i < array1.Length; i++)
+            for (int i = 0; i < pins.Length; i++)
             {
-                if (array1[i] != array2[i])
+                if (pins[i] != otherPins[i])
                 {
                     return false;
                 }
