@@ -2581,14 +2581,14 @@ namespace Tizen.TV.NUI
             {
                 groupIndex = groupIndex
             };
-            int num = bridge.GetItemCount(groupIndex);
+            int groupItemCount = bridge.GetItemCount(groupIndex);
             int indexInList = GetItemIndexInList(groupIndex, 0);
             TNLog.D($"Group {groupIndex} start index in list : {indexInList}");
             if(indexInList == -1)
             {
                 focusGroupIndex = 0;
                 focusItemIndex = 0;
-                newItem.itemIndex = num - 1;
+                newItem.itemIndex = groupItemCount - 1;
                 itemList.Add(newItem);
             }
             else
@@ -2597,9 +2597,9 @@ namespace Tizen.TV.NUI
                 newItem.itemIndex = itemIndex;
                 itemList.Insert(addIndex, newItem);
                 // Only items after the insertion point and within the grown group are renumbered.
-                // indexInList + num is the group's end after insertion, because num already counts
+                // indexInList + groupItemCount is the group's end after insertion, because groupItemCount already counts
                 // the new item.
-                for(int i = addIndex + 1; i < indexInList + num; i++)
+                for(int i = addIndex + 1; i < indexInList + groupItemCount; i++)
                 {
                     itemList[i].itemIndex += 1;
                 }
@@ -2657,17 +2657,17 @@ namespace Tizen.TV.NUI
 
             int lastIndex = fromItemIndex + deleteItemNum - 1;
             itemList.RemoveRange(indexInList, deleteItemNum);
-            bool flag = false;
+            bool groupHasItemsLeft = false;
             for(int i = indexInList; i < itemList.Count; i++)
             {
                 BannerItem item = itemList[i];
                 if(item.groupIndex == groupIndex)
                 {
-                    flag = true;
+                    groupHasItemsLeft = true;
                     // Items left in the group are renumbered contiguously from fromItemIndex.
                     item.itemIndex = fromItemIndex + i - indexInList;
                 }
-                else if(flag == false && fromItemIndex == 0)
+                else if(groupHasItemsLeft == false && fromItemIndex == 0)
                 {
                     item.groupIndex = item.groupIndex - 1;
                 }

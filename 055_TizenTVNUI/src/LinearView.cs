@@ -868,10 +868,10 @@ namespace Tizen.TV.NUI
             CommonInsert(groupIndex, itemIndex);
 
             Load();
-            // ret1 is false only when the insert is at or before the focus group and the focus
+            // focusShifted is false only when the insert is at or before the focus group and the focus
             // index stayed the same; only then is the bAni animation request passed on.
-            bool ret1 = !(groupIndex >= curFocusGroupIndex && focusItemIndex == curFocusItemIndex);
-            if (ret1)
+            bool focusShifted = !(groupIndex >= curFocusGroupIndex && focusItemIndex == curFocusItemIndex);
+            if (focusShifted)
             {
                 AdjustElementsPosition(false);
             }
@@ -890,7 +890,7 @@ namespace Tizen.TV.NUI
             }
             else
             {
-                if (ret1)
+                if (focusShifted)
                 {
                     // If the content now reaches past the scroll area, it is shifted left by one
                     // item width plus spacing to make room for the new item.
