@@ -76,11 +76,11 @@ namespace Tizen.TV.Service.ViewPlugin
             {
                 if (hashs.ContainsKey(classId))
                 {
-                    var a = hashs[classId];
+                    var registered = hashs[classId];
                     // The newer registration wins only when its version is strictly higher; an
                     // equal version keeps the first agent. For example, existing 3 and new 3
                     // returns false, new 4 replaces it.
-                    if (a.version < agent.version)
+                    if (registered.version < agent.version)
                         hashs.Remove(classId);
                     else
                     {
