@@ -661,7 +661,7 @@ namespace Tizen.TV.NUI
 
         private void AddGroupDecorations(Group group)
         {
-            View parent = (hasFixArea && group.index == 0) ? (View)this : itemGroup;
+            View parent = (hasFixArea && group.index == 0) ? this : itemGroup;
             string titleText = itemBridge.GetGroupTitle(group.index);
             if (titleText != null && group.title == null)
             {
@@ -771,7 +771,7 @@ namespace Tizen.TV.NUI
             {
                 return;
             }
-            View parent = (hasFixArea && item.groupIndex == 0) ? (View)this : itemGroup;
+            View parent = (hasFixArea && item.groupIndex == 0) ? this : itemGroup;
             if (item.itemView == null)
             {
                 View view = GetRecycleView(item.groupIndex, item.index);

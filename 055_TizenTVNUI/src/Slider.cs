@@ -55,8 +55,7 @@ namespace Tizen.TV.NUI
         {
             // Uses the optional-attributes constructor with no attributes, so the slider starts
             // from an empty Attributes object.
-            Slider slider = new Slider();
-            return slider;
+            return new Slider();
         }
     }
 }

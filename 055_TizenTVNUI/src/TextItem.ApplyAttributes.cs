@@ -351,7 +351,7 @@ namespace Tizen.TV.NUI
                 }
             }
             // Opacity is forced to 1 in every branch, whatever an earlier animation left.
-            backgroundView.Opacity = (float)1.0f;
+            backgroundView.Opacity = 1.0f;
         }
         
         private void ApplyListLineView()
