@@ -600,8 +600,7 @@ namespace Tizen.TV.Graphics.Avatar
             float halfFoVRadians = (float)Math.Tan(fieldOfView / 2);
 
             // direction distance of screen = (dimension/2) / tan(direction half fov).
-            var distance = dimension / 2 / halfFoVRadians;
-            return distance;
+            return dimension / 2 / halfFoVRadians;
         }
 
         private void updateCamera(Size2D containerSize, Size2D targetSize)
