@@ -137,8 +137,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
         private string GetBPID(string dbPath)
         {
             var elements = dbPath.Split('/');
-            var result = elements.FirstOrDefault(x => x.Contains("com.quavilor.")) ?? string.Empty;
-            return result;
+            return elements.FirstOrDefault(x => x.Contains("com.quavilor.")) ?? string.Empty;
         }
     }
 }
