@@ -566,8 +566,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             }
 
             var tile = GetTile(id, parentID);
-            var entity = MapEntity(tile);
-            return entity;
+            return MapEntity(tile);
         }
 
         string GenerateDummyID(string parent, string id)
