@@ -533,13 +533,13 @@ namespace Tizen.TV.NUI
             /// <summary>
             /// Always four entries in a default instance, each with its own ImageAttributes.
             /// </summary>
-            public ImageAttributes[] IconAttributesArray = new ImageAttributes[4];
+            public ImageAttributes[] IconAttributesArray = new ImageAttributes[informationIconMaxCount];
 
 
             public InformationIconAttributes()
             {
                 // Every slot is filled, so callers can use all four entries without a null check.
-                for(int i = 0; i < 4; i++)
+                for(int i = 0; i < informationIconMaxCount; i++)
                 {
                     IconAttributesArray[i] = new ImageAttributes();
                 }
@@ -561,9 +561,9 @@ namespace Tizen.TV.NUI
                     // At most four entries are copied. Slots beyond a shorter source stay null,
                     // and extra source entries are ignored.
                     int count = attrs.IconAttributesArray.Length;
-                    if(count > 4)
+                    if(count > informationIconMaxCount)
                     {
-                        count = 4;
+                        count = informationIconMaxCount;
                     }
 
                     if(count > 0)

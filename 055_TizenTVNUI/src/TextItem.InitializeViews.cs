@@ -222,7 +222,7 @@ namespace Tizen.TV.NUI
             TNLog.I("Create InformationIcon, urlArrayLength = " + urlArrayLength);
             // At most four icons are supported. A longer array is logged and ignored, and the
             // previous icons stay.
-            if (urlArrayLength < 0 || urlArrayLength > 4)
+            if (urlArrayLength < 0 || urlArrayLength > informationIconMaxCount)
             {
                 TNLog.I("urlArrayLength is out of range.");
                 return;

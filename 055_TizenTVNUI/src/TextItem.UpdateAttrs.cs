@@ -226,8 +226,8 @@ namespace Tizen.TV.NUI {
 
                 // Entries past the fourth are ignored. The target array must already hold a
                 // non-null entry at every copied index.
-                if(length > 4) {
-                    length = 4;//Only four icons are allowed
+                if(length > informationIconMaxCount) {
+                    length = informationIconMaxCount;//Only four icons are allowed
                 }
                 for(int i = 0; i < length; i++) {
                     TNLog.I("i = " + i);
