@@ -67,11 +67,11 @@ namespace Tizen.TV.Service.ViewPlugin
             {
                 foreach (var e in vvm.hashs)
                 {
-                    var o = new Object();
-                    o.classId = e.Key;
-                    o.version = e.Value.version;
-                    o.packageId = e.Value.packageId;
-                    dic.Add(o.classId, o);
+                    var entry = new Object();
+                    entry.classId = e.Key;
+                    entry.version = e.Value.version;
+                    entry.packageId = e.Value.packageId;
+                    dic.Add(entry.classId, entry);
                 }
             }
             // Save runs after the lock is released, so file writing never holds up registration.
