@@ -77,21 +77,21 @@ namespace Tizen.TV.Graphics.SGL
         {
             CheckPrivilege();
             Log.Info(LogTag, "AIMask(mode, width, height) - Tizen.TV.Graphics.SGL");
-            SGLFilterConfig c = new SGLFilterConfig
+            SGLFilterConfig config = new SGLFilterConfig
             {
                 FilterType = (Interop.AIMask.SGLFilterType)mode,
                 width = (uint)width,
                 height = (uint)height
             };
-            Log.Info(LogTag, "width: " + c.width + ", height: " + height );
+            Log.Info(LogTag, "width: " + config.width + ", height: " + height );
             // On success the native side writes the new handle into the field through the ref
             // parameter. On any other code the constructor throws and no instance is returned.
-            SGLFilterError d = (SGLFilterError)InitializeFilter(ref handle, c);
-            if (d != SGLFilterError.None)
+            SGLFilterError error = (SGLFilterError)InitializeFilter(ref handle, config);
+            if (error != SGLFilterError.None)
             {
                 // The native code is turned into readable text via sgl_error_to_string for the
                 // exception message.
-                throw new Exception("Failed to create the instance. [error code: " + ErrorToString(d) + "]");
+                throw new Exception("Failed to create the instance. [error code: " + ErrorToString(error) + "]");
             }
         }
 
