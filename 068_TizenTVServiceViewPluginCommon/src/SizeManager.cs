@@ -98,10 +98,10 @@ namespace Tizen.TV.Service.ViewPlugin.Common
 
                         currentGroup = int.Parse(groupStrings, NumberStyles.Any, CultureInfo.InvariantCulture);
 
-                        string d = jsonData.Substring(2);
+                        string sizesJson = jsonData.Substring(2);
 
                         Dictionary<string, Size>? size
-                            = JsonSerializer.Deserialize<Dictionary<string, Size>>(d);
+                            = JsonSerializer.Deserialize<Dictionary<string, Size>>(sizesJson);
                         if (size != null)
                         {
                             dictionary = size;
