@@ -1101,18 +1101,18 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 int count = MAX_NUM_OF_DUMMY;
                 for (int i = 0; i < nodeChildList.Count; i++)
                 {
-                    bool b = true;
+                    bool isMissing = true;
                     foreach (var child in entityChildList)
                     {
                         if (child.ID == nodeChildList[i].Id)
                         {
                             tileList.Add(entityTileMap[child]);
-                            b = false;
+                            isMissing = false;
                             break;
                         }
                     }
 
-                    if (b)
+                    if (isMissing)
                     {
                         count--;
                         tileList.Add(GetDummyTile(nodeChildList[i], parentEntity));
