@@ -1013,8 +1013,8 @@ namespace Tizen.TV.NUI
 
                 // Image, text and icon attributes are copied before the component attributes, and
                 // both before the plain fields below.
-                SetAtttibutesForImageTextIcon(attrs);
-                SetAtttibutesForComponents(attrs);
+                SetAttributesForImageTextIcon(attrs);
+                SetAttributesForComponents(attrs);
 
                 // These nullable and reference fields are assigned as they are. A null in the
                 // source leaves the copy unset too.

@@ -32,7 +32,7 @@ namespace Tizen.TV.NUI
             /// of its Clone(), not by the source reference. The `as` cast yields null if Clone()
             /// returns another type.
             /// </summary>
-            private void SetAtttibutesForImageTextIcon(Attributes attrs)
+            private void SetAttributesForImageTextIcon(Attributes attrs)
             {
                 if (attrs.BGImageAttrs != null)
                 {
@@ -108,10 +108,10 @@ namespace Tizen.TV.NUI
                 }
             }
             /// <summary>
-            /// Same merge rule as SetAtttibutesForImageTextIcon, applied to the control and
+            /// Same merge rule as SetAttributesForImageTextIcon, applied to the control and
             /// animation groups. Null groups in attrs keep the current value.
             /// </summary>
-            private void SetAtttibutesForComponents(Attributes attrs)
+            private void SetAttributesForComponents(Attributes attrs)
             {
                 if (attrs.ProgressBarViewAttrs != null)
                 {
