@@ -424,10 +424,10 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
                 // The set is copied and cleared before notifying, so handlers that queue new
                 // changes do not alter the set being iterated.
-                var array = notifyChangedTiles.ToArray();
+                var changedTiles = notifyChangedTiles.ToArray();
                 notifyChangedTiles.Clear();
 
-                foreach (var item in array)
+                foreach (var item in changedTiles)
                 {
                     Notify(new PageModelEventArgs(PageEventArgs.PageEventType.ModelDataChanged, null, null, null, null, item));
                 }
