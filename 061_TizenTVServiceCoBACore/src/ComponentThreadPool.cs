@@ -49,7 +49,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			}
 		}
 		internal void Finish()
-		{   //MOD# 20160309 : GL-17355 의 문제 해결을 위함.
+		{
 			FSLogger.Debug("Finish %s", (escape ? "T" : "F"));
 			if (!escape)
 			{

@@ -136,7 +136,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 }
 
                 ///
-                /// TP-26837 [CoBA][Preloadable] i.e) iMac YouTube - WebApp UI disappeared by LaunchTypes reset
+                /// [CoBA][Preloadable] i.e) iMac YouTube - WebApp UI disappeared by LaunchTypes reset
                 /// 
                 switch (app.Runtitle)
                 {
@@ -226,9 +226,9 @@ namespace Tizen.TV.Service.CoBA.Core
 
             try
             {   ///
-                /// TP-29934 [Fatal][CoBA][Exception][Monthly Repeat] Repeat monthly from June to August, Occurrence frequency 300
+                /// [Fatal][CoBA][Exception][Monthly Repeat] Repeat monthly from June to August, Occurrence frequency 300
                 /// 
-                /// TP-31390 [Fatal][CoBA][V1.7][Exception][Repeat weekly] Repeat weekly from the beginning of December, Occurrence frequency 230
+                /// [Fatal][CoBA][V1.7][Exception][Repeat weekly] Repeat weekly from the beginning of December, Occurrence frequency 230
                 info = Singleton<WebAppCommon>.GetInstance().GetInstalledApplicationByStoreId(id);
             }
             catch (InvalidOperationException e)

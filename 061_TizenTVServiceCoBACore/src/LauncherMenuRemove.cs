@@ -74,7 +74,6 @@ namespace Tizen.TV.Service.CoBA.Core
             }
 
             ///
-            /// Fix TP-25934
             /// [Sharing][CoBA][V1.7][Request] Refresh List after event
             if (tvplusApi.SetTVPlusOnOff(false))
             {
@@ -236,7 +235,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     // in. It goes in at index 1, so Cancel stays last and keeps the focus.
                     if (SsoUtil.CheckEnforceLogin() == false || SsoUtil.IsLogin() == true)
                     {   ///
-                        /// TP-21760: [Wall][Refresh] If click the "Disable" item, the "Remove" item is focused
+                        /// [Wall][Refresh] If click the "Disable" item, the "Remove" item is focused
                         sso_login = true;
                         buttons.Insert(1, new MessageBox.Button(strBtnDisable, OnDisable));
                     }
@@ -256,7 +255,7 @@ namespace Tizen.TV.Service.CoBA.Core
             if (component.ClassID == "org.tizen.browser")
             {
                 app_id = component.ClassID;     ///
-                                                /// TP-21152: if web browser, change instance id to class id
+                                                /// if web browser, change instance id to class id
                                                 /// 
             }
             FSLogger.DebugC("remove TILE : [%s1 | %s2]", FSLogger.GetEnumName(type), removeTitle);

@@ -138,7 +138,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             return latestSourceList != null;
         }
 
-        // if 2nd depth exist, SLPRET-1165
+        // if 2nd depth exist
         public static void GetSecondDepthHdmi(List<SourceList.SourceItem> sourceList, out Dictionary<SourceType, int> secondDepthHdmi)
         {
             // All eight HDMI types start at 0, so callers can index any HDMI type without a key
