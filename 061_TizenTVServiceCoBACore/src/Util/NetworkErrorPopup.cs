@@ -143,12 +143,12 @@ namespace Tizen.TV.Service.CoBA.Core.Util
         private void ShowNoSettingInfo()
         {
             // No setting info : Connect, Cancel
-            string text1 = ResourceCommon.Text(ResourceCommon.TextType.Connect);
-            string text2 = ResourceCommon.Text(ResourceCommon.TextType.Cancel);
+            string connectText = ResourceCommon.Text(ResourceCommon.TextType.Connect);
+            string cancelText = ResourceCommon.Text(ResourceCommon.TextType.Cancel);
             List<Button> buttons = new List<Button>()
             {
-                new Button(text1, OnSettingsConnectSelected),
-                new Button(text2, null), // cancel
+                new Button(connectText, OnSettingsConnectSelected),
+                new Button(cancelText, null), // cancel
             };
 
             string title = ResourceCommon.Text(ResourceCommon.TextType.NoNetworkConnection); ;
@@ -160,12 +160,12 @@ namespace Tizen.TV.Service.CoBA.Core.Util
         private void ShowWifiOff()
         {
             // Off : Cancel, Wi-Fi Connect
-            string text1 = ResourceCommon.Text(ResourceCommon.TextType.Connect);
-            string text2 = ResourceCommon.Text(ResourceCommon.TextType.Cancel);
+            string connectText = ResourceCommon.Text(ResourceCommon.TextType.Connect);
+            string cancelText = ResourceCommon.Text(ResourceCommon.TextType.Cancel);
             List<Button> buttons = new List<Button>()
             {
-                new Button(text1, OnWifiConnectSelected),
-                new Button(text2, null), // cancel
+                new Button(connectText, OnWifiConnectSelected),
+                new Button(cancelText, null), // cancel
             };
 
             string title = ResourceCommon.Text(ResourceCommon.TextType.NoWifiConnection); 
@@ -177,12 +177,12 @@ namespace Tizen.TV.Service.CoBA.Core.Util
         private void ShowNetworkErrorCommon()
         {
             // Common : Cancel, Troubleshoot
-            string text1 = ResourceCommon.Text(ResourceCommon.TextType.TroubleShoot);
-            string text2 = ResourceCommon.Text(ResourceCommon.TextType.Cancel);
+            string troubleShootText = ResourceCommon.Text(ResourceCommon.TextType.TroubleShoot);
+            string cancelText = ResourceCommon.Text(ResourceCommon.TextType.Cancel);
             List<Button> buttons = new List<Button>()
             {
-                new Button(text1, OnTroubleShootSelected),
-                new Button(text2, null),
+                new Button(troubleShootText, OnTroubleShootSelected),
+                new Button(cancelText, null),
             };
 
             string title = ResourceCommon.Text(ResourceCommon.TextType.NetworkError); 
