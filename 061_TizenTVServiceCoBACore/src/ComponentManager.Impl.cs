@@ -1026,9 +1026,9 @@ namespace Tizen.TV.Service.CoBA.Core
                         //So, we have to put all of callbacks to cvm
                         foreach (var hash in cvm_unload.hashs)
                         {
-                            foreach (var item1 in hash.Value)
+                            foreach (var agent in hash.Value)
                             {
-                                cvm.SetData(hash.Key, item1.version, item1.function);
+                                cvm.SetData(hash.Key, agent.version, agent.function);
                             }
                         }
                         break;

@@ -144,7 +144,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     case "YouTube": appType = DownloadableApp.AppsType.NativeApp; break;
                 }
 
-                string value2 = "";
+                string prelaunchValue = "";
                 switch (appType)
                 {
                     case DownloadableApp.AppsType.None:
@@ -186,13 +186,13 @@ namespace Tizen.TV.Service.CoBA.Core
                     // A Tizen web app is Selected unless its prelaunch metadata is exactly
                     // "false". Missing metadata or a lookup failure also give Selected.
                     case DownloadableApp.AppsType.TizenWebApp:
-                        if (GetPrelaunchSupport(id, ref value2) == false)
+                        if (GetPrelaunchSupport(id, ref prelaunchValue) == false)
                         {
                             cachePreloading[id] = Preloading.Selected;
                         }
                         else
                         {
-                            if (value2 == "false")
+                            if (prelaunchValue == "false")
                             {
                                 cachePreloading[id] = Preloading.No;
                             }
