@@ -222,14 +222,14 @@ namespace Tizen.TV.Service.CoBA.Common
                             lock (tsLock) {
                                 hashImageObject = deserializeObj;
                                 foreach (var item in hashImageObject) {
-                                    foreach (var item2 in item.Value) {
+                                    foreach (var entry in item.Value) {
                                         // Loaded entries start at sequence 0 and unverified, so
                                         // they are evicted first and their files are checked again
                                         // before use.
-                                        item2.Value.sequence = 0;
-                                        item2.Value.validCheck = false;
-                                        if (item2.Value.index>maxIndex) {
-                                            maxIndex = item2.Value.index;
+                                        entry.Value.sequence = 0;
+                                        entry.Value.validCheck = false;
+                                        if (entry.Value.index>maxIndex) {
+                                            maxIndex = entry.Value.index;
                                         }
                                     }
                                 }
@@ -948,14 +948,14 @@ namespace Tizen.TV.Service.CoBA.Common
                     // Several URLs can share one file path, so their ids are grouped by path; all
                     // of them are validated or dropped together.
                     var uriToId = new Dictionary<string, List<string>>();
-                    foreach (var item2 in item.Value)
+                    foreach (var entry in item.Value)
                     {
-                        if (!uriToId.ContainsKey(item2.Value.uri))
+                        if (!uriToId.ContainsKey(entry.Value.uri))
                         {
-                            uriToId[item2.Value.uri] = new List<string>();
+                            uriToId[entry.Value.uri] = new List<string>();
                         }
 
-                        uriToId[item2.Value.uri].Add(item2.Key);
+                        uriToId[entry.Value.uri].Add(entry.Key);
                     }
 
                     long sum = 0;

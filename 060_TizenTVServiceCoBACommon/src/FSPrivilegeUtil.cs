@@ -51,9 +51,9 @@ namespace Tizen.TV.Service.CoBA.Common
             {
                 FSLogger.Error(e, "PrivilegeChecker");
             }
-            catch (Exception e3)
+            catch (Exception e)
             {
-                FSLogger.Error(e3, "PrivilegeChecker");
+                FSLogger.Error(e, "PrivilegeChecker");
             }
         }
     }
