@@ -202,13 +202,13 @@ namespace Tizen.TV.Service.CoBA2.Core
                     SourceManager.GetInstance().GetSourceInfo(instanceId, out var src);
                     SourceCategory sourceCategory = src == null ? SourceCategory.NONE : src.SourceCategory;
 
-                    string componentID1 = Component.ComponentID("s/livetv", instanceId);
-                    string componentID2 = Component.ComponentID(categoryId, src?.SourceType.ToString());
+                    string liveTvComponentID = Component.ComponentID("s/livetv", instanceId);
+                    string sourceTypeComponentID = Component.ComponentID(categoryId, src?.SourceType.ToString());
 
                     // |= is used in place of || so that all three removals always run, even after
                     // an earlier one succeeded.
-                    bool isCheckedDup = CheckAndRemoveComponent(componentID2);
-                    isCheckedDup |= CheckAndRemoveComponent(componentID1);
+                    bool isCheckedDup = CheckAndRemoveComponent(sourceTypeComponentID);
+                    isCheckedDup |= CheckAndRemoveComponent(liveTvComponentID);
                     isCheckedDup |= CheckAndRemoveComponent(componentId);
 
                     string newComponentId;
@@ -216,7 +216,7 @@ namespace Tizen.TV.Service.CoBA2.Core
                     // sources keep the requested ID.
                     if (sourceCategory == SourceCategory.TV)
                     {
-                        newComponentId = componentID1;
+                        newComponentId = liveTvComponentID;
                     }
                     else
                     {

@@ -203,7 +203,7 @@ namespace Tizen.TV.Service.CoBA2.Core
 				// on.
 				try
 				{
-					var o1 = JsonMap.Deserialize<Obj>("{123}");
+					var parsed = JsonMap.Deserialize<Obj>("{123}");
 				}
 				catch (Exception e)
 				{

@@ -178,16 +178,16 @@ namespace Tizen.TV.Service.CoBA2.Core
                     break;
 
                 case bpi::RequestType.PriorityAdd:
-                    var addRequest2 = new AddRequest(type, id, parent);
+                    var priorityAddRequest = new AddRequest(type, id, parent);
                     if (sync == true)
                     {
-                        CreateItem(addRequest2, sync);
+                        CreateItem(priorityAddRequest, sync);
                         return;
                     }
 
                     lock (autolock)
                     {
-                        requestListUrgent.Add(addRequest2);
+                        requestListUrgent.Add(priorityAddRequest);
                     }
                     break;
 
