@@ -157,8 +157,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
             foreach (var item in sourceList)
             {
-                string printLog1 = GetSourceItemPrintLog(item);
-                FSLogger.ErrorC("SLI  [%s1]", printLog1);
+                string printLog = GetSourceItemPrintLog(item);
+                FSLogger.ErrorC("SLI  [%s1]", printLog);
 
                 switch ((SourceType)item.sourceType)
                 {
@@ -191,11 +191,11 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             string hashString = "";
             foreach (SourceList.SourceItem item in sourceList)
             {
-                string printLog1 = GetSourceItemPrintLog(item);
+                string printLog = GetSourceItemPrintLog(item);
                 // string.GetHashCode is randomized per process in .NET, so these hash strings can
                 // only be compared within one process run. Each item adds a variable-length
                 // decimal number, so the result keeps growing with the list.
-                hashString += printLog1.GetHashCode().ToString();
+                hashString += printLog.GetHashCode().ToString();
             }
             return hashString;
         }
@@ -212,8 +212,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
         public static string BuildHashStringForUSB(SourceInfo sourceInfo)
         {
-            string printLog1 = GetUSBInfoPrintLog(sourceInfo);
-            string hashString = printLog1.GetHashCode().ToString();
+            string printLog = GetUSBInfoPrintLog(sourceInfo);
+            string hashString = printLog.GetHashCode().ToString();
             return hashString;
         }
 
@@ -268,8 +268,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 // normalised to null.
                 sourceInfo.mounted = USBInfo.IsValidMountPath(sourceInfo.UsbDevicePath);
 
-                string printLog1 = GetUSBInfoPrintLog(sourceInfo);
-                FSLogger.ErrorC("SLI    [%s1]", printLog1);
+                string printLog = GetUSBInfoPrintLog(sourceInfo);
+                FSLogger.ErrorC("SLI    [%s1]", printLog);
             }
             catch (Exception e)
             {
