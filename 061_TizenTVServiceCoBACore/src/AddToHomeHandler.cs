@@ -335,8 +335,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 FSLogger.Error("addtohome:: " + item);
 
             // True if either list has entries; the caller skips setup only when both are empty.
-            bool retValue = notDetectedList.Count > 0 || addToHomeSourceListForSetup.Count > 0;
-            return retValue;
+            return notDetectedList.Count > 0 || addToHomeSourceListForSetup.Count > 0;
         }
 
         /// <summary>

@@ -277,8 +277,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 FSLogger.ErrorC("Invalid Parent : %s1", parent.ID);
                 return null;
             }
-            Component comp = Singleton<ComponentManager>.GetInstance().Instance(id, parent);
-            return comp;
+            return Singleton<ComponentManager>.GetInstance().Instance(id, parent);
         }
 
         /// <summary>

@@ -21,8 +21,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// </summary>
         public List<string> GetCategoryCache()
         {
-            List<string> categoryCache = new List<string>();
-            return categoryCache;
+            return new List<string>();
         }
 
         public override void RequestMakeYourSmartHub(ISmartHubListener listener)

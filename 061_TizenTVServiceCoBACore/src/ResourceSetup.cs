@@ -68,8 +68,7 @@ namespace Tizen.TV.Service.CoBA.Core
         public static string GenerateUIJsonLayer()
         {
             var uiJson = new UIJsonNoExtension("Layer");
-            var uiJsonString = uiJson.ToJson();
-            return uiJsonString;
+            return uiJson.ToJson();
         }
 
         public static string GenerateUIJsonPreview(SetupType type, Dictionary<string, string> uiData = null)

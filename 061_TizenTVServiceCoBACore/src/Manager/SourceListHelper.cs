@@ -213,8 +213,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         public static string BuildHashStringForUSB(SourceInfo sourceInfo)
         {
             string printLog = GetUSBInfoPrintLog(sourceInfo);
-            string hashString = printLog.GetHashCode().ToString();
-            return hashString;
+            return printLog.GetHashCode().ToString();
         }
 
         public static SourceInfo BuildSourceInfo(SourceList.SourceItem item)
