@@ -610,8 +610,7 @@ namespace Tizen.TV.Service.CoBA.BusinessData
             Logger.DebugC("Entity List(%s1)", s1: entityList);
             controlDBMenuItem.DeleteList(handler, "entityUID", entityList);
             controlDBElement.DeleteList(handler, "entityUID", entityList);
-            int ret = controlDBEntity.DeleteList(handler, "UID", entityList);
-            return ret;
+            return controlDBEntity.DeleteList(handler, "UID", entityList);
         }
 
         public TableEntity GetEntity(ControlDBHandler handler, int entityDataID)
