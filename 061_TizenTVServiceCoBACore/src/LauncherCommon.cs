@@ -136,7 +136,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 }
 
                 ///
-                /// TP-26837 [CoBA][Preloadable] i.e) iMac YouTube - WebApp UI disappeared by LaunchTypes reset
+                /// [CoBA][Preloadable] i.e) iMac YouTube - WebApp UI disappeared by LaunchTypes reset
                 /// 
                 switch (app.Runtitle)
                 {
@@ -144,7 +144,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     case "YouTube": appType = DownloadableApp.AppsType.NativeApp; break;
                 }
 
-                string value2 = "";
+                string prelaunchValue = "";
                 switch (appType)
                 {
                     case DownloadableApp.AppsType.None:
@@ -186,13 +186,13 @@ namespace Tizen.TV.Service.CoBA.Core
                     // A Tizen web app is Selected unless its prelaunch metadata is exactly
                     // "false". Missing metadata or a lookup failure also give Selected.
                     case DownloadableApp.AppsType.TizenWebApp:
-                        if (GetPrelaunchSupport(id, ref value2) == false)
+                        if (GetPrelaunchSupport(id, ref prelaunchValue) == false)
                         {
                             cachePreloading[id] = Preloading.Selected;
                         }
                         else
                         {
-                            if (value2 == "false")
+                            if (prelaunchValue == "false")
                             {
                                 cachePreloading[id] = Preloading.No;
                             }
@@ -226,9 +226,9 @@ namespace Tizen.TV.Service.CoBA.Core
 
             try
             {   ///
-                /// TP-29934 [Fatal][CoBA][Exception][Monthly Repeat] Repeat monthly from June to August, Occurrence frequency 300
+                /// [Fatal][CoBA][Exception][Monthly Repeat] Repeat monthly from June to August, Occurrence frequency 300
                 /// 
-                /// TP-31390 [Fatal][CoBA][V1.7][Exception][Repeat weekly] Repeat weekly from the beginning of December, Occurrence frequency 230
+                /// [Fatal][CoBA][V1.7][Exception][Repeat weekly] Repeat weekly from the beginning of December, Occurrence frequency 230
                 info = Singleton<WebAppCommon>.GetInstance().GetInstalledApplicationByStoreId(id);
             }
             catch (InvalidOperationException e)
