@@ -81,9 +81,9 @@ namespace Tizen.TV.App.Menu
 
     /// <summary>Netfile</summary>
     public const string XF86Netflix = "XF86Netflix";
-    /// <summary>AD140303TF 美版遥控 apple</summary>
+    /// <summary>美版遥控 apple</summary>
     public const string XF86LaunchApp1 = "XF86LaunchApp1";
-    /// <summary>DEV-10399 泛欧遥控适配 redtube</summary>
+    /// <summary>泛欧遥控适配 redtube</summary>
     public const string XF86LaunchApp2 = "XF86LaunchApp2";
     /// <summary>Amazon</summary>
     public const string XF86Amazon = "XF86Amazon";
@@ -150,7 +150,7 @@ namespace Tizen.TV.App.Menu
     public const string XF86WheelRightKey = "XF86WheelRightKey";
     public const string XF86VoiceGuide = "XF86VoiceGuide";
     // Accessibility(辅助功能)
-    //AD180801TF： 【手语字幕】
+    //【手语字幕】
     //遥控器上按【×2】（两次连续按）开关手语字幕
     public const string XF86CCDivision = "XF86CCDivision";
     //XF86SignLanguageZoom
