@@ -155,18 +155,18 @@ namespace Tizen.TV.App.Menu
             FirstDepthPageUIJson firstDepthUIJson = UIJson as FirstDepthPageUIJson;
             if (firstDepthUIJson != null)
             {
-                bool flag = firstDepthUIJson.RecentEnable;
-                bool flag2 = firstDepthUIJson.SuggestionEnable; //* suggestion
-                if (flag != recentEnable || flag2 != suggestionEnable) //* suggestion
+                bool newRecentEnable = firstDepthUIJson.RecentEnable;
+                bool newSuggestionEnable = firstDepthUIJson.SuggestionEnable; //* suggestion
+                if (newRecentEnable != recentEnable || newSuggestionEnable != suggestionEnable) //* suggestion
                 {
                     // Flags are refreshed for every item in group 0 before the cached flags
                     // change. GetItemFlag reads UIJson directly, so it already sees the new
                     // values.
                     scrollViewBridge.NotifyItemFlagsChanged(0, 0, scrollViewBridge.GetItemCount(0));
-                    if (flag != recentEnable)
+                    if (newRecentEnable != recentEnable)
                     {
-                        FSLogger.Info($"recentEnable update {flag}");
-                        recentEnable = flag;
+                        FSLogger.Info($"recentEnable update {newRecentEnable}");
+                        recentEnable = newRecentEnable;
                         if (!recentEnable)
                         {
                             ScrollItemWrapper menuItemView = scrollView.GetLoadedItemView(0, 1) as ScrollItemWrapper;
@@ -189,10 +189,10 @@ namespace Tizen.TV.App.Menu
                     }
 
                     //* suggestion
-                    if (flag2 != suggestionEnable) 
+                    if (newSuggestionEnable != suggestionEnable) 
                     {
-                        FSLogger.Info($"suggestionEnable update {flag2}");
-                        suggestionEnable = flag2;
+                        FSLogger.Info($"suggestionEnable update {newSuggestionEnable}");
+                        suggestionEnable = newSuggestionEnable;
                     }
 
                 }

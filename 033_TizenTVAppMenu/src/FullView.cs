@@ -470,15 +470,15 @@ namespace Tizen.TV.App.Menu
 
             HideRIS(true);
 
-            MenuViewBase view0 = currentPage.MainView as MenuViewBase;
-            if (view0 != null) UpdatePanelWidth(view0.GetPageViewSize().Width, false);
+            MenuViewBase currentView = currentPage.MainView as MenuViewBase;
+            if (currentView != null) UpdatePanelWidth(currentView.GetPageViewSize().Width, false);
 
             CurrentState.CurrentPageMenuID = menuID;
 
-            MenuViewBase view2 = currentPage.MainView as MenuViewBase;
-            if (view2 != null)
+            MenuViewBase shownView = currentPage.MainView as MenuViewBase;
+            if (shownView != null)
             {
-                view2.OnPageShowAnimationFinished();
+                shownView.OnPageShowAnimationFinished();
             }
 
             if (CommonData.DisableMenuClippedPageList.Contains(currentPage?.RootTile?.MenuID))
@@ -665,10 +665,10 @@ namespace Tizen.TV.App.Menu
                 }
             }
 
-            MenuViewBase view2 = SwitchAniOldPage?.MainView as MenuViewBase;
-            if (view2 != null)
+            MenuViewBase oldView = SwitchAniOldPage?.MainView as MenuViewBase;
+            if (oldView != null)
             {
-                view2.OnPageHideAnimationStarted();
+                oldView.OnPageHideAnimationStarted();
             }
 
             if (GUIConfig.SupportAnimation && (animation == true))
@@ -721,10 +721,10 @@ namespace Tizen.TV.App.Menu
                 {
                     Singleton<SettingViewPluginPageManager>.GetInstance().Destroy(SwitchAniOldPage);
                 }
-                MenuViewBase view0 = SwitchAniNewPage.MainView as MenuViewBase;
-                if (view0 != null)
+                MenuViewBase newView = SwitchAniNewPage.MainView as MenuViewBase;
+                if (newView != null)
                 {
-                    view0.GetAnimationOpacityLayout().Opacity = 1;
+                    newView.GetAnimationOpacityLayout().Opacity = 1;
                 }
             }
             else
@@ -738,10 +738,10 @@ namespace Tizen.TV.App.Menu
                     Singleton<SettingViewPluginPageManager>.GetInstance().Destroy(SwitchAniOldPage);
 
                 }
-                MenuViewBase view1 = SwitchAniNewPage.MainView as MenuViewBase;
-                if (view1 != null)
+                MenuViewBase newView = SwitchAniNewPage.MainView as MenuViewBase;
+                if (newView != null)
                 {
-                    view1.OnPageShowAnimationFinished();
+                    newView.OnPageShowAnimationFinished();
                 }
                 if (CommonData.DisableMenuClippedPageList.Contains(currentPage?.RootTile?.MenuID))
                 {

@@ -1663,8 +1663,8 @@ internal class MenuNListViewBase : MenuViewBase, IMenuServiceHandler
         }
 
         string value = "";
-        string value1 = "";
-        Singleton<DataProvider>.GetInstance().GetItemValue(menuID, ref value, ref value1);
+        string selectedValue = "";
+        Singleton<DataProvider>.GetInstance().GetItemValue(menuID, ref value, ref selectedValue);
         SpinDate pick = new SpinDate(itemView);
         pick.Create(Singleton<TimeManager>.GetInstance().GetDate(menuID), spinType);
 
@@ -1713,8 +1713,8 @@ internal class MenuNListViewBase : MenuViewBase, IMenuServiceHandler
         }
 
         string value = "";
-        string value1 = "";
-        Singleton<DataProvider>.GetInstance().GetItemValue(menuID, ref value, ref value1);
+        string selectedValue = "";
+        Singleton<DataProvider>.GetInstance().GetItemValue(menuID, ref value, ref selectedValue);
         int am1pm2 = 0;
         DateTime mTime = Singleton<TimeManager>.GetInstance().GetTime(menuID, spinType == SpinTimeType.HM, out am1pm2);
         SpinTime pick = new SpinTime(itemView);
@@ -1770,12 +1770,12 @@ internal class MenuNListViewBase : MenuViewBase, IMenuServiceHandler
         SpinPosition pick = new SpinPosition(itemView);
 
         int[] position = new int[3];
-        string value1 = "";
-        string value2 = "";
-        Singleton<DataProvider>.GetInstance().GetItemValue(menuID, ref value1, ref value2);
+        string valueName = "";
+        string selectedValue = "";
+        Singleton<DataProvider>.GetInstance().GetItemValue(menuID, ref valueName, ref selectedValue);
         // The value is expected as "deg.min L". For example, "12.30 E" gives {12, 30, 0}. E and N
         // map to 0, W and S map to 1. Any other number of parts aborts the picker.
-        string[] pos = value1.Split('.', ' ');
+        string[] pos = valueName.Split('.', ' ');
         if (pos.Length != 3) {
             Log.ErrorC("the position value is unexpected.");
             return false;

@@ -425,7 +425,7 @@ namespace Tizen.TV.App.Menu
                     }
                     if (CurrentState.CurrentUGCount > 0)
                     {
-                        string value2 = "width::";
+                        string widthPrefix = "width::";
                         if (text == "hide_window")
                         {
                             Singleton<ViewEventHandler>.GetInstance().SendViewEvent(ViewEvent.HideFullView);
@@ -438,11 +438,11 @@ namespace Tizen.TV.App.Menu
                         {
                             CurrentState.GrabKey(GrabKeyTypes.Number);
                         }
-                        else if (text.StartsWith(value2))
+                        else if (text.StartsWith(widthPrefix))
                         {
                             // The width value is everything after the prefix: "width::640" sends
                             // "640".
-                            string paramData = text.Substring(value2.Length);
+                            string paramData = text.Substring(widthPrefix.Length);
                             Singleton<ViewEventHandler>.GetInstance().SendViewEvent(ViewEvent.UpdateUGWidth, new object[]
                             {
                                 paramData

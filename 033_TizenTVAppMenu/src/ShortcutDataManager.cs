@@ -609,11 +609,11 @@ namespace Tizen.TV.App.Menu
         // 比较 List<ShortcutEditVconfNode>
         private bool CompareVconfNodeList(List<ShortcutEditVconfNode> self, List<ShortcutEditVconfNode> other)
         {
-            foreach (var node1 in self)
+            foreach (var selfNode in self)
             {
-                foreach (var node2 in other)
+                foreach (var otherNode in other)
                 {
-                    if (!Equals(node1, node2))
+                    if (!Equals(selfNode, otherNode))
                         return false;
                 }
             }
