@@ -294,7 +294,6 @@ namespace PanelKeyApp.TizenTV.Infrastructures
         public void SendKey(PanelKeyId keyId)
         {
             var isUngrab = false;
-            #region APP3-10322 & APP3-11013
             if (!IsFiveWay() && onewayQuitKeys.Contains(keyId))
             {
                 string ungrabKey = onewayQuitKeyMap[keyId];
@@ -302,7 +301,6 @@ namespace PanelKeyApp.TizenTV.Infrastructures
                 TVWindow.UnGrabKey(Window.Instance, ungrabKey, TVKeyGrabModes.Exclusive);
                 isUngrab = true;
             }
-            #endregion
             if (TryConvertKeyToCode(keyId, out uint keyCode))
             {
                 _vk.Send(keyCode, ActionType.KeyPress);
