@@ -26,7 +26,7 @@ namespace VirtualRemoteControl.Core.ViewModels
         /// The value is passed to ReStart as milliseconds: 60000 ms is 60 seconds, despite the
         /// name.
         /// </summary>
-        private const int DurationInSeconds = 60000; // LTSREMOTEWEB-1206 60 seconds timeout
+        private const int DurationInSeconds = 60000; // 60 seconds timeout
 
         private NumericSoloModelFactory _factory;
         private NumericModel _model;
