@@ -1433,44 +1433,44 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
 
         public void NotifyControlUIVisiableStatus(ControlUIVisibleStatus status)
         {
-            string key0 = "memory/function-osd/number_pad_show";
-            string key1 = "memory/function-osd/virtual_remote_show";
+            string numberPadShowKey = "memory/function-osd/number_pad_show";
+            string virtualRemoteShowKey = "memory/function-osd/virtual_remote_show";
             switch (status)
             {
                 case ControlUIVisibleStatus.QuickButtonsShow:
                     // The number_pad_show key uses 1 for show, 0 for hide and 2 for hide-all;
                     // virtual_remote_show uses 1 and 0.
-                    _ = Vconf.SetInt(key0, 1);
-                    _logger.Info($"{key0}=1");
+                    _ = Vconf.SetInt(numberPadShowKey, 1);
+                    _logger.Info($"{numberPadShowKey}=1");
                     break;
                 case ControlUIVisibleStatus.QuickButtonsHide:
-                    _ = Vconf.SetInt(key0, 0);
-                    _logger.Info($"{key0}=0");
+                    _ = Vconf.SetInt(numberPadShowKey, 0);
+                    _logger.Info($"{numberPadShowKey}=0");
                     break;
                 case ControlUIVisibleStatus.HideAll:
-                    _ = Vconf.SetInt(key0, 2);
-                    _logger.Info($"{key0}=2");
+                    _ = Vconf.SetInt(numberPadShowKey, 2);
+                    _logger.Info($"{numberPadShowKey}=2");
                     break;
                 case ControlUIVisibleStatus.VirtualRemoteControlShow:
-                    _ = Vconf.SetInt(key1, 1);
-                    _logger.Info($"{key1}=1");
+                    _ = Vconf.SetInt(virtualRemoteShowKey, 1);
+                    _logger.Info($"{virtualRemoteShowKey}=1");
                     break;
                 case ControlUIVisibleStatus.VirtualRemoteControlHide:
-                    _ = Vconf.SetInt(key1, 0);
-                    _logger.Info($"{key1}=0");
+                    _ = Vconf.SetInt(virtualRemoteShowKey, 0);
+                    _logger.Info($"{virtualRemoteShowKey}=0");
                     break;
                 case ControlUIVisibleStatus.VirtualRemoteControlHideAndAllHide:
                     // This case writes only the number-pad key with 2, leaving virtual_remote_show
                     // unchanged.
-                    _ = Vconf.SetInt(key0, 2);
-                    _logger.Info($"{key0}=2");
+                    _ = Vconf.SetInt(numberPadShowKey, 2);
+                    _logger.Info($"{numberPadShowKey}=2");
                     break;
                 default:
                     // An unexpected status hides the window and clears both keys to 0.
                     _logger.Error($"{status}");
                     RequestHide();
-                    _ = Vconf.SetInt(key1, 0);
-                    _ = Vconf.SetInt(key0, 0);
+                    _ = Vconf.SetInt(virtualRemoteShowKey, 0);
+                    _ = Vconf.SetInt(numberPadShowKey, 0);
                     break;
             }
         }
