@@ -24,11 +24,11 @@ namespace Tizen.TV.Service.Wizard.Core.Utils
             // The same flag is written both under /tmp and under the per-user runtime directory,
             // so readers that look in either place see it.
             string path = "/tmp/.pnp_wizard_actual_ready";
-            string path2 = "/run/user/5001/.pnp_wizard_actual_ready";
+            string runUserPath = "/run/user/5001/.pnp_wizard_actual_ready";
             FSLogger.Info("Make File /tmp/.pnp_wizard_actual_ready");
             MakeFile(path);
             FSLogger.Info("Make File /run/user/5001/.pnp_wizard_actual_ready");
-            MakeFile(path2);
+            MakeFile(runUserPath);
         }
 
         /// <summary>
@@ -97,9 +97,9 @@ namespace Tizen.TV.Service.Wizard.Core.Utils
             string path = "/tmp/.pnp_wizard_window_ready";
             FSLogger.Info("Make File /tmp/.pnp_wizard_window_ready");
             MakeFile(path);
-            string path2 = "/run/user/5001/.pnp_wizard_window_ready";
+            string runUserPath = "/run/user/5001/.pnp_wizard_window_ready";
             FSLogger.Info("Make File /run/user/5001/.pnp_wizard_window_ready");
-            MakeFile(path2);
+            MakeFile(runUserPath);
         }
 
         /// <summary>
