@@ -493,16 +493,16 @@ namespace Tizen.TV.App.ChannelList.Common
                 // any other type or missing data all yield 0.
                 switch (data.Get(ServiceDataTag.LOCKED_TIME_START))
                 {
-                    case int val1:
+                    case int intValue:
                         {
-                            var res = val1;
+                            var res = intValue;
                             Logger.Info($"res: {res}");
                             if (res >= 0) return (ushort)res;
                         }
                         break;
-                    case ushort val2:
+                    case ushort ushortValue:
                         {
-                            var res = val2;
+                            var res = ushortValue;
                             Logger.Info($"res: {res}");
                             return res;
                         }
@@ -542,16 +542,16 @@ namespace Tizen.TV.App.ChannelList.Common
                 // negative value, another type or missing data give 0.
                 switch (data.Get(ServiceDataTag.LOCKED_TIME_END))
                 {
-                    case int val1:
+                    case int intValue:
                         {
-                            var res = val1;
+                            var res = intValue;
                             Logger.Info($"res: {res}");
                             if (res >= 0) return (ushort)res;
                         }
                         break;
-                    case ushort val2:
+                    case ushort ushortValue:
                         {
-                            var res = val2;
+                            var res = ushortValue;
                             Logger.Info($"res: {res}");
                             return res;
                         }
@@ -559,8 +559,8 @@ namespace Tizen.TV.App.ChannelList.Common
                         {
                             {
                                 Logger.Error("unsuccessful cast");
-                                var as_ = data.Get(ServiceDataTag.LOCKED_TIME_END);
-                                Logger.Error($"unsuccessful cast {as_} {as_.GetType().FullName}");
+                                var log = data.Get(ServiceDataTag.LOCKED_TIME_END);
+                                Logger.Error($"unsuccessful cast {log} {log.GetType().FullName}");
                             }
                         }
                         break;

@@ -119,10 +119,10 @@ namespace Tizen.TV.App.ChannelList.Common
                             // Ready.
                             textToSpeakWhenTTSPrepared = string.Empty;
                         }
-                        catch (Exception e1)
+                        catch (Exception ex)
                         {
-                            Logger.Error(e1.Message);
-                            Logger.Error(e1.StackTrace);
+                            Logger.Error(ex.Message);
+                            Logger.Error(ex.StackTrace);
                             Logger.Debug($"TTSClient.CurrentState={TTSClient.CurrentState}");
                         }
                     }
