@@ -332,10 +332,10 @@ namespace Tizen.TV.App.ChannelList.ChannelList
       switch (variant)
       {
         case AntennaLayoutVariant.AntennaAndSort:
-          var c1 = Utils.GetChildOrCreate<Component_L_Frame_3E6472E8Ex>(antennaLayout);
-          AntennaLayout = c1;
-          AntennaButton = c1._componentC_ButtonDropdown_01_05B26D1A;
-          SortButton = c1._componentC_ButtonBasicIcon_01_BF5C0245;
+          var antennaAndSortFrame = Utils.GetChildOrCreate<Component_L_Frame_3E6472E8Ex>(antennaLayout);
+          AntennaLayout = antennaAndSortFrame;
+          AntennaButton = antennaAndSortFrame._componentC_ButtonDropdown_01_05B26D1A;
+          SortButton = antennaAndSortFrame._componentC_ButtonBasicIcon_01_BF5C0245;
 
           // Each call registers the TTS callback again for the same component name.
           TTSManager.Instance.AddTTSCallback("_componentC_ButtonDropdown_01_05B26D1A", TTSLogic.AntennaButtonCallback);
@@ -343,9 +343,9 @@ namespace Tizen.TV.App.ChannelList.ChannelList
           break;
 
         case AntennaLayoutVariant.AntennaOnly:
-          var c2 = Utils.GetChildOrCreate<Component_L_Frame_A9260F27Ex>(antennaLayout);
-          AntennaLayout = c2;
-          AntennaButton = c2._componentC_ButtonDropdown_01_108D1107;
+          var antennaOnlyFrame = Utils.GetChildOrCreate<Component_L_Frame_A9260F27Ex>(antennaLayout);
+          AntennaLayout = antennaOnlyFrame;
+          AntennaButton = antennaOnlyFrame._componentC_ButtonDropdown_01_108D1107;
           // SortButton is null in AntennaOnly and None, so callers must check it before use.
           SortButton = null;
           TTSManager.Instance.AddTTSCallback("_componentC_ButtonDropdown_01_108D1107", TTSLogic.AntennaButtonCallback);
