@@ -67,10 +67,10 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             _AddInterfaceProfiling(helper);
             // The input is copied to a separate local from the output slot, so the sent value and
             // the received value never share storage.
-            bool temp = childLocked;
-            bool temp2 = false;
-            helper.PushIn(temp);
-            helper.PushOut(new ValueWrapper((void*)&temp2, typeof(bool)));
+            bool sentChildLocked = childLocked;
+            bool receivedChildLocked = false;
+            helper.PushIn(sentChildLocked);
+            helper.PushOut(new ValueWrapper((void*)&receivedChildLocked, typeof(bool)));
 
             if (!helper.Run(tvsConnection, interfaceName, FunctionCode.FlagTempUnblockedValsalinChildLock.ToString(), (int)FunctionCode.FlagTempUnblockedValsalinChildLock, false))
             {
@@ -79,7 +79,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             }
             else
             {
-                childLocked = temp2;
+                childLocked = receivedChildLocked;
                 Logger.Info(String.Format("Run() returned: childLocked={0}, rtn={1}", childLocked, ret));
             }
             helper.Destroy();
