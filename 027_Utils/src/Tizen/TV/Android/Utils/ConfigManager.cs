@@ -57,8 +57,8 @@ namespace Tizen.TV.Android.Utils
                 // The native result is a contiguous array of structs, so element i starts at i
                 // times the struct size; for a 16-byte struct, element 3 starts at byte 48.
                 Int64 cursor = ((Int64)Marshal.SizeOf(typeof(global::Interop.ConfigManager.au_multiview_app_info_s)) * i);
-                IntPtr mView = new IntPtr(((IntPtr)multiview).ToInt64() + cursor);
-                global::Interop.ConfigManager.au_multiview_app_info_s appInfo = (global::Interop.ConfigManager.au_multiview_app_info_s)Marshal.PtrToStructure(mView, typeof(global::Interop.ConfigManager.au_multiview_app_info_s));
+                IntPtr appInfoPtr = new IntPtr(((IntPtr)multiview).ToInt64() + cursor);
+                global::Interop.ConfigManager.au_multiview_app_info_s appInfo = (global::Interop.ConfigManager.au_multiview_app_info_s)Marshal.PtrToStructure(appInfoPtr, typeof(global::Interop.ConfigManager.au_multiview_app_info_s));
                 var item = appInfo.package_name;
                 Log.Info(LogTag, item);
                 multiviewAppInfos.Add(item);
@@ -83,10 +83,10 @@ namespace Tizen.TV.Android.Utils
             Boolean ret;
             try
             {
-                char* karg1 = (char*)appIdPtr.ToPointer();
+                char* appIdChars = (char*)appIdPtr.ToPointer();
                 // Only an exact 1 counts as supported; 0 and any negative error value both give
                 // false.
-                ret = (global::Interop.ConfigManager.au_is_multiview_support_android_app(karg1) == 1) ? true : false;
+                ret = (global::Interop.ConfigManager.au_is_multiview_support_android_app(appIdChars) == 1) ? true : false;
             }
             finally
             {
