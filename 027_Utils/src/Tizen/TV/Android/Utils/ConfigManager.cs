@@ -57,7 +57,7 @@ namespace Tizen.TV.Android.Utils
                 // The native result is a contiguous array of structs, so element i starts at i
                 // times the struct size; for a 16-byte struct, element 3 starts at byte 48.
                 Int64 cursor = ((Int64)Marshal.SizeOf(typeof(global::Interop.ConfigManager.au_multiview_app_info_s)) * i);
-                IntPtr appInfoPtr = new IntPtr(((IntPtr)multiview).ToInt64() + cursor);
+                IntPtr appInfoPtr = new IntPtr(multiview.ToInt64() + cursor);
                 global::Interop.ConfigManager.au_multiview_app_info_s appInfo = (global::Interop.ConfigManager.au_multiview_app_info_s)Marshal.PtrToStructure(appInfoPtr, typeof(global::Interop.ConfigManager.au_multiview_app_info_s));
                 var item = appInfo.package_name;
                 Log.Info(LogTag, item);
