@@ -123,22 +123,17 @@ namespace Tizen.TV.Broadcast.TVService.Core
 
         internal short GetTagFromHeader(short header)
         {
-            short tmp = (short)(header & 0x3ff);
-
-            return tmp;
+            return (short)(header & 0x3ff);
         }
 
         internal short DeserializeHeader()
         {
-            short header = (short)DeserializeValue(typeof(short));
-            return header;
+            return (short)DeserializeValue(typeof(short));
         }
 
         internal int DeserializeLen()
         {
-            int len = (int)DeserializeValue(typeof(int));
-
-            return len;
+            return (int)DeserializeValue(typeof(int));
         }
 
 		internal long GetStreamPosition()
