@@ -200,9 +200,9 @@ namespace Tizen.TV.Broadcast.TVService
         {
             Logger.Debug("Create Service");
 
-            Service satellite = new Service(pTVSConnection);
+            Service service = new Service(pTVSConnection);
 
-            return satellite;
+            return service;
         }
 
         /// <summary>
