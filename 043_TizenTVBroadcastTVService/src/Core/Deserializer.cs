@@ -251,9 +251,9 @@ namespace Tizen.TV.Broadcast.TVService.Core
             {
                 long pos = stream.Position + len;
                 IList objList = (IList)obj;
-                Type type2 = type.GetTypeInfo().GetGenericArguments()[0];
+                Type innerType = type.GetTypeInfo().GetGenericArguments()[0];
 
-                if (type2.Equals(typeof(object)))
+                if (innerType.Equals(typeof(object)))
                 {
                     if (objList.Count == 0)
                     {
@@ -277,14 +277,14 @@ namespace Tizen.TV.Broadcast.TVService.Core
                 }
                 else
                 {
-                    if (type2.GetTypeInfo().IsValueType)
+                    if (innerType.GetTypeInfo().IsValueType)
                     {
                         DeserializeHeader();
-                        int len2 = DeserializeLen();
-                        long posValueType = stream.Position + len2;
+                        int valuesLen = DeserializeLen();
+                        long posValueType = stream.Position + valuesLen;
                         while (stream.Position < posValueType)
                         {
-                            object val = DeserializeValue(type2);
+                            object val = DeserializeValue(innerType);
                             objList.Add(val);
                         }
                     }
@@ -293,13 +293,13 @@ namespace Tizen.TV.Broadcast.TVService.Core
                         while (stream.Position < pos)
                         {
                             object item;
-                            if (type2.Equals(typeof(string)))
+                            if (innerType.Equals(typeof(string)))
                             {
-                                item = DeserializePremitive(type2);
+                                item = DeserializePremitive(innerType);
                             }
                             else
                             {
-                                item = Activator.CreateInstance(type2);
+                                item = Activator.CreateInstance(innerType);
                                 DeserializeRunner(item);
                             }
                             if (item != null)
@@ -312,29 +312,29 @@ namespace Tizen.TV.Broadcast.TVService.Core
             {
                 long pos = stream.Position + len;
                 IDictionary dict = (IDictionary)obj;
-                Type type2 = type.GetTypeInfo().GetGenericArguments()[0];
-                Type type3 = type.GetTypeInfo().GetGenericArguments()[1];
+                Type keyType = type.GetTypeInfo().GetGenericArguments()[0];
+                Type valueType = type.GetTypeInfo().GetGenericArguments()[1];
                 while (stream.Position < pos)
                 {
                     object key;
                     object val;
-                    if (type2.Equals(typeof(string)) || type2.GetTypeInfo().IsValueType)
+                    if (keyType.Equals(typeof(string)) || keyType.GetTypeInfo().IsValueType)
                     {
-                        key = DeserializePremitive(type2);
+                        key = DeserializePremitive(keyType);
                     }
                     else
                     {
-                        key = Activator.CreateInstance(type2);
+                        key = Activator.CreateInstance(keyType);
                         DeserializeRunner(key);
                     }
 
-                    if (type3.Equals(typeof(string)) || type3.GetTypeInfo().IsValueType)
+                    if (valueType.Equals(typeof(string)) || valueType.GetTypeInfo().IsValueType)
                     {
-                        val = DeserializePremitive(type3);
+                        val = DeserializePremitive(valueType);
                     }
                     else
                     {
-                        val = Activator.CreateInstance(type3);
+                        val = Activator.CreateInstance(valueType);
                         DeserializeRunner(val);
                     }
 
@@ -343,22 +343,22 @@ namespace Tizen.TV.Broadcast.TVService.Core
             }
             else if (type.Name == "HashSet`1")
             {
-                Type type2 = type.GetTypeInfo().GetGenericArguments()[0];
-                Logger.Debug($"valueType={type2}");
-                if (type2.Equals(typeof(AntennaConnectionStatus)))
+                Type innerType = type.GetTypeInfo().GetGenericArguments()[0];
+                Logger.Debug($"valueType={innerType}");
+                if (innerType.Equals(typeof(AntennaConnectionStatus)))
                 {
                     long pos = stream.Position + len;
                     HashSet<AntennaConnectionStatus> hashSetObj = (HashSet<AntennaConnectionStatus>)obj;
-                    if (type2.GetTypeInfo().IsValueType)
+                    if (innerType.GetTypeInfo().IsValueType)
                     {
                         while (stream.Position < pos)
                         {
                             DeserializeHeader();
-                            int len2 = DeserializeLen();
-                            long posval = stream.Position + len2;
+                            int valuesLen = DeserializeLen();
+                            long posval = stream.Position + valuesLen;
                             while (stream.Position < posval)
                             {
-                                object val = DeserializeValue(type2);
+                                object val = DeserializeValue(innerType);
                                 hashSetObj.Add((AntennaConnectionStatus)val);
                             }
                         }
@@ -366,7 +366,7 @@ namespace Tizen.TV.Broadcast.TVService.Core
                 }
                 else
                 {
-                    Logger.Fatal($"HashSet of {type2} is not supported");
+                    Logger.Fatal($"HashSet of {innerType} is not supported");
                 }
             }
             else
