@@ -629,7 +629,7 @@ internal static partial class Interop
         /// num_bytes counts UTF-8 bytes, not characters.
         /// </summary>
         [DllImport(Libraries.ConfigManager, EntryPoint = "au_gbinder_writer_append_string16_len")]
-        internal static extern void GBinderWriterAppendString16Len(ref GBinderWriter writer, IntPtr uft8, ulong num_bytes);
+        internal static extern void GBinderWriterAppendString16Len(ref GBinderWriter writer, IntPtr utf8, ulong num_bytes);
 
         /// <summary>
         /// length counts UTF-16 code units.
