@@ -291,7 +291,7 @@ namespace Tizen.TV.App.ChannelList.Common
             Logger.Debug("Focused component's name: " + compName);
             // All option-list items share one callback, registered under the TTSItemName prefix,
             // whatever suffix their names carry.
-            if (((Component)ttsComponent).Name.StartsWith(OptionListView.TTSItemName))
+            if (ttsComponent.Name.StartsWith(OptionListView.TTSItemName))
             {
                 Logger.Debug("Focused component's name: " + compName + " -> " + OptionListView.TTSItemName);
                 compName = OptionListView.TTSItemName;
