@@ -1544,7 +1544,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             Logger.Debug($"eventData={eventData}");
             if (eventData is bool highContrastState)
             {
-                LayoutManager.HighContrastChanged((bool)highContrastState);
+                LayoutManager.HighContrastChanged(highContrastState);
             }
 
             // Dropped so that the next key press rebuilds it, presumably with the new contrast
