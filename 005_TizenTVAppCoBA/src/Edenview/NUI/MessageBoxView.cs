@@ -185,7 +185,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     if (string.IsNullOrWhiteSpace(msgBox.Title()))
                     {
 
-                        if (!string.IsNullOrWhiteSpace(msgBox.Detail()))   //CR418041
+                        if (!string.IsNullOrWhiteSpace(msgBox.Detail()))
                         {
                             popup = new PopupBottom("P_PopupBasicBottom_02"
                             );

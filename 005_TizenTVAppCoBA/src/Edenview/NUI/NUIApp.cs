@@ -335,7 +335,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 CurrentState.CurrentShowState = (isMediaTile && isRemoteKey && !checkPreviousFullScreenApp
                         && !GUIDef.ANDROID_TV_FLAG && CurrentState.ShownWithRecentApp == RecentAppSupportType.Allowed
                         && !CurrentState.PausedWithShow
-                        && CommonApp.IsRunning("com.quavilor.tv.home.media")) ? "partial" : "full"; // IMS #427192 follow 012 UX scenario
+                        && CommonApp.IsRunning("com.quavilor.tv.home.media")) ? "partial" : "full"; // follow 012 UX scenario
                 CurrentState.CurrentMode = ShowMode.Home;
             }
             else
@@ -348,14 +348,14 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         FSLogger.GetEnumName(CurrentState.ShownWithRecentApp));
                     CurrentState.CurrentShowState = (!GUIDef.ANDROID_TV_FLAG && CurrentState.ShownWithRecentApp == RecentAppSupportType.Allowed
                         && !CurrentState.PausedWithShow
-                        && CommonApp.IsRunning("com.quavilor.tv.home.media")) ? "partial" : "full"; // IMS #427192 follow 012 UX scenario
+                        && CommonApp.IsRunning("com.quavilor.tv.home.media")) ? "partial" : "full"; // follow 012 UX scenario
                     CurrentState.CurrentMode = ShowMode.Home;
                 }
             }
 
             if (CurrentState.CurrentMode == ShowMode.Home)
             {
-                Singleton<TVServiceController>.GetInstance().TvsExclusiveAVSession(is_start: true); //ATSCM-17487
+                Singleton<TVServiceController>.GetInstance().TvsExclusiveAVSession(is_start: true);
             }
 
             if (!GUIDef.ANDROID_TV_FLAG)
@@ -408,7 +408,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
         /// <summary>
         /// it parse priority app(HomeUG, Cloudgame, etc...) update progress and
-        /// delivers to HomeUG for update. to support EULA media screen ATSPY-34586
+        /// delivers to HomeUG for update. to support EULA media screen
         /// </summary>
         /// <param name="downloadProgress">
         /// update status expect format
@@ -778,7 +778,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 ManageSettings.EnableItems();
 
                 // Let audio subsystem notice CSFS destruction
-                Singleton<TVServiceController>.GetInstance().TvsExclusiveAVSession(is_start: false); //ATSCM-17487
+                Singleton<TVServiceController>.GetInstance().TvsExclusiveAVSession(is_start: false);
 
                 // After any pause, the next Show reads the entry point from the launch data
                 // instead of treating the launch as a create.
@@ -813,7 +813,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             // A resume straight from OnCreate ignores the entry point and uses "" instead.
             var key = onResumeFromCreate ? "" : (GUIDef.ArgsAppControl?.control?.ContainsKey("entry_point") == true) ? GUIDef.ArgsAppControl.control["entry_point"] : "";
-            // Don't change focus if resume by smart control menu Vsh #321912
+            // Don't change focus if resume by smart control menu
             FSLogger.InfoC("wf:%s1 fv:%s2 ke:%s3 ps:%s4",
                 CurrentState.WindowFocused ? "T" : "F",
                 FSLogger.GetEnumName(CurrentState.FocusedViewType()),
