@@ -265,7 +265,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Avocd.PictureModeChanged += OnAvocPictureModeChanged;
             Singleton<TVSSignalSubscriber>.GetInstance().Subscribe(SignalType.SOURCE_CONNECTED, this);
             Singleton<CompSettingEnableChecker>.GetInstance().RegisterEnableChanged(CompSettingEnableChecker.COLOR_SPACE, this);
-            // OSP-98171 quick settings
+            // quick settings
             FSConfigAdapter.GetInstance().RegisterConfigIntChanged(CompSettingCommon.VCONF_HOME_SETTING_CHANGED, this);
             if (force)
             {

@@ -27,7 +27,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
       componentList.Add(CompSettingAudioFormat.CLASS_ID);
       AddContrastEnhancer(componentList);            // Contrast Enhancer
       componentList.Add(CompSettingColorTone.CLASS_ID);   // Color Tone
-      componentList.Add(CompSettingPictureSize.CLASS_ID); // Picture Size #87761
+      componentList.Add(CompSettingPictureSize.CLASS_ID); // Picture Size
       AddPip(componentList);
       // The color space tile is shown only on Quavilor TVs.
       AddColorSpace(componentList);

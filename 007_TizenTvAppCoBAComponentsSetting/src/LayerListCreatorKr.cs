@@ -19,7 +19,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
       // Energy saving is deliberately left out for KR, so only the solution tile follows picture
       // size.
-      componentList.Add(CompSettingPictureSize.CLASS_ID);   // Picture Size #87761
+      componentList.Add(CompSettingPictureSize.CLASS_ID);   // Picture Size
       // do not add CompSettingEnergySaving.CLASS_ID for KR
       componentList.Add(CompSettingEnergySavingSolution.CLASS_ID);  // Energy Saving/Eco SmartThings
       componentList.Add(CompSettingAuraCast.CLASS_ID);    // AURACAST #AudioBroadcasting
