@@ -43,13 +43,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 // External inputs carry the channel as "major-minor" or a bare major; a leading
                 // '-' (index 0) falls to the bare-major branch, where int.Parse gets the whole
                 // string.
-                int split = ActionData.IndexOf('-');
-                if (split > 0)
+                int dashIndex = ActionData.IndexOf('-');
+                if (dashIndex > 0)
                 {
                     // int.Parse throws on non-numeric text, so a malformed ID stops the update
                     // before the name lookup and logging.
-                    ChMajor = int.Parse(ActionData.Substring(0, split), NumberStyles.Any, CultureInfo.InvariantCulture);
-                    ChMinor = int.Parse(ActionData.Substring(split + 1), NumberStyles.Any, CultureInfo.InvariantCulture);
+                    ChMajor = int.Parse(ActionData.Substring(0, dashIndex), NumberStyles.Any, CultureInfo.InvariantCulture);
+                    ChMinor = int.Parse(ActionData.Substring(dashIndex + 1), NumberStyles.Any, CultureInfo.InvariantCulture);
                 }
                 else
                 {
@@ -88,19 +88,19 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
             //[NOTE] - Get data from instanceID
 
-            string[] param = instanceID.Split('.');
+            string[] idParts = instanceID.Split('.');
             //TargetLid
-            SourceID = param[0];
+            SourceID = idParts[0];
             // Part 1 must name a ParamDefChType member; Enum.Parse here is case-sensitive.
-            defaultChType = (ParamDefChType)Enum.Parse(typeof(ParamDefChType), param[1]);
+            defaultChType = (ParamDefChType)Enum.Parse(typeof(ParamDefChType), idParts[1]);
 
             //Type
             if (SourceID.Contains("/"))
             {
                 // A part 0 such as "MBR/2" gives SourceType MBR and MbrIndex 2.
-                string[] sourceID = SourceID.Split('/');
-                SourceType = (SourceType)Enum.Parse(typeof(SourceType), sourceID[0]);
-                MbrIndex = (SourceMbrActivityIndex)int.Parse(sourceID[1], NumberStyles.Number, CultureInfo.InvariantCulture);
+                string[] sourceParts = SourceID.Split('/');
+                SourceType = (SourceType)Enum.Parse(typeof(SourceType), sourceParts[0]);
+                MbrIndex = (SourceMbrActivityIndex)int.Parse(sourceParts[1], NumberStyles.Number, CultureInfo.InvariantCulture);
             }
             else
             {
@@ -111,7 +111,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             //i1.MBR.0.5
 
             //index 3
-            ActionData = SourceType == SourceType.TUNER ? param[3] : param[2];
+            ActionData = SourceType == SourceType.TUNER ? idParts[3] : idParts[2];
 
         }
 
