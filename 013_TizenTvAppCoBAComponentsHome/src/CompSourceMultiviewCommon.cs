@@ -231,7 +231,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 MVLaunchSourceInfo obj = JsonMap.Deserialize<MVLaunchSourceInfo>(json);
 
 
-                var data2 = new Dictionary<string, string>()
+                var multiViewLaunchData = new Dictionary<string, string>()
                 {
                     {"LaunchBy", "SourcesPreview"},
                     {"LaunchData", json},
@@ -253,12 +253,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         // other name maps to "tvplus".
                         if (sourceTypeName == "tv")
                             sourceTypeName = launchData["sourceName"] != "TV" ? "tvplus" : "rf";
-                        data2.Add("multiview_mode", sourceTypeName);
-                        data2.Add("called_app", "multiview");
+                        multiViewLaunchData.Add("multiview_mode", sourceTypeName);
+                        multiViewLaunchData.Add("called_app", "multiview");
                     }
                     var focusedScreen = Singleton<AppAllocator>.GetInstance().GetFocusedScreenPosition();
                     FSLogger.InfoC($"[MVP] AllocRequest APPID : {launchMultiAppId}, MVScreenPosition : {FSLogger.GetEnumName(focusedScreen)}");
-                    foreach (KeyValuePair<string, string> data in data2)
+                    foreach (KeyValuePair<string, string> data in multiViewLaunchData)
                     {
                         FSLogger.ErrorC($"[MVP] converted data : {data.Key}|{data.Value}");
                     }
@@ -269,7 +269,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 {
                     var focusedScreen = Singleton<AppAllocator>.GetInstance().GetFocusedScreenPosition();
                     // The TV viewer gets the parsed source info through MVLauncher; any other app
-                    // is allocated to the focused screen first and then launched with data2.
+                    // is allocated to the focused screen first and then launched with multiViewLaunchData.
                     if (launchMultiAppId.Equals(DefaultTVViewerAppID))
                     {
                         MVLauncher.LaunchTVViewerAppWithSourceInfo(focusedScreen, obj);
@@ -277,7 +277,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     else
                     {
                         Singleton<AppAllocator>.GetInstance().AllocRequest(focusedScreen, launchMultiAppId);
-                        AppLauncher.LaunchApp(launchMultiAppId, data2);
+                        AppLauncher.LaunchApp(launchMultiAppId, multiViewLaunchData);
                     }
                 }
                 else

@@ -158,10 +158,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 if (data?.Length > 0)
                 {
                     FSLogger.InfoC("Cache Data : {0}", data);
-                    var items2 = JsonMap.Deserialize<Dictionary<string, Tuple<string, bool>>>(data);
-                    if (items2 != null)
+                    var loadedItems = JsonMap.Deserialize<Dictionary<string, Tuple<string, bool>>>(data);
+                    if (loadedItems != null)
                     {
-                        items = items2;
+                        items = loadedItems;
                     }
                 }
             }
