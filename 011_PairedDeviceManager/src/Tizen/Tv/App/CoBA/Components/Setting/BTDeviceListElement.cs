@@ -146,17 +146,17 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     // Ordering rule: connected before not connected, then audio before other
                     // types. Items equal on both keys compare as 0, and List.Sort is not stable,
                     // so their relative order may change on each sort.
-                    bool state1 = AllPairedDevicesDict[a.ID].state == "Connected";
-                    bool state2 = AllPairedDevicesDict[b.ID].state == "Connected";
-                    if (state1 != state2)
+                    bool aConnected = AllPairedDevicesDict[a.ID].state == "Connected";
+                    bool bConnected = AllPairedDevicesDict[b.ID].state == "Connected";
+                    if (aConnected != bConnected)
                     {
-                        return state1 ? -1 : 1;
+                        return aConnected ? -1 : 1;
                     }
                     else
                     {
-                        bool b_audio1 = AllPairedDevicesDict[a.ID].deviceType.MajorType == MajorType.AUDIO;
-                        bool b_audio2 = AllPairedDevicesDict[b.ID].deviceType.MajorType == MajorType.AUDIO;
-                        return (b_audio1 == b_audio2) ? 0 : (b_audio1 ? -1 : 1);
+                        bool aIsAudio = AllPairedDevicesDict[a.ID].deviceType.MajorType == MajorType.AUDIO;
+                        bool bIsAudio = AllPairedDevicesDict[b.ID].deviceType.MajorType == MajorType.AUDIO;
+                        return (aIsAudio == bIsAudio) ? 0 : (aIsAudio ? -1 : 1);
                     }
                 });
                 // Inserting at Count appends, which keeps None as the last menu entry.

@@ -316,14 +316,14 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         Log.Info(Globals.LOG_TAG, "Max Audio devices connected!");
                         string text = ResourceBTDeviceList.Text(ResourceBTDeviceList.TextType.MAX_DEVICE_WARNING);
                         ShowToastPopup(text);
-                        JObject jsonObj1 = new JObject();
-                        jsonObj1.Add("focused_icon", deviceImage);
-                        jsonObj1.Add("menu_state", state);
+                        JObject titleImageJson = new JObject();
+                        titleImageJson.Add("focused_icon", deviceImage);
+                        titleImageJson.Add("menu_state", state);
                         // A loading time of zero lets the row be selected again at once, since no
                         // connect request was sent.
-                        jsonObj1.Add("select_loading_time", 0);
+                        titleImageJson.Add("select_loading_time", 0);
                         Log.Info(Globals.LOG_TAG, "Changing state to " + state);
-                        this.TitleImage = jsonObj1.ToString();
+                        this.TitleImage = titleImageJson.ToString();
                         parent.Update();
                         return;
                     }
