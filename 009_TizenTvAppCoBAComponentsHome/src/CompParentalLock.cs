@@ -74,9 +74,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 if (ret)
                 {
                     using var __ = new CheckDeadlock("GetFirstVisibleSubItemByParentId:" + MENU_ID_PARENTAL_LOCK);
-                    bool ret2 = Settings.GetFirstVisibleSubItemByParentId(MENU_ID_PARENTAL_LOCK, out string id);
-                    FSLogger.ErrorC("[%s1] GetFirstVisibleSubItemByParentId: %s2 (%s3)", MENU_ID_PARENTAL_LOCK, id, ret2 ? "T" : "F");
-                    if (ret2)
+                    bool subItemFound = Settings.GetFirstVisibleSubItemByParentId(MENU_ID_PARENTAL_LOCK, out string id);
+                    FSLogger.ErrorC("[%s1] GetFirstVisibleSubItemByParentId: %s2 (%s3)", MENU_ID_PARENTAL_LOCK, id, subItemFound ? "T" : "F");
+                    if (subItemFound)
                     {
                         subItemMenuID = id;
                     }

@@ -821,17 +821,17 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             FSEventManager.Send((obj) =>
             {
                 PreviewManager previewManager = new PreviewManager();
-                string temp1 = "";
-                string temp2 = "";
-                previewManager.Get(storeId, "focused_icon", ref temp1);
-                previewManager.Get(storeId, "unfocused_icon", ref temp2);
+                string storedFocusedIcon = "";
+                string storedUnfocusedIcon = "";
+                previewManager.Get(storeId, "focused_icon", ref storedFocusedIcon);
+                previewManager.Get(storeId, "unfocused_icon", ref storedUnfocusedIcon);
 
                 // Icons already pointing to "webappservice" paths are only logged, then
                 // overwritten below like any other.
-                if(temp1?.Contains("webappservice") == true && temp2?.Contains("webappservice") == true)
+                if(storedFocusedIcon?.Contains("webappservice") == true && storedUnfocusedIcon?.Contains("webappservice") == true)
                 {
-                    FSLogger.InfoC("[%s1] %s2", s1: storeId, s2: temp1);
-                    FSLogger.InfoC("[%s1] %s2", s1: storeId, s2: temp2);
+                    FSLogger.InfoC("[%s1] %s2", s1: storeId, s2: storedFocusedIcon);
+                    FSLogger.InfoC("[%s1] %s2", s1: storeId, s2: storedUnfocusedIcon);
                 }
 
                 SetPreviewDB(storeId, "focused_icon", focused, false);
