@@ -87,9 +87,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             // The vconf callback hands over a native key node. It is read as a VconfKeyNode, and
             // only its int value is used.
-            VconfKeyNode node1 = Marshal.PtrToStructure<VconfKeyNode>(node);
-            string keyname = Marshal.PtrToStringAnsi(node1.keyname);
-            int value = node1.intValue;
+            VconfKeyNode keyNode = Marshal.PtrToStructure<VconfKeyNode>(node);
+            string keyname = Marshal.PtrToStringAnsi(keyNode.keyname);
+            int value = keyNode.intValue;
 
             FSLogger.InfoC("MaintenanceModeVconf Changed :: Key: %s1, Value: %d1", value, keyname);
 
@@ -462,9 +462,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private void OnForceUpdateVconfCallback(IntPtr node, IntPtr userData)
         {
             FSLogger.DebugC("OnForceUpdateVconfCallback");
-            VconfKeyNode node1 = Marshal.PtrToStructure<VconfKeyNode>(node);
-            string keyname = Marshal.PtrToStringAnsi(node1.keyname);
-            int value = node1.intValue;
+            VconfKeyNode keyNode = Marshal.PtrToStructure<VconfKeyNode>(node);
+            string keyname = Marshal.PtrToStringAnsi(keyNode.keyname);
+            int value = keyNode.intValue;
 
             FSLogger.InfoC("ForceUpdateVconf Changed, Key: %s1, Value: %d1, timerInProgress: %s2", value, keyname,
                 updateByShowTimer != null ? "T" : "F");

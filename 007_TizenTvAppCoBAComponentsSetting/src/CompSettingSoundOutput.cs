@@ -316,8 +316,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             try
             {
-                VconfKeyNode node1 = Marshal.PtrToStructure<VconfKeyNode>(node);
-                string strNodeName = Marshal.PtrToStringAnsi(node1.keyname);
+                VconfKeyNode keyNode = Marshal.PtrToStructure<VconfKeyNode>(node);
+                string strNodeName = Marshal.PtrToStringAnsi(keyNode.keyname);
 
                 FSLogger.Info("keyNode name: " + strNodeName);
                 UpdateAllElements();

@@ -304,12 +304,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // second popup before the first is answered overwrites the id.
             directPopupId = multiRoomId;
             FSLogger.DebugC("ShowPushDirectPopup directPopupId: %d1", directPopupId);
-            string buttonText1 = ResourceSoundOutput.Text(ResourceSoundOutput.TextType.AUTO_SETTING);
-            string buttonText2 = ResourceSoundOutput.Text(ResourceSoundOutput.TextType.CLOSE);
+            string autoSettingText = ResourceSoundOutput.Text(ResourceSoundOutput.TextType.AUTO_SETTING);
+            string closeText = ResourceSoundOutput.Text(ResourceSoundOutput.TextType.CLOSE);
             List<BPI.MessageBox.Button> buttonChains = new List<BPI.MessageBox.Button>();
-            buttonChains.Add(new BPI.MessageBox.Button(buttonText1, new BPI.MessageBox.Button.ButtonSelectHandler(OnAutoSettingButtonSelected)));
+            buttonChains.Add(new BPI.MessageBox.Button(autoSettingText, new BPI.MessageBox.Button.ButtonSelectHandler(OnAutoSettingButtonSelected)));
             // A null handler leaves the Close button with no action beyond closing the box.
-            buttonChains.Add(new BPI.MessageBox.Button(buttonText2, null));
+            buttonChains.Add(new BPI.MessageBox.Button(closeText, null));
             string message = ResourceSoundOutput.Text(ResourceSoundOutput.TextType.MR_MYROOM_SPEAKER_WARNNING_2_16);
             CompSettingCommon.ShowMessageBox(message, buttonChains);
         }
