@@ -49,10 +49,10 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         {
                             // AppMax is the fallback; the cache is only filled when
                             // GetCurrentSourceInfo returns 1.
-                            Source source2 = Source.AppMax;
-                            if (source.GetCurrentSourceInfo(ref source2) == 1)
+                            Source currentSource = Source.AppMax;
+                            if (source.GetCurrentSourceInfo(ref currentSource) == 1)
                             {
-                                m_currentSource = source2.ToString();
+                                m_currentSource = currentSource.ToString();
                             }
 
                             FSLogger.InfoC("current_source : %s1", m_currentSource);

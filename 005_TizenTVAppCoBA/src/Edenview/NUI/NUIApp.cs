@@ -1376,19 +1376,19 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             }
 
             // Return or Exit을 통해서 Home에 진입했기 때문에, 미디어 콘텐츠 재개 규칙을 적용함.
-            var check1 = RecentAppManager.GetInstance().GetRecentAppInfo(ref currentFullScreenAppID, CurrentState.IsResumeByReturnOrExit);
+            var recentAppSupport = RecentAppManager.GetInstance().GetRecentAppInfo(ref currentFullScreenAppID, CurrentState.IsResumeByReturnOrExit);
             var isRunning = CommonApp.IsRunning(currentFullScreenAppID);
             FSLogger.InfoC("GetFullscreenApplicationId: %s1 isRunning: %s2", currentFullScreenAppID, isRunning ? "T" : "F");
             if (isRunning)
             {
-                return check1;
+                return recentAppSupport;
             }
             else
             {
                 // The recent app passed the policy but its process is no longer running, so an
                 // Allowed result is downgraded to Disallowed. Blocked and other results pass
                 // through unchanged.
-                return (check1 == RecentAppSupportType.Allowed) ? RecentAppSupportType.Disallowed : check1;
+                return (recentAppSupport == RecentAppSupportType.Allowed) ? RecentAppSupportType.Disallowed : recentAppSupport;
             }
 
         }

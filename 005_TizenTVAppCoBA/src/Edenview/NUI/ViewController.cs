@@ -1485,7 +1485,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     }
                     break;
                 case ViewEvent.StopFocusTransition:
-                    if (args.param1 is FocusType focusType2 && focusType2 == FocusType.Dimmed)
+                    if (args.param1 is FocusType stopFocusType && stopFocusType == FocusType.Dimmed)
                     {
                         fullView.StopImmersiveBanner();
                     }
