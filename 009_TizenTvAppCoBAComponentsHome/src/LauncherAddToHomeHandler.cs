@@ -182,13 +182,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     if (comparedValue >= 0)
                     {
                         string previousComp = comps[comparedValue];
-                        string ss1, ss2;
-                        CoBA.Core.Component.SeperateComponentID(previousComp, out ss1, out ss2);
+                        string classId, instanceId;
+                        CoBA.Core.Component.SeperateComponentID(previousComp, out classId, out instanceId);
 
                         Core.PreviewManager preview = new Core.PreviewManager();
-                        string contendId = "";
-                        preview.Get(ss2, "contentId", ref contendId);
-                        if (contendId == "QUAVILOR_SERVICE1") // Do not consider comp_params for buildin service.
+                        string contentId = "";
+                        preview.Get(instanceId, "contentId", ref contentId);
+                        if (contentId == "QUAVILOR_SERVICE1") // Do not consider comp_params for buildin service.
                         {
                             // livetv(RF) should be in front of buildin services.
                             indexTVPlus -= comparedValue + 1;
