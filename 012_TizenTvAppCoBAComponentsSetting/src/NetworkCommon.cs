@@ -413,11 +413,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 var temp = Config.system_info.GetCustomBoolean("com.quavilor/featureconf/network.menuitem.wifi_support");
                 if(temp == false)
                 {
-                    iWiFiOFFONSupported = (int)0;
+                    iWiFiOFFONSupported = 0;
                 }
                 else
                 {
-                    iWiFiOFFONSupported = (int)1;
+                    iWiFiOFFONSupported = 1;
                 }
             }
             FSLogger.Error("[CobaNS] {bRet}");
