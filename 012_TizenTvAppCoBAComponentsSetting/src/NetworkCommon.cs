@@ -410,8 +410,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // ends.
             if(iWiFiOFFONSupported == -1)
             {
-                var temp = Config.system_info.GetCustomBoolean("com.quavilor/featureconf/network.menuitem.wifi_support");
-                if(temp == false)
+                var wifiSupported = Config.system_info.GetCustomBoolean("com.quavilor/featureconf/network.menuitem.wifi_support");
+                if(wifiSupported == false)
                 {
                     iWiFiOFFONSupported = 0;
                 }

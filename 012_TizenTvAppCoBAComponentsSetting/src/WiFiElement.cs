@@ -27,14 +27,14 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             FSLogger.Debug("[CobaNS] IsNewandOldSame");
             List<string > tNewSavedWifiName = NSNetworkUtil.GetSavedWifiProfileName();
 
-            int err = SavedWifiName.Count();
-            int noerr = tNewSavedWifiName.Count();
+            int oldCount = SavedWifiName.Count();
+            int newCount = tNewSavedWifiName.Count();
             // Equal counts plus a full intersection means the same names. Intersect drops
             // duplicates, so a list that repeats a name can report false and trigger a rebuild.
-            if (err == noerr)
+            if (oldCount == newCount)
             {
-                List<string> b = tNewSavedWifiName.Intersect(SavedWifiName).ToList();
-                if (b.Count()== err)
+                List<string> commonNames = tNewSavedWifiName.Intersect(SavedWifiName).ToList();
+                if (commonNames.Count()== oldCount)
                 return true;
             }
             FSLogger.Error("[CobaNS]return false");
