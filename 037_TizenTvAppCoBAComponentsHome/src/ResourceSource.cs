@@ -841,14 +841,14 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     source.Add("unfocused_icon", ResourcePath(unfocusedIconPath));
                 }
 
-                var tmp = new Dictionary<string, object>()
+                var extension = new Dictionary<string, object>()
                 {
                     {"layer_type","systemlist" },
                     {"layer_style", "systemlist01" },
                     {"composition_item", true }
                 };
 
-                source.Add("extension", tmp);
+                source.Add("extension", extension);
 
                 return JsonMap.Serialize(source);
             }
