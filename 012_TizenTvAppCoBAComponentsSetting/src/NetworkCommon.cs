@@ -410,14 +410,14 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // ends.
             if(iWiFiOFFONSupported == -1)
             {
-                var temp = Config.system_info.GetCustomBoolean("com.quavilor/featureconf/network.menuitem.wifi_support");
-                if(temp == false)
+                var wifiSupported = Config.system_info.GetCustomBoolean("com.quavilor/featureconf/network.menuitem.wifi_support");
+                if(wifiSupported == false)
                 {
-                    iWiFiOFFONSupported = (int)0;
+                    iWiFiOFFONSupported = 0;
                 }
                 else
                 {
-                    iWiFiOFFONSupported = (int)1;
+                    iWiFiOFFONSupported = 1;
                 }
             }
             FSLogger.Error("[CobaNS] {bRet}");
