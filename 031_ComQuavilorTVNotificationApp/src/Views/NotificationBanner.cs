@@ -739,7 +739,7 @@ namespace Com.Quavilor.TV.NotificationApp.Views
                     // leaves through 'View all'.
                     if (!isPair && info != null && ActionAfterPopupHidden == AfterHiddenAction.EnterNotiCenter)
                     {
-                        // Issue#77675: "Workman_Noti_UPGRADE-11(SMOKE)" in UPGRADE_TEST if Send Event first and EnterCenter
+                        // "Workman_Noti_UPGRADE-11(SMOKE)" in UPGRADE_TEST if Send Event first and EnterCenter
                         // In check specification, skipHideAtViewAll=true need to skip event HiddenByUser
                         if (info.IsSkipHideAtViewAll)
                         {
