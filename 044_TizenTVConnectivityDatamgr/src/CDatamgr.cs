@@ -67,9 +67,9 @@ namespace Tizen.TV.Connectivity.Datamgr
 
                 // One native callback is installed per key across all three value types, so a key
                 // already registered as int or string gets no bool handler here.
-                bool val1 = datamgrCb.ContainsKey(in_key);
-                Log.Info(LogTag, "Val : " + val1.ToString());
-                if (val1 == false)
+                bool hasNativeCallback = datamgrCb.ContainsKey(in_key);
+                Log.Info(LogTag, "Val : " + hasNativeCallback.ToString());
+                if (hasNativeCallback == false)
                 {
                     datamgrCb[in_key] = (ref DataNode node, IntPtr user_data) =>
                     {
@@ -127,9 +127,9 @@ namespace Tizen.TV.Connectivity.Datamgr
                 }
                 // Shares datamgrCb with the bool and string overloads; see the bool overload for
                 // the one-native-callback-per-key rule.
-                bool val1 = datamgrCb.ContainsKey(in_key);
-                Log.Info(LogTag, "Val : " + val1.ToString());
-                if (val1 == false)
+                bool hasNativeCallback = datamgrCb.ContainsKey(in_key);
+                Log.Info(LogTag, "Val : " + hasNativeCallback.ToString());
+                if (hasNativeCallback == false)
                 {
                     datamgrCb[in_key] = (ref DataNode node, IntPtr user_data) =>
                     {
@@ -185,9 +185,9 @@ namespace Tizen.TV.Connectivity.Datamgr
 
                 // If a native callback already exists for this key, only the delegate map is
                 // updated and the else branch logs.
-                bool val1 = datamgrCb.ContainsKey(in_key);
-                Log.Info(LogTag, "Val : " + val1.ToString());
-                if (val1 == false)
+                bool hasNativeCallback = datamgrCb.ContainsKey(in_key);
+                Log.Info(LogTag, "Val : " + hasNativeCallback.ToString());
+                if (hasNativeCallback == false)
                 {
                     datamgrCb[in_key] = (ref DataNode node, IntPtr user_data) =>
                     {
