@@ -1478,10 +1478,10 @@ namespace AppInfoViewer
                     return;
                 }
             }
-            catch (ArgumentException e1)
+            catch (ArgumentException e)
             {
-                Tizen.Log.Info(LogTag, e1.Message + " " + AppID);
-                OSUResult.Text = "[MOVE]" + e1.Message;
+                Tizen.Log.Info(LogTag, e.Message + " " + AppID);
+                OSUResult.Text = "[MOVE]" + e.Message;
                 OSUResult.TextColor = Tizen.NUI.Color.Red;
                 return;
             }
@@ -1499,10 +1499,10 @@ namespace AppInfoViewer
                     OSUResult.Text = "[MOVE]Failed";
                     OSUResult.TextColor = Tizen.NUI.Color.Red;
                 }
-            } catch (ArgumentException e1)
+            } catch (ArgumentException e)
             {
-                Tizen.Log.Info(LogTag, e1.Message);
-                OSUResult.Text = "[MOVE]" + e1.Message;
+                Tizen.Log.Info(LogTag, e.Message);
+                OSUResult.Text = "[MOVE]" + e.Message;
                 OSUResult.TextColor = Tizen.NUI.Color.Red;
             }
         }
@@ -1522,10 +1522,10 @@ namespace AppInfoViewer
                     return;
                 }
             }
-            catch (ArgumentException e1)
+            catch (ArgumentException e)
             {
-                Tizen.Log.Info(LogTag, e1.Message + " " + AppID);
-                OSUResult.Text = "[RESTORE]" + e1.Message;
+                Tizen.Log.Info(LogTag, e.Message + " " + AppID);
+                OSUResult.Text = "[RESTORE]" + e.Message;
                 OSUResult.TextColor = Tizen.NUI.Color.Red;
                 return;
             }
@@ -1571,9 +1571,9 @@ namespace AppInfoViewer
                     OSUResult.TextColor = Tizen.NUI.Color.Red;
                 }
             }
-            catch (ArgumentException e1) {
-                Tizen.Log.Info(LogTag, e1.Message);
-                OSUResult.Text = "[RESTORE]" + e1.Message;
+            catch (ArgumentException e) {
+                Tizen.Log.Info(LogTag, e.Message);
+                OSUResult.Text = "[RESTORE]" + e.Message;
                 OSUResult.TextColor = Tizen.NUI.Color.Red;
             }
         }
@@ -2869,9 +2869,9 @@ namespace AppInfoViewer
                         mainContext.Post(LoadPackageSizePostCallback, app);
                     }
                 }
-                catch (Exception e1)
+                catch (Exception e)
                 {
-                    Tizen.Log.Info(LogTag, e1.Message);
+                    Tizen.Log.Info(LogTag, e.Message);
                 }
             });
         }
@@ -2888,9 +2888,9 @@ namespace AppInfoViewer
                     return;
                 }
             }
-            catch (ArgumentException e1)
+            catch (ArgumentException e)
             {
-                Tizen.Log.Info(LogTag, e1.Message);
+                Tizen.Log.Info(LogTag, e.Message);
                 return;
             }
 
