@@ -600,11 +600,11 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             {
                 // A checkbox tap is turned into a synthetic Return key-down, so it runs the same
                 // toggle-and-feedback path as the remote.
-                View.KeyEventArgs e1 = new View.KeyEventArgs();
-                e1.Key = new Key();
-                e1.Key.KeyPressedName = "Return";
-                e1.Key.State = Key.StateType.Down;
-                OnCheckBoxClicked(source, e1);
+                View.KeyEventArgs returnKeyDown = new View.KeyEventArgs();
+                returnKeyDown.Key = new Key();
+                returnKeyDown.Key.KeyPressedName = "Return";
+                returnKeyDown.Key.State = Key.StateType.Down;
+                OnCheckBoxClicked(source, returnKeyDown);
 
             }
         }
