@@ -122,8 +122,8 @@ namespace Tizen.TV.Service.IoT.Sensor
             // The delegate must stay referenced by the caller while it is registered; this method
             // keeps no reference, and once the delegate is collected the native side is left with
             // a dangling pointer.
-            var callbackPointer1 = Marshal.GetFunctionPointerForDelegate(cb);
-            bool ret = Interop.SensorApi.RegisterActivationCallback(callbackPointer1, userData);
+            var callbackPointer = Marshal.GetFunctionPointerForDelegate(cb);
+            bool ret = Interop.SensorApi.RegisterActivationCallback(callbackPointer, userData);
             Log.Info(Tag, "RegisterSensorActivationCallback : " + ret);
 
             return ret;
@@ -136,8 +136,8 @@ namespace Tizen.TV.Service.IoT.Sensor
         {
             // Unregistration finds the callback by function pointer, so the same delegate instance
             // passed to registration must be passed here.
-            var callbackPointer1 = Marshal.GetFunctionPointerForDelegate(cb);
-            bool ret = Interop.SensorApi.UnregisterActivationCallback(callbackPointer1);
+            var callbackPointer = Marshal.GetFunctionPointerForDelegate(cb);
+            bool ret = Interop.SensorApi.UnregisterActivationCallback(callbackPointer);
             Log.Info(Tag, "UnregisterSensorActivationCallback : " + ret);
 
             return ret;
@@ -150,8 +150,8 @@ namespace Tizen.TV.Service.IoT.Sensor
         {
             // The caller must keep the delegate alive for as long as it is registered, since only
             // its function pointer is handed to native code.
-            var callbackPointer1 = Marshal.GetFunctionPointerForDelegate(cb);
-            bool ret = Interop.SensorApi.RegisterAmbientInfoCallback(callbackPointer1, userData);
+            var callbackPointer = Marshal.GetFunctionPointerForDelegate(cb);
+            bool ret = Interop.SensorApi.RegisterAmbientInfoCallback(callbackPointer, userData);
             Log.Info(Tag, "RegisterAmbientInfoCallback : " + ret);
 
             return ret;
