@@ -94,8 +94,8 @@ namespace Tizen.TV.System.RscManCenter
 
             zoneId = outZoneId;
 
-            IntPtr pThisZone1 = Interop.RscCenter.rc_zone_get_app_id(zPtr);
-            appId = PtrToStringUtf8(pThisZone1);
+            IntPtr appIdPtr = Interop.RscCenter.rc_zone_get_app_id(zPtr);
+            appId = PtrToStringUtf8(appIdPtr);
 
             Logger.Info("zone id: " + zoneId + ", app id : " + appId);
 
