@@ -169,7 +169,7 @@ namespace Tizen.TV.System.PAM
             Log.Error(Define.LogTag, "last orientation : " + lastOrientation.ToString() + ", current orientation : " + orientation.ToString());
             // Rotates by the change since the last orientation, wrapped into 0..359; for example a
             // last value of 0 and a current value of 90 gives (0 - 90 + 360) % 360 = 270 degrees.
-            Degree degree = new Degree((int)(((int)lastOrientation - (int)orientation + 360) % 360));
+            Degree degree = new Degree(((int)lastOrientation - (int)orientation + 360) % 360);
             Log.Error(Define.LogTag, "degree : " + degree.Value.ToString());
             this.view.RotateBy(degree, new Vector3(0, 0, 1));
 
