@@ -80,8 +80,7 @@ namespace Tizen.TV.System.UsbSwitch
             }
             // nMode is passed on unchecked, so values other than 0 or 1 reach the native layer as
             // they are.
-            int ret = Interop.UsbSwitchAPIs.ep_set_usb_path(nMode);
-            return ret;
+            return Interop.UsbSwitchAPIs.ep_set_usb_path(nMode);
         }
         ///<summary>
         /// Get the Display Port function on the device
@@ -99,8 +98,7 @@ namespace Tizen.TV.System.UsbSwitch
         public static int GetUsbCPreferenceType(ref int nType)
         {
             // nType is set by the native call; its value should be read only after checking ret.
-            int ret = Interop.UsbSwitchAPIs.ep_get_usb_preference(ref nType);
-            return ret;
+            return Interop.UsbSwitchAPIs.ep_get_usb_preference(ref nType);
         }
         ///<summary>
         /// Set the Display Port function on the device
@@ -117,8 +115,7 @@ namespace Tizen.TV.System.UsbSwitch
         ///</summary>
         public static int SetUsbCPreferenceType(int nType)
         {
-            int ret = Interop.UsbSwitchAPIs.ep_set_usb_preference(nType);
-            return ret;
+            return Interop.UsbSwitchAPIs.ep_set_usb_preference(nType);
         }
     }
 }
