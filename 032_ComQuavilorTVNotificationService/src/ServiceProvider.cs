@@ -214,8 +214,7 @@ namespace Com.Quavilor.TV.NotificationServiceApp
         protected override DataChangeListenResult OnDataChangeListenRequest(string requestAppID)
         {
             ComUtil.LOGI("add data change list request:" + requestAppID);
-            DataChangeListenResult result = new DataChangeListenResult(ResultType.Success);
-            return result;
+            return new DataChangeListenResult(ResultType.Success);
         }
 
         private void SendChangingData(ChangeType type, string serviceId)
@@ -413,8 +412,7 @@ namespace Com.Quavilor.TV.NotificationServiceApp
         protected override DataChangeListenResult OnDataChangeListenRequest(string requestAppID)
         {
             ComUtil.LOGI("add data change list request:" + requestAppID);
-            DataChangeListenResult result = new DataChangeListenResult(ResultType.Success);
-            return result;
+            return new DataChangeListenResult(ResultType.Success);
         }
 
         protected override DeleteResult OnDelete(string query, string where) { return null; }
