@@ -13,8 +13,7 @@ namespace ReflectionEliminatorService
 
             // .Result blocks the calling thread, here the command runner, until the query
             // completes.
-            var list = ApplicationManager.GetInstalledApplicationsAsync(filter).Result;
-            return list;
+            return ApplicationManager.GetInstalledApplicationsAsync(filter).Result;
         }
     }
 }
