@@ -39,8 +39,7 @@ namespace Tizen.TV.Connectivity.Datamgr
     {
         internal static string KeynodeGetName(DataNode keynode)
         {
-            string str = Marshal.PtrToStringAnsi(keynode.keyname);
-            return str;
+            return Marshal.PtrToStringAnsi(keynode.keyname);
         }
 
         internal static DataType KeynodeGetType(DataNode keynode)
@@ -69,8 +68,7 @@ namespace Tizen.TV.Connectivity.Datamgr
             {
                 throw new Exception("Data type is not String");
             }
-            string str = Marshal.PtrToStringAnsi(keynode.strValue);
-            return str;
+            return Marshal.PtrToStringAnsi(keynode.strValue);
         }
 
 
