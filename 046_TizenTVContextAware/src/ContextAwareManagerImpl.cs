@@ -65,8 +65,7 @@ namespace Tizen.TV.ContextAware
 
         internal bool CheckServiceEnabled()
         {
-            bool result = global::Tizen.TV.System.Config.system_info.GetCustomBoolean(service_fms_key);
-            return result;
+            return global::Tizen.TV.System.Config.system_info.GetCustomBoolean(service_fms_key);
         }
         /// <summary>
         /// Throws NotImplementedException when the feature flag is off, rather than returning
