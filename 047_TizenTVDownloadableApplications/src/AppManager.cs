@@ -2135,8 +2135,7 @@ namespace Tizen.TV.DownloadableApplications
 
             // The DebugInfo constructor checks the privilege a second time before copying the
             // fields.
-            DebugInfo Info = new DebugInfo(debuginfo);
-            return Info;
+            return new DebugInfo(debuginfo);
         }
 
         /// <summary>
