@@ -135,8 +135,7 @@ namespace Tizen.TV.Service.Magicinfo.EpCommonApi
         public EPXmlElement GetElement(EPXmlElement element, string name)
         {
             Log.Info(EPCommonDef.LogTag, "Not Supported API");
-            EPXmlElement structure = new EPXmlElement();
-            return structure;
+            return new EPXmlElement();
         }
 
         public string GetElementValue(EPXmlElement element)
@@ -150,8 +149,7 @@ namespace Tizen.TV.Service.Magicinfo.EpCommonApi
         public EPXmlElement GetRootElement()
         {
             Log.Info(EPCommonDef.LogTag, "Not Supported API");
-            EPXmlElement structure = new EPXmlElement();
-            return structure;
+            return new EPXmlElement();
         }
     }
 }

@@ -295,8 +295,7 @@ namespace Tizen.TV.Service.Magicinfo.EpEventManagerInterface
     {
         public static man_ep_storage_event_e GetEventType(IntPtr event_data)
         {
-            man_ep_storage_event_e deviceType = Interop.EPStorageAPI.ep_storage_get_event_type(event_data);
-            return deviceType;
+            return Interop.EPStorageAPI.ep_storage_get_event_type(event_data);
         }
         /// <summary>
         /// Returns false with usbInfoData unchanged when the event carries no USB. The strings are

@@ -61,8 +61,7 @@ namespace Tizen.TV.Service.Magicinfo.MiCommonApi
         {
              Log.Info(MICommonDef.LogTag, "API is not supported");
 
-            MISchGlobal rScheduleGlobal = new MISchGlobal();
-            return rScheduleGlobal;
+            return new MISchGlobal();
         }
     }
 

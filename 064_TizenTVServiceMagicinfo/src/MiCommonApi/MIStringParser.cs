@@ -15,8 +15,7 @@ namespace Tizen.TV.Service.Magicinfo.MiCommonApi
         {
             Log.Info(MICommonDef.LogTag, "API Not Supported");
 
-            MIScheduleContainer pScheduleContainer = new MIScheduleContainer();
-            return pScheduleContainer;
+            return new MIScheduleContainer();
         }
 
         /// <summary>
@@ -36,8 +35,7 @@ namespace Tizen.TV.Service.Magicinfo.MiCommonApi
         {
             Log.Info(MICommonDef.LogTag, "API Not Supported");
 
-            MIFileContainer pFileContainer = new MIFileContainer();
-            return pFileContainer;
+            return new MIFileContainer();
         }
     }
 }
