@@ -94,8 +94,7 @@ namespace Tizen.TV.Service.SAFSdk
             Type type = assembly.GetType(uiPlugInInfo.className);
             // The "as" cast yields null, not an exception, when the created object is not a
             // UIPlugIn, so callers must check for null even when loading succeeded.
-            UIPlugIn uiPlugIn = Activator.CreateInstance(type) as UIPlugIn;
-            return uiPlugIn;
+            return Activator.CreateInstance(type) as UIPlugIn;
             }
             catch(Exception e)
             {
@@ -145,8 +144,7 @@ namespace Tizen.TV.Service.SAFSdk
             Assembly assembly = Assembly.LoadFrom(uiPlugInInfo.libPath);
             SAFLogger.Log("LoadFromDLL end");
             Type type = assembly.GetType(uiPlugInInfo.className);
-            UIPlugIn uiPlugIn = Activator.CreateInstance(type) as UIPlugIn;
-            return uiPlugIn;
+            return Activator.CreateInstance(type) as UIPlugIn;
             }
             catch(Exception e)
             {
@@ -198,8 +196,7 @@ namespace Tizen.TV.Service.SAFSdk
             Assembly assembly = Assembly.LoadFrom(uiPlugInInfo.libPath);
             SAFLogger.Log("LoadFromDLL end");
             Type type = assembly.GetType(uiPlugInInfo.className);
-            UIPlugIn uiPlugIn = Activator.CreateInstance(type) as UIPlugIn;
-            return uiPlugIn;
+            return Activator.CreateInstance(type) as UIPlugIn;
             }
             catch(Exception e)
             {
@@ -250,8 +247,7 @@ namespace Tizen.TV.Service.SAFSdk
             Assembly assembly = Assembly.LoadFrom(uiPlugInInfo.libPath);
             SAFLogger.Log("LoadFromDLL end");
             Type type = assembly.GetType(uiPlugInInfo.className);
-            UIPlugIn uiPlugIn = Activator.CreateInstance(type) as UIPlugIn;
-            return uiPlugIn;
+            return Activator.CreateInstance(type) as UIPlugIn;
             }
             catch(Exception e)
             {

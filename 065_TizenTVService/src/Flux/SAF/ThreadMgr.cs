@@ -38,8 +38,7 @@ namespace Tizen.TV.Service.Flux.SAF
 
         public static Task StartNewTask(Action action)
         {
-            Task task = Task.Factory.StartNew(action);
-            return task;
+            return Task.Factory.StartNew(action);
         }
 
         /// <summary>
@@ -58,8 +57,7 @@ namespace Tizen.TV.Service.Flux.SAF
 
         public static Task<TResult> StartNewTask<TResult>(Func<TResult> function)
         {
-            Task<TResult> task = Task.Factory.StartNew(function);
-            return task;
+            return Task.Factory.StartNew(function);
         }
     }
 }
