@@ -81,8 +81,7 @@ namespace Tizen.TV.Service.StandardSeal
             // Relaxed escaping keeps non-ASCII text and characters like quotes' neighbours such as
             // < and > unescaped in the JSON reply.
             var option = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
-            string rspString = JsonSerializer.Serialize(this.response, option);
-            return rspString;
+            return JsonSerializer.Serialize(this.response, option);
         }
 
     }
