@@ -302,8 +302,7 @@ namespace Tizen.TV.System.RscManCenter
                 throw new global::System.MethodAccessException(PlatformPrivilege);
             }
 
-            int ret = Interop.RscCenter.rc_set_audio_focus(zone_id);
-            return ret;
+            return Interop.RscCenter.rc_set_audio_focus(zone_id);
         }
 
         public static int SetAudioFocus(RscZone zone)
@@ -313,8 +312,7 @@ namespace Tizen.TV.System.RscManCenter
                 throw new global::System.MethodAccessException(PlatformPrivilege);
             }
 
-            int ret = Interop.RscCenter.rc_set_audio_focus(zone.GetZoneId());
-            return ret;
+            return Interop.RscCenter.rc_set_audio_focus(zone.GetZoneId());
         }
 
         public static int GetAudioFocus(out int zone_id)
@@ -324,8 +322,7 @@ namespace Tizen.TV.System.RscManCenter
                 throw new global::System.MethodAccessException(PlatformPrivilege);
             }
 
-            int ret = Interop.RscCenter.rc_get_audio_focus(out zone_id);
-            return ret;
+            return Interop.RscCenter.rc_get_audio_focus(out zone_id);
         }
 
         public static unsafe List<RscZone> GetZoneList()
@@ -392,8 +389,7 @@ namespace Tizen.TV.System.RscManCenter
 
             // Both log lines run before the native call, so the "done" message does not reflect
             // its result.
-            int ret = Interop.RscCenter.rc_set_app_zone_info(app_id, zone_id);
-            return ret;
+            return Interop.RscCenter.rc_set_app_zone_info(app_id, zone_id);
         }
 
         public static int SetAppZoneInfo(string app_id, RscZone zone)
@@ -405,8 +401,7 @@ namespace Tizen.TV.System.RscManCenter
             }
             Logger.Info("SetAppZoneInfo done ::" + app_id);
 
-            int ret = Interop.RscCenter.rc_set_app_zone_info(app_id, zone.GetZoneId());
-            return ret;
+            return Interop.RscCenter.rc_set_app_zone_info(app_id, zone.GetZoneId());
         }
 
         public static int SetRemovableAppZoneInfo(string app_id, int zone_id)
@@ -418,8 +413,7 @@ namespace Tizen.TV.System.RscManCenter
             }
             Logger.Info("SetRemovableAppZoneInfo done ::" + app_id);
 
-            int ret = Interop.RscCenter.rc_set_removable_app_zone_info(app_id, zone_id);
-            return ret;
+            return Interop.RscCenter.rc_set_removable_app_zone_info(app_id, zone_id);
         }
 
         public static int ClearRemovableAppZoneInfo()
@@ -430,8 +424,7 @@ namespace Tizen.TV.System.RscManCenter
                 throw new global::System.MethodAccessException(PlatformPrivilege);
             }
 
-            int ret = Interop.RscCenter.rc_clear_removable_app_zone_info();
-            return ret;
+            return Interop.RscCenter.rc_clear_removable_app_zone_info();
         }
 
         public static int RemoveAppZoneInfo(string app_id, RscZone zone)
@@ -441,8 +434,7 @@ namespace Tizen.TV.System.RscManCenter
                 throw new global::System.MethodAccessException(PlatformPrivilege);
             }
 
-            int ret = Interop.RscCenter.rc_remove_app_zone_info(app_id, zone.GetZoneId());
-            return ret;
+            return Interop.RscCenter.rc_remove_app_zone_info(app_id, zone.GetZoneId());
         }
 
         public static int SetPreAssignedAppZoneInfo(string app_id, RscZone zone)
@@ -451,8 +443,7 @@ namespace Tizen.TV.System.RscManCenter
             {
                 throw new global::System.MethodAccessException(PlatformPrivilege);
             }
-            int ret = Interop.RscCenter.rc_set_pre_assigned_app_zone_info(app_id, zone.GetZoneId());
-            return ret;
+            return Interop.RscCenter.rc_set_pre_assigned_app_zone_info(app_id, zone.GetZoneId());
         }
         public static int SetPreAssignedAppList(RscAppList appList)
         {
@@ -489,8 +480,7 @@ namespace Tizen.TV.System.RscManCenter
             {
                 throw new global::System.MethodAccessException(PlatformPrivilege);
             }
-            int nFlag = Interop.RscCenter.rc_restore_best_quality_zone();
-            return nFlag;
+            return Interop.RscCenter.rc_restore_best_quality_zone();
         }
 
         public static int NotifyLayoutState(RCLayoutState state)
@@ -499,8 +489,7 @@ namespace Tizen.TV.System.RscManCenter
             {
                 throw new global::System.MethodAccessException(PlatformPrivilege);
             }
-            int ret = Interop.RscCenter.rc_notify_layout_state(state);
-            return ret;
+            return Interop.RscCenter.rc_notify_layout_state(state);
         }
 
 
