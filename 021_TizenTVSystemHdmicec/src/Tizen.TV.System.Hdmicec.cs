@@ -42,7 +42,7 @@ namespace Tizen.TV.System.Hdmicec
         {
             // A privilege counts as granted only when CynaraCheck returns 2; every other result,
             // including errors, means deny.
-            if (2 == Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege))
+            if (Cynara.CynaraReturn.CYNARA_API_ACCESS_ALLOWED == Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege))
             {
                 Log.Info("cs_cec", "Cynara Check Success");
                 return true;
