@@ -34,7 +34,7 @@ namespace Tizen.TV.Service.ContentService.Privileage
 
                 // Only a result of 2 counts as granted. Any other result throws
                 // MethodAccessException carrying the privilege name.
-                if (Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == 2)
+                if (Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == Cynara.CynaraReturn.CYNARA_API_ACCESS_ALLOWED)
                 {
                     Log.Info(Constants.LOGTAG, "CynaraCheck success");
                 }
