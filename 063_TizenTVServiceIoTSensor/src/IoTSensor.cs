@@ -58,7 +58,7 @@ namespace Tizen.TV.Service.IoT.Sensor
                 uid = Cynara.GetUid();
 
                 //  Cynara Checking
-                if (Cynara.CynaraCheck(label, client, uid, priv) != 2)
+                if (Cynara.CynaraCheck(label, client, uid, priv) != Cynara.CynaraReturn.CYNARA_API_ACCESS_ALLOWED)
                 {
                     throw new MethodAccessException("You should add this privilege (" + priv + ") in your app");
                 }
