@@ -32,7 +32,7 @@ namespace Tizen.TV.Service.Magicinfo.EpSystemApi
 
             // A failed initialisation throws here, before the try block. That way CynaraFinish is
             // never called for a session that did not start.
-            if (Cynara.CynaraInitialize(false) != (int)0 ) 
+            if (Cynara.CynaraInitialize(false) != 0 ) 
             {
                 throw new Exception("Cynara Initialization Fail");
             }
