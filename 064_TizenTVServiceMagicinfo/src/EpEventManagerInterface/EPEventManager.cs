@@ -46,7 +46,7 @@ namespace Tizen.TV.Service.Magicinfo.EpEventManagerInterface
                 uid = Cynara.GetUid();
                 // Any result other than 2 is refused with MethodAccessException carrying the
                 // privilege string.
-                if (Cynara.CynaraCheck(smackLabel, clientSession, uid, Privilage) != 2)
+                if (Cynara.CynaraCheck(smackLabel, clientSession, uid, Privilage) != Cynara.CynaraReturn.CYNARA_API_ACCESS_ALLOWED)
                 {
                     Log.Info(EPEventManagerDef.LogTag, "Privilege error");
                     throw new MethodAccessException(Privilage);

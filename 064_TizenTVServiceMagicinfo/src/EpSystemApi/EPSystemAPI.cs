@@ -49,7 +49,7 @@ namespace Tizen.TV.Service.Magicinfo.EpSystemApi
 
                 // Only a result of exactly 2 lets the class load. Any other value, including an
                 // error code from the check itself, is treated as a refusal.
-                if (Cynara.CynaraCheck(client, server_address, uid, privilege) != 2)
+                if (Cynara.CynaraCheck(client, server_address, uid, privilege) != Cynara.CynaraReturn.CYNARA_API_ACCESS_ALLOWED)
                 {
                     // The exception message is the privilege string, so the log shows which
                     // privilege was missing.
