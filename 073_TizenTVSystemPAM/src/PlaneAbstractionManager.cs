@@ -76,7 +76,7 @@ namespace Tizen.TV.System.PAM
             uid = Tizen.TV.Security.Privilege.Cynara.GetUid();
             // Any result other than 2 counts as a denial, and the Cynara session is closed before
             // MethodAccessException leaves the constructor.
-            if (Tizen.TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) != 2)
+            if (Tizen.TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) != Tizen.TV.Security.Privilege.Cynara.CynaraReturn.CYNARA_API_ACCESS_ALLOWED)
             {
                 Tizen.TV.Security.Privilege.Cynara.CynaraFinish();
                 throw new MethodAccessException(privilege);
@@ -113,7 +113,7 @@ namespace Tizen.TV.System.PAM
 
             smackLabel = File.ReadAllText("/proc/self/attr/current");
             uid = Tizen.TV.Security.Privilege.Cynara.GetUid();
-            if (Tizen.TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) != 2)
+            if (Tizen.TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) != Tizen.TV.Security.Privilege.Cynara.CynaraReturn.CYNARA_API_ACCESS_ALLOWED)
             {
                 Tizen.TV.Security.Privilege.Cynara.CynaraFinish();
                 throw new MethodAccessException(privilege);
