@@ -37,7 +37,7 @@ namespace Tizen.TV.System.Source
 
                 // Only a result of 2 counts as granted; any other value, including an error code,
                 // refuses access.
-                if (Cynara.CynaraCheck(strCur, strApp, strUid, strPriv) != 2)
+                if (Cynara.CynaraCheck(strCur, strApp, strUid, strPriv) != Cynara.CynaraReturn.CYNARA_API_ACCESS_ALLOWED)
                 {
                     throw new MethodAccessException(strPriv);
                 }
