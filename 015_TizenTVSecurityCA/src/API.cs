@@ -202,7 +202,7 @@ namespace Tizen.TV.Security.CA
                     rl = Tizen.TV.Security.Privilege.Cynara.CynaraCheck(SmackLabel, session, uid, "http://tizen.org/privilege/internal/default/platform");
                     // This code treats only result 2 as "allowed". Any other result, including
                     // errors, denies access.
-                    if (rl == 2)
+                    if (rl == Tizen.TV.Security.Privilege.Cynara.CynaraReturn.CYNARA_API_ACCESS_ALLOWED)
                     {
                         Log.Info("Tizen.TV.Security.CA", "Cynara Privilege Check success : App has privilege");
                     }

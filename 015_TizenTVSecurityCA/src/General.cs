@@ -88,7 +88,7 @@ namespace Tizen.TV.Security.CA
                     /* check whether the application has specified CA privilege for the CA function that request */
                     rl = Tizen.TV.Security.Privilege.Cynara.CynaraCheck(SmackLabel, session, uid, "http://tizen.org/privilege/internal/default/platform");
                     // Only result 2 grants access. Every other value throws.
-                    if (rl == 2)
+                    if (rl == Tizen.TV.Security.Privilege.Cynara.CynaraReturn.CYNARA_API_ACCESS_ALLOWED)
                     {
                         Log.Info("Tizen.TV.Security.CA", "Cynara Privilege Check success : App has privilege");
                     }

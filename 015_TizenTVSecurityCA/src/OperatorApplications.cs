@@ -193,7 +193,7 @@ namespace Tizen.TV.Security.CA
                     /* check whether the application has specified CA privilege for the CA function that request */
                     rl = Cynara.CynaraCheck(SmackLabel, session, uid, "http://tizen.org/privilege/internal/default/platform");
                     // Only result 2 grants access.
-                    if (rl == 2)
+                    if (rl == Cynara.CynaraReturn.CYNARA_API_ACCESS_ALLOWED)
                     {
                         Log.Info("Tizen.TV.Security.CA", "Cynara Privilege Check success : App has privilege");
                     }
