@@ -38,7 +38,7 @@ namespace Tizen.TV.System.UsbSwitch
                 ret_cynara = Cynara.CynaraCheck(smackLabel, client, user, priv);
                 // Only a result of 2 counts as access granted; any other value, error codes
                 // included, is treated as denied.
-                if (ret_cynara != 2)
+                if (ret_cynara != Cynara.CynaraReturn.CYNARA_API_ACCESS_ALLOWED)
                 {
                     throw new MethodAccessException(priv);
                 }
