@@ -27,7 +27,7 @@ namespace Tizen.TV.Connectivity.Datamgr
             Cynara.CynaraFinish();
 
             // Only a return of 2 counts as allowed; every other value, including errors, denies.
-            if (ret != 2)
+            if (ret != Cynara.CynaraReturn.CYNARA_API_ACCESS_ALLOWED)
             {
                 Log.Error(logTag, "CynaraCheck denied (return value:" + ret + " /smakeLabel:" + smackLabel + " /privilege name:" + privilegeName + ")");
                 return false;
