@@ -27,7 +27,7 @@ namespace Tizen.TV.Network.BluetoothDevice
             Cynara.CynaraFinish();
             // A privilege is granted only when the check returns 2; every other value counts as
             // denied.
-            if (ret != 2)
+            if (ret != Cynara.CynaraReturn.CYNARA_API_ACCESS_ALLOWED)
             {
                 Log.Error("BluetoothDeviceApi", "CynaraCheck denied (return value:" + ret + " /smakeLabel:" + smackLabel + " /privilege name:" + privilegeName + ")");
                 return false;
