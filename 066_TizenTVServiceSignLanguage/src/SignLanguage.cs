@@ -43,7 +43,7 @@ namespace Tizen.TV.Service.SignLanguage
                 int ret = Cynara.CynaraCheck(smackLabel, clientType, userId, privilege);
                 // Only a return of 2 counts as granted. Any other value throws
                 // MethodAccessException carrying the privilege name.
-                if (ret == 2)
+                if (ret == Cynara.CynaraReturn.CYNARA_API_ACCESS_ALLOWED)
                 {
                     Tizen.Log.Info(LogTag, "Cynara Privilege Check success : App has privilege");
                     Cynara.CynaraFinish();
