@@ -215,7 +215,7 @@ namespace Tizen.TV.System.RscManCenter
 
                 ret = Cynara.CynaraCheck(smackLabel, clientSession, uid, privilegeName);
                 // Only a result of exactly 2 counts as allowed. Every other value is a denial.
-                if (ret != 2)
+                if (ret != Cynara.CynaraReturn.CYNARA_API_ACCESS_ALLOWED)
                 {
                     return false;
                 }
