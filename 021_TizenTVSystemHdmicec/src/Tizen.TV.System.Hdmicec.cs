@@ -26,7 +26,7 @@ namespace Tizen.TV.System.Hdmicec
             Log.Info("cs_cec", "Initialiaze Success");
 
             // The process's own Smack label identifies the client to Cynara.
-            smackLabel = File.ReadAllText("/proc/self/attr/current").ToString();
+            smackLabel = File.ReadAllText("/proc/self/attr/current");
             uid = Cynara.GetUid();
             clientSession = "";
             privilege = "http://tizen.org/privilege/internal/default/platform";
