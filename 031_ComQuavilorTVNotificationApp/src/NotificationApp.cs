@@ -29,8 +29,8 @@ namespace Com.Quavilor.TV.NotificationApp
         private static NotificationApp instance;
         public bool IsPopupOn { get => ViewManager.Instance.SettingPopup != null || ViewManager.Instance.DialogPopup != null; }// 현재 View Stack에 Notification Popup이 존재하는지에 대한 정보를 반환하는 프로퍼티
         public RootLayout RootView { get; private set; }
-        private int initialResoultionW;
-        private int initialResoultionH;
+        private int initialResolutionW;
+        private int initialResolutionH;
 
         private readonly System.EventHandler<RotateManager.RotationChangedEventArgs> rotationChangedCallback;
 
@@ -161,8 +161,8 @@ namespace Com.Quavilor.TV.NotificationApp
             // anything else, so these stay 0 there.
             if (IsPartialWindow)
             {
-                initialResoultionW = Window.Instance.WindowSize.Width;
-                initialResoultionH = Window.Instance.WindowSize.Height;
+                initialResolutionW = Window.Instance.WindowSize.Width;
+                initialResolutionH = Window.Instance.WindowSize.Height;
             }
 
             AppStatus.PreExit += OnPreExit;
@@ -240,14 +240,14 @@ namespace Com.Quavilor.TV.NotificationApp
             if (!IsPartialWindow) return;
 
             // Fullscreen uses the captured width. Otherwise the width is a narrow 88-unit strip.
-            int w = fullscreen ? initialResoultionW : DisplayMetrics.Instance.UnitToPixel(88);
-            int h = initialResoultionH;
+            int w = fullscreen ? initialResolutionW : DisplayMetrics.Instance.UnitToPixel(88);
+            int h = initialResolutionH;
 
             if (Window.Instance.WindowSize.Width == w && Window.Instance.WindowSize.Height == h) return;
 
-            // The window's right edge stays at initialResoultionW. Example: initial width 1920
+            // The window's right edge stays at initialResolutionW. Example: initial width 1920
             // with a 200px strip gives x = 1720.
-            Window.Instance.WindowPositionSize = new Rectangle(initialResoultionW - w, 0, w, h);
+            Window.Instance.WindowPositionSize = new Rectangle(initialResolutionW - w, 0, w, h);
             if (instance.RootView != null)
             {
                 RootView.UpdateLayout();
