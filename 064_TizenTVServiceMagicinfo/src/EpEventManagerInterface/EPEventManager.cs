@@ -26,7 +26,7 @@ namespace Tizen.TV.Service.Magicinfo.EpEventManagerInterface
         {
             string smackLabel;
             string clientSession = "";
-            string Privilage = "http://tizen.org/privilege/internal/default/platform";
+            string privilege = "http://tizen.org/privilege/internal/default/platform";
             string uid;
             // A non-zero result aborts construction. CynaraFinish is skipped on this path because
             // the try block starts only after initialization succeeds.
@@ -46,10 +46,10 @@ namespace Tizen.TV.Service.Magicinfo.EpEventManagerInterface
                 uid = Cynara.GetUid();
                 // Any result other than 2 is refused with MethodAccessException carrying the
                 // privilege string.
-                if (Cynara.CynaraCheck(smackLabel, clientSession, uid, Privilage) != Cynara.CynaraReturn.CYNARA_API_ACCESS_ALLOWED)
+                if (Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) != Cynara.CynaraReturn.CYNARA_API_ACCESS_ALLOWED)
                 {
                     Log.Info(EPEventManagerDef.LogTag, "Privilege error");
-                    throw new MethodAccessException(Privilage);
+                    throw new MethodAccessException(privilege);
                 }
             }
             finally
