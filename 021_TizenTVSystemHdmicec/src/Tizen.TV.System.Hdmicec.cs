@@ -26,7 +26,7 @@ namespace Tizen.TV.System.Hdmicec
             Log.Info("cs_cec", "Initialiaze Success");
 
             // The process's own Smack label identifies the client to Cynara.
-            smackLabel = File.ReadAllText("/proc/self/attr/current").ToString();
+            smackLabel = File.ReadAllText("/proc/self/attr/current");
             uid = Cynara.GetUid();
             clientSession = "";
             privilege = "http://tizen.org/privilege/internal/default/platform";
@@ -42,7 +42,7 @@ namespace Tizen.TV.System.Hdmicec
         {
             // A privilege counts as granted only when CynaraCheck returns 2; every other result,
             // including errors, means deny.
-            if (2 == Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege))
+            if (Cynara.CynaraReturn.CYNARA_API_ACCESS_ALLOWED == Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege))
             {
                 Log.Info("cs_cec", "Cynara Check Success");
                 return true;

@@ -26,7 +26,7 @@ namespace Tizen.TV.Service.Magicinfo.EpEventManagerInterface
         {
             string smackLabel;
             string clientSession = "";
-            string Privilage = "http://tizen.org/privilege/internal/default/platform";
+            string privilege = "http://tizen.org/privilege/internal/default/platform";
             string uid;
             // A non-zero result aborts construction. CynaraFinish is skipped on this path because
             // the try block starts only after initialization succeeds.
@@ -46,10 +46,10 @@ namespace Tizen.TV.Service.Magicinfo.EpEventManagerInterface
                 uid = Cynara.GetUid();
                 // Any result other than 2 is refused with MethodAccessException carrying the
                 // privilege string.
-                if ((int)Cynara.CynaraCheck(smackLabel, clientSession, uid, Privilage) != 2)
+                if (Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) != Cynara.CynaraReturn.CYNARA_API_ACCESS_ALLOWED)
                 {
                     Log.Info(EPEventManagerDef.LogTag, "Privilege error");
-                    throw new MethodAccessException(Privilage);
+                    throw new MethodAccessException(privilege);
                 }
             }
             finally
@@ -295,8 +295,7 @@ namespace Tizen.TV.Service.Magicinfo.EpEventManagerInterface
     {
         public static man_ep_storage_event_e GetEventType(IntPtr event_data)
         {
-            man_ep_storage_event_e deviceType = Interop.EPStorageAPI.ep_storage_get_event_type(event_data);
-            return deviceType;
+            return Interop.EPStorageAPI.ep_storage_get_event_type(event_data);
         }
         /// <summary>
         /// Returns false with usbInfoData unchanged when the event carries no USB. The strings are

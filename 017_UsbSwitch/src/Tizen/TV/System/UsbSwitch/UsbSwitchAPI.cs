@@ -38,7 +38,7 @@ namespace Tizen.TV.System.UsbSwitch
                 ret_cynara = Cynara.CynaraCheck(smackLabel, client, user, priv);
                 // Only a result of 2 counts as access granted; any other value, error codes
                 // included, is treated as denied.
-                if (ret_cynara != 2)
+                if (ret_cynara != Cynara.CynaraReturn.CYNARA_API_ACCESS_ALLOWED)
                 {
                     throw new MethodAccessException(priv);
                 }
@@ -80,8 +80,7 @@ namespace Tizen.TV.System.UsbSwitch
             }
             // nMode is passed on unchecked, so values other than 0 or 1 reach the native layer as
             // they are.
-            int ret = Interop.UsbSwitchAPIs.ep_set_usb_path(nMode);
-            return ret;
+            return Interop.UsbSwitchAPIs.ep_set_usb_path(nMode);
         }
         ///<summary>
         /// Get the Display Port function on the device
@@ -99,8 +98,7 @@ namespace Tizen.TV.System.UsbSwitch
         public static int GetUsbCPreferenceType(ref int nType)
         {
             // nType is set by the native call; its value should be read only after checking ret.
-            int ret = Interop.UsbSwitchAPIs.ep_get_usb_preference(ref nType);
-            return ret;
+            return Interop.UsbSwitchAPIs.ep_get_usb_preference(ref nType);
         }
         ///<summary>
         /// Set the Display Port function on the device
@@ -117,8 +115,7 @@ namespace Tizen.TV.System.UsbSwitch
         ///</summary>
         public static int SetUsbCPreferenceType(int nType)
         {
-            int ret = Interop.UsbSwitchAPIs.ep_set_usb_preference(nType);
-            return ret;
+            return Interop.UsbSwitchAPIs.ep_set_usb_preference(nType);
         }
     }
 }
