@@ -97,7 +97,7 @@ namespace Tizen.TV.System.UsbSwitch
         ///</summary>
         public static int GetUsbCPreferenceType(ref int nType)
         {
-            // nType is set by the native call; its value should be read only after checking ret.
+            // nType is set by the native call; its value should be read only after checking the result.
             return Interop.UsbSwitchAPIs.ep_get_usb_preference(ref nType);
         }
         ///<summary>
