@@ -1,5 +1,9 @@
+using System;
 using System.Collections.Generic;
 using Tizen.TV.App.ChannelList.Common;
+using Tizen.TV.App.ChannelList.Common.TVS2025NameSpace;
+using BroadcastTVStandard = Tizen.TV.App.ChannelList.Common.TVS2025NameSpace.BroadcastTVStandard;
+using Tizen.TV.System.Information;
 using Xunit;
 
 namespace ChannelList.Tests
@@ -29,6 +33,23 @@ namespace ChannelList.Tests
             Assert.Contains(1002UL, TVSUtil.GetServicesFromTVS(Category.CategoryFavorite(1), true));
             Assert.True(TVSUtil.UpdateFavorites(false, new List<ulong> { 1002 }, 1));
             Assert.False(TVSUtil.OnFirstFavoriteList(1002));
+        }
+
+        [Fact]
+        public void CanadaIsAnAtscCountry()
+        {
+            SystemSettings.SetValueInt(SystemSettingsKey.LocationCountry, (int)SystemSettingsCountry.Canada);
+            TVConfig.Instance.Initialization();
+            try
+            {
+                var spec = (SpecInfo)Activator.CreateInstance(typeof(SpecInfo), true);
+                Assert.Equal(BroadcastTVStandard.ATSC, spec.BroadcastTVStandard);
+            }
+            finally
+            {
+                SystemSettings.SetValueInt(SystemSettingsKey.LocationCountry, (int)SystemSettingsCountry.Unknown);
+                TVConfig.Instance.Initialization();
+            }
         }
     }
 }

@@ -98,6 +98,7 @@ namespace Tizen.TV.App.ChannelList.Common.TVS2025NameSpace
                 switch (country)
                 {
                     case SystemSettingsCountry.NorthAmerica: // US
+                    case SystemSettingsCountry.Canada: // CA
                     case SystemSettingsCountry.KoreaRepublicOf: // KR
                     case SystemSettingsCountry.TaiwanProvinceOfChina: // TW
                         currentSpec = BroadcastTVStandard.ATSC;
@@ -117,7 +118,6 @@ namespace Tizen.TV.App.ChannelList.Common.TVS2025NameSpace
                     case SystemSettingsCountry.Ecuador:
                         currentSpec = BroadcastTVStandard.ISDB;
                         break;
-                    case SystemSettingsCountry.Canada: // CA
                     case SystemSettingsCountry.NewZealand: // NZ
                     case SystemSettingsCountry.EmiratesUnionofTheUnitedArabEmirates: // AE
                     case SystemSettingsCountry.Australia: // AU
