@@ -78,10 +78,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         }
 
         /// <summary>
-        /// async void: the caller gets no task, and SetVisible returns before Visible is final.
-        /// Visible may be set later from a worker thread.
+        /// The flags are read on a worker thread, and SetVisible waits for it, so Visible is final
+        /// when SetVisible returns.
         /// </summary>
-        private async void SetVisibleAsync()
+        private void SetVisibleAsync()
         {
             // If the checker is not ready, the item stays hidden until a later call.
             if (Singleton<CompSettingEnableChecker>.GetInstance().IsReady() == false)
@@ -89,7 +89,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 Visible = false;
                 return;
             }
-            await Task.Run(() =>
+            Task.Run(() =>
             {
                 // The three flags are read in order and short-circuit. If one query fails, the
                 // remaining fields keep their earlier values and Visible is not changed.
@@ -101,7 +101,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     // The item is shown if any one broadcast standard allows the menu.
                     Visible = (visibleATSC || visibleDVB) || visibleISDB;
                 }
-            });
+            }).Wait();
         }
 
         public override void Run(int syncCount = 0)

@@ -255,6 +255,16 @@ namespace Settings.Tests
         }
 
         [Fact]
+        public void HiddenAudioLanguageTileTakesTheVisibilityTheSettingsServiceGives()
+        {
+            Host.OnLoop();
+            var tile = (CompSettingAcceleratorBase)Tile("s/setting.layer.audiolang");
+            tile.Visible = false;
+
+            Assert.True(tile.DefaultVisible());
+        }
+
+        [Fact]
         public void TwoSubtitleTracksOfOneLanguageAndModeAreBothListed()
         {
             SubtitleUpdater.ClearData();
