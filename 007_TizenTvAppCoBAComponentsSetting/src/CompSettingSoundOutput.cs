@@ -36,8 +36,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private Tizen.TV.Service.CoBA.BPI.Library.CSTimer timer = null;
 
         /// <summary>
-        /// Delays in milliseconds for each kind of select; the value in selectDelay also tells
-        /// which event will end the pending switch.
+        /// Delays in milliseconds for each kind of select; the value that the select sets in
+        /// SoundOutputUpdater.selectDelay also tells which event will end the pending switch.
         /// </summary>
         readonly double IGNORE_SELECT_NORMAL_DELAY = 300.0;
         readonly double IGNORE_SELECT_RECEIVER_DELAY = 800.0;
@@ -45,7 +45,6 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         readonly double IGNORE_SELECT_MULTIROOM_DELAY = 3000.0;
 
         private DateTime lastSelectTime = DateTime.UtcNow;
-        private double selectDelay = 0.0;
 
         private Boolean flagFocus = false;
         private BluetoothAudio bluetoothAudio = new BluetoothAudio();
@@ -208,7 +207,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 // Only a pending Bluetooth select (delay set to the Bluetooth value) is finished
                 // here, so a connect that the user did not start through this tile leaves the stop
                 // count alone.
-                if (selectDelay == IGNORE_SELECT_BT_DELAY)
+                if (SoundOutputUpdater.selectDelay == IGNORE_SELECT_BT_DELAY)
                 {
                     ChangeSpeakerDone();
                 }
@@ -337,7 +336,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // A normal or receiver switch ends with the speaker-changed event, so only those
             // select delays are cleared here; Bluetooth and multi-room switches finish through
             // their own events instead.
-            if (selectDelay == IGNORE_SELECT_NORMAL_DELAY || selectDelay == IGNORE_SELECT_RECEIVER_DELAY)
+            if (SoundOutputUpdater.selectDelay == IGNORE_SELECT_NORMAL_DELAY || SoundOutputUpdater.selectDelay == IGNORE_SELECT_RECEIVER_DELAY)
             {
 				ChangeSpeakerDone();
             }
@@ -469,8 +468,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
 		/// <summary>
 		/// Marks a speaker switch as complete: the shared stop count is set, the current element
-		/// picks it up, and selectDelay returns to zero so later events do not finish the same
-		/// switch twice.
+		/// picks it up, and the shared selectDelay returns to zero so later events do not finish
+		/// the same switch twice and the speaker tiles no longer drop a select.
 		/// </summary>
 		private void ChangeSpeakerDone()
         {
@@ -479,7 +478,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             (CurrentElement as SoundOutputElement)?.UpdateStopCount();
             // Zero matches none of the IGNORE_SELECT delays, so the checks in the speaker,
             // Bluetooth and network handlers stay false until a new select sets one.
-            selectDelay = 0.0;
+            SoundOutputUpdater.selectDelay = 0.0;
         }
 
 

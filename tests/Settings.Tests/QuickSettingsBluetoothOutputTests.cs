@@ -31,5 +31,23 @@ namespace Settings.Tests
             Assert.Equal(SoundTvOutputRoute.BluetoothAudio, route);
             Assert.Equal("Soundbar + Speaker", (string)Shown(output)["subtitle"]);
         }
+
+        [Fact]
+        public void SoundOutputSwitchEndsWhenTheSpeakerHasChanged()
+        {
+            Host.OnLoop();
+            SoundOutputUpdater.lastSelectTime = System.DateTime.UtcNow.AddSeconds(-10);
+            Audio.SoundManagerSetSpeakerSelection(SoundTvOutputRoute.InternalSpeaker);
+            ((CompSettingAcceleratorBase)Tile("s/setting.layer.soundoutput")).UpdateByOnShow();
+            new CompSettingSoundOutputLayerCache().GetItems(out string[] items);
+            Component external = Tile("s/setting.layer.soundoutputtile", items.Single(id => id.EndsWith("@2")).Split('@')[1]);
+            var stopCount = typeof(SoundOutputUpdater).Assembly.GetType("Tizen.Tv.App.CoBA.Components.Setting.SoundOutputElementCommon")
+                .GetMethod("GetStopCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            int before = (int)stopCount.Invoke(null, null);
+
+            external.OnSelected(external.CurrentElement);
+
+            Assert.Equal(before + 1, (int)stopCount.Invoke(null, null));
+        }
     }
 }
