@@ -291,7 +291,7 @@ namespace Tizen.TV.App.Menu
             else
             {
                 // tile already created, update tile
-                Singleton<SettingViewPluginTileManager>.GetInstance().Update(viewPluginTile, tile, rootLayout);
+                Singleton<SettingViewPluginTileManager>.GetInstance().Update(ref viewPluginTile, tile, rootLayout);
             }
 
             // The name takes the first 16 characters of the menu ID, or the whole ID if shorter,

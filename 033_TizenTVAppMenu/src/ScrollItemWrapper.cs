@@ -373,7 +373,8 @@ namespace Tizen.TV.App.Menu
                 SettingViewPluginTileBase? tileViewPlugin = ViewPlugin as SettingViewPluginTileBase;
                 if (tileViewPlugin != null)
                 {
-                    Singleton<SettingViewPluginTileManager>.GetInstance().Update(tileViewPlugin, tile, rootLayout);
+                    Singleton<SettingViewPluginTileManager>.GetInstance().Update(ref tileViewPlugin, tile, rootLayout);
+                    ViewPlugin = tileViewPlugin;
                     return;
                 }
             }

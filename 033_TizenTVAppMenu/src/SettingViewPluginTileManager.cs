@@ -105,7 +105,7 @@ namespace Tizen.TV.App.Menu
         /// Returns true whenever curr is non-null, even if the new view model or its UIJson is null
         /// and nothing changed.
         /// </summary>
-        public bool Update(SettingViewPluginTileBase curr, NSTileViewModel tileViewModel, FluxView parentView)
+        public bool Update(ref SettingViewPluginTileBase curr, NSTileViewModel tileViewModel, FluxView parentView)
         {
             
             FSLogger.InfoC("ViewPluginTile Update [%s1] ", tileViewModel?.MenuID);
@@ -126,8 +126,7 @@ namespace Tizen.TV.App.Menu
                     else
                     {
                         curr.Destroy();
-                        // The replacement is assigned only to the local parameter; the caller
-                        // still holds the destroyed tile.
+                        // The replacement goes back to the caller through curr.
                         curr = Create(tileViewModel, parentView);
                     }
                 }

@@ -300,6 +300,18 @@ namespace Menu.Tests
         }
 
         [Fact]
+        public void WrapperBoundToATileOfAnotherStyleHoldsTheNewTile()
+        {
+            var wrapper = new ComponentWrapper();
+            wrapper.BindData(new NSTileViewModel { MenuID = "picture", UIJson = new TileUIJsonBase { Style = TileStyle.Title, Title = "Picture" } });
+            var backlight = new NSTileViewModel { MenuID = "backlight", UIJson = new TileUIJsonBase { Style = TileStyle.TitleValue, Title = "Backlight", Value = "10" } };
+
+            wrapper.BindData(backlight);
+
+            Assert.Same(backlight, wrapper.viewPluginTile.TileViewModel);
+        }
+
+        [Fact]
         public void SecondQrCodeImageCarriesTheNewUrl()
         {
             // Each QR request makes a new PIN, so the image written on the second request must carry the second URL.
