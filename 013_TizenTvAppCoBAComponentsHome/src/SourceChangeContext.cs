@@ -27,13 +27,6 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 case SourceType.HDMI5_DVI_PC:
                 case SourceType.HDMI1_DVI:
                 case SourceType.HDMI2_DVI:
-                case SourceType.HDMI1:
-                case SourceType.HDMI2:
-                case SourceType.HDMI3:
-                case SourceType.HDMI4:
-                case SourceType.HDMI5:
-                    strategy = new SourceChangeViaTVViewer();
-                    break;
                 case SourceType.TV:
                 case SourceType.TUNER_STB_1:
                 case SourceType.TUNER_STB_2:
@@ -42,6 +35,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 case SourceType.ANALOG:
                 case SourceType.DTV:
                 case SourceType.ATV:
+                    strategy = new SourceChangeViaTVViewer();
+                    break;
+                case SourceType.HDMI1:
+                case SourceType.HDMI2:
+                case SourceType.HDMI3:
+                case SourceType.HDMI4:
+                case SourceType.HDMI5:
                     // Only when every nested check passes does the wizard replace the viewer. The
                     // break inside leaves the switch before the viewer assignment below, and any
                     // failed check falls through to the viewer.
