@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Text.Json.Nodes;
 using Tizen.TV.Service.Flux;
@@ -332,8 +333,8 @@ namespace Tizen.TV.Service.MyContents
         }
 
         /// <summary>
-        /// Loads the device list in the background. From here on, newly found devices also fire the
-        /// connect event.
+        /// Loads the device list later, on the UI thread. From here on, newly found devices also fire
+        /// the connect event.
         /// </summary>
         public void GetAllDevice()
         {
@@ -557,12 +558,14 @@ namespace Tizen.TV.Service.MyContents
 
         /// <summary>
         /// Set before the task starts, so every device added from now on fires connect. Devices
-        /// added before the first call are put in the list silently.
+        /// added before the first call are put in the list silently. The task runs on the UI
+        /// thread, as the device events and the refresh timer do, so the list and the count are
+        /// changed on one thread only and connect fires there.
         /// </summary>
         private void getAllUsbList()
         {
             notifyAddFlag = true;
-            Task.Run(() =>
+            Task.Factory.StartNew(() =>
             {
                 // At startup, PTP devices are listed only when the app was launched on a PTP
                 // device. Later refreshes from the timer always include them.
@@ -571,7 +574,7 @@ namespace Tizen.TV.Service.MyContents
                 }
 
                 getUsbListFromCSF();
-            });
+            }, CancellationToken.None, TaskCreationOptions.None, UITaskSchedulerService.Instance.GetUITaskScheduler());
         }
 
         public void getPtpListFromCSF()
