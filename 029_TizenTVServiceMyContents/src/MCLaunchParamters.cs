@@ -113,12 +113,9 @@ namespace Tizen.TV.Service.MyContents
             string launchCallerId = "";
             String deviceTypeString = "";
 
-            // A value left over from an earlier launch is kept as the starting point; only an
-            // unset type falls back to the default mode.
-            if (ParamLaunchType == MCCommonDefine.LaunchType.LAUNCH_TYPE_NONE)
-            {
-                ParamLaunchType = MCCommonDefine.LaunchType.LAUNCH_TYPE_MYCONTENT;
-            }
+            // Every launch starts from the default mode, so a mode from an earlier launch is not
+            // kept for a caller that none of the checks below recognizes.
+            ParamLaunchType = MCCommonDefine.LaunchType.LAUNCH_TYPE_MYCONTENT;
             MCLogger.E($"this ParamLaunchType = [{ParamLaunchType}]");
             if (extraDataCollection == null)
             {
