@@ -5,8 +5,11 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using Com.Quavilor.TV.NotificationApp;
+using Com.Quavilor.TV.NotificationApp.Models;
+using Com.Quavilor.TV.NotificationApp.UI;
 using Mono.Data.Sqlite;
 using Tizen.Applications.NotificationEventListener;
+using Tizen.Applications.Notifications;
 using Tizen.TV.System.Information;
 using Xunit;
 
@@ -173,6 +176,31 @@ namespace NotificationApp.Tests
             Assert.Contains("TextTileSingleLine \"com.example.news\" [focused]", screen);
             Assert.DoesNotContain("com.example.game", screen);
             Assert.False(ServiceManager.GetService("com.example.news").service_onoff_option);
+        }
+
+        /// <summary>A banner's buttons updated to a notification with as many buttons but other labels show the new labels.</summary>
+        [Fact]
+        public void ButtonsOfAnUpdatedNotificationTakeItsNewLabels()
+        {
+            Tizen.TV.FLUX.Component.ComponentEntry.Initialize();
+            var infos = new System.Collections.Generic.Dictionary<string, NotificationInfo>();
+            foreach (string label in new[] { "Cancel", "Open" })
+            {
+                var notification = new Notification { Title = "Download", Tag = "button-update-" + label };
+                var style = new Notification.ActiveStyle();
+                style.AddButtonAction(new Notification.ButtonAction { Index = Tizen.Applications.ButtonIndex.First, Text = label, Action = new Tizen.Applications.AppControl() });
+                notification.AddStyle(style);
+                NotificationManager.Post(notification);
+                infos[label] = new NotificationInfo(NotificationListenerManager.GetList().Last());
+                NotificationManager.Delete(notification);
+            }
+
+            var buttons = new ButtonContent(new Tizen.TV.FLUX.Component.Layout(Tizen.TV.FLUX.Component.LayoutTypes.FlexV));
+            buttons.Create(infos["Cancel"]);
+            buttons.Update(infos["Open"], out bool rebuilt);
+
+            Assert.True(rebuilt);
+            Assert.Equal("Open", buttons.Buttons[0].Text);
         }
 
         /// <summary>The one run in this process: first boot resets the notifications once (the device starts

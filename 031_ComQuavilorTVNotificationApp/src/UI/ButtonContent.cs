@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using static Com.Quavilor.TV.NotificationApp.Utils.CommonUtils;
 using Com.Quavilor.TV.NotificationApp.Models;
 using Tizen.NUI;
@@ -643,9 +644,9 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                 return;
             }
 
-            // When the count is unchanged nothing is rebuilt and button texts are not refreshed;
-            // only a count change triggers a rebuild.
-            if (notification.ButtonNum == buttonNum)
+            // When the count and the button texts are unchanged nothing is rebuilt; a change in
+            // either triggers a rebuild.
+            if (notification.ButtonNum == buttonNum && Enumerable.Range(0, buttonNum).All(i => Buttons[i].Text == notification.GetButtonText(i)))
             {
                 return;
             }
