@@ -11,8 +11,7 @@ namespace Tizen.TV.FLUX.Component.Extension
     {
         public CImageTileSlideH01() 
         {
-            // The base constructor has already run the shared Initialize, so the tree is built a
-            // second time here.
+            // The base constructor builds nothing, so the shared Initialize builds the tree once, here.
             Initialize();
         }
 

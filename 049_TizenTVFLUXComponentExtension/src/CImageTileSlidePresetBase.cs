@@ -19,7 +19,6 @@ namespace Tizen.TV.FLUX.Component.Extension
 
         public CImageTileSlidePresetBase()
         {
-            Initialize();
         }
 
         internal override void Destroy()

@@ -11,7 +11,7 @@ namespace Tizen.TV.FLUX.Component.Extension
     {
         public CImageTileSlideV01() 
         {
-            // The base constructor has already built the tree, so this call builds it again.
+            // The base constructor builds nothing, so this call builds the tree once.
             Initialize();
         }
 
