@@ -156,11 +156,13 @@ namespace Tizen.TV.NUI
         internal void ClearKeyFocus()
         {
             Tizen.NUI.BaseComponents.View currFocusView = FocusManager.Instance.GetCurrentFocusView();
-            // Saved even when null, so a null focus clears any earlier saved view.
-            savedFocusView = currFocusView;
 
             if (currFocusView != null)
             {
+                // Saved only when a view is focused, so a pointer event with no focus keeps the
+                // earlier saved view.
+                savedFocusView = currFocusView;
+
                 // The flag is true only for the duration of ClearFocus, so handlers raised by that
                 // call can tell the focus loss came from pointer use.
                 Instance.FocusLostByFirstTouch = true;

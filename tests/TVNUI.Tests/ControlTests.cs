@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Tizen.Applications;
 using Tizen.NUI;
@@ -171,6 +172,23 @@ namespace TVNUI.Tests
 
             TextLabel label = Enumerable.Range(0, (int)info.ChildCount).Select(i => info.GetChildAt((uint)i)).OfType<TextLabel>().First();
             Assert.Equal(when.ToString("M") + ", " + when.ToString("h:mm tt"), label.Text);
+        }
+
+        [Fact]
+        public void RemoteRestoresFocusSavedBeforePointerUseWithNoFocus()
+        {
+            var view = new View { Focusable = true };
+            Window.Instance.Add(view);
+            FocusManager.Instance.ClearFocus();
+            MethodInfo deviceChanged = typeof(InputDeviceManager).GetMethod("OnLastInputDeviceCallback", BindingFlags.NonPublic | BindingFlags.Instance);
+            Type devClass = deviceChanged.GetParameters()[0].ParameterType;
+
+            InputDeviceManager.Instance.SaveCurrentFocusView(view);
+            deviceChanged.Invoke(InputDeviceManager.Instance, new[] { Enum.ToObject(devClass, 1) }); // mouse
+            deviceChanged.Invoke(InputDeviceManager.Instance, new[] { Enum.ToObject(devClass, 0) }); // remote
+
+            Assert.Same(view, FocusManager.Instance.GetCurrentFocusView());
+            view.Unparent();
         }
     }
 }
