@@ -1301,6 +1301,11 @@ namespace Tizen.TV.Service.CoBA.Common
                     // evicting all of them would not be enough, so the request fails at once
                     // through the normal result path.
                     if (!IsMemoryAvailable(needSize)) {
+                        // The result path gives back a slot, so the failed request takes one first.
+                        lock (listBufferLock)
+                        {
+                            activityCount++;
+                        }
                         // ret is supposed to be Fail cause exception
                         new ResultCallback(this, listener).OnFSResult(FSDLResult.Fail, url);
                         return false;
@@ -1340,7 +1345,7 @@ namespace Tizen.TV.Service.CoBA.Common
             lock (listBufferLock)
             {
                 // The slot is counted only after all the early-return checks; a request that fails
-                // the free-space check must not hold a slot.
+                // the free-space check takes its slot there, and its result gives it back at once.
                 activityCount++;
             }
             FSLogger.DebugC("RequestDownloadImage src : %s1 / %s2", url.srcUrl, path);
