@@ -66,8 +66,8 @@ namespace Tizen.TV.Service.Wizard.Core.Utils
         /// <returns></returns>
         public static bool WaitFlag(string path, uint timeout)
         {
-            // Returns false straight away when the flag already exists, so true means only that
-            // the flag appeared during the wait.
+            // Returns true straight away when the flag already exists, and false only when it did
+            // not appear during the wait.
             bool isFileExist = IsFileExist(path);
             FSLogger.Error(path + " flag creation value");
             if (isFileExist == false)
@@ -86,7 +86,7 @@ namespace Tizen.TV.Service.Wizard.Core.Utils
                 }
                 FSLogger.Error("failed to wait flag.");
             }
-            return false;
+            return isFileExist;
         }
 
         /// <summary>
