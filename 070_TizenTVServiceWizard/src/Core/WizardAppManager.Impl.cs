@@ -45,15 +45,14 @@ namespace Tizen.TV.Service.Wizard.Core
             // WaitDifferStyleFinishMotion still see the previous field value.
             int prevPageindex = ValidPageList.IndexOf(prevPageName);
             int targetIndex = ValidPageList.IndexOf(targetPageName);
-            // currentPageindex is set before the range check, so an unknown target leaves it at -1
-            // while EnableToMove stays false.
-            currentPageindex = targetIndex;
             FSLogger.Info($"prev index: {prevPageindex} targetIndex: {targetIndex}");
             if (targetIndex < 0 || targetIndex >= ValidPageList.Count)
             {
                 FSLogger.Error("invalid page...ignore");
+                Singleton<WizardContext>.GetInstance().EnableToMove = true;
                 return;
             }
+            currentPageindex = targetIndex;
 
             if (direction == PageMovingDirections.Next)
             {
@@ -316,6 +315,7 @@ namespace Tizen.TV.Service.Wizard.Core
             if (targetIdx < 0 || targetIdx >= ValidPageList.Count)
             {
                 FSLogger.Error("invalid page...ignore");
+                Singleton<WizardContext>.GetInstance().EnableToMove = true;
                 return;
             }
             // A jump applies no skip rules; the target is shown even if it would skip itself.
