@@ -41,9 +41,9 @@ namespace Tizen.TV.Service.Wizard.Core
             }
             Singleton<WizardContext>.GetInstance().EnableToMove = false;
 
-            // This local shadows the field, so OnFadeOutAniFinished and
-            // WaitDifferStyleFinishMotion still see the previous field value.
-            int prevPageindex = ValidPageList.IndexOf(prevPageName);
+            // Sets the field, so OnFadeOutAniFinished and WaitDifferStyleFinishMotion hide the
+            // page this move leaves.
+            prevPageindex = ValidPageList.IndexOf(prevPageName);
             int targetIndex = ValidPageList.IndexOf(targetPageName);
             FSLogger.Info($"prev index: {prevPageindex} targetIndex: {targetIndex}");
             if (targetIndex < 0 || targetIndex >= ValidPageList.Count)
