@@ -233,9 +233,9 @@ namespace Tizen.TV.Service.Wizard.Core
             }
 
             int idx = ValidPageList.IndexOf(Singleton<WizardContext>.GetInstance().CurrentPageName);
-            // Unlike GotoNextPage there is no idx check, so an unknown current name sets the index
-            // to -1 and the loop does not run.
-            if (Singleton<WizardContext>.GetInstance().CurrentPageName != ValidPageList[currentPageindex])
+            // As in GotoNextPage, an unknown current name keeps the tracked index and steps back
+            // from it.
+            if (Singleton<WizardContext>.GetInstance().CurrentPageName != ValidPageList[currentPageindex] && idx != -1)
             {
                 FSLogger.Info("current page name: " + Singleton<WizardContext>.GetInstance().CurrentPageName);
                 currentPageindex = idx;
