@@ -274,8 +274,8 @@ namespace Tizen.TV.Service.Wizard.Core
                 currentPageindex--;
             }
 
-            // In OOBE, going back past the first page does not exit. The layout is refreshed with
-            // the index at -1.
+            // In OOBE, going back past the first page does not exit: the page being left stays
+            // current and moves are enabled again.
             if (currentPageindex < 0 && Singleton<WizardContext>.GetInstance().WizardType != SetupTypes.OOBE)
             {
                 FSLogger.Error("frist page....ExitApp");
@@ -283,6 +283,11 @@ namespace Tizen.TV.Service.Wizard.Core
             }
             else
             {
+                if (currentPageindex < 0)
+                {
+                    currentPageindex = prevPageindex;
+                    Singleton<WizardContext>.GetInstance().EnableToMove = true;
+                }
                 Singleton<WizardViewManager>.GetInstance().UpdateLayout();
             }
         }
