@@ -112,8 +112,8 @@ namespace Tizen.TV.Service.Wizard.Core
                     currentPageindex--;
                 }
             }
-            // Backward skipping to below 0 neither exits nor updates the layout, so the wizard
-            // stays blocked with currentPageindex at -1.
+            // Backward skipping to below 0 does not exit: the page being left stays current and
+            // moves are enabled again.
             if (currentPageindex >= ValidPageList.Count)
             {
                 FSLogger.Error("Last page....ExitApp");
@@ -121,6 +121,11 @@ namespace Tizen.TV.Service.Wizard.Core
             }
             else
             {
+                if (currentPageindex < 0)
+                {
+                    currentPageindex = prevPageindex;
+                    Singleton<WizardContext>.GetInstance().EnableToMove = true;
+                }
                 Singleton<WizardViewManager>.GetInstance().UpdateLayout();
             }
         }
