@@ -42,8 +42,8 @@ namespace Tizen.TV.Service.Wizard.Core
             Singleton<WizardContext>.GetInstance().EnableToMove = false;
 
             // Sets the field, so OnFadeOutAniFinished and WaitDifferStyleFinishMotion hide the
-            // page this move leaves.
-            prevPageindex = ValidPageList.IndexOf(prevPageName);
+            // page this move leaves; an unknown name keeps the tracked index.
+            prevPageindex = ValidPageList.Contains(prevPageName) ? ValidPageList.IndexOf(prevPageName) : currentPageindex;
             int targetIndex = ValidPageList.IndexOf(targetPageName);
             FSLogger.Info($"prev index: {prevPageindex} targetIndex: {targetIndex}");
             if (targetIndex < 0 || targetIndex >= ValidPageList.Count)
@@ -143,9 +143,9 @@ namespace Tizen.TV.Service.Wizard.Core
                 return;
             }
             Singleton<WizardContext>.GetInstance().EnableToMove = false;
-            // When native drove the move, the "before" page is the one native reported, not the
-            // index this class last tracked.
-            if (WizardMessageConnectionStub.GetInstance().pageMoveFromNative)
+            // When native drove the move, the "before" page is the one native reported, when it is
+            // in the list, not the index this class last tracked.
+            if (WizardMessageConnectionStub.GetInstance().pageMoveFromNative && ValidPageList.Contains(Singleton<WizardContext>.GetInstance().BeforePageName))
             {
                 prevPageindex = ValidPageList.IndexOf(Singleton<WizardContext>.GetInstance().BeforePageName);
                 FSLogger.Info($"Before page name: {Singleton<WizardContext>.GetInstance().BeforePageName}, index {prevPageindex}, currentPageIndex {currentPageindex}");
@@ -227,7 +227,7 @@ namespace Tizen.TV.Service.Wizard.Core
             }
             Singleton<WizardContext>.GetInstance().EnableToMove = false;
 
-            if (WizardMessageConnectionStub.GetInstance().pageMoveFromNative)
+            if (WizardMessageConnectionStub.GetInstance().pageMoveFromNative && ValidPageList.Contains(Singleton<WizardContext>.GetInstance().BeforePageName))
             {
                 prevPageindex = ValidPageList.IndexOf(Singleton<WizardContext>.GetInstance().BeforePageName);
                 FSLogger.Info($"Before page name: {Singleton<WizardContext>.GetInstance().BeforePageName}, index {prevPageindex}, currentPageIndex {currentPageindex}");
@@ -310,7 +310,7 @@ namespace Tizen.TV.Service.Wizard.Core
             }
 
             Singleton<WizardContext>.GetInstance().EnableToMove = false;
-            if (WizardMessageConnectionStub.GetInstance().pageMoveFromNative)
+            if (WizardMessageConnectionStub.GetInstance().pageMoveFromNative && ValidPageList.Contains(Singleton<WizardContext>.GetInstance().BeforePageName))
             {
                 prevPageindex = ValidPageList.IndexOf(Singleton<WizardContext>.GetInstance().BeforePageName);
                 FSLogger.Info($"Before page name: {Singleton<WizardContext>.GetInstance().BeforePageName}, index {prevPageindex}, currentPageIndex {currentPageindex}");
@@ -352,7 +352,7 @@ namespace Tizen.TV.Service.Wizard.Core
             Singleton<WizardMobileConnectManager>.GetInstance().SetUnConnectedByTV();
 
             Singleton<WizardContext>.GetInstance().EnableToMove = false;
-            if (WizardMessageConnectionStub.GetInstance().pageMoveFromNative)
+            if (WizardMessageConnectionStub.GetInstance().pageMoveFromNative && ValidPageList.Contains(Singleton<WizardContext>.GetInstance().BeforePageName))
             {
                 prevPageindex = ValidPageList.IndexOf(Singleton<WizardContext>.GetInstance().BeforePageName);
                 FSLogger.Info($"Before page name: {Singleton<WizardContext>.GetInstance().BeforePageName}, index {prevPageindex}, currentPageIndex {currentPageindex}");
