@@ -304,13 +304,16 @@ namespace Tizen.TV.Service.MyContents{
             contentViewCollection.DeleteItem(delCB);
         }
         /// <summary>
-        /// Native delete callback. It returns true at once, and the status is read later inside a
-        /// continuation on the UI scheduler, so UpdateProgressBarInfo listeners run on the UI
-        /// thread.
+        /// Native delete callback. It copies the status and returns true at once; the copy is read
+        /// later inside a continuation on the UI scheduler, so UpdateProgressBarInfo listeners run
+        /// on the UI thread.
         /// </summary>
         private bool onDeleteEvent(IntPtr pUserData, ShareHandle share, EventType eventtype, IntPtr pShareStatus)
         {
             MCLogger.E("");
+            // pShareStatus is valid only while the callback runs, so it is copied here and the
+            // continuation reads the copy.
+            ShareStatusInfo info = (ShareStatusInfo)Marshal.PtrToStructure(pShareStatus, typeof(ShareStatusInfo));
             // The empty task exists only so the ContinueWith below can be put on the UI task
             // scheduler.
             Task.Factory.StartNew(() =>
@@ -319,9 +322,6 @@ namespace Tizen.TV.Service.MyContents{
             }).ContinueWith((task) =>
             {
                 MCLogger.E("onUpdateCsfSendData update delete progress!");
-                // pShareStatus is read as a ShareStatusInfo only when the continuation runs, not
-                // while the callback is still running.
-                ShareStatusInfo info = (ShareStatusInfo)Marshal.PtrToStructure(pShareStatus, typeof(ShareStatusInfo));
                 JsonObject data = new JsonObject();
                 data["param_event"] = (int)eventtype;
                 // Counts and byte sizes are copied as they are. For example, 3 of 10 files done
