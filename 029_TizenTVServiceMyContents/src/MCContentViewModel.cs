@@ -347,6 +347,9 @@ namespace Tizen.TV.Service.MyContents{
         private bool onSendEvent(IntPtr pUserData, ShareHandle share, EventType eventtype, IntPtr pShareStatus)
         {
             MCLogger.E("");
+            // The status structure is copied while the callback runs; the UI thread reads the copy
+            // after the callback has already returned true.
+            ShareStatusInfo info = (ShareStatusInfo)Marshal.PtrToStructure(pShareStatus, typeof(ShareStatusInfo));
             // An empty task followed by a continuation on the UI scheduler moves the event off the
             // native callback thread.
             Task.Factory.StartNew(() =>
@@ -355,9 +358,6 @@ namespace Tizen.TV.Service.MyContents{
             }).ContinueWith((task) =>
             {
                 MCLogger.E("onUpdateCsfSendData update send progress!");
-                // The status structure is read on the UI thread, after the callback has already
-                // returned true.
-                ShareStatusInfo info = (ShareStatusInfo)Marshal.PtrToStructure(pShareStatus, typeof(ShareStatusInfo));
                 JsonObject data = new JsonObject();
                 data["param_event"] = (int)eventtype;
                 data["param_share_total_file_count"] = info.ulTotalFileCount;
