@@ -346,6 +346,8 @@ namespace Tizen.TV.Service.MyContents
             MCLogger.E("DestroyView!");
             EventMediator.Remove("HidePartialLoading", hidePartialLoading);
             EventMediator.Remove("ShowPartialLoading", showPartialLoading);
+            MCDeviceProvider.GetInstance().UnregisterListener(
+                onUpdateDeviceMemory, null, onUpdateDeviceMemory);
 
             // Loading, slot and bar are disposed here; headerView stays in parent.
             MCUtility.GetInstance().ComponentDispose(contentLoading);
