@@ -37,15 +37,15 @@ namespace Tizen.TV.FLUX.Component
         /// <example>1.0</example>
         public static string ResponsiveRuleMinimumVersion
         {
-            // The getter formats the float with the current culture, so the text may not
-            // round-trip to the value that was set.
-            get => PolicyManager.Instance.Version.ToString();
+            // The text is formatted with the invariant culture (a point as the decimal separator),
+            // as the setter parses it, so it round-trips to the value that was set.
+            get => PolicyManager.Instance.Version.ToString(CultureInfo.InvariantCulture);
             set
             {
-                // The text is parsed with the current culture, so in a locale that uses a comma as
-                // the decimal separator, "1.0" may fail to parse or parse differently. Text that
-                // cannot be parsed leaves the version unchanged, with no error.
-                if (Single.TryParse(value, NumberStyles.Float, CultureInfo.CurrentCulture, out float ver))
+                // The text is parsed with the invariant culture, so "1.0" parses also in a locale
+                // that uses a comma as the decimal separator. Text that cannot be parsed leaves
+                // the version unchanged, with no error.
+                if (Single.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float ver))
                 {
                     PolicyManager.Instance.Version = ver;
                 }

@@ -133,5 +133,23 @@ namespace Flux.Tests
             Assert.Equal(2, slider.CurrentDotIndex);
             slider.Dispose();
         }
+
+        [Fact]
+        public void RuleVersionTextIsReadWithAPointInACommaLocale()
+        {
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                ComponentEntry.ResponsiveRuleMinimumVersion = "1.5";
+
+                Assert.Equal("1.5", ComponentEntry.ResponsiveRuleMinimumVersion);
+            }
+            finally
+            {
+                ComponentEntry.ResponsiveRuleMinimumVersion = "1.0";
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+        }
     }
 }
