@@ -72,5 +72,31 @@ namespace FluxExtension.Tests
             FocusManager.Instance.ClearFocus();
             banner.Unparent();
         }
+
+        [Fact]
+        public void BannerResetWithTheSameUpdatedListKeepsItsItems()
+        {
+            ImmersiveBanner banner = null;
+            var datas = new List<ImmersiveBannerItemData> { new ImmersiveBannerItemData { MainResourceURL = "a.png" } };
+            FluxExtensionTests.OnLoop(() =>
+            {
+                banner = new ImmersiveBanner { UnitSizeWidth = 480, UnitSizeHeight = 270 };
+                Window.Instance.GetDefaultLayer().Add(banner);
+                banner.InitialItems(datas);
+                banner.UpdateLayout();
+            });
+
+            datas.Add(new ImmersiveBannerItemData { MainResourceURL = "b.png" });
+            FluxExtensionTests.OnLoop(() =>
+            {
+                banner.ResetItemData(datas);
+                banner.UpdateLayout();
+            });
+
+            Assert.Equal(2, datas.Count);
+            Assert.Equal(2, banner.GetLoadedItemViews().Count);
+            FocusManager.Instance.ClearFocus();
+            banner.Unparent();
+        }
     }
 }

@@ -185,8 +185,11 @@ namespace Tizen.TV.FLUX.Component.Extension.src.Pattern.ImmersiveBanner
         internal void ResetData(List<ImmersiveBannerItemData> datas)
         {
             // Clears the old list in place before swapping, so a caller still holding that list
-            // sees it empty. Passing the same list again would leave it empty.
-            this.ClearData(false);
+            // sees it empty. The same list passed again is kept as it is.
+            if (datas != mDatas)
+            {
+                this.ClearData(false);
+            }
 
             mDatas = datas;
 
