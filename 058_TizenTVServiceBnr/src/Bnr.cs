@@ -179,9 +179,9 @@ namespace Tizen.TV.Service.Bnr
             // the native library invokes it after this method returns.
             RefBnrInitCallback = new Interop.BnrApi.bnr_init_callback(BnrInitCallback);
 
-            IntPtr retptr = Interop.BnrApi.bnr_init_async(cid, appname, userdata, RefBnrInitCallback);
-
             RefInitCallback = callback;
+
+            IntPtr retptr = Interop.BnrApi.bnr_init_async(cid, appname, userdata, RefBnrInitCallback);
 
             Bnr.ErrorCode ret = (Bnr.ErrorCode)retptr.ToInt32();
 
@@ -275,13 +275,13 @@ namespace Tizen.TV.Service.Bnr
             // subscription's delegate is kept alive by this class.
             RefBnrCallback = new Interop.BnrApi.BNRCB_fn(BnrCallback);
 
+            RefResponseCallback = callback;
+
             // The native library writes the subscription id into handler; the caller must keep it
             // to pass to UnsubscribeResponse.
             IntPtr retptr = Interop.BnrApi.bnr_callback_register(cid, RefBnrCallback, userdata, ref handler);
 
             Log.Info(Tag, "SubscribeResponse is invoked! -> " + handler.ToString());
-
-            RefResponseCallback = callback;
 
             Bnr.ErrorCode ret = (Bnr.ErrorCode)retptr.ToInt32();
 
@@ -318,11 +318,11 @@ namespace Tizen.TV.Service.Bnr
 
             RefBnrTriggerCallback = new Interop.BnrApi.BNRTRGCB_fn(BnrTriggerCallback);
 
+            RefTriggerCallback = callback;
+
             IntPtr retptr = Interop.BnrApi.bnr_trigger_callback_register(cid, RefBnrTriggerCallback, userdata, ref handler);
 
             Log.Info(Tag, "SubscribeTrigger is invoked! -> " + handler.ToString());
-
-            RefTriggerCallback = callback;
 
             Bnr.ErrorCode ret = (Bnr.ErrorCode)retptr.ToInt32();
 
