@@ -135,8 +135,14 @@ namespace Tizen.TV.Graphics.SGL
         /// </summary>
         public void Dispose()
         {
-            // Only logs. The native filter is not finalized and no callback is deregistered here.
+            // A filter initialized by the native side has its callback deregistered and is finalized.
             Log.Info(LogTag, "Dispose()");
+            if (handle != IntPtr.Zero)
+            {
+                DeregisterFrameReadyCallback();
+                FinalizeFilter(handle);
+                handle = IntPtr.Zero;
+            }
         }
 
         /// <summary>
