@@ -287,9 +287,8 @@ namespace Tizen.TV.Service.CoBA.Core
                     }
                 }
             }
-            // The count is reported one lower than the number of icons gathered, so an empty menu
-            // gives -1.
-            return countIcon - 1;
+            // The count is the number of icons gathered, so an empty menu gives 0.
+            return countIcon;
         }
 
         /// <summary>

@@ -130,6 +130,34 @@ namespace CoBACore.Tests
         }
 
         [Fact]
+        public void MenuHideReport_CountsEveryVisibleMenuIcon()
+        {
+            var version = CoBAVersionManager.CoBAVersion;
+            CoBAVersionManager.CoBAVersion = CoBAVersionManager.Version.CoBA_2;
+            try
+            {
+                var screen = new Root(null, "screen");
+                var layer = new Root(screen, null) { ClassID = "d/topmenu.layer" };
+                screen.m_control = new ComponentControl(screen, null);
+                screen.m_control.listComponent.Add(layer);
+                layer.m_control = new ComponentControl(layer, null);
+                layer.m_control.listComponent.Add(new Root(layer, "tv"));
+                layer.m_control.listComponent.Add(new Root(layer, "apps"));
+                AppListManager.GetInstance().SetRootComponent(screen);
+
+                object count = typeof(MenuKPIManager).GetMethod("GetMenuIconInfo", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(Singleton<MenuKPIManager>.GetInstance(), new object[] { null, null });
+
+                Assert.Equal(2, count);
+            }
+            finally
+            {
+                AppListManager.GetInstance().SetRootComponent(null);
+                CoBAVersionManager.CoBAVersion = version;
+            }
+        }
+
+        [Fact]
         public void ServiceManager_InvokesRegisteredCommandAndRepliesUntilUnregistered()
         {
             ServiceManager services = Singleton<ServiceManager>.GetInstance();
