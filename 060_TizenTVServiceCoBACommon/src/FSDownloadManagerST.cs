@@ -1604,10 +1604,10 @@ namespace Tizen.TV.Service.CoBA.Common
                         clone.Add(category.Key, clonecategory);
                     }
                 }
-                else
+                else if (hashImageObject.ContainsKey(url.category))
                 {
-                    // This throws a KeyNotFoundException when the URL's category has no entries in
-                    // the index.
+                    // A category with no entries in the index has nothing to evict, so the
+                    // download goes ahead without eviction.
                     clone.Add(url.category, new Dictionary<string, ImageObject>(hashImageObject[url.category]));
                 }
             }
