@@ -740,8 +740,8 @@ namespace Tizen.TV.App.Menu
                     if (depth >= 2)
                     {
                         pageData.strParentMenuID = path[depth - 2];
+                        subidStyle = path[1];
                     }
-                    subidStyle = path[1];
                     FSLogger.InfoC("depth: %d1", depth);
                     pageData.depth = depth;
 

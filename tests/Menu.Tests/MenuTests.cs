@@ -28,6 +28,17 @@ namespace Menu.Tests
         }
 
         [Fact]
+        public void PageOfAnItemWithoutParentListsItsItemsAtDepthOne()
+        {
+            // The tools menu has no parent in the engine's tree: its path is the one entry "toolsmenu".
+            PageData page = Singleton<DataList>.GetInstance().GetPageData("toolsmenu");
+
+            Assert.Null(page.strParentMenuID);
+            Assert.Equal(1, page.depth);
+            Assert.Equal(new[] { "tools-usemode", "tools-e-pop" }, page.SectionDataList.SelectMany(s => s.MenuItemDataList).Select(i => i.strMenuID));
+        }
+
+        [Fact]
         public void SliderValueIsSpokenAfterItsDelayOnTheLoop()
         {
             // With the voice guide on, a slider value set by its tile is spoken 400 ms later, on the loop (the menu's
