@@ -134,7 +134,7 @@ namespace Tizen.TV.App.Menu
             // device name are all read from it.
             UIJson = GeneratePageUIJson();
 
-            MatLayout = new Layout(LayoutTypes.LayoutFrame)
+            MatLayout = new Layout(LayoutTypes.VERTICAL)
             {
                 Focusable = true,
                 BackgroundImage = (UIJson as CalibrationUIJson)?.BackgroundImagePath,
@@ -213,7 +213,7 @@ namespace Tizen.TV.App.Menu
         {
             TitleArea = new Layout(LayoutTypes.LayoutFrame);
             TitleArea.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
-            TitleArea.LayoutParam.HeightResizePolicy = ResizePolicyTypes.WrapContent;
+            TitleArea.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Shared;
             // The weights 21, 22 and 57 add up to 100, so they act as percentage shares of the
             // screen height for the title, middle and bottom areas.
             TitleArea.LayoutParam.Weight = 21;
@@ -241,7 +241,7 @@ namespace Tizen.TV.App.Menu
         {
             MiddleArea = new Layout(LayoutTypes.LayoutFrame);
             MiddleArea.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
-            MiddleArea.LayoutParam.HeightResizePolicy = ResizePolicyTypes.WrapContent;
+            MiddleArea.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Shared;
             MiddleArea.LayoutParam.Weight = 22;
             MiddleArea.LayoutParam.Align = Aligns.Top;
             MiddleArea.LayoutParam.Padding.Left = 8;
@@ -266,7 +266,7 @@ namespace Tizen.TV.App.Menu
         {
             BottomArea = new Layout(LayoutTypes.LayoutLinear);
             BottomArea.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
-            BottomArea.LayoutParam.HeightResizePolicy = ResizePolicyTypes.WrapContent;
+            BottomArea.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Shared;
             BottomArea.LayoutParam.Weight = 57;
             BottomArea.LayoutParam.Align = Aligns.Top;
             BottomArea.LayoutParam.Padding.Left = 8;

@@ -385,6 +385,35 @@ namespace Menu.Tests
         }
 
         [Fact]
+        public void CalibrationAreasShareTheScreenHeightOneUnderAnother()
+        {
+            // The title, middle and bottom areas are added a second after the notice is built (timer, then the loop).
+            Tizen.TV.Service.CoBA.Common.FSEventManager.Initialize();
+            var screen = new Tizen.TV.FLUX.Component.Layout(Tizen.TV.FLUX.Component.LayoutTypes.Frame) { UnitSize = new Tizen.TV.FLUX.UnitSize(640, 360) };
+            var tile = new NSTile("calibration", "picture", "Calibration", 2, new MenuItemUIData { strSelectStyle = "window.calibration" });
+            CalibrationView.Instance.CreateViews(screen, tile);
+            Func<string, object> field = name => typeof(CalibrationView).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(CalibrationView.Instance);
+            // The timer is let go once the areas are built and laid out.
+            for (var deadline = DateTime.UtcNow.AddSeconds(30); field("delayTimer") != null && DateTime.UtcNow < deadline;) Tizen.Applications.HostLoop.RunFor(100);
+            try
+            {
+                var (title, middle, bottom) = ((Tizen.TV.FLUX.Component.Layout)field("TitleArea"), (Tizen.TV.FLUX.Component.Layout)field("MiddleArea"), (Tizen.TV.FLUX.Component.Layout)field("BottomArea"));
+
+                Assert.Equal(0, title.UnitPositionY);
+                Assert.Equal(title.UnitSizeHeight, middle.UnitPositionY);
+                Assert.Equal(title.UnitSizeHeight + middle.UnitSizeHeight, bottom.UnitPositionY);
+                Assert.Equal(360, bottom.UnitPositionY + bottom.UnitSizeHeight);
+                Assert.Equal(360 * 21 / 100, title.UnitSizeHeight);
+            }
+            finally
+            {
+                CalibrationView.Instance.OnDestroy();
+                // The areas' voice guide read (and cached) the voice guide setting; later tests set it themselves.
+                typeof(CommonFlag).GetField("ttsOn", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            }
+        }
+
+        [Fact]
         public void PanelSwitchBeforeAnyPanelIsBuiltIsSkipped()
         {
             // Focus can move in a list before its first info panel is bound; the switch then has nothing to do.
