@@ -48,6 +48,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         }
 
+        public override void OnExit()
+        {
+            // Stops watching before base.OnExit, so no change reloads a component that has exited.
+            Vconf.IgnoreKeyChanged(Globals.VCONF_KEY_TV_TO_LUXO_INSTANCEID_LIST, OnLuxoVconfCallback);
+            base.OnExit();
+        }
+
         private void OnLuxoVconfCallback(IntPtr node, IntPtr userData)
         {
             FSLogger.DebugC("");

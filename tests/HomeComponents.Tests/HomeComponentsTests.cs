@@ -137,6 +137,28 @@ namespace HomeComponents.Tests
         }
 
         [Fact]
+        public void LuxoLayerThatExited_NoLongerFollowsTheDeviceListKey()
+        {
+            const string key = "db/eden/tv_to_luxo/instanceid_list";
+            Component layer = CompSourceLuxoLayer.Alloc(null, "exited");
+            layer.Run();
+            layer.OnExit();
+
+            Tizen.TV.System.Vconf.SetString(key, "[{\"instanceid\":\"tv1\"}]");
+            try
+            {
+                // The devices the layer last read into SourceData (empty: the key was empty when it was made).
+                object sourceData = typeof(SourceData).GetMethod("GetInstance", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+                var devices = (List<string>)typeof(SourceData).GetProperty("LuxoDeviceList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sourceData);
+                Assert.Empty(devices);
+            }
+            finally
+            {
+                Tizen.TV.System.Vconf.SetString(key, "");
+            }
+        }
+
+        [Fact]
         public void LauncherListMove_ToAnIndexPastTheEnd_KeepsEveryTile()
         {
             var list = new LauncherList(Path.Combine(Path.GetTempPath(), "launcher-move-" + Environment.ProcessId));
